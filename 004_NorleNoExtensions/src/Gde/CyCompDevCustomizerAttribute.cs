@@ -1,0 +1,11 @@
+using System;
+
+namespace NorleNo.Extensions.Gde
+{
+    /// <summary>
+    /// Marker attribute with no members.
+    /// </summary>
+    public class CyCompDevCustomizerAttribute : Attribute
+    {
+    }
+}

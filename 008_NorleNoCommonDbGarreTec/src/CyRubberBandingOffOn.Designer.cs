@@ -1,0 +1,8 @@
+namespace NorleNo.Common.Db.GarreTec
+{
+    public enum CyRubberBandingOffOn
+    {
+        Off,
+        On
+    }
+}

@@ -1,0 +1,19 @@
+using NorleNo.Common.Base;
+using System;
+using System.Runtime.InteropServices;
+
+namespace NorleNo.Common.Db.GarreTec
+{
+    /// <summary>
+    /// NEVER is 3; the first three values are the real directions.
+    /// </summary>
+    [CyTypeMapper]
+    [Guid("8BCFC930-A536-426e-A26B-F24A025C84F6")]
+    public enum CyTermDir
+    {
+        INPUT,
+        OUTPUT,
+        INOUT,
+        NEVER
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.Db.GarreTec
+{
+    /// <summary>
+    /// The comments mark which province uses each type; ANNOTATION alone is shared by both
+    /// schematic and system.
+    /// </summary>
+    [CyTypeMapper]
+    [Guid("D47AAA6B-6233-4514-BCD7-E6278A32A12F")]
+    public enum CyTermType
+    {
+        ANALOG,       // Schematic Province
+        DIGITAL,      // Schematic Province
+        UNDEFINED,    // Schematic Province
+        ANNOTATION    // Both Schematic and System Province
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Common.Db.UpgradeDb;
+
+namespace NorleNo.Device.FitterPSoC.Common.Analog
+{
+    interface ICyPkChainedCell
+    {
+        /// <summary>
+        /// Each entry pairs a string with a CyComp.
+        /// </summary>
+        IEnumerable<Tuple<string, CyComp>> CoutCells { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DesignDb;
+
+using NorleNo.Common.Db.DeviceDb.Dfp;
+using NorleNo.Common.Db.DeviceDb.CellTrans;
+using NorleNo.Common.Db.DeviceDb.Device;
+using NorleNo.Common.Db.DesignDb.Instance.Terminals;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.Db;
+using NorleNo.Device.FitterPSoC.Common.Arch;
+
+namespace NorleNo.Device.FitterPSoC.Common.Mapper
+{
+    public interface ICyPostMappingFixup
+    {
+        /// <summary>
+        /// Takes no input and returns nothing, so the fixup works only on state the implementer
+        /// already holds.
+        /// </summary>
+        void PerformFixup();
+    }
+}

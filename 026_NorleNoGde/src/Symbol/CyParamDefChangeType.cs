@@ -1,0 +1,19 @@
+using NorleNo.Common.Base;
+using NorleNo.Common.Support;
+using NorleNo.Common.Base.UndoRedo;
+using NorleNo.Common.GdeGfxlib;
+using NorleNo.Common.GdiHelpers;
+using NorleNo.Common.UI;
+
+namespace NorleNo.Gde.Symbol
+{
+    /// <summary>
+    /// Which part of a parameter definition changed.
+    /// </summary>
+    public enum CyParamDefChangeType
+    {
+        NameChange,
+        TypeChange,
+        ValueChange
+    }
+}

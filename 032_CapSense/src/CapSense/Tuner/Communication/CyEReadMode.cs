@@ -1,0 +1,22 @@
+using CapSense.Tuner.Exceptions;
+using CapSense.Tuner.ProtocolConstants;
+using CapSense.Tuner.Utils;
+
+namespace CapSense.Tuner.Communication
+{
+    /// <summary>
+    /// CapSense read mode.
+    /// </summary>
+    public enum CyEReadMode
+    {
+        /// <summary>
+        /// Async (timer).
+        /// </summary>
+        Async = 0,
+
+        /// <summary>
+        /// Sync (background worker).
+        /// </summary>
+        SyncRead,
+    }
+}

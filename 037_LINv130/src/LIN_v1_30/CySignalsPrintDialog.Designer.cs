@@ -1,0 +1,581 @@
+using System.Collections.Generic;
+
+namespace LIN_v1_30
+{
+	partial class CySignalsPrintDialog
+	{
+		/// <summary>
+		/// Required designer variable.
+		/// </summary>
+		private System.ComponentModel.IContainer components = null;
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region Windows Form Designer generated code
+
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CySignalsPrintDialog));
+			this.butCancel = new System.Windows.Forms.Button();
+			this.butPrint = new System.Windows.Forms.Button();
+			this.panSettings = new System.Windows.Forms.Panel();
+			this.butReset = new System.Windows.Forms.Button();
+			this.gbPrinter = new System.Windows.Forms.GroupBox();
+			this.butPrintSetup = new System.Windows.Forms.Button();
+			this.cbPrinter = new System.Windows.Forms.ComboBox();
+			this.gbOrientation = new System.Windows.Forms.GroupBox();
+			this.rbOrientationLandscape = new System.Windows.Forms.RadioButton();
+			this.rbOrientationPortrait = new System.Windows.Forms.RadioButton();
+			this.gbComponents = new System.Windows.Forms.GroupBox();
+			this.panel1 = new System.Windows.Forms.Panel();
+			this.cbSplitByPages = new System.Windows.Forms.CheckBox();
+			this.cbComponentsLegend = new System.Windows.Forms.CheckBox();
+			this.cbComponentsFrames = new System.Windows.Forms.CheckBox();
+			this.gbCopies = new System.Windows.Forms.GroupBox();
+			this.labCopies = new System.Windows.Forms.Label();
+			this.nudCopies = new System.Windows.Forms.NumericUpDown();
+			this.gbScale = new System.Windows.Forms.GroupBox();
+			this.cbScale = new System.Windows.Forms.ComboBox();
+			this.gbUnits = new System.Windows.Forms.GroupBox();
+			this.cbUnits = new System.Windows.Forms.ComboBox();
+			this.gbMargins = new System.Windows.Forms.GroupBox();
+			this.labMarginsBottom = new System.Windows.Forms.Label();
+			this.labMarginsRight = new System.Windows.Forms.Label();
+			this.labMarginsTop = new System.Windows.Forms.Label();
+			this.labMarginsLeft = new System.Windows.Forms.Label();
+			this.nudMarginsBottom = new System.Windows.Forms.NumericUpDown();
+			this.nudMarginsRight = new System.Windows.Forms.NumericUpDown();
+			this.nudMarginsLeft = new System.Windows.Forms.NumericUpDown();
+			this.nudMarginsTop = new System.Windows.Forms.NumericUpDown();
+			this.groupBox1 = new System.Windows.Forms.GroupBox();
+			this.printPreviewControl = new CyCustomPrintPreviewControl();
+			this.panSettings.SuspendLayout();
+			this.gbPrinter.SuspendLayout();
+			this.gbOrientation.SuspendLayout();
+			this.gbComponents.SuspendLayout();
+			this.panel1.SuspendLayout();
+			this.gbCopies.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.nudCopies)).BeginInit();
+			this.gbScale.SuspendLayout();
+			this.gbUnits.SuspendLayout();
+			this.gbMargins.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsBottom)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsRight)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsLeft)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsTop)).BeginInit();
+			this.groupBox1.SuspendLayout();
+			this.SuspendLayout();
+			// 
+			// butCancel
+			// 
+			this.butCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.butCancel.Location = new System.Drawing.Point(213, 529);
+			this.butCancel.Name = "butCancel";
+			this.butCancel.Size = new System.Drawing.Size(75, 23);
+			this.butCancel.TabIndex = 1;
+			this.butCancel.Text = "Cancel";
+			this.butCancel.UseVisualStyleBackColor = true;
+			// 
+			// butPrint
+			// 
+			this.butPrint.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.butPrint.Location = new System.Drawing.Point(132, 529);
+			this.butPrint.Name = "butPrint";
+			this.butPrint.Size = new System.Drawing.Size(75, 23);
+			this.butPrint.TabIndex = 2;
+			this.butPrint.Text = "Print";
+			this.butPrint.UseVisualStyleBackColor = true;
+			// 
+			// panSettings
+			// 
+			this.panSettings.Controls.Add(this.butCancel);
+			this.panSettings.Controls.Add(this.butReset);
+			this.panSettings.Controls.Add(this.butPrint);
+			this.panSettings.Controls.Add(this.gbPrinter);
+			this.panSettings.Controls.Add(this.gbOrientation);
+			this.panSettings.Controls.Add(this.gbComponents);
+			this.panSettings.Controls.Add(this.gbCopies);
+			this.panSettings.Controls.Add(this.gbScale);
+			this.panSettings.Controls.Add(this.gbUnits);
+			this.panSettings.Controls.Add(this.gbMargins);
+			this.panSettings.Dock = System.Windows.Forms.DockStyle.Left;
+			this.panSettings.Location = new System.Drawing.Point(0, 0);
+			this.panSettings.Name = "panSettings";
+			this.panSettings.Size = new System.Drawing.Size(300, 564);
+			this.panSettings.TabIndex = 7;
+			// 
+			// butReset
+			// 
+			this.butReset.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.butReset.Location = new System.Drawing.Point(12, 529);
+			this.butReset.Name = "butReset";
+			this.butReset.Size = new System.Drawing.Size(75, 23);
+			this.butReset.TabIndex = 2;
+			this.butReset.Text = "Reset";
+			this.butReset.UseVisualStyleBackColor = true;
+			this.butReset.Visible = false;
+			// 
+			// gbPrinter
+			// 
+			this.gbPrinter.Controls.Add(this.butPrintSetup);
+			this.gbPrinter.Controls.Add(this.cbPrinter);
+			this.gbPrinter.Location = new System.Drawing.Point(12, 83);
+			this.gbPrinter.Name = "gbPrinter";
+			this.gbPrinter.Size = new System.Drawing.Size(276, 47);
+			this.gbPrinter.TabIndex = 0;
+			this.gbPrinter.TabStop = false;
+			this.gbPrinter.Text = "Printer";
+			// 
+			// butPrintSetup
+			// 
+			this.butPrintSetup.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.butPrintSetup.Location = new System.Drawing.Point(195, 15);
+			this.butPrintSetup.Name = "butPrintSetup";
+			this.butPrintSetup.Size = new System.Drawing.Size(75, 23);
+			this.butPrintSetup.TabIndex = 2;
+			this.butPrintSetup.Text = "Print Setup";
+			this.butPrintSetup.UseVisualStyleBackColor = true;
+			// 
+			// cbPrinter
+			// 
+			this.cbPrinter.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			this.cbPrinter.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.cbPrinter.FormattingEnabled = true;
+			this.cbPrinter.Location = new System.Drawing.Point(6, 17);
+			this.cbPrinter.Name = "cbPrinter";
+			this.cbPrinter.Size = new System.Drawing.Size(177, 21);
+			this.cbPrinter.TabIndex = 1;
+			// 
+			// gbOrientation
+			// 
+			this.gbOrientation.Controls.Add(this.rbOrientationLandscape);
+			this.gbOrientation.Controls.Add(this.rbOrientationPortrait);
+			this.gbOrientation.Location = new System.Drawing.Point(175, 189);
+			this.gbOrientation.Name = "gbOrientation";
+			this.gbOrientation.Size = new System.Drawing.Size(113, 64);
+			this.gbOrientation.TabIndex = 1;
+			this.gbOrientation.TabStop = false;
+			this.gbOrientation.Text = "Orientation";
+			// 
+			// rbOrientationLandscape
+			// 
+			this.rbOrientationLandscape.AutoSize = true;
+			this.rbOrientationLandscape.Location = new System.Drawing.Point(6, 42);
+			this.rbOrientationLandscape.Name = "rbOrientationLandscape";
+			this.rbOrientationLandscape.Size = new System.Drawing.Size(78, 17);
+			this.rbOrientationLandscape.TabIndex = 1;
+			this.rbOrientationLandscape.Text = "Landscape";
+			this.rbOrientationLandscape.UseVisualStyleBackColor = true;
+			// 
+			// rbOrientationPortrait
+			// 
+			this.rbOrientationPortrait.AutoSize = true;
+			this.rbOrientationPortrait.Checked = true;
+			this.rbOrientationPortrait.Location = new System.Drawing.Point(6, 19);
+			this.rbOrientationPortrait.Name = "rbOrientationPortrait";
+			this.rbOrientationPortrait.Size = new System.Drawing.Size(58, 17);
+			this.rbOrientationPortrait.TabIndex = 0;
+			this.rbOrientationPortrait.TabStop = true;
+			this.rbOrientationPortrait.Text = "Portrait";
+			this.rbOrientationPortrait.UseVisualStyleBackColor = true;
+			// 
+			// gbComponents
+			// 
+			this.gbComponents.Controls.Add(this.panel1);
+			this.gbComponents.Controls.Add(this.cbComponentsLegend);
+			this.gbComponents.Controls.Add(this.cbComponentsFrames);
+			this.gbComponents.Location = new System.Drawing.Point(12, 9);
+			this.gbComponents.Name = "gbComponents";
+			this.gbComponents.Size = new System.Drawing.Size(276, 74);
+			this.gbComponents.TabIndex = 1;
+			this.gbComponents.TabStop = false;
+			this.gbComponents.Text = "Components";
+			// 
+			// panel1
+			// 
+			this.panel1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.panel1.Controls.Add(this.cbSplitByPages);
+			this.panel1.Location = new System.Drawing.Point(163, 32);
+			this.panel1.Name = "panel1";
+			this.panel1.Size = new System.Drawing.Size(107, 28);
+			this.panel1.TabIndex = 1;
+			// 
+			// cbSplitByPages
+			// 
+			this.cbSplitByPages.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.cbSplitByPages.AutoSize = true;
+			this.cbSplitByPages.Checked = true;
+			this.cbSplitByPages.CheckState = System.Windows.Forms.CheckState.Checked;
+			this.cbSplitByPages.Location = new System.Drawing.Point(9, 6);
+			this.cbSplitByPages.Name = "cbSplitByPages";
+			this.cbSplitByPages.Size = new System.Drawing.Size(93, 17);
+			this.cbSplitByPages.TabIndex = 0;
+			this.cbSplitByPages.Text = "Split by Pages";
+			this.cbSplitByPages.UseVisualStyleBackColor = true;
+			// 
+			// cbComponentsLegend
+			// 
+			this.cbComponentsLegend.AutoSize = true;
+			this.cbComponentsLegend.Checked = true;
+			this.cbComponentsLegend.CheckState = System.Windows.Forms.CheckState.Checked;
+			this.cbComponentsLegend.Location = new System.Drawing.Point(9, 43);
+			this.cbComponentsLegend.Name = "cbComponentsLegend";
+			this.cbComponentsLegend.Size = new System.Drawing.Size(99, 17);
+			this.cbComponentsLegend.TabIndex = 0;
+			this.cbComponentsLegend.Text = "Signals Legend";
+			this.cbComponentsLegend.UseVisualStyleBackColor = true;
+			// 
+			// cbComponentsFrames
+			// 
+			this.cbComponentsFrames.AutoSize = true;
+			this.cbComponentsFrames.Checked = true;
+			this.cbComponentsFrames.CheckState = System.Windows.Forms.CheckState.Checked;
+			this.cbComponentsFrames.Location = new System.Drawing.Point(9, 20);
+			this.cbComponentsFrames.Name = "cbComponentsFrames";
+			this.cbComponentsFrames.Size = new System.Drawing.Size(148, 17);
+			this.cbComponentsFrames.TabIndex = 0;
+			this.cbComponentsFrames.Text = "Frames && Signals relations";
+			this.cbComponentsFrames.UseVisualStyleBackColor = true;
+			// 
+			// gbCopies
+			// 
+			this.gbCopies.Controls.Add(this.labCopies);
+			this.gbCopies.Controls.Add(this.nudCopies);
+			this.gbCopies.Location = new System.Drawing.Point(12, 259);
+			this.gbCopies.Name = "gbCopies";
+			this.gbCopies.Size = new System.Drawing.Size(157, 47);
+			this.gbCopies.TabIndex = 1;
+			this.gbCopies.TabStop = false;
+			this.gbCopies.Text = "Copies";
+			// 
+			// labCopies
+			// 
+			this.labCopies.AutoSize = true;
+			this.labCopies.Location = new System.Drawing.Point(6, 22);
+			this.labCopies.Name = "labCopies";
+			this.labCopies.Size = new System.Drawing.Size(93, 13);
+			this.labCopies.TabIndex = 2;
+			this.labCopies.Text = "Number of copies:";
+			// 
+			// nudCopies
+			// 
+			this.nudCopies.Location = new System.Drawing.Point(105, 19);
+			this.nudCopies.Minimum = new decimal(new int[] {
+            1,
+            0,
+            0,
+            0});
+			this.nudCopies.Name = "nudCopies";
+			this.nudCopies.Size = new System.Drawing.Size(46, 20);
+			this.nudCopies.TabIndex = 0;
+			this.nudCopies.Value = new decimal(new int[] {
+            1,
+            0,
+            0,
+            0});
+			// 
+			// gbScale
+			// 
+			this.gbScale.Controls.Add(this.cbScale);
+			this.gbScale.Location = new System.Drawing.Point(175, 259);
+			this.gbScale.Name = "gbScale";
+			this.gbScale.Size = new System.Drawing.Size(113, 47);
+			this.gbScale.TabIndex = 1;
+			this.gbScale.TabStop = false;
+			this.gbScale.Text = "Scale";
+			// 
+			// cbScale
+			// 
+			this.cbScale.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			this.cbScale.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.cbScale.FormattingEnabled = true;
+			this.cbScale.Items.AddRange(new object[] {
+            "Normal",
+            "Fit To Page"});
+			this.cbScale.Location = new System.Drawing.Point(6, 19);
+			this.cbScale.Name = "cbScale";
+			this.cbScale.Size = new System.Drawing.Size(101, 21);
+			this.cbScale.TabIndex = 3;
+			// 
+			// gbUnits
+			// 
+			this.gbUnits.Controls.Add(this.cbUnits);
+			this.gbUnits.Location = new System.Drawing.Point(175, 136);
+			this.gbUnits.Name = "gbUnits";
+			this.gbUnits.Size = new System.Drawing.Size(113, 47);
+			this.gbUnits.TabIndex = 1;
+			this.gbUnits.TabStop = false;
+			this.gbUnits.Text = "Measurement units";
+			// 
+			// cbUnits
+			// 
+			this.cbUnits.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			this.cbUnits.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.cbUnits.FormattingEnabled = true;
+			this.cbUnits.Items.AddRange(new object[] {
+            "inch",
+            "cm"});
+			this.cbUnits.Location = new System.Drawing.Point(6, 18);
+			this.cbUnits.Name = "cbUnits";
+			this.cbUnits.Size = new System.Drawing.Size(101, 21);
+			this.cbUnits.TabIndex = 3;
+			// 
+			// gbMargins
+			// 
+			this.gbMargins.Controls.Add(this.labMarginsBottom);
+			this.gbMargins.Controls.Add(this.labMarginsRight);
+			this.gbMargins.Controls.Add(this.labMarginsTop);
+			this.gbMargins.Controls.Add(this.labMarginsLeft);
+			this.gbMargins.Controls.Add(this.nudMarginsBottom);
+			this.gbMargins.Controls.Add(this.nudMarginsRight);
+			this.gbMargins.Controls.Add(this.nudMarginsLeft);
+			this.gbMargins.Controls.Add(this.nudMarginsTop);
+			this.gbMargins.Location = new System.Drawing.Point(12, 136);
+			this.gbMargins.Name = "gbMargins";
+			this.gbMargins.Size = new System.Drawing.Size(157, 117);
+			this.gbMargins.TabIndex = 1;
+			this.gbMargins.TabStop = false;
+			this.gbMargins.Text = "Margins (inch)";
+			// 
+			// labMarginsBottom
+			// 
+			this.labMarginsBottom.Location = new System.Drawing.Point(55, 95);
+			this.labMarginsBottom.Name = "labMarginsBottom";
+			this.labMarginsBottom.Size = new System.Drawing.Size(46, 13);
+			this.labMarginsBottom.TabIndex = 2;
+			this.labMarginsBottom.Text = "Bottom";
+			this.labMarginsBottom.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// labMarginsRight
+			// 
+			this.labMarginsRight.Location = new System.Drawing.Point(105, 68);
+			this.labMarginsRight.Name = "labMarginsRight";
+			this.labMarginsRight.Size = new System.Drawing.Size(46, 13);
+			this.labMarginsRight.TabIndex = 2;
+			this.labMarginsRight.Text = "Right";
+			this.labMarginsRight.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// labMarginsTop
+			// 
+			this.labMarginsTop.Location = new System.Drawing.Point(55, 42);
+			this.labMarginsTop.Name = "labMarginsTop";
+			this.labMarginsTop.Size = new System.Drawing.Size(46, 13);
+			this.labMarginsTop.TabIndex = 2;
+			this.labMarginsTop.Text = "Top";
+			this.labMarginsTop.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// labMarginsLeft
+			// 
+			this.labMarginsLeft.Location = new System.Drawing.Point(6, 68);
+			this.labMarginsLeft.Name = "labMarginsLeft";
+			this.labMarginsLeft.Size = new System.Drawing.Size(46, 13);
+			this.labMarginsLeft.TabIndex = 2;
+			this.labMarginsLeft.Text = "Left";
+			this.labMarginsLeft.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// nudMarginsBottom
+			// 
+			this.nudMarginsBottom.DecimalPlaces = 2;
+			this.nudMarginsBottom.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+			this.nudMarginsBottom.Location = new System.Drawing.Point(55, 72);
+			this.nudMarginsBottom.Maximum = new decimal(new int[] {
+            3,
+            0,
+            0,
+            0});
+			this.nudMarginsBottom.Name = "nudMarginsBottom";
+			this.nudMarginsBottom.Size = new System.Drawing.Size(46, 20);
+			this.nudMarginsBottom.TabIndex = 0;
+			this.nudMarginsBottom.Value = new decimal(new int[] {
+            5,
+            0,
+            0,
+            65536});
+			// 
+			// nudMarginsRight
+			// 
+			this.nudMarginsRight.DecimalPlaces = 2;
+			this.nudMarginsRight.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+			this.nudMarginsRight.Location = new System.Drawing.Point(105, 45);
+			this.nudMarginsRight.Maximum = new decimal(new int[] {
+            3,
+            0,
+            0,
+            0});
+			this.nudMarginsRight.Name = "nudMarginsRight";
+			this.nudMarginsRight.Size = new System.Drawing.Size(46, 20);
+			this.nudMarginsRight.TabIndex = 0;
+			this.nudMarginsRight.Value = new decimal(new int[] {
+            5,
+            0,
+            0,
+            65536});
+			// 
+			// nudMarginsLeft
+			// 
+			this.nudMarginsLeft.DecimalPlaces = 2;
+			this.nudMarginsLeft.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+			this.nudMarginsLeft.Location = new System.Drawing.Point(6, 45);
+			this.nudMarginsLeft.Maximum = new decimal(new int[] {
+            3,
+            0,
+            0,
+            0});
+			this.nudMarginsLeft.Name = "nudMarginsLeft";
+			this.nudMarginsLeft.Size = new System.Drawing.Size(46, 20);
+			this.nudMarginsLeft.TabIndex = 0;
+			this.nudMarginsLeft.Value = new decimal(new int[] {
+            5,
+            0,
+            0,
+            65536});
+			// 
+			// nudMarginsTop
+			// 
+			this.nudMarginsTop.DecimalPlaces = 2;
+			this.nudMarginsTop.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+			this.nudMarginsTop.Location = new System.Drawing.Point(55, 19);
+			this.nudMarginsTop.Maximum = new decimal(new int[] {
+            3,
+            0,
+            0,
+            0});
+			this.nudMarginsTop.Name = "nudMarginsTop";
+			this.nudMarginsTop.Size = new System.Drawing.Size(46, 20);
+			this.nudMarginsTop.TabIndex = 0;
+			this.nudMarginsTop.Value = new decimal(new int[] {
+            5,
+            0,
+            0,
+            65536});
+			// 
+			// groupBox1
+			// 
+			this.groupBox1.Controls.Add(this.printPreviewControl);
+			this.groupBox1.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.groupBox1.Location = new System.Drawing.Point(300, 0);
+			this.groupBox1.Name = "groupBox1";
+			this.groupBox1.Size = new System.Drawing.Size(553, 564);
+			this.groupBox1.TabIndex = 8;
+			this.groupBox1.TabStop = false;
+			this.groupBox1.Text = "Preview";
+			// 
+			// printPreviewControl
+			// 
+			this.printPreviewControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.printPreviewControl.Document = null;
+			this.printPreviewControl.Location = new System.Drawing.Point(3, 16);
+			this.printPreviewControl.Name = "printPreviewControl";
+			this.printPreviewControl.Size = new System.Drawing.Size(547, 545);
+			this.printPreviewControl.TabIndex = 2;
+			// 
+			// CySignalsPrintDialog
+			// 
+			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.ClientSize = new System.Drawing.Size(853, 564);
+			this.Controls.Add(this.groupBox1);
+			this.Controls.Add(this.panSettings);
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.MinimumSize = new System.Drawing.Size(662, 432);
+			this.Name = "CySignalsPrintDialog";
+			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.Text = "Print Signals";
+			this.panSettings.ResumeLayout(false);
+			this.gbPrinter.ResumeLayout(false);
+			this.gbOrientation.ResumeLayout(false);
+			this.gbOrientation.PerformLayout();
+			this.gbComponents.ResumeLayout(false);
+			this.gbComponents.PerformLayout();
+			this.panel1.ResumeLayout(false);
+			this.panel1.PerformLayout();
+			this.gbCopies.ResumeLayout(false);
+			this.gbCopies.PerformLayout();
+			((System.ComponentModel.ISupportInitialize)(this.nudCopies)).EndInit();
+			this.gbScale.ResumeLayout(false);
+			this.gbUnits.ResumeLayout(false);
+			this.gbMargins.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsBottom)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsRight)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsLeft)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudMarginsTop)).EndInit();
+			this.groupBox1.ResumeLayout(false);
+			this.ResumeLayout(false);
+
+		}
+
+		#endregion
+
+		private System.Windows.Forms.Button butCancel;
+		private System.Windows.Forms.Button butPrint;
+		private System.Windows.Forms.Panel panSettings;
+		private System.Windows.Forms.GroupBox gbPrinter;
+		private System.Windows.Forms.Button butPrintSetup;
+		private System.Windows.Forms.ComboBox cbPrinter;
+		private System.Windows.Forms.GroupBox gbUnits;
+		private System.Windows.Forms.ComboBox cbUnits;
+		private System.Windows.Forms.GroupBox gbMargins;
+		private System.Windows.Forms.Label labMarginsBottom;
+		private System.Windows.Forms.Label labMarginsRight;
+		private System.Windows.Forms.Label labMarginsTop;
+		private System.Windows.Forms.Label labMarginsLeft;
+		private System.Windows.Forms.NumericUpDown nudMarginsBottom;
+		private System.Windows.Forms.NumericUpDown nudMarginsRight;
+		private System.Windows.Forms.NumericUpDown nudMarginsLeft;
+		private System.Windows.Forms.NumericUpDown nudMarginsTop;
+		private System.Windows.Forms.GroupBox groupBox1;
+		private CyCustomPrintPreviewControl printPreviewControl;
+		private System.Windows.Forms.GroupBox gbScale;
+		private System.Windows.Forms.ComboBox cbScale;
+		private System.Windows.Forms.Button butReset;
+		private System.Windows.Forms.GroupBox gbOrientation;
+		private System.Windows.Forms.RadioButton rbOrientationLandscape;
+		private System.Windows.Forms.RadioButton rbOrientationPortrait;
+		private System.Windows.Forms.GroupBox gbCopies;
+		private System.Windows.Forms.Label labCopies;
+		private System.Windows.Forms.NumericUpDown nudCopies;
+		private System.Windows.Forms.GroupBox gbComponents;
+		private System.Windows.Forms.CheckBox cbComponentsFrames;
+		private System.Windows.Forms.CheckBox cbComponentsLegend;
+		private System.Windows.Forms.CheckBox cbSplitByPages;
+		private System.Windows.Forms.Panel panel1;
+
+	}
+}
