@@ -131,7 +131,7 @@ namespace NorleNo.Common.Base
 
         #region Constructor
 
-        public CyPsocHexFile(List<CyHexFile.CyHexFileLine> data)
+        public CyPsocHexFile(List<CyHexFileLine> data)
             : base(data)
         {
         }
@@ -156,7 +156,7 @@ namespace NorleNo.Common.Base
             foreach (CyHexFileLine line in Data)
             {
                 // ignore lines that do not contain data
-                if (line.Type != RecordType.Data)
+                if (line.Type != CyHexRecordType.DATA)
                     continue;
 
                 // determine the range of addresses of this line

@@ -616,7 +616,10 @@ namespace NorleNo.Common.Base
 		EXTENDED_SEGMENT_ADDRESS = 0x02,   /* Not supported */
 		START_SEGMENT_ADDRESS = 0x03,      /* Not supported */
 		EXTENDED_LINEAR_ADDRESS = 0x04,    /* (HEX32) The two data bytes (big endian) specify the upper 16 bits of the 32 bit absolute address for all subsequent type 00 records; these upper address bits apply until the next 04 record. The absolute address for a type 00 record is formed by combining the upper 16 address bits of the most recent 04 record with the low 16 address bits of the 00 record. */
-		START_LINEAR_ADDRESS = 0x05        /* (HEX32) The four data bytes represent the 32-bit value loaded into the EIP register of the 80386 and higher CPU. */
+		START_LINEAR_ADDRESS = 0x05,       /* (HEX32) The four data bytes represent the 32-bit value loaded into the EIP register of the 80386 and higher CPU. */
+		Data = DATA,
+		DataRecord = DATA,
+		ExtendedLinearAddress = EXTENDED_LINEAR_ADDRESS,
 	}
 
 	public enum CyIncludeFileType

@@ -1,0 +1,397 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace NorleNo.Common.Base
+{
+    /// <summary>Names and identity of the product an application runs as.</summary>
+    public class CyProductInfo
+    {
+        public CyProductInfo(string productName, string appName)
+        {
+            ProductName = productName;
+            AppName = appName;
+        }
+
+        public string ProductName { get; private set; }
+
+        /// <summary>The folder name of the product's per-user data.</summary>
+        public string AppName { get; private set; }
+
+        public static CyProductInfo CreatePSoCCreatorInfo()
+        {
+            return new CyProductInfo("NorleNo Creator", "NorleNo Creator");
+        }
+    }
+
+    /// <summary>A named path value, written "${NAME}" in persisted paths.</summary>
+    public class CyMacro
+    {
+        public CyMacro(string name, string value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+        public string Value { get; private set; }
+
+        public string Token
+        {
+            get { return "${" + Name + "}"; }
+        }
+
+        public string Expand(string text)
+        {
+            return text == null ? null : text.Replace(Token, Value);
+        }
+    }
+
+    /// <summary>Debug helpers: aborting the process and keeping variables that only a debugger reads.</summary>
+    public static class CyDebug
+    {
+        /// <summary>Routes failed assertions to the console instead of a dialog, so no run blocks on one.</summary>
+        public static void SetupErrorBox()
+        {
+            foreach (System.Diagnostics.TraceListener listener in System.Diagnostics.Trace.Listeners)
+            {
+                System.Diagnostics.DefaultTraceListener dtl = listener as System.Diagnostics.DefaultTraceListener;
+                if (dtl != null)
+                {
+                    dtl.AssertUiEnabled = false;
+                }
+            }
+        }
+
+        public static void Abort(string msg, CyExitCode code)
+        {
+            Console.Error.WriteLine(msg);
+            Environment.Exit((int)code);
+        }
+
+        public static void SuppressUnusedForDebug(object obj)
+        {
+        }
+    }
+
+    /// <summary>Refresh manager: passes refresh tickets to the clients registered for them.</summary>
+    public class CyRfrMgr
+    {
+        private readonly List<ICyRfrReceivingClient> m_clients = new List<ICyRfrReceivingClient>();
+
+        public void RegisterClient(ICyRfrReceivingClient client)
+        {
+            lock (m_clients)
+            {
+                if (!m_clients.Contains(client))
+                {
+                    m_clients.Add(client);
+                }
+            }
+        }
+
+        public void UnRegisterClient(ICyRfrReceivingClient client)
+        {
+            lock (m_clients)
+            {
+                m_clients.Remove(client);
+            }
+        }
+
+        public void UnRegisterAllClients()
+        {
+            lock (m_clients)
+            {
+                m_clients.Clear();
+            }
+        }
+
+        public void Send(List<ICyRfrTkt> tickets)
+        {
+            List<ICyRfrReceivingClient> clients;
+            lock (m_clients)
+            {
+                clients = new List<ICyRfrReceivingClient>(m_clients);
+            }
+            foreach (ICyRfrReceivingClient client in clients)
+            {
+                client.ProcessTkt(tickets);
+            }
+        }
+    }
+
+    /// <summary>Settings base that the application hands out once per type (CyApp.AquireSettings).</summary>
+    public abstract class CyApplicationSettingsBase : System.Configuration.ApplicationSettingsBase
+    {
+        protected CyApplicationSettingsBase()
+        {
+        }
+    }
+
+    /// <summary>File operations that report failure as a CyErr.</summary>
+    public static class CyFile
+    {
+        public static bool Exists(string path)
+        {
+            return File.Exists(path);
+        }
+
+        public static CyErr Delete(string path)
+        {
+            try
+            {
+                File.Delete(path);
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to delete '{0}': {1}", path, e.Message);
+            }
+        }
+
+        public static CyErr DeleteIfExists(string path)
+        {
+            return File.Exists(path) ? Delete(path) : CyErr.Ok;
+        }
+
+        public static CyErr Copy(string src, string dst, bool overwrite = false)
+        {
+            try
+            {
+                File.Copy(src, dst, overwrite);
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to copy '{0}' to '{1}': {2}", src, dst, e.Message);
+            }
+        }
+
+        public static CyErr Move(string src, string dst)
+        {
+            try
+            {
+                File.Move(src, dst);
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to move '{0}' to '{1}': {2}", src, dst, e.Message);
+            }
+        }
+
+        public static CyErr Create(string path)
+        {
+            try
+            {
+                File.Create(path).Dispose();
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to create '{0}': {1}", path, e.Message);
+            }
+        }
+
+        public static DateTime GetLastWriteTimeUtc(string path)
+        {
+            return File.GetLastWriteTimeUtc(path);
+        }
+
+        public static DateTime GetLastWriteTimeLocal(string path)
+        {
+            return File.GetLastWriteTime(path);
+        }
+
+        /// <summary>A file name (no folder) that holds no invalid characters and is not empty.</summary>
+        public static bool IsValidName(string name)
+        {
+            return !string.IsNullOrEmpty(name) && name.Trim().Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+        }
+    }
+
+    /// <summary>Directory operations that report failure as a CyErr.</summary>
+    public static class CyDirectory
+    {
+        public static bool Exists(string path)
+        {
+            return Directory.Exists(path);
+        }
+
+        public static CyErr Delete(string path, bool recursive)
+        {
+            try
+            {
+                Directory.Delete(path, recursive);
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to delete '{0}': {1}", path, e.Message);
+            }
+        }
+
+        public static CyErr CreateDirectory(string path)
+        {
+            try
+            {
+                Directory.CreateDirectory(path);
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to create '{0}': {1}", path, e.Message);
+            }
+        }
+
+        /// <summary>The sub-folders of path; empty when it cannot be listed.</summary>
+        public static string[] GetDirectories(string path)
+        {
+            try
+            {
+                return Directory.GetDirectories(path);
+            }
+            catch (Exception)
+            {
+                return new string[0];
+            }
+        }
+    }
+
+    /// <summary>A grid point of the obstacle-avoidance graph.</summary>
+    public class CyVertex : IEquatable<CyVertex>, IXmlSerializable
+    {
+        public readonly int X;
+        public readonly int Y;
+
+        public CyVertex(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public CyVertex(PointF p) : this((int)Math.Round(p.X), (int)Math.Round(p.Y))
+        {
+        }
+
+        /// <summary>Reads the X and Y attributes of the element the reader is on, without moving it.</summary>
+        public CyVertex(XmlReader reader)
+        {
+            int.TryParse(reader.GetAttribute("X"), NumberStyles.Integer, CultureInfo.InvariantCulture, out X);
+            int.TryParse(reader.GetAttribute("Y"), NumberStyles.Integer, CultureInfo.InvariantCulture, out Y);
+        }
+
+        public PointF ToPointF()
+        {
+            return new PointF(X, Y);
+        }
+
+        public bool Equals(CyVertex other)
+        {
+            return !ReferenceEquals(other, null) && other.X == X && other.Y == Y;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as CyVertex);
+        }
+
+        public override int GetHashCode()
+        {
+            return X * 31 + Y;
+        }
+
+        public override string ToString()
+        {
+            return string.Format("({0}, {1})", X, Y);
+        }
+
+        System.Xml.Schema.XmlSchema IXmlSerializable.GetSchema() { return null; }
+
+        void IXmlSerializable.ReadXml(XmlReader reader) { throw new NotSupportedException(); }
+
+        void IXmlSerializable.WriteXml(XmlWriter writer)
+        {
+            writer.WriteAttributeString("X", X.ToString(CultureInfo.InvariantCulture));
+            writer.WriteAttributeString("Y", Y.ToString(CultureInfo.InvariantCulture));
+        }
+    }
+
+    /// <summary>Kernel32 functions of the file system.</summary>
+    internal static class Win32
+    {
+        [Flags]
+        public enum MoveFileFlags : uint
+        {
+            MOVEFILE_REPLACE_EXISTING = 0x1,
+            MOVEFILE_COPY_ALLOWED = 0x2,
+            MOVEFILE_WRITE_THROUGH = 0x8,
+        }
+
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern bool MoveFileEx(string existingFileName, string newFileName, MoveFileFlags flags);
+
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern uint GetShortPathName(string longPath, StringBuilder shortPath, uint bufferSize);
+
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern uint GetLongPathName(string shortPath, StringBuilder longPath, uint bufferSize);
+    }
+}
+
+namespace NorleNo.Common.Base.DebugSupport
+{
+    /// <summary>Debugger view of a path: its text and whether it exists.</summary>
+    public class CyFileSystemDebugProxy
+    {
+        private readonly NorleNo.Common.Base.CyPath m_path;
+
+        public CyFileSystemDebugProxy(NorleNo.Common.Base.CyPath path)
+        {
+            m_path = path;
+        }
+
+        public string Path
+        {
+            get { return m_path.ToString(); }
+        }
+    }
+
+    public class CyFileSystemPathDebugProxy : CyFileSystemDebugProxy
+    {
+        public CyFileSystemPathDebugProxy(NorleNo.Common.Base.CySysPath path) : base(path)
+        {
+            Exists = path.FileExists || path.DirectoryExists;
+        }
+
+        public bool Exists { get; private set; }
+    }
+}
+
+namespace NorleNo.Common.Base.Controls
+{
+    public class CyButton : Button
+    {
+        public CyButton()
+        {
+            UseVisualStyleBackColor = true;
+        }
+    }
+
+    public class CyListView : ListView
+    {
+        public CyListView()
+        {
+            DoubleBuffered = true;
+        }
+    }
+}

@@ -1,0 +1,367 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+namespace NorleNo.Common.Base
+{
+    /// <summary>Lookup by key without throwing.</summary>
+    public interface ICyTryGet<TKey, TVal>
+    {
+        bool TryGetValue(TKey key, out TVal value);
+    }
+
+    /// <summary>The project's growable array.</summary>
+    [CySerializable(Version = 1)]
+    public class CyVector<T> : List<T>
+    {
+        public CyVector() { }
+        public CyVector(int capacity) : base(capacity) { }
+        public CyVector(IEnumerable<T> items) : base(items) { }
+    }
+
+    /// <summary>The project's hash dictionary.</summary>
+    [CySerializable(Version = 1)]
+    public class CyDictionary<TKey, TVal> : Dictionary<TKey, TVal>, ICyTryGet<TKey, TVal>
+    {
+        public CyDictionary() { }
+        public CyDictionary(IEqualityComparer<TKey> comparer) : base(comparer) { }
+        public CyDictionary(IDictionary<TKey, TVal> items) : base(items) { }
+    }
+
+    public static class CyDictionaryExtensions
+    {
+        /// <summary>Adds value to the list kept under key, making the list on first use.</summary>
+        public static void AddToList<TKey, TVal>(this IDictionary<TKey, List<TVal>> dict, TKey key, TVal value)
+        {
+            List<TVal> list;
+            if (!dict.TryGetValue(key, out list))
+            {
+                list = new List<TVal>();
+                dict[key] = list;
+            }
+            list.Add(value);
+        }
+    }
+
+    /// <summary>Value comparison of two object graphs, remembering the pairs already compared.</summary>
+    public interface ICyValueEquals
+    {
+        bool ValueEquals(object other, CyValueEqualsState state);
+    }
+
+    public class CyValueEqualsState
+    {
+        private readonly HashSet<KeyValuePair<object, object>> m_compared = new HashSet<KeyValuePair<object, object>>();
+
+        /// <summary>False when the pair was already being compared (a cycle counts as equal).</summary>
+        public bool Enter(object a, object b)
+        {
+            return m_compared.Add(new KeyValuePair<object, object>(a, b));
+        }
+    }
+
+    /// <summary>A node of a hyper-graph: its id (0..n-1) and the hyper-edges it is on.</summary>
+    public class CyHGraphNode<N, E>
+    {
+        internal CyHGraphNode(int id, N data)
+        {
+            Id = id;
+            Data = data;
+            Edges = new List<CyHGraphEdge<N, E>>();
+        }
+
+        public int Id { get; private set; }
+        public N Data { get; set; }
+        public List<CyHGraphEdge<N, E>> Edges { get; private set; }
+    }
+
+    /// <summary>A hyper-edge: joins any number of nodes.</summary>
+    public class CyHGraphEdge<N, E>
+    {
+        internal CyHGraphEdge(E data)
+        {
+            Data = data;
+            Nodes = new List<CyHGraphNode<N, E>>();
+        }
+
+        public E Data { get; set; }
+        public List<CyHGraphNode<N, E>> Nodes { get; private set; }
+    }
+
+    public class CyHyperGraph<N, E>
+    {
+        public CyHyperGraph()
+        {
+            Nodes = new List<CyHGraphNode<N, E>>();
+            Edges = new List<CyHGraphEdge<N, E>>();
+        }
+
+        public List<CyHGraphNode<N, E>> Nodes { get; private set; }
+        public List<CyHGraphEdge<N, E>> Edges { get; private set; }
+
+        public CyHGraphNode<N, E> AddNode(N data)
+        {
+            CyHGraphNode<N, E> node = new CyHGraphNode<N, E>(Nodes.Count, data);
+            Nodes.Add(node);
+            return node;
+        }
+
+        public CyHGraphEdge<N, E> AddEdge(E data, params CyHGraphNode<N, E>[] nodes)
+        {
+            CyHGraphEdge<N, E> edge = new CyHGraphEdge<N, E>(data);
+            foreach (CyHGraphNode<N, E> node in nodes)
+            {
+                edge.Nodes.Add(node);
+                node.Edges.Add(edge);
+            }
+            Edges.Add(edge);
+            return edge;
+        }
+    }
+
+    /// <summary>An object whose changes can be undone through its host.</summary>
+    public interface ICyUndoObj
+    {
+        ICyUndoObj UndoInsert(ICyUndoHost host);
+        ICyUndoObj UndoRemove(ICyUndoHost host);
+        ICyUndoObj UndoModify(ICyUndoHost host);
+        ICyUndoObj CopyForUndo();
+        void RemoveFromHost(ICyUndoHost host);
+        int UndoObjId { get; set; }
+        ICyUndoHost UndoHost { get; set; }
+        void SetIsModified();
+    }
+
+    /// <summary>Holds undoable objects and records their changes.</summary>
+    public interface ICyUndoHost
+    {
+        void SetIsModified(ICyUndoObj obj);
+    }
+
+    /// <summary>A host that puts back (UndoInsert) or takes out (UndoRemove) objects of type T.</summary>
+    public interface ICyUndoHost<T> : ICyUndoHost
+    {
+        T UndoInsert(T obj);
+        T UndoRemove(T obj);
+    }
+
+    /// <summary>Data an undo step keeps.</summary>
+    public interface ICyUndoData
+    {
+    }
+
+    /// <summary>The action an undo step performs on its data.</summary>
+    public interface ICyUndoAction<Tdata, Ttag> where Tdata : ICyUndoData
+    {
+    }
+
+    /// <summary>A project, as a marker that refresh tickets and messages can carry.</summary>
+    public interface IBrileVikMarker
+    {
+    }
+
+    /// <summary>A named property value set exported from and imported into an editor.</summary>
+    public class CyPropBag : Dictionary<string, object>
+    {
+    }
+
+    /// <summary>Describes one editable property.</summary>
+    public class CyPropDescriptor
+    {
+        public CyPropDescriptor(string name, Type type)
+        {
+            Name = name;
+            PropertyType = type;
+        }
+
+        public string Name { get; private set; }
+        public Type PropertyType { get; private set; }
+    }
+
+    /// <summary>
+    /// Simulated annealing over a stateful solution: tries random moves, accepts worse ones with
+    /// probability exp(-delta/T), and cools the temperature geometrically.
+    /// </summary>
+    public class CySimAnnealer<MoveType>
+    {
+        private readonly ICySimAnnealStatefulSoln<MoveType> m_soln;
+        private readonly ICyRandom m_random;
+
+        public CySimAnnealer(ICySimAnnealStatefulSoln<MoveType> soln, ICyRandom random)
+        {
+            m_soln = soln;
+            m_random = random;
+            soln.Annealer = this;
+            Temperature = 1.0;
+        }
+
+        public double Temperature { get; private set; }
+
+        public double Run(int moves, double startTemp, double coolRate)
+        {
+            Temperature = startTemp;
+            for (int i = 0; i < moves; i++)
+            {
+                MoveType move = m_soln.GenerateRandomMove((double)i / moves, Temperature);
+                double delta = m_soln.TryMove(move);
+                if (delta <= 0 || m_random.NextDouble() < Math.Exp(-delta / Temperature))
+                {
+                    m_soln.Accept();
+                }
+                else
+                {
+                    m_soln.Reject();
+                }
+                Temperature *= coolRate;
+                m_soln.TemperatureChanged();
+            }
+            return m_soln.Cost();
+        }
+    }
+
+    /// <summary>
+    /// A child process with redirected standard streams: started, written to, read from,
+    /// interrupted and ended by its owner.
+    /// </summary>
+    public class CySpawner
+    {
+        private readonly Process m_proc = new Process();
+
+        public CySpawner(string program, string args, string name)
+        {
+            Name = name;
+            m_proc.StartInfo.FileName = program;
+            m_proc.StartInfo.Arguments = args;
+            m_proc.StartInfo.UseShellExecute = false;
+            m_proc.StartInfo.RedirectStandardInput = true;
+            m_proc.StartInfo.RedirectStandardOutput = true;
+            m_proc.StartInfo.RedirectStandardError = true;
+            m_proc.StartInfo.CreateNoWindow = true;
+        }
+
+        public string Name { get; private set; }
+        public bool HasStarted { get; private set; }
+
+        public bool HasExited
+        {
+            get { return !HasStarted || m_proc.HasExited; }
+        }
+
+        public int ExitCode
+        {
+            get { return m_proc.ExitCode; }
+        }
+
+        public StreamWriter StandardInput { get { return m_proc.StandardInput; } }
+        public StreamReader StandardOutput { get { return m_proc.StandardOutput; } }
+        public StreamReader StandardError { get { return m_proc.StandardError; } }
+
+        /// <summary>Starts the process; logFile, when given, records the command line.</summary>
+        public CyErr Start(string logFile)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(logFile))
+                {
+                    File.AppendAllText(logFile, string.Format("{0} {1}{2}", m_proc.StartInfo.FileName, m_proc.StartInfo.Arguments, Environment.NewLine));
+                }
+                m_proc.Start();
+                HasStarted = true;
+                return CyErr.Ok;
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to start {0} ({1}): {2}", Name, m_proc.StartInfo.FileName, e.Message);
+            }
+        }
+
+        public CyErr Start()
+        {
+            return Start(null);
+        }
+
+        /// <summary>Interrupts the process the way Ctrl+C on its console would: ETX on its input.</summary>
+        public void SendCtrlC()
+        {
+            if (HasStarted && !m_proc.HasExited)
+            {
+                m_proc.StandardInput.Write('\x03');
+                m_proc.StandardInput.Flush();
+            }
+        }
+
+        public void Terminate()
+        {
+            Kill();
+        }
+
+        public void Kill()
+        {
+            try
+            {
+                if (HasStarted && !m_proc.HasExited)
+                {
+                    m_proc.Kill();
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // Already gone.
+            }
+        }
+
+        public bool WaitForExit(int milliseconds)
+        {
+            return m_proc.WaitForExit(milliseconds);
+        }
+    }
+
+    /// <summary>A modal dialog with the project's defaults: centered on its parent, no taskbar entry.</summary>
+    public class CyDialog : Form
+    {
+        public CyDialog()
+        {
+            StartPosition = FormStartPosition.CenterParent;
+            ShowInTaskbar = false;
+            MinimizeBox = false;
+            MaximizeBox = false;
+        }
+    }
+}
+
+namespace NorleNo.CyAutomation
+{
+    /// <summary>Result of an automation call: success, or the failure's message.</summary>
+    public class CyAutoErr
+    {
+        public CyAutoErr(string message)
+        {
+            Message = message;
+        }
+
+        public static readonly CyAutoErr Ok = new CyAutoErr(null);
+
+        public string Message { get; private set; }
+
+        public bool IsOk
+        {
+            get { return Message == null; }
+        }
+    }
+
+    /// <summary>What a document's "save as" needs: the new name and folder.</summary>
+    public class CyAutoFwkSaveAsInfo
+    {
+        public string CanonicalName { get; set; }
+        public string NewName { get; set; }
+        public string Folder { get; set; }
+    }
+
+    /// <summary>An automation proxy of an open document.</summary>
+    public interface ICyAutoFwkDoc
+    {
+        string CanonicalName { get; }
+    }
+}
