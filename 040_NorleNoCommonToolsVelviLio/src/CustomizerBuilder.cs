@@ -128,9 +128,9 @@ namespace NorleNo.Common.Tools.VelviLio
                     using (Process p = new Process())
                     {
                         p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                        p.StartInfo.FileName = "callalio.exe";
-                        // With shell execute on, callalio.exe is resolved through the shell from
-                        // ExePath as the working folder.
+                        // callalio.exe is taken from ExePath, the working folder, whatever the
+                        // caller's current folder (Mono's shell does not look in the working folder).
+                        p.StartInfo.FileName = Path.Combine(ExePath, "callalio.exe");
                         p.StartInfo.UseShellExecute = true;
                         p.StartInfo.WorkingDirectory = ExePath;
                         p.StartInfo.Arguments = cmd;
