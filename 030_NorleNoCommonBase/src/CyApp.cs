@@ -10,19 +10,7 @@ using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 using System.IO;
-using NorleNo.Common.Constants;
 using System.Linq;
-using NorleNo.Common.Base.Utils;
-using NorleNo.Common.Strings;
-using NorleNo.Common.Utils;
-using NorleNo.Common.Messaging.Interface;
-using NorleNo.Common.Messaging.Display;
-using NorleNo.Common.Messaging.Data;
-using NorleNo.Common.Macros;
-using NorleNo.Common.File.Validation;
-using NorleNo.Common.File.Enums;
-using NorleNo.Common.Message;
-using NorleNo.Common.Macros.Mgr;
 using System.Globalization;
 
 namespace NorleNo.Common.Base

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Reflection;
 using System.Collections;
 using System.Runtime.InteropServices;
-using NorleNo.Common.Base.Model;
 using System.Diagnostics;
 using System.Runtime.Serialization;
 

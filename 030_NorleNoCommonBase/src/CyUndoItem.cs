@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using NorleNo.Common.Base.Model;
 
 namespace NorleNo.Common.Base
 {

@@ -496,6 +496,8 @@ namespace NorleNo.Common.Base
 	{
 		Creator__EnableAllDevices,
 		Creator__EnableAllComponents,
+		NoFeatures,
+		AllDevices = Creator__EnableAllDevices,
 	}
 
 	public enum CyArchiveDbgLevel
@@ -747,7 +749,11 @@ namespace NorleNo.Common.Base
 		RWCLR,
 		RWOCLR,
 		RWOSET,
-		RWZCLR
+		RWZCLR,
+		NotAccessable,
+		ReadOnly = R,
+		WriteOnly = W,
+		ReadWrite = RW,
 	}
 
 	public enum CyRfrMgrAction
@@ -818,7 +824,16 @@ namespace NorleNo.Common.Base
 		/// <summary>
 		/// Invalid format
 		/// </summary>
-		NOT_VALID = -1
+		NOT_VALID = -1,
+		// Names other parts use for the same formats.
+		FULL = FILE_LINE_OFFSET, DETAILED = FILE_LINE_OFFSET, MSG_FMT_LONG = FILE_LINE_OFFSET,
+		FileLine = FILE_LINE, Both = FILE_LINE, File_Line_Text_Format = FILE_LINE,
+		File = FILE, UseFile = FILE,
+		AppNameMsg = APPLICATION, BUILD = APPLICATION, COMPONENTS_MSG2_BUILD = APPLICATION, USE_COLON_FORMAT = APPLICATION,
+		UseSummary = PLAIN, SHORT = PLAIN, LOG = PLAIN, NONE = PLAIN, BASIC_TITEM_SPREF = PLAIN, SINGLE_LINE = PLAIN,
+		TEXT = PLAIN, FMT_INFO_CODE = PLAIN, UTIL_INFO_LEVEL = PLAIN, LocalizedWithId = PLAIN, ADVISORY = PLAIN,
+		REPLACE_STS_COMMENT = PLAIN, No_Location_Top_Design_Text = PLAIN, NO_FILE_LINE = PLAIN, PlainMsg = PLAIN,
+		MSG_FMT_PRETTY = PLAIN, Dialog = PLAIN, FMT_FATAL_CODE = PLAIN,
 	}
 
 	public enum CyStsMsgLevel
@@ -863,7 +878,16 @@ namespace NorleNo.Common.Base
 		/// Show me EVERYTHING: Display the main stages of the build process, function calls, their results and the status of the database tables using a verbose format.
 		/// </summary>
 		LEVEL_9,
-		NOT_VALID = -1
+		NOT_VALID = -1,
+		// Names other parts use for the same levels.
+		Error = LEVEL_0, ERROR = LEVEL_0, CM_ERROR = LEVEL_0, CyStsMsgLevel_Error = LEVEL_0, CYMSG_ERROR = LEVEL_0,
+		URGENT = LEVEL_0, High = LEVEL_0, ATTENTION = LEVEL_0, Cml_0 = LEVEL_0,
+		WARNING = LEVEL_1, Warning = LEVEL_1, WRN_FYI = LEVEL_1,
+		NOTICE = LEVEL_3, STANDARD = LEVEL_3, Standard = LEVEL_3, StsMsgLevelNormal = LEVEL_3, INFO = LEVEL_3,
+		INFORMATION = LEVEL_3, Information = LEVEL_3, INFO_LEVEL = LEVEL_3,
+		LvlCustomCodegen = LEVEL_4,
+		DEBUG = LEVEL_9, Debug = LEVEL_9, UI_TEST = LEVEL_9, C_All = LEVEL_9,
+		LEVEL_NONE = NOT_VALID, INF_NONE = NOT_VALID,
 	}
 
 	[Flags]
@@ -907,7 +931,21 @@ namespace NorleNo.Common.Base
 		/// 0x1f combines ERROR through LOG.
 		/// </summary>
 		ALL = 0x1f,
-		NOT_VALID = -1
+		NOT_VALID = -1,
+		/// <summary>Errors, warnings and information.</summary>
+		STD = ERROR | WARNING | INFORMATION,
+		// Names other parts use for the same types.
+		Error = ERROR, Cmt_1 = ERROR, FAILURE_MODAL = ERROR, INTERNAL_ERROR = ERROR, DesignError = ERROR, Throw = ERROR,
+		Warning = WARNING, CM_ST_WARNING = WARNING, BUILD_WARNING = WARNING, BUILD_WARNING_BOLD = WARNING,
+		WARNING_OK_MODAL = WARNING, CAREFUL_TYPE = WARNING, VISUAL_ALERT_TYPE = WARNING, Cmt_2 = WARNING,
+		Information = INFORMATION, Info = INFORMATION, INFO = INFORMATION, CYMSGTYPE_INFORMATION = INFORMATION,
+		Cmt_4 = INFORMATION, Notice = INFORMATION, Normal = INFORMATION, OK = INFORMATION, CYMSGTYPE_OK = INFORMATION,
+		SilentSuccess = INFORMATION, SUMMARY = INFORMATION, BUILD_INFORMATION = INFORMATION, Modal = INFORMATION,
+		Question = INFORMATION, CyStsMsgType_OKCancel = INFORMATION, MSG_PROGRESS = INFORMATION, FITTER = INFORMATION,
+		COMPONENT = INFORMATION, APR = INFORMATION, ONCE = INFORMATION, MULTIPLE = INFORMATION, NO_DECISION = INFORMATION,
+		DebugInfo = DEBUG, DetailedInfo = DEBUG, DETAILS = DEBUG, IN_DEPTH_INFORMATION_TYPE = DEBUG,
+		CM_ST_CONSOLE_OUT = LOG, Cmt_16 = LOG,
+		CM_ST_UNKNOWN = NONE,
 	}
 
 	public enum CyStsMsgVisibilty

@@ -137,12 +137,32 @@ namespace NorleNo.Common.Base
         }
     }
 
-    /// <summary>File operations that report failure as a CyErr.</summary>
+    /// <summary>File operations that report failure as a CyErr instead of throwing.</summary>
     public static class CyFile
     {
+        private static CyErr Fail(Exception e, string what, string path)
+        {
+            return new CyErr(e, "Unable to {0} '{1}': {2}", what, path, e.Message);
+        }
+
         public static bool Exists(string path)
         {
             return File.Exists(path);
+        }
+
+        /// <summary>Whether the file exists; err tells why the check itself failed.</summary>
+        public static bool Exists(string path, out CyErr err)
+        {
+            err = CyErr.Ok;
+            try
+            {
+                return File.Exists(Path.GetFullPath(path));
+            }
+            catch (Exception e)
+            {
+                err = Fail(e, "check", path);
+                return false;
+            }
         }
 
         public static CyErr Delete(string path)
@@ -154,7 +174,7 @@ namespace NorleNo.Common.Base
             }
             catch (Exception e)
             {
-                return new CyErr(e, "Unable to delete '{0}': {1}", path, e.Message);
+                return Fail(e, "delete", path);
             }
         }
 
@@ -163,7 +183,12 @@ namespace NorleNo.Common.Base
             return File.Exists(path) ? Delete(path) : CyErr.Ok;
         }
 
-        public static CyErr Copy(string src, string dst, bool overwrite = false)
+        public static CyErr Copy(string src, string dst)
+        {
+            return Copy(src, dst, false);
+        }
+
+        public static CyErr Copy(string src, string dst, bool overwrite)
         {
             try
             {
@@ -172,7 +197,7 @@ namespace NorleNo.Common.Base
             }
             catch (Exception e)
             {
-                return new CyErr(e, "Unable to copy '{0}' to '{1}': {2}", src, dst, e.Message);
+                return Fail(e, "copy", src);
             }
         }
 
@@ -185,46 +210,81 @@ namespace NorleNo.Common.Base
             }
             catch (Exception e)
             {
-                return new CyErr(e, "Unable to move '{0}' to '{1}': {2}", src, dst, e.Message);
+                return Fail(e, "move", src);
             }
         }
 
-        public static CyErr Create(string path)
+        /// <summary>Opens the file; null, with err set, when it cannot be opened.</summary>
+        public static FileStream Create(string path, FileMode mode, FileAccess access, out CyErr err)
         {
+            err = CyErr.Ok;
             try
             {
-                File.Create(path).Dispose();
-                return CyErr.Ok;
+                return new FileStream(path, mode, access);
             }
             catch (Exception e)
             {
-                return new CyErr(e, "Unable to create '{0}': {1}", path, e.Message);
+                err = Fail(e, "open", path);
+                return null;
             }
         }
 
-        public static DateTime GetLastWriteTimeUtc(string path)
+        public static CyErr GetLastWriteTimeUtc(string path, out DateTime time)
         {
-            return File.GetLastWriteTimeUtc(path);
+            time = DateTime.MinValue;
+            if (!File.Exists(path))
+            {
+                return new CyErr("The file '{0}' does not exist.", path);
+            }
+            time = File.GetLastWriteTimeUtc(path);
+            return CyErr.Ok;
         }
 
-        public static DateTime GetLastWriteTimeLocal(string path)
+        public static CyErr GetLastWriteTimeLocal(string path, out DateTime time)
         {
-            return File.GetLastWriteTime(path);
+            CyErr err = GetLastWriteTimeUtc(path, out time);
+            if (err.IsOk)
+            {
+                time = time.ToLocalTime();
+            }
+            return err;
         }
 
-        /// <summary>A file name (no folder) that holds no invalid characters and is not empty.</summary>
-        public static bool IsValidName(string name)
+        /// <summary>Ok when name is a non-empty file name (no folder) without invalid characters.</summary>
+        public static CyErr IsValidName(string name)
         {
-            return !string.IsNullOrEmpty(name) && name.Trim().Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+            if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
+            {
+                return new CyErr("A file name is required.");
+            }
+            if (name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || name.IndexOfAny(new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }) >= 0)
+            {
+                return new CyErr("'{0}' is not a valid file name.", name);
+            }
+            return CyErr.Ok;
         }
     }
 
-    /// <summary>Directory operations that report failure as a CyErr.</summary>
+    /// <summary>Directory operations that report failure as a CyErr instead of throwing.</summary>
     public static class CyDirectory
     {
         public static bool Exists(string path)
         {
             return Directory.Exists(path);
+        }
+
+        public static bool Exists(string path, out CyErr err)
+        {
+            err = CyErr.Ok;
+            try
+            {
+                return Directory.Exists(Path.GetFullPath(path));
+            }
+            catch (Exception e)
+            {
+                err = new CyErr(e, "Unable to check '{0}': {1}", path, e.Message);
+                return false;
+            }
         }
 
         public static CyErr Delete(string path, bool recursive)
@@ -253,16 +313,17 @@ namespace NorleNo.Common.Base
             }
         }
 
-        /// <summary>The sub-folders of path; empty when it cannot be listed.</summary>
-        public static string[] GetDirectories(string path)
+        public static CyErr GetDirectories(string path, out string[] dirs)
         {
             try
             {
-                return Directory.GetDirectories(path);
+                dirs = Directory.GetDirectories(path);
+                return CyErr.Ok;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return new string[0];
+                dirs = new string[0];
+                return new CyErr(e, "Unable to list '{0}': {1}", path, e.Message);
             }
         }
     }
@@ -288,6 +349,11 @@ namespace NorleNo.Common.Base
         {
             int.TryParse(reader.GetAttribute("X"), NumberStyles.Integer, CultureInfo.InvariantCulture, out X);
             int.TryParse(reader.GetAttribute("Y"), NumberStyles.Integer, CultureInfo.InvariantCulture, out Y);
+        }
+
+        public int GetCoordinate(CyManhattanOrientation orientation)
+        {
+            return orientation == CyManhattanOrientation.HORIZONTAL ? X : Y;
         }
 
         public PointF ToPointF()

@@ -28,6 +28,11 @@ namespace NorleNo.Common.Base
         public CyDictionary() { }
         public CyDictionary(IEqualityComparer<TKey> comparer) : base(comparer) { }
         public CyDictionary(IDictionary<TKey, TVal> items) : base(items) { }
+
+        public void AddOrReplace(TKey key, TVal value)
+        {
+            this[key] = value;
+        }
     }
 
     public static class CyDictionaryExtensions

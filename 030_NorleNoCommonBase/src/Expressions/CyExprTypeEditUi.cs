@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using CyCompDev;
 using NorleNo.Common;
 using NorleNo.Common.Base.Controls;
 

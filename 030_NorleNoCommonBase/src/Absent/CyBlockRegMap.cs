@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+
+namespace NorleNo.Common.Base
+{
+    /// <summary>An addressed element of a block: a register or a memory.</summary>
+    public abstract class CyBlockElement : ICyBlockRegMapVisitable
+    {
+        protected CyBlockElement(string prefix, string name, uint address, uint size, string desc, bool generateInclude)
+        {
+            Name = name;
+            FullName = string.IsNullOrEmpty(prefix) ? name : prefix + "_" + name;
+            Address = address;
+            Size = size;
+            Desc = desc;
+            GenerateInclude = generateInclude;
+        }
+
+        public string Name { get; private set; }
+        public string FullName { get; private set; }
+        public uint Address { get; private set; }
+        public uint Size { get; private set; }
+        public string Desc { get; private set; }
+        public bool GenerateInclude { get; set; }
+
+        public abstract void Visit(ICyBlockRegMapVisitor visitor);
+    }
+
+    /// <summary>A register: its bit width and named bit fields.</summary>
+    public class CyRegister : CyBlockElement
+    {
+        private readonly List<CyRegField> m_fields = new List<CyRegField>();
+
+        public CyRegister(string prefix, string name, uint address, int bitWidth)
+            : this(prefix, name, address, bitWidth, null, null, true)
+        {
+        }
+
+        public CyRegister(string prefix, string name, uint address, int bitWidth, IDictionary<string, CyRegField> fields, string desc, bool generateInclude)
+            : base(prefix, name, address, (uint)((bitWidth + 7) / 8), desc, generateInclude)
+        {
+            BitWidth = bitWidth;
+            if (fields != null)
+            {
+                m_fields.AddRange(fields.Values);
+            }
+        }
+
+        public int BitWidth { get; private set; }
+
+        public IEnumerable<CyRegField> Fields
+        {
+            get { return m_fields; }
+        }
+
+        public int FieldCount
+        {
+            get { return m_fields.Count; }
+        }
+
+        public override void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+
+    /// <summary>A bit field from bit From (high) down to bit To (low), with its named values.</summary>
+    public class CyRegField : ICyBlockRegMapVisitable
+    {
+        private readonly List<CyRegFieldValue> m_values = new List<CyRegFieldValue>();
+
+        public CyRegField(string name, int from, int to, CyRegisterAccess access, IDictionary<string, CyRegFieldValue> values, string desc)
+        {
+            Name = name;
+            From = from;
+            To = to;
+            Access = access;
+            Desc = desc;
+            if (values != null)
+            {
+                m_values.AddRange(values.Values);
+            }
+        }
+
+        public string Name { get; private set; }
+        public int From { get; private set; }
+        public int To { get; private set; }
+        public CyRegisterAccess Access { get; private set; }
+        public string Desc { get; private set; }
+
+        public IEnumerable<CyRegFieldValue> RegFieldValues
+        {
+            get { return m_values; }
+        }
+
+        public int RegFieldValueCount
+        {
+            get { return m_values.Count; }
+        }
+
+        public void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+
+    /// <summary>A named value of a bit field.</summary>
+    public class CyRegFieldValue : ICyBlockRegMapVisitable
+    {
+        public CyRegFieldValue(string name, int value, string desc)
+        {
+            Name = name;
+            Value = value;
+            Desc = desc;
+        }
+
+        public string Name { get; private set; }
+        public int Value { get; private set; }
+        public string Desc { get; private set; }
+
+        public void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+
+    /// <summary>A memory range of a block.</summary>
+    public class CyMemory : CyBlockElement
+    {
+        public CyMemory(string prefix, string name, uint address, uint size, string desc)
+            : base(prefix, name, address, size, desc, true)
+        {
+        }
+
+        public override void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+
+    /// <summary>An instance of a hardware block: its address range, elements and sub-blocks.</summary>
+    public class CyBlockInst : CyBlockElement, ICyBlockContainer
+    {
+        private readonly List<CyBlockElement> m_elements = new List<CyBlockElement>();
+        private readonly List<CyBlockInst> m_blocks = new List<CyBlockInst>();
+
+        public CyBlockInst(string prefix, string name, uint address, uint size, string desc)
+            : base(prefix, name, address, size, desc, true)
+        {
+            Visible = true;
+        }
+
+        public bool Visible { get; set; }
+
+        public IEnumerable<CyBlockElement> Elements
+        {
+            get { return m_elements; }
+        }
+
+        public IEnumerable<CyBlockInst> Blocks
+        {
+            get { return m_blocks; }
+        }
+
+        public void AddElement(CyBlockElement element)
+        {
+            m_elements.Add(element);
+        }
+
+        public CyErr AddSubBlock(CyBlockInst subBlock)
+        {
+            if (m_blocks.Exists(b => b.FullName == subBlock.FullName))
+            {
+                return new CyErr("Block '{0}' already holds '{1}'.", FullName, subBlock.FullName);
+            }
+            m_blocks.Add(subBlock);
+            return CyErr.Ok;
+        }
+
+        public CyBlockElement GetElementByFullName(string fullName)
+        {
+            CyBlockElement found = m_elements.Find(e => e.FullName == fullName);
+            for (int i = 0; found == null && i < m_blocks.Count; i++)
+            {
+                found = m_blocks[i].GetElementByFullName(fullName);
+            }
+            return found;
+        }
+
+        public override void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+
+    /// <summary>The register map of a device: its top-level blocks.</summary>
+    public class CyBlockRegMap : ICyBlockContainer, ICyBlockRegMapVisitable
+    {
+        private readonly List<CyBlockInst> m_blocks = new List<CyBlockInst>();
+
+        public CyBlockRegMap(string name)
+        {
+            FullName = name;
+        }
+
+        public string FullName { get; private set; }
+
+        public IEnumerable<CyBlockInst> Blocks
+        {
+            get { return m_blocks; }
+        }
+
+        public CyErr AddSubBlock(CyBlockInst subBlock)
+        {
+            if (m_blocks.Exists(b => b.FullName == subBlock.FullName))
+            {
+                return new CyErr("The register map already holds '{0}'.", subBlock.FullName);
+            }
+            m_blocks.Add(subBlock);
+            return CyErr.Ok;
+        }
+
+        public CyBlockElement GetElementByFullName(string fullName)
+        {
+            foreach (CyBlockInst block in m_blocks)
+            {
+                CyBlockElement found = block.GetElementByFullName(fullName);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public void Visit(ICyBlockRegMapVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+}
