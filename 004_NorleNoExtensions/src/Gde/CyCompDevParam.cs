@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using NorleNo.Extensions.Common;
 
 namespace NorleNo.Extensions.Gde
 {
