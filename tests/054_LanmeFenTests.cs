@@ -1,8 +1,15 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using LanmeFen;
+using Microsoft.Win32;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Tests
 {
@@ -64,6 +71,122 @@ namespace Tests
             Assert.True(CyRegistration.CanGatherAnonymousInfo(product));
             // registered: the automatic dialog stays away
             Assert.False(WithDialog(() => CyRegistration.AutoDisplayDialog(null, "Tool", "1.0", product, "info", levels), dlg => { }));
+        }
+    }
+
+    /// <summary>
+    /// Usage data goes to a spool under a temporary XDG_DATA_HOME and is uploaded to the
+    /// collection service stand-in, started here on a free local port.
+    /// </summary>
+    [Collection("serial")]
+    public class P054_UsageDataTests : IDisposable
+    {
+        readonly string m_root = Path.Combine(Path.GetTempPath(), "p054_" + Guid.NewGuid().ToString("N"));
+        readonly string m_oldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+        public P054_UsageDataTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(m_root, "data"));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_oldDataHome);
+            if (Directory.Exists(m_root)) Directory.Delete(m_root, true);
+        }
+
+        static bool Listening(int port)
+        {
+            try { using (new TcpClient("localhost", port)) return true; }
+            catch (SocketException) { return false; }
+        }
+
+        [Fact]
+        public void QueuedDataIsSpooledThenUploaded()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string received = Path.Combine(m_root, "received");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataCollectionService.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" http://localhost:" + port + "/ \"" + received + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process server = Process.Start(start))
+            {
+                try
+                {
+                    for (int i = 0; i < 100 && !Listening(port); i++) Thread.Sleep(100);
+                    Environment.SetEnvironmentVariable("CYDATATOOL_SERVICE_URL", "http://localhost:" + port + "/DataCollectionService.asmx");
+
+                    byte[] data = System.Text.Encoding.UTF8.GetBytes("<launch_close_data version=\"3\" />");
+                    Assert.True(GarbeRiaTool.Queue(data, "P054_test"));
+                    string spooled = Directory.GetFiles(GarbeRiaTool.StoragePath).Single();
+                    Assert.StartsWith(GarbeRiaTool.StoragePath, spooled);
+                    Assert.Equal(data, File.ReadAllBytes(spooled));
+
+                    GarbeRiaTool.MonitorHandle monitor = GarbeRiaTool.CreateQueueMonitor();
+                    Assert.True(GarbeRiaTool.StartQueueMonitor(monitor));
+                    GarbeRiaTool.GarbeRiaToolConfigInfo old;
+                    Assert.True(GarbeRiaTool.ConfigureDataTool(monitor,
+                        new GarbeRiaTool.GarbeRiaToolConfigInfoBuilder { MonitorIntervalMS = 100, SendThresholdBytes = 1 }.BuildConfigInfo(), out old));
+                    string uploaded = Path.Combine(received, Path.GetFileName(spooled));
+                    for (int i = 0; i < 100 && File.Exists(spooled); i++) Thread.Sleep(100);
+                    monitor.Stop(1000);
+
+                    Assert.False(File.Exists(spooled));
+                    Assert.Equal(new[] { uploaded }, Directory.GetFiles(received));
+                    Assert.Equal(data, File.ReadAllBytes(uploaded));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("CYDATATOOL_SERVICE_URL", null);
+                    if (!server.HasExited) server.Kill();
+                }
+            }
+        }
+    }
+
+    public class P054_InstalledToolsTests
+    {
+        [Fact]
+        public void ListsVersionsWhoseExeExists()
+        {
+            Guid tool = Guid.NewGuid(), other = Guid.NewGuid();
+            string root = (IntPtr.Size == 8 ? @"SOFTWARE\Wow6432Node" : "SOFTWARE") + @"\Galdenia\InstalledTools";
+            string exe = Path.GetTempFileName();
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\" + tool.ToString("B")))
+                {
+                    foreach (string version in new[] { "3.1", "4.0", "abc" })
+                    {
+                        using (RegistryKey v = key.CreateSubKey(version))
+                        {
+                            v.SetValue("name", "Tool " + version);
+                            v.SetValue("exepath", version == "4.0" ? exe + ".missing" : exe);
+                        }
+                    }
+                }
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\" + other + @"\1.0"))
+                {
+                    key.SetValue("name", "Other");
+                    key.SetValue("exepath", exe);
+                }
+
+                CyInstalledTool found = CyInstalledTools.GetInstalledTools(tool).Single();
+                Assert.Equal("Tool 3.1", found.Name);
+                Assert.Equal(exe, found.ExePath);
+                Assert.Equal(new Version(3, 1), found.Version);
+                Assert.Equal(tool, found.Guid);
+                Assert.Empty(CyInstalledTools.GetInstalledTools(Guid.NewGuid()));
+            }
+            finally
+            {
+                File.Delete(exe);
+                Registry.LocalMachine.DeleteSubKeyTree(root + @"\" + tool.ToString("B"));
+                Registry.LocalMachine.DeleteSubKeyTree(root + @"\" + other);
+            }
         }
     }
 }
