@@ -20,7 +20,7 @@ namespace Tests
         /// Runs action on the registration dialog once it is up, from inside its modal loop.
         /// Returns whether a dialog came up while show ran.
         /// </summary>
-        static bool WithDialog(Action show, Action<Form> action)
+        internal static bool WithDialog(Action show, Action<Form> action)
         {
             bool shown = false;
             using (Timer timer = new Timer { Interval = 100 })
@@ -42,7 +42,7 @@ namespace Tests
             return shown;
         }
 
-        static T Find<T>(Form dlg, string name) where T : Control
+        internal static T Find<T>(Form dlg, string name) where T : Control
         {
             return (T)dlg.Controls.Find(name, true).Single();
         }
@@ -93,6 +93,42 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_oldDataHome);
             if (Directory.Exists(m_root)) Directory.Delete(m_root, true);
+        }
+
+        /// <summary>
+        /// The application's own reporter (030) queues launch data for a registered user, and
+        /// queues nothing while CYDATATOOL_DISABLE is 1.
+        /// </summary>
+        [Fact]
+        public void DisableVariableStopsQueueing()
+        {
+            Guid app = NorleNo.Common.Base.CyApp.UserRegistrationID;
+            string oldDisable = Environment.GetEnvironmentVariable(CyRegistration.ENV_DISABLE_REPORTING);
+            CyRegistration.LevelInfo levels = new CyRegistration.LevelInfo();
+            levels.AddLevel(CyRegistration.ReportingLevel1, "Tool usage", "Basic");
+            try
+            {
+                Assert.True(P054_RegistrationTests.WithDialog(
+                    () => CyRegistration.ForceDisplayDialog(null, "App", "1.0", app, "info", levels),
+                    dlg =>
+                    {
+                        P054_RegistrationTests.Find<TextBox>(dlg, "m_emailTextBox").Text = "user@example.com";
+                        P054_RegistrationTests.Find<Button>(dlg, "m_registerButton").PerformClick();
+                    }));
+
+                Environment.SetEnvironmentVariable(CyRegistration.ENV_DISABLE_REPORTING, "1");
+                new NorleNo.Common.Base.CyLaunchDataReporter().ReportCollectedData();
+                Assert.False(Directory.Exists(GarbeRiaTool.StoragePath) && Directory.GetFiles(GarbeRiaTool.StoragePath).Length > 0);
+
+                Environment.SetEnvironmentVariable(CyRegistration.ENV_DISABLE_REPORTING, null);
+                new NorleNo.Common.Base.CyLaunchDataReporter().ReportCollectedData();
+                Assert.Single(Directory.GetFiles(GarbeRiaTool.StoragePath, "Creator_launchClose_v3.*.dat"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(CyRegistration.ENV_DISABLE_REPORTING, oldDisable);
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Galdenia\Registration\" + app, false);
+            }
         }
 
         static bool Listening(int port)
