@@ -74,6 +74,28 @@ namespace Tests
         }
     }
 
+    [Collection("serial")]
+    public class P054_NeverRegisterTests
+    {
+        [Fact]
+        public void NeverRegisterFlagKeepsAutomaticDialogAway()
+        {
+            Guid product = Guid.NewGuid();
+            Action show = () => CyRegistration.AutoDisplayDialog(null, "Tool", "1.0", product, "info");
+
+            Assert.True(P054_RegistrationTests.WithDialog(show, dlg =>
+            {
+                P054_RegistrationTests.Find<CheckBox>(dlg, "m_neverRegisterCheckBox").Checked = true;
+                P054_RegistrationTests.Find<Button>(dlg, "m_laterButton").PerformClick();
+            }));
+            Assert.True(string.IsNullOrEmpty(CyRegistration.GetUsername(product)));
+            Assert.False(P054_RegistrationTests.WithDialog(show, dlg => { }));
+
+            CyRegistration.SetNeverRegisterFlag(product, false);
+            Assert.True(P054_RegistrationTests.WithDialog(show, dlg => { }));
+        }
+    }
+
     /// <summary>
     /// Usage data goes to a spool under a temporary XDG_DATA_HOME and is uploaded to the
     /// collection service stand-in, started here on a free local port.
