@@ -101,7 +101,23 @@ namespace NorleNo.Toolkit.TableView_v1
         /// <summary>
         /// The width of each cell is automatically adjusted to its contents, not taking the header into account, or the cells fill up the space assigned to the TableView.
         /// </summary>
-        AutoSizeAllCellsExceptHeaderOrFill
+        AutoSizeAllCellsExceptHeaderOrFill,
+        /// <summary>
+        /// The width of each cell is adjusted to the column header alone.
+        /// </summary>
+        AutoSizeToAllHeaders,
+        // Names the component editors use for the modes above.
+        AutoSize = AutoSizeAllCells,
+        Automatic = AutoSizeAllCells,
+        AutoFit = AutoSizeAllCells,
+        AutoSizeToContent = AutoSizeAllCells,
+        AutoSizeToAllRows = AutoSizeAllCells,
+        GrowToAllRows = AutoSizeAllCells,
+        DisplayedCellsHeader = AutoSizeAllCells,
+        ColumnFillMode = Fill,
+        FillRemaining = Fill,
+        AutoFill = Fill,
+        Percent = Fill,
     }
     
     /// <summary>
@@ -116,6 +132,10 @@ namespace NorleNo.Toolkit.TableView_v1
         /// </summary>
         None = 0,
         /// <summary>
+        /// Border is to be drawn on the left.
+        /// </summary>
+        Left = 1,
+        /// <summary>
         /// Border is to be drawn on the right.
         /// </summary>
         Right = 2,
@@ -123,6 +143,16 @@ namespace NorleNo.Toolkit.TableView_v1
         /// Border is to be drawn at the bottom.
         /// </summary>
         Bottom = 4,
+    }
+
+    /// <summary>
+    /// Where a cell's error icon is placed.
+    /// </summary>
+    public enum CyErrorIconAlignment
+    {
+        Left,
+        Right,
+        TopLeft,
     }
 
     /// <summary>
