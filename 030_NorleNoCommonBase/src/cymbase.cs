@@ -905,7 +905,11 @@ namespace NorleNo.Common.Base
 		/// 191 is the sum of the flags 1, 2, 4, 8, 16, 32 and 128. It leaves out BGE_MGMT (64),
 		/// which would make the full set 255.
 		/// </summary>
-		All = 191
+		All = 191,
+		// Names other parts use for the same reasons.
+		AUTO_DEVICE_SELECTOR = AutoDevSel,
+		Reanalyzed = PinGuidance,
+		SIMPLE_MSGS = GDE,
 	}
 
 	public enum CyStsMsgStatus

@@ -24,6 +24,19 @@ namespace NorleNo.Common.Base
         public readonly string File;
         public readonly int Line;
         public readonly int Column;
+        /// <summary>The editor view and the item in it a location names, with a name to show.</summary>
+        public readonly string View;
+        public readonly string Item;
+        public readonly string DisplayName;
+
+        /// <summary>No location.</summary>
+        public CyDocLoc() : this(null, 0, 0)
+        {
+        }
+
+        public CyDocLoc(string file) : this(file, 0, 0)
+        {
+        }
 
         public CyDocLoc(string file, int line, int column)
         {
@@ -32,9 +45,17 @@ namespace NorleNo.Common.Base
             Column = column;
         }
 
-        public static CyDocLoc CreateFileEditorDocLoc(string file, int line, int column)
+        public CyDocLoc(string file, string view, string item, string displayName) : this(file, 0, 0)
         {
-            return new CyDocLoc(file, line, column);
+            View = view;
+            Item = item;
+            DisplayName = displayName;
+        }
+
+        /// <summary>A place in a text file; the 0-based location becomes 1-based (unknown stays 0).</summary>
+        public static CyDocLoc CreateFileEditorDocLoc(CyFileLocation0 loc)
+        {
+            return new CyDocLoc(loc.File, Math.Max(0, loc.Line + 1), Math.Max(0, loc.Column + 1));
         }
 
         public static CyDocLoc FromUri(Uri uri)
@@ -46,7 +67,7 @@ namespace NorleNo.Common.Base
         {
             if (Line <= 0)
             {
-                return File;
+                return DisplayName ?? File;
             }
             return Column > 0 ? string.Format("{0}({1},{2})", File, Line, Column) : string.Format("{0}({1})", File, Line);
         }
@@ -77,6 +98,25 @@ namespace NorleNo.Common.Base
                     }
                 }
             }
+        }
+
+        /// <summary>A copy, e.g. of a notice moved to another set.</summary>
+        public CyStsMsg(CyStsMsg src)
+            : this(src.MsgModule, src.MsgId, src.MsgSummary, src.MsgText, src.MsgDesc, src.Level, src.MsgType, src.Result, src.Locations)
+        {
+            ProjectID = src.ProjectID;
+            Agent = src.Agent;
+        }
+
+        /// <summary>The project a notice concerns, if any.</summary>
+        public Guid? ProjectID { get; set; }
+
+        /// <summary>Whoever issued a notice; notices are purged per agent.</summary>
+        public object Agent { get; set; }
+
+        public CyDocLoc Location
+        {
+            get { return Locations.Count > 0 ? Locations[0] : null; }
         }
 
         public string MsgModule { get; private set; }
@@ -163,10 +203,28 @@ namespace NorleNo.Common.Base
     public class CyStsMsgDispCon : CyStsMsgDisp
     {
         private readonly bool m_doAssert;
+        private readonly bool m_showNotices;
 
-        public CyStsMsgDispCon(bool doAssert)
+        public CyStsMsgDispCon(bool doAssert) : this(doAssert, false)
+        {
+        }
+
+        /// <summary>showNotices: notices the manager publishes are written too.</summary>
+        public CyStsMsgDispCon(bool doAssert, bool showNotices)
         {
             m_doAssert = doAssert;
+            m_showNotices = showNotices;
+        }
+
+        public override void UpdateNotices(IEnumerable<CyStsMsg> add, IEnumerable<CyStsMsg> remove)
+        {
+            if (m_showNotices && add != null)
+            {
+                foreach (CyStsMsg msg in add)
+                {
+                    Console.Out.WriteLine(msg.ToString());
+                }
+            }
         }
 
         public override CyDialogResult DisplayMsg(CyStsMsgMgr msgMgr, string module, CyStsMsg msg, string msgSummary, string msgDesc)
@@ -298,6 +356,187 @@ namespace NorleNo.Common.Base
         }
     }
 
+    /// <summary>Writes the notices published on one manager as messages of another.</summary>
+    public class CyStsMsgNoticeSerializer : CyStsMsgDisp
+    {
+        private readonly CyStsMsgMgr m_target;
+
+        public CyStsMsgNoticeSerializer(CyStsMsgMgr target)
+        {
+            m_target = target;
+        }
+
+        public override CyDialogResult DisplayMsg(CyStsMsgMgr msgMgr, string module, CyStsMsg msg, string msgSummary, string msgDesc)
+        {
+            return DefaultResult(msg.Result);
+        }
+
+        public override void Write(string msg, CyStsMsgLevel level)
+        {
+        }
+
+        public override void UpdateNotices(IEnumerable<CyStsMsg> add, IEnumerable<CyStsMsg> remove)
+        {
+            if (add != null)
+            {
+                foreach (CyStsMsg msg in add)
+                {
+                    m_target.ShowMsg(msg.MsgModule, msg.MsgId, msg.MsgSummary, msg.MsgText, msg.MsgDesc, null, msg.Level, msg.MsgType, msg.Result, msg.Location);
+                }
+            }
+        }
+    }
+
+    /// <summary>Names of notice reasons that some parts use.</summary>
+    public static class CyStsMsgNoticeReasons
+    {
+        public const CyStsMsgNoticeReason EditComponent = CyStsMsgNoticeReason.GDE;
+        public const CyStsMsgNoticeReason TECH_MAP = CyStsMsgNoticeReason.Build;
+    }
+
+    /// <summary>
+    /// Shows and retracts the notices of one manager's sets: Display hands the notices published
+    /// for a reason to the displays, RetractAll takes them back.
+    /// </summary>
+    public class CyStsMsgNoticeMgr
+    {
+        private readonly CyStsMsgMgr m_mgr;
+        private readonly Dictionary<CyStsMsgNoticeReason, List<CyStsMsg>> m_shown = new Dictionary<CyStsMsgNoticeReason, List<CyStsMsg>>();
+        private readonly List<CyStsMsgNoticeSet> m_sets = new List<CyStsMsgNoticeSet>();
+
+        internal CyStsMsgNoticeMgr(CyStsMsgMgr mgr)
+        {
+            m_mgr = mgr;
+        }
+
+        internal void Register(CyStsMsgNoticeSet set)
+        {
+            lock (m_sets) { if (!m_sets.Contains(set)) m_sets.Add(set); }
+        }
+
+        internal void Unregister(CyStsMsgNoticeSet set)
+        {
+            lock (m_sets) { m_sets.Remove(set); }
+        }
+
+        /// <summary>Shows the published notices of every set for every reason.</summary>
+        public void Display()
+        {
+            Display(CyStsMsgNoticeReason.All | CyStsMsgNoticeReason.BGE_MGMT, false);
+        }
+
+        public void Display(CyStsMsgNoticeReason reason)
+        {
+            Display(reason, false);
+        }
+
+        /// <summary>Replaces the shown notices of reason by those now published; focus brings the displays forward.</summary>
+        public void Display(CyStsMsgNoticeReason reason, bool focus)
+        {
+            List<CyStsMsg> add = new List<CyStsMsg>();
+            List<CyStsMsgNoticeSet> sets;
+            lock (m_sets) { sets = new List<CyStsMsgNoticeSet>(m_sets); }
+            foreach (CyStsMsgNoticeSet set in sets)
+            {
+                if ((set.PublishedReason & reason) != 0)
+                {
+                    add.AddRange(set.Published);
+                }
+            }
+            List<CyStsMsg> remove = Take(reason);
+            lock (m_shown) { m_shown[reason] = add; }
+            m_mgr.UpdateNotices(add, remove, focus);
+        }
+
+        public void RetractAll(CyStsMsgNoticeReason reason)
+        {
+            m_mgr.UpdateNotices(new CyStsMsg[0], Take(reason), false);
+        }
+
+        private List<CyStsMsg> Take(CyStsMsgNoticeReason reason)
+        {
+            lock (m_shown)
+            {
+                List<CyStsMsg> old;
+                if (m_shown.TryGetValue(reason, out old))
+                {
+                    m_shown.Remove(reason);
+                    return old;
+                }
+                return new List<CyStsMsg>();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A set of notices (lasting messages, e.g. design problems) that its owner fills, publishes
+    /// for a reason, and purges when they no longer hold.
+    /// </summary>
+    public class CyStsMsgNoticeSet : IDisposable
+    {
+        private readonly List<CyStsMsg> m_msgs = new List<CyStsMsg>();
+
+        public CyStsMsgNoticeSet(CyStsMsgMgr msgMgr)
+        {
+            MsgMgr = msgMgr;
+            Published = new List<CyStsMsg>();
+            msgMgr.NoticeMgr.Register(this);
+        }
+
+        public CyStsMsgMgr MsgMgr { get; private set; }
+
+        public CyStsMsgNoticeMgr NoticeMgr
+        {
+            get { return MsgMgr.NoticeMgr; }
+        }
+
+        public IEnumerable<CyStsMsg> Msgs
+        {
+            get { lock (m_msgs) { return new List<CyStsMsg>(m_msgs); } }
+        }
+
+        internal List<CyStsMsg> Published { get; private set; }
+        internal CyStsMsgNoticeReason PublishedReason { get; private set; }
+
+        public void Insert(CyStsMsg msg)
+        {
+            lock (m_msgs) { m_msgs.Add(msg); }
+        }
+
+        /// <summary>Makes the current notices the ones shown for reason.</summary>
+        public void Publish(CyStsMsgNoticeReason reason)
+        {
+            lock (m_msgs) { Published = new List<CyStsMsg>(m_msgs); }
+            PublishedReason = reason;
+            NoticeMgr.Display(reason, false);
+        }
+
+        public void Publish()
+        {
+            Publish(PublishedReason == 0 ? CyStsMsgNoticeReason.All : PublishedReason);
+        }
+
+        /// <summary>Removes the notices that match every criterion given (null matches all).</summary>
+        public void Purge(Guid? projectID = null, object agent = null, IEnumerable<CyDocLoc> locs = null)
+        {
+            lock (m_msgs)
+            {
+                m_msgs.RemoveAll(m => (projectID == null || m.ProjectID == projectID) && (agent == null || Equals(m.Agent, agent)) &&
+                    (locs == null || new List<CyDocLoc>(locs).Exists(l => m.Locations.Contains(l))));
+            }
+        }
+
+        public void PurgeAllExcept(object agent)
+        {
+            lock (m_msgs) { m_msgs.RemoveAll(m => !Equals(m.Agent, agent)); }
+        }
+
+        public void Dispose()
+        {
+            NoticeMgr.Unregister(this);
+        }
+    }
+
     /// <summary>Passes every message (and, if asked, every write) on to another manager.</summary>
     public class CyStsMsgDispMgrLink : CyStsMsgDisp
     {
@@ -342,6 +581,103 @@ namespace NorleNo.Common.Base
             Level = level;
             TypeMask = typeMask;
             IsConsole = isConsole;
+            NoticeMgr = new CyStsMsgNoticeMgr(this);
+        }
+
+        public CyStsMsgMgr(CyStsMsgLevel level, CyStsMsgType typeMask) : this(level, typeMask, true)
+        {
+        }
+
+        public CyStsMsgNoticeMgr NoticeMgr { get; private set; }
+
+        /// <summary>Whether the run asks for detailed logging.</summary>
+        public bool VerboseLogging { get; set; }
+
+        public void AddUnattenedDisplay(ICyStsMsgDisp display)
+        {
+            AddUnattenedDisplay(new ICyStsMsgDisp[] { display });
+        }
+
+        internal void UpdateNotices(IEnumerable<CyStsMsg> add, IEnumerable<CyStsMsg> remove, bool focus)
+        {
+            foreach (ICyStsMsgDisp disp in AllDisplays())
+            {
+                disp.UpdateNotices(add, remove);
+                if (focus)
+                {
+                    disp.FocusDisplay();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes a notice of set (not shown until the set is published).
+        /// </summary>
+        public CyStsMsg ShowNotice(CyStsMsgNoticeSet set, Guid? projectID, string module, string id, string msgText, string msgDesc,
+            IEnumerable<CyDocLoc> locs, object agent, CyStsMsgLevel level, CyStsMsgType type)
+        {
+            CyStsMsg msg = new CyStsMsg(module, id, msgText, msgText, msgDesc, level, type, CyStsMsgResult.OK, locs);
+            msg.ProjectID = projectID;
+            msg.Agent = agent;
+            if (set != null)
+            {
+                set.Insert(msg);
+            }
+            return msg;
+        }
+
+        private class CyArbitration : IDisposable
+        {
+            public CyStsMsgMgr Mgr;
+            public CyMessageArbitrationOption Option;
+            public string MessageId;
+            public int Count;
+
+            public bool Matches(CyStsMsg msg)
+            {
+                return MessageId == msg.MsgId || MessageId == msg.MsgModule + "." + msg.MsgId;
+            }
+
+            public void Dispose()
+            {
+                lock (Mgr.m_arbitrations) { Mgr.m_arbitrations.Remove(this); }
+                bool expected = Option == CyMessageArbitrationOption.ExpectOne || Option == CyMessageArbitrationOption.ExpectAtLeastOne;
+                if (expected && Count == 0 && Mgr.m_expectedNotReceived != null)
+                {
+                    Mgr.m_expectedNotReceived(MessageId);
+                }
+            }
+        }
+
+        private readonly List<CyArbitration> m_arbitrations = new List<CyArbitration>();
+
+        /// <summary>
+        /// Declares a message ("module.id" or "id") as allowed or expected until the returned
+        /// object is disposed; an expected message that never came is then reported.
+        /// </summary>
+        public IDisposable MessageArbitration(CyMessageArbitrationOption option, string messageId)
+        {
+            CyArbitration arb = new CyArbitration { Mgr = this, Option = option, MessageId = messageId };
+            lock (m_arbitrations) { m_arbitrations.Add(arb); }
+            return arb;
+        }
+
+        /// <summary>True when an arbitration allows msg (the first time for the "one" options).</summary>
+        private bool IsArbitrated(CyStsMsg msg)
+        {
+            lock (m_arbitrations)
+            {
+                foreach (CyArbitration arb in m_arbitrations)
+                {
+                    if (arb.Matches(msg))
+                    {
+                        arb.Count++;
+                        bool one = arb.Option == CyMessageArbitrationOption.AllowOne || arb.Option == CyMessageArbitrationOption.ExpectOne;
+                        return !one || arb.Count == 1;
+                    }
+                }
+            }
+            return false;
         }
 
         public CyStsMsgLevel Level { get; set; }
@@ -501,7 +837,7 @@ namespace NorleNo.Common.Base
         internal CyStsMsgDisp.CyDialogResult Dispatch(string module, CyStsMsg msg, string shownSummary, string msgDesc)
         {
             Count(msg.MsgType);
-            if (m_unknownReceived != null)
+            if (m_unknownReceived != null && !IsArbitrated(msg))
             {
                 m_unknownReceived(msg);
             }
