@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using NorleNo.Common.Base;
-using NorleNo.Common.ComponentBase;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 

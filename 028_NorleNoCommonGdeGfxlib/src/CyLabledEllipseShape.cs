@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.ComponentBase;
 using System.Runtime.InteropServices;
 
 

@@ -1,0 +1,915 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.GdeGfxlib
+{
+    /// <summary>
+    /// Base of every shape on a CyCanvas. A shape keeps its outline in m_gpath (world
+    /// coordinates), caches its edit, display and hit-test bounds, carries five styles (normal,
+    /// selected, active, editing, disabled) and its status, and is changed through the
+    /// pvt_SingleXXX operations. An edit session (EditStart .. EditCommit or EditCancel) records
+    /// moves, scales and rotations as a preview and applies them only on commit.
+    /// </summary>
+    [CyTypeMapper]
+    [Guid("3999E0E7-399A-4227-B3F3-9AF6751F44E2")]
+    [CySerializable(Version = 1)]
+    public abstract class CyShape : IDisposable, IComparable<CyShape>
+    {
+        /// <summary>Width of the shadow drawn around a selected shape.</summary>
+        private const float SelectionShadowWidth = 4f;
+
+        [CyNonSerializable]
+        protected GraphicsPath m_gpath;
+
+        private CyStyle m_styleNormal;
+        private CyStyle m_styleSelected;
+        private CyStyle m_styleActive;
+        private CyStyle m_styleEditing;
+        private CyStyle m_styleDisabled;
+
+        private bool m_visible = true;
+        private bool m_enabled = true;
+        private bool m_selectable = true;
+        private bool m_editable = true;
+        private bool m_backgroundInteractive;
+        private string m_toolTipText;
+
+        [CyNonSerializable] private object m_tag;
+        [CyNonSerializable] private bool m_selected;
+        [CyNonSerializable] private bool m_active;
+        [CyNonSerializable] private bool m_editing;
+        [CyNonSerializable] private CyLayer m_layer;
+        [CyNonSerializable] private int m_zorder = -1;
+        [CyNonSerializable] private CyShape m_parent;
+        [CyNonSerializable] private RectangleF m_editBounds;
+        [CyNonSerializable] private RectangleF m_maxDisplayBounds;
+        [CyNonSerializable] private RectangleF m_maxHitTestBounds;
+        [CyNonSerializable] private List<EditOp> m_editOps;
+        [CyNonSerializable] private RectangleF m_editRefreshBounds;
+        [CyNonSerializable] private string m_substitutedFonts;
+        [CyNonSerializable] private string m_replaceFont;
+        [CyNonSerializable] internal CyQuadTreeStatus m_quadTreeStatus;
+
+        [field: CyNonSerializable] public event EventHandler ShapeChanged;
+        [field: CyNonSerializable] public event EventHandler VisibleChanged;
+        [field: CyNonSerializable] public event EventHandler EnabledChanged;
+        [field: CyNonSerializable] public event EventHandler MouseEnter;
+        [field: CyNonSerializable] public event EventHandler MouseLeave;
+        [field: CyNonSerializable] public event EventHandler MouseHover;
+        [field: CyNonSerializable] public event MouseEventHandler MouseMove;
+        [field: CyNonSerializable] public event MouseEventHandler MouseDown;
+        [field: CyNonSerializable] public event MouseEventHandler MouseUp;
+        [field: CyNonSerializable] public event MouseEventHandler MouseClick;
+        [field: CyNonSerializable] public event MouseEventHandler MouseDoubleClick;
+        [field: CyNonSerializable] public event EventHandler Click;
+        [field: CyNonSerializable] public event EventHandler DoubleClick;
+        [field: CyNonSerializable] public event KeyEventHandler KeyDown;
+        [field: CyNonSerializable] public event KeyPressEventHandler KeyPress;
+        [field: CyNonSerializable] public event KeyEventHandler KeyUp;
+
+        #region Construction
+        protected CyShape(CyArchiver ar)
+        {
+        }
+
+        protected CyShape()
+        {
+            m_styleNormal = new CyStyle(new CyPen(Color.Black, 1f), null);
+            m_styleSelected = new CyStyle(new CyPen(Color.Blue, 1f), null);
+            m_styleActive = new CyStyle(new CyPen(Color.DarkBlue, 1f), null);
+            m_styleEditing = new CyStyle(new CyPen(Color.Gray, 1f), null);
+            m_styleDisabled = new CyStyle(new CyPen(Color.DarkGray, 1f), null);
+        }
+
+        protected CyShape(CyShape src, ICyCloneHelper helper)
+        {
+            helper.AddToMap(src, this);
+            m_gpath = (src.m_gpath == null) ? null : (GraphicsPath)src.m_gpath.Clone();
+            m_styleNormal = src.m_styleNormal;
+            m_styleSelected = src.m_styleSelected;
+            m_styleActive = src.m_styleActive;
+            m_styleEditing = src.m_styleEditing;
+            m_styleDisabled = src.m_styleDisabled;
+            m_visible = src.m_visible;
+            m_enabled = src.m_enabled;
+            m_selectable = src.m_selectable;
+            m_editable = src.m_editable;
+            m_backgroundInteractive = src.m_backgroundInteractive;
+            m_toolTipText = src.m_toolTipText;
+            m_editBounds = src.m_editBounds;
+            m_maxDisplayBounds = src.m_maxDisplayBounds;
+            m_maxHitTestBounds = src.m_maxHitTestBounds;
+        }
+        #endregion
+
+        #region Placement
+        public CyLayer Layer { get { return m_layer; } }
+
+        /// <summary>The canvas of the shape's layer, or of its composite parent.</summary>
+        public CyCanvas Canvas
+        {
+            get
+            {
+                if (m_layer != null)
+                {
+                    return m_layer.Canvas;
+                }
+                return (m_parent != null) ? m_parent.Canvas : null;
+            }
+        }
+
+        public bool IsOnCanvas { get { return Canvas != null; } }
+
+        /// <summary>The composite shape this shape belongs to, or null for a shape on a layer.</summary>
+        public CyShape Parent
+        {
+            get { return m_parent; }
+            internal set { m_parent = value; }
+        }
+
+        public int Zorder { get { return m_zorder; } }
+
+        internal void pvt_SetZorder(int zorder)
+        {
+            m_zorder = zorder;
+        }
+
+        public void ClearZorder()
+        {
+            m_zorder = -1;
+            pvt_InformClearZorder();
+        }
+
+        public virtual void pvt_InformClearZorder()
+        {
+        }
+
+        public virtual void pvt_SetLayer(CyLayer layer, bool propogateToPeon)
+        {
+            m_layer = layer;
+        }
+        #endregion
+
+        #region Status
+        public bool Selected { get { return m_selected; } }
+
+        internal bool pvt_Selected
+        {
+            set
+            {
+                if (m_selected != value)
+                {
+                    m_selected = value;
+                    pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.SELECTED));
+                }
+            }
+        }
+
+        public bool Active { get { return m_active; } }
+
+        internal bool pvt_Active
+        {
+            set
+            {
+                if (m_active != value)
+                {
+                    m_active = value;
+                    pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.ACTIVE));
+                }
+            }
+        }
+
+        public bool Editing { get { return m_editing; } }
+
+        public bool Visible
+        {
+            get { return m_visible; }
+            set
+            {
+                if (m_visible != value)
+                {
+                    m_visible = value;
+                    Invalidate();
+                    if (VisibleChanged != null) VisibleChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public bool Enabled
+        {
+            get { return m_enabled; }
+            set
+            {
+                if (m_enabled != value)
+                {
+                    m_enabled = value;
+                    Invalidate();
+                    if (EnabledChanged != null) EnabledChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public bool Selectable
+        {
+            get { return m_selectable; }
+            set
+            {
+                m_selectable = value;
+                pvt_InformSelectable(value);
+            }
+        }
+
+        public bool Editable
+        {
+            get { return m_editable; }
+            set
+            {
+                m_editable = value;
+                pvt_InformEditable(value);
+            }
+        }
+
+        public object Tag
+        {
+            get { return m_tag; }
+            set
+            {
+                m_tag = value;
+                pvt_InformTag(value);
+            }
+        }
+
+        /// <summary>A shape on the background layer answers hit-tests only when this is set.</summary>
+        public bool BackgroundInteractive
+        {
+            get { return m_backgroundInteractive; }
+            set { m_backgroundInteractive = value; }
+        }
+
+        public virtual string ToolTipText
+        {
+            get { return m_toolTipText; }
+            set { m_toolTipText = value; }
+        }
+
+        /// <summary>A font family that was asked for on load and is not installed.</summary>
+        public string SubstitutedFonts
+        {
+            get { return m_substitutedFonts; }
+            set { m_substitutedFonts = value; }
+        }
+
+        /// <summary>The family used in place of SubstitutedFonts.</summary>
+        public string ReplaceFont
+        {
+            get { return m_replaceFont; }
+            set { m_replaceFont = value; }
+        }
+
+        protected virtual void pvt_InformSelectable(bool value)
+        {
+        }
+
+        protected virtual void pvt_InformEditable(bool value)
+        {
+        }
+
+        protected virtual void pvt_InformTag(object newTag)
+        {
+        }
+
+        public virtual void pvt_OnStatusChanged(CyStatusChangedEventArgs e)
+        {
+            Invalidate();
+        }
+
+        public virtual void UpdateFromPreferences()
+        {
+        }
+
+        public virtual void AssertValid()
+        {
+            Debug.Assert(m_layer == null || CyLayer.IsConsistentZorder(this), "shape z-order does not match its layer");
+        }
+
+        public virtual string UserFriendlyIdentification
+        {
+            get { return GetType().Name; }
+        }
+        #endregion
+
+        #region Styles
+        public CyStyle StyleNormal
+        {
+            get { return m_styleNormal; }
+            set { m_styleNormal = value; Invalidate(); }
+        }
+
+        public CyStyle StyleSelected
+        {
+            get { return m_styleSelected; }
+            set { m_styleSelected = value; Invalidate(); }
+        }
+
+        public CyStyle StyleActive
+        {
+            get { return m_styleActive; }
+            set { m_styleActive = value; Invalidate(); }
+        }
+
+        public CyStyle StyleEditing
+        {
+            get { return m_styleEditing; }
+            set { m_styleEditing = value; Invalidate(); }
+        }
+
+        public CyStyle StyleDisabled
+        {
+            get { return m_styleDisabled; }
+            set { m_styleDisabled = value; Invalidate(); }
+        }
+
+        /// <summary>Sets all five styles; bounds are recalculated because outline widths may differ.</summary>
+        public void SetAllStyles(CyStyle active, CyStyle disabled, CyStyle editing, CyStyle normal, CyStyle selected, bool refresh)
+        {
+            m_styleActive = active;
+            m_styleDisabled = disabled;
+            m_styleEditing = editing;
+            m_styleNormal = normal;
+            m_styleSelected = selected;
+            if (refresh)
+            {
+                pvt_SetBoundsAndRefresh();
+            }
+        }
+
+        /// <summary>The style for the current status: disabled, editing, active, selected, normal.</summary>
+        protected virtual CyStyle GetCurrentStyle()
+        {
+            CyStyle style;
+            if (!Enabled) style = m_styleDisabled;
+            else if (Editing) style = m_styleEditing;
+            else if (Active) style = m_styleActive;
+            else if (Selected) style = m_styleSelected;
+            else style = m_styleNormal;
+            return style ?? m_styleNormal ?? CyGfxMethods.DefaultStyle;
+        }
+
+        internal CyStyle pvt_CurrentStyle
+        {
+            get { return GetCurrentStyle(); }
+        }
+        #endregion
+
+        #region Bounds
+        public GraphicsPath GPath { get { return m_gpath; } }
+
+        public RectangleF EditBounds { get { return m_editBounds; } }
+
+        public RectangleF MaxDisplayBounds { get { return m_maxDisplayBounds; } }
+
+        public RectangleF MaxHitTestBounds { get { return m_maxHitTestBounds; } }
+
+        public virtual RectangleF AlignBounds { get { return EditBounds; } }
+
+        public virtual PointF Location { get { return EditBounds.Location; } }
+
+        public virtual PointF Center
+        {
+            get
+            {
+                RectangleF r = EditBounds;
+                return new PointF(r.X + r.Width / 2, r.Y + r.Height / 2);
+            }
+        }
+
+        public virtual RectangleF pvt_CalcEditBounds()
+        {
+            return (m_gpath == null) ? RectangleF.Empty : CalcEditBoundsFromGPath(m_gpath);
+        }
+
+        public virtual RectangleF pvt_CalcDisplayBounds(CyStyle style)
+        {
+            return (m_gpath == null) ? RectangleF.Empty : CalcMaxDisplayBoundsFromGPath(m_gpath, style);
+        }
+
+        /// <summary>The union of the display bounds under every style, plus the selection shadow.</summary>
+        public virtual RectangleF pvt_CalcMaxDisplayBounds()
+        {
+            RectangleF bounds = RectangleF.Empty;
+            foreach (CyStyle style in new CyStyle[] { m_styleNormal, m_styleSelected, m_styleActive, m_styleEditing, m_styleDisabled })
+            {
+                bounds = Union(bounds, pvt_CalcDisplayBounds(style));
+            }
+            if (!bounds.IsEmpty)
+            {
+                bounds.Inflate(SelectionShadowWidth, SelectionShadowWidth);
+            }
+            return bounds;
+        }
+
+        public virtual RectangleF pvt_CalcMaxHitTestBounds()
+        {
+            return m_maxDisplayBounds;
+        }
+
+        public static RectangleF CalcEditBoundsFromGPath(GraphicsPath path)
+        {
+            return (path == null || path.PointCount == 0) ? RectangleF.Empty : path.GetBounds();
+        }
+
+        /// <summary>The path's bounds grown by the style's whole outline width (joins can stick out).</summary>
+        public static RectangleF CalcMaxDisplayBoundsFromGPath(GraphicsPath path, CyStyle style)
+        {
+            if (path == null || path.PointCount == 0)
+            {
+                return RectangleF.Empty;
+            }
+            RectangleF bounds = path.GetBounds();
+            float outline = (style == null) ? 1f : Math.Max(style.OutlineWidth, 1f);
+            bounds.Inflate(outline, outline);
+            return bounds;
+        }
+
+        public static RectangleF UnionMaxDisplayBounds(IEnumerable<CyShape> shapes)
+        {
+            RectangleF bounds = RectangleF.Empty;
+            foreach (CyShape shape in shapes)
+            {
+                bounds = Union(bounds, shape.MaxDisplayBounds);
+            }
+            return bounds;
+        }
+
+        internal static RectangleF Union(RectangleF a, RectangleF b)
+        {
+            if (a.IsEmpty) return b;
+            if (b.IsEmpty) return a;
+            return RectangleF.Union(a, b);
+        }
+
+        /// <summary>
+        /// Recalculates the cached bounds, moves the shape within its layer's quad tree when its
+        /// hit-test bounds changed, lets a composite parent recalculate, and repaints old and new
+        /// areas.
+        /// </summary>
+        public void pvt_SetBoundsAndRefresh()
+        {
+            RectangleF oldDisplay = m_maxDisplayBounds;
+            RectangleF oldHit = m_maxHitTestBounds;
+            m_editBounds = pvt_CalcEditBounds();
+            m_maxDisplayBounds = pvt_CalcMaxDisplayBounds();
+            m_maxHitTestBounds = pvt_CalcMaxHitTestBounds();
+            if (m_layer != null && oldHit != m_maxHitTestBounds &&
+                m_quadTreeStatus != CyQuadTreeStatus.ADDING_TO_TREE && m_quadTreeStatus != CyQuadTreeStatus.MOVING_IN_TREE &&
+                m_layer.pvt_FoundInTree(this))
+            {
+                m_layer.pvt_UpdateInTree(this, oldHit);
+            }
+            if (m_parent != null)
+            {
+                m_parent.pvt_SetBoundsAndRefresh();
+            }
+            Invalidate(oldDisplay);
+            Invalidate(m_maxDisplayBounds);
+        }
+
+        /// <summary>Repaints the shape where it is and where the matrix would take it.</summary>
+        public void pvt_Refresh(Matrix m)
+        {
+            Invalidate(m_maxDisplayBounds);
+            Invalidate(CyGfxMethods.ApplyTransform(m, m_maxDisplayBounds));
+        }
+
+        /// <summary>Repaints the area of the edit preview, both its last and its current place.</summary>
+        public void pvt_RefreshForMoveEdit()
+        {
+            Invalidate(m_editRefreshBounds);
+            using (Matrix m = EditMatrix)
+            {
+                m_editRefreshBounds = CyGfxMethods.ApplyTransform(m, m_maxDisplayBounds);
+            }
+            Invalidate(m_editRefreshBounds);
+            Invalidate(m_maxDisplayBounds);
+        }
+
+        public void Invalidate()
+        {
+            Invalidate(m_maxDisplayBounds);
+        }
+
+        private void Invalidate(RectangleF worldBounds)
+        {
+            CyCanvas canvas = Canvas;
+            if (canvas != null && !worldBounds.IsEmpty)
+            {
+                canvas.Invalidate(CyGfxMethods.ExpandForRefresh(canvas.WorldToClient(worldBounds)));
+            }
+        }
+        #endregion
+
+        #region Hit testing
+        /// <summary>
+        /// Inside a closed or filled outline, or within a few units of the outline.
+        /// </summary>
+        public virtual bool IsHitting(PointF pt_world)
+        {
+            if (!m_maxHitTestBounds.Contains(pt_world))
+            {
+                return false;
+            }
+            if (m_gpath == null || m_gpath.PointCount == 0)
+            {
+                return m_editBounds.Contains(pt_world);
+            }
+            CyStyle style = GetCurrentStyle();
+            byte[] types = m_gpath.PathTypes;
+            bool closed = (types[types.Length - 1] & (byte)PathPointType.CloseSubpath) != 0;
+            if ((closed || style.Fill != null) && m_gpath.IsVisible(pt_world))
+            {
+                return true;
+            }
+            using (Pen pen = new Pen(Color.Black, style.OutlineWidth + 4f))
+            {
+                return m_gpath.IsOutlineVisible(pt_world, pen);
+            }
+        }
+
+        public virtual bool ContainedIn(RectangleF rect)
+        {
+            return rect.Contains(EditBounds);
+        }
+
+        public virtual bool IntersectsWith(RectangleF rect)
+        {
+            return rect.IntersectsWith(EditBounds);
+        }
+        #endregion
+
+        #region Drawing
+        /// <summary>Draws the shape in the style of its status.</summary>
+        public void OnPaint(PaintEventArgs e)
+        {
+            if (Visible)
+            {
+                pvt_Draw(e, GetCurrentStyle());
+            }
+        }
+
+        public void DrawTo(Graphics g, Rectangle clip)
+        {
+            OnPaint(new PaintEventArgs(g, clip));
+        }
+
+        /// <summary>Fills the outline with the style's fill, then draws it with the style's pen.</summary>
+        public virtual void pvt_Draw(PaintEventArgs e, CyStyle style)
+        {
+            if (!Visible || m_gpath == null || m_gpath.PointCount == 0)
+            {
+                return;
+            }
+            style = style ?? CyGfxMethods.DefaultStyle;
+            if (style.Fill != null)
+            {
+                e.Graphics.FillPath(style.Fill, m_gpath);
+            }
+            if (style.Outline != null)
+            {
+                e.Graphics.DrawPath(style.Outline, m_gpath);
+            }
+        }
+
+        /// <summary>Draws a light shadow along the outline of a selected shape.</summary>
+        public void DrawSelection(PaintEventArgs e, bool shadow)
+        {
+            if (shadow && Selected && m_gpath != null && m_gpath.PointCount > 0)
+            {
+                using (Pen pen = new Pen(Color.FromArgb(80, Color.CornflowerBlue), SelectionShadowWidth))
+                {
+                    e.Graphics.DrawPath(pen, m_gpath);
+                }
+            }
+        }
+
+        public virtual bool pvt_DrawOverlayNeeded { get { return false; } }
+
+        public virtual void pvt_DrawOverlay(bool showShadowSelection, PaintEventArgs e)
+        {
+        }
+        #endregion
+
+        #region Transforms
+        public static Matrix GetMatrixMoveBy(float deltaX, float deltaY)
+        {
+            return new Matrix(1, 0, 0, 1, deltaX, deltaY);
+        }
+
+        public static Matrix GetMatrixMoveBy(PointF delta)
+        {
+            return GetMatrixMoveBy(delta.X, delta.Y);
+        }
+
+        public static Matrix GetMatrixFlipHorizontalAt(PointF pt)
+        {
+            return new Matrix(-1, 0, 0, 1, 2 * pt.X, 0);
+        }
+
+        public static Matrix GetMatrixFlipVerticalAt(PointF pt)
+        {
+            return new Matrix(1, 0, 0, -1, 0, 2 * pt.Y);
+        }
+
+        public static Matrix GetMatrixRotateAt(float degrees, PointF center)
+        {
+            Matrix m = new Matrix();
+            m.RotateAt(degrees, center);
+            return m;
+        }
+
+        public static Matrix GetMatrixScaleAt(float scaleX, float scaleY, PointF center)
+        {
+            return new Matrix(scaleX, 0, 0, scaleY, center.X - scaleX * center.X, center.Y - scaleY * center.Y);
+        }
+
+        /// <summary>Told of every matrix applied to the path, for shapes that keep their own transform.</summary>
+        protected virtual void TrackTransform(Matrix m)
+        {
+        }
+
+        /// <summary>Lets the canvas announce the change (CanvasShapeChanging), then applies it.</summary>
+        private void ApplyMatrix(Matrix m)
+        {
+            CyCanvas canvas = Canvas;
+            if (canvas != null)
+            {
+                canvas.OnCanvasShapeChanging(new CyShapeEventArgs(this));
+            }
+            if (m_gpath != null)
+            {
+                m_gpath.Transform(m);
+            }
+            TrackTransform(m);
+            pvt_SetBoundsAndRefresh();
+            pvt_OnShapeChanged();
+        }
+
+        public virtual void pvt_SingleMoveBy(float deltaX, float deltaY)
+        {
+            ApplyMatrix(GetMatrixMoveBy(deltaX, deltaY));
+        }
+
+        public virtual void pvt_SingleFlipHorizontalAt(PointF pt)
+        {
+            ApplyMatrix(GetMatrixFlipHorizontalAt(pt));
+        }
+
+        public virtual void pvt_SingleFlipVerticalAt(PointF pt)
+        {
+            ApplyMatrix(GetMatrixFlipVerticalAt(pt));
+        }
+
+        public virtual void pvt_SingleRotateAt(float degrees, PointF center)
+        {
+            ApplyMatrix(GetMatrixRotateAt(degrees, center));
+        }
+
+        public virtual void pvt_SingleScaleAt(float scaleX, float scaleY, PointF center)
+        {
+            ApplyMatrix(GetMatrixScaleAt(scaleX, scaleY, center));
+        }
+
+        public void MoveBy(float deltaX, float deltaY)
+        {
+            pvt_SingleMoveBy(deltaX, deltaY);
+        }
+
+        public void MoveTo(PointF location)
+        {
+            PointF current = Location;
+            pvt_SingleMoveBy(location.X - current.X, location.Y - current.Y);
+        }
+
+        public void pvt_OnShapeChanged()
+        {
+            pvt_OnShapeChanged(EventArgs.Empty);
+        }
+
+        public virtual void pvt_OnShapeChanged(EventArgs e)
+        {
+            if (ShapeChanged != null) ShapeChanged(this, e);
+        }
+        #endregion
+
+        #region Edit session
+        private enum EditOpKind { Move, Scale, Rotate }
+
+        private struct EditOp
+        {
+            public EditOpKind Kind;
+            public float A, B;
+            public PointF At;
+        }
+
+        public virtual IEnumerable<ICyEditHandle> GetEditHandles()
+        {
+            return new ICyEditHandle[0];
+        }
+
+        public virtual bool CanEditGlobally { get { return true; } }
+
+        public virtual bool CanEditLocally { get { return false; } }
+
+        /// <summary>When editing, the canvas leaves the drawing to EditDraw, which shows both.</summary>
+        public virtual bool DrawOriginalAndEdited { get { return true; } }
+
+        /// <summary>The preview transform: every recorded operation, in order.</summary>
+        public Matrix EditMatrix
+        {
+            get
+            {
+                Matrix m = new Matrix();
+                if (m_editOps != null)
+                {
+                    foreach (EditOp op in m_editOps)
+                    {
+                        using (Matrix step = OpMatrix(op))
+                        {
+                            m.Multiply(step, MatrixOrder.Append);
+                        }
+                    }
+                }
+                return m;
+            }
+        }
+
+        private static Matrix OpMatrix(EditOp op)
+        {
+            switch (op.Kind)
+            {
+                case EditOpKind.Move: return GetMatrixMoveBy(op.A, op.B);
+                case EditOpKind.Scale: return GetMatrixScaleAt(op.A, op.B, op.At);
+                default: return GetMatrixRotateAt(op.A, op.At);
+            }
+        }
+
+        public virtual void EditStart(bool creation)
+        {
+            m_editOps = new List<EditOp>();
+            m_editRefreshBounds = RectangleF.Empty;
+            m_editing = true;
+            pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.EDITING));
+        }
+
+        private void AddEditOp(EditOpKind kind, float a, float b, PointF at, bool replace)
+        {
+            if (m_editOps == null)
+            {
+                return;
+            }
+            if (replace)
+            {
+                m_editOps.Clear();
+            }
+            m_editOps.Add(new EditOp { Kind = kind, A = a, B = b, At = at });
+            pvt_RefreshForMoveEdit();
+        }
+
+        public virtual void EditMoveBy(float deltaX, float deltaY)
+        {
+            AddEditOp(EditOpKind.Move, deltaX, deltaY, PointF.Empty, false);
+        }
+
+        /// <summary>Replaces the recorded operations with one move by the distance from the start.</summary>
+        public virtual void EditMoveTo(float deltaX, float deltaY)
+        {
+            AddEditOp(EditOpKind.Move, deltaX, deltaY, PointF.Empty, true);
+        }
+
+        public virtual void EditScaleAt(float deltaX, float deltaY, PointF location)
+        {
+            AddEditOp(EditOpKind.Scale, deltaX, deltaY, location, false);
+        }
+
+        /// <summary>Replaces the recorded operations with one scale of the original shape.</summary>
+        public virtual void EditScaleTo(float deltaX, float deltaY, PointF location)
+        {
+            AddEditOp(EditOpKind.Scale, deltaX, deltaY, location, true);
+        }
+
+        public virtual void EditRotateAt(float degrees, PointF center)
+        {
+            AddEditOp(EditOpKind.Rotate, degrees, 0, center, false);
+        }
+
+        /// <summary>Ends the session and applies the recorded operations to the shape.</summary>
+        public virtual void EditCommit()
+        {
+            List<EditOp> ops = m_editOps;
+            EndEdit();
+            if (ops != null)
+            {
+                foreach (EditOp op in ops)
+                {
+                    switch (op.Kind)
+                    {
+                        case EditOpKind.Move: pvt_SingleMoveBy(op.A, op.B); break;
+                        case EditOpKind.Scale: pvt_SingleScaleAt(op.A, op.B, op.At); break;
+                        case EditOpKind.Rotate: pvt_SingleRotateAt(op.A, op.At); break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Ends the session and drops the recorded operations; the shape is unchanged.</summary>
+        public virtual void EditCancel()
+        {
+            EndEdit();
+        }
+
+        private void EndEdit()
+        {
+            Invalidate(m_editRefreshBounds);
+            m_editOps = null;
+            m_editing = false;
+            pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.EDITING));
+        }
+
+        /// <summary>Draws the original (when wanted) and the preview moved by EditMatrix.</summary>
+        public virtual void EditDraw(PaintEventArgs e)
+        {
+            if (!Visible)
+            {
+                return;
+            }
+            if (DrawOriginalAndEdited)
+            {
+                pvt_Draw(e, m_styleNormal);
+            }
+            GraphicsState state = e.Graphics.Save();
+            using (Matrix m = EditMatrix)
+            {
+                e.Graphics.MultiplyTransform(m, MatrixOrder.Prepend);
+            }
+            ApplyScaleEditMode(e.Graphics);
+            pvt_Draw(e, m_styleEditing ?? m_styleNormal);
+            e.Graphics.Restore(state);
+        }
+
+        protected virtual void ApplyScaleEditMode(Graphics g)
+        {
+        }
+        #endregion
+
+        #region Mouse and keyboard
+        public virtual void pvt_OnMouseEnter(EventArgs e) { if (MouseEnter != null) MouseEnter(this, e); }
+        public virtual void pvt_OnMouseLeave(EventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
+        public virtual void pvt_OnMouseHover(EventArgs e) { if (MouseHover != null) MouseHover(this, e); }
+        public virtual void pvt_OnMouseMove(MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
+        public virtual void pvt_OnMouseDown(MouseEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
+        public virtual void pvt_OnMouseUp(MouseEventArgs e) { if (MouseUp != null) MouseUp(this, e); }
+        public virtual void pvt_OnMouseClick(MouseEventArgs e) { if (MouseClick != null) MouseClick(this, e); }
+        public virtual void pvt_OnMouseDoubleClick(MouseEventArgs e) { if (MouseDoubleClick != null) MouseDoubleClick(this, e); }
+        public virtual void pvt_OnClick(EventArgs e) { if (Click != null) Click(this, e); }
+        public virtual void pvt_OnDoubleClick(EventArgs e) { if (DoubleClick != null) DoubleClick(this, e); }
+        public virtual void pvt_OnKeyDown(KeyEventArgs e) { if (KeyDown != null) KeyDown(this, e); }
+        public virtual void pvt_OnKeyPress(KeyPressEventArgs e) { if (KeyPress != null) KeyPress(this, e); }
+        public virtual void pvt_OnKeyUp(KeyEventArgs e) { if (KeyUp != null) KeyUp(this, e); }
+        public virtual void pvt_OnPreviewKeyDown(PreviewKeyDownEventArgs e) { }
+        public virtual void pvt_OnBeforeShowContextmenuStrip(BeforeShowContextMenuStripEventArgs e) { }
+        #endregion
+
+        #region IDisposable
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool wasUser)
+        {
+            if (wasUser && m_gpath != null)
+            {
+                m_gpath.Dispose();
+                m_gpath = null;
+            }
+        }
+        #endregion
+
+        /// <summary>Shapes order by z-order, the order of a layer's CySortedSet.</summary>
+        public int CompareTo(CyShape other)
+        {
+            return m_zorder.CompareTo(other.m_zorder);
+        }
+
+        public override string ToString()
+        {
+            return UserFriendlyIdentification;
+        }
+    }
+}
