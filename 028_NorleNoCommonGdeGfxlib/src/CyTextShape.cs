@@ -10,7 +10,6 @@ namespace NorleNo.Common.GdeGfxlib
     using System.Windows.Forms;
 
     using NorleNo.Common.Base;
-    using NorleNo.Common.Base.Ser;
     using NorleNo.Common.Controls;
 
     using Graphics = System.Drawing.Graphics;
@@ -1437,7 +1436,7 @@ namespace NorleNo.Common.GdeGfxlib
         [CyNonSerializable]
         private bool m_editingText;
 
-        [CyNonSerializable]
+        [field: CyNonSerializable]
         private event EventHandler<CyHandlableEventArgs> m_notMultilineAndEnterPressed;
 
         [CyNonSerializable]

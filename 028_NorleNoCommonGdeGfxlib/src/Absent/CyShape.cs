@@ -349,6 +349,12 @@ namespace NorleNo.Common.GdeGfxlib
             }
         }
 
+        /// <summary>The five styles in the order of the overload above: active, disabled, editing, normal, selected.</summary>
+        public void SetAllStyles(CyStyle[] styles)
+        {
+            SetAllStyles(styles[0], styles[1], styles[2], styles[3], styles[4], true);
+        }
+
         /// <summary>The style for the current status: disabled, editing, active, selected, normal.</summary>
         protected virtual CyStyle GetCurrentStyle()
         {
@@ -883,6 +889,20 @@ namespace NorleNo.Common.GdeGfxlib
         public virtual void pvt_OnPreviewKeyDown(PreviewKeyDownEventArgs e) { }
         public virtual void pvt_OnBeforeShowContextmenuStrip(BeforeShowContextMenuStripEventArgs e) { }
         #endregion
+
+        /// <summary>
+        /// A restored shape is made without running its constructors, so the path its subclasses'
+        /// fixups (which run after this one) build on is made here.
+        /// </summary>
+        [CyOnDeserializationFixupV2]
+        private void FixUpV2(CyInstanceDesc id, CyClassDesc cd)
+        {
+            if (m_gpath == null)
+            {
+                m_gpath = new GraphicsPath();
+            }
+            m_zorder = -1;
+        }
 
         #region IDisposable
         public void Dispose()
