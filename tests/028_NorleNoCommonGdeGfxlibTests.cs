@@ -198,7 +198,12 @@ namespace Tests
             Assert.Equal(new RectangleF(10, 10, 100, 60), red.EditBounds);
 
             red.EditStart(false);
-            red.EditMoveBy(20, 5);
+            red.EditMoveBy(15, 0);
+            red.EditMoveBy(5, 5);
+            Assert.Equal(new RectangleF(30, 15, 100, 60), red.EditPreviewEditBounds());
+            red.EditCommit();
+            Assert.Equal(new RectangleF(30, 15, 100, 60), red.EditBounds);
+            red.EditStart(false);
             red.EditScaleAt(2, 1, new PointF(30, 15));
             red.EditCommit();
             Assert.Equal(new RectangleF(30, 15, 200, 60), red.EditBounds);

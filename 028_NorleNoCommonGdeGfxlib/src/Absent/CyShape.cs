@@ -50,7 +50,6 @@ namespace NorleNo.Common.GdeGfxlib
         [CyNonSerializable] private RectangleF m_editBounds;
         [CyNonSerializable] private RectangleF m_maxDisplayBounds;
         [CyNonSerializable] private RectangleF m_maxHitTestBounds;
-        [CyNonSerializable] private List<EditOp> m_editOps;
         [CyNonSerializable] private RectangleF m_editRefreshBounds;
         [CyNonSerializable] private string m_substitutedFonts;
         [CyNonSerializable] private string m_replaceFont;
@@ -713,14 +712,23 @@ namespace NorleNo.Common.GdeGfxlib
         #endregion
 
         #region Edit session
-        private enum EditOpKind { Move, Scale, Rotate }
-
-        private struct EditOp
+        /// <summary>What an edit session previews: a move, a rotation, a scale, or (in subclasses) points.</summary>
+        protected enum EditMode
         {
-            public EditOpKind Kind;
-            public float A, B;
-            public PointF At;
+            EDIT_NONE,
+            EDIT_MOVE,
+            EDIT_PEON,
+            EDIT_ROTATE,
+            EDIT_SCALE,
+            EDIT_SCALE_AT,
+            EDIT_POINTS,
         }
+
+        [CyNonSerializable] protected EditMode m_editMode;
+        [CyNonSerializable] protected PointF m_editTranslation;
+        [CyNonSerializable] protected float m_editRotation;
+        [CyNonSerializable] protected PointF m_editFixedPt;
+        [CyNonSerializable] protected Matrix m_editScaleMatrix;
 
         public virtual IEnumerable<ICyEditHandle> GetEditHandles()
         {
@@ -734,105 +742,132 @@ namespace NorleNo.Common.GdeGfxlib
         /// <summary>When editing, the canvas leaves the drawing to EditDraw, which shows both.</summary>
         public virtual bool DrawOriginalAndEdited { get { return true; } }
 
-        /// <summary>The preview transform: every recorded operation, in order.</summary>
+        /// <summary>The transform the session previews; identity outside a session.</summary>
         public Matrix EditMatrix
         {
             get
             {
-                Matrix m = new Matrix();
-                if (m_editOps != null)
+                switch (m_editMode)
                 {
-                    foreach (EditOp op in m_editOps)
-                    {
-                        using (Matrix step = OpMatrix(op))
-                        {
-                            m.Multiply(step, MatrixOrder.Append);
-                        }
-                    }
+                    case EditMode.EDIT_MOVE:
+                    case EditMode.EDIT_PEON:
+                        return GetMatrixMoveBy(m_editTranslation);
+                    case EditMode.EDIT_ROTATE:
+                        return GetMatrixRotateAt(m_editRotation, m_editFixedPt);
+                    case EditMode.EDIT_SCALE:
+                    case EditMode.EDIT_SCALE_AT:
+                        return m_editScaleMatrix.Clone();
+                    default:
+                        return new Matrix();
                 }
-                return m;
             }
         }
 
-        private static Matrix OpMatrix(EditOp op)
+        /// <summary>The edit bounds the shape would have if the session were committed now.</summary>
+        public RectangleF EditPreviewEditBounds()
         {
-            switch (op.Kind)
+            using (Matrix m = EditMatrix)
             {
-                case EditOpKind.Move: return GetMatrixMoveBy(op.A, op.B);
-                case EditOpKind.Scale: return GetMatrixScaleAt(op.A, op.B, op.At);
-                default: return GetMatrixRotateAt(op.A, op.At);
+                return CyGfxMethods.ApplyTransform(m, EditBounds);
             }
+        }
+
+        /// <summary>The shape's canvas, when it is on one and it is not being redrawn in a batch.</summary>
+        protected bool GetReadyToRefresh(out CyCanvas canvas)
+        {
+            canvas = Canvas;
+            return canvas != null && !canvas.IsSuspendedRendering;
         }
 
         public virtual void EditStart(bool creation)
         {
-            m_editOps = new List<EditOp>();
+            m_editMode = EditMode.EDIT_NONE;
+            m_editTranslation = PointF.Empty;
+            m_editRotation = 0;
+            m_editFixedPt = PointF.Empty;
+            m_editScaleMatrix = new Matrix();
             m_editRefreshBounds = RectangleF.Empty;
             m_editing = true;
             pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.EDITING));
         }
 
-        private void AddEditOp(EditOpKind kind, float a, float b, PointF at, bool replace)
-        {
-            if (m_editOps == null)
-            {
-                return;
-            }
-            if (replace)
-            {
-                m_editOps.Clear();
-            }
-            m_editOps.Add(new EditOp { Kind = kind, A = a, B = b, At = at });
-            pvt_RefreshForMoveEdit();
-        }
-
         public virtual void EditMoveBy(float deltaX, float deltaY)
         {
-            AddEditOp(EditOpKind.Move, deltaX, deltaY, PointF.Empty, false);
+            EditMoveTo(m_editTranslation.X + deltaX, m_editTranslation.Y + deltaY);
         }
 
-        /// <summary>Replaces the recorded operations with one move by the distance from the start.</summary>
+        /// <summary>Previews a move by the given distance from where the shape stood at the start.</summary>
         public virtual void EditMoveTo(float deltaX, float deltaY)
         {
-            AddEditOp(EditOpKind.Move, deltaX, deltaY, PointF.Empty, true);
+            if (Editing)
+            {
+                m_editMode = EditMode.EDIT_MOVE;
+                m_editTranslation = new PointF(deltaX, deltaY);
+                pvt_RefreshForMoveEdit();
+            }
         }
 
         public virtual void EditScaleAt(float deltaX, float deltaY, PointF location)
         {
-            AddEditOp(EditOpKind.Scale, deltaX, deltaY, location, false);
+            if (Editing)
+            {
+                m_editMode = EditMode.EDIT_SCALE_AT;
+                using (Matrix m = GetMatrixScaleAt(deltaX, deltaY, location))
+                {
+                    m_editScaleMatrix.Multiply(m, MatrixOrder.Append);
+                }
+                pvt_RefreshForMoveEdit();
+            }
         }
 
-        /// <summary>Replaces the recorded operations with one scale of the original shape.</summary>
+        /// <summary>Previews one scale of the shape as it stood at the start.</summary>
         public virtual void EditScaleTo(float deltaX, float deltaY, PointF location)
         {
-            AddEditOp(EditOpKind.Scale, deltaX, deltaY, location, true);
+            if (Editing)
+            {
+                m_editMode = EditMode.EDIT_SCALE;
+                m_editScaleMatrix = GetMatrixScaleAt(deltaX, deltaY, location);
+                pvt_RefreshForMoveEdit();
+            }
         }
 
         public virtual void EditRotateAt(float degrees, PointF center)
         {
-            AddEditOp(EditOpKind.Rotate, degrees, 0, center, false);
-        }
-
-        /// <summary>Ends the session and applies the recorded operations to the shape.</summary>
-        public virtual void EditCommit()
-        {
-            List<EditOp> ops = m_editOps;
-            EndEdit();
-            if (ops != null)
+            if (Editing)
             {
-                foreach (EditOp op in ops)
-                {
-                    switch (op.Kind)
-                    {
-                        case EditOpKind.Move: pvt_SingleMoveBy(op.A, op.B); break;
-                        case EditOpKind.Scale: pvt_SingleScaleAt(op.A, op.B, op.At); break;
-                        case EditOpKind.Rotate: pvt_SingleRotateAt(op.A, op.At); break;
-                    }
-                }
+                m_editMode = EditMode.EDIT_ROTATE;
+                m_editRotation += degrees;
+                m_editFixedPt = center;
+                pvt_RefreshForMoveEdit();
             }
         }
 
-        /// <summary>Ends the session and drops the recorded operations; the shape is unchanged.</summary>
+        /// <summary>Ends the session and applies the previewed change to the shape.</summary>
+        public virtual void EditCommit()
+        {
+            EditMode mode = m_editMode;
+            Matrix scale = m_editScaleMatrix;
+            EndEdit();
+            switch (mode)
+            {
+                case EditMode.EDIT_MOVE:
+                case EditMode.EDIT_PEON:
+                    pvt_SingleMoveBy(m_editTranslation.X, m_editTranslation.Y);
+                    break;
+                case EditMode.EDIT_ROTATE:
+                    pvt_SingleRotateAt(m_editRotation, m_editFixedPt);
+                    break;
+                case EditMode.EDIT_SCALE:
+                case EditMode.EDIT_SCALE_AT:
+                    // The scale matrix is (sx, 0, 0, sy, cx - sx*cx, cy - sy*cy): a scale about c.
+                    float[] e = scale.Elements;
+                    PointF center = new PointF(e[0] == 1 ? 0 : e[4] / (1 - e[0]), e[3] == 1 ? 0 : e[5] / (1 - e[3]));
+                    pvt_SingleScaleAt(e[0], e[3], center);
+                    break;
+            }
+        }
+
+        /// <summary>Ends the session and drops the preview; the shape is unchanged.</summary>
         public virtual void EditCancel()
         {
             EndEdit();
@@ -841,7 +876,7 @@ namespace NorleNo.Common.GdeGfxlib
         private void EndEdit()
         {
             Invalidate(m_editRefreshBounds);
-            m_editOps = null;
+            m_editMode = EditMode.EDIT_NONE;
             m_editing = false;
             pvt_OnStatusChanged(new CyStatusChangedEventArgs(CyStatus.EDITING));
         }
