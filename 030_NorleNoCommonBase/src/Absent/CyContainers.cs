@@ -14,7 +14,7 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's growable array.</summary>
     [CySerializable(Version = 1)]
-    public class CyVector<T> : List<T>
+    public class CyVector<T> : List<T>, ICyEnumerable<T>
     {
         public CyVector() { }
         public CyVector(int capacity) : base(capacity) { }
@@ -323,15 +323,46 @@ namespace NorleNo.Common.Base
         }
     }
 
-    /// <summary>A modal dialog with the project's defaults: centered on its parent, no taskbar entry.</summary>
+    /// <summary>A modal dialog with the project's defaults: centered on its parent, no taskbar entry, F1 help.</summary>
     public class CyDialog : Form
     {
+        private CyApp.CyHelpProvider m_help;
+
         public CyDialog()
         {
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
             MinimizeBox = false;
             MaximizeBox = false;
+        }
+
+        /// <summary>F1 (the help button) shows topic; with no application there is no help.</summary>
+        protected void AddHelp(string topic)
+        {
+            if (m_help != null)
+            {
+                m_help.Dispose();
+            }
+            HelpButton = true;
+            m_help = CyApp.CreateHelpProvider(this, topic, (s, e) => { ShowHelpTopic(); e.Handled = true; });
+        }
+
+        private void ShowHelpTopic()
+        {
+            if (m_help != null)
+            {
+                m_help.ShowHelp();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && m_help != null)
+            {
+                m_help.Dispose();
+                m_help = null;
+            }
+            base.Dispose(disposing);
         }
     }
 }

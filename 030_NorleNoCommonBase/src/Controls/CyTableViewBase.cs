@@ -8,7 +8,6 @@ namespace NorleNo.Common.Base.Controls {
   using System.IO;
   using System.Text;
   using System.Windows.Forms;
-  using NorleNo.Common.Base.Controls.Properties;
 
   [DebuggerDisplay("{ToString()}")]
   public abstract class CyTableViewBase : Control {
