@@ -50,6 +50,7 @@ namespace NorleNo.Extensions.Gde
     {
         ICyInstQuery_v1 InstQuery { get; }
         ICyTerminalQuery_v1 TermQuery { get; }
+        ICyAPIFitterQuery_v2 APIFitterQuery { get; }
     }
 
     public interface ICyAPICustomize_v2

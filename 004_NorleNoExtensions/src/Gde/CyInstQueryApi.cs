@@ -82,7 +82,6 @@ namespace NorleNo.Extensions.Gde
         void GetClockActualFreq(string clockId, out double frequency, out byte exponent);
         uint GetClockDivider(string clockId);
         double GetClockPlusAccuracyPercent(string clockId);
-        double GetClockMinusAccuracyPercent(string clockId);
     }
 
     /// <summary>
@@ -129,6 +128,9 @@ namespace NorleNo.Extensions.Gde
         int GetFeatureCount(string feature);
         int GetFeatureCountDie(string feature);
         int GetFeatureParameter(string feature, string parameter);
+        ICyPSoC3DeviceInfoQuery_v1 PSoC3DeviceInfoQueryV1 { get; }
+        ICyPSoC4DeviceInfoQuery_v1 PSoC4DeviceInfoQueryV1 { get; }
+        ICyPSoC5DeviceInfoQuery_v1 PSoC5DeviceInfoQueryV1 { get; }
     }
 
     /// <summary>
