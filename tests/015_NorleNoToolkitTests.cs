@@ -17,6 +17,17 @@ namespace NorleNo.Tests
         public int Clicks;
     }
 
+    /// <summary>A cell that draws itself, as the editors' own cells do.</summary>
+    class P015_MarkedCell : CyTableViewTextCell
+    {
+        public P015_MarkedCell() : base(false) { }
+
+        protected override void DrawContents(Graphics g, Rectangle clipBounds, Rectangle contentBounds, CyTableViewStyle style)
+        {
+            g.FillRectangle(Brushes.Red, contentBounds);
+        }
+    }
+
     /// <summary>
     /// A table filled the way the component editors fill theirs: a row per item (Tag = item) with
     /// a text, a combo-box and a button cell, and a CellValueChanged handler that writes back.
@@ -131,9 +142,72 @@ namespace NorleNo.Tests
             view.Rows[2].Rows.Add(child);
             Assert.Equal(new[] { "a10", "a9", "B" }, Names(Grid(view)));
 
-            view.ExpandAll();
+            // Laid out once the messages in hand are done.
+            view.Rows[2].Expanded = true;
+            Application.DoEvents();
             Assert.Equal(new[] { "a10", "a9", "B", "child" }, Names(Grid(view)));
             Assert.Equal(4, view.GetAllRows().Count());
+            view.CollapseAll();
+            Assert.Equal(new[] { "a10", "a9", "B" }, Names(Grid(view)));
+        }
+
+        [Fact]
+        public void A_click_on_a_check_box_cell_toggles_it_unless_readonly_and_raises_CellValueChanged()
+        {
+            var view = new CyTableView<CyTableViewCellSelector>();
+            Fill(view);
+            view.Columns.Add(new CyTableViewColumn());
+            var box = new CyTableViewCheckBoxCell(false, false);
+            var locked = new CyTableViewCheckBoxCell(false, false) { Readonly = true };
+            view.Rows[0].Cells.Add(box);
+            view.Rows[1].Cells.Add(locked);
+            Application.DoEvents();
+
+            Click(Grid(view), box.Bounds);
+            Click(Grid(view), locked.Bounds);
+            Assert.True(box.Checked);
+            Assert.False(locked.Checked);
+            Assert.Same(box, Assert.Single(changed));
+        }
+
+        [Fact]
+        public void A_row_check_box_asks_RowCheckedChanging_first_and_CheckAll_skips_disabled_boxes()
+        {
+            var view = new CyTableView<CyTableViewRowSelector>();
+            Fill(view);
+            foreach (var row in view.Rows) row.ShowCheckBox = true;
+            view.Rows[1].CheckBoxEnabled = false;
+            var checkedRows = new List<CyTableViewRow>();
+            view.RowCheckedChanging += (s, e) => e.Cancel = e.Row == view.Rows[2];
+            view.RowCheckedChanged += (s, e) => checkedRows.Add(e.Row);
+
+            view.CheckAll();
+            Assert.Equal(new[] { true, false, false }, view.Rows.Select(r => r.Checked));
+            Assert.Equal(new[] { view.Rows[0] }, checkedRows);
+        }
+
+        [Fact]
+        public void A_canceled_CurrentCellChanging_keeps_the_current_cell_and_a_derived_cell_paints_its_contents()
+        {
+            var view = new CyTableView<CyTableViewCellSelector>();
+            Fill(view);
+            view.Columns.Add(new CyTableViewColumn());
+            var marked = new P015_MarkedCell();
+            view.Rows[2].Cells.Add(marked);
+            view.CurrentCell = view.Rows[0].Cells[0];
+            view.CurrentCellChanging += (s, e) => e.Cancel = e.Info.Cell == view.Rows[1].Cells[0];
+
+            Click(Grid(view), view.Rows[1].Cells[0].Bounds);
+            Assert.Same(view.Rows[0].Cells[0], view.CurrentCell);
+            Click(Grid(view), view.Rows[2].Cells[0].Bounds);
+            Assert.Same(view.Rows[2].Cells[0], view.CurrentCell);
+
+            using (var bmp = new Bitmap(view.Width, view.Height))
+            {
+                Grid(view).DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
+                var r = marked.Bounds;
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(r.X + r.Width / 2, r.Y + r.Height / 2).ToArgb());
+            }
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace NorleNo.Toolkit.TableView_v1
         private CyTableViewStyle m_defaultCellStyle = new CyTableViewStyle();
         private int m_suspendCount;
         private bool m_dirty;
+        private bool m_rebuildPosted;
         private bool m_syncing;
         private CyTableViewCell m_hoverCell;
 
@@ -143,10 +144,32 @@ namespace NorleNo.Toolkit.TableView_v1
             if (m_suspendCount == 0 && m_dirty) Rebuild();
         }
 
+        /// <summary>
+        /// A change to rows or columns is laid out once, when the messages in hand are done (or
+        /// at once where the table's state is read); a change while bounds updates are suspended,
+        /// when they resume.
+        /// </summary>
         internal void OnStructureChanged()
         {
-            if (m_suspendCount > 0 || m_syncing) m_dirty = true;
-            else Rebuild();
+            m_dirty = true;
+            if (m_suspendCount > 0 || m_syncing || !IsHandleCreated || m_rebuildPosted) return;
+            m_rebuildPosted = true;
+            BeginInvoke(new MethodInvoker(() =>
+            {
+                m_rebuildPosted = false;
+                EnsureLayout();
+            }));
+        }
+
+        internal void EnsureLayout()
+        {
+            if (m_dirty && m_suspendCount == 0 && !m_syncing) Rebuild();
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            EnsureLayout();
         }
 
         /// <summary>
@@ -234,7 +257,7 @@ namespace NorleNo.Toolkit.TableView_v1
             try
             {
                 gc.Value = cell == null ? null : cell.GridValue;
-                gc.ReadOnly = cell == null || cell.Readonly;
+                gc.ReadOnly = cell == null || cell.Readonly || cell.ClickedNotEdited;
                 gc.ToolTipText = cell == null ? string.Empty : (cell.ToolTipText ?? string.Empty);
                 gc.ErrorText = cell == null ? string.Empty : (cell.ErrorText ?? string.Empty);
                 CyTableViewStyle style = GetEffectiveStyle(row, cell);
@@ -315,6 +338,7 @@ namespace NorleNo.Toolkit.TableView_v1
 
         internal Rectangle GetCellBounds(CyTableViewCell cell)
         {
+            EnsureLayout();
             int index;
             if (m_dirty || cell.OwningRow == null || !m_displayIndex.TryGetValue(cell.OwningRow, out index)) return Rectangle.Empty;
             Rectangle r = m_grid.GetCellDisplayRectangle(cell.ColumnIndex, index, false);
@@ -395,11 +419,13 @@ namespace NorleNo.Toolkit.TableView_v1
         {
             get
             {
+                EnsureLayout();
                 DataGridViewCell gc = m_grid.CurrentCell;
                 return gc == null ? null : GetCell(gc.RowIndex, gc.ColumnIndex);
             }
             set
             {
+                EnsureLayout();
                 int index;
                 if (value == null || value.OwningRow == null || !m_displayIndex.TryGetValue(value.OwningRow, out index))
                 {
@@ -469,13 +495,7 @@ namespace NorleNo.Toolkit.TableView_v1
             {
                 m_syncing = false;
             }
-            if (m_dirty) BeginInvokeRebuild();
-        }
-
-        private void BeginInvokeRebuild()
-        {
-            if (!IsHandleCreated) Rebuild();
-            else BeginInvoke(new MethodInvoker(() => { if (m_dirty && m_suspendCount == 0) Rebuild(); }));
+            if (m_dirty) OnStructureChanged();
         }
 
         #endregion
@@ -536,8 +556,19 @@ namespace NorleNo.Toolkit.TableView_v1
 
         private void Grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            CyTableViewButtonCell button = GetCell(e.RowIndex, e.ColumnIndex) as CyTableViewButtonCell;
-            if (button != null) button.PerformClick();
+            CyTableViewCell cell = GetCell(e.RowIndex, e.ColumnIndex);
+            if (cell == null || cell.Readonly || !cell.ContentClick()) return;
+            bool syncing = m_syncing;
+            m_syncing = true;
+            try
+            {
+                OnCellValueChanged(new CyTableViewCellEventArgs(cell));
+            }
+            finally
+            {
+                m_syncing = syncing;
+            }
+            if (m_dirty) OnStructureChanged();
         }
 
         #endregion

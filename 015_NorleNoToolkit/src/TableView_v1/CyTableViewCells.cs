@@ -191,6 +191,14 @@ namespace NorleNo.Toolkit.TableView_v1
         /// </summary>
         internal virtual object GridValue { get { return Text; } }
 
+        /// <summary>
+        /// Acts on a click on the cell's contents (its box or button); true when that changed
+        /// the value. The grid never edits such a cell itself.
+        /// </summary>
+        internal virtual bool ContentClick() { return false; }
+
+        internal virtual bool ClickedNotEdited { get { return false; } }
+
         #endregion
 
         #region Editing
@@ -388,10 +396,13 @@ namespace NorleNo.Toolkit.TableView_v1
             get { return m_indeterminate ? CheckState.Indeterminate : (Checked ? CheckState.Checked : CheckState.Unchecked); }
         }
 
-        protected override void SetCellEditValueImpl(object value)
+        internal override bool ClickedNotEdited { get { return true; } }
+
+        internal override bool ContentClick()
         {
-            if (m_indeterminate) CheckStateIndeterminate = false;
-            Value = value is CheckState ? (CheckState)value != CheckState.Unchecked : Convert.ToBoolean(value);
+            m_indeterminate = false;
+            Checked = !Checked;
+            return true;
         }
     }
 
@@ -497,9 +508,12 @@ namespace NorleNo.Toolkit.TableView_v1
 
         public event CyTableViewButtonClickedDelegate ButtonClicked;
 
-        internal void PerformClick()
+        internal override bool ClickedNotEdited { get { return true; } }
+
+        internal override bool ContentClick()
         {
-            if (ButtonClicked != null && !Readonly) ButtonClicked(this);
+            if (ButtonClicked != null) ButtonClicked(this);
+            return false;
         }
 
         internal override DataGridViewCell CreateGridCell() { return new DataGridViewButtonCell(); }

@@ -57,6 +57,7 @@ namespace NorleNo.Toolkit.TableView_v1
         /// </summary>
         public void SetSelected(IEnumerable<TItem> items, bool selected)
         {
+            m_table.EnsureLayout();
             Apply(false, () =>
             {
                 foreach (TItem item in items)
