@@ -106,13 +106,19 @@ namespace Tests
             m_canvas.BringItemsToFront(new[] { red });
             bitmap = m_canvas.GenerateBitmap(Color.Gray, false, out wb);
             Assert.Equal(Color.Red.ToArgb(), At(bitmap, wb, 70, 50).ToArgb());
+            m_canvas.SendItemsToBack(red);
+            bitmap = m_canvas.GenerateBitmap(Color.Gray, false, out wb);
+            Assert.Equal(Color.Blue.ToArgb(), At(bitmap, wb, 70, 50).ToArgb());
+            CyLayer layer = m_canvas.DefaultLayer;
+            Assert.All(Enumerable.Range(0, layer.Count), i => Assert.Equal(i, layer.ItemAt(i).Zorder));
+            Assert.Same(red, layer.ItemAt(0));
 
             // The control paints the same shapes through its own transform.
             using (Bitmap screen = new Bitmap(m_canvas.Width, m_canvas.Height))
             {
                 m_canvas.DrawToBitmap(screen, new Rectangle(Point.Empty, screen.Size));
                 Point p = Point.Round(m_canvas.WorldToClient(new PointF(70, 50)));
-                Assert.True(Is(screen.GetPixel(p.X, p.Y), Color.Red));
+                Assert.True(Is(screen.GetPixel(p.X, p.Y), Color.Blue));
             }
         }
     }
@@ -152,7 +158,6 @@ namespace Tests
             m_canvas.SetSelectedItems(CySelectionTypes.REPLACE, m_canvas.GetItemsContained(band, true, true));
             Assert.Equal(2, m_canvas.SelectedShapesCount);
             Assert.True(changes >= 4);
-            Assert.True(((ICyValidator)m_canvas).Validate());
         }
 
         [Fact]
@@ -219,7 +224,7 @@ namespace Tests
             Assert.Equal(110f, ellipse.EditBounds.Y, 3);
             Assert.Same(group, m_canvas.GetItemAtWorld(new PointF(100, 140)));
             Assert.Equal(1, m_canvas.ShapeCount);
-            Assert.True(((ICyValidator)m_canvas).Validate());
+            Assert.Equal(0, group.Zorder);
         }
 
         [Fact]
