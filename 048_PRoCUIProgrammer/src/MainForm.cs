@@ -1907,7 +1907,7 @@ namespace PRoC_UI_Programmer
 			this.cbVoltage.Name = "cbVoltage";
 			this.cbVoltage.Size = new System.Drawing.Size(86, 21);
 			this.cbVoltage.TabIndex = 17;
-			this.cbVoltage.TextChanged += new System.EventHandler(this.cbVoltage_TextChanged);
+			this.cbVoltage.SelectedIndexChanged += new System.EventHandler(this.cbVoltage_TextChanged);
 			// 
 			// bConnect
 			// 
