@@ -514,6 +514,7 @@ namespace NorleNo.Common.Base
 		GZIP_XML,
 		BINARY,
 		BINARY_V2,
+		NET_SERIALIZATION,
 	}
 
 	public enum CyCmdModifier
