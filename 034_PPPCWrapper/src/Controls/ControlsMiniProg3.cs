@@ -37,24 +37,14 @@ namespace PP_PC_Wrapper.Controls
             rbReset_SWD = ControlsLayout.Radio(acquire, "rbReset_SWD", "Reset", "Reset", true);
             rbSoftReset_SWD = ControlsLayout.Radio(acquire, "rbSoftReset_SWD", "Soft reset", "SoftReset");
             rbPowerCycle_SWD = ControlsLayout.Radio(acquire, "rbPowerCycle_SWD", "Power cycle", "Power");
-            Control power = ControlsLayout.Group(ctrl_MP3_SWD, "Power");
-            rb50V_SWD = ControlsLayout.Radio(power, "rb50V_SWD", "5.0 V", "5000");
-            rb33V_SWD = ControlsLayout.Radio(power, "rb33V_SWD", "3.3 V", "3300", true);
-            rb25V_SWD = ControlsLayout.Radio(power, "rb25V_SWD", "2.5 V", "2500");
-            rb18V_SWD = ControlsLayout.Radio(power, "rb18V_SWD", "1.8 V", "1800");
-            rbExt_SWD = ControlsLayout.Radio(power, "rbExt_SWD", "External", "0");
+            PowerGroup(ctrl_MP3_SWD, "_SWD", out rb50V_SWD, out rb33V_SWD, out rb25V_SWD, out rb18V_SWD, out rbExt_SWD);
 
             ctrl_MP3_JTAG = ControlsLayout.Page(this, "ctrl_MP3_JTAG");
             cbClkSpeed_JTAG = ControlsLayout.Combo(ControlsLayout.Group(ctrl_MP3_JTAG, "Clock speed"), "cbClkSpeed_JTAG", Clocks, 7);
             acquire = ControlsLayout.Group(ctrl_MP3_JTAG, "Acquire mode");
             rbReset_JTAG = ControlsLayout.Radio(acquire, "rbReset_JTAG", "Reset", "Reset", true);
             rbPowerCycle_JTAG = ControlsLayout.Radio(acquire, "rbPowerCycle_JTAG", "Power cycle", "Power");
-            power = ControlsLayout.Group(ctrl_MP3_JTAG, "Power");
-            rb50V_JTAG = ControlsLayout.Radio(power, "rb50V_JTAG", "5.0 V", "5000");
-            rb33V_JTAG = ControlsLayout.Radio(power, "rb33V_JTAG", "3.3 V", "3300", true);
-            rb25V_JTAG = ControlsLayout.Radio(power, "rb25V_JTAG", "2.5 V", "2500");
-            rb18V_JTAG = ControlsLayout.Radio(power, "rb18V_JTAG", "1.8 V", "1800");
-            rbExt_JTAG = ControlsLayout.Radio(power, "rbExt_JTAG", "External", "0");
+            PowerGroup(ctrl_MP3_JTAG, "_JTAG", out rb50V_JTAG, out rb33V_JTAG, out rb25V_JTAG, out rb18V_JTAG, out rbExt_JTAG);
 
             ctrl_MP3_SWV = ControlsLayout.Page(this, "ctrl_MP3_SWV");
             cbClkSpeed_SWV = ControlsLayout.Combo(ControlsLayout.Group(ctrl_MP3_SWV, "Baud rate"), "cbClkSpeed_SWV",
@@ -65,25 +55,23 @@ namespace PP_PC_Wrapper.Controls
             Control mode = ControlsLayout.Group(ctrl_MP3_SWV, "Mode");
             rbTX8_SWV = ControlsLayout.Radio(mode, "rbTX8_SWV", "TX8", "TX8", true);
             rbManchester_SWV = ControlsLayout.Radio(mode, "rbManchester_SWV", "Manchester", "MANCHESTER");
-            power = ControlsLayout.Group(ctrl_MP3_SWV, "Power");
-            rb50V_SWV = ControlsLayout.Radio(power, "rb50V_SWV", "5.0 V", "5000");
-            rb33V_SWV = ControlsLayout.Radio(power, "rb33V_SWV", "3.3 V", "3300", true);
-            rb25V_SWV = ControlsLayout.Radio(power, "rb25V_SWV", "2.5 V", "2500");
-            rb18V_SWV = ControlsLayout.Radio(power, "rb18V_SWV", "1.8 V", "1800");
-            rbExt_SWV = ControlsLayout.Radio(power, "rbExt_SWV", "External", "0");
+            PowerGroup(ctrl_MP3_SWV, "_SWV", out rb50V_SWV, out rb33V_SWV, out rb25V_SWV, out rb18V_SWV, out rbExt_SWV);
 
             ctrl_MP3_I2C = ControlsLayout.Page(this, "ctrl_MP3_I2C");
-            Control speed = ControlsLayout.Group(ctrl_MP3_I2C, "I2C speed");
-            rb1MHz = ControlsLayout.Radio(speed, "rb1MHz", "1 MHz", "1000000");
-            rb400K = ControlsLayout.Radio(speed, "rb400K", "400 kHz", "400000");
-            rb100K = ControlsLayout.Radio(speed, "rb100K", "100 kHz", "100000", true);
-            rb50K = ControlsLayout.Radio(speed, "rb50K", "50 kHz", "50000");
-            power = ControlsLayout.Group(ctrl_MP3_I2C, "Power");
-            rb50V_I2C = ControlsLayout.Radio(power, "rb50V_I2C", "5.0 V", "5000");
-            rb33V_I2C = ControlsLayout.Radio(power, "rb33V_I2C", "3.3 V", "3300", true);
-            rb25V_I2C = ControlsLayout.Radio(power, "rb25V_I2C", "2.5 V", "2500");
-            rb18V_I2C = ControlsLayout.Radio(power, "rb18V_I2C", "1.8 V", "1800");
-            rbExt_I2C = ControlsLayout.Radio(power, "rbExt_I2C", "External", "0");
+            ControlsLayout.I2CSpeedGroup(ctrl_MP3_I2C, out rb1MHz, out rb400K, out rb100K, out rb50K);
+            PowerGroup(ctrl_MP3_I2C, "_I2C", out rb50V_I2C, out rb33V_I2C, out rb25V_I2C, out rb18V_I2C, out rbExt_I2C);
+        }
+
+        // 5.0, 3.3, 2.5 and 1.8 V or external power, 3.3 V chosen
+        private static void PowerGroup(Control page, string suffix, out RadioButton rb50V, out RadioButton rb33V,
+                                       out RadioButton rb25V, out RadioButton rb18V, out RadioButton rbExt)
+        {
+            Control power = ControlsLayout.Group(page, "Power");
+            rb50V = ControlsLayout.Radio(power, "rb50V" + suffix, "5.0 V", "5000");
+            rb33V = ControlsLayout.Radio(power, "rb33V" + suffix, "3.3 V", "3300", true);
+            rb25V = ControlsLayout.Radio(power, "rb25V" + suffix, "2.5 V", "2500");
+            rb18V = ControlsLayout.Radio(power, "rb18V" + suffix, "1.8 V", "1800");
+            rbExt = ControlsLayout.Radio(power, "rbExt" + suffix, "External", "0");
         }
 
         /// <summary>
