@@ -35,6 +35,15 @@ namespace NorleNo.Common.Base
         }
     }
 
+    /// <summary>The project's hash set.</summary>
+    [CySerializable(Version = 1)]
+    public class CySet<T> : HashSet<T>
+    {
+        public CySet() { }
+        public CySet(IEnumerable<T> items) : base(items) { }
+        public CySet(IEqualityComparer<T> comparer) : base(comparer) { }
+    }
+
     public static class CyDictionaryExtensions
     {
         /// <summary>Adds value to the list kept under key, making the list on first use.</summary>
