@@ -12,7 +12,8 @@ namespace NorleNo.Tests
         {
             using (CyAppFilter filter = new CyAppFilter())
             {
-                Assert.Equal(6u, filter.Run(new[] { "/bin/sh", "-c", "exit 6" }));
+                Assert.Equal(6u, filter.Run(new[] { "-.attachdebugger", "/bin/sh", "-c", "exit 6" }));
+                Assert.Equal(0u, filter.Run(new[] { "/bin/true" }));
                 Assert.NotNull(CyApp.GetCurrentApp());
             }
             Assert.Null(CyApp.GetCurrentApp());

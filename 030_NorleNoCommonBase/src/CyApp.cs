@@ -794,7 +794,14 @@ namespace NorleNo.Common.Base
                 switch (args[i])
                 {
                     case CYCM_ATTACH_DEBUGGER:
-                        Debugger.Launch(); // let user attach the debugger to running process
+                        try
+                        {
+                            Debugger.Launch(); // let user attach the debugger to running process
+                        }
+                        catch (NotImplementedException)
+                        {
+                            // Mono cannot launch a debugger; the switch is still taken out.
+                        }
                         break;
                     case CYCM_APP_DATA_PATH:
                         // A trailing -.appdatapath with no value is dropped and ignored.

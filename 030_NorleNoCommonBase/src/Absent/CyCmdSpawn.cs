@@ -125,7 +125,7 @@ namespace NorleNo.Common.Base
         /// </summary>
         protected static uint ProcessExitCode(uint exitCode)
         {
-            if (Environment.OSVersion.Platform == PlatformID.Unix && (exitCode & 0xFFu) == 0)
+            if (exitCode != 0 && Environment.OSVersion.Platform == PlatformID.Unix && (exitCode & 0xFFu) == 0)
             {
                 return 1;
             }
