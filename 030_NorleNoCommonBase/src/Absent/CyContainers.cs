@@ -161,14 +161,76 @@ namespace NorleNo.Common.Base
         T UndoRemove(T obj);
     }
 
-    /// <summary>Data an undo step keeps.</summary>
+    /// <summary>Data an undo step keeps; it copies itself, since the live data changes in place.</summary>
     public interface ICyUndoData
     {
+        ICyUndoData CopyForUndo();
     }
 
-    /// <summary>The action an undo step performs on its data.</summary>
+    /// <summary>What undoing and redoing a step does with its data in the data's owner.</summary>
     public interface ICyUndoAction<Tdata, Ttag> where Tdata : ICyUndoData
     {
+        void RemoveItem(Tdata data, Ttag tag);
+        void InsertItem(Tdata data, Ttag tag);
+        void UpdateItem(Tdata activeData, Tdata data, Ttag tag);
+    }
+
+    /// <summary>
+    /// Undo and redo of modifications: AboutToModify keeps a copy of the live data before it
+    /// changes; Undo hands that copy back through the action's UpdateItem (it becomes the live
+    /// data) and keeps a copy of what was live for Redo. A new modification clears the redo steps.
+    /// </summary>
+    public class CyUndoMgr<T> where T : ICyUndoData
+    {
+        private readonly Stack<CyUndoItem<T, object>> m_undo = new Stack<CyUndoItem<T, object>>();
+        private readonly Stack<CyUndoItem<T, object>> m_redo = new Stack<CyUndoItem<T, object>>();
+        private T m_active;
+
+        public void AboutToModify(ICyUndoAction<T, object> action, T data)
+        {
+            m_undo.Push(new CyUndoItem<T, object>(CyUndoOperation.Modify, action, (T)data.CopyForUndo(), null, true));
+            m_redo.Clear();
+            m_active = data;
+        }
+
+        public bool CanUndo()
+        {
+            return m_undo.Count > 0;
+        }
+
+        public bool CanRedo()
+        {
+            return m_redo.Count > 0;
+        }
+
+        public void Undo()
+        {
+            Move(m_undo, m_redo);
+        }
+
+        public void Redo()
+        {
+            Move(m_redo, m_undo);
+        }
+
+        private void Move(Stack<CyUndoItem<T, object>> from, Stack<CyUndoItem<T, object>> to)
+        {
+            if (from.Count == 0)
+            {
+                return;
+            }
+            CyUndoItem<T, object> step = from.Pop();
+            to.Push(new CyUndoItem<T, object>(step.Op, step.Action, (T)m_active.CopyForUndo(), step.Tag, step.IsModified));
+            step.Action.UpdateItem(m_active, step.Data, step.Tag);
+            m_active = step.Data;
+        }
+
+        public void Clear()
+        {
+            m_undo.Clear();
+            m_redo.Clear();
+            m_active = default(T);
+        }
     }
 
     /// <summary>A project, as a marker that refresh tickets and messages can carry.</summary>
