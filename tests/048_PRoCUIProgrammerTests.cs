@@ -9,9 +9,28 @@ using PRoC_UI_Programmer;
 using Xunit;
 
 [Collection("serial")]
-public class P048_MainFormTests
+public class P048_MainFormTests : IDisposable
 {
     const string Port1 = "MiniProg3/1A2B3C4D5E6F";
+
+    // The settings key is one per user and the hex files lie in the shared temp folder, so
+    // these tests take turns with runs in other processes (other checkouts on this machine).
+    readonly FileStream turn = TakeTurn();
+
+    static FileStream TakeTurn()
+    {
+        FileStream f = new FileStream(Path.Combine(Path.GetTempPath(), "p048.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+        for (DateTime end = DateTime.Now.AddMinutes(3); ; System.Threading.Thread.Sleep(100))
+        {
+            try { f.Lock(0, 1); return f; }
+            catch (IOException) { if (DateTime.Now > end) throw; }
+        }
+    }
+
+    public void Dispose()
+    {
+        turn.Dispose();
+    }
 
     static T Field<T>(object o, string name)
     {
@@ -125,7 +144,7 @@ public class P048_MainFormTests
         Application.DoEvents();
         try
         {
-            Assert.True(again.GetStatus(MainForm.enumStatusBar.CONNECTED));
+            Assert.True(Pump(() => again.GetStatus(MainForm.enumStatusBar.CONNECTED)));
             Assert.True(Field<RadioButton>(again, "rbPowerCycle").Checked);
             Assert.True(Field<RadioButton>(again, "rbOn").Checked);
             Assert.Equal("1.8 V", Field<ComboBox>(again, "cbVoltage").Text);
@@ -145,15 +164,16 @@ public class P048_MainFormTests
             Connect(form);
             Field<Button>(form, "bPower").PerformClick();
             Assert.True(Pump(() => form.GetStatus(MainForm.enumStatusBar.POWERED)));
-            form.actSetHexFile(HexFile(1024));
+            form.actSetHexFile(HexFile(8192));
             Field<Button>(form, "bProgram").PerformClick();
             Assert.True(form.IsBusy());
+            Assert.True(Pump(() => form.GetStatus(MainForm.enumStatusBar.BUSY)));
             Assert.True(Pump(() => form.GetStatus(MainForm.enumStatusBar.PASS)));
             Assert.Equal(0, form.actGetLastOpResult());
             ToolStripProgressBar bar = Field<ToolStripProgressBar>(form, "tsProgressBar");
-            Assert.Equal(8, bar.Maximum);
-            Assert.Equal(8, bar.Value);
-            Assert.Contains("Programming of 8 rows succeeded", Log(form));
+            Assert.Equal(64, bar.Maximum);
+            Assert.Equal(64, bar.Value);
+            Assert.Contains("Programming of 64 rows succeeded", Log(form));
             Assert.Equal("Programming finished", Log(form)[0]);
         }
         finally { form.Close(); }
@@ -169,7 +189,8 @@ public class P048_MainFormTests
             form.actSetAcquireMode("Power");
             form.actSetHexFile(HexFile(32768));
             form.actProgram();
-            Assert.True(Pump(() => Field<ToolStripProgressBar>(form, "tsProgressBar").Value > 2));
+            // Abort once the window shows the run busy (the Program button then reads Abort).
+            Assert.True(Pump(() => Field<ToolStripProgressBar>(form, "tsProgressBar").Value > 2 && form.GetStatus(MainForm.enumStatusBar.BUSY)));
             int terminator = Field<int>(form, "m_serverProcessID");
             Assert.NotEqual(System.Diagnostics.Process.GetCurrentProcess().Id, terminator);
 
