@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
@@ -273,12 +274,21 @@ namespace Tests
                 Styled(new CyTextShape("Saved", new PointF(10, 160), new Font(FontFamily.GenericSansSerif, 14), new StringFormat()), Color.Black),
                 new CyBitmapShape(image, new PointF(200, 60)),
                 new CyGroupedShape(new CyRectangleShape(200, 100, 20, 20), new CyPolygonShape(new PointF(230, 100), new PointF(250, 120), new PointF(230, 120))),
+                Styled(new CyLabledRectangleShape(new RectangleF(260, 10, 60, 30), "WWW", 14, FontFamily.GenericSansSerif, new StringFormat(), FontStyle.Bold), Color.White),
+                new CyLabledEllipseShape(new RectangleF(260, 60, 60, 40), "E", 12, FontFamily.GenericSansSerif, new StringFormat(), FontStyle.Regular),
+                new CyLabledPolygonShape(new[] { new PointF(260, 110), new PointF(320, 110), new PointF(290, 150) }, "P", 12, FontFamily.GenericSansSerif, new StringFormat(), FontStyle.Regular),
             };
             page[2].pvt_SingleRotateAt(30, page[2].Center);
 
-            // The archiver's store-and-restore, in memory: the shapes' save hooks, a field by
-            // field copy and their load fixups.
-            CyShape[] loaded = (CyShape[])CyArchiver.DeepClone(page);
+            // Saved to a stream and loaded back: the shapes' save hooks, their archiver
+            // constructors and their load fixups.
+            CyShape[] loaded;
+            using (MemoryStream stream = new MemoryStream())
+            {
+                CyArchiver.CreateAndSerialize(stream, page);
+                stream.Position = 0;
+                loaded = (CyShape[])CyArchiver.CreateAndDeserialize(stream);
+            }
 
             Assert.Equal(page.Select(s => s.GetType()), loaded.Select(s => s.GetType()));
             for (int i = 0; i < page.Length; i++)
@@ -289,6 +299,7 @@ namespace Tests
             }
             Assert.Equal("Saved", ((CyTextShape)loaded[4]).DisplayText);
             Assert.Equal(page[1].GPath.PathPoints, loaded[1].GPath.PathPoints);
+            Assert.Equal(Color.Black, ((CyLabledRectangleShape)loaded[7]).LabelColor);
 
             m_canvas.Add(page);
             RectangleF wb1, wb2;

@@ -1436,7 +1436,7 @@ namespace NorleNo.Common.GdeGfxlib
         [CyNonSerializable]
         private bool m_editingText;
 
-        [field: CyNonSerializable]
+        [CyNonSerializable]
         private event EventHandler<CyHandlableEventArgs> m_notMultilineAndEnterPressed;
 
         [CyNonSerializable]

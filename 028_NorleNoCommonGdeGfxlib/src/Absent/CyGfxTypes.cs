@@ -102,4 +102,10 @@ namespace NorleNo.Common.GdeGfxlib
 
         public ContextMenuStrip ContextMenuStrip { get; private set; }
     }
+
+    /// <summary>Event data a handler can mark as handled.</summary>
+    public class CyHandlableEventArgs : EventArgs
+    {
+        public bool Handled { get; set; }
+    }
 }
