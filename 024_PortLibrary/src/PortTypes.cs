@@ -23,9 +23,8 @@ namespace PortLibrary
   public enum enum_I2CSpeed
   {
     FOURHUNDRED_KHZ = 1, CLK_400kHz = 1,
-    CLK_100kHz = 2,
+    ONEHUNDREDEIGTY_SIX_KHZ = 2, CLK_100kHz = 2,
     FIFTY_KHZ = 4, CLK_50kHz = 4,
-    ONEHUNDREDEIGTY_SIX_KHZ = 8,
     FIVE_KHZ = 16,
   }
 

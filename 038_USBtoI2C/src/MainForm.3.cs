@@ -7,15 +7,12 @@ using System.Diagnostics;
 
 using System.Windows.Forms;
 using System.IO;
-using ScriptEngine;
 using PortLibrary;
 using Chart;
 using System.Xml.Serialization;
-using RemoteExecuteControl;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting;
-using Extensions;
 
 namespace USBtoI2C
 {
@@ -943,7 +940,7 @@ namespace USBtoI2C
             string sErr="";
             // If the port layer cannot start, the FormClosed handler is detached before Close.
             // This stops shutdown code from running against objects that were never created.
-            int status = Port.Initialize((Form)this, ref sErr);            
+            int status = Port.Initialize((Form)this, out sErr);            
             if (!SUCCEEDED(status))
             {
                 string message = "PSoC Programmer COM-object failed to start!\r\n" +

@@ -7,7 +7,6 @@ using System.IO;
 using PortLibrary;
 using System.Reflection;
 
-using UsbInterface;
 using I2C_ScriptEngine;
 
 namespace USBtoI2C
@@ -27,7 +26,7 @@ namespace USBtoI2C
 			{
 				string	sFileName	 = openMBMfileDialog.FileName;
 				string	sFileExt	 = Path.GetExtension(sFileName);
-				addrForm.SetFormType(fType.MailBox);
+				addrForm.SetFormType(AddressForm.fType.MailBox);
 				addrForm.EnableBootldrTypeCheckbox(false);
 				if(addrForm.ShowDialog() == DialogResult.OK)
 				{

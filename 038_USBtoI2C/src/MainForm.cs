@@ -53,13 +53,10 @@ namespace USBtoI2C
         private System.Drawing.Color colorTL = Color.FromArgb(172, 168, 153);
         private System.Drawing.Color colorRB = Color.White;
 
-        private FrmWarningVoltage _frmWarningVoltage;
-        private RadioButton _lastVoltageButton;
 
         private ConfigData g_VarStruct = new ConfigData();
         private ConfigData CopyOfGVarStruct = new ConfigData();
         
-        private bool _frmWarningVoltageShown;
 
         CLexemTable CLexemT;
         CLexemTable CLexemIT;
@@ -394,7 +391,7 @@ namespace USBtoI2C
             if (r.result < 0)
             {
                 // Logging mode is switched off on every failure, including the silent -2 case.
-                logSystem.SetMode(LogMode.NONE);
+                logSystem.SetMode(Log.LogMode.NONE);
                 if (r.result == -2) return false;
                 int correctRow = r.RowPos + startIndex;
                 int correctCol = r.ColPos;
@@ -453,7 +450,7 @@ namespace USBtoI2C
             
             // Asks only when the adapter has capability bit 0x01 in byte 1 and no power is seen.
             // Otherwise the answer defaults to Yes.
-            if (guiStatusNow.Power == POWER.UnPowered && (guiStatusNow.programmerCaps[1] & 0x01) != 0)
+            if (guiStatusNow.Power == Power.NOT_POWERED && (guiStatusNow.programmerCaps[1] & 0x01) != 0)
             {
                 dr = MessageBox.Show("Power is not detected. Do you want to continue?", "Warning !!!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                 return dr;
@@ -465,7 +462,7 @@ namespace USBtoI2C
         {
             // Same condition as ShowWarningPrompt, but it logs instead of asking. Returns true
             // when power is missing.
-            if (guiStatusNow.Power == POWER.UnPowered && (guiStatusNow.programmerCaps[1] & 0x01) != 0)
+            if (guiStatusNow.Power == Power.NOT_POWERED && (guiStatusNow.programmerCaps[1] & 0x01) != 0)
             {
                 logSystem.AppendTextToLog("Power is not detected.");
                 return true;
@@ -767,7 +764,7 @@ namespace USBtoI2C
                 return false;
             if (!lastError.ToLower().Contains("in use"))
                 return false;
-            Process[] theProcesses = Process.GetProcessesByName("PSoCDesigner");
+            Process[] theProcesses = System.Diagnostics.Process.GetProcessesByName("PSoCDesigner");
             if (theProcesses.Length <= 0)
                 return false;
             int iSPn;

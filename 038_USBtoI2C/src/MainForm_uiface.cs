@@ -10,10 +10,6 @@ using Microsoft.Win32;
 using Chart;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using I2CBootloaderProgrammer;
-using USBtoI2C.Config.Protocols.Specific;
-using USBtoI2C.Config.Specific;
-using USBtoI2C.Config.Base;
 using System.ComponentModel;
 
 namespace USBtoI2C
@@ -291,7 +287,7 @@ namespace USBtoI2C
                  {
                      // Only dataIn[0] decides whether the command is a read, so dataIn must hold
                      // at least one entry.
-                     if (CheckReadByte(((CommandInfoI2C)(infoList[i])).dataIn[0].mode))
+                     if (CheckReadByte((int)((CommandInfoI2C)(infoList[i])).dataIn[0].mode))
                      {
                          cmdInfo = infoList[i];
 

@@ -14,7 +14,7 @@ namespace PP_COM_Wrapper
         SWV = 0x20,
     }
 
-    public enum enumI2Cspeed { CLK_400K = 1, CLK_100K = 2, CLK_50K = 4, CLK_186K = 8, CLK_5K = 16 }
+    public enum enumI2Cspeed { CLK_400K = 1, CLK_100K = 2, CLK_50K = 4, CLK_1000K = 8, CLK_5K = 16 }
 
     public enum enumFrequencies { FREQ_750KHz = 0xC0 }
 

@@ -45,6 +45,10 @@ namespace PP_COM_Wrapper
         }
 
         Bridge open;
+        Process server;
+
+        /// <summary>False once this object's server process has been ended: its ports are free again.</summary>
+        bool Alive { get { return server == null || !server.HasExited; } }
 
         public event PortChangedEventHandler Connected;
         public event PortChangedEventHandler Disconnected;
@@ -89,13 +93,15 @@ namespace PP_COM_Wrapper
 
         /// <summary>
         /// The server process watches the client and ends with it. Here that server is a small
-        /// shell process; its id is returned, never the caller's own.
+        /// shell process; its id is returned, never the caller's own. Ending it frees this
+        /// object's ports.
         /// </summary>
         public int _StartSelfTerminator(int clientProcessID)
         {
             var psi = new ProcessStartInfo("/bin/sh", "-c \"while kill -0 " + clientProcessID + " 2>/dev/null; do sleep 1; done\"")
             { UseShellExecute = false, CreateNoWindow = true };
-            return Process.Start(psi).Id;
+            server = Process.Start(psi);
+            return server.Id;
         }
 
         static int Fail(out string strError, string text)
@@ -125,7 +131,7 @@ namespace PP_COM_Wrapper
             {
                 Bridge b = bridges.FirstOrDefault(x => x.Name == portName);
                 if (b == null) return Fail(out strError, "Port " + portName + " not found!");
-                if (b.Owner != null && b.Owner != this) return Fail(out strError, "Port " + portName + " is in use by another application!");
+                if (b.Owner != null && b.Owner != this && b.Owner.Alive) return Fail(out strError, "Port " + portName + " is in use by another application!");
                 if (open != null && open != b) open.Owner = null;
                 b.Owner = this;
                 open = b;
