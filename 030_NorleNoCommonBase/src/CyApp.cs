@@ -10,19 +10,7 @@ using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 using System.IO;
-using NorleNo.Common.Constants;
 using System.Linq;
-using NorleNo.Common.Base.Utils;
-using NorleNo.Common.Strings;
-using NorleNo.Common.Utils;
-using NorleNo.Common.Messaging.Interface;
-using NorleNo.Common.Messaging.Display;
-using NorleNo.Common.Messaging.Data;
-using NorleNo.Common.Macros;
-using NorleNo.Common.File.Validation;
-using NorleNo.Common.File.Enums;
-using NorleNo.Common.Message;
-using NorleNo.Common.Macros.Mgr;
 using System.Globalization;
 
 namespace NorleNo.Common.Base
@@ -806,7 +794,14 @@ namespace NorleNo.Common.Base
                 switch (args[i])
                 {
                     case CYCM_ATTACH_DEBUGGER:
-                        Debugger.Launch(); // let user attach the debugger to running process
+                        try
+                        {
+                            Debugger.Launch(); // let user attach the debugger to running process
+                        }
+                        catch (NotImplementedException)
+                        {
+                            // Mono cannot launch a debugger; the switch is still taken out.
+                        }
                         break;
                     case CYCM_APP_DATA_PATH:
                         // A trailing -.appdatapath with no value is dropped and ignored.
