@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using I2C_ScriptEngine;
@@ -16,22 +15,12 @@ public class P038_BridgeControlPanelTests
 {
     MainForm form;
 
-    // xunit runs a shadow copy of the program, away from bin/: the user32 stand-in is loaded from
-    // bin/ first, so the program's dllmap finds it by name.
-    [DllImport("libdl.so.2")]
-    static extern IntPtr dlopen(string file, int mode);
-    static P038_BridgeControlPanelTests()
-    {
-        dlopen(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libuser32.so"), 0x102);
-    }
     readonly string home = Path.Combine(Path.GetTempPath(), "p038-" + Guid.NewGuid().ToString("N"));
 
     /// <summary>Opens the window, runs the test and closes it, all on the test's own thread.</summary>
     void WithWindow(Action test)
     {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-        Directory.CreateDirectory(PersistantData.GetCurrentUserPath());
-        File.WriteAllText(PersistantData.GetCurrentUserPath() + "settings.ini", "VoltageSource=2\n");   // 3.3 V: no 5 V warning
+        PersistantData.SetVoltageSource((int)enum_Voltages.enum_3p3V);   // no 5 V warning on connect
         form = new MainForm();
         try
         {

@@ -47,7 +47,7 @@ namespace PP_COM_Wrapper
         Bridge open;
         Process server;
 
-        /// <summary>False once this object's server process has been ended: its ports are free again.</summary>
+        /// <summary>False once this object's server process has been ended: its ports are free again and it raises no events.</summary>
         bool Alive { get { return server == null || !server.HasExited; } }
 
         public event PortChangedEventHandler Connected;
@@ -87,7 +87,7 @@ namespace PP_COM_Wrapper
             lock (sync)
             {
                 objects.RemoveAll(w => !w.IsAlive);
-                return objects.Select(w => w.Target as PSoCProgrammerCOM_ObjectClass).Where(o => o != null).ToList();
+                return objects.Select(w => w.Target as PSoCProgrammerCOM_ObjectClass).Where(o => o != null && o.Alive).ToList();
             }
         }
 
