@@ -1547,7 +1547,7 @@ namespace NorleNo.Common.ProjMgmt.HexTool
                     {
                         continue;
                     }
-                    for (int i = 0; i < line.Data.Count; ++i)
+                    for (int i = 0; i < line.Length; ++i)
                     {
                         //Add the byte if it is within the range
                         if((line.Address + i) >= m_cheksumStartAddr &&
@@ -1798,7 +1798,7 @@ namespace NorleNo.Common.ProjMgmt.HexTool
                                                                             entryAddr,
                                                                             validACDLenBytes,
                                                                             active,
-                                                                            verData);
+                                                                            new List<byte>(verData).ToArray());
             return metaData;
         }
 

@@ -12,11 +12,11 @@ namespace NorleNo.Common.Base
     /// </summary>
     public class CyHexFileLine
     {
-        public CyHexFileLine(uint upperAddress, ushort lowerAddress, CyHexRecordType type, byte[] data)
+        public CyHexFileLine(uint upperAddress, ushort lowerAddress, CyHexRecordType type, IList<byte> data)
         {
             Address = (upperAddress & 0xFFFF0000u) | lowerAddress;
             Type = type;
-            Data = data ?? new byte[0];
+            Data = data == null ? new byte[0] : data as byte[] ?? new List<byte>(data).ToArray();
         }
 
         public uint Address { get; private set; }
@@ -141,23 +141,250 @@ namespace NorleNo.Common.Base
             {
                 using (StreamWriter writer = new StreamWriter(destFile, false, Encoding.ASCII))
                 {
-                    bool hasEnd = false;
-                    foreach (CyHexFileLine line in Data)
-                    {
-                        writer.WriteLine(line.ToString());
-                        hasEnd |= line.Type == CyHexRecordType.END_OF_FILE;
-                    }
-                    if (!hasEnd)
-                    {
-                        writer.WriteLine(new CyHexFileLine(0, 0, CyHexRecordType.END_OF_FILE, null).ToString());
-                    }
+                    return Write(writer);
                 }
-                return CyErr.Ok;
             }
             catch (Exception e)
             {
                 return new CyErr(e, "Unable to write hex file '{0}': {1}", destFile, e.Message);
             }
+        }
+
+        public CyErr Write(TextWriter writer)
+        {
+            bool hasEnd = false;
+            foreach (CyHexFileLine line in Data)
+            {
+                writer.WriteLine(line.ToString());
+                hasEnd |= line.Type == CyHexRecordType.END_OF_FILE;
+            }
+            if (!hasEnd)
+            {
+                writer.WriteLine(new CyHexFileLine(0, 0, CyHexRecordType.END_OF_FILE, null).ToString());
+            }
+            return CyErr.Ok;
+        }
+
+        public CyErr Append(IEnumerable<CyHexFileLine> lines)
+        {
+            Data.AddRange(lines);
+            return CyErr.Ok;
+        }
+
+        public void StripEof()
+        {
+            Data.RemoveAll(line => line.Type == CyHexRecordType.END_OF_FILE);
+        }
+
+        /// <summary>Moves every data record up by offset (modulo 2^32).</summary>
+        public void Rebase(uint offset)
+        {
+            for (int i = 0; i < Data.Count; i++)
+            {
+                if (Data[i].Type == CyHexRecordType.DATA)
+                {
+                    uint address = Data[i].Address + offset;
+                    Data[i] = new CyHexFileLine(address, (ushort)address, CyHexRecordType.DATA, Data[i].Data);
+                }
+            }
+        }
+
+        /// <summary>Lowest data address; UInt32.MaxValue when the file holds no data.</summary>
+        public uint FindMinAddress()
+        {
+            uint min = UInt32.MaxValue;
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type == CyHexRecordType.DATA && line.Length > 0)
+                {
+                    min = Math.Min(min, line.Address);
+                }
+            }
+            return min;
+        }
+
+        /// <summary>Highest data address (inclusive); 0 when the file holds no data.</summary>
+        public uint FindMaxAddress()
+        {
+            uint max = 0;
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type == CyHexRecordType.DATA && line.Length > 0)
+                {
+                    max = Math.Max(max, line.Address + line.Length - 1);
+                }
+            }
+            return max;
+        }
+
+        /// <summary>Keeps only the data bytes in [start, start + length); other records stay.</summary>
+        public void Truncate(uint start, uint length)
+        {
+            ulong end = (ulong)start + length;
+            List<CyHexFileLine> kept = new List<CyHexFileLine>();
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type != CyHexRecordType.DATA)
+                {
+                    kept.Add(line);
+                    continue;
+                }
+                ulong first = Math.Max(line.Address, start);
+                ulong last = Math.Min((ulong)line.Address + line.Length, end);
+                if (first < last)
+                {
+                    byte[] part = new byte[last - first];
+                    Array.Copy(line.Data, (long)(first - line.Address), part, 0, part.Length);
+                    kept.Add(new CyHexFileLine((uint)first, (ushort)first, CyHexRecordType.DATA, part));
+                }
+            }
+            Data = kept;
+        }
+
+        /// <summary>The bytes of [start, start + length), pad where no record gives one.</summary>
+        public byte[] ToByteArray(uint start, uint length, byte pad)
+        {
+            byte[] result = new byte[length];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = pad;
+            }
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type != CyHexRecordType.DATA)
+                {
+                    continue;
+                }
+                for (uint i = 0; i < line.Length; i++)
+                {
+                    ulong offset = (ulong)line.Address + i - start;
+                    if (line.Address + (ulong)i >= start && offset < length)
+                    {
+                        result[offset] = line.Data[i];
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes the size low bytes of value at address, in the given byte order, into the records
+        /// holding those addresses; false (and nothing written) when a byte has no record.
+        /// </summary>
+        public bool SetValueAtAddress(uint address, uint value, uint size, bool isLittleEndian)
+        {
+            CyHexFileLine[] lines = new CyHexFileLine[size];
+            for (uint k = 0; k < size; k++)
+            {
+                foreach (CyHexFileLine line in Data)
+                {
+                    if (line.Type == CyHexRecordType.DATA && address + k >= line.Address && address + k - line.Address < line.Length)
+                    {
+                        lines[k] = line;
+                    }
+                }
+                if (lines[k] == null)
+                {
+                    return false;
+                }
+            }
+            for (uint k = 0; k < size; k++)
+            {
+                int shift = 8 * (int)(isLittleEndian ? k : size - 1 - k);
+                lines[k].Data[address + k - lines[k].Address] = (byte)(value >> shift);
+            }
+            return true;
+        }
+
+        /// <summary>The sum of every data byte.</summary>
+        public uint Checksum()
+        {
+            uint sum = 0;
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type == CyHexRecordType.DATA)
+                {
+                    foreach (byte b in line.Data)
+                    {
+                        sum += b;
+                    }
+                }
+            }
+            return sum;
+        }
+
+        /// <summary>
+        /// Rewrites the data as sorted records of whole (1 &lt;&lt; alignBits)-byte blocks, the gaps
+        /// in a block filled with pad, each block at most one record of up to 64 bytes. With padAll
+        /// every block from sectionStart to the section's end (its last data block when sectionSize
+        /// is 0) is written. Data outside a sectionSize other than 0 is an error. An extended linear
+        /// address record comes first wherever the upper 16 bits differ from those of prevBase or of
+        /// the record before. Other records are dropped.
+        /// </summary>
+        public CyErr SortRealign(int alignBits, byte pad, uint prevBase, bool padAll, uint sectionStart, uint sectionSize)
+        {
+            uint block = 1u << alignBits;
+            SortedDictionary<uint, byte[]> blocks = new SortedDictionary<uint, byte[]>();
+            Func<uint, byte[]> getBlock = start =>
+            {
+                byte[] bytes;
+                if (!blocks.TryGetValue(start, out bytes))
+                {
+                    bytes = new byte[block];
+                    for (int i = 0; i < bytes.Length; i++)
+                    {
+                        bytes[i] = pad;
+                    }
+                    blocks[start] = bytes;
+                }
+                return bytes;
+            };
+            foreach (CyHexFileLine line in Data)
+            {
+                if (line.Type != CyHexRecordType.DATA)
+                {
+                    continue;
+                }
+                for (uint i = 0; i < line.Length; i++)
+                {
+                    uint address = line.Address + i;
+                    if (sectionSize != 0 && (address < sectionStart || address - sectionStart >= sectionSize))
+                    {
+                        return new CyErr("Data at 0x{0:X8} is outside section 0x{1:X8}..0x{2:X8}",
+                            address, sectionStart, sectionStart + sectionSize - 1);
+                    }
+                    getBlock(address & ~(block - 1))[address & (block - 1)] = line.Data[i];
+                }
+            }
+            if (padAll)
+            {
+                ulong end = sectionSize != 0 ? (ulong)sectionStart + sectionSize
+                    : blocks.Count > 0 ? (ulong)new List<uint>(blocks.Keys)[blocks.Count - 1] + block : 0;
+                for (ulong start = sectionStart & ~(block - 1); start < end; start += block)
+                {
+                    getBlock((uint)start);
+                }
+            }
+            List<CyHexFileLine> lines = new List<CyHexFileLine>();
+            uint upper = prevBase & 0xFFFF0000u;
+            uint recordSize = Math.Min(block, 64u);
+            foreach (KeyValuePair<uint, byte[]> pair in blocks)
+            {
+                for (uint offset = 0; offset < block; offset += recordSize)
+                {
+                    uint address = pair.Key + offset;
+                    if ((address & 0xFFFF0000u) != upper)
+                    {
+                        upper = address & 0xFFFF0000u;
+                        lines.Add(new CyHexFileLine(0, 0, CyHexRecordType.EXTENDED_LINEAR_ADDRESS, new byte[] { (byte)(upper >> 24), (byte)(upper >> 16) }));
+                    }
+                    byte[] record = new byte[recordSize];
+                    Array.Copy(pair.Value, offset, record, 0, recordSize);
+                    lines.Add(new CyHexFileLine(address, (ushort)address, CyHexRecordType.DATA, record));
+                }
+            }
+            Data = lines;
+            return CyErr.Ok;
         }
     }
 }
