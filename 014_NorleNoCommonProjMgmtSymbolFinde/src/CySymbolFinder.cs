@@ -48,7 +48,7 @@ namespace NorleNo.Common.ProjMgmt.SymbolFinder
                 return retCode;
             }
 
-            CyErr readStatus = RunReadElf(ReadElfExe, ElfFile, CyReadElfDatas.eSymbols);
+            CyErr readStatus = RunReadElf(ReadElfExe, ElfFile, CyReadElfData.SYMBOLS);
 
             if (readStatus.IsNotOk)
             {

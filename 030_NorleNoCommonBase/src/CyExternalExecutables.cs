@@ -54,7 +54,7 @@ namespace NorleNo.Common.Base
         /// <summary>
         /// The hard coded absolute path to the PSoC3 binaries.
         /// </summary>
-        public static readonly string PSOC3_BIN = Path.Combine(CyApp.Current.InstallLocation, RELPATH_GNU_8051_BIN);
+        public static readonly string PSOC3_BIN = Path.Combine(CyApp.Current.InstallLocation, RELPATH_GNU_8051_BIN.Replace('\\', Path.DirectorySeparatorChar));
 
         // c8051-elf binaries. These are the full path (not the relative).
         public static readonly string PSOC3_EXEPATH_SIZE = Path.Combine(PSOC3_BIN, PSOC3_EXE_SIZE);

@@ -44,6 +44,18 @@ namespace NorleNo.Common.Debugger.GDB.Tools
 
         public void SetHeader(GarbeRiaEncoding endian, ushort machine, uint flags, uint entry)
         {
+            // The section headers made before (the constructor's null and string-table headers) were
+            // encoded in the default little-endian order: their words are turned to the new order.
+            if (endian != m_endian)
+            {
+                foreach (byte[] sectionHeader in m_sectionHeaders)
+                {
+                    for (int i = 0; i < sectionHeader.Length; i += 4)
+                    {
+                        Array.Reverse(sectionHeader, i, 4);
+                    }
+                }
+            }
             m_endian = endian;
             // Data-encoding byte in the identification header: 1 means little-endian and 2 means
             // big-endian.
@@ -62,7 +74,7 @@ namespace NorleNo.Common.Debugger.GDB.Tools
             header[5] = data;
             
             // SetHeader must run before SetProgramData and SetSectionData, because SetData encodes
-            // with m_endian. Headers built earlier keep the default encoding.
+            // with m_endian.
             m_header = new byte[HEADER_SIZE];
             Array.Copy(header, m_header, header.Length); 
             SetData(ADDRESS_SIZE_32BIT, m_header, 16);
