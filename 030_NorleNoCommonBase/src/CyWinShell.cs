@@ -195,6 +195,27 @@ namespace NorleNo.Common.Base {
         }
 
         /// <summary>
+        /// Opens the URL in the default browser and waits up to waitMs milliseconds (0: not at all)
+        /// for the browser to be ready for input.
+        /// </summary>
+        public static CyErr OpenUrlInDefaultBrowser(string url, int waitMs) {
+            try {
+                using (System.Diagnostics.Process browser = System.Diagnostics.Process.Start(url)) {
+                    if (browser != null && waitMs > 0) {
+                        browser.WaitForInputIdle(waitMs);
+                    }
+                };
+                return CyErr.Ok;
+            } catch (InvalidOperationException e) {
+                return new CyErr(e, "{0}: {1}", url, e.Message);
+            } catch (System.ComponentModel.Win32Exception e) {
+                return new CyErr(e, "{0}: {1}", url, e.Message);
+            } catch (System.IO.FileNotFoundException e) {
+                return new CyErr(e, "{0}: {1}", url, e.Message);
+            }
+        }
+
+        /// <summary>
         /// Opens a static page from the web server.
         /// </summary>
         /// <param name="url">URL which points to the page which should be opened.</param>
