@@ -26,6 +26,24 @@ namespace NorleNo.Tests
             string stdOut, stdErr;
             CyErr err = CyProcess.RunProcess("mono", CyProcess.EscapeArgument(exe) + " -checkRegistered", out stdOut, out stdErr);
             Assert.Equal(10, err.ErrorId);   // the Keil plug-in opens the dialog on 10 (and 15)
+
+            // Without the Keil licence library the check cannot answer: 15, never registered.
+            string dir = Path.Combine(Path.GetTempPath(), "p036-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                foreach (string name in new[] { "cykeillic.exe", "cykeillic.exe.config", "NorleNo.Common.Base.dll" })
+                {
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), Path.Combine(dir, name));
+                }
+                err = CyProcess.RunProcess("mono", CyProcess.EscapeArgument(Path.Combine(dir, "cykeillic.exe")) + " -checkRegistered", out stdOut, out stdErr);
+                Assert.Equal(15, err.ErrorId);
+                Assert.Contains("KeilLicense.dll cannot be loaded", stdErr);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
