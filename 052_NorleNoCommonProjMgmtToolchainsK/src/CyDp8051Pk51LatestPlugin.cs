@@ -195,7 +195,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains.KeilPk51
 			CyApp currentApp = CyApp.GetCurrentApp();
 			if (File.Exists(keilHelpFile) && currentApp != null)
 			{
-				using (CyApp.CyHelpProvider hlp = CyApp.CreateHelpProvider(null, keilHelpFile))
+				using (CyApp.CyHelpProvider hlp = CyApp.CreateHelpProvider(null, keilHelpFile, null))
 				{
 					if (hlp != null)
 					{
@@ -224,7 +224,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains.KeilPk51
 				// Kept in a field because the Exited handler reads the exit code from it rather
 				// than from sender.
 				m_checkProcess = new Process();
-				string keilPath =  Path.Combine(CyApp.GetCurrentApp().InstallLocation, "bin\\cykeillic.exe"); 
+				string keilPath =  Path.Combine(CyApp.GetCurrentApp().InstallLocation, "bin", "cykeillic.exe"); 
 
 				// Assign the path string into the StartInfo.FileName property of the process we created
 				m_checkProcess.StartInfo.FileName = keilPath;

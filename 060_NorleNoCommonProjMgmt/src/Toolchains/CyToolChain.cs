@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using NorleNo.Framework;
+
+namespace NorleNo.Common.ProjMgmt.Toolchains
+{
+    /// <summary>The tools of a toolchain, each with its own bin folders (callers name the assembler; the others are the compiler's kind).</summary>
+    public enum CyToolChainTool
+    {
+        COMPILER,
+        ASSEMBLER,
+    }
+
+    /// <summary>GUIDs of the toolchains the IDE ships; each names its plug-in and its toolchain.</summary>
+    public class CyToolchainMgr
+    {
+        public static readonly Guid TOOLCHAIN_GUID_ARM_GCC_SHIPPED = new Guid("5a7e61b8-2f6c-4b1e-9a43-0d2c8e51f3a7");
+        public static readonly Guid TOOLCHAIN_GUID_8051_PK51_SHIPPED = new Guid("c3f0a9d2-71e4-4c58-8b06-a4e2d97b1c65");
+    }
+
+    /// <summary>A toolchain: its name, description, the project output folder it builds into, and its tools' bin folders.</summary>
+    public abstract class CyToolChain
+    {
+        protected CyToolChain(string name, string outputFolder, string description, Guid guid)
+        {
+            Name = name;
+            OutputFolder = outputFolder;
+            Description = description;
+            ID = guid;
+        }
+
+        public string Name { get; private set; }
+        public string OutputFolder { get; private set; }
+        public string Description { get; private set; }
+        public Guid ID { get; private set; }
+
+        /// <summary>The folders searched for the tool's executables, in order.</summary>
+        public abstract IList<string> GetToolBinDirs(CyToolChainTool tool);
+    }
+
+    /// <summary>Base of the GNU ARM (arm-none-eabi gcc) toolchains.</summary>
+    public abstract class CyArmGccGenericToolChain : CyToolChain
+    {
+        protected CyArmGccGenericToolChain(string name, string outputFolder, string description, Guid guid)
+            : base(name, outputFolder, description, guid)
+        { }
+    }
+
+    /// <summary>Base of the Keil PK51 toolchains for the DP8051.</summary>
+    public abstract class CyDp8051Pk51ToolChain : CyToolChain
+    {
+        protected CyDp8051Pk51ToolChain(string name, string outputFolder, string description, Guid guid)
+            : base(name, outputFolder, description, guid)
+        { }
+    }
+
+    /// <summary>
+    /// An IDE plug-in that brings one toolchain; the IDE calls Init with its framework once the plug-in
+    /// is loaded and Closed when it shuts down, and asks ToolChain for the toolchain.
+    /// </summary>
+    public abstract class CyToolChainPlugin
+    {
+        protected CyToolChainPlugin(Guid guid, string name, CyToolChain toolChain)
+        {
+            ID = guid;
+            Name = name;
+            ToolChain = toolChain;
+        }
+
+        public Guid ID { get; private set; }
+        public string Name { get; private set; }
+        public CyToolChain ToolChain { get; private set; }
+        protected NorleNoFramework Framework { get; private set; }
+
+        public virtual void Init(NorleNoFramework framework)
+        {
+            Framework = framework;
+        }
+
+        public virtual void Closed()
+        {
+            Framework = null;
+        }
+    }
+}

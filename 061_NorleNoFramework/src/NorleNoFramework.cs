@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using ActiproSoftware.UIStudio.Bar;
+
+namespace NorleNo.Framework
+{
+    /// <summary>
+    /// The IDE framework handed to each plug-in's Init: its commands by ID, the main menu that plug-ins
+    /// merge their menus into, and the command handlers a click runs.
+    /// </summary>
+    public class NorleNoFramework
+    {
+        public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
+        public static readonly CyCommandID DocumentationsId = CyCommandID.ObtainID("Help", "Documentation");
+        public static readonly CyCommandID RegisterId = CyCommandID.ObtainID("Help", "Registration");
+
+        private readonly Dictionary<CyCommandID, BarCommand> m_commands = new Dictionary<CyCommandID, BarCommand>();
+
+        public NorleNoFramework()
+        {
+            MainMenu = new CyMenuBar("Main Menu");
+            BarPopupButtonLink help = AddPopup(MainMenu.CommandLinks, HelpId, "&Help");
+            AddPopup(help.CommandLinks, DocumentationsId, "&Documentation");
+            AddPopup(help.CommandLinks, RegisterId, "&Registration");
+        }
+
+        public CyMenuBar MainMenu { get; private set; }
+
+        private BarPopupButtonLink AddPopup(BarCommandLinkCollection links, CyCommandID id, string text)
+        {
+            CyPopupButtonCommand command = new CyPopupButtonCommand(id, text);
+            AddCommand(id, command);
+            BarPopupButtonLink link = (BarPopupButtonLink)command.CreateCommandLink();
+            links.Add(link);
+            return link;
+        }
+
+        internal void AddCommand(CyCommandID id, BarCommand command)
+        {
+            m_commands[id] = command;
+        }
+
+        /// <summary>The command registered under the ID, or null.</summary>
+        public BarCommand GetCommand(CyCommandID id)
+        {
+            BarCommand command;
+            m_commands.TryGetValue(id, out command);
+            return command;
+        }
+
+        public void RequestMenuMerge(CyMenuBar menuBar)
+        {
+            MainMenu.CommandLinks.Merge(menuBar.CommandLinks);
+        }
+
+        /// <summary>A click on the command runs the handler through the target, while it takes the ID.</summary>
+        public void RegisterCommandHandler(CyCommandID id, ICyCommandTarget target, EventHandler<CyCommandClickedEventArgs> handler)
+        {
+            GetCommand(id).Click += (sender, e) =>
+            {
+                if (target.IsValid(id))
+                {
+                    target.Execute(handler, sender, new CyCommandClickedEventArgs(id));
+                }
+            };
+        }
+    }
+}

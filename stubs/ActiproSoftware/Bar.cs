@@ -1,0 +1,131 @@
+// Stand-in for the Actipro UIStudio bar model: commands, the links that place them in a menu, and the
+// merging of a plug-in's popups into the menu that holds the same popup command. No drawing: a command
+// is clicked through PerformClick.
+using System;
+using System.Collections.Generic;
+
+namespace ActiproSoftware.ComponentModel
+{
+    public enum DefaultableBoolean
+    {
+        Default,
+        True,
+        False,
+    }
+}
+
+namespace ActiproSoftware.UIStudio.Bar
+{
+    using ActiproSoftware.ComponentModel;
+
+    public enum BarMergeAction
+    {
+        Add,
+        MergePopup,
+    }
+
+    public abstract class BarCommand
+    {
+        protected BarCommand(string category, string name, string text)
+        {
+            Category = category;
+            Name = name;
+            Text = text;
+            CanCustomizeCreate = true;
+        }
+
+        public string Category { get; private set; }
+        public string Name { get; private set; }
+        public string Text { get; set; }
+
+        /// <summary>Whether the user may place the command on bars of their own.</summary>
+        public bool CanCustomizeCreate { get; set; }
+
+        public event EventHandler Click;
+
+        public void PerformClick()
+        {
+            EventHandler click = Click;
+            if (click != null)
+            {
+                click(this, EventArgs.Empty);
+            }
+        }
+
+        public abstract BarCommandLink CreateCommandLink();
+    }
+
+    public class BarButtonCommand : BarCommand
+    {
+        public BarButtonCommand(string category, string name, string text) : base(category, name, text) { }
+
+        public override BarCommandLink CreateCommandLink()
+        {
+            return new BarButtonLink(this);
+        }
+    }
+
+    public class BarPopupButtonCommand : BarCommand
+    {
+        public BarPopupButtonCommand(string category, string name, string text) : base(category, name, text) { }
+
+        public override BarCommandLink CreateCommandLink()
+        {
+            return new BarPopupButtonLink(this);
+        }
+    }
+
+    public abstract class BarCommandLink
+    {
+        protected BarCommandLink(BarCommand command)
+        {
+            Command = command;
+        }
+
+        public BarCommand Command { get; private set; }
+        public DefaultableBoolean Enabled { get; set; }
+        public BarMergeAction MergeAction { get; set; }
+    }
+
+    public class BarButtonLink : BarCommandLink
+    {
+        public BarButtonLink(BarButtonCommand command) : base(command) { }
+    }
+
+    public class BarPopupButtonLink : BarCommandLink
+    {
+        public BarPopupButtonLink(BarPopupButtonCommand command) : base(command)
+        {
+            CommandLinks = new BarCommandLinkCollection();
+        }
+
+        public BarCommandLinkCollection CommandLinks { get; private set; }
+    }
+
+    public class BarCommandLinkCollection : List<BarCommandLink>
+    {
+        /// <summary>
+        /// Adds the links of another menu: a MergePopup link whose command is already here as a popup
+        /// merges its own links into that popup (and a set Enabled carries over); any other is added.
+        /// </summary>
+        public void Merge(IEnumerable<BarCommandLink> links)
+        {
+            foreach (BarCommandLink link in links)
+            {
+                BarPopupButtonLink popup = link as BarPopupButtonLink;
+                BarPopupButtonLink target = popup == null || link.MergeAction != BarMergeAction.MergePopup ? null :
+                    Find(l => l.Command == link.Command) as BarPopupButtonLink;
+                if (target == null)
+                {
+                    Add(link);
+                    continue;
+                }
+                if (link.Enabled != DefaultableBoolean.Default)
+                {
+                    target.Enabled = link.Enabled;
+                }
+                target.CommandLinks.Merge(popup.CommandLinks);
+            }
+        }
+    }
+}
