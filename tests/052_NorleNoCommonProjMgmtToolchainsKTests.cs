@@ -51,7 +51,8 @@ namespace NorleNo.Tests
             using (CyApp app = new IdeApp())
             {
                 CyDp8051Pk51LatestPlugin plugin = new CyDp8051Pk51LatestPlugin();
-                plugin.Init(new NorleNoFramework());
+                NorleNoFramework framework = new NorleNoFramework();
+                plugin.Init(framework);
                 Assert.Same(plugin, app.DataRepository[CyToolchainMgr.TOOLCHAIN_GUID_8051_PK51_SHIPPED.ToString()]);
                 CyApp.AquireSettings<LanlaToSettings>().NoKeilRegistrationDialog = false;
 
@@ -66,6 +67,26 @@ namespace NorleNo.Tests
                 Assert.EndsWith("cykeillic.exe", dialog.StartInfo.FileName);
                 Assert.Equal(string.Empty, dialog.StartInfo.Arguments);   // the start-up dialog, not the user's
                 int id = dialog.Id;
+
+                // The menu's "Keil..." opens the user's dialog, which the plug-in does not track.
+                framework.GetCommand(CyDp8051Pk51LatestPlugin.ToolsKeilDialog).PerformClick();
+                int userId = 0;
+                watch.Restart();
+                while (userId == 0 && watch.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    foreach (Process p in Process.GetProcesses())
+                    {
+                        try
+                        {
+                            string cmd = File.ReadAllText("/proc/" + p.Id + "/cmdline").Replace('\0', ' ');
+                            if (cmd.Contains("cykeillic.exe -isUser")) userId = p.Id;
+                        }
+                        catch (IOException) { }
+                    }
+                }
+                Assert.NotEqual(0, userId);
+                Assert.Single(Started(plugin));
+                Process.GetProcessById(userId).Kill();
 
                 plugin.Closed();
                 Assert.Empty(Started(plugin));
