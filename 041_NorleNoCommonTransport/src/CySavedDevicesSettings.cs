@@ -5,8 +5,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Data;
-using NorleNo.Common.Base.Forms;
 using NorleNo.Common.Base.Controls;
 
 namespace NorleNo.Common.Transport

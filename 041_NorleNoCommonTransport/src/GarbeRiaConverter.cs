@@ -1,5 +1,4 @@
-// Written from its callers (049's CyObjDumpParser and CyElfFileGenerator). 041 is not in the build
-// yet, so 049 compiles this file into its own assembly until it can reference 041.
+// Written from its callers (049's CyObjDumpParser and CyElfFileGenerator).
 using System;
 
 namespace NorleNo.Common.Transport

@@ -26,6 +26,25 @@ namespace NorleNo.Framework
 
         public CyMenuBar MainMenu { get; private set; }
 
+        public CyImageStripDirectory ImageStrips { get; } = new CyImageStripDirectory();
+
+        private readonly List<Func<NorleNoFramework, CyOptionsTreeNode>> m_optionsPages = new List<Func<NorleNoFramework, CyOptionsTreeNode>>();
+
+        /// <summary>The options dialog builds each registered page's tree, in registration order, when it opens.</summary>
+        public void RegisterOptionsPage(Func<NorleNoFramework, CyOptionsTreeNode> createNode)
+        {
+            m_optionsPages.Add(createNode);
+        }
+
+        /// <summary>The trees of the registered options pages, built now.</summary>
+        public IEnumerable<CyOptionsTreeNode> CreateOptionsNodes()
+        {
+            foreach (Func<NorleNoFramework, CyOptionsTreeNode> createNode in m_optionsPages)
+            {
+                yield return createNode(this);
+            }
+        }
+
         private BarPopupButtonLink AddPopup(BarCommandLinkCollection links, CyCommandID id, string text)
         {
             CyPopupButtonCommand command = new CyPopupButtonCommand(id, text);

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace NorleNo.Framework
+{
+    public enum CyClosingResult
+    {
+        Ok,
+    }
+
+    /// <summary>A plug-in the framework loads: Init, PostPluginsLoadedInit once all are loaded, Closing, Closed.</summary>
+    public interface ICyPlugin
+    {
+        CyPluginInfo PluginInfo { get; }
+        void Init(NorleNoFramework framework);
+        void PostPluginsLoadedInit();
+        CyClosingResult Closing();
+        void Closed();
+    }
+
+    /// <summary>A plug-in's identity.</summary>
+    public class CyPluginInfo
+    {
+        public CyPluginInfo(Type type, Guid guid, Version version, string name, string company, string description)
+        {
+            Type = type;
+            Guid = guid;
+            Version = version;
+            Name = name;
+            Company = company;
+            Description = description;
+        }
+
+        public Type Type { get; private set; }
+        public Guid Guid { get; private set; }
+        public Version Version { get; private set; }
+        public string Name { get; private set; }
+        public string Company { get; private set; }
+        public string Description { get; private set; }
+
+        public static Version GetAssemblyVersion(Assembly assembly)
+        {
+            return assembly.GetName().Version;
+        }
+    }
+
+    /// <summary>Names a framework resource (an image strip, a window) by owner, GUID and description.</summary>
+    public class CyUniqueID : IEquatable<CyUniqueID>
+    {
+        public CyUniqueID(string name, Guid guid, string description)
+        {
+            Name = name;
+            Guid = guid;
+            Description = description;
+        }
+
+        public string Name { get; private set; }
+        public Guid Guid { get; private set; }
+        public string Description { get; private set; }
+
+        public bool Equals(CyUniqueID other)
+        {
+            return other != null && Guid == other.Guid && Name == other.Name && Description == other.Description;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as CyUniqueID);
+        }
+
+        public override int GetHashCode()
+        {
+            return Guid.GetHashCode();
+        }
+    }
+
+    /// <summary>The framework's image strips by ID; a command's icon is an index in one of them.</summary>
+    public class CyImageStripDirectory : Dictionary<CyUniqueID, Bitmap>
+    {
+    }
+
+    /// <summary>A node of the options dialog's tree: a heading, or a heading with its page.</summary>
+    public class CyOptionsTreeNode : TreeNode
+    {
+        public CyOptionsTreeNode(string name, string helpFile) : this(name, null, helpFile)
+        {
+        }
+
+        public CyOptionsTreeNode(string name, Control page, string helpFile) : base(name)
+        {
+            Page = page;
+            HelpFile = helpFile;
+        }
+
+        public Control Page { get; private set; }
+        public string HelpFile { get; private set; }
+    }
+}
