@@ -247,5 +247,28 @@ namespace NorleNo.Tests
                 plugin.Closed();
             }
         }
+
+        class Recorder : CyStsMsgDisp
+        {
+            public readonly List<string> Shown = new List<string>();
+            public override CyDialogResult DisplayMsg(CyStsMsgMgr mgr, string module, CyStsMsg msg, string summary, string desc) { Shown.Add(summary); return CyDialogResult.OK; }
+            public override void Write(string msg, CyStsMsgLevel level) { }
+        }
+
+        [Fact]
+        public void AnEmptyFieldIsReportedAndNothingIsSaved()
+        {
+            using (CyApp app = P041_App.Create(false))
+            {
+                Recorder shown = new Recorder();
+                CyApp.CurrentMsgMgr.AddUnattenedDisplay(shown);
+                CyDeviceConfigurationOptions page = new CyDeviceConfigurationOptions();
+                page.DeviceID.Text = "2E100069";
+                page.IrSize.Text = "4";
+                Assert.False(page.AddDevice());
+                Assert.Contains("Fill in the empty field \"Name\"", Assert.Single(shown.Shown));
+                Assert.Empty(CyApp.AquireSettings<CySavedDevicesSettings>().SavedDevices);
+            }
+        }
     }
 }
