@@ -1,11 +1,11 @@
-using BLE_PDL_v2_20.Profiles;
+using BLE_PDL_v2_10.Profiles;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 
-namespace BLE_PDL_v2_20.API_Generation
+namespace BLE_PDL_v2_10.API_Generation
 {
     public class CyApiCodeGen
     {
@@ -396,7 +396,7 @@ namespace BLE_PDL_v2_20.API_Generation
         private const byte UUID_FORMAT_128_BIT = 2;
         private const Int32 GATT_DB_RIGHT_ALIGN = 43;
 
-        private BLE_PDL_v2_20.Profiles.BelmeRixConfiguration m_bleConfig;
+        private BLE_PDL_v2_10.Profiles.BelmeRixConfiguration m_bleConfig;
         public Dictionary<string, string> CodeParameterDictionary
         {
             get
@@ -518,7 +518,7 @@ namespace BLE_PDL_v2_20.API_Generation
             byte gattRoles = 0;
             for (int i = 0; i < m_bleConfig.Profile.Nodes.Count; i++)
             {
-                BLE_PDL_v2_20.Profiles.CyEGattRole roleType = ((BLE_PDL_v2_20.Profiles.CyProfileRoleExt)m_bleConfig.Profile.Nodes[i]).RoleType;
+                BLE_PDL_v2_10.Profiles.CyEGattRole roleType = ((BLE_PDL_v2_10.Profiles.CyProfileRoleExt)m_bleConfig.Profile.Nodes[i]).RoleType;
                 // Only roles with at least one service add their bit to GATT_ROLE.
                 if (m_bleConfig.Profile.GetRoleInstCount(roleType) > 0) //Profile has at least one item
                 {
@@ -537,7 +537,7 @@ namespace BLE_PDL_v2_20.API_Generation
         private void GenerateServiceDefines()
         {
             StringBuilder sbDefines = new StringBuilder();
-            List<BLE_PDL_v2_20.Profiles.CyProfileTreeItem> services = m_bleConfig.Profile.GetAllServices();
+            List<BLE_PDL_v2_10.Profiles.CyProfileTreeItem> services = m_bleConfig.Profile.GetAllServices();
             List<string> processedServices = new List<string>();
             List<string> serverInst = new List<string>();
             List<string> clientInst = new List<string>();
@@ -596,9 +596,9 @@ namespace BLE_PDL_v2_20.API_Generation
             List<string> legalNames = new List<string>();
             List<string> hidIndexList = new List<string>();
             List<string> basIndexList = new List<string>();
-            List<BLE_PDL_v2_20.Profiles.CyProfileTreeItem> services = m_bleConfig.Profile.GetAllServices();
-            BLE_PDL_v2_20.Profiles.CyProfileTreeItem gapService = m_bleConfig.Profile.GetGapService();
-            BLE_PDL_v2_20.Profiles.CyProfileTreeItem gattService = m_bleConfig.Profile.GetGattService();
+            List<BLE_PDL_v2_10.Profiles.CyProfileTreeItem> services = m_bleConfig.Profile.GetAllServices();
+            BLE_PDL_v2_10.Profiles.CyProfileTreeItem gapService = m_bleConfig.Profile.GetGapService();
+            BLE_PDL_v2_10.Profiles.CyProfileTreeItem gattService = m_bleConfig.Profile.GetGattService();
             if (gapService != null)
             {
                 services.Add(gapService);
@@ -609,7 +609,7 @@ namespace BLE_PDL_v2_20.API_Generation
             }
             for (int i = 0; i < services.Count; i++)
             {
-                BLE_PDL_v2_20.Profiles.CyServiceExt service = (BLE_PDL_v2_20.Profiles.CyServiceExt)services[i];
+                BLE_PDL_v2_10.Profiles.CyServiceExt service = (BLE_PDL_v2_10.Profiles.CyServiceExt)services[i];
                 string serviceID = service.StringID;
                 string structName = GetAPIServiceParamName(serviceID, SERVICE_STRUCT_PARAM);
                 string clientStructName = GetAPIServiceParamName(serviceID, SERVICE_CLIENT_STRUCT_PARAM);
@@ -834,7 +834,7 @@ namespace BLE_PDL_v2_20.API_Generation
             reportIndexes.AppendLine("    " + CyApiUtils.InsertComment(service.DisplayName + " service Report characteristics indexes"));
             for (int i = 0; i < service.Nodes.Count; i++)
             {
-                BLE_PDL_v2_20.Profiles.CyCharacteristicExt characteristic = (BLE_PDL_v2_20.Profiles.CyCharacteristicExt)service.Nodes[i];
+                BLE_PDL_v2_10.Profiles.CyCharacteristicExt characteristic = (BLE_PDL_v2_10.Profiles.CyCharacteristicExt)service.Nodes[i];
                 string characteristicStringId = characteristic.StringID;
                 switch (characteristicStringId)
                 {
@@ -903,7 +903,7 @@ namespace BLE_PDL_v2_20.API_Generation
         /// <summary>
         /// A null characteristic produces a placeholder with every handle invalid.
         /// </summary>
-        private CyApiStruct GenerateHidServiceReportStruct(BLE_PDL_v2_20.Profiles.CyCharacteristicExt characteristic, int serviceIndex)
+        private CyApiStruct GenerateHidServiceReportStruct(BLE_PDL_v2_10.Profiles.CyCharacteristicExt characteristic, int serviceIndex)
         {
             CyApiStruct apiStruct = new CyApiStruct(string.Format(HID_REPORT_STRUCT_NAME, serviceIndex), CY_STATIC_CONST + HID_REPORT_STRUCT_TYPE, Enum.GetValues(typeof(CyEFieldsHidReport)).Length);
 
@@ -919,7 +919,7 @@ namespace BLE_PDL_v2_20.API_Generation
             {
                 for (int i = 0; i < characteristic.Nodes.Count; i++)
                 {
-                    BLE_PDL_v2_20.Profiles.CyDescriptorExt descriptor = (BLE_PDL_v2_20.Profiles.CyDescriptorExt)characteristic.Nodes[i];
+                    BLE_PDL_v2_10.Profiles.CyDescriptorExt descriptor = (BLE_PDL_v2_10.Profiles.CyDescriptorExt)characteristic.Nodes[i];
                     switch (descriptor.StringID)
                     {
                         //No more descriptors are supported
@@ -954,7 +954,7 @@ namespace BLE_PDL_v2_20.API_Generation
             StringBuilder sb = new StringBuilder();
 
             // Custom services with a non-16-bit UUID are recorded with a 0x0000 UUID.
-            string UUID = service.UUIDLength == BLE_PDL_v2_20.Profiles.CyEUuidLength.BIT_16 ? CyApiUtils.FormatUuidApi(service.GetUUID(BLE_PDL_v2_20.Profiles.CyEUuidLength.BIT_16)) : "0x0000u";
+            string UUID = service.UUIDLength == BLE_PDL_v2_10.Profiles.CyEUuidLength.BIT_16 ? CyApiUtils.FormatUuidApi(service.GetUUID(BLE_PDL_v2_10.Profiles.CyEUuidLength.BIT_16)) : "0x0000u";
             sb.Append("        ");
             sb.AppendFormat("{{{{{0}, {0}}}, {1}}},", "CY_BLE_GATT_INVALID_ATTR_HANDLE_VALUE", UUID).AppendLine();
 
@@ -1706,13 +1706,13 @@ namespace BLE_PDL_v2_20.API_Generation
             if (uuid128List.Count > 0)
             {
                 string decl128;
-                sb.AppendLine(CyApiUtils.GenUuidArray(uuid128List, BLE_PDL_v2_20.Profiles.CyEUuidLength.BIT_128, out decl128, false));
+                sb.AppendLine(CyApiUtils.GenUuidArray(uuid128List, BLE_PDL_v2_10.Profiles.CyEUuidLength.BIT_128, out decl128, false));
                 sb.AppendLine();
             }
             if (uuid16List.Count > 0)
             {
                 string decl16;
-                sb.AppendLine(CyApiUtils.GenUuidArray(uuid16List, BLE_PDL_v2_20.Profiles.CyEUuidLength.BIT_16, out decl16, false));
+                sb.AppendLine(CyApiUtils.GenUuidArray(uuid16List, BLE_PDL_v2_10.Profiles.CyEUuidLength.BIT_16, out decl16, false));
                 sb.AppendLine();
             }
             sb.AppendLine(CyApiUtils.GenStructListMultiLine(descList));
