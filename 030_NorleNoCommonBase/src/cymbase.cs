@@ -1015,7 +1015,10 @@ namespace NorleNo.Common.Base
 
 	public enum CyUndoAction
 	{
-		INSERT, REMOVE, MODIFY, STARTSESSION, STOPSESSION, NOOP
+		INSERT, REMOVE, MODIFY, STARTSESSION, STOPSESSION, NOOP,
+		// the names the editors (026) push with
+		Add = INSERT, Do = INSERT, DO = INSERT, cyCreateNew = INSERT,
+		Delete = REMOVE, DeleteObject = REMOVE, Modify = MODIFY
 	}
 
 	internal enum CyUndoOperation
