@@ -66,6 +66,10 @@ namespace NorleNo.Tests
             public List<ICyJtagTarget> Chain = new List<ICyJtagTarget>();
             public IEnumerable<ICyJtagTarget> JtagChain { get { return Chain; } }
             public string Name { get { return "jtag"; } }
+            public string Serialize { get { return Name; } }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SwitchTo(byte index) { return CyErr.Ok; }
+            public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }
             public IEnumerable<ICyTransportTarget> Targets { get { return Chain; } }
             public bool IsTransportActive<T>() { return this is T; }
             public CyErr AcquireChannel() { return CyErr.Ok; }
@@ -131,6 +135,13 @@ namespace NorleNo.Tests
             public bool Acquired, Applied, Fails;
             public List<ICyTransportTarget> TargetList = new List<ICyTransportTarget>();
             public string Name { get; set; }
+            public string Serialize { get { return Name; } }
+            public bool RequiresCmsisDapWorkaround { get { return false; } }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CySwdPacket> packets) { return CyErr.Ok; }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SwitchTo(byte index) { return CyErr.Ok; }
+            public CyErr SendSwjSequence() { return CyErr.Ok; }
+            public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }
             public IEnumerable<ICyTransportTarget> Targets { get { return TargetList; } }
             public IEnumerable<ICyJtagTarget> JtagChain { get { return TargetList.OfType<ICyJtagTarget>(); } }
             public bool IsTransportActive<T>() { return typeof(T) == Active; }
@@ -146,6 +157,7 @@ namespace NorleNo.Tests
             public event EventHandler ChannelAddedEvent;
             public event EventHandler ChannelRemovedEvent;
             public void Plug(ICyTransportChannel c) { List.Add(c); if (ChannelAddedEvent != null) ChannelAddedEvent(this, EventArgs.Empty); }
+            public void Dispose() { }
         }
 
         [Fact]

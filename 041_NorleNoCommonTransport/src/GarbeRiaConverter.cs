@@ -29,6 +29,11 @@ namespace NorleNo.Common.Transport
             return Order(BitConverter.GetBytes(value), encoding);
         }
 
+        public static uint GetUnsignedInteger(byte[] bytes, GarbeRiaEncoding encoding)
+        {
+            return BitConverter.ToUInt32(Order((byte[])bytes.Clone(), encoding), 0);
+        }
+
         private static byte[] Order(byte[] bytes, GarbeRiaEncoding encoding)
         {
             if (BitConverter.IsLittleEndian != (encoding == GarbeRiaEncoding.LittleEndian))

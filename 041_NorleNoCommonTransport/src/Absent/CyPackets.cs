@@ -32,9 +32,72 @@ namespace NorleNo.Common.Transport
             Data = data;
         }
 
+        /// <summary>A transfer the debugger builds: readLength is the number of bytes a read brings back.</summary>
+        public CySwdPacket(bool apnDp, bool read, byte address, byte[] data, int delay, int readLength)
+            : this(apnDp, read, address, read && data.Length < readLength ? new byte[readLength] : data)
+        {
+        }
+
+        public static CySwdPacket CreateRead(bool apnDp, byte address, byte[] data, int delay, int readLength)
+        {
+            return new CySwdPacket(apnDp, true, address, data, delay, readLength);
+        }
+
+        public static CySwdPacket CreateWrite(bool apnDp, byte address, byte[] data)
+        {
+            return new CySwdPacket(apnDp, false, address, data, 0, 0);
+        }
+
         public CySwdHeader Header { get; private set; }
         public byte[] Data { get; set; }
         public byte Ack { get; set; }
+
+        /// <summary>The SWD acknowledge OK (001); WAIT is 010, FAULT 100.</summary>
+        public const byte ACK_OK = 1;
+
+        /// <summary>Fails on the first transfer not acknowledged OK.</summary>
+        public static NorleNo.Common.Base.CyErr CheckError(IEnumerable<CySwdPacket> packets)
+        {
+            foreach (CySwdPacket packet in packets)
+            {
+                if (packet.Ack != ACK_OK)
+                {
+                    return new NorleNo.Common.Base.CyErr("SWD transfer 0x{0:X2} was not acknowledged (ACK {1})", packet.Header.Data, packet.Ack);
+                }
+            }
+            return NorleNo.Common.Base.CyErr.Ok;
+        }
+    }
+
+    /// <summary>The width of one access port transfer, as the CSW register codes it.</summary>
+    public enum GarbeRiaTransferSize
+    {
+        SIZE_8 = 0,
+        SIZE_16 = 1,
+        SIZE_32 = 2,
+    }
+
+    /// <summary>The SWD turnaround period, as the debug port register codes it.</summary>
+    public enum CyTurnAroundTime
+    {
+        ONE_CYCLE = 0,
+        TWO_CYCLES = 1,
+        THREE_CYCLES = 2,
+        FOUR_CYCLES = 3,
+    }
+
+    /// <summary>Messages of the transport errors the targets report.</summary>
+    public static class cytransporterror
+    {
+        public const string ErrorMemRead = "Failed to read memory from 0x{1:X8} to 0x{2:X8}: {0}";
+        public const string ErrorMemWrite = "Failed to write memory from 0x{1:X8} to 0x{2:X8}: {0}";
+        public const string ErrorRegRead = "Failed to read register {1}: {0}";
+        public const string ErrorRegWrite = "Failed to write register {1}: {0}";
+        public const string ErrorRegReadAll = "Failed to read the registers: {0}";
+        public const string ErrorRegWriteAll = "Failed to write the registers: {0}";
+        public const string ErrorRegNumber = "Register {0} is out of range {1}..{2}";
+        public const string ErrorDataLength = "Expected {0} bytes of data, got {1}";
+        public const string ErrorInvalidMode = "The channel runs neither JTAG nor SWD";
     }
 
     /// <summary>A JTAG instruction (IR) or data (DR) shift for one target in a chain, bits LSB first.</summary>

@@ -42,6 +42,8 @@ namespace NorleNo.Common.Transport
     public interface ICyTransportChannel
     {
         string Name { get; }
+        /// <summary>The channel's identity, from which a saved target is found again.</summary>
+        string Serialize { get; }
         IEnumerable<ICyTransportTarget> Targets { get; }
 
         /// <summary>True when the channel's active transport is T.</summary>
@@ -50,22 +52,64 @@ namespace NorleNo.Common.Transport
         CyErr AcquireChannel();
         CyErr UnacquireChannel();
         void ApplyAllProperties();
+
+        /// <summary>Resets the device and acquires it with the family's acquire sequence.</summary>
+        CyErr PortAcquire(CyPortAcquireData acquireData);
+    }
+
+    /// <summary>The acquire sequence a device family needs after a reset.</summary>
+    public enum CyPortAcquireData
+    {
+        NONE,
+        PSOC3_TEST,
+        PSOC3_DEBUG,
+        PSOC5_ES2,
     }
 
     public interface ICyJtagChannel : ICyTransportChannel
     {
         /// <summary>The chain's devices, the one nearest TDO first.</summary>
         IEnumerable<ICyJtagTarget> JtagChain { get; }
+
+        /// <summary>Shifts the packets through the chain to the target; each read packet gets its Result.</summary>
+        CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets);
+
+        /// <summary>Makes the chain's device at index the one packets go to.</summary>
+        CyErr SwitchTo(byte index);
     }
 
-    public interface ICySwdChannel : ICyTransportChannel { }
+    public interface ICySwdChannel : ICyTransportChannel
+    {
+        /// <summary>Runs the transfers in order; each gets its Ack, and a read its Data.</summary>
+        CyErr SendPacket(ICyTransportTarget target, IEnumerable<CySwdPacket> packets);
+
+        /// <summary>True for a CMSIS-DAP probe, whose posted AP reads need a trailing RDBUFF read.</summary>
+        bool RequiresCmsisDapWorkaround { get; }
+
+        /// <summary>The JTAG-to-SWD switch sequence and a line reset, after which the debug port is read again.</summary>
+        CyErr SendSwjSequence();
+    }
+
+    /// <summary>A target's acquire and release of its channel, under the names the debugger calls.</summary>
+    public static class CyTransportChannelExtensions
+    {
+        public static CyErr Acquire(this ICyTransportChannel channel, ICyTransportTarget target)
+        {
+            return channel.AcquireChannel();
+        }
+
+        public static CyErr Unacquire(this ICyTransportChannel channel, ICyTransportTarget target)
+        {
+            return channel.UnacquireChannel();
+        }
+    }
     public interface ICySwvChannel : ICyTransportChannel { }
     public interface ICyIsspChannel : ICyTransportChannel { }
     public interface ICySpiChannel : ICyTransportChannel { }
     public interface ICyI2cChannel : ICyTransportChannel { }
 
     /// <summary>Owns the channels of one kind of hardware and reports them coming and going.</summary>
-    public interface ICyChannelMgr
+    public interface ICyChannelMgr : IDisposable
     {
         IEnumerable<ICyTransportChannel> Channels { get; }
         event EventHandler ChannelAddedEvent;
