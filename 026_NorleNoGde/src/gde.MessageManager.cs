@@ -12,7 +12,7 @@ namespace NorleNo.Gde
         /// build the display summary and source location, and then shows the message. The returned
         /// result is whatever the user chose.
         /// </summary>
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0001 (Common.Base.CyStsMsgMgr msgMgr, string dispHier, string symbolFileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0001 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string dispHier, string symbolFileName)
         {
             string msgSummary = "Incorrect display hierarchy, \"{0}\", in symbol file \"{1}\".";
             string msgDesc =
@@ -24,29 +24,29 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0001", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0001", msgDesc);
             string msgText = String.Format(msgText_fmt, dispHier, symbolFileName);
-            Common.Base.CyDocLoc msgSrcLoc;
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
             // With UseSummary, no source file is given, so msgSrcLoc is determined by the manager
             // from this call alone.
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0001", Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0001", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
             // Although the level is Error, the type is Question and the only button is OK. The
             // returned result therefore reflects just that one choice.
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0001",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Question,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Question,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
         /// <summary>
         /// This is a readable alias that forwards to M0001 unchanged. Callers can use either name,
         /// and both produce the same "M0001" message.
         /// </summary>
-        public static Common.Base.CyStsMsgDisp.CyDialogResult IncorrectSymbolHierarchy (Common.Base.CyStsMsgMgr msgMgr, string dispHier, string symbolFileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult IncorrectSymbolHierarchy (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string dispHier, string symbolFileName)
         {
             return M0001 (msgMgr, dispHier, symbolFileName);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0004 (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string why)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0004 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string why)
         {
             string msgSummary = "Unable to open document: ({0}).";
             string msgDesc =
@@ -54,23 +54,23 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0004", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0004", msgDesc);
             string msgText = String.Format(msgText_fmt, why);
-            Common.Base.CyDocLoc msgSrcLoc;
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
             // UseFile passes msgSrcFile to the formatter, which is how the displayed summary and
             // msgSrcLoc are tied to that file. Here "why" fills only the {0} in the summary text.
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0004", Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0004", global::NorleNo.Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0004",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult CannotLoadDocument (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string why)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotLoadDocument (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string why)
         {
             return M0004 (msgMgr, msgSrcFile, why);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0005 (Common.Base.CyStsMsgMgr msgMgr, string methodName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0005 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string methodName)
         {
             string msgSummary = "This method has not been implemented: \"{0}\".";
             string msgDesc =
@@ -80,21 +80,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0005", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0005", msgDesc);
             string msgText = String.Format(msgText_fmt, methodName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0005", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0005", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0005",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult NotImplemented (Common.Base.CyStsMsgMgr msgMgr, string methodName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult NotImplemented (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string methodName)
         {
             return M0005 (msgMgr, methodName);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0006 (Common.Base.CyStsMsgMgr msgMgr, int zoomLevel)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0006 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, int zoomLevel)
         {
             string msgSummary = "Invalid zoom number: \"{0}\".";
             string msgDesc =
@@ -104,21 +104,21 @@ namespace NorleNo.Gde
             // zoomLevel is an int, so String.Format renders it using the current culture's number
             // format.
             string msgText = String.Format(msgText_fmt, zoomLevel);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0006", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0006", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0006",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult InvalidZoomEntry (Common.Base.CyStsMsgMgr msgMgr, int zoomLevel)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InvalidZoomEntry (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, int zoomLevel)
         {
             return M0006 (msgMgr, zoomLevel);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0007 (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0007 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             // errMsg is placed inside the parentheses exactly as given. Because it is a format
             // argument and not part of the format string, braces inside it cannot break
@@ -129,21 +129,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0007", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0007", msgDesc);
             string msgText = String.Format(msgText_fmt, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0007", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0007", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0007",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult SaveFailed (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult SaveFailed (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             return M0007 (msgMgr, errMsg);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0009 (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0009 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errMsg)
         {
             string msgSummary = "Could not load template file: ({0}).";
             string msgDesc =
@@ -151,23 +151,23 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0009", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0009", msgDesc);
             string msgText = String.Format(msgText_fmt, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
             // The template file is passed as the source file, so the message points at it. Its
             // level is Warning, not Error, because loading continues without the template.
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0009", Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0009", global::NorleNo.Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0009",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Warning, Common.Base.CyStsMsgType.Question,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Warning, global::NorleNo.Common.Base.CyStsMsgType.Question,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult ErrorDeserializingTemplateFile (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult ErrorDeserializingTemplateFile (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errMsg)
         {
             return M0009 (msgMgr, msgSrcFile, errMsg);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0010 (Common.Base.CyStsMsgMgr msgMgr, string path, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0010 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string path, string errMsg)
         {
             string msgSummary = "Invalid path \"{0}\": ({1}).";
             string msgDesc =
@@ -177,21 +177,21 @@ namespace NorleNo.Gde
             // The message takes two arguments: path fills {0} and errMsg fills {1}. A localized
             // summary that swaps them will show them in swapped order.
             string msgText = String.Format(msgText_fmt, path, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0010", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0010", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0010",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult InvalidPath (Common.Base.CyStsMsgMgr msgMgr, string path, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InvalidPath (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string path, string errMsg)
         {
             return M0010 (msgMgr, path, errMsg);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0011 (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0011 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             string msgSummary = "Cannot insert picture: ({0}).";
             string msgDesc =
@@ -199,21 +199,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0011", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0011", msgDesc);
             string msgText = String.Format(msgText_fmt, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0011", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0011", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0011",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult CannotInsertPicture (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotInsertPicture (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             return M0011 (msgMgr, errMsg);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0013 (Common.Base.CyStsMsgMgr msgMgr, float minSize, float maxSize)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0013 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, float minSize, float maxSize)
         {
             string msgSummary = "Invalid font size. The font size must be between {0} and {1}.";
             string msgDesc =
@@ -223,21 +223,21 @@ namespace NorleNo.Gde
             // The float bounds are formatted with the current culture. For example, 8.5 appears as
             // "8,5" in cultures that use a comma as the decimal separator.
             string msgText = String.Format(msgText_fmt, minSize, maxSize);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0013", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0013", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0013",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult InvalidFontSize (Common.Base.CyStsMsgMgr msgMgr, float minSize, float maxSize)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InvalidFontSize (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, float minSize, float maxSize)
         {
             return M0013 (msgMgr, minSize, maxSize);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0014 (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0014 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             // The trailing newline and spaces are part of the default summary and are shown as
             // they are.
@@ -252,21 +252,21 @@ namespace NorleNo.Gde
             // summary containing a lone "{" or "{0}" throws FormatException. The same applies to
             // every other builder here that passes no arguments.
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0014", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0014", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0014",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult NoSheetTemplateAvailable (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult NoSheetTemplateAvailable (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0014 (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0016 (Common.Base.CyStsMsgMgr msgMgr, string rowType)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0016 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string rowType)
         {
             // The whole question is built from the caller's text. For example, rowType "Delete 3
             // rows" becomes "Delete 3 rows. Are you sure?".
@@ -276,21 +276,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0016", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0016", msgDesc);
             string msgText = String.Format(msgText_fmt, rowType);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0016", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0016", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0016",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Question,
-                    Common.Base.CyStsMsgResult.OK_CANCEL, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Question,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK_CANCEL, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult ConfirmDeleteRow (Common.Base.CyStsMsgMgr msgMgr, string rowType)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult ConfirmDeleteRow (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string rowType)
         {
             return M0016 (msgMgr, rowType);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0017 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0017 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "A schematic needs to be open to view components in the catalog.";
             string msgDesc =
@@ -298,21 +298,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0017", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0017", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0017", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0017", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0017",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult SchematicNotOpen (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult SchematicNotOpen (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0017 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0018 (Common.Base.CyStsMsgMgr msgMgr, string bindError)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0018 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string bindError)
         {
             // bindError is the only argument and appears inside the parentheses.
             string msgSummary = "Cannot drop this symbol; the symbol could not be customized. Error: ({0}).";
@@ -321,21 +321,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0018", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0018", msgDesc);
             string msgText = String.Format(msgText_fmt, bindError);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0018", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0018", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0018",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult BindFailed (Common.Base.CyStsMsgMgr msgMgr, string bindError)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult BindFailed (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string bindError)
         {
             return M0018 (msgMgr, bindError);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0019 (Common.Base.CyStsMsgMgr msgMgr, string error)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0019 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string error)
         {
             string msgSummary = "Cannot display component preview: ({0}).";
             string msgDesc =
@@ -343,21 +343,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0019", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0019", msgDesc);
             string msgText = String.Format(msgText_fmt, error);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0019", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0019", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0019",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult CannotPreviewSymbol (Common.Base.CyStsMsgMgr msgMgr, string error)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotPreviewSymbol (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string error)
         {
             return M0019 (msgMgr, error);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0020 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0020 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "Cannot create closed shape from shapes provided.";
             string msgDesc =
@@ -365,21 +365,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0020", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0020", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0020", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0020", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0020",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Warning, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Warning, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult CannotCreateClosedShape (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotCreateClosedShape (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0020 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0021 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0021 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "The component does not have associated documentation.";
             string msgDesc =
@@ -387,21 +387,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0021", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0021", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0021", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0021", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0021",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Information, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Information, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult DocNotAvailable (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult DocNotAvailable (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0021 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0022 (Common.Base.CyStsMsgMgr msgMgr, string componentName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0022 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string componentName)
         {
             // The embedded newline and leading spaces in the default summary are preserved when it
             // is displayed.
@@ -411,21 +411,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0022", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0022", msgDesc);
             string msgText = String.Format(msgText_fmt, componentName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0022", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0022", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0022",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Information, Common.Base.CyStsMsgType.Question,
-                    Common.Base.CyStsMsgResult.OK_CANCEL, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Information, global::NorleNo.Common.Base.CyStsMsgType.Question,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK_CANCEL, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult ConfirmComponentDrop (Common.Base.CyStsMsgMgr msgMgr, string componentName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult ConfirmComponentDrop (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string componentName)
         {
             return M0022 (msgMgr, componentName);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0025 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0025 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "Cannot launch PDF reader.";
             string msgDesc =
@@ -433,21 +433,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0025", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0025", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0025", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0025", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0025",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Warning, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Warning, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult CannotLaunchPDFReader (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotLaunchPDFReader (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0025 (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0026 (Common.Base.CyStsMsgMgr msgMgr, string item, string msg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0026 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string item, string msg)
         {
             // item fills {0} and msg fills {1}. Both are placed into the text without any
             // escaping.
@@ -457,21 +457,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0026", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0026", msgDesc);
             string msgText = String.Format(msgText_fmt, item, msg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0026", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0026", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0026",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult CopyFailed (Common.Base.CyStsMsgMgr msgMgr, string item, string msg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CopyFailed (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string item, string msg)
         {
             return M0026 (msgMgr, item, msg);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0101 (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0101 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "Built-in parameters cannot be deleted.";
             string msgDesc =
@@ -479,21 +479,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0101", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0101", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0101", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0101", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0101",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult CannotDeleteBuiltinParam (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotDeleteBuiltinParam (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0101 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0102 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0102 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             // The default text ends with a trailing space, and it is kept as written.
             string msgSummary = "A new symbol has been generated, do you want to save the changes to the symbol file? ";
@@ -502,17 +502,17 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0102", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0102", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0102", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0102", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0102",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.YES_NO, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.YES_NO, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult GenerateSymbolSaveDialog (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult GenerateSymbolSaveDialog (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0102 (msgMgr);
         }
@@ -521,9 +521,9 @@ namespace NorleNo.Gde
         /// CyStsMsg that was created and uses set.MsgMgr as its manager. The locs and agent
         /// parameters attach the notice to the affected document locations.
         /// </summary>
-        public static Common.Base.CyStsMsg M0103 (Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
+        public static global::NorleNo.Common.Base.CyStsMsg M0103 (global::NorleNo.Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<global::NorleNo.Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
         {
-            Common.Base.CyStsMsgMgr msgMgr = set.MsgMgr;
+            global::NorleNo.Common.Base.CyStsMsgMgr msgMgr = set.MsgMgr;
             string msgSummary = "Font(s) \"{0}\" cannot be found on your machine. ";
             string msgDesc =
 "The missing fonts have been replaced with \"{1}\". Saving the current schematic file will cause a permanent replacement of the missing fonts. If you prefer to use the original fonts, install them and reopen the schematic in PSoC Creator.";
@@ -532,17 +532,17 @@ namespace NorleNo.Gde
             // The summary here only references {0}. An extra argument passed to String.Format is
             // ignored without error.
             string msgText = String.Format(msgText_fmt, origfont, replacedFont);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0103", Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0103", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
             // ShowNotice receives msgText as the text, not the result of CyFormatMsg.
             return msgMgr.ShowNotice(
                 set, projectID,
                 "gde", "M0103",
                 msgText, msgDesc_fmt,
                 locs, agent,
-                Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information);
+                global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information);
         }
-        public static Common.Base.CyStsMsg SchematicMissingFontFamily (Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
+        public static global::NorleNo.Common.Base.CyStsMsg SchematicMissingFontFamily (global::NorleNo.Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<global::NorleNo.Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
         {
             return M0103 (set, projectID, agent, locs, origfont, replacedFont);
         }
@@ -550,29 +550,29 @@ namespace NorleNo.Gde
         /// The same layout as M0103 is used under its own ID, "M0104". This keeps the schematic and
         /// symbol variants separately localizable.
         /// </summary>
-        public static Common.Base.CyStsMsg M0104 (Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
+        public static global::NorleNo.Common.Base.CyStsMsg M0104 (global::NorleNo.Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<global::NorleNo.Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
         {
-            Common.Base.CyStsMsgMgr msgMgr = set.MsgMgr;
+            global::NorleNo.Common.Base.CyStsMsgMgr msgMgr = set.MsgMgr;
             string msgSummary = "Font(s) \"{0}\" cannot be found on your machine. ";
             string msgDesc =
 "The missing fonts have been replaced with \"{1}\". Saving the current symbol file will cause a permanent replacement of the missing fonts. If you prefer to use the original fonts install them and reopen the symbol file in PSoC Creator.";
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0104", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0104", msgDesc);
             string msgText = String.Format(msgText_fmt, origfont, replacedFont);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0104", Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0104", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
             return msgMgr.ShowNotice(
                 set, projectID,
                 "gde", "M0104",
                 msgText, msgDesc_fmt,
                 locs, agent,
-                Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information);
+                global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information);
         }
-        public static Common.Base.CyStsMsg SymbolMissingFontFamily (Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
+        public static global::NorleNo.Common.Base.CyStsMsg SymbolMissingFontFamily (global::NorleNo.Common.Base.CyStsMsgNoticeSet set, Guid? projectID, object agent, System.Collections.Generic.IEnumerable<global::NorleNo.Common.Base.CyDocLoc> locs, string origfont, string replacedFont)
         {
             return M0104 (set, projectID, agent, locs, origfont, replacedFont);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0105 (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0105 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             string msgSummary = "The file \"{0}\" is read only. No changes will be saved.";
             string msgDesc =
@@ -580,21 +580,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0105", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0105", msgDesc);
             string msgText = String.Format(msgText_fmt, fileName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0105", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0105", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0105",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveReadOnlyFile (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveReadOnlyFile (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             return M0105 (msgMgr, fileName);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0106 (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0106 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             // fileName fills {0}. The file is then left out of the update, so the result is only
             // an acknowledgement.
@@ -604,21 +604,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0106", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0106", msgDesc);
             string msgText = String.Format(msgText_fmt, fileName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0106", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0106", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0106",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult SchematicCannotBeLoaded (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult SchematicCannotBeLoaded (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             return M0106 (msgMgr, fileName);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0107 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0107 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             // The default summary is already phrased as a question, and the buttons are YES_NO.
             // The reset goes ahead only when the caller sees Yes.
@@ -628,21 +628,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0107", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0107", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0107", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0107", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0107",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.YES_NO, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.YES_NO, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult ResettingCustomizerDialogSizes (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult ResettingCustomizerDialogSizes (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0107 (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0108 (Common.Base.CyStsMsgMgr msgMgr, string instName, string message)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0108 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string instName, string message)
         {
             // instName fills {0} and message fills {1}. The message is appended after two spaces
             // without any parentheses.
@@ -652,17 +652,17 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0108", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0108", msgDesc);
             string msgText = String.Format(msgText_fmt, instName, message);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0108", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0108", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0108",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult TunerCannotBeLoaded (Common.Base.CyStsMsgMgr msgMgr, string instName, string message)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult TunerCannotBeLoaded (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string instName, string message)
         {
             return M0108 (msgMgr, instName, message);
         }
@@ -670,7 +670,7 @@ namespace NorleNo.Gde
         /// The "_deprecated" suffix is only on the method name. The lookup key remains "M0109", so
         /// existing localized text for that ID still applies.
         /// </summary>
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0109_deprecated (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0109_deprecated (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "An error occurred while attempting to print a document.";
             string msgDesc =
@@ -679,17 +679,17 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0109", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0109", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0109", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0109", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0109",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult PrintSpoolerServiceErr_deprecated (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult PrintSpoolerServiceErr_deprecated (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0109_deprecated (msgMgr);
         }
@@ -697,7 +697,7 @@ namespace NorleNo.Gde
         /// As with M0109, this method's name has the suffix but its localization key is plain
         /// "M0110".
         /// </summary>
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0110_deprecated (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0110_deprecated (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "An error occurred while attempting to print a document.";
             string msgDesc =
@@ -705,21 +705,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0110", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0110", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0110", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0110", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0110",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult NoPrinterInstalled_deprecated (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult NoPrinterInstalled_deprecated (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0110_deprecated (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0111 (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0111 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             // This message is only informational; the shown code does not block closing the
             // application.
@@ -729,21 +729,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0111", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0111", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0111", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0111", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0111",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult TunerStillRunning (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult TunerStillRunning (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0111 (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0112 (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0112 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "No components found with the search string specified.";
             string msgDesc =
@@ -751,21 +751,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0112", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0112", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0112", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0112", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0112",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult NoSearchResult (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult NoSearchResult (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0112 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0113 (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0113 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             string msgSummary = "The file \"{0}\" is currently locked by another operation (build, debug, etc.). Changes cannot be saved at this time.";
             string msgDesc =
@@ -773,21 +773,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0113", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0113", msgDesc);
             string msgText = String.Format(msgText_fmt, fileName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0113", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0113", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0113",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveLockedFile (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveLockedFile (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             return M0113 (msgMgr, fileName);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0114 (Common.Base.CyStsMsgMgr msgMgr, string pageName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0114 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string pageName)
         {
             // These are verbatim strings, so backslashes would be kept literally. The page name is
             // shown without quotes.
@@ -798,21 +798,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0114", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0114", msgDesc);
             string msgText = String.Format(msgText_fmt, pageName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0114", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0114", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0114",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult DuplicatePageNameInSchematic (Common.Base.CyStsMsgMgr msgMgr, string pageName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult DuplicatePageNameInSchematic (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string pageName)
         {
             return M0114 (msgMgr, pageName);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0115 (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0115 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             string msgSummary = "The design is up to date. There are no component updates available.";
             // Tab and newline characters in the default description are kept exactly as written.
@@ -821,21 +821,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0115", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0115", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0115", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0115", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0115",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult NoComponentsRequireUpdates (Common.Base.CyStsMsgMgr msgMgr)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult NoComponentsRequireUpdates (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0115 (msgMgr);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0116 (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0116 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             string msgSummary = "The file \"{0}\" is located in the PSoC Creator install directory. No changes will be saved.";
             string msgDesc =
@@ -843,21 +843,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0116", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0116", msgDesc);
             string msgText = String.Format(msgText_fmt, fileName);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0116", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0116", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0116",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveInstalledFile (Common.Base.CyStsMsgMgr msgMgr, string fileName)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult UnableToSaveInstalledFile (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string fileName)
         {
             return M0116 (msgMgr, fileName);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0117 (Common.Base.CyStsMsgMgr msgMgr, ComponentUpdateTool.AlleMexUpdateWarnDialog custUI)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0117 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, ComponentUpdateTool.AlleMexUpdateWarnDialog custUI)
         {
             // The summary and the description carry the same text, apart from their line-break
             // characters.
@@ -868,17 +868,17 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0117", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0117", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0117", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0117", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0117",
                     msgSummaryText, msgText, msgDesc_fmt, custUI,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult AlleMexUpdated (Common.Base.CyStsMsgMgr msgMgr, ComponentUpdateTool.AlleMexUpdateWarnDialog custUI)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult AlleMexUpdated (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, ComponentUpdateTool.AlleMexUpdateWarnDialog custUI)
         {
             return M0117 (msgMgr, custUI);
         }
@@ -886,7 +886,7 @@ namespace NorleNo.Gde
         /// "M00118", with two zeros, is a different ID from "M0118" below. The two keys must not be
         /// merged, or their localized texts would collide.
         /// </summary>
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M00118 (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errorMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M00118 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errorMsg)
         {
             string msgSummary = "Unable to open file from disk: ({0})";
             string msgDesc =
@@ -894,19 +894,19 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M00118", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M00118", msgDesc);
             string msgText = String.Format(msgText_fmt, errorMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
             // As in M0004, UseFile ties the summary and location to msgSrcFile, while errorMsg
             // fills only {0}.
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M00118", Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M00118", global::NorleNo.Common.Base.CyStsMsgFormat.UseFile, msgText, msgSrcFile);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M00118",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult ErrorOpeningFile (Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errorMsg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult ErrorOpeningFile (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgSrcFile, string errorMsg)
         {
             return M00118 (msgMgr, msgSrcFile, errorMsg);
         }
@@ -914,7 +914,7 @@ namespace NorleNo.Gde
         /// "M0118" is the blank page name message. It is separate from "M00118", the file-open
         /// error.
         /// </summary>
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0118 (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0118 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             // A name containing only spaces counts as blank, as the description states.
             string msgSummary = "A page name may not be blank.";
@@ -923,21 +923,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0118", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0118", msgDesc);
             string msgText = String.Format(msgText_fmt);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0118", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0118", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0118",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult VaccuousPageNameInSchematic (Common.Base.CyStsMsgMgr msgMgr)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult VaccuousPageNameInSchematic (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr)
         {
             return M0118 (msgMgr);
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult M0120 (Common.Base.CyStsMsgMgr msgMgr, string cmdLineArg, string msg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0120 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string cmdLineArg, string msg)
         {
             // cmdLineArg fills {0}, and msg is appended as {1} after the fixed sentence.
             string msgSummary = "The command line argument {0} has been applied. This is for internal use only. {1}";
@@ -946,21 +946,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0120", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0120", msgDesc);
             string msgText = String.Format(msgText_fmt, cmdLineArg, msg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0120", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0120", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0120",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Information,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Information,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        internal static Common.Base.CyStsMsgDisp.CyDialogResult InternalOnlyCommandLineArgUsed (Common.Base.CyStsMsgMgr msgMgr, string cmdLineArg, string msg)
+        internal static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InternalOnlyCommandLineArgUsed (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string cmdLineArg, string msg)
         {
             return M0120 (msgMgr, cmdLineArg, msg);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0121 (Common.Base.CyStsMsgMgr msgMgr, string component, string errMsg)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0121 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string component, string errMsg)
         {
             string msgSummary = "Unable to open the datasheet for \"{0}\": ({1})";
             string msgDesc =
@@ -968,21 +968,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0121", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0121", msgDesc);
             string msgText = String.Format(msgText_fmt, component, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0121", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0121", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0121",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult CannotOpenDataSheet (Common.Base.CyStsMsgMgr msgMgr, string component, string errMsg)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotOpenDataSheet (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string component, string errMsg)
         {
             return M0121 (msgMgr, component, errMsg);
         }
-        public static Common.Base.CyStsMsgDisp.CyDialogResult M0122 (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult M0122 (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             // The entire summary is the caller's errMsg. A localized summary for this ID must
             // still contain "{0}", or the error text will not appear.
@@ -992,21 +992,21 @@ namespace NorleNo.Gde
             string msgText_fmt = msgMgr.GetLocalizedSummary("gde", "M0122", msgSummary);
             string msgDesc_fmt = msgMgr.GetLocalizedDesc("gde", "M0122", msgDesc);
             string msgText = String.Format(msgText_fmt, errMsg);
-            Common.Base.CyDocLoc msgSrcLoc;
-            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0122", Common.Base.CyStsMsgFormat.UseSummary, msgText);
-            Common.Base.CyStsMsgDisp.CyDialogResult retVal =
+            global::NorleNo.Common.Base.CyDocLoc msgSrcLoc;
+            string msgSummaryText = msgMgr.CyFormatMsg (out msgSrcLoc, "gde", "M0122", global::NorleNo.Common.Base.CyStsMsgFormat.UseSummary, msgText);
+            global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult retVal =
                 msgMgr.ShowMsg (
                     "gde", "M0122",
                     msgSummaryText, msgText, msgDesc_fmt, null,
-                    Common.Base.CyStsMsgLevel.Error, Common.Base.CyStsMsgType.Modal,
-                    Common.Base.CyStsMsgResult.OK, msgSrcLoc);
+                    global::NorleNo.Common.Base.CyStsMsgLevel.Error, global::NorleNo.Common.Base.CyStsMsgType.Modal,
+                    global::NorleNo.Common.Base.CyStsMsgResult.OK, msgSrcLoc);
             return retVal;
         }
         /// <summary>
         /// This is a readable alias that forwards to M0122. The name does not change the message,
         /// which is still shown under ID "M0122".
         /// </summary>
-        public static Common.Base.CyStsMsgDisp.CyDialogResult CannotContinueInCut (Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotContinueInCut (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             return M0122 (msgMgr, errMsg);
         }

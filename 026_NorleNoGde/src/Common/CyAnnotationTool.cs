@@ -24,7 +24,7 @@ namespace NorleNo.Gde.Common
         /// This overloads the base EndCreation rather than overriding it; the one-argument version
         /// skips the choice between box and point text.
         /// </summary>
-        public IValleRixShape EndCreation(Func<CyInteractionMode, RectangleF, IValleRixShape> getCreationBoxTextShape, Func<CyInteractionMode, PointF, IValleRixShape> getCreationPointTextShape, CyCanvas canvas)
+        public ICyGdeShape EndCreation(Func<CyInteractionMode, RectangleF, ICyGdeShape> getCreationBoxTextShape, Func<CyInteractionMode, PointF, ICyGdeShape> getCreationPointTextShape, CyCanvas canvas)
         {
             CyAnnotation returnAnnotation = null;
             if (m_started)

@@ -14,8 +14,8 @@ namespace NorleNo.Gde.Common {
 
     #endregion
 
-    public partial class CyGdeEditor<Tdoc, Tmodel> : CyGdeSheetEditor<Tdoc, Tmodel>, NorleNo.Common.Db.GarreTec.ICyPasteHelperController, NorleNo.Framework.ICyZoomTarget
-        where Tdoc : CyGdeDocument<Tmodel>
+    public partial class ValleRixEditor<Tdoc, Tmodel> : ValleRixSheetEditor<Tdoc, Tmodel>, NorleNo.Common.Db.GarreTec.ICyPasteHelperController, NorleNo.Framework.ICyZoomTarget
+        where Tdoc : ValleRixDocument<Tmodel>
         where Tmodel : NorleNo.Common.Db.GarreTec.CySsModel {
 
         #region Public and Protected Interface
@@ -36,7 +36,7 @@ namespace NorleNo.Gde.Common {
                 // This loop runs at most once. A break only leaves the if-chain early, and a
                 // branch without one ends the same way.
                 for(count = 0; count < 1; ++count) {
-                    if(commandId == CyGdePlugin.FormatShapeId) {
+                    if(commandId == ValleRixPlugin.FormatShapeId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Formatting is refused while any tool other than plain selection is
                             // active, even with shapes selected.
@@ -82,18 +82,18 @@ namespace NorleNo.Gde.Common {
                             return true;
                         });
                         break;
-                    } else if(commandId == CyGdeSheetEditor.ShapeId) {
+                    } else if(commandId == ValleRixSheetEditor.ShapeId) {
                         // Always enabled, even on a disabled sheet.
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.True, null);
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.ZoomMenuId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.ZoomMenuId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.True, null);
                         break;
-                    } else if(commandId == CyGdePlugin.FontBoldId || commandId == CyGdePlugin.FontFamiliesId ||
-                            commandId == CyGdePlugin.FontItalicId || commandId == CyGdePlugin.FontSizeId ||
-                            commandId == CyGdePlugin.FontUnderlineId ||
-                            commandId == CyGdePlugin.FontColorCommandId ||
-                            commandId == CyGdePlugin.FontOpenCustomColorsCommandId) {
+                    } else if(commandId == ValleRixPlugin.FontBoldId || commandId == ValleRixPlugin.FontFamiliesId ||
+                            commandId == ValleRixPlugin.FontItalicId || commandId == ValleRixPlugin.FontSizeId ||
+                            commandId == ValleRixPlugin.FontUnderlineId ||
+                            commandId == ValleRixPlugin.FontColorCommandId ||
+                            commandId == ValleRixPlugin.FontOpenCustomColorsCommandId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Enabled when the helper finds a text shape, or when nothing is
                             // selected at all.
@@ -101,8 +101,8 @@ namespace NorleNo.Gde.Common {
                             return  (textShape != null) || (Canvas.SelectedShapesCount == 0);
                         });
                         break;
-                    } else if(commandId == CyGdePlugin.FontCenterId || commandId == CyGdePlugin.FontLeftId ||
-                            commandId == CyGdePlugin.FontRightId) {
+                    } else if(commandId == ValleRixPlugin.FontCenterId || commandId == ValleRixPlugin.FontLeftId ||
+                            commandId == ValleRixPlugin.FontRightId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Uses the alignment-specific lookup. With an empty selection it is
                             // enabled, as for the other font commands.
@@ -110,28 +110,28 @@ namespace NorleNo.Gde.Common {
                             return (textShape != null) || (Canvas.SelectedShapesCount == 0);
                         });
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.MoveUpId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.MoveUpId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Requires keyboard focus on the canvas as well as a selection.
                             return Canvas.Focused && Canvas.SelectedShapesCount > 0;
                         });
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.MoveDownId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.MoveDownId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return Canvas.Focused && Canvas.SelectedShapesCount > 0;
                         });
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.MoveLeftId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.MoveLeftId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return Canvas.Focused && Canvas.SelectedShapesCount > 0;
                         });
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.MoveRightId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.MoveRightId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return Canvas.Focused && Canvas.SelectedShapesCount > 0;
                         });
                         break;
-                    } else if(commandId == CyGdeDocumentFactory<Tmodel>.CancelOperationId) {
+                    } else if(commandId == ValleRixDocumentFactory<Tmodel>.CancelOperationId) {
                         // Always enabled so an operation in progress can be cancelled.
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.True, null);
                     } else if(commandId == m_rectangleToolId) {
@@ -171,7 +171,7 @@ namespace NorleNo.Gde.Common {
                             return !Sheet.Disabled;
                         });
                         break;
-                    } else if(commandId == CyGdePlugin.CreateClosedShapeToolId) {
+                    } else if(commandId == ValleRixPlugin.CreateClosedShapeToolId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Needs at least two shapes, and the sheet must not be disabled.
                             if(!Sheet.Disabled && Canvas.SelectedShapesCount > 1) {
@@ -195,10 +195,10 @@ namespace NorleNo.Gde.Common {
                             return false;
                         });
                         break;
-                    } else if(commandId == CyGdePlugin.SelectMenuId || commandId == CyGdePlugin.SelectShapeId) {
+                    } else if(commandId == ValleRixPlugin.SelectMenuId || commandId == ValleRixPlugin.SelectShapeId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.True, null);
                         break;
-                    } else if(commandId == CyGdePlugin.GroupShapesToolId) {
+                    } else if(commandId == ValleRixPlugin.GroupShapesToolId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             if(!Sheet.Disabled) {
                                 CyShape[] selectedShapes = Canvas.SelectedShapes;
@@ -219,13 +219,13 @@ namespace NorleNo.Gde.Common {
                             }
                             return false;
                         });
-                    } else if(commandId == CyGdePlugin.AlignMenuId
-                            || commandId == CyGdePlugin.AlignShapesLeftId
-                            || commandId == CyGdePlugin.AlignShapesCenterId
-                            || commandId == CyGdePlugin.AlignShapesRightId
-                            || commandId == CyGdePlugin.AlignShapesTopId
-                            || commandId == CyGdePlugin.AlignShapesMiddleId
-                            || commandId == CyGdePlugin.AlignShapesRightId) {
+                    } else if(commandId == ValleRixPlugin.AlignMenuId
+                            || commandId == ValleRixPlugin.AlignShapesLeftId
+                            || commandId == ValleRixPlugin.AlignShapesCenterId
+                            || commandId == ValleRixPlugin.AlignShapesRightId
+                            || commandId == ValleRixPlugin.AlignShapesTopId
+                            || commandId == ValleRixPlugin.AlignShapesMiddleId
+                            || commandId == ValleRixPlugin.AlignShapesRightId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Needs at least two selected shapes. Unlike the ordering and rotation
                             // commands, the interaction mode is not checked.
@@ -234,7 +234,7 @@ namespace NorleNo.Gde.Common {
                             }
                             return false;
                         });
-                    } else if(commandId == CyGdePlugin.UngroupShapesToolId) {
+                    } else if(commandId == ValleRixPlugin.UngroupShapesToolId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // The is test also accepts subclasses of the composite shape. Exactly
                             // one shape must be selected.
@@ -252,39 +252,39 @@ namespace NorleNo.Gde.Common {
                             // is not consulted.
                             return InteractionMode == CyInteractionMode.EditingTextShape && CyAnnotationEditingTool.Instance.CanRedoEditText;
                         });
-                    } else if(commandId == CyGdePlugin.BringToFrontId) {
+                    } else if(commandId == ValleRixPlugin.BringToFrontId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Only in None or Select mode, and only with a selection.
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.SendToBackId) {
+                    } else if(commandId == ValleRixPlugin.SendToBackId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.RotateLeftId) {
+                    } else if(commandId == ValleRixPlugin.RotateLeftId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.RotateRightId) {
+                    } else if(commandId == ValleRixPlugin.RotateRightId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.FlipVerticalId) {
+                    } else if(commandId == ValleRixPlugin.FlipVerticalId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.FlipHorizontalId) {
+                    } else if(commandId == ValleRixPlugin.FlipHorizontalId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             return (InteractionMode == CyInteractionMode.None || InteractionMode == CyInteractionMode.Select)
                                 && Canvas.SelectedShapesCount > 0;
                         });
-                    } else if(commandId == CyGdePlugin.FillOpenCustomColorsId ||
-                            commandId == CyGdePlugin.FillColorId || commandId == CyGdePlugin.NoFillId) {
+                    } else if(commandId == ValleRixPlugin.FillOpenCustomColorsId ||
+                            commandId == ValleRixPlugin.FillColorId || commandId == ValleRixPlugin.NoFillId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Enabled when a fill-capable shape is selected or nothing is
                             // selected.
@@ -292,8 +292,8 @@ namespace NorleNo.Gde.Common {
                             return (fillShape != null) || (Canvas.SelectedShapesCount == 0);
                         });
                         break;
-                    } else if(commandId == CyGdePlugin.LineOpenCustomColorsId ||
-                            commandId == CyGdePlugin.LineColorId || commandId == CyGdePlugin.NoLineId) {
+                    } else if(commandId == ValleRixPlugin.LineOpenCustomColorsId ||
+                            commandId == ValleRixPlugin.LineColorId || commandId == ValleRixPlugin.NoLineId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // Enabled when a line-capable shape is selected or nothing is
                             // selected.
@@ -376,7 +376,7 @@ namespace NorleNo.Gde.Common {
                             return false;
                         });
                         break;
-                    } else if(commandId == CyGdeSheetEditor.PropertiesId) {
+                    } else if(commandId == ValleRixSheetEditor.PropertiesId) {
                         dispatch = new CyIsValidDispatch(CyIsValidDispatch.CyDispatchOption.Delegate, delegate() {
                             // The field is read on each query, so changing it takes effect without
                             // touching the cached rule.

@@ -15,8 +15,8 @@ using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {
-	public partial class CyGdeEditor<Tdoc, Tmodel> : CyGdeSheetEditor<Tdoc, Tmodel>, NorleNo.Common.Db.GarreTec.ICyPasteHelperController, ICyZoomTarget
-        where Tdoc : CyGdeDocument<Tmodel>
+	public partial class ValleRixEditor<Tdoc, Tmodel> : ValleRixSheetEditor<Tdoc, Tmodel>, NorleNo.Common.Db.GarreTec.ICyPasteHelperController, ICyZoomTarget
+        where Tdoc : ValleRixDocument<Tmodel>
         where Tmodel : CySsModel
 	{
 		#region Constructors
@@ -138,18 +138,6 @@ namespace NorleNo.Gde.Common
 
         #endregion disposal
 
-		#region Properties
-
-        protected NorleNoCanvas Canvas
-        {
-            get
-            {
-                return this.Sheet.Canvas;
-            }
-        }
-
-		#endregion Properties
-
         #region Event Handlers
 
         // updates where the mouse position indicator in the status bar, heh heh.
@@ -226,7 +214,7 @@ namespace NorleNo.Gde.Common
 
         internal void SetupShape(CyShape shape, Pen currentPen, Brush currentBrush, bool useNormalStyleForEditing)
         {
-            CyGdeSheetEditor.SetupShape(shape, currentPen, currentBrush, useNormalStyleForEditing, this.Canvas.ArtSupplies);
+            ValleRixSheetEditor.SetupShape(shape, currentPen, currentBrush, useNormalStyleForEditing, this.Canvas.ArtSupplies);
         }
 
         protected virtual void CancelCurrentOperation()
@@ -296,7 +284,7 @@ namespace NorleNo.Gde.Common
                         if (editorParent.UndoStack.IsInSession)
                         {
                             Tdoc editorParent2 = Parent;
-                            CyGdeSessionScope.StopSession(editorParent2.UndoStack, this.UndoHelper);
+                            ValleRixSessionScope.StopSession(editorParent2.UndoStack, this.UndoHelper);
                         }
 
                         this.UpdateToolbarFormatSettingsBasedOnSelection();
@@ -425,7 +413,7 @@ namespace NorleNo.Gde.Common
                         // ignore that MOUSE HIT.
                         // We only get here when the client point was a mouse hit on a ROUTING CONNECTION POINT.
 
-                        CyShape realMouseOverShape = this.Canvas.GetItemAtWorld(CyGdeSheetEditor.ForceAdjustForGrid(this.Canvas.ClientToWorld(e.Location)));
+                        CyShape realMouseOverShape = this.Canvas.GetItemAtWorld(ValleRixSheetEditor.ForceAdjustForGrid(this.Canvas.ClientToWorld(e.Location)));
                         if (!(realMouseOverShape is CyEditHandleShape))
                         {
                             if (realMouseOverShape != null && !Canvas.IsPanning)
@@ -545,18 +533,18 @@ namespace NorleNo.Gde.Common
 
         private ICyGdeShape GetCreationPointTextShape(CyInteractionMode mode, PointF location)
         {
-            return CyGdeEditor<Tdoc, Tmodel>.GetCreationTextShape(mode, location, RectangleF.Empty, this.Canvas);
+            return ValleRixEditor<Tdoc, Tmodel>.GetCreationTextShape(mode, location, RectangleF.Empty, this.Canvas);
         }
 
         private ICyGdeShape GetCreationBoxTextShape(CyInteractionMode mode, RectangleF bounds)
         {
-            return CyGdeEditor<Tdoc, Tmodel>.GetCreationTextShape(mode, PointF.Empty, bounds, this.Canvas);
+            return ValleRixEditor<Tdoc, Tmodel>.GetCreationTextShape(mode, PointF.Empty, bounds, this.Canvas);
         }
 
         private static ICyGdeShape GetCreationTextShape(CyInteractionMode mode, PointF location, RectangleF bounds, NorleNoCanvas canvas)
         {
-            Font initialFont = CyApp.AquireSettings<CyGdeSettings>().Font;
-            StringFormat stringFormat = new StringFormat { Alignment = CyApp.AquireSettings<CyGdeSettings>().FontAlignment };
+            Font initialFont = CyApp.AquireSettings<ValleRixSettings>().Font;
+            StringFormat stringFormat = new StringFormat { Alignment = CyApp.AquireSettings<ValleRixSettings>().FontAlignment };
 
             CyAnnotation newAnnotation = null;
             switch (mode)
@@ -589,7 +577,7 @@ namespace NorleNo.Gde.Common
             // Any mode other than the two annotation modes returns null.
             if(newAnnotation != null)
             {
-                CyGdeSheetEditor.SetupShape(newAnnotation, null, new SolidBrush(CyApp.AquireSettings<CyGdeSettings>().FontColor), true, canvas.ArtSupplies);
+                ValleRixSheetEditor.SetupShape(newAnnotation, null, new SolidBrush(CyApp.AquireSettings<ValleRixSettings>().FontColor), true, canvas.ArtSupplies);
             }
 
             return newAnnotation;
@@ -613,7 +601,7 @@ namespace NorleNo.Gde.Common
                 if (!editorParent.UndoStack.IsInSession)
                 {
                     Tdoc editorParent2 = Parent;
-                    CyGdeSessionScope.StartSession(editorParent2.UndoStack, this.UndoHelper);
+                    ValleRixSessionScope.StartSession(editorParent2.UndoStack, this.UndoHelper);
                 }
 
                 Tdoc editorParent3 = Parent;
@@ -641,7 +629,7 @@ namespace NorleNo.Gde.Common
             if (editorParent4.UndoStack.IsInSession)
             {
                 Tdoc editorParent5 = Parent;
-                CyGdeSessionScope.StopSession(editorParent5.UndoStack, this.UndoHelper);
+                ValleRixSessionScope.StopSession(editorParent5.UndoStack, this.UndoHelper);
             }      
         }
 
@@ -675,7 +663,7 @@ namespace NorleNo.Gde.Common
                         if (!editorParent.UndoStack.IsInSession)
                         {
                             Tdoc editorParent2 = Parent;
-                            CyGdeSessionScope.StartSession(editorParent2.UndoStack, this.UndoHelper);
+                            ValleRixSessionScope.StartSession(editorParent2.UndoStack, this.UndoHelper);
                         }
 
                         Tdoc editorParent3 = Parent;
@@ -716,7 +704,7 @@ namespace NorleNo.Gde.Common
             if (editorParent4.UndoStack.IsInSession)
             {
                 Tdoc editorParent5 = Parent;
-                CyGdeSessionScope.StopSession(editorParent5.UndoStack, this.UndoHelper);
+                ValleRixSessionScope.StopSession(editorParent5.UndoStack, this.UndoHelper);
             }            
         } 
         #endregion AnnotationOps
@@ -760,7 +748,7 @@ namespace NorleNo.Gde.Common
                 Tdoc editorParent = Parent;
                 // Every added shape starts its own undo session, so the addition can be undone by
                 // itself.
-                CyGdeSessionScope.StartSession(editorParent.UndoStack, this.UndoHelper);
+                ValleRixSessionScope.StartSession(editorParent.UndoStack, this.UndoHelper);
 
                 Tdoc editorParent2 = Parent;
                 editorParent2.UndoStack.Push(CyUndoAction.Add, crate, this.Model.IsModified, this.UndoHelper);
@@ -770,7 +758,7 @@ namespace NorleNo.Gde.Common
                 if (stopSessionWhenDone)
                 {
                     Tdoc editorParent3 = Parent;
-                    CyGdeSessionScope.StopSession(editorParent3.UndoStack, this.UndoHelper);
+                    ValleRixSessionScope.StopSession(editorParent3.UndoStack, this.UndoHelper);
                 }
             }
         }
@@ -812,7 +800,7 @@ namespace NorleNo.Gde.Common
             {
                 bool allOk = true;
 
-                using (CyGdeSessionScope session = CyGdeSessionScope.Create(Parent.UndoStack, this.UndoHelper))
+                using (ValleRixSessionScope session = ValleRixSessionScope.Create(Parent.UndoStack, this.UndoHelper))
                 {
                     lm.Latching(CyLogAction.ShapeCommitMove, "StartSession");
                     canvas.SuspendRendering();

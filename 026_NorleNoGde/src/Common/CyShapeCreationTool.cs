@@ -10,7 +10,7 @@ namespace NorleNo.Gde.Common
     {
         private static CyShapeCreationTool m_instance = null;
 
-        protected IValleRixShape m_previewShape;
+        protected ICyGdeShape m_previewShape;
 
         private PointF m_location;
 
@@ -27,7 +27,7 @@ namespace NorleNo.Gde.Common
             get { return m_instance ?? (m_instance = new CyShapeCreationTool()); }
         }
 
-        protected IValleRixShape Shape
+        protected ICyGdeShape Shape
         {
             get { return m_previewShape; }
             set { m_previewShape = value; }
@@ -58,7 +58,7 @@ namespace NorleNo.Gde.Common
             m_started = false;
         }
 
-        public void StartCreation(CyCanvas canvas, PointF location, IValleRixShape shape)
+        public void StartCreation(CyCanvas canvas, PointF location, ICyGdeShape shape)
         {
             // A second start while one is in progress is ignored, and the first shape stays.
             if (!m_started)
@@ -94,9 +94,9 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        public virtual IValleRixShape EndCreation(CyCanvas canvas)
+        public virtual ICyGdeShape EndCreation(CyCanvas canvas)
         {
-            IValleRixShape createdShape = null;
+            ICyGdeShape createdShape = null;
             if (m_started)
             {
                 var bounds = m_previewShape.Shape.EditPreviewDisplayBounds().Size;
@@ -104,9 +104,9 @@ namespace NorleNo.Gde.Common
                 // with no drag. A purely horizontal line is still kept.
                 if (bounds.Width != 0 || bounds.Height != 0)
                 {
-                    if (m_previewShape is ValleRixPolylineShape)
+                    if (m_previewShape is CyGdePolylineShape)
                     {
-                        var polyline = m_previewShape as ValleRixPolylineShape;
+                        var polyline = m_previewShape as CyGdePolylineShape;
                         // Rounded before EditCommit so the committed points are the rounded ones.
                         polyline.RoundPoints();
                     }

@@ -256,7 +256,7 @@ namespace NorleNo.Gde.Common
             {
                 case CyInteractionMode.CreatingLine:
                 {
-                    IValleRixShape shape = CyShapeCreationTool.Instance.EndCreation(canvas);
+                    ICyGdeShape shape = CyShapeCreationTool.Instance.EndCreation(canvas);
 
                     if (shape != null)
                     {
@@ -268,7 +268,7 @@ namespace NorleNo.Gde.Common
                 case CyInteractionMode.CreatingEllipse:
                 case CyInteractionMode.CreatingArc:
                 {
-                    IValleRixShape shape = CyShapeCreationTool.Instance.EndCreation(canvas);
+                    ICyGdeShape shape = CyShapeCreationTool.Instance.EndCreation(canvas);
 
                     if (shape != null)
                     {
@@ -278,7 +278,7 @@ namespace NorleNo.Gde.Common
                 }
                 case CyInteractionMode.CreatingAnnotation:
                 {
-                    IValleRixShape boxShape =
+                    ICyGdeShape boxShape =
                         CyAnnotationTool.Instance.EndCreation(GetCreationBoxTextShape, GetCreationPointTextShape, canvas);
                     if (boxShape != null)
                     {

@@ -538,7 +538,7 @@ namespace NorleNo.Gde.Common
             // Inside an existing session they join that session instead.
             if (!Parent.UndoStack.IsInSession)
             {
-                scope = new ValleRixSessionScope(Parent.UndoStack, UndoHelper);
+                scope = ValleRixSessionScope.Create(Parent.UndoStack, UndoHelper);
             }
 
             CyLogMgr logMgr = CyApp.GetCurrentApp().LogMgr;

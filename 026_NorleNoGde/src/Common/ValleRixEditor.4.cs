@@ -259,7 +259,7 @@ namespace NorleNo.Gde.Common
 
             if (commandID == m_rectangleToolId)
             {
-                var rectangle = new ValleRixRectangleShape(
+                var rectangle = new CyGdeRectangleShape(
                     defaultBounds)
                                     {
                                         Enabled = true,
@@ -270,7 +270,7 @@ namespace NorleNo.Gde.Common
 
             if (commandID == m_ellipseToolId)
             {
-                var ellipse = new ValleRixEllipseShape(
+                var ellipse = new CyGdeEllipseShape(
                     defaultBounds)
                                   {
                                       Enabled = true,
@@ -281,7 +281,7 @@ namespace NorleNo.Gde.Common
 
             if (commandID == m_arcToolId)
             {
-                var arc = new ValleRixArcShape(
+                var arc = new CyGdeArcShape(
                     defaultBounds,
                     270f,
                     90f)
@@ -294,7 +294,7 @@ namespace NorleNo.Gde.Common
 
             if (commandID == m_lineToolId)
             {
-                var line = new ValleRixPolylineShape(new[]
+                var line = new CyGdePolylineShape(new[]
                                                       {
                                                           p,
                                                           new PointF(p.X + 36, p.Y)
@@ -310,7 +310,7 @@ namespace NorleNo.Gde.Common
             // tool.
             if (commandID == m_annotationToolId)
             {
-                var annotation = new ValleRixRectangleShape(
+                var annotation = new CyGdeRectangleShape(
                     annotationBounds)
                                      {
                                          Enabled = true,

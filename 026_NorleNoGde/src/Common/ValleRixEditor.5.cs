@@ -86,7 +86,7 @@ namespace NorleNo.Gde.Common
             }
 
             // Ungroup is offered only when exactly one composite shape is selected.
-            if ((selectedShapes.Length == 1) && (selectedShapes[0] as ValleRixCompositeShape) != null)
+            if ((selectedShapes.Length == 1) && (selectedShapes[0] as CyGdeCompositeShape) != null)
             {
                 shapePopupMenuLink.CommandLinks.AddRange(new BarCommandLink[] {
                     ungroupShapesCmd.CreateCommandLink(), });
@@ -170,9 +170,9 @@ namespace NorleNo.Gde.Common
 
             if (selectedShapes.Length == 1)
             {
-                // For a single selection, the shape is cast directly to IValleRixShape, so a
+                // For a single selection, the shape is cast directly to ICyGdeShape, so a
                 // selected shape that does not implement it throws here.
-                var shape = (IValleRixShape) selectedShapes[0];
+                var shape = (ICyGdeShape) selectedShapes[0];
 
                 if (shape.CommandLinks != null)
                 {
@@ -225,7 +225,7 @@ namespace NorleNo.Gde.Common
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                     popupMenu.CommandLinks.Add(propCmd.CreateCommandLink(true));
                 }
-                else if (!(shape is IValleRixConfigableShape<ICalroLiaShapeEditor>))   // UDB shapes will already have a format menu defined.
+                else if (!(shape is ICyGdeConfigableShape<ICalroLiaShapeEditor>))   // UDB shapes will already have a format menu defined.
                 {
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                 }
@@ -337,7 +337,7 @@ namespace NorleNo.Gde.Common
 
         private void UpdateShapeTooltip(CyShape shape)
         {
-            var sh = shape as IValleRixShapeWithToolTip;
+            var sh = shape as ICyGdeShapeWithToolTip;
             if (sh != null)
             {
                 sh.UpdateToolTipText();
@@ -393,7 +393,7 @@ namespace NorleNo.Gde.Common
 
         private void canvas_ShapeAdded(object sender, CyShapeEventArgs e)
         {
-            IValleRixShape gdeShape = e.Shape as IValleRixShape;
+            ICyGdeShape gdeShape = e.Shape as ICyGdeShape;
 
             if (gdeShape != null)
                 InitShape(gdeShape);
@@ -407,7 +407,7 @@ namespace NorleNo.Gde.Common
         {
             foreach (CyShape shape in Canvas.Shapes)
             {
-                IValleRixShape gdeShape = shape as IValleRixShape;
+                ICyGdeShape gdeShape = shape as ICyGdeShape;
 
                 if (gdeShape != null)
                     InitShape(gdeShape);
@@ -418,14 +418,14 @@ namespace NorleNo.Gde.Common
         /// Each shape is wired to this editor's supporter and framework before it is refreshed from
         /// preferences, since that refresh may rely on either.
         /// </summary>
-        private void InitShape(IValleRixShape gdeShape)
+        private void InitShape(ICyGdeShape gdeShape)
         {
             gdeShape.EditorSupporter = Parent;
             gdeShape.Framework = Framework;
 			gdeShape.Shape.UpdateFromPreferences();
         }
 
-        private void CleanupShape(IValleRixShape shape)
+        private void CleanupShape(ICyGdeShape shape)
         {
             shape.EditorSupporter = null;
             shape.Framework = null;
@@ -454,7 +454,7 @@ namespace NorleNo.Gde.Common
             // supporter and framework it was given in InitShape.
             if (!(e.Shape is CyGlobalEditHandles))
             {
-                IValleRixShape shape = e.Shape as IValleRixShape;
+                ICyGdeShape shape = e.Shape as ICyGdeShape;
 
                 CleanupShape(shape);
             }
@@ -476,13 +476,13 @@ namespace NorleNo.Gde.Common
 
                 foreach (CyShape shape in Canvas.SelectedShapes)
                 {
-                    IValleRixShape gdeShape = (IValleRixShape)shape;
+                    ICyGdeShape gdeShape = (ICyGdeShape)shape;
 
                     mpb.Add(gdeShape.Export());
                 }
 
                 // With a selection, properties are shown only if at least one selected shape
-                // exported a property. Every selected shape is cast to IValleRixShape, so a
+                // exported a property. Every selected shape is cast to ICyGdeShape, so a
                 // selected shape of another type throws here.
                 if (mpb.MetaPropCount > 0)
                 {

@@ -622,7 +622,7 @@ namespace NorleNo.Gde.Common
             Font f;
             Color fColor;
 
-            IValleRixTextShape selectedFontTextUpdate = GetFirstSelectedTextShape();
+            ICyGdeTextShape selectedFontTextUpdate = GetFirstSelectedTextShape();
             if (selectedFontTextUpdate == null)
             {
                 f = GdeSettings.Font;
@@ -650,7 +650,7 @@ namespace NorleNo.Gde.Common
 
             Boolean noLine;
             Color lColor;
-            IValleRixShape lineObj = GetFirstSelectedLineShape();
+            ICyGdeShape lineObj = GetFirstSelectedLineShape();
             if (lineObj == null)
             {
                 noLine = GdeSettings.NoLine;
@@ -723,13 +723,13 @@ namespace NorleNo.Gde.Common
 
         #region Text Shapes
 
-        private IValleRixTextShape GetFirstSelectedTextShape()
+        private ICyGdeTextShape GetFirstSelectedTextShape()
         {
             foreach (CyShape shape in Canvas.SelectedShapes)
             {
-                // The cast throws when a selected shape does not implement IValleRixShape.
-                IValleRixShape p = (IValleRixShape)shape;
-                IValleRixTextShape text = p.Shape as IValleRixTextShape;
+                // The cast throws when a selected shape does not implement ICyGdeShape.
+                ICyGdeShape p = (ICyGdeShape)shape;
+                ICyGdeTextShape text = p.Shape as ICyGdeTextShape;
                 if (text != null && text.EditorControlsFontStyle)
                 {
                     return text;
@@ -739,12 +739,12 @@ namespace NorleNo.Gde.Common
             return null;
         }
 
-        private IValleRixTextShape GetFirstSelectedTextAlignmentShape()
+        private ICyGdeTextShape GetFirstSelectedTextAlignmentShape()
         {
             foreach (CyShape shape in Canvas.SelectedShapes)
             {
-                IValleRixShape p = (IValleRixShape)shape;
-                IValleRixTextShape alignment = p.Shape as IValleRixTextShape;
+                ICyGdeShape p = (ICyGdeShape)shape;
+                ICyGdeTextShape alignment = p.Shape as ICyGdeTextShape;
                 if (alignment != null && alignment.EditorControlsFontAlignment)
                 {
                     return alignment;

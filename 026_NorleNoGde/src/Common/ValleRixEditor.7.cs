@@ -70,7 +70,7 @@ namespace NorleNo.Gde.Common
             if (!CyBasic.TryParseResonableFloat(cb.ControlValue, out candidate) || candidate < 1 || candidate > 300)
             {
                 gde.InvalidFontSize(CyApp.GetCurrentApp().MessageManager, 1, 300);
-                IValleRixTextShape item = GetFirstSelectedTextShape();
+                ICyGdeTextShape item = GetFirstSelectedTextShape();
                 cb.ControlValue = (item == null ? GdeSettings.Font.Size : item.FontSettings.Size).ToString();
                 return;
             }
@@ -114,9 +114,9 @@ namespace NorleNo.Gde.Common
             CyFontUpdater.UpdateAlignment(this, StringAlignment.Far);
         }
 
-        IValleRixShape GetFirstSelectedLineShape()
+        ICyGdeShape GetFirstSelectedLineShape()
         {
-            foreach (IValleRixShape item in Canvas.SelectedShapes.Cast<IValleRixShape>())
+            foreach (ICyGdeShape item in Canvas.SelectedShapes.Cast<ICyGdeShape>())
             {
                 if (item.EditorControlsLineStyle)
                 {
@@ -183,9 +183,9 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        IValleRixShape GetFirstSelectedFillShape()
+        ICyGdeShape GetFirstSelectedFillShape()
         {
-            foreach (IValleRixShape item in Canvas.SelectedShapes.Cast<IValleRixShape>())
+            foreach (ICyGdeShape item in Canvas.SelectedShapes.Cast<ICyGdeShape>())
             {
                 if (item.EditorControlsFillStyle)
                 {
@@ -256,9 +256,9 @@ namespace NorleNo.Gde.Common
         {
             // create dialog
             CyShapeFormattingDialog dlg = new CyShapeFormattingDialog(ApplyFormatChangesToSelectedShapes);
-            foreach (IValleRixShape item in Canvas.SelectedShapes.Cast<IValleRixShape>())
+            foreach (ICyGdeShape item in Canvas.SelectedShapes.Cast<ICyGdeShape>())
             {
-                IValleRixTextShape textItem = item as IValleRixTextShape;
+                ICyGdeTextShape textItem = item as ICyGdeTextShape;
                 dlg.AddFormat(
                     item.EditorControlsLineStyle, 
                     item.Shape.StyleNormal.Outline == null ? null : (Pen)item.Shape.StyleNormal.Outline.Clone(),
@@ -282,18 +282,18 @@ namespace NorleNo.Gde.Common
 
         protected virtual IEnumerable<CyPropDescriptor> AdditionalFormatDesc(CyShape shape)
         {
-            IValleRixFormatShape item = shape as IValleRixFormatShape;
+            ICyGdeFormatShape item = shape as ICyGdeFormatShape;
             return item==null? new CyVector<CyPropDescriptor>() : item.FormatDescriptors;
         }
 
         protected virtual bool AdditionalFormatDescChanged(PropertyDescriptorCollection descriptors)
         {
-            return Canvas.SelectedShapes.Any(shape => shape is IValleRixFormatShape && ((IValleRixFormatShape)shape).FormatDescriptorsChanged(descriptors));
+            return Canvas.SelectedShapes.Any(shape => shape is ICyGdeFormatShape && ((ICyGdeFormatShape)shape).FormatDescriptorsChanged(descriptors));
         }
 
         protected virtual void ApplyAdditionalFormatDescChanges(CyShape shape, PropertyDescriptorCollection descriptors)
         {
-            IValleRixFormatShape item = shape as IValleRixFormatShape;
+            ICyGdeFormatShape item = shape as ICyGdeFormatShape;
             if (item!=null)
             {
                 item.ApplyFormatDescriptorsChanges(descriptors);
@@ -371,7 +371,7 @@ namespace NorleNo.Gde.Common
 
                     if (font != null)
                     {
-                        anyChanges |= !Equals(font, ((IValleRixTextShape)shape).FontSettings);
+                        anyChanges |= !Equals(font, ((ICyGdeTextShape)shape).FontSettings);
                     }
 
                     if (fontBrush != null)
@@ -392,7 +392,7 @@ namespace NorleNo.Gde.Common
                             SetupShape(shape, style.Outline, style.Fill, false);
                         }
 
-                        IValleRixTextShape item = shape as IValleRixTextShape;
+                        ICyGdeTextShape item = shape as ICyGdeTextShape;
                         if (font != null && item != null)
                         {
                             item.FontSettings = font;

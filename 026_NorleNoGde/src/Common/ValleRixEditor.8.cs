@@ -162,7 +162,7 @@ namespace NorleNo.Gde.Common {
             // GDI+ reports an unsupported or corrupt image file by throwing OutOfMemoryException,
             // which is caught below.
             var image = Image.FromFile(fileDialog.FileName);
-            m_selectedpic = new ValleRixBitmapShape(image, pictureInsertLoc);
+            m_selectedpic = new CyGdeBitmapShape(image, pictureInsertLoc);
             SetupShape(m_selectedpic, null, null, false);
             m_crate = Model.InsertShape(m_selectedpic);
             Parent.UndoStack.Push(CyUndoAction.Do, m_crate, Model.IsModified, UndoHelper);
@@ -178,13 +178,13 @@ namespace NorleNo.Gde.Common {
     private void CreatePolygonToolClicked(object sender, CyCommandClickedEventArgs e) {
       // The check runs before the session is opened, so a rejected selection leaves nothing on the
       // undo stack.
-      if(!ValleRixPolygonShape.AllConnected(Canvas.SelectedShapes)) {
+      if(!CyGdePolygonShape.AllConnected(Canvas.SelectedShapes)) {
         gde.CannotCreateClosedShape(CyApp.CurrentMsgMgr);
         return;
       }
       using(var sessionScope = ValleRixSessionScope.Create(Parent.UndoStack, UndoHelper)) {
         Canvas.SuspendRendering();
-        var polygon = new ValleRixPolygonShape();
+        var polygon = new CyGdePolygonShape();
         // The polygon is built from the selected shapes while they are still in the model; they
         // are removed in the loop below.
         polygon.CreatePolygonFrom(Canvas.SelectedShapes);
@@ -233,7 +233,7 @@ namespace NorleNo.Gde.Common {
           Parent.UndoStack.Push(CyUndoAction.Delete, cartonUndoObj, Model.IsModified, UndoHelper);
           cartonUndoObj.RemoveFromHost(Model);
         }
-        var group = new ValleRixCompositeShape(shapesToGroup);
+        var group = new CyGdeCompositeShape(shapesToGroup);
         ValleRixSheetEditor.SetupShapeOther(group);
         m_crate = Model.InsertShape(group);
         Parent.UndoStack.Push(CyUndoAction.Do, m_crate, Model.IsModified, UndoHelper);
@@ -244,8 +244,8 @@ namespace NorleNo.Gde.Common {
     private void UngroupShapesToolClicked(object sender, CyCommandClickedEventArgs e) {
       using(var sessionScope = ValleRixSessionScope.Create(Parent.UndoStack, UndoHelper)) {
         // This requires at least one selected shape, and the first must be an
-        // ValleRixCompositeShape; otherwise group is null and reading group.Tag throws.
-        var group = Canvas.SelectedShapes[0] as ValleRixCompositeShape;
+        // CyGdeCompositeShape; otherwise group is null and reading group.Tag throws.
+        var group = Canvas.SelectedShapes[0] as CyGdeCompositeShape;
         Canvas.SuspendRendering();
         CyCarton carton = group.Tag as CyCarton;
         ICyUndoObj undoObj = carton.UndoObj;
@@ -262,7 +262,7 @@ namespace NorleNo.Gde.Common {
           // the undo stack.
           containedShapes.Add((CyShape)containedShape.Clone());
         }
-        foreach(IValleRixShape shape in containedShapes) {
+        foreach(ICyGdeShape shape in containedShapes) {
           m_crate = Model.InsertShape(shape);
           Parent.UndoStack.Push(CyUndoAction.Do, m_crate, Model.IsModified, UndoHelper);
         }

@@ -243,7 +243,7 @@ namespace NorleNo.Gde.Common
             return false;
         }
 
-        public override bool IsCommandValid(IValleRixShape shape)
+        public override bool IsCommandValid(ICyGdeShape shape)
         {
             CyCarton carton = shape.Shape.Tag as CyCarton;
 
@@ -611,17 +611,17 @@ namespace NorleNo.Gde.Common
                             shape => editor.SetupShape(shape, shape.StyleNormal.Outline, null, false));
             }
 
-            static bool PerformLineUpdate(IValleRixShape shape)
+            static bool PerformLineUpdate(ICyGdeShape shape)
             {
                 return shape.EditorControlsLineStyle;
             }
 
-            static bool PerformFillUpdate(IValleRixShape shape)
+            static bool PerformFillUpdate(ICyGdeShape shape)
             {
                 return shape.EditorControlsFillStyle;
             }
 
-            static void UpdateShape(ValleRixEditor<Tdoc, Tmodel> editor, Func<IValleRixShape, bool> performUpdate, Action<CyShape> update)
+            static void UpdateShape(ValleRixEditor<Tdoc, Tmodel> editor, Func<ICyGdeShape, bool> performUpdate, Action<CyShape> update)
             {
                 Tdoc doc = editor.Parent;
                 ValleRixSessionScope scope = ValleRixSessionScope.Create(doc.UndoStack,  editor.UndoHelper);
@@ -632,7 +632,7 @@ namespace NorleNo.Gde.Common
                     editor.Canvas.SuspendRendering();
                     foreach (CyShape shape in editor.Canvas.SelectedShapes)
                     {
-                        IValleRixShape gdeShape = shape as IValleRixShape;
+                        ICyGdeShape gdeShape = shape as ICyGdeShape;
                         if (gdeShape != null &&
                             performUpdate.Invoke(gdeShape))
                         {

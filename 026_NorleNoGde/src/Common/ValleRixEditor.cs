@@ -41,13 +41,13 @@ namespace NorleNo.Gde.Common
         private List<ICyPastable> m_pendingPaste;
         private List<CyShape> m_pendingPasteShapes;
         private PointF m_pasteCentroid;
-        private ValleRixBitmapShape m_selectedpic;
+        private CyGdeBitmapShape m_selectedpic;
         private CyCrate m_crate;
         private bool m_propertiesToDisplay;
         private CyStatusBarMessageSection m_stausBarMessage;
         private CyDEPState m_depState;
         private CyAddElementsMode m_depAddMode;
-        private readonly List<BarCommandLink> m_designPaletteLinks = new List<BarCommandLink>();
+        private List<BarCommandLink> m_designPaletteLinks = new List<BarCommandLink>();
         private CyRectangleF m_depDeadZoneRect = CyRectangleF.Empty;
         private CyToolBar m_designPalette;
         private CyCommandID m_rectangleToolId, m_ellipseToolId, m_lineToolId, m_annotationToolId, m_arcToolId,

@@ -263,7 +263,7 @@ namespace NorleNo.Gde.Common
     
         public abstract void Hidden();
         public abstract void Shown();
-        public abstract bool IsCommandValid(IValleRixShape shape);
+        public abstract bool IsCommandValid(ICyGdeShape shape);
         public abstract void PutAnnotationInEditMode(CyAnnotation annotation);
         public abstract Rectangle SelectionScreenBounds { get; }
         public abstract bool SelectionIsEmpty { get; }
