@@ -257,9 +257,13 @@ namespace NorleNo.Toolkit.TableView_v1
 
         protected abstract void Attach(T item, bool attach);
 
-        public void Add(T item)
+        /// <summary>
+        /// Appends the item and answers its index.
+        /// </summary>
+        public int Add(T item)
         {
             Insert(m_items.Count, item);
+            return m_items.IndexOf(item);
         }
 
         public void Insert(int index, T item)
