@@ -1,4 +1,4 @@
-/* Stand-in for the few user32.dll functions that part 038 calls through P/Invoke: the window
+/* Stand-in for the few user32.dll functions that parts 038 and 042 call through P/Invoke: the window
  * text length, EM_LINEINDEX, and the window placement. Under Mono a window handle belongs to
  * Mono's own WinForms, so each call finds the managed control (Control.FromHandle) through the
  * Mono runtime that has loaded this library, and asks it. Built into bin/libuser32.so and mapped
@@ -124,5 +124,25 @@ int SetWindowPlacement(void *hwnd, WINDOWPLACEMENT *wp)
     int state = wp->showCmd == SW_MAXIMIZE ? 2 : 0;
     set(c, "Bounds", &r);
     set(c, "WindowState", &state);
+    return 1;
+}
+
+/* The clipboard viewer chain (042's editors join it to hear of copies): SetClipboardViewer puts
+ * the window at the head of the chain and returns the window that was there, which the caller
+ * passes clipboard messages on to; ChangeClipboardChain takes a window out. Mono's clipboard
+ * sends no WM_DRAWCLIPBOARD, so the chain is only kept. */
+static void *clipboard_viewer;
+
+void *SetClipboardViewer(void *hwnd)
+{
+    void *next = clipboard_viewer;
+    clipboard_viewer = hwnd;
+    return next;
+}
+
+int ChangeClipboardChain(void *hwndRemove, void *hwndNewNext)
+{
+    if (clipboard_viewer == hwndRemove)
+        clipboard_viewer = hwndNewNext;
     return 1;
 }
