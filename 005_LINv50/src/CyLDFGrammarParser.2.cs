@@ -7,6 +7,7 @@ using DictionaryEntry=System.Collections.DictionaryEntry;
 
 using Antlr.Runtime.Tree;
 
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Parser
 {
 	// $ANTLR start "diag_signal_def"
@@ -239,7 +240,7 @@ public partial class CyLDFGrammarParser : Parser
             	// values by position. The heading adds 2 children, each entry adds 6, and the
             	// closing token adds 1. For example, 2 + 16 * 6 + 1 = 99 children. The first
             	// entry's two integers are children 4 and 6, counting from 1.
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
 
             	// The heading token is kept in string_literal630 because the duplicate check after
             	// the closing token receives this token, not the tree.
@@ -266,7 +267,7 @@ public partial class CyLDFGrammarParser : Parser
             	// wrong follow sets.
             	PushFollow(FOLLOW_integer_in_diag_signal_def1194);
             	integer634 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer634.Tree);
             	// The token between the two integers of an entry is type 47. Only one such
             	// separator is accepted, so an entry with three numbers fails at the 34 that
@@ -276,7 +277,7 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal635_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1198);
             	integer636 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer636.Tree);
             	// Token type 34 ends the entry. The next Match expects the next entry's name, so
             	// the order of entries in the input is enforced here.
@@ -292,14 +293,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal639_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1209);
             	integer640 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer640.Tree);
             	char_literal641=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1211);
             	char_literal641_tree = (object)adaptor.Create(char_literal641);
             	adaptor.AddChild(root_0, char_literal641_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1213);
             	integer642 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer642.Tree);
             	char_literal643=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1215);
             	char_literal643_tree = (object)adaptor.Create(char_literal643);
@@ -316,14 +317,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal645_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1224);
             	integer646 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer646.Tree);
             	char_literal647=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1226);
             	char_literal647_tree = (object)adaptor.Create(char_literal647);
             	adaptor.AddChild(root_0, char_literal647_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1228);
             	integer648 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer648.Tree);
             	char_literal649=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1230);
             	char_literal649_tree = (object)adaptor.Create(char_literal649);
@@ -337,14 +338,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal651_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1239);
             	integer652 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer652.Tree);
             	char_literal653=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1241);
             	char_literal653_tree = (object)adaptor.Create(char_literal653);
             	adaptor.AddChild(root_0, char_literal653_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1243);
             	integer654 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer654.Tree);
             	char_literal655=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1245);
             	char_literal655_tree = (object)adaptor.Create(char_literal655);
@@ -358,14 +359,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal657_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1254);
             	integer658 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer658.Tree);
             	char_literal659=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1256);
             	char_literal659_tree = (object)adaptor.Create(char_literal659);
             	adaptor.AddChild(root_0, char_literal659_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1258);
             	integer660 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer660.Tree);
             	char_literal661=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1260);
             	char_literal661_tree = (object)adaptor.Create(char_literal661);
@@ -379,14 +380,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal663_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1269);
             	integer664 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer664.Tree);
             	char_literal665=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1271);
             	char_literal665_tree = (object)adaptor.Create(char_literal665);
             	adaptor.AddChild(root_0, char_literal665_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1273);
             	integer666 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer666.Tree);
             	char_literal667=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1275);
             	char_literal667_tree = (object)adaptor.Create(char_literal667);
@@ -400,14 +401,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal669_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1284);
             	integer670 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer670.Tree);
             	char_literal671=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1286);
             	char_literal671_tree = (object)adaptor.Create(char_literal671);
             	adaptor.AddChild(root_0, char_literal671_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1288);
             	integer672 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer672.Tree);
             	char_literal673=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1290);
             	char_literal673_tree = (object)adaptor.Create(char_literal673);
@@ -421,14 +422,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal675_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1299);
             	integer676 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer676.Tree);
             	char_literal677=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1301);
             	char_literal677_tree = (object)adaptor.Create(char_literal677);
             	adaptor.AddChild(root_0, char_literal677_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1303);
             	integer678 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer678.Tree);
             	char_literal679=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1305);
             	char_literal679_tree = (object)adaptor.Create(char_literal679);
@@ -442,14 +443,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal681_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1314);
             	integer682 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer682.Tree);
             	char_literal683=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1316);
             	char_literal683_tree = (object)adaptor.Create(char_literal683);
             	adaptor.AddChild(root_0, char_literal683_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1318);
             	integer684 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer684.Tree);
             	char_literal685=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1320);
             	char_literal685_tree = (object)adaptor.Create(char_literal685);
@@ -463,14 +464,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal687_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1329);
             	integer688 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer688.Tree);
             	char_literal689=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1331);
             	char_literal689_tree = (object)adaptor.Create(char_literal689);
             	adaptor.AddChild(root_0, char_literal689_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1333);
             	integer690 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer690.Tree);
             	char_literal691=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1335);
             	char_literal691_tree = (object)adaptor.Create(char_literal691);
@@ -484,14 +485,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal693_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1344);
             	integer694 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer694.Tree);
             	char_literal695=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1346);
             	char_literal695_tree = (object)adaptor.Create(char_literal695);
             	adaptor.AddChild(root_0, char_literal695_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1348);
             	integer696 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer696.Tree);
             	char_literal697=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1350);
             	char_literal697_tree = (object)adaptor.Create(char_literal697);
@@ -505,14 +506,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal699_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1359);
             	integer700 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer700.Tree);
             	char_literal701=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1361);
             	char_literal701_tree = (object)adaptor.Create(char_literal701);
             	adaptor.AddChild(root_0, char_literal701_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1363);
             	integer702 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer702.Tree);
             	char_literal703=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1365);
             	char_literal703_tree = (object)adaptor.Create(char_literal703);
@@ -526,14 +527,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal705_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1374);
             	integer706 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer706.Tree);
             	char_literal707=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1376);
             	char_literal707_tree = (object)adaptor.Create(char_literal707);
             	adaptor.AddChild(root_0, char_literal707_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1378);
             	integer708 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer708.Tree);
             	char_literal709=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1380);
             	char_literal709_tree = (object)adaptor.Create(char_literal709);
@@ -547,14 +548,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal711_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1389);
             	integer712 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer712.Tree);
             	char_literal713=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1391);
             	char_literal713_tree = (object)adaptor.Create(char_literal713);
             	adaptor.AddChild(root_0, char_literal713_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1393);
             	integer714 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer714.Tree);
             	char_literal715=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1395);
             	char_literal715_tree = (object)adaptor.Create(char_literal715);
@@ -568,14 +569,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal717_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1404);
             	integer718 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer718.Tree);
             	char_literal719=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1406);
             	char_literal719_tree = (object)adaptor.Create(char_literal719);
             	adaptor.AddChild(root_0, char_literal719_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1408);
             	integer720 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer720.Tree);
             	char_literal721=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1410);
             	char_literal721_tree = (object)adaptor.Create(char_literal721);
@@ -591,14 +592,14 @@ public partial class CyLDFGrammarParser : Parser
             	adaptor.AddChild(root_0, char_literal723_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1419);
             	integer724 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer724.Tree);
             	char_literal725=(IToken)Match(input,47,FOLLOW_47_in_diag_signal_def1421);
             	char_literal725_tree = (object)adaptor.Create(char_literal725);
             	adaptor.AddChild(root_0, char_literal725_tree);
             	PushFollow(FOLLOW_integer_in_diag_signal_def1423);
             	integer726 = integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             	adaptor.AddChild(root_0, integer726.Tree);
             	char_literal727=(IToken)Match(input,34,FOLLOW_34_in_diag_signal_def1425);
             	char_literal727_tree = (object)adaptor.Create(char_literal727);

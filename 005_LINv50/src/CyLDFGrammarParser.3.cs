@@ -1,3 +1,4 @@
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
 {
     /// <summary>
@@ -7,7 +8,7 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
     public CyLDFGrammarParser.node_attributes_def_return node_attributes_def()
     {
         CyLDFGrammarParser.node_attributes_def_return a = new CyLDFGrammarParser.node_attributes_def_return();
-        ((Antlr.Runtime.RuleReturnScope)a).Start = (object)this.input.LT(1);
+        a.Start = (Antlr.Runtime.IToken)this.input.LT(1);
         object obj1 = (object)null;
         Antlr.Runtime.IToken token1 = (Antlr.Runtime.IToken)null;
         Antlr.Runtime.IToken token2 = (Antlr.Runtime.IToken)null;
@@ -20,9 +21,9 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         try
         {
             token1 = (Antlr.Runtime.IToken)this.Match(this.input, T__73, CyLDFGrammarParser.FOLLOW_73_in_node_attributes_def1451);
-            ((Antlr.Runtime.Tree.RewriteRuleElementStream<Antlr.Runtime.IToken>)ruleTokenStream2).Add(token1);
+            ((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleTokenStream2).Add(token1);
             token2 = (Antlr.Runtime.IToken)this.Match(this.input, T__44, CyLDFGrammarParser.FOLLOW_44_in_node_attributes_def1455);
-            ((Antlr.Runtime.Tree.RewriteRuleElementStream<Antlr.Runtime.IToken>)ruleTokenStream1).Add(token2);
+            ((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleTokenStream1).Add(token2);
             // Counts parsed entries so the loop can enforce the "one or more" rule: leaving with
             // zero entries throws EarlyExitException instead of accepting an empty block.
             int num = 0;
@@ -44,35 +45,35 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
                 attributesReturn = this.node_attributes();
                 // Pops the follow set pushed before the call; it must stay paired with PushFollow
                 // or error recovery would use stale follow sets.
-                --this.state.followingStackPointer;
-                ((Antlr.Runtime.Tree.RewriteRuleElementStream<object>)ruleSubtreeStream).Add((object)((Antlr.Runtime.RuleReturnScope)attributesReturn).Tree);
+                --this.state._fsp;
+                ((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleSubtreeStream).Add((object)attributesReturn.Tree);
                 ++num;
             }
             token3 = (Antlr.Runtime.IToken)this.Match(this.input, T__52, CyLDFGrammarParser.FOLLOW_52_in_node_attributes_def1465);
-            ((Antlr.Runtime.Tree.RewriteRuleElementStream<Antlr.Runtime.IToken>)ruleTokenStream3).Add(token3);
+            ((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleTokenStream3).Add(token3);
             // Duplicate checking runs only after the closing brace matched, so a block with a
             // syntax error is not also reported as a duplicate.
             this.ValidateDupliate(token1);
-            ((Antlr.Runtime.RuleReturnScope)a).Tree = obj1;
-            Antlr.Runtime.Tree.RewriteRuleSubtreeStream ruleSubtreeStream1 = new Antlr.Runtime.Tree.RewriteRuleSubtreeStream(this.adaptor, "rule retval", (object)a != null ? (object)((Antlr.Runtime.RuleReturnScope)a).Tree : (object)null);
-            obj1 = this.adaptor.GetNilNode();
-            object root = this.adaptor.GetNilNode();
+            a.Tree = obj1;
+            Antlr.Runtime.Tree.RewriteRuleSubtreeStream ruleSubtreeStream1 = new Antlr.Runtime.Tree.RewriteRuleSubtreeStream(this.adaptor, "rule retval", (object)a != null ? (object)a.Tree : (object)null);
+            obj1 = this.adaptor.Nil();
+            object root = this.adaptor.Nil();
             // The keyword token becomes the root and every attribute entry is added as its child;
             // the braces are collected but never placed in the tree.
             object node = this.adaptor.BecomeRoot((object)ruleTokenStream2.NextNode(), root);
             // The rewrite needs at least one collected entry subtree; this mirrors the early exit
             // check in the parse loop.
-            if (!((Antlr.Runtime.Tree.RewriteRuleElementStream<object>)ruleSubtreeStream).HasNext())
+            if (!((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleSubtreeStream).HasNext)
                 throw new Antlr.Runtime.Tree.RewriteEarlyExitException();
-            while (((Antlr.Runtime.Tree.RewriteRuleElementStream<object>)ruleSubtreeStream).HasNext())
-                this.adaptor.AddChild(node, (object)((Antlr.Runtime.Tree.RewriteRuleElementStream<object>)ruleSubtreeStream).NextTree());
-            ((Antlr.Runtime.Tree.RewriteRuleElementStream<object>)ruleSubtreeStream).Reset();
+            while (((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleSubtreeStream).HasNext)
+                this.adaptor.AddChild(node, (object)((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleSubtreeStream).NextTree());
+            ((Antlr.Runtime.Tree.RewriteRuleElementStream)ruleSubtreeStream).Reset();
             this.adaptor.AddChild(obj1, node);
-            ((Antlr.Runtime.RuleReturnScope)a).Tree = obj1;
-            ((Antlr.Runtime.RuleReturnScope)a).Tree = obj1;
-            ((Antlr.Runtime.RuleReturnScope)a).Stop = (object)this.input.LT(-1);
-            ((Antlr.Runtime.RuleReturnScope)a).Tree = this.adaptor.RulePostProcessing(obj1);
-            this.adaptor.SetTokenBoundaries((object)((Antlr.Runtime.RuleReturnScope)a).Tree, (Antlr.Runtime.IToken)((Antlr.Runtime.RuleReturnScope)a).Start, (Antlr.Runtime.IToken)((Antlr.Runtime.RuleReturnScope)a).Stop);
+            a.Tree = obj1;
+            a.Tree = obj1;
+            a.Stop = (Antlr.Runtime.IToken)this.input.LT(-1);
+            a.Tree = this.adaptor.RulePostProcessing(obj1);
+            this.adaptor.SetTokenBoundaries((object)a.Tree, (Antlr.Runtime.IToken)a.Start, (Antlr.Runtime.IToken)a.Stop);
         }
         catch (Antlr.Runtime.RecognitionException ex)
         {
@@ -81,7 +82,7 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
             // last consumed token.
             this.ReportError(ex);
             this.Recover(this.input, ex);
-            ((Antlr.Runtime.RuleReturnScope)a).Tree = this.adaptor.ErrorNode(this.input, (Antlr.Runtime.IToken)((Antlr.Runtime.RuleReturnScope)a).Start, this.input.LT(-1), ex);
+            a.Tree = this.adaptor.ErrorNode(this.input, (Antlr.Runtime.IToken)a.Start, this.input.LT(-1), ex);
         }
         finally
         {

@@ -15,6 +15,7 @@ using Antlr.Runtime.Tree;
 using Hashtable = System.Collections.Hashtable;
 using ConditionalAttribute = System.Diagnostics.ConditionalAttribute;
 
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Parser {
 	// $ANTLR start "node_attributes"
 	public CyLDFGrammarParser.node_attributes_return node_attributes() // throws RecognitionException [1]
@@ -136,7 +137,7 @@ public partial class CyLDFGrammarParser : Parser {
     		{
     			PushFollow(FOLLOW_identifier_in_node_attributes1506);
     			identifier277 = identifier();
-    			state.followingStackPointer--;
+    			state._fsp--;
 
     			// The node identifier is parsed first and its value is given to every duplicate
     			// check, so the checks are scoped to this node.
@@ -164,7 +165,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_int_or_string_in_node_attributes1529);
     				        	real_or_int_or_string281 = real_or_int_or_string();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_int_or_string.Add(real_or_int_or_string281.Tree);
     				        	char_literal282 = (IToken)Match(input,34,FOLLOW_34_in_node_attributes1531); 
@@ -204,7 +205,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_integer_in_node_attributes1552);
     				        	integer284 = integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_integer.Add(integer284.Tree);
     				        	char_literal287 = (IToken)Match(input,34,FOLLOW_34_in_node_attributes1554); 
@@ -225,7 +226,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_integer_in_node_attributes1575);
     				        	integer289 = integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_integer.Add(integer289.Tree);
     				        	char_literal292 = (IToken)Match(input,34,FOLLOW_34_in_node_attributes1577); 
@@ -245,7 +246,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_product_id_type_in_node_attributes1594);
     				        	product_id_type294 = product_id_type();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_product_id_type.Add(product_id_type294.Tree);
     				        	char_literal297 = (IToken)Match(input,34,FOLLOW_34_in_node_attributes1596); 
@@ -266,7 +267,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_signal_name_in_node_attributes1618);
     				        	signal_name299 = signal_name();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_signal_name.Add(signal_name299.Tree);
     				        	char_literal302 = (IToken)Match(input,34,FOLLOW_34_in_node_attributes1620); 
@@ -287,7 +288,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_signal_name_in_node_attributes1641);
     				        	signal_name309 = signal_name();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_signal_name.Add(signal_name309.Tree);
     				        	// list_s4 gathers every signal of this attribute in order; it is
@@ -314,7 +315,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	    PushFollow(FOLLOW_signal_name_in_node_attributes1650);
     				        	    signal_name309 = signal_name();
-    				        	    state.followingStackPointer--;
+    				        	    state._fsp--;
 
     				        	    stream_signal_name.Add(signal_name309.Tree);
     				        	    list_s4 = list_s4 != null ? list_s4 : new ArrayList(); list_s4.Add(signal_name309.Tree);
@@ -331,7 +332,7 @@ public partial class CyLDFGrammarParser : Parser {
     				        {
     				        	PushFollow(FOLLOW_configurable_frames_21_def_in_node_attributes1767);
     				        	configurable_frames_21_def316 = configurable_frames_21_def();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_configurable_frames_21_def.Add(configurable_frames_21_def316.Tree);
     				        	 // Both the 2.1 and the 2.0 form of the frame list satisfy
@@ -344,7 +345,7 @@ public partial class CyLDFGrammarParser : Parser {
     				        {
     				        	PushFollow(FOLLOW_configurable_frames_20_def_in_node_attributes1776);
     				        	configurable_frames_20_def318 = configurable_frames_20_def();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_configurable_frames_20_def.Add(configurable_frames_20_def318.Tree);
     				        	 mandatoryFields.Remove(4); 
@@ -360,7 +361,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_integer_in_node_attributes1675);
     				        	real_or_integer315 = real_or_integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_integer.Add(real_or_integer315.Tree);
     				        	// Each of these numeric attributes must end in token 48 before the
@@ -386,7 +387,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_integer_in_node_attributes1700);
     				        	real_or_integer322 = real_or_integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_integer.Add(real_or_integer322.Tree);
     				        	char_literal324 = (IToken)Match(input,48,FOLLOW_48_in_node_attributes1702); 
@@ -409,7 +410,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_integer_in_node_attributes1725);
     				        	real_or_integer328 = real_or_integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_integer.Add(real_or_integer328.Tree);
     				        	char_literal329 = (IToken)Match(input,48,FOLLOW_48_in_node_attributes1727); 
@@ -432,7 +433,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_integer_in_node_attributes1750);
     				        	real_or_integer334 = real_or_integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_integer.Add(real_or_integer334.Tree);
     				        	char_literal335 = (IToken)Match(input,48,FOLLOW_48_in_node_attributes1752); 
@@ -455,7 +456,7 @@ public partial class CyLDFGrammarParser : Parser {
 
     				        	PushFollow(FOLLOW_real_or_integer_in_node_attributes1789);
     				        	real_or_integer340 = real_or_integer();
-    				        	state.followingStackPointer--;
+    				        	state._fsp--;
 
     				        	stream_real_or_integer.Add(real_or_integer340.Tree);
     				        	char_literal341 = (IToken)Match(input,50,FOLLOW_50_in_node_attributes1791); 
@@ -496,17 +497,17 @@ public partial class CyLDFGrammarParser : Parser {
     			RewriteRuleSubtreeStream stream_s2 = new RewriteRuleSubtreeStream(adaptor, "rule s2", integer289!=null ? (object)integer289.Tree : null);
     			RewriteRuleSubtreeStream stream_s4 = new RewriteRuleSubtreeStream(adaptor, "token s4", list_s4);
 
-    			root_0 = (object)adaptor.GetNilNode();
+    			root_0 = (object)adaptor.Nil();
     			{
-    			    object root_1 = (object)adaptor.GetNilNode();
+    			    object root_1 = (object)adaptor.Nil();
     			    root_1 = (object)adaptor.BecomeRoot(stream_nodeName.NextNode(), root_1);
 
     			    // Each loop emits one child per keyword, as keyword root over value. The loop
     			    // runs while either stream still has elements, so the keyword and value counts
     			    // must agree, or NextNode/NextTree will fail on the stream that runs out.
-    			    while ( stream_74.HasNext() || stream_s0.HasNext() )
+    			    while ( stream_74.HasNext || stream_s0.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_74.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s0.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -516,9 +517,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_74.Reset();
     			    stream_s0.Reset();
 
-    			    while ( stream_75.HasNext() || stream_s1.HasNext() )
+    			    while ( stream_75.HasNext || stream_s1.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_75.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s1.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -526,9 +527,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_75.Reset();
     			    stream_s1.Reset();
 
-    			    while ( stream_76.HasNext() || stream_s2.HasNext() )
+    			    while ( stream_76.HasNext || stream_s2.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_76.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s2.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -536,9 +537,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_76.Reset();
     			    stream_s2.Reset();
 
-    			    while ( stream_77.HasNext() || stream_product_id_type.HasNext() )
+    			    while ( stream_77.HasNext || stream_product_id_type.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_77.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_product_id_type.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -546,9 +547,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_77.Reset();
     			    stream_product_id_type.Reset();
 
-    			    while ( stream_s3.HasNext() || stream_78.HasNext() )
+    			    while ( stream_s3.HasNext || stream_78.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_78.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s3.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -559,15 +560,15 @@ public partial class CyLDFGrammarParser : Parser {
     			    // Every occurrence of keyword 79 gets the full signal list as children. An
     			    // occurrence with no signals raises RewriteEarlyExitException, which the
     			    // RecognitionException catch does not handle.
-    			    while ( stream_79.HasNext() )
+    			    while ( stream_79.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_79.NextNode(), root_2);
-    			        if ( !(stream_s4.HasNext()) )
+    			        if ( !(stream_s4.HasNext) )
     			        {
     			            throw new RewriteEarlyExitException();
     			        }
-    			        while ( stream_s4.HasNext() )
+    			        while ( stream_s4.HasNext )
     			        {
     			            adaptor.AddChild(root_2, stream_s4.NextTree());
     			        }
@@ -578,9 +579,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    }
     			    stream_79.Reset();
 
-    			    while ( stream_s5.HasNext() || stream_80.HasNext() )
+    			    while ( stream_s5.HasNext || stream_80.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_80.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s5.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -588,9 +589,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_s5.Reset();
     			    stream_80.Reset();
 
-    			    while ( stream_s6.HasNext() || stream_81.HasNext() )
+    			    while ( stream_s6.HasNext || stream_81.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_81.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s6.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -598,9 +599,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_s6.Reset();
     			    stream_81.Reset();
 
-    			    while ( stream_82.HasNext() || stream_s7.HasNext() )
+    			    while ( stream_82.HasNext || stream_s7.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_82.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s7.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -608,9 +609,9 @@ public partial class CyLDFGrammarParser : Parser {
     			    stream_82.Reset();
     			    stream_s7.Reset();
 
-    			    while ( stream_s8.HasNext() || stream_83.HasNext() )
+    			    while ( stream_s8.HasNext || stream_83.HasNext )
     			    {
-    			        object root_2 = (object)adaptor.GetNilNode();
+    			        object root_2 = (object)adaptor.Nil();
     			        root_2 = (object)adaptor.BecomeRoot(stream_83.NextNode(), root_2);
     			        adaptor.AddChild(root_2, stream_s8.NextTree());
     			        adaptor.AddChild(root_1, root_2);
@@ -621,13 +622,13 @@ public partial class CyLDFGrammarParser : Parser {
     			    // The frame-list subtrees are attached directly under the node name with no
     			    // keyword root, and they always come after the value attributes, whatever
     			    // their order in the file.
-    			    while ( stream_configurable_frames_21_def.HasNext() )
+    			    while ( stream_configurable_frames_21_def.HasNext )
     			    {
     			        adaptor.AddChild(root_1, stream_configurable_frames_21_def.NextTree());
     			    }
     			    stream_configurable_frames_21_def.Reset();
 
-    			    while ( stream_configurable_frames_20_def.HasNext() )
+    			    while ( stream_configurable_frames_20_def.HasNext )
     			    {
     			        adaptor.AddChild(root_1, stream_configurable_frames_20_def.NextTree());
     			    }

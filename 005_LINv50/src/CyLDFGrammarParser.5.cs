@@ -1,12 +1,12 @@
 using Antlr.Runtime;
 using IList 		= System.Collections.IList;
 using ArrayList 	= System.Collections.ArrayList;
-using Stack 		= Antlr.Runtime.Collections.StackList;
 
 using IDictionary	= System.Collections.IDictionary;
 using Hashtable 	= System.Collections.Hashtable;
 
 
+namespace LIN_v5_0;
 /// <summary>
 /// CyLDFGrammarParser: parser class for LDF file
 /// </summary>
@@ -190,7 +190,7 @@ public partial class CyLDFGrammarParser : Parser
    		{
    		// A nil root collects every matched token and subtree as a flat list of children. No node
    		// is promoted to root, so the tree keeps the source order of the section.
-   		root_0 = (object)adaptor.GetNilNode();
+   		root_0 = (object)adaptor.Nil();
 
    		// The T__89 token is kept in its own variable because ValidateDupliate receives it once
    		// the whole section has matched.
@@ -209,12 +209,12 @@ public partial class CyLDFGrammarParser : Parser
    		char_literal171=(IToken)Match(input,T__46,FOLLOW_46_in_diag_frame_def2453);
    		char_literal171_tree = (object)adaptor.Create(char_literal171);
    		adaptor.AddChild(root_0, char_literal171_tree);
-   		// PushFollow and the decrement of state.followingStackPointer after each sub-rule must
+   		// PushFollow and the decrement of state._fsp after each sub-rule must
    		// stay paired. The follow stack is what ANTLR error recovery uses to resynchronise, and an
    		// unbalanced push would corrupt recovery in later rules.
    		PushFollow(FOLLOW_integer_in_diag_frame_def2455);
    		integer172 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer172.Tree);
    		char_literal174=(IToken)Match(input,T__44,FOLLOW_44_in_diag_frame_def2460);
    		char_literal174_tree = (object)adaptor.Create(char_literal174);
@@ -227,7 +227,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal176_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2470);
    		integer173 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer173.Tree);
    		char_literal178=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2472);
    		char_literal178_tree = (object)adaptor.Create(char_literal178);
@@ -240,7 +240,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal180_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2482);
    		integer177 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer177.Tree);
    		char_literal182=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2484);
    		char_literal182_tree = (object)adaptor.Create(char_literal182);
@@ -253,7 +253,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal184_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2494);
    		integer181 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer181.Tree);
    		char_literal186=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2496);
    		char_literal186_tree = (object)adaptor.Create(char_literal186);
@@ -266,7 +266,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal188_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2506);
    		integer185 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer185.Tree);
    		char_literal190=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2508);
    		char_literal190_tree = (object)adaptor.Create(char_literal190);
@@ -279,7 +279,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal192_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2518);
    		integer189 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer189.Tree);
    		char_literal194=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2520);
    		char_literal194_tree = (object)adaptor.Create(char_literal194);
@@ -292,7 +292,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal196_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2530);
    		integer193 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer193.Tree);
    		char_literal198=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2532);
    		char_literal198_tree = (object)adaptor.Create(char_literal198);
@@ -305,7 +305,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal200_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2542);
    		integer197 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer197.Tree);
    		char_literal202=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2544);
    		char_literal202_tree = (object)adaptor.Create(char_literal202);
@@ -318,7 +318,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal204_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2554);
    		integer201 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer201.Tree);
    		char_literal206=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2556);
    		char_literal206_tree = (object)adaptor.Create(char_literal206);
@@ -339,7 +339,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal209_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2570);
    		integer210 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer210.Tree);
    		char_literal211=(IToken)Match(input,T__44,FOLLOW_44_in_diag_frame_def2575);
    		char_literal211_tree = (object)adaptor.Create(char_literal211);
@@ -352,7 +352,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal213_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2585);
    		integer214 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer214.Tree);
    		char_literal215=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2587);
    		char_literal215_tree = (object)adaptor.Create(char_literal215);
@@ -365,7 +365,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal217_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2597);
    		integer218 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer218.Tree);
    		char_literal219=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2599);
    		char_literal219_tree = (object)adaptor.Create(char_literal219);
@@ -378,7 +378,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal221_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2609);
    		integer222 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer222.Tree);
    		char_literal223=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2611);
    		char_literal223_tree = (object)adaptor.Create(char_literal223);
@@ -391,7 +391,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal225_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2621);
    		integer226 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer226.Tree);
    		char_literal227=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2623);
    		char_literal227_tree = (object)adaptor.Create(char_literal227);
@@ -404,7 +404,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal229_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2633);
    		integer230 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer230.Tree);
    		char_literal231=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2635);
    		char_literal231_tree = (object)adaptor.Create(char_literal231);
@@ -417,7 +417,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal233_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2645);
    		integer234 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer234.Tree);
    		char_literal235=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2647);
    		char_literal235_tree = (object)adaptor.Create(char_literal235);
@@ -430,7 +430,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal237_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2657);
    		integer238 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer238.Tree);
    		char_literal239=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2659);
    		char_literal239_tree = (object)adaptor.Create(char_literal239);
@@ -443,7 +443,7 @@ public partial class CyLDFGrammarParser : Parser
    		adaptor.AddChild(root_0, char_literal241_tree);
    		PushFollow(FOLLOW_integer_in_diag_frame_def2669);
    		integer242 = integer();
-   		state.followingStackPointer--;
+   		state._fsp--;
    		adaptor.AddChild(root_0, integer242.Tree);
    		char_literal243=(IToken)Match(input,T__34,FOLLOW_34_in_diag_frame_def2671);
    		char_literal243_tree = (object)adaptor.Create(char_literal243);
@@ -534,7 +534,7 @@ public partial class CyLDFGrammarParser : Parser
    		// All tables and entries are added to this one nil root as a flat child list. Table
    		// nesting in the tree shows only through the order of the children and their closing T__52
    		// tokens.
-   		root_0 = (object)adaptor.GetNilNode();
+   		root_0 = (object)adaptor.Nil();
 
    		// Kept so it can be handed to ValidateDupliate once the section has fully parsed.
    		T__92246=(IToken)Match(input,T__92,FOLLOW_92_in_schedule_table_def2702);
@@ -567,7 +567,7 @@ public partial class CyLDFGrammarParser : Parser
 			    {
 			    PushFollow(FOLLOW_schedule_table_name_in_schedule_table_def2712);
 			    schedule_table_name248 = schedule_table_name();
-			    state.followingStackPointer--;
+			    state._fsp--;
 			    adaptor.AddChild(root_0, schedule_table_name248.Tree);
 			    char_literal250=(IToken)Match(input,T__44,FOLLOW_44_in_schedule_table_def2717);
 			    char_literal250_tree = (object)adaptor.Create(char_literal250);
@@ -600,14 +600,14 @@ public partial class CyLDFGrammarParser : Parser
 					    // in that order.
 					    PushFollow(FOLLOW_command_in_schedule_table_def2724);
 					    command249 = command();
-					    state.followingStackPointer--;
+					    state._fsp--;
 					    adaptor.AddChild(root_0, command249.Tree);
 					    char_literal253=(IToken)Match(input,T__93,FOLLOW_93_in_schedule_table_def2726);
 					    char_literal253_tree = (object)adaptor.Create(char_literal253);
 					    adaptor.AddChild(root_0, char_literal253_tree);
 					    PushFollow(FOLLOW_frame_time_in_schedule_table_def2728);
 					    frame_time251 = frame_time();
-					    state.followingStackPointer--;
+					    state._fsp--;
 					    adaptor.AddChild(root_0, frame_time251.Tree);
 					    T__48254=(IToken)Match(input,T__48,FOLLOW_48_in_schedule_table_def2730);
 					    T__48254_tree = (object)adaptor.Create(T__48254);

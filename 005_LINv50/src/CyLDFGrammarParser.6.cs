@@ -1,6 +1,7 @@
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
 
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Parser
 {
     /// <summary>
@@ -18,13 +19,13 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_real_or_integer_in_frame_time2986);
             real_or_integer1 = real_or_integer();
             // Pops the follow set pushed just before the call. Every PushFollow must be paired
             // with exactly one decrement, or error recovery will consult the wrong follow set.
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, real_or_integer1.Tree);
 
             // LT(-1) is the last token consumed, so Start..Stop spans exactly this rule's input.
@@ -84,7 +85,7 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             string_literal1 = (IToken)Match(input, T__101, FOLLOW_101_in_signal_groups_def3003);
             string_literal1_tree = (object)adaptor.Create(string_literal1);
@@ -119,7 +120,7 @@ public partial class CyLDFGrammarParser : Parser
 
                 PushFollow(FOLLOW_signal_group_name_in_signal_groups_def3013);
                 signal_group_name3 = signal_group_name();
-                state.followingStackPointer--;
+                state._fsp--;
                 adaptor.AddChild(root_0, signal_group_name3.Tree);
 
                 char_literal4 = (IToken)Match(input, T__46, FOLLOW_46_in_signal_groups_def3015);
@@ -128,7 +129,7 @@ public partial class CyLDFGrammarParser : Parser
 
                 PushFollow(FOLLOW_group_size_in_signal_groups_def3017);
                 group_size5 = group_size();
-                state.followingStackPointer--;
+                state._fsp--;
                 adaptor.AddChild(root_0, group_size5.Tree);
 
                 char_literal6 = (IToken)Match(input, T__44, FOLLOW_44_in_signal_groups_def3023);
@@ -158,7 +159,7 @@ public partial class CyLDFGrammarParser : Parser
 
                     PushFollow(FOLLOW_signal_name_in_signal_groups_def3030);
                     signal_name7 = signal_name();
-                    state.followingStackPointer--;
+                    state._fsp--;
                     adaptor.AddChild(root_0, signal_name7.Tree);
 
                     char_literal8 = (IToken)Match(input, T__47, FOLLOW_47_in_signal_groups_def3032);
@@ -167,7 +168,7 @@ public partial class CyLDFGrammarParser : Parser
 
                     PushFollow(FOLLOW_group_offset_in_signal_groups_def3034);
                     group_offset9 = group_offset();
-                    state.followingStackPointer--;
+                    state._fsp--;
                     adaptor.AddChild(root_0, group_offset9.Tree);
 
                     char_literal10 = (IToken)Match(input, T__34, FOLLOW_34_in_signal_groups_def3036);
@@ -224,11 +225,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_identifier_in_signal_group_name3064);
             identifier1 = identifier();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, identifier1.Tree);
 
             retval.Stop = input.LT(-1);
@@ -259,11 +260,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_integer_in_group_size3075);
             integer1 = integer();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, integer1.Tree);
 
             retval.Stop = input.LT(-1);
@@ -295,11 +296,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_integer_in_group_offset3084);
             integer1 = integer();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, integer1.Tree);
 
             retval.Stop = input.LT(-1);
@@ -356,7 +357,7 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             string_literal1 = (IToken)Match(input, T__102, FOLLOW_102_in_signal_encoding_type_def3100);
             string_literal1_tree = (object)adaptor.Create(string_literal1);
@@ -389,7 +390,7 @@ public partial class CyLDFGrammarParser : Parser
 
                 PushFollow(FOLLOW_signal_encoding_type_name_in_signal_encoding_type_def3110);
                 signal_encoding_type_name3 = signal_encoding_type_name();
-                state.followingStackPointer--;
+                state._fsp--;
                 adaptor.AddChild(root_0, signal_encoding_type_name3.Tree);
 
                 char_literal4 = (IToken)Match(input, T__44, FOLLOW_44_in_signal_encoding_type_def3115);
@@ -438,7 +439,7 @@ public partial class CyLDFGrammarParser : Parser
                         case 1:
                             PushFollow(FOLLOW_logical_value_in_signal_encoding_type_def3122);
                             logical_value5 = logical_value();
-                            state.followingStackPointer--;
+                            state._fsp--;
                             adaptor.AddChild(root_0, logical_value5.Tree);
 
                             char_literal6 = (IToken)Match(input, T__34, FOLLOW_34_in_signal_encoding_type_def3124);
@@ -448,7 +449,7 @@ public partial class CyLDFGrammarParser : Parser
                         case 2:
                             PushFollow(FOLLOW_physical_range_in_signal_encoding_type_def3129);
                             physical_range7 = physical_range();
-                            state.followingStackPointer--;
+                            state._fsp--;
                             adaptor.AddChild(root_0, physical_range7.Tree);
 
                             char_literal8 = (IToken)Match(input, T__34, FOLLOW_34_in_signal_encoding_type_def3131);
@@ -520,11 +521,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_identifier_in_signal_encoding_type_name3169);
             identifier1 = identifier();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, identifier1.Tree);
 
             retval.Stop = input.LT(-1);
@@ -563,7 +564,7 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             string_literal1 = (IToken)Match(input, T__105, FOLLOW_105_in_logical_value3179);
             string_literal1_tree = (object)adaptor.Create(string_literal1);
@@ -575,7 +576,7 @@ public partial class CyLDFGrammarParser : Parser
 
             PushFollow(FOLLOW_signal_value_in_logical_value3183);
             signal_value3 = signal_value();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, signal_value3.Tree);
 
             // The text part is optional. A second T__47 after the value is the only signal that it
@@ -594,7 +595,7 @@ public partial class CyLDFGrammarParser : Parser
 
                 PushFollow(FOLLOW_text_info_in_logical_value3188);
                 text_info5 = text_info();
-                state.followingStackPointer--;
+                state._fsp--;
                 adaptor.AddChild(root_0, text_info5.Tree);
             }
 
@@ -626,11 +627,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_integer_in_signal_value3200);
             integer1 = integer();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, integer1.Tree);
 
             retval.Stop = input.LT(-1);
@@ -661,11 +662,11 @@ public partial class CyLDFGrammarParser : Parser
 
         try
         {
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
 
             PushFollow(FOLLOW_char_string_in_text_info3210);
             char_string1 = char_string();
-            state.followingStackPointer--;
+            state._fsp--;
             adaptor.AddChild(root_0, char_string1.Tree);
 
             retval.Stop = input.LT(-1);

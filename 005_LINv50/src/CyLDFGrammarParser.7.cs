@@ -1,5 +1,6 @@
 using Antlr.Runtime;
 
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Parser
 {
     /// <summary>
@@ -32,7 +33,7 @@ public partial class CyLDFGrammarParser : Parser
         object comma5Tree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             keywordToken = (IToken)this.Match(this.input, T__106, CyLDFGrammarParser.FOLLOW_106_in_physical_range3220);
             keywordTree = this.adaptor.Create(keywordToken);
             this.adaptor.AddChild(root, keywordTree);
@@ -44,28 +45,28 @@ public partial class CyLDFGrammarParser : Parser
             // extra decrement would corrupt resynchronisation for every later rule.
             this.PushFollow(CyLDFGrammarParser.FOLLOW_min_value_in_physical_range3224);
             minValue = this.min_value();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, minValue.Tree);
             comma2 = (IToken)this.Match(this.input, T__47, CyLDFGrammarParser.FOLLOW_47_in_physical_range3226);
             comma2Tree = this.adaptor.Create(comma2);
             this.adaptor.AddChild(root, comma2Tree);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_max_value_in_physical_range3228);
             maxValue = this.max_value();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, maxValue.Tree);
             comma3 = (IToken)this.Match(this.input, T__47, CyLDFGrammarParser.FOLLOW_47_in_physical_range3230);
             comma3Tree = this.adaptor.Create(comma3);
             this.adaptor.AddChild(root, comma3Tree);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_scale_in_physical_range3232);
             scaleValue = this.scale();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, scaleValue.Tree);
             comma4 = (IToken)this.Match(this.input, T__47, CyLDFGrammarParser.FOLLOW_47_in_physical_range3234);
             comma4Tree = this.adaptor.Create(comma4);
             this.adaptor.AddChild(root, comma4Tree);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_offset_in_physical_range3236);
             offsetValue = this.offset();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, offsetValue.Tree);
             // Text info is taken only when the token after the offset is a comma. This one-token
             // lookahead means any other token ends the rule there, and that token is left for the
@@ -82,7 +83,7 @@ public partial class CyLDFGrammarParser : Parser
                 this.adaptor.AddChild(root, comma5Tree);
                 this.PushFollow(CyLDFGrammarParser.FOLLOW_text_info_in_physical_range3241);
                 textInfo = this.text_info();
-                this.state.followingStackPointer--;
+                this.state._fsp--;
                 this.adaptor.AddChild(root, textInfo.Tree);
             }
             // LT(-1) is the last token consumed by this rule. Together with Start it marks the
@@ -122,10 +123,10 @@ public partial class CyLDFGrammarParser : Parser
         CyLDFGrammarParser.integer_return integerValue = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_min_value3252);
             integerValue = this.integer();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, integerValue.Tree);
             retval.Stop = this.input.LT(-1);
             retval.Tree = this.adaptor.RulePostProcessing(root);
@@ -154,10 +155,10 @@ public partial class CyLDFGrammarParser : Parser
         CyLDFGrammarParser.integer_return integerValue = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_max_value3261);
             integerValue = this.integer();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, integerValue.Tree);
             retval.Stop = this.input.LT(-1);
             retval.Tree = this.adaptor.RulePostProcessing(root);
@@ -187,10 +188,10 @@ public partial class CyLDFGrammarParser : Parser
         CyLDFGrammarParser.real_or_integer_return numberValue = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             this.PushFollow(CyLDFGrammarParser.FOLLOW_real_or_integer_in_scale3270);
             numberValue = this.real_or_integer();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, numberValue.Tree);
             retval.Stop = this.input.LT(-1);
             retval.Tree = this.adaptor.RulePostProcessing(root);
@@ -219,10 +220,10 @@ public partial class CyLDFGrammarParser : Parser
         CyLDFGrammarParser.real_or_integer_sign_return numberValue = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             this.PushFollow(CyLDFGrammarParser.FOLLOW_real_or_integer_sign_in_offset3278);
             numberValue = this.real_or_integer_sign();
-            this.state.followingStackPointer--;
+            this.state._fsp--;
             this.adaptor.AddChild(root, numberValue.Tree);
             retval.Stop = this.input.LT(-1);
             retval.Tree = this.adaptor.RulePostProcessing(root);
@@ -267,7 +268,7 @@ public partial class CyLDFGrammarParser : Parser
         object closeBraceTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             keywordToken = (IToken)this.Match(this.input, T__107, CyLDFGrammarParser.FOLLOW_107_in_signal_representation_def3295);
             keywordTree = this.adaptor.Create(keywordToken);
             this.adaptor.AddChild(root, keywordTree);
@@ -290,14 +291,14 @@ public partial class CyLDFGrammarParser : Parser
                 {
                     this.PushFollow(CyLDFGrammarParser.FOLLOW_signal_encoding_type_name_in_signal_representation_def3305);
                     encodingName = this.signal_encoding_type_name();
-                    this.state.followingStackPointer--;
+                    this.state._fsp--;
                     this.adaptor.AddChild(root, encodingName.Tree);
                     colon = (IToken)this.Match(this.input, T__46, CyLDFGrammarParser.FOLLOW_46_in_signal_representation_def3307);
                     colonTree = this.adaptor.Create(colon);
                     this.adaptor.AddChild(root, colonTree);
                     this.PushFollow(CyLDFGrammarParser.FOLLOW_signal_name_in_signal_representation_def3309);
                     firstSignal = this.signal_name();
-                    this.state.followingStackPointer--;
+                    this.state._fsp--;
                     this.adaptor.AddChild(root, firstSignal.Tree);
                     // Zero or more further signal names follow, each after a comma. A trailing
                     // comma before the semicolon makes signal_name fail and triggers recovery.
@@ -315,7 +316,7 @@ public partial class CyLDFGrammarParser : Parser
                             this.adaptor.AddChild(root, commaTree);
                             this.PushFollow(CyLDFGrammarParser.FOLLOW_signal_name_in_signal_representation_def3314);
                             nextSignal = this.signal_name();
-                            this.state.followingStackPointer--;
+                            this.state._fsp--;
                             this.adaptor.AddChild(root, nextSignal.Tree);
                         }
                         else
@@ -377,7 +378,7 @@ public partial class CyLDFGrammarParser : Parser
         object numberTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             numberToken = this.input.LT(1);
             // The check is done directly on the token type instead of through Match. A mismatch
             // therefore throws here without single-token insertion or deletion repair.
@@ -426,7 +427,7 @@ public partial class CyLDFGrammarParser : Parser
         object floatTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             int alt = 2;
             int nextType = this.input.LA(1);
             if (nextType >= INT && nextType <= HEX)
@@ -447,7 +448,7 @@ public partial class CyLDFGrammarParser : Parser
                 case 1:
                     this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_real_or_integer3358);
                     integerValue = this.integer();
-                    this.state.followingStackPointer--;
+                    this.state._fsp--;
                     this.adaptor.AddChild(root, integerValue.Tree);
                     break;
                 case 2:
@@ -489,7 +490,7 @@ public partial class CyLDFGrammarParser : Parser
         object floatTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             int signAlt = 2;
             int signType = this.input.LA(1);
             // Only a minus is recognised as a sign. A leading plus falls through to the number
@@ -525,7 +526,7 @@ public partial class CyLDFGrammarParser : Parser
                 case 1:
                     this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_real_or_integer_sign3379);
                     integerValue = this.integer();
-                    this.state.followingStackPointer--;
+                    this.state._fsp--;
                     this.adaptor.AddChild(root, integerValue.Tree);
                     break;
                 case 2:
@@ -563,7 +564,7 @@ public partial class CyLDFGrammarParser : Parser
         object stringTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             stringToken = (IToken)this.Match(this.input, STRING, CyLDFGrammarParser.FOLLOW_STRING_in_char_string3395);
             stringTree = this.adaptor.Create(stringToken);
             this.adaptor.AddChild(root, stringTree);
@@ -596,7 +597,7 @@ public partial class CyLDFGrammarParser : Parser
         object idTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             idToken = (IToken)this.Match(this.input, ID, CyLDFGrammarParser.FOLLOW_ID_in_identifier3406);
             idTree = this.adaptor.Create(idToken);
             this.adaptor.AddChild(root, idTree);
@@ -634,7 +635,7 @@ public partial class CyLDFGrammarParser : Parser
         object stringTree = null;
         try
         {
-            root = this.adaptor.GetNilNode();
+            root = this.adaptor.Nil();
             // The initial value has no effect, because every path through the switch either
             // assigns the alternative or throws.
             int alt = 3;

@@ -1,15 +1,8 @@
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
 {
     public static readonly string[] tokenNames = new string[] { "<invalid>", "<EOR>", "<DOWN>", "<UP>", "ROOT", "SIGNAL_SIZE", "INIT_VALUE", "PUBLISHED_BY", "SUBSCRIBED_BY", "FRAME_ID", "FRAME_SIZE", "SIGNAL_NAME", "SIGNAL_OFFSET", "CONFIGURABLE_FRAMES", "VALUE", "TYPE", "SCALAR", "ARRAY", "SUPPLIER_ID", "FUNCTION_ID", "VARIANT", "SCHEDULE_TABLE", "FRAMES", "STRING", "INT", "HEX", "FLOAT", "MINUS", "ID", "SPECIALSYMBOL", "WS", "CMT1", "CMT2", "'LIN_description_file'", "';'", "'LIN_protocol_version'", "'='", "'LIN_language_version'", "'LDF_file_revision'", "'LIN_speed'", "'kbps'", "'Channel_name'", "'LIN_sig_byte_order_big_endian'", "'Nodes'", "'{'", "'Master'", "':'", "','", "'ms'", "'bits'", "'%'", "'Slaves'", "'}'", "'composite'", "'configuration'", "'Signals'", "'Diagnostic_signals'", "'MasterReqB0'", "'MasterReqB1'", "'MasterReqB2'", "'MasterReqB3'", "'MasterReqB4'", "'MasterReqB5'", "'MasterReqB6'", "'MasterReqB7'", "'SlaveRespB0'", "'SlaveRespB1'", "'SlaveRespB2'", "'SlaveRespB3'", "'SlaveRespB4'", "'SlaveRespB5'", "'SlaveRespB6'", "'SlaveRespB7'", "'Node_attributes'", "'LIN_protocol'", "'configured_NAD'", "'initial_NAD'", "'product_id'", "'response_error'", "'fault_state_signals'", "'P2_min'", "'ST_min'", "'N_As_timeout'", "'N_Cr_timeout'", "'response_tolerance'", "'configurable_frames'", "'Frames'", "'Sporadic_frames'", "'Event_triggered_frames'", "'Diagnostic_frames'", "'MasterReq'", "'SlaveResp'", "'Schedule_tables'", "'delay'", "'AssignNAD'", "'ConditionalChangeNAD'", "'DataDump'", "'SaveConfiguration'", "'AssignFrameIdRange'", "'FreeFormat'", "'AssignFrameId'", "'Signal_groups'", "'Signal_encoding_types'", "'bcd_value'", "'ascii_value'", "'logical_value'", "'physical_value'", "'Signal_representation'" };
 
-    private static readonly string[] DFA15_transitionS = new string[] { "", "", "", "", "", "", "", "", "", "", "", "", "\u0001\u000E", "", "\u0001\u000F", "", "", "" };
-    private static readonly short[] DFA15_eot = Antlr.Runtime.DFA.UnpackEncodedString("\u0012\uFFFF");
-    private static readonly short[] DFA15_eof = Antlr.Runtime.DFA.UnpackEncodedString("\u0012\uFFFF");
-    private static readonly char[] DFA15_min = Antlr.Runtime.DFA.UnpackEncodedStringToUnsignedChars("");
-    private static readonly char[] DFA15_max = Antlr.Runtime.DFA.UnpackEncodedStringToUnsignedChars("");
-    private static readonly short[] DFA15_accept = Antlr.Runtime.DFA.UnpackEncodedString("");
-    private static readonly short[] DFA15_special = Antlr.Runtime.DFA.UnpackEncodedString("\u0012\uFFFF}>");
-    private static readonly short[][] DFA15_transition = Antlr.Runtime.DFA.UnpackEncodedStringArray(DFA15_transitionS);
 
     public static readonly Antlr.Runtime.BitSet FOLLOW_lin_description_file_in_script183 = new Antlr.Runtime.BitSet(new ulong[] { 117109980175269888ul, 9208741233152ul });
     public static readonly Antlr.Runtime.BitSet FOLLOW_lin_protocol_version_def_in_script192 = new Antlr.Runtime.BitSet(new ulong[] { 117109980175269888ul, 9208741233152ul });

@@ -16,6 +16,7 @@ using Hashtable 	= System.Collections.Hashtable;
 
 using Antlr.Runtime.Tree;
 
+namespace LIN_v5_0;
 public partial class CyLDFGrammarParser : Parser {
     public const int T__50 = 50;
     public const int SIGNAL_SIZE = 5;
@@ -226,13 +227,6 @@ public partial class CyLDFGrammarParser : Parser {
 
         }
 
-    public class script_return : ParserRuleReturnScope {
-        public object tree;
-        public override object Tree
-        {
-        	get { return tree; }
-        }
-    };
 
     
     // $ANTLR start "script"
@@ -324,7 +318,7 @@ public partial class CyLDFGrammarParser : Parser {
     	{
             this.PushFollow(FOLLOW_lin_description_file_in_script183);
             lin_description_file1 = lin_description_file();
-            	state.followingStackPointer--;
+            	state._fsp--;
 
             stream_lin_description_file.Add(lin_description_file1.Tree);
 
@@ -404,7 +398,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_lin_protocol_version_def_in_script192);
                         	lin_protocol_version_def2 = lin_protocol_version_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_lin_protocol_version_def.Add(lin_protocol_version_def2.Tree);
 
@@ -416,7 +410,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_lin_language_version_def_in_script204);
                         	lin_language_version_def3 = lin_language_version_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_lin_language_version_def.Add(lin_language_version_def3.Tree);
 
@@ -428,7 +422,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_ldf_file_revision_def_in_script216);
                         	ldf_file_revision_def4 = ldf_file_revision_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_ldf_file_revision_def.Add(ldf_file_revision_def4.Tree);
                         }
@@ -437,7 +431,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_lin_speed_def_in_script226);
                         	lin_speed_def5 = lin_speed_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_lin_speed_def.Add(lin_speed_def5.Tree);
 
@@ -449,7 +443,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_channel_name_def_in_script234);
                         	channel_name_def6 = channel_name_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_channel_name_def.Add(channel_name_def6.Tree);
                         }
@@ -458,7 +452,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_node_def_in_script244);
                         	node_def7 = node_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_node_def.Add(node_def7.Tree);
 
@@ -470,7 +464,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_node_attributes_def_in_script256);
                         	node_attributes_def8 = node_attributes_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_node_attributes_def.Add(node_attributes_def8.Tree);
                         }
@@ -479,7 +473,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_node_composition_def_in_script263);
                         	node_composition_def10 = node_composition_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_node_composition_def.Add(node_composition_def10.Tree);
                         }
@@ -488,7 +482,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_signal_def_in_script273);
                         	signal_def11 = signal_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_signal_def.Add(signal_def11.Tree);
 
@@ -500,7 +494,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_diag_signal_def_in_script281);
                         	diag_signal_def12 = diag_signal_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_diag_signal_def.Add(diag_signal_def12.Tree);
                         }
@@ -509,7 +503,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_frame_def_in_script291);
                         	frame_def13 = frame_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_frame_def.Add(frame_def13.Tree);
 
@@ -521,7 +515,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_sporadic_frame_def_in_script299);
                         	sporadic_frame_def14 = sporadic_frame_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_sporadic_frame_def.Add(sporadic_frame_def14.Tree);
                         }
@@ -530,7 +524,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_event_triggered_frame_def_in_script309);
                         	event_triggered_frame_def15 = event_triggered_frame_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_event_triggered_frame_def.Add(event_triggered_frame_def15.Tree);
                         }
@@ -539,7 +533,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_diag_frame_def_in_script315);
                         	diag_frame_def16 = diag_frame_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_diag_frame_def.Add(diag_frame_def16.Tree);
                         }
@@ -548,7 +542,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_schedule_table_def_in_script325);
                         	schedule_table_def17 = schedule_table_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_schedule_table_def.Add(schedule_table_def17.Tree);
 
@@ -560,7 +554,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_signal_groups_def_in_script333);
                         	signal_groups_def18 = signal_groups_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_signal_groups_def.Add(signal_groups_def18.Tree);
                         }
@@ -569,7 +563,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_signal_encoding_type_def_in_script339);
                         	signal_encoding_type_def19 = signal_encoding_type_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_signal_encoding_type_def.Add(signal_encoding_type_def19.Tree);
                         }
@@ -578,7 +572,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_signal_representation_def_in_script345);
                         	signal_representation_def20 = signal_representation_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_signal_representation_def.Add(signal_representation_def20.Tree);
                         }
@@ -587,7 +581,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_lin_sig_byte_order_big_endian_in_script355);
                         	lin_sig_byte_order_big_endian22 = lin_sig_byte_order_big_endian();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_lin_sig_byte_order_big_endian.Add(lin_sig_byte_order_big_endian22.Tree);
                         }
@@ -596,7 +590,7 @@ public partial class CyLDFGrammarParser : Parser {
                         {
                         	this.PushFollow(FOLLOW_misc_assignment_def_in_script361);
                         	misc_assignment_def21 = misc_assignment_def();
-                        	state.followingStackPointer--;
+                        	state._fsp--;
 
                         	stream_misc_assignment_def.Add(misc_assignment_def21.Tree);
                         }
@@ -625,75 +619,75 @@ public partial class CyLDFGrammarParser : Parser {
             RewriteRuleSubtreeStream stream_t2 = new RewriteRuleSubtreeStream(this.adaptor, "rule t2", lin_language_version_def3!=null ? lin_language_version_def3.Tree : null);
             RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(this.adaptor, "rule retval", retval!=null ? retval.Tree : null);
             RewriteRuleSubtreeStream stream_t3 = new RewriteRuleSubtreeStream(this.adaptor, "rule t3", ldf_file_revision_def4!=null ? ldf_file_revision_def4.Tree : null);
-            root_0 = (object)adaptor.GetNilNode();
+            root_0 = (object)adaptor.Nil();
             // -> ^( ROOT ( $t1 )* ( $t2 )* ( $t3 )* ( $t4 )* ( $t5 )* ( $t6 )* ( $t8 )* ( $t10 )* ( $t12 )* ( $t14 )* ( $t15 )* )
             {
                 {
-                object root_1 = (object)adaptor.GetNilNode();
+                object root_1 = (object)adaptor.Nil();
 
                 root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(ROOT, "ROOT"), root_1);
 
-                while ( stream_t1.HasNext() )
+                while ( stream_t1.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t1.NextTree());
 
                 }
                 stream_t1.Reset();
-                while ( stream_t2.HasNext() )
+                while ( stream_t2.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t2.NextTree());
 
                 }
                 stream_t2.Reset();
-                while ( stream_t3.HasNext() )
+                while ( stream_t3.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t3.NextTree());
 
                 }
                 stream_t3.Reset();
-                while ( stream_t4.HasNext() )
+                while ( stream_t4.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t4.NextTree());
 
                 }
                 stream_t4.Reset();
-                while ( stream_t5.HasNext() )
+                while ( stream_t5.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t5.NextTree());
 
                 }
                 stream_t5.Reset();
-                while ( stream_t6.HasNext() )
+                while ( stream_t6.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t6.NextTree());
 
                 }
                 stream_t6.Reset();
-                while ( stream_t8.HasNext() )
+                while ( stream_t8.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t8.NextTree());
 
                 }
                 stream_t8.Reset();
-                while ( stream_t10.HasNext() )
+                while ( stream_t10.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t10.NextTree());
 
                 }
                 stream_t10.Reset();
-                while ( stream_t12.HasNext() )
+                while ( stream_t12.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t12.NextTree());
 
                 }
                 stream_t12.Reset();
-                while ( stream_t14.HasNext() )
+                while ( stream_t14.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t14.NextTree());
 
                 }
                 stream_t14.Reset();
-                while ( stream_t15.HasNext() )
+                while ( stream_t15.HasNext )
                 {
                     adaptor.AddChild(root_1, stream_t15.NextTree());
 
@@ -733,25 +727,19 @@ public partial class CyLDFGrammarParser : Parser {
     #region DFA
     protected CyLDFGrammarParser.DFA15 dfa15;
 
-    protected virtual void InitializeCyclicDFAs()
-    {
-        this.dfa15 = new CyLDFGrammarParser.DFA15(this);
-        this.dfa15.specialStateTransitionHandler = new DFA.SpecialStateTransitionHandler(DFA15_SpecialStateTransition);
-
-    }
 
     const string DFA15_eotS =
         "\x12\uffff";
     const string DFA15_eofS =
         "\x12\uffff";
     const string DFA15_minS =
-        "";
+        "\u0001\u0034\u000c\u0000\u0001\u002c\u0001\u001c\u0001\u0022\u0002\u0000";
     const string DFA15_maxS =
-        "";
+        "\u0001\u0055\u000c\u0000\u0001\u002c\u0001\u0034\u0001\u0024\u0002\u0000";
     const string DFA15_acceptS =
-        "";
+        "\u0001\uffff\u0001\u000e\u0001\u0001\u0001\u0002\u0001\u0003\u0001\u0004\u0001\u0005\u0001\u0006\u0001\u0007\u0001\u0008\u0001\u0009\u0001\u000a\u0001\u000d\u0003\uffff\u0001\u000b\u0001\u000c";
     const string DFA15_specialS =
-        "\x12\uffff}>";
+        "\x12\uffff";
 
     #endregion
 

@@ -3,12 +3,12 @@ using Antlr.Runtime;
 using Antlr.Runtime.Debug;
 using IList = System.Collections.IList;
 using ArrayList = System.Collections.ArrayList;
-using Stack = Antlr.Runtime.Collections.StackList;
 
 using IDictionary = System.Collections.IDictionary;
 using Hashtable = System.Collections.Hashtable;
 using Antlr.Runtime.Tree;
 
+namespace LIN_v5_0;
 public partial class CyNCFGrammarParser : Parser
 {
 	// $ANTLR start "bitrate_definition"
@@ -120,7 +120,7 @@ public partial class CyNCFGrammarParser : Parser
     	            	        	// Pops the follow set pushed just before the call. Every
     	            	        	// PushFollow must be matched by exactly one decrement, or
     	            	        	// error recovery uses the wrong set of resync tokens.
-    	            	        	state.followingStackPointer--;
+    	            	        	state._fsp--;
     	            	        	stream_real_or_integer.Add(s.Tree);
     	            	        	int alt134 = 2;
     	            	        	int LA134_0 = input.LA(1);
@@ -168,7 +168,7 @@ public partial class CyNCFGrammarParser : Parser
 
     	            	        	PushFollow(FOLLOW_real_or_integer_in_bitrate_definition750);
     	            	        	s1 = real_or_integer();
-    	            	        	state.followingStackPointer--;
+    	            	        	state._fsp--;
     	            	        	stream_real_or_integer.Add(s1.Tree);
     	            	        	int alt133 = 2;
     	            	        	int LA133_0 = input.LA(1);
@@ -211,7 +211,7 @@ public partial class CyNCFGrammarParser : Parser
 
     	            	PushFollow(FOLLOW_real_or_integer_in_bitrate_definition771);
     	            	s3 = real_or_integer();
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
     	            	stream_real_or_integer.Add(s3.Tree);
     	            	int alt137 = 2;
     	            	int LA137_0 = input.LA(1);
@@ -255,7 +255,7 @@ public partial class CyNCFGrammarParser : Parser
 
     	            	    PushFollow(FOLLOW_real_or_integer_in_bitrate_definition783);
     	            	    s4 = real_or_integer();
-    	            	    state.followingStackPointer--;
+    	            	    state._fsp--;
     	            	    stream_real_or_integer.Add(s4.Tree);
     	            	    int alt141 = 2;
     	            	    int LA141_0 = input.LA(1);
@@ -290,7 +290,7 @@ public partial class CyNCFGrammarParser : Parser
     	            {
     	            	PushFollow(FOLLOW_real_or_integer_in_bitrate_definition802);
     	            	s5 = real_or_integer();
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
     	            	stream_real_or_integer.Add(s5.Tree);
     	            	int alt150 = 2;
     	            	int LA150_0 = input.LA(1);
@@ -333,13 +333,13 @@ public partial class CyNCFGrammarParser : Parser
     	    // The nil root lets this rule return several sibling subtrees (a BITRATETYPE node
     	    // followed by value nodes) as a flat list that the caller splices in, rather than one
     	    // nested tree.
-    	    root_0 = (object)adaptor.GetNilNode();
+    	    root_0 = (object)adaptor.Nil();
     	    // First alternative: token 44 becomes the only child of a new BITRATETYPE node. The
     	    // optional 45 and 47 subtrees are added to root_0 as siblings of BITRATETYPE, not as
     	    // its children.
-    	    while ( stream_44.HasNext() )
+    	    while ( stream_44.HasNext )
     	    {
-    	        object root_1 = (object)adaptor.GetNilNode();
+    	        object root_1 = (object)adaptor.Nil();
     	        root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(BITRATETYPE, "BITRATETYPE"), root_1);
 
     	        adaptor.AddChild(root_1, stream_44.NextNode());
@@ -349,9 +349,9 @@ public partial class CyNCFGrammarParser : Parser
     	        // The operator token and its value were added to their streams together, so either
     	        // one being present means both are. The token becomes the subtree root with the
     	        // value as its child.
-    	        if ( stream_s.HasNext()||stream_45.HasNext() )
+    	        if ( stream_s.HasNext||stream_45.HasNext )
     	        {
-    	            object root_2 = (object)adaptor.GetNilNode();
+    	            object root_2 = (object)adaptor.Nil();
     	            root_2 = (object)adaptor.BecomeRoot(stream_45.NextNode(), root_2);
 
     	            adaptor.AddChild(root_2, stream_s.NextTree());
@@ -363,9 +363,9 @@ public partial class CyNCFGrammarParser : Parser
     	        stream_s.Reset();
     	        stream_45.Reset();
 
-    	        if ( stream_47.HasNext()||stream_s1.HasNext() )
+    	        if ( stream_47.HasNext||stream_s1.HasNext )
     	        {
-    	            object root_2 = (object)adaptor.GetNilNode();
+    	            object root_2 = (object)adaptor.Nil();
     	            root_2 = (object)adaptor.BecomeRoot(stream_47.NextNode(), root_2);
 
     	            adaptor.AddChild(root_2, stream_s1.NextTree());
@@ -379,20 +379,20 @@ public partial class CyNCFGrammarParser : Parser
 
     	    // Second alternative: token 48 goes under BITRATETYPE. A separate BITRATE node
     	    // collects the first value, s3, followed by any values from the repeated part.
-    	    while ( stream_s3.HasNext()||stream_48.HasNext() )
+    	    while ( stream_s3.HasNext||stream_48.HasNext )
     	    {
-    	        object root_1 = (object)adaptor.GetNilNode();
+    	        object root_1 = (object)adaptor.Nil();
     	        root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(BITRATETYPE, "BITRATETYPE"), root_1);
 
     	        adaptor.AddChild(root_1, stream_48.NextNode());
 
     	        adaptor.AddChild(root_0, root_1);
 
-    	        object root_2 = (object)adaptor.GetNilNode();
+    	        object root_2 = (object)adaptor.Nil();
     	        root_2 = (object)adaptor.BecomeRoot((object)adaptor.Create(BITRATE, "BITRATE"), root_2);
 
     	        adaptor.AddChild(root_2, stream_s3.NextTree());
-    	        while ( stream_s4.HasNext() )
+    	        while ( stream_s4.HasNext )
     	        {
     	            adaptor.AddChild(root_2, stream_s4.NextTree());
 
@@ -406,9 +406,9 @@ public partial class CyNCFGrammarParser : Parser
 
     	    // Third alternative: a single value. It produces the same two siblings as the second
     	    // form, BITRATETYPE and BITRATE, but BITRATE holds exactly one child.
-    	    while ( stream_s5.HasNext() )
+    	    while ( stream_s5.HasNext )
     	    {
-    	        object root_1 = (object)adaptor.GetNilNode();
+    	        object root_1 = (object)adaptor.Nil();
     	        root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(BITRATETYPE, "BITRATETYPE"), root_1);
 
     	        // This form has no type keyword token to reuse, so an imaginary NONE node is
@@ -417,7 +417,7 @@ public partial class CyNCFGrammarParser : Parser
 
     	        adaptor.AddChild(root_0, root_1);
 
-    	        object root_2 = (object)adaptor.GetNilNode();
+    	        object root_2 = (object)adaptor.Nil();
     	        root_2 = (object)adaptor.BecomeRoot((object)adaptor.Create(BITRATE, "BITRATE"), root_2);
 
     	        adaptor.AddChild(root_2, stream_s5.NextTree());

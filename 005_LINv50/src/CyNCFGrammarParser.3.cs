@@ -1,6 +1,7 @@
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
 
+namespace LIN_v5_0;
 public partial class CyNCFGrammarParser : Parser
 {
 	/// <summary>
@@ -36,7 +37,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_integer_in_init_value_array1856);
 			first = integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			stream_integer.Add(first.Tree);
 			bool loop46 = true;
@@ -60,7 +61,7 @@ public partial class CyNCFGrammarParser : Parser
 
 					PushFollow(FOLLOW_integer_in_init_value_array1861);
 					initializer = integer();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					stream_integer.Add(initializer.Tree);
 					}
@@ -78,18 +79,18 @@ public partial class CyNCFGrammarParser : Parser
 
 			retval.Tree = root_0;
 			RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval!=null ? retval.Tree : null);
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 			{
 				{
-				object root_1 = (object)adaptor.GetNilNode();
+				object root_1 = (object)adaptor.Nil();
 				root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(VALUE, "VALUE"), root_1);
 
 				// The loop above always adds at least one integer before reaching here, so this
 				// exception is only reachable if the stream is emptied between parse and rewrite.
-				if ( !(stream_integer.HasNext()) ) {
+				if ( !(stream_integer.HasNext) ) {
 					throw new RewriteEarlyExitException();
 				}
-				while ( stream_integer.HasNext() )
+				while ( stream_integer.HasNext )
 				{
 					adaptor.AddChild(root_1, stream_integer.NextTree());
 
@@ -101,7 +102,7 @@ public partial class CyNCFGrammarParser : Parser
 				adaptor.AddChild(root_0, root_1);
 				}
 				{
-				object root_1 = (object)adaptor.GetNilNode();
+				object root_1 = (object)adaptor.Nil();
 				root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(TYPE, "TYPE"), root_1);
 
 				adaptor.AddChild(root_1, adaptor.Create(ARRAY, "ARRAY"));
@@ -215,7 +216,7 @@ public partial class CyNCFGrammarParser : Parser
 					{
 					PushFollow(FOLLOW_encode_in_encoding_definition1904);
 					encode11 = encode();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					stream_encode.Add(encode11.Tree);
 					}
@@ -378,20 +379,20 @@ public partial class CyNCFGrammarParser : Parser
 
 			retval.Tree = root_0;
 			RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval!=null ? retval.Tree : null);
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 			{
 				{
-				object root_1 = (object)adaptor.GetNilNode();
+				object root_1 = (object)adaptor.Nil();
 				// NextNode reuses the matched keyword token as the root, so the tree keeps its
 				// text and position.
 				root_1 = (object)adaptor.BecomeRoot((object)stream_73.NextNode(), root_1);
 
 				// The loop above guarantees at least one encode, so this only guards the rewrite
 				// against an empty stream.
-				if ( !(stream_encode.HasNext()) ) {
+				if ( !(stream_encode.HasNext) ) {
 					throw new RewriteEarlyExitException();
 				}
-				while ( stream_encode.HasNext() )
+				while ( stream_encode.HasNext )
 				{
 					adaptor.AddChild(root_1, stream_encode.NextTree());
 
@@ -453,11 +454,11 @@ public partial class CyNCFGrammarParser : Parser
 		try
 		{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_encoding_name_in_encode1935);
 			encoding_name16 = encoding_name();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, encoding_name16.Tree);
 			LEFT_PAREN17=(IToken)this.Match(input,33,FOLLOW_33_in_encode1938); 
@@ -502,7 +503,7 @@ public partial class CyNCFGrammarParser : Parser
 					{
 					PushFollow(FOLLOW_logical_value_in_encode1943);
 					logical_value18 = logical_value();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					adaptor.AddChild(root_0, logical_value18.Tree);
 
@@ -512,7 +513,7 @@ public partial class CyNCFGrammarParser : Parser
 					{
 					PushFollow(FOLLOW_physical_range_in_encode1947);
 					physical_range19 = physical_range();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					adaptor.AddChild(root_0, physical_range19.Tree);
 
@@ -522,7 +523,7 @@ public partial class CyNCFGrammarParser : Parser
 					{
 					PushFollow(FOLLOW_bcd_value_in_encode1951);
 					bcd_value20 = bcd_value();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					adaptor.AddChild(root_0, bcd_value20.Tree);
 
@@ -532,7 +533,7 @@ public partial class CyNCFGrammarParser : Parser
 					{
 					PushFollow(FOLLOW_ascii_value_in_encode1955);
 					ascii_value21 = ascii_value();
-					state.followingStackPointer--;
+					state._fsp--;
 
 					adaptor.AddChild(root_0, ascii_value21.Tree);
 
@@ -588,11 +589,11 @@ public partial class CyNCFGrammarParser : Parser
 		try
 		{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_identifier_in_encoding_name1978);
 			identifier23 = identifier();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, identifier23.Tree);
 			 // Value is copied from the identifier so callers can read the name without walking
@@ -645,7 +646,7 @@ public partial class CyNCFGrammarParser : Parser
 		try
 		{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			TYPE24=(IToken)this.Match(input,74,FOLLOW_74_in_logical_value1990); 
 			TYPE24_tree = (object)adaptor.Create(TYPE24);
@@ -657,7 +658,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_integer_in_logical_value1994);
 			integer26 = integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, integer26.Tree);
 			int alt27 = 2;
@@ -677,7 +678,7 @@ public partial class CyNCFGrammarParser : Parser
 
 				PushFollow(FOLLOW_char_string_in_logical_value1999);
 				char_string28 = char_string();
-				state.followingStackPointer--;
+				state._fsp--;
 
 				adaptor.AddChild(root_0, char_string28.Tree);
 
@@ -750,7 +751,7 @@ public partial class CyNCFGrammarParser : Parser
 		try
 		{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			TYPE30=(IToken)this.Match(input,75,FOLLOW_75_in_physical_range2014); 
 			TYPE30_tree = (object)adaptor.Create(TYPE30);
@@ -762,7 +763,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_integer_in_physical_range2018);
 			integer32 = integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, integer32.Tree);
 			COMMA33=(IToken)this.Match(input,49,FOLLOW_49_in_physical_range2020); 
@@ -771,7 +772,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_integer_in_physical_range2022);
 			integer34 = integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, integer34.Tree);
 			COMMA35=(IToken)this.Match(input,49,FOLLOW_49_in_physical_range2024); 
@@ -780,7 +781,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_real_or_integer_in_physical_range2026);
 			real_or_integer36 = real_or_integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, real_or_integer36.Tree);
 			COMMA37=(IToken)this.Match(input,49,FOLLOW_49_in_physical_range2028); 
@@ -789,7 +790,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			PushFollow(FOLLOW_real_or_integer_in_physical_range2030);
 			real_or_integer38 = real_or_integer();
-			state.followingStackPointer--;
+			state._fsp--;
 
 			adaptor.AddChild(root_0, real_or_integer38.Tree);
 			// Only a comma after the fourth number makes the text part expected; without it the 27
@@ -811,7 +812,7 @@ public partial class CyNCFGrammarParser : Parser
 
 				PushFollow(FOLLOW_char_string_in_physical_range2035);
 				char_string40 = char_string();
-				state.followingStackPointer--;
+				state._fsp--;
 
 				adaptor.AddChild(root_0, char_string40.Tree);
 
@@ -862,7 +863,7 @@ public partial class CyNCFGrammarParser : Parser
 		try
 		{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			TYPE42=(IToken)this.Match(input,76,FOLLOW_76_in_bcd_value2050); 
 			TYPE42_tree = (object)adaptor.Create(TYPE42);

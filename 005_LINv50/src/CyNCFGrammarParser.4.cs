@@ -3,6 +3,7 @@
 
 using Antlr.Runtime;
 
+namespace LIN_v5_0;
 public partial class CyNCFGrammarParser : Parser
 {
     /// <summary>

@@ -16,6 +16,7 @@ using Hashtable		= System.Collections.Hashtable;
 using Antlr.Runtime.Tree;
 using LIN_v5_0;
 
+namespace LIN_v5_0;
 public partial class CyNCFGrammarParser : Parser 
 {
 
@@ -281,7 +282,7 @@ public partial class CyNCFGrammarParser : Parser
 			// pair must stay balanced around the call.
 			PushFollow(FOLLOW_lin_language_version_in_script210);
 			lin_language_version33 = lin_language_version();
-			state.followingStackPointer--;
+			state._fsp--;
 			stream_lin_language_version.Add(lin_language_version33.Tree);
 			char_literal34=(IToken)Match(input,27,FOLLOW_27_in_script212);
 			stream_27.Add(char_literal34);
@@ -307,7 +308,7 @@ public partial class CyNCFGrammarParser : Parser
 
 			        	PushFollow(FOLLOW_ncf_file_revision_in_script221);
 			        	ncf_file_revision37 = ncf_file_revision();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	stream_ncf_file_revision.Add(ncf_file_revision37.Tree);
 			        	char_literal38=(IToken)Match(input,27,FOLLOW_27_in_script223);
 			        	stream_27.Add(char_literal38);
@@ -333,7 +334,7 @@ public partial class CyNCFGrammarParser : Parser
 			        {
 			        	PushFollow(FOLLOW_lin_sig_byte_order_big_endian_in_script236);
 			        	lin_sig_byte_order_big_endian39 = lin_sig_byte_order_big_endian();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	stream_lin_sig_byte_order_big_endian.Add(lin_sig_byte_order_big_endian39.Tree);
 			        	char_literal40=(IToken)Match(input,27,FOLLOW_27_in_script238);
 			        	stream_27.Add(char_literal40);
@@ -368,7 +369,7 @@ public partial class CyNCFGrammarParser : Parser
 
 				PushFollow(FOLLOW_node_definition_in_script245);
 				node_definition41 = node_definition();
-				state.followingStackPointer--;
+				state._fsp--;
 				stream_node_definition.Add(node_definition41.Tree);
 
 		        cnt3++;
@@ -389,13 +390,13 @@ public partial class CyNCFGrammarParser : Parser
 			    // in this fixed order, so consumers can rely on the positions.
 			    RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval!=null ? retval.Tree : null);
 
-			    root_0 = (object)adaptor.GetNilNode();
+			    root_0 = (object)adaptor.Nil();
 			    {
-			        object root_1 = (object)adaptor.GetNilNode();
+			        object root_1 = (object)adaptor.Nil();
 			        root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(ROOT, "ROOT"), root_1);
 
 			        {
-			        object root_2 = (object)adaptor.GetNilNode();
+			        object root_2 = (object)adaptor.Nil();
 			        root_2 = (object)adaptor.BecomeRoot(stream_28.NextNode(), root_2);
 
 			        adaptor.AddChild(root_2, stream_lin_language_version.NextTree());
@@ -404,10 +405,10 @@ public partial class CyNCFGrammarParser : Parser
 			        }
 			        // The revision subtree is emitted only if the optional clause was parsed.
 			        // Resetting the streams afterwards rewinds them so they can be read again.
-			        if ( stream_30.HasNext() || stream_ncf_file_revision.HasNext() )
+			        if ( stream_30.HasNext || stream_ncf_file_revision.HasNext )
 			        {
 			            {
-			            object root_2 = (object)adaptor.GetNilNode();
+			            object root_2 = (object)adaptor.Nil();
 			            root_2 = (object)adaptor.BecomeRoot(stream_30.NextNode(), root_2);
 
 			            adaptor.AddChild(root_2, stream_ncf_file_revision.NextTree());
@@ -418,9 +419,9 @@ public partial class CyNCFGrammarParser : Parser
 			        }
 			        stream_30.Reset();
 			        stream_ncf_file_revision.Reset();
-			        if ( stream_lin_sig_byte_order_big_endian.HasNext() )
+			        if ( stream_lin_sig_byte_order_big_endian.HasNext )
 			        {
-			            object root_2 = (object)adaptor.GetNilNode();
+			            object root_2 = (object)adaptor.Nil();
 			            root_2 = (object)adaptor.BecomeRoot(stream_lin_sig_byte_order_big_endian.NextNode(), root_2);
 
 			            adaptor.AddChild(root_1, root_2);
@@ -428,15 +429,15 @@ public partial class CyNCFGrammarParser : Parser
 			        }
 			        stream_lin_sig_byte_order_big_endian.Reset();
 			        {
-			        object root_2 = (object)adaptor.GetNilNode();
+			        object root_2 = (object)adaptor.Nil();
 			        root_2 = (object)adaptor.BecomeRoot((object)adaptor.Create(NODES, "NODES"), root_2);
 
 			        // Second guard on the one-or-more rule. It cannot fire after the loop above
 			        // succeeded, but it keeps the rewrite from emitting an empty NODES node.
-			        if ( !(stream_node_definition.HasNext()) ) {
+			        if ( !(stream_node_definition.HasNext) ) {
 			            throw new RewriteEarlyExitException();
 			        }
-			        while ( stream_node_definition.HasNext() )
+			        while ( stream_node_definition.HasNext )
 			        {
 			            adaptor.AddChild(root_2, stream_node_definition.NextTree());
 
@@ -484,11 +485,11 @@ public partial class CyNCFGrammarParser : Parser
 		try 
     	{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_real_or_int_or_string_in_lin_language_version292);
 			real_or_int_or_string41 = real_or_int_or_string();
-			state.followingStackPointer--;
+			state._fsp--;
 			adaptor.AddChild(root_0, real_or_int_or_string41.Tree);
 
 			}
@@ -523,7 +524,7 @@ public partial class CyNCFGrammarParser : Parser
 		try 
     	{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			STRING42=(IToken)Match(input,STRING,FOLLOW_STRING_in_ncf_file_revision299);
 			STRING42_tree = (object)adaptor.Create(STRING42);
@@ -561,7 +562,7 @@ public partial class CyNCFGrammarParser : Parser
 		try 
     	{
 			{
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			string_literal43=(IToken)Match(input,31,FOLLOW_31_in_lin_sig_byte_order_big_endian308);
 			string_literal43_tree = (object)adaptor.Create(string_literal43);

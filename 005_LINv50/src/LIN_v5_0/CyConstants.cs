@@ -95,6 +95,22 @@ namespace LIN_v5_0
         public static readonly Color CELL_TEXT_COLOR_BLACK = Color.Black;
         public static readonly Color CELL_TEXT_COLOR_RED = Color.Red;
         public static readonly Color FRAME_NAME_TEXT_ERR_COLOR = Color.Red;
+        // Frames grid columns (CyFramesDataGrid.Designer order) and the cell texts CyFramesTab reads.
+        public const int GRID_COLUMN_CREATE_NUMBER = 0;
+        public const int GRID_COLUMN_FRAME_NAME = 1;
+        public const int GRID_COLUMN_DEF_ID = 2;
+        public const int GRID_COLUMN_MSG_ID = 3;
+        public const int GRID_COLUMN_DIRECTION = 4;
+        public const int GRID_COLUMN_LENGTH = 5;
+        public const int GRID_COLUMN_FRAME_TYPE = 6;
+        public const int GRID_COLUMN_ASSOCIATION = 7;
+        public const string PUBLISH_FRAME_TYPE = "Publish";
+        public const string SUBSCRIBE_FRAME_TYPE = "Subscribe";
+        public const string FRAME_TYPE_RAWJ5_STRING = "Unconditional";
+        public const string FRAME_TYPE_ETSTAMP_STRING = "Event-Triggered";
+        public const string ASSOCIATED_FRAME_NONE = "None";
+        public const int J2602_BROADCAST_FIRST_ID = BROADCAST_ID_MIN;
+        public const int MAX_FRAME_NAME_LENGTH = 64;
     }
     /*************************************************************************************************************/
 

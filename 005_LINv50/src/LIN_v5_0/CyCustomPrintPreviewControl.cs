@@ -65,7 +65,7 @@ namespace LIN_v5_0
 
         private System.ComponentModel.IContainer components = null;
         private ToolStripContainer toolStripContainer1;
-        private ToolStrip toolStrip1;
+        private System.Windows.Forms.ToolStrip toolStrip1;
         internal PrintPreviewControl ThePrintPreviewControl;
         private ToolStripButton toolStripButton1Page;
         private ToolStripDropDownButton toolStripDropDownButtonZoom;

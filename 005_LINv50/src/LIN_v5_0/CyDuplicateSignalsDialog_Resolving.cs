@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using LIN_v5_0.BaseTypes;
 using LIN_v5_0.Properties;
 
 

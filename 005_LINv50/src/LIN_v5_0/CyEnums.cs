@@ -10,7 +10,7 @@ namespace LIN_v5_0
 		/// Returns the DescriptionAttribute text of an enum member, or the member name when it has
 		/// none. A value that is not a single defined member gives no field and throws.
 		/// </summary>
-		public static string GetDescription(Enum value)
+		public static string GetDescription(this Enum value)
 		{
 			FieldInfo field = value.GetType()
 								   .GetField(value.ToString());

@@ -34,7 +34,7 @@ namespace LIN_v5_0
         private static readonly Regex REGEX = new Regex("^\"?(?<maj>\\d+)\\.(?<min>\\d+)\\.(?<sub>\\d+)\"?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         private GroupBox m_gbProtocolSpec;
         private NumericUpDown numUpDownTimeout;
-        private ToolStrip toolStrip1;
+        private System.Windows.Forms.ToolStrip toolStrip1;
         private ToolStripButton toolStripButtonImport;
         private ToolStripButton toolStripButtonExport;
         private ToolStripSeparator toolStripSeparator1;

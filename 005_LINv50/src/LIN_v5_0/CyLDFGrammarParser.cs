@@ -119,7 +119,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	        stream_46.Add(literal46a);
             	        PushFollow(FOLLOW_node_name_in_node_def678);
             	        node_name28 = node_name();
-            	        state.followingStackPointer--;
+            	        state._fsp--;
             	        stream_node_name.Add(node_name28.Tree);
             	        // Only the node name goes into list_s0, and that list becomes the children
             	        // of the master node. A second master entry adds a second name to the same
@@ -130,7 +130,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	        stream_47.Add(literal47a);
             	        PushFollow(FOLLOW_time_base_in_node_def682);
             	        time_base24 = time_base();
-            	        state.followingStackPointer--;
+            	        state._fsp--;
             	        stream_time_base.Add(time_base24.Tree);
             	        literal48a=(IToken)Match(input,T__48,FOLLOW_48_in_node_def684);
             	        stream_48.Add(literal48a);
@@ -138,7 +138,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	        stream_47.Add(literal47b);
             	        PushFollow(FOLLOW_jitter_in_node_def688);
             	        jitter25 = jitter();
-            	        state.followingStackPointer--;
+            	        state._fsp--;
             	        stream_jitter.Add(jitter25.Tree);
             	        literal48b=(IToken)Match(input,T__48,FOLLOW_48_in_node_def690);
             	        stream_48.Add(literal48b);
@@ -151,7 +151,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	            stream_47.Add(literal47c);
             	            PushFollow(FOLLOW_max_header_length_in_node_def695);
             	            max_header_length26 = max_header_length();
-            	            state.followingStackPointer--;
+            	            state._fsp--;
             	            stream_max_header_length.Add(max_header_length26.Tree);
             	            literal49=(IToken)Match(input,T__49,FOLLOW_49_in_node_def697);
             	            stream_49.Add(literal49);
@@ -159,7 +159,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	            stream_47.Add(literal47d);
             	            PushFollow(FOLLOW_response_tolerance_in_node_def701);
             	            response_tolerance27 = response_tolerance();
-            	            state.followingStackPointer--;
+            	            state._fsp--;
             	            stream_response_tolerance.Add(response_tolerance27.Tree);
             	            literal50=(IToken)Match(input,T__50,FOLLOW_50_in_node_def703);
             	            stream_50.Add(literal50);
@@ -180,7 +180,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	        stream_46.Add(literal46b);
             	        PushFollow(FOLLOW_node_name_in_node_def731);
             	        node_name29 = node_name();
-            	        state.followingStackPointer--;
+            	        state._fsp--;
             	        stream_node_name.Add(node_name29.Tree);
             	        // Every slave name, the first and each one after a separator, goes into
             	        // list_s1, so the slaves node gets one child per listed name.
@@ -194,7 +194,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	            stream_47.Add(literal47e);
             	            PushFollow(FOLLOW_node_name_in_node_def738);
             	            node_name29 = node_name();
-            	            state.followingStackPointer--;
+            	            state._fsp--;
             	            stream_node_name.Add(node_name29.Tree);
             	            if (list_s1 == null) list_s1 = new ArrayList();
             	            list_s1.Add(node_name29.Tree);
@@ -223,16 +223,16 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	// of throwing.
             	RewriteRuleSubtreeStream stream_s0 = new RewriteRuleSubtreeStream(adaptor, "token s0",list_s0);
             	RewriteRuleSubtreeStream stream_s1 = new RewriteRuleSubtreeStream(adaptor, "token s1",list_s1);
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             	
             	// Only the first master keyword becomes a node, because NextNode is called once.
             	// With a repeated master section, the names from both entries end up under that
             	// single node.
-            	if ( stream_45.HasNext() )
+            	if ( stream_45.HasNext )
             	{
-            	    object root_1 = (object)adaptor.GetNilNode();
+            	    object root_1 = (object)adaptor.Nil();
             	    root_1 = (object)adaptor.BecomeRoot(stream_45.NextNode(), root_1);
-            	    while ( stream_s0.HasNext() )
+            	    while ( stream_s0.HasNext )
             	    {
             	        adaptor.AddChild(root_1, stream_s0.NextTree());
             	    }
@@ -243,11 +243,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	
             	// Same as the master branch. If there is no slaves section, no slaves node appears
             	// in the tree.
-            	if ( stream_51.HasNext() )
+            	if ( stream_51.HasNext )
             	{
-            	    object root_2 = (object)adaptor.GetNilNode();
+            	    object root_2 = (object)adaptor.Nil();
             	    root_2 = (object)adaptor.BecomeRoot(stream_51.NextNode(), root_2);
-            	    while ( stream_s1.HasNext() )
+            	    while ( stream_s1.HasNext )
             	    {
             	        adaptor.AddChild(root_2, stream_s1.NextTree());
             	    }
@@ -302,11 +302,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             // CyLDFGrammar.t:197:2: ( identifier )
             // CyLDFGrammar.t:198:2: identifier
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	PushFollow(FOLLOW_identifier_in_node_name782);
             	identifier31 = identifier();
-            	state.followingStackPointer--;
+            	state._fsp--;
             		adaptor.AddChild(root_0, identifier31.Tree);
 
             }
@@ -347,11 +347,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             // CyLDFGrammar.t:202:2: ( real_or_integer )
             // CyLDFGrammar.t:203:2: real_or_integer
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	PushFollow(FOLLOW_real_or_integer_in_time_base790);
             	real_or_integer32 = real_or_integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             		adaptor.AddChild(root_0, real_or_integer32.Tree);
 
             }
@@ -393,11 +393,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             // CyLDFGrammar.t:208:2: ( real_or_integer )
             // CyLDFGrammar.t:209:2: real_or_integer
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	PushFollow(FOLLOW_real_or_integer_in_jitter798);
             	real_or_integer33 = real_or_integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             		adaptor.AddChild(root_0, real_or_integer33.Tree);
 
             }
@@ -438,11 +438,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             // CyLDFGrammar.t:214:2: ( real_or_integer )
             // CyLDFGrammar.t:215:2: real_or_integer
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	PushFollow(FOLLOW_real_or_integer_in_max_header_length806);
             	real_or_integer34 = real_or_integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             		adaptor.AddChild(root_0, real_or_integer34.Tree);
 
             }
@@ -484,11 +484,11 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             // CyLDFGrammar.t:220:2: ( real_or_integer )
             // CyLDFGrammar.t:221:2: real_or_integer
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	PushFollow(FOLLOW_real_or_integer_in_response_tolerance814);
             	real_or_integer35 = real_or_integer();
-            	state.followingStackPointer--;
+            	state._fsp--;
             		adaptor.AddChild(root_0, real_or_integer35.Tree);
 
             }
@@ -531,7 +531,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             try 
     	    {
             {
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             		
             	compositeToken=(IToken)Match(input,T__53,FOLLOW_53_in_node_composition_def831);
             	compositeToken_tree = (object)adaptor.Create(compositeToken);
@@ -565,7 +565,7 @@ Dictionary<int, string> ErrorsDictionary = new Dictionary<int, string>()
             	    // CyLDFGrammar.t:232:4: configuration_def
             	    PushFollow(FOLLOW_configuration_def_in_node_composition_def840);
             	    configuration_def36 = configuration_def();
-            	    state.followingStackPointer--;
+            	    state._fsp--;
             	    adaptor.AddChild(root_0, configuration_def36.Tree);
             	    cnt17++;
             	} while (true);

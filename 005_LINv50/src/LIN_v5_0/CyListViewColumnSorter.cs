@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Galdenia.USC.Controls;
 
 namespace LIN_v5_0
 {

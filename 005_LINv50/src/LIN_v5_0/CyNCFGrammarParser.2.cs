@@ -12,71 +12,7 @@ namespace LIN_v5_0 {
 #region Parser
 
 public partial class CyNCFGrammarParser : Parser {
-    public const int T__27 = 27;
-    public const int T__29 = 29;
-    public const int T__37 = 37;
-    public const int T__38 = 38;
-    public const int T__39 = 39;
-    public const int T__33 = 33;
-    public const int T__34 = 34;
-    public const int T__35 = 35;
-    public const int T__36 = 36;
-    public const int T__40 = 40;
-    public const int T__41 = 41;
-    public const int T__42 = 42;
-    public const int T__43 = 43;
 
-private string curnNodeName;
-    /// <summary>
-    /// This format string is filled with an entry name to build the message for each missing
-    /// required entry.
-    /// </summary>
-    private const string messageFormat = "{0} struct is absent";
-
-protected ITreeAdaptor adaptor;
-
-    public List<GarlaBexFileError> ErrorsList; 
-    private bool isLIN13;
-public static readonly BitSet FOLLOW_35_in_general_definition485 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_33_in_general_definition490 = new BitSet(new ulong[]{0x0000000002000000UL});
-    public static readonly BitSet FOLLOW_36_in_general_definition502 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition504 = new BitSet(new ulong[]{0x0000F7E080000000UL});
-    public static readonly BitSet FOLLOW_real_or_int_or_string_in_general_definition510 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition512 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_37_in_general_definition525 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition527 = new BitSet(new ulong[]{0x0000C00080000000UL});
-    public static readonly BitSet FOLLOW_integer_in_general_definition533 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition535 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_38_in_general_definition548 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition550 = new BitSet(new ulong[]{0x0000C00080000000UL});
-    public static readonly BitSet FOLLOW_integer_in_general_definition556 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition558 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_39_in_general_definition571 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition573 = new BitSet(new ulong[]{0x0000C00080000000UL});
-    public static readonly BitSet FOLLOW_integer_in_general_definition579 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition581 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_40_in_general_definition594 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition596 = new BitSet(new ulong[]{0x0000040000000000UL});
-    public static readonly BitSet FOLLOW_bitrate_definition_in_general_definition602 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition604 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_41_in_general_definition616 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition618 = new BitSet(new ulong[]{0x0000008000000000UL});
-    public static readonly BitSet FOLLOW_char_string_in_general_definition624 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition626 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_42_in_general_definition641 = new BitSet(new ulong[]{0x0000000020000000UL});
-    public static readonly BitSet FOLLOW_29_in_general_definition643 = new BitSet(new ulong[]{0x00000000D0000000UL});
-    public static readonly BitSet FOLLOW_real_or_integer_in_general_definition645 = new BitSet(new ulong[]{0x0000080000000000UL});
-    public static readonly BitSet FOLLOW_43_in_general_definition647 = new BitSet(new ulong[]{0x0000000008000000UL});
-    public static readonly BitSet FOLLOW_27_in_general_definition649 = new BitSet(new ulong[]{0x0000FE0000000000UL});
-    public static readonly BitSet FOLLOW_34_in_general_definition656 = new BitSet(new ulong[]{0x0000000000000002UL});
-
-/// <summary>
-/// Holds the tree built for one general section.
-/// </summary>
-public class general_definition_return : ParserRuleReturnScope {
-        private object tree;
-        override public object Tree { get { return tree; } set { tree = value; } }
-    };
     
     // $ANTLR start "general_definition"
     // D:\\work\\grammar\\NCFGrammar.g:113:1: general_definition : '[general]' '{' ( 'LIN_protocol_version' '=' real_or_int_or_string ';' | 'supplier' '=' integer ';' | 'function' '=' integer ';' | 'variant' '=' integer ';' | 'bitrate' '=' bitrate_definition ';' | 'return_to_sleep_supported' '=' char_string ';' | 'wakeup_time' '=' real_or_integer 'ms' ';' )+ '}'
@@ -287,7 +223,7 @@ public class general_definition_return : ParserRuleReturnScope {
             			    	// This pops the follow set pushed before the sub-rule call. The
             			    	// two must stay paired, or error recovery will use the wrong
             			    	// follow sets.
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	// The value subtree is collected for the rewrite. The token after
             			    	// it must be ';' (27).
@@ -320,7 +256,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_integer_in_general_definition533);
             			    	integer20 = integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_integer.Add(integer20.Tree);
             			    	char_literal21=(IToken)Match(input,27,FOLLOW_27_in_general_definition535);  
@@ -343,7 +279,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_integer_in_general_definition556);
             			    	integer24 = integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_integer.Add(integer24.Tree);
             			    	char_literal25=(IToken)Match(input,27,FOLLOW_27_in_general_definition558);  
@@ -366,7 +302,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_integer_in_general_definition579);
             			    	integer28 = integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_integer.Add(integer28.Tree);
             			    	char_literal29=(IToken)Match(input,27,FOLLOW_27_in_general_definition581);  
@@ -389,7 +325,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_bitrate_definition_in_general_definition602);
             			    	bitrate_definition32 = bitrate_definition();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_bitrate_definition.Add(bitrate_definition32.Tree);
             			    	char_literal33=(IToken)Match(input,27,FOLLOW_27_in_general_definition604);  
@@ -412,7 +348,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_char_string_in_general_definition624);
             			    	char_string38 = char_string();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_char_string.Add(char_string38.Tree);
             			    	char_literal39=(IToken)Match(input,27,FOLLOW_27_in_general_definition626);  
@@ -447,7 +383,7 @@ public class general_definition_return : ParserRuleReturnScope {
 
             			    	PushFollow(FOLLOW_real_or_integer_in_general_definition645);
             			    	real_or_integer42 = real_or_integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_real_or_integer.Add(real_or_integer42.Tree);
             			    	// The unit must be written literally as ms (token 43) between the
@@ -487,20 +423,20 @@ public class general_definition_return : ParserRuleReturnScope {
             	// kind, each headed by its keyword token with the value subtree under it. Children
             	// are grouped by kind in a fixed order: version, supplier, function, variant,
             	// bitrate, return_to_sleep. The file's order is not kept.
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             	{
             	    {
-            	    object root_1 = (object)adaptor.GetNilNode();
+            	    object root_1 = (object)adaptor.Nil();
             	    root_1 = (object)adaptor.BecomeRoot(stream_35.NextNode(), root_1);
 
             	    // The loop pairs keyword nodes with value trees and runs while either stream
             	    // has items left. With a repeated entry the keyword stream holds more items
             	    // than the value stream, which holds only one. The rewrite runtime then
             	    // decides how the extra keyword is paired.
-            	    while ( stream_36.HasNext() || stream_v0.HasNext() )
+            	    while ( stream_36.HasNext || stream_v0.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_36.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v0.NextTree());
@@ -513,10 +449,10 @@ public class general_definition_return : ParserRuleReturnScope {
             	    // again by a later rewrite. Nothing further reads them in this method.
             	    stream_36.Reset();
             	    stream_v0.Reset();
-            	    while ( stream_37.HasNext() || stream_v1.HasNext() )
+            	    while ( stream_37.HasNext || stream_v1.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_37.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v1.NextTree());
@@ -527,10 +463,10 @@ public class general_definition_return : ParserRuleReturnScope {
             	    }
             	    stream_37.Reset();
             	    stream_v1.Reset();
-            	    while ( stream_38.HasNext() || stream_v2.HasNext() )
+            	    while ( stream_38.HasNext || stream_v2.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_38.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v2.NextTree());
@@ -541,10 +477,10 @@ public class general_definition_return : ParserRuleReturnScope {
             	    }
             	    stream_38.Reset();
             	    stream_v2.Reset();
-            	    while ( stream_39.HasNext() || stream_v3.HasNext() )
+            	    while ( stream_39.HasNext || stream_v3.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_39.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v3.NextTree());
@@ -555,10 +491,10 @@ public class general_definition_return : ParserRuleReturnScope {
             	    }
             	    stream_39.Reset();
             	    stream_v3.Reset();
-            	    while ( stream_40.HasNext() || stream_v4.HasNext() )
+            	    while ( stream_40.HasNext || stream_v4.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_40.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v4.NextTree());
@@ -571,10 +507,10 @@ public class general_definition_return : ParserRuleReturnScope {
             	    stream_v4.Reset();
             	    // The operands are in the reverse order from the other loops, but the
             	    // condition is the same because || does not depend on order.
-            	    while ( stream_v5.HasNext() || stream_41.HasNext() )
+            	    while ( stream_v5.HasNext || stream_41.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_41.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v5.NextTree());

@@ -200,7 +200,7 @@ public partial class CyNCFGrammarParser : Parser
             			    	// error recovery inside that sub-rule.
             			    	PushFollow(FOLLOW_nad_in_diagnostic_definition931);
             			    	v0 = nad();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	// The sub-tree is also added to stream_nad, but the rewrite below
             			    	// builds from stream_v0. That stream wraps only v0.Tree, the last
@@ -230,7 +230,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_integer_in_diagnostic_definition955);
             			    	v1 = integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_integer.Add(v1.Tree);
 
@@ -253,7 +253,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_real_or_integer_in_diagnostic_definition979);
             			    	v2 = real_or_integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_real_or_integer.Add(v2.Tree);
 
@@ -278,7 +278,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_real_or_integer_in_diagnostic_definition1004);
             			    	v3 = real_or_integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_real_or_integer.Add(v3.Tree);
 
@@ -301,7 +301,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_real_or_integer_in_diagnostic_definition1029);
             			    	v4 = real_or_integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_real_or_integer.Add(v4.Tree);
 
@@ -324,7 +324,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_real_or_integer_in_diagnostic_definition1054);
             			    	v5 = real_or_integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_real_or_integer.Add(v5.Tree);
 
@@ -346,7 +346,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_array_in_diagnostic_definition1077);
             			    	v6 = array();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_array.Add(v6.Tree);
 
@@ -366,7 +366,7 @@ public partial class CyNCFGrammarParser : Parser
 
             			    	PushFollow(FOLLOW_integer_in_diagnostic_definition1101);
             			    	v7 = integer();
-            			    	state.followingStackPointer--;
+            			    	state._fsp--;
 
             			    	stream_integer.Add(v7.Tree);
 
@@ -420,10 +420,10 @@ public partial class CyNCFGrammarParser : Parser
             	// The rewrite rebuilds the output as a single tree: the section token is the root,
             	// with one child subtree for each attribute kind. The children are grouped by kind
             	// in a fixed order, not in the order they appear in the source.
-            	root_0 = (object)adaptor.GetNilNode();
+            	root_0 = (object)adaptor.Nil();
             	{
             	    {
-            	    object root_1 = (object)adaptor.GetNilNode();
+            	    object root_1 = (object)adaptor.Nil();
             	    // BecomeRoot on a nil node makes the section token the parent. The attribute
             	    // subtrees added below hang under it.
             	    root_1 = (object)adaptor.BecomeRoot(stream_50.NextNode(), root_1);
@@ -432,10 +432,10 @@ public partial class CyNCFGrammarParser : Parser
             	    // an element. For a repeated keyword, the keyword stream has two tokens but
             	    // the label stream has one tree. The second NextTree call then finds an
             	    // exhausted single-element stream.
-            	    while ( stream_51.HasNext()||stream_v0.HasNext() )
+            	    while ( stream_51.HasNext||stream_v0.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_51.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v0.NextTree());
@@ -450,10 +450,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_51.Reset();
             	    stream_v0.Reset();
 
-            	    while ( stream_52.HasNext()||stream_v1.HasNext() )
+            	    while ( stream_52.HasNext||stream_v1.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_52.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v1.NextTree());
@@ -466,10 +466,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_52.Reset();
             	    stream_v1.Reset();
 
-            	    while ( stream_53.HasNext()||stream_v2.HasNext() )
+            	    while ( stream_53.HasNext||stream_v2.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_53.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v2.NextTree());
@@ -485,10 +485,10 @@ public partial class CyNCFGrammarParser : Parser
             	    // The operand order in this condition differs from the neighbouring loops but
             	    // gives the same truth value. Evaluation order does not matter here, because
             	    // HasNext does not consume.
-            	    while ( stream_v3.HasNext()||stream_55.HasNext() )
+            	    while ( stream_v3.HasNext||stream_55.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_55.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v3.NextTree());
@@ -501,10 +501,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_v3.Reset();
             	    stream_55.Reset();
 
-            	    while ( stream_56.HasNext()||stream_v4.HasNext() )
+            	    while ( stream_56.HasNext||stream_v4.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_56.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v4.NextTree());
@@ -517,10 +517,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_56.Reset();
             	    stream_v4.Reset();
 
-            	    while ( stream_v5.HasNext()||stream_57.HasNext() )
+            	    while ( stream_v5.HasNext||stream_57.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_57.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v5.NextTree());
@@ -533,10 +533,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_v5.Reset();
             	    stream_57.Reset();
 
-            	    while ( stream_58.HasNext()||stream_v6.HasNext() )
+            	    while ( stream_58.HasNext||stream_v6.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_58.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v6.NextTree());
@@ -549,10 +549,10 @@ public partial class CyNCFGrammarParser : Parser
             	    stream_58.Reset();
             	    stream_v6.Reset();
 
-            	    while ( stream_v7.HasNext()||stream_59.HasNext() )
+            	    while ( stream_v7.HasNext||stream_59.HasNext )
             	    {
             	        {
-            	        object root_2 = (object)adaptor.GetNilNode();
+            	        object root_2 = (object)adaptor.Nil();
             	        root_2 = (object)adaptor.BecomeRoot(stream_59.NextNode(), root_2);
 
             	        adaptor.AddChild(root_2, stream_v7.NextTree());

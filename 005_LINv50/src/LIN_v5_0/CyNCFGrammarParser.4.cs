@@ -25,7 +25,7 @@ namespace LIN_v5_0
             // order. It checks for duplicates per frame, rewrites the parsed elements into a tree
             // rooted at the frame name, and reports required entries that are missing.
             CyNCFGrammarParser.single_frame_return retval = new CyNCFGrammarParser.single_frame_return();
-            ((Antlr.Runtime.RuleReturnScope)(retval)).Start = ((IToken)(input.LT(1)));
+            retval.Start = ((IToken)(input.LT(1)));
             object root_0 = null;
             Antlr.Runtime.IToken string_literal15 = null;
             Antlr.Runtime.IToken char_literal17 = null;
@@ -121,12 +121,12 @@ namespace LIN_v5_0
                         {
                             PushFollow(FOLLOW_frame_kind_in_single_frame1330);
                             frame_kind33 = frame_kind();
-                            state.followingStackPointer--;
+                            state._fsp--;
 
                             stream_frame_kind.Add(frame_kind33.Tree);
                             PushFollow(FOLLOW_frame_name_in_single_frame1336);
                             frame_name16 = frame_name();
-                            state.followingStackPointer--;
+                            state._fsp--;
 
                             stream_frame_name.Add(frame_name16.Tree);
                             char_literal17 = (Antlr.Runtime.IToken)Match(input, 33, FOLLOW_33_in_single_frame1346);
@@ -187,7 +187,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(string_literal18);
                                                 PushFollow(FOLLOW_integer_in_single_frame1365);
                                                 integer19 = integer();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_integer.Add(integer19.Tree);
                                                 char_literal20 = (Antlr.Runtime.IToken)Match(input, 27, FOLLOW_27_in_single_frame1367);
@@ -203,7 +203,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(char_literal23);
                                                 PushFollow(FOLLOW_integer_in_single_frame1386);
                                                 integer22 = integer();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_integer.Add(integer22.Tree);
                                                 char_literal46 = (Antlr.Runtime.IToken)Match(input, 27, FOLLOW_27_in_single_frame1388);
@@ -231,7 +231,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(char_literal26);
                                                 PushFollow(FOLLOW_integer_in_single_frame1409);
                                                 integer25 = integer();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_integer.Add(integer25.Tree);
                                                 // Alternatives 3 and 4 expect token 54 after the
@@ -253,7 +253,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(char_literal29);
                                                 PushFollow(FOLLOW_integer_in_single_frame1434);
                                                 integer28 = integer();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_integer.Add(integer28.Tree);
                                                 char_literal52 = (Antlr.Runtime.IToken)Match(input, 54, FOLLOW_54_in_single_frame1436);
@@ -272,7 +272,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(char_literal32);
                                                 PushFollow(FOLLOW_identifier_in_single_frame1459);
                                                 identifier31 = identifier();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_identifier.Add(identifier31.Tree);
                                                 char_literal34 = (Antlr.Runtime.IToken)Match(input, 27, FOLLOW_27_in_single_frame1461);
@@ -288,7 +288,7 @@ namespace LIN_v5_0
                                             {
                                                 PushFollow(FOLLOW_signal_definition_in_single_frame1479);
                                                 signal_definition36 = signal_definition((frame_name16 != null ? frame_name16.Value : null));
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_signal_definition.Add(signal_definition36.Tree);
                                             }
@@ -303,7 +303,7 @@ namespace LIN_v5_0
                                                 stream_29.Add(char_literal35);
                                                 PushFollow(FOLLOW_real_or_integer_in_single_frame1493);
                                                 real_or_integer37 = real_or_integer();
-                                                state.followingStackPointer--;
+                                                state._fsp--;
 
                                                 stream_real_or_integer.Add(real_or_integer37.Tree);
                                                 char_literal38 = (Antlr.Runtime.IToken)Match(input, 27, FOLLOW_27_in_single_frame1495);
@@ -325,29 +325,29 @@ namespace LIN_v5_0
 
                         }
 
-                        ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = root_0;
+                        retval.Tree = root_0;
                         // The s0 to s4 streams each wrap only the last tree of their rule
                         // variable. If a keyword repeats, the keyword stream holds several tokens
                         // while the value stream holds one, and the loops below pair them
                         // unevenly.
-                        RewriteRuleSubtreeStream stream_s3 = new RewriteRuleSubtreeStream(adaptor, "rule s3", integer28 != null ? (object)((Antlr.Runtime.RuleReturnScope)(integer28)).Tree : null);
-                        RewriteRuleSubtreeStream stream_s4 = new RewriteRuleSubtreeStream(adaptor, "rule s4", identifier31 != null ? (object)((Antlr.Runtime.RuleReturnScope)(identifier31)).Tree : null);
-                        RewriteRuleSubtreeStream stream_s0 = new RewriteRuleSubtreeStream(adaptor, "rule s0", integer19 != null ? (object)((Antlr.Runtime.RuleReturnScope)(integer19)).Tree : null);
-                        RewriteRuleSubtreeStream stream_s1 = new RewriteRuleSubtreeStream(adaptor, "rule s1", integer22 != null ? (object)((Antlr.Runtime.RuleReturnScope)(integer22)).Tree : null);
-                        RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval != null ? (object)((Antlr.Runtime.RuleReturnScope)(retval)).Tree : null);
-                        RewriteRuleSubtreeStream stream_s2 = new RewriteRuleSubtreeStream(adaptor, "rule s2", integer25 != null ? (object)((Antlr.Runtime.RuleReturnScope)(integer25)).Tree : null);
+                        RewriteRuleSubtreeStream stream_s3 = new RewriteRuleSubtreeStream(adaptor, "rule s3", integer28 != null ? (object)integer28.Tree : null);
+                        RewriteRuleSubtreeStream stream_s4 = new RewriteRuleSubtreeStream(adaptor, "rule s4", identifier31 != null ? (object)identifier31.Tree : null);
+                        RewriteRuleSubtreeStream stream_s0 = new RewriteRuleSubtreeStream(adaptor, "rule s0", integer19 != null ? (object)integer19.Tree : null);
+                        RewriteRuleSubtreeStream stream_s1 = new RewriteRuleSubtreeStream(adaptor, "rule s1", integer22 != null ? (object)integer22.Tree : null);
+                        RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval != null ? (object)retval.Tree : null);
+                        RewriteRuleSubtreeStream stream_s2 = new RewriteRuleSubtreeStream(adaptor, "rule s2", integer25 != null ? (object)integer25.Tree : null);
 
                         // The rewrite builds the tree as frame name, then a FRAMEKIND child
                         // holding the kind, then one child per keyed entry with its value, then
                         // every signal definition. Entries are grouped by kind in this fixed
                         // order, whatever order they had in the source.
-                        root_0 = (object)adaptor.GetNilNode();
+                        root_0 = (object)adaptor.Nil();
                         {
                             {
-                                object root_1 = (object)adaptor.GetNilNode();
+                                object root_1 = (object)adaptor.Nil();
                                 root_1 = (object)adaptor.BecomeRoot(stream_frame_name.NextNode(), root_1);
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     // Node type 7 is an imaginary token that labels the kind
                                     // subtree, so later passes can find it without relying on the
                                     // child's position.
@@ -359,9 +359,9 @@ namespace LIN_v5_0
                                 // Each loop runs while either stream still has an element. If the
                                 // keyword occurs and no value tree was captured, NextTree on the
                                 // empty stream throws inside the rewrite.
-                                while (stream_62.HasNext() || stream_s0.HasNext())
+                                while (stream_62.HasNext || stream_s0.HasNext)
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     root_2 = (object)adaptor.BecomeRoot(stream_62.NextNode(), root_2);
                                     adaptor.AddChild(root_2, stream_s0.NextTree());
                                     adaptor.AddChild(root_1, root_2);
@@ -371,9 +371,9 @@ namespace LIN_v5_0
                                 // would make any later rewrite of the same element fail.
                                 stream_62.Reset();
                                 stream_s0.Reset();
-                                while (stream_s1.HasNext() || stream_63.HasNext())
+                                while (stream_s1.HasNext || stream_63.HasNext)
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     root_2 = (object)adaptor.BecomeRoot(stream_63.NextNode(), root_2);
                                     adaptor.AddChild(root_2, stream_s1.NextTree());
                                     adaptor.AddChild(root_1, root_2);
@@ -381,9 +381,9 @@ namespace LIN_v5_0
                                 }
                                 stream_s1.Reset();
                                 stream_63.Reset();
-                                while (stream_64.HasNext() || stream_s2.HasNext())
+                                while (stream_64.HasNext || stream_s2.HasNext)
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     root_2 = (object)adaptor.BecomeRoot(stream_64.NextNode(), root_2);
                                     adaptor.AddChild(root_2, stream_s2.NextTree());
                                     adaptor.AddChild(root_1, root_2);
@@ -391,9 +391,9 @@ namespace LIN_v5_0
                                 }
                                 stream_64.Reset();
                                 stream_s2.Reset();
-                                while (stream_s3.HasNext() || stream_65.HasNext())
+                                while (stream_s3.HasNext || stream_65.HasNext)
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     root_2 = (object)adaptor.BecomeRoot(stream_65.NextNode(), root_2);
                                     adaptor.AddChild(root_2, stream_s3.NextTree());
                                     adaptor.AddChild(root_1, root_2);
@@ -401,9 +401,9 @@ namespace LIN_v5_0
                                 }
                                 stream_s3.Reset();
                                 stream_65.Reset();
-                                while (stream_66.HasNext() || stream_s4.HasNext())
+                                while (stream_66.HasNext || stream_s4.HasNext)
                                 {
-                                    object root_2 = (object)adaptor.GetNilNode();
+                                    object root_2 = (object)adaptor.Nil();
                                     root_2 = (object)adaptor.BecomeRoot(stream_66.NextNode(), root_2);
                                     adaptor.AddChild(root_2, stream_s4.NextTree());
                                     adaptor.AddChild(root_1, root_2);
@@ -413,7 +413,7 @@ namespace LIN_v5_0
                                 stream_s4.Reset();
                                 // Signal definitions are appended as direct children of the frame
                                 // node, in the order they were parsed.
-                                while (stream_signal_definition.HasNext())
+                                while (stream_signal_definition.HasNext)
                                 {
                                     adaptor.AddChild(root_1, stream_signal_definition.NextTree());
 
@@ -425,18 +425,18 @@ namespace LIN_v5_0
 
                         }
 
-                        ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = root_0;
+                        retval.Tree = root_0;
 
 
 
 
-                        ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = root_0;
-                        ((Antlr.Runtime.RuleReturnScope)(retval)).Stop = ((IToken)(input.LT(-1)));
+                        retval.Tree = root_0;
+                        retval.Stop = ((IToken)(input.LT(-1)));
 
-                        ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = (object)adaptor.RulePostProcessing(root_0);
+                        retval.Tree = (object)adaptor.RulePostProcessing(root_0);
                         // The token span covers the whole frame, from the kind token to the
                         // closing brace, so later tree errors can point back at the source.
-                        adaptor.SetTokenBoundaries(((Antlr.Runtime.RuleReturnScope)(retval)).Tree, ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Start)), ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Stop)));
+                        adaptor.SetTokenBoundaries(retval.Tree, ((IToken)(retval.Start)), ((IToken)(retval.Stop)));
                         // This runs only after the whole frame parsed without a
                         // RecognitionException. A frame that fails to parse therefore never
                         // reports its missing required entries, only the syntax error.
@@ -475,7 +475,7 @@ namespace LIN_v5_0
         public CyNCFGrammarParser.frame_kind_return frame_kind()
         {
             CyNCFGrammarParser.frame_kind_return retval = new CyNCFGrammarParser.frame_kind_return();
-            ((Antlr.Runtime.RuleReturnScope)(retval)).Start = ((IToken)(input.LT(1)));
+            retval.Start = ((IToken)(input.LT(1)));
             object root_0 = null;
             Antlr.Runtime.IToken set45 = null;
 
@@ -484,7 +484,7 @@ namespace LIN_v5_0
             try
             {
                 {
-                    root_0 = (object)adaptor.GetNilNode();
+                    root_0 = (object)adaptor.Nil();
                     set45 = (Antlr.Runtime.IToken)input.LT(1);
                     // Tokens 67 and 68 are the only frame kinds accepted. They are matched as a
                     // set, so the tree keeps whichever of the two appeared.
@@ -506,10 +506,10 @@ namespace LIN_v5_0
 
 
 
-                    ((Antlr.Runtime.RuleReturnScope)(retval)).Stop = ((IToken)(input.LT(-1)));
+                    retval.Stop = ((IToken)(input.LT(-1)));
 
-                    ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = (object)adaptor.RulePostProcessing(root_0);
-                    adaptor.SetTokenBoundaries(((Antlr.Runtime.RuleReturnScope)(retval)).Tree, ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Start)), ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Stop)));
+                    retval.Tree = (object)adaptor.RulePostProcessing(root_0);
+                    adaptor.SetTokenBoundaries(retval.Tree, ((IToken)(retval.Start)), ((IToken)(retval.Stop)));
 
                 }
 
@@ -535,7 +535,7 @@ namespace LIN_v5_0
         public CyNCFGrammarParser.frame_name_return frame_name()
         {
             CyNCFGrammarParser.frame_name_return retval = new CyNCFGrammarParser.frame_name_return();
-            ((Antlr.Runtime.RuleReturnScope)(retval)).Start = ((IToken)(input.LT(1)));
+            retval.Start = ((IToken)(input.LT(1)));
             object root_0 = null;
 
             CyNCFGrammarParser.identifier_return identifier46 = default(CyNCFGrammarParser.identifier_return);
@@ -544,11 +544,11 @@ namespace LIN_v5_0
             try
             {
                 {
-                    root_0 = (object)adaptor.GetNilNode();
+                    root_0 = (object)adaptor.Nil();
 
                     PushFollow(FOLLOW_identifier_in_frame_name1589);
                     identifier46 = identifier();
-                    state.followingStackPointer--;
+                    state._fsp--;
 
                     adaptor.AddChild(root_0, identifier46.Tree);
                     // The value falls back to null if identifier returned nothing. Callers use it
@@ -557,10 +557,10 @@ namespace LIN_v5_0
 
 
 
-                    ((Antlr.Runtime.RuleReturnScope)(retval)).Stop = ((IToken)(input.LT(-1)));
+                    retval.Stop = ((IToken)(input.LT(-1)));
 
-                    ((Antlr.Runtime.RuleReturnScope)(retval)).Tree = (object)adaptor.RulePostProcessing(root_0);
-                    adaptor.SetTokenBoundaries(((Antlr.Runtime.RuleReturnScope)(retval)).Tree, ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Start)), ((IToken)(((Antlr.Runtime.RuleReturnScope)(retval)).Stop)));
+                    retval.Tree = (object)adaptor.RulePostProcessing(root_0);
+                    adaptor.SetTokenBoundaries(retval.Tree, ((IToken)(retval.Start)), ((IToken)(retval.Stop)));
 
                 }
 

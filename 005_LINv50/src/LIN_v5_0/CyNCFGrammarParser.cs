@@ -65,7 +65,7 @@ namespace LIN_v5_0
                     node_name26 = node_name();
                     // Each PushFollow is paired with this decrement so the follow stack used for
                     // error recovery stays balanced when the sub-rule returns.
-                    state.followingStackPointer--;
+                    state._fsp--;
 
                     // node_name26.Tree is read before the null check on the next line, so that
                     // check never guards this use.
@@ -130,7 +130,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_general_definition_in_node_definition355);
                                         general_definition28 = general_definition();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         stream_general_definition.Add(general_definition28.Tree);
                                         // Removing a key that is already gone is a no-op, so a
@@ -148,7 +148,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_diagnostic_definition_in_node_definition364);
                                         diagnostic_definition29 = diagnostic_definition();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         stream_diagnostic_definition.Add(diagnostic_definition29.Tree);
                                         sections.Remove(1);
@@ -163,7 +163,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_frame_definition_in_node_definition373);
                                         frame_definition30 = frame_definition();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         stream_frame_definition.Add(frame_definition30.Tree);
                                         sections.Remove(2);
@@ -178,7 +178,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_encoding_definition_in_node_definition382);
                                         encoding_definition31 = encoding_definition();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         stream_encoding_definition.Add(encoding_definition31.Tree);
                                         sections.Remove(3);
@@ -193,7 +193,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_status_management_in_node_definition391);
                                         status_management32 = status_management();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         stream_status_management.Add(status_management32.Tree);
                                         sections.Remove(4);
@@ -208,7 +208,7 @@ namespace LIN_v5_0
 
                                         PushFollow(FOLLOW_free_text_definition_in_node_definition400);
                                         free_text_definition33 = free_text_definition();
-                                        state.followingStackPointer--;
+                                        state._fsp--;
 
                                         // Free text has no dictionary entry, so it is never
                                         // required.
@@ -245,19 +245,19 @@ namespace LIN_v5_0
 
                     // The rewritten tree replaces the flat match: the 'node' token becomes the
                     // root, with a NODENAME subtree first.
-                    root_0 = (object)adaptor.GetNilNode();
+                    root_0 = (object)adaptor.Nil();
                     // -> ^( 'node' ^( NODENAME node_name ) general_definition* diagnostic_definition* frame_definition* encoding_definition* status_management* free_text_definition* )
                     {
                         // ^( 'node' ^( NODENAME node_name ) general_definition* diagnostic_definition* frame_definition* encoding_definition* status_management* free_text_definition* )
                         {
-                            object root_1 = (object)adaptor.GetNilNode();
+                            object root_1 = (object)adaptor.Nil();
                             // BecomeRoot makes the matched 'node' token the parent of everything
                             // added to root_1 below.
                             root_1 = (object)adaptor.BecomeRoot(stream_32.NextNode(), root_1);
 
                             // ^( NODENAME node_name )
                             {
-                                object root_2 = (object)adaptor.GetNilNode();
+                                object root_2 = (object)adaptor.Nil();
                                 root_2 = (object)adaptor.BecomeRoot((object)adaptor.Create(NODENAME, "NODENAME"), root_2);
 
                                 adaptor.AddChild(root_2, stream_node_name.NextTree());
@@ -265,7 +265,7 @@ namespace LIN_v5_0
                                 adaptor.AddChild(root_1, root_2);
                             }
                             // general_definition*
-                            while (stream_general_definition.HasNext())
+                            while (stream_general_definition.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_general_definition.NextTree());
 
@@ -274,35 +274,35 @@ namespace LIN_v5_0
                             // loop here reads its stream only once.
                             stream_general_definition.Reset();
                             // diagnostic_definition*
-                            while (stream_diagnostic_definition.HasNext())
+                            while (stream_diagnostic_definition.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_diagnostic_definition.NextTree());
 
                             }
                             stream_diagnostic_definition.Reset();
                             // frame_definition*
-                            while (stream_frame_definition.HasNext())
+                            while (stream_frame_definition.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_frame_definition.NextTree());
 
                             }
                             stream_frame_definition.Reset();
                             // encoding_definition*
-                            while (stream_encoding_definition.HasNext())
+                            while (stream_encoding_definition.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_encoding_definition.NextTree());
 
                             }
                             stream_encoding_definition.Reset();
                             // status_management*
-                            while (stream_status_management.HasNext())
+                            while (stream_status_management.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_status_management.NextTree());
 
                             }
                             stream_status_management.Reset();
                             // free_text_definition*
-                            while (stream_free_text_definition.HasNext())
+                            while (stream_free_text_definition.HasNext)
                             {
                                 adaptor.AddChild(root_1, stream_free_text_definition.NextTree());
 
@@ -374,11 +374,11 @@ namespace LIN_v5_0
                 {
                     // A nil root keeps the identifier subtree as the whole result once
                     // RulePostProcessing collapses it.
-                    root_0 = (object)adaptor.GetNilNode();
+                    root_0 = (object)adaptor.Nil();
 
                     PushFollow(FOLLOW_identifier_in_node_name454);
                     identifier_result = identifier();
-                    state.followingStackPointer--;
+                    state._fsp--;
 
                     adaptor.AddChild(root_0, identifier_result.Tree);
                     // Passes the identifier's value up so node_definition can record the node

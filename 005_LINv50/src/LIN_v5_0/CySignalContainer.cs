@@ -661,7 +661,7 @@ namespace LIN_v5_0
                 // An existing response-error signal stays in a published frame. In any other frame
                 // it is moved to the pocket, and if it is already in the pocket nothing changes.
                 if (frame != null)
-                    if (frame.Direction != CyFrameDirection.PUBLISHED)
+                    if (frame.Direction != DataFrameDirection.Publish)
                         DataFramesSet.MoveSignal(signal, SignalPocket);
             }
         }

@@ -105,7 +105,6 @@ namespace LIN_v5_0
             // 
             // BottomToolStripPanel
             // 
-            this.BottomToolStripPanel.BackColor = System.Drawing.Color.Transparent;
             this.BottomToolStripPanel.Location = new System.Drawing.Point(0, 0);
             this.BottomToolStripPanel.Name = "BottomToolStripPanel";
             this.BottomToolStripPanel.Orientation = System.Windows.Forms.Orientation.Horizontal;
@@ -123,7 +122,6 @@ namespace LIN_v5_0
             // 
             // RightToolStripPanel
             // 
-            this.RightToolStripPanel.BackColor = System.Drawing.Color.Transparent;
             this.RightToolStripPanel.Location = new System.Drawing.Point(0, 0);
             this.RightToolStripPanel.Name = "RightToolStripPanel";
             this.RightToolStripPanel.Orientation = System.Windows.Forms.Orientation.Horizontal;
@@ -132,7 +130,6 @@ namespace LIN_v5_0
             // 
             // LeftToolStripPanel
             // 
-            this.LeftToolStripPanel.BackColor = System.Drawing.Color.Transparent;
             this.LeftToolStripPanel.Location = new System.Drawing.Point(0, 0);
             this.LeftToolStripPanel.Name = "LeftToolStripPanel";
             this.LeftToolStripPanel.Orientation = System.Windows.Forms.Orientation.Horizontal;

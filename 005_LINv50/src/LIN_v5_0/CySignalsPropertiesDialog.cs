@@ -237,7 +237,7 @@ namespace LIN_v5_0 {
                             // whichever side carries that attribute.
                             if ((_EditingSignal != null && _EditingSignal.Attribute == CySignalAttribute.RESPONSE_ERROR) || (reSignals != null && reSignals.Count > 0)) {
                                 errMsg = Resources.ErrDupSignals_REDups;
-                            } else if (editingFrame != null && editingFrame.Direction != CyFrame.DIRECTION_PUBLISHER) {
+                            } else if (editingFrame != null && editingFrame.Direction != DataFrameDirection.Publish) {
                                 //  check if the editing signal is Publish
                                 errMsg = Resources.ErrDupSignals_EditingFrameIsNotPublish;
                                 errMsg = errMsg.Replace("[DATA_FRAME_NAME]", editingFrame.Name);
@@ -248,7 +248,7 @@ namespace LIN_v5_0 {
                                 // first one that is not decides the message.
                                 for (int i = 0; i < dupSignals.Count; i++) {
                                     GarbeRiaFrame dupSignalFrame = dupSignals[i].Owner as GarbeRiaFrame;
-                                    if (dupSignalFrame != null && dupSignalFrame.Direction != CyFrame.DIRECTION_PUBLISHER) {
+                                    if (dupSignalFrame != null && dupSignalFrame.Direction != DataFrameDirection.Publish) {
                                         errMsg = Resources.ErrDupSignals_NonPublishFrame;
                                         errMsg = errMsg.Replace("[DATA_FRAME_NAME]", dupSignalFrame.Name);
                                         errMsg = errMsg.Replace("[SIGNAL_NAME]", SignalName);
@@ -372,7 +372,7 @@ namespace LIN_v5_0 {
                         CySignalSearch.FindDuplicateNames(SignalName, _allExistingSignals, out dupSignals);
                         dupSignals.Remove(_EditingSignal);
                         if (dupSignals.Count > 0) {
-                                if (editingFrame != null && editingFrame.Direction != CyFrame.DIRECTION_PUBLISHER) {
+                                if (editingFrame != null && editingFrame.Direction != DataFrameDirection.Publish) {
                                     //  check if the editing signal is Publish
                                     errMsg = Resources.ErrDupSignals_EditingFrameIsNotPublish;
                                     errMsg = errMsg.Replace("[DATA_FRAME_NAME]", editingFrame.Name);
@@ -381,7 +381,7 @@ namespace LIN_v5_0 {
                                 } else {
                                     for (int i = 0; i < dupSignals.Count; i++) {
                                         GarbeRiaFrame dupSignalFrame = dupSignals[i].Owner as GarbeRiaFrame;
-                                        if (dupSignalFrame != null && dupSignalFrame.Direction != CyFrame.DIRECTION_PUBLISHER) {
+                                        if (dupSignalFrame != null && dupSignalFrame.Direction != DataFrameDirection.Publish) {
                                             errMsg = Resources.ErrDupSignals_NonPublishFrame;
                                             errMsg = errMsg.Replace("[DATA_FRAME_NAME]", dupSignalFrame.Name);
                                             errMsg = errMsg.Replace("[SIGNAL_NAME]", SignalName);

@@ -6,7 +6,6 @@ using System.Reflection;
 
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using UIFramework.Product6.WinForms;
 
 using System.Xml.Serialization;
 

@@ -1,6 +1,6 @@
 #pragma warning disable 168, 219
 #pragma warning disable 162
-namespace  xmlreader 
+namespace  LIN_v5_0 
 {
 
 using System.Collections;
@@ -28,11 +28,11 @@ public partial class CyLDFGrammarParser : Parser
 			// Wraps one identifier. After post-processing, the nil root collapses to the
 			// identifier's own tree, so a schedule table name has no node of its own in the
 			// result.
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_identifier_in_schedule_table_name2758);
 			identifier52 = identifier();
-			state.followingStackPointer--;
+			state._fsp--;
 			adaptor.AddChild(root_0, identifier52.Tree);
 
 			}
@@ -58,19 +58,6 @@ public partial class CyLDFGrammarParser : Parser
     }
     // $ANTLR end "schedule_table_name"
 
-    public class command_return : ParserRuleReturnScope
-    {
-        public object tree;
-        /// <summary>
-        /// The Tree property only reads and writes the public tree field. Code may set either one,
-        /// and both see the same value.
-        /// </summary>
-        public override object Tree
-        {
-        	get { return tree; }
-        	set { tree = (object) value; }
-        }
-    };
 
     // $ANTLR start "command"
 	public CyLDFGrammarParser.command_return command() // throws RecognitionException [1]
@@ -308,7 +295,7 @@ public partial class CyLDFGrammarParser : Parser
 			{
 			    case 1 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// PushFollow and the decrement of followingStackPointer that follows each
 			        	// subrule call must stay paired. The follow stack guides error recovery,
@@ -318,14 +305,14 @@ public partial class CyLDFGrammarParser : Parser
 			        	// Pops the follow set pushed before the call. This happens even if the
 			        	// subrule recovered from an error, because subrules catch their own
 			        	// RecognitionException and return normally.
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, frame_name58.Tree);
 
 			        }
 			        break;
 			    case 2 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// Match consumes the token when its type is 90. Otherwise it enters
 			        	// recognition error handling, and a thrown RecognitionException lands in
@@ -338,7 +325,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 3 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	string_literal54=(IToken)Match(input,91,FOLLOW_91_in_command2778); 
 			        	string_literal54_tree = (object)adaptor.Create(string_literal54);
@@ -348,7 +335,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 4 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// This form has a keyword, a separator of type 44, a node name and a
 			        	// terminator of type 52. That gives four children on the root.
@@ -360,7 +347,7 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal56_tree);
 			        	PushFollow(FOLLOW_node_name_in_command2788);
 			        	node_name61 = node_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, node_name61.Tree);
 			        	char_literal62=(IToken)Match(input,52,FOLLOW_52_in_command2790); 
 			        	char_literal62_tree = (object)adaptor.Create(char_literal62);
@@ -370,7 +357,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 5 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// This form has a keyword, then a type 44 token, then six integers
 			        	// separated by type 47 tokens, ending with type 52. The tree holds 6
@@ -383,42 +370,42 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal59_tree);
 			        	PushFollow(FOLLOW_integer_in_command2800);
 			        	integer63 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer63.Tree);
 			        	char_literal64=(IToken)Match(input,47,FOLLOW_47_in_command2802); 
 			        	char_literal64_tree = (object)adaptor.Create(char_literal64);
 			        	adaptor.AddChild(root_0, char_literal64_tree);
 			        	PushFollow(FOLLOW_integer_in_command2804);
 			        	integer65 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer65.Tree);
 			        	char_literal66=(IToken)Match(input,47,FOLLOW_47_in_command2806); 
 			        	char_literal66_tree = (object)adaptor.Create(char_literal66);
 			        	adaptor.AddChild(root_0, char_literal66_tree);
 			        	PushFollow(FOLLOW_integer_in_command2808);
 			        	integer67 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer67.Tree);
 			        	char_literal68=(IToken)Match(input,47,FOLLOW_47_in_command2810); 
 			        	char_literal68_tree = (object)adaptor.Create(char_literal68);
 			        	adaptor.AddChild(root_0, char_literal68_tree);
 			        	PushFollow(FOLLOW_integer_in_command2812);
 			        	integer69 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer69.Tree);
 			        	char_literal70=(IToken)Match(input,47,FOLLOW_47_in_command2814); 
 			        	char_literal70_tree = (object)adaptor.Create(char_literal70);
 			        	adaptor.AddChild(root_0, char_literal70_tree);
 			        	PushFollow(FOLLOW_integer_in_command2816);
 			        	integer71 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer71.Tree);
 			        	char_literal72=(IToken)Match(input,47,FOLLOW_47_in_command2818); 
 			        	char_literal72_tree = (object)adaptor.Create(char_literal72);
 			        	adaptor.AddChild(root_0, char_literal72_tree);
 			        	PushFollow(FOLLOW_integer_in_command2820);
 			        	integer73 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer73.Tree);
 			        	char_literal74=(IToken)Match(input,52,FOLLOW_52_in_command2822); 
 			        	char_literal74_tree = (object)adaptor.Create(char_literal74);
@@ -428,7 +415,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 6 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// Same shape as the previous form, but a node name comes before the six
 			        	// integers. That is one extra value and one extra type 47 separator, so 16
@@ -441,42 +428,42 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal76_tree);
 			        	PushFollow(FOLLOW_node_name_in_command2832);
 			        	node_name77 = node_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, node_name77.Tree);
 			        	char_literal78=(IToken)Match(input,47,FOLLOW_47_in_command2834); 
 			        	char_literal78_tree = (object)adaptor.Create(char_literal78);
 			        	adaptor.AddChild(root_0, char_literal78_tree);
 			        	PushFollow(FOLLOW_integer_in_command2836);
 			        	integer79 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer79.Tree);
 			        	char_literal80=(IToken)Match(input,47,FOLLOW_47_in_command2838); 
 			        	char_literal80_tree = (object)adaptor.Create(char_literal80);
 			        	adaptor.AddChild(root_0, char_literal80_tree);
 			        	PushFollow(FOLLOW_integer_in_command2840);
 			        	integer81 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer81.Tree);
 			        	char_literal82=(IToken)Match(input,47,FOLLOW_47_in_command2842); 
 			        	char_literal82_tree = (object)adaptor.Create(char_literal82);
 			        	adaptor.AddChild(root_0, char_literal82_tree);
 			        	PushFollow(FOLLOW_integer_in_command2844);
 			        	integer83 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer83.Tree);
 			        	char_literal84=(IToken)Match(input,47,FOLLOW_47_in_command2846); 
 			        	char_literal84_tree = (object)adaptor.Create(char_literal84);
 			        	adaptor.AddChild(root_0, char_literal84_tree);
 			        	PushFollow(FOLLOW_integer_in_command2848);
 			        	integer85 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer85.Tree);
 			        	char_literal86=(IToken)Match(input,47,FOLLOW_47_in_command2850); 
 			        	char_literal86_tree = (object)adaptor.Create(char_literal86);
 			        	adaptor.AddChild(root_0, char_literal86_tree);
 			        	PushFollow(FOLLOW_integer_in_command2852);
 			        	integer87 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer87.Tree);
 			        	char_literal88=(IToken)Match(input,52,FOLLOW_52_in_command2854); 
 			        	char_literal88_tree = (object)adaptor.Create(char_literal88);
@@ -486,7 +473,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 7 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// A keyword, then a type 44 token, a node name and a terminator: four
 			        	// children, with the same layout as the earlier node name form.
@@ -498,7 +485,7 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal90_tree);
 			        	PushFollow(FOLLOW_node_name_in_command2864);
 			        	node_name91 = node_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, node_name91.Tree);
 			        	char_literal92=(IToken)Match(input,52,FOLLOW_52_in_command2866); 
 			        	char_literal92_tree = (object)adaptor.Create(char_literal92);
@@ -508,7 +495,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 8 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// A keyword, then a type 44 token, a node name, a type 47 separator and a
 			        	// frame index. The optional group and the terminator follow. Without the
@@ -521,14 +508,14 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal94_tree);
 			        	PushFollow(FOLLOW_node_name_in_command2876);
 			        	node_name95 = node_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, node_name95.Tree);
 			        	char_literal96=(IToken)Match(input,47,FOLLOW_47_in_command2878); 
 			        	char_literal96_tree = (object)adaptor.Create(char_literal96);
 			        	adaptor.AddChild(root_0, char_literal96_tree);
 			        	PushFollow(FOLLOW_frame_index_in_command2880);
 			        	frame_index97 = frame_index();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, frame_index97.Tree);
 			        	// The bracketed group is optional and is entered only when the token right
 			        	// after the frame index has type 47. Any other token skips the group and
@@ -557,28 +544,28 @@ public partial class CyLDFGrammarParser : Parser
 			        	        	adaptor.AddChild(root_0, char_literal98_tree);
 			        	        	PushFollow(FOLLOW_frame_PID_in_command2885);
 			        	        	frame_PID99 = frame_PID();
-			        	        	state.followingStackPointer--;
+			        	        	state._fsp--;
 			        	        	adaptor.AddChild(root_0, frame_PID99.Tree);
 			        	        	char_literal100=(IToken)Match(input,47,FOLLOW_47_in_command2887); 
 			        	        	char_literal100_tree = (object)adaptor.Create(char_literal100);
 			        	        	adaptor.AddChild(root_0, char_literal100_tree);
 			        	        	PushFollow(FOLLOW_frame_PID_in_command2889);
 			        	        	frame_PID101 = frame_PID();
-			        	        	state.followingStackPointer--;
+			        	        	state._fsp--;
 			        	        	adaptor.AddChild(root_0, frame_PID101.Tree);
 			        	        	char_literal102=(IToken)Match(input,47,FOLLOW_47_in_command2891); 
 			        	        	char_literal102_tree = (object)adaptor.Create(char_literal102);
 			        	        	adaptor.AddChild(root_0, char_literal102_tree);
 			        	        	PushFollow(FOLLOW_frame_PID_in_command2893);
 			        	        	frame_PID103 = frame_PID();
-			        	        	state.followingStackPointer--;
+			        	        	state._fsp--;
 			        	        	adaptor.AddChild(root_0, frame_PID103.Tree);
 			        	        	char_literal104=(IToken)Match(input,47,FOLLOW_47_in_command2895); 
 			        	        	char_literal104_tree = (object)adaptor.Create(char_literal104);
 			        	        	adaptor.AddChild(root_0, char_literal104_tree);
 			        	        	PushFollow(FOLLOW_frame_PID_in_command2897);
 			        	        	frame_PID105 = frame_PID();
-			        	        	state.followingStackPointer--;
+			        	        	state._fsp--;
 			        	        	adaptor.AddChild(root_0, frame_PID105.Tree);
 
 			        	        }
@@ -594,7 +581,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 9 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// Eight integers follow the keyword and the type 44 token, with seven type
 			        	// 47 separators between them. With the terminator, the root ends up with
@@ -607,56 +594,56 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal108_tree);
 			        	PushFollow(FOLLOW_integer_in_command2911);
 			        	integer109 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer109.Tree);
 			        	char_literal110=(IToken)Match(input,47,FOLLOW_47_in_command2913); 
 			        	char_literal110_tree = (object)adaptor.Create(char_literal110);
 			        	adaptor.AddChild(root_0, char_literal110_tree);
 			        	PushFollow(FOLLOW_integer_in_command2915);
 			        	integer111 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer111.Tree);
 			        	char_literal112=(IToken)Match(input,47,FOLLOW_47_in_command2917); 
 			        	char_literal112_tree = (object)adaptor.Create(char_literal112);
 			        	adaptor.AddChild(root_0, char_literal112_tree);
 			        	PushFollow(FOLLOW_integer_in_command2919);
 			        	integer113 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer113.Tree);
 			        	char_literal114=(IToken)Match(input,47,FOLLOW_47_in_command2921); 
 			        	char_literal114_tree = (object)adaptor.Create(char_literal114);
 			        	adaptor.AddChild(root_0, char_literal114_tree);
 			        	PushFollow(FOLLOW_integer_in_command2923);
 			        	integer115 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer115.Tree);
 			        	char_literal116=(IToken)Match(input,47,FOLLOW_47_in_command2925); 
 			        	char_literal116_tree = (object)adaptor.Create(char_literal116);
 			        	adaptor.AddChild(root_0, char_literal116_tree);
 			        	PushFollow(FOLLOW_integer_in_command2927);
 			        	integer117 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer117.Tree);
 			        	char_literal118=(IToken)Match(input,47,FOLLOW_47_in_command2929); 
 			        	char_literal118_tree = (object)adaptor.Create(char_literal118);
 			        	adaptor.AddChild(root_0, char_literal118_tree);
 			        	PushFollow(FOLLOW_integer_in_command2931);
 			        	integer119 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer119.Tree);
 			        	char_literal120=(IToken)Match(input,47,FOLLOW_47_in_command2933); 
 			        	char_literal120_tree = (object)adaptor.Create(char_literal120);
 			        	adaptor.AddChild(root_0, char_literal120_tree);
 			        	PushFollow(FOLLOW_integer_in_command2935);
 			        	integer121 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer121.Tree);
 			        	char_literal122=(IToken)Match(input,47,FOLLOW_47_in_command2937); 
 			        	char_literal122_tree = (object)adaptor.Create(char_literal122);
 			        	adaptor.AddChild(root_0, char_literal122_tree);
 			        	PushFollow(FOLLOW_integer_in_command2939);
 			        	integer123 = integer();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, integer123.Tree);
 			        	char_literal124=(IToken)Match(input,52,FOLLOW_52_in_command2941); 
 			        	char_literal124_tree = (object)adaptor.Create(char_literal124);
@@ -666,7 +653,7 @@ public partial class CyLDFGrammarParser : Parser
 			        break;
 			    case 10 :
 			        {
-			        	root_0 = (object)adaptor.GetNilNode();
+			        	root_0 = (object)adaptor.Nil();
 
 			        	// A keyword, then a type 44 token, a node name, a type 47 separator, a
 			        	// frame name and a terminator: six children.
@@ -678,14 +665,14 @@ public partial class CyLDFGrammarParser : Parser
 			        	adaptor.AddChild(root_0, char_literal126_tree);
 			        	PushFollow(FOLLOW_node_name_in_command2951);
 			        	node_name127 = node_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, node_name127.Tree);
 			        	char_literal128=(IToken)Match(input,47,FOLLOW_47_in_command2953); 
 			        	char_literal128_tree = (object)adaptor.Create(char_literal128);
 			        	adaptor.AddChild(root_0, char_literal128_tree);
 			        	PushFollow(FOLLOW_frame_name_in_command2955);
 			        	frame_name130 = frame_name();
-			        	state.followingStackPointer--;
+			        	state._fsp--;
 			        	adaptor.AddChild(root_0, frame_name130.Tree);
 			        	char_literal131=(IToken)Match(input,52,FOLLOW_52_in_command2957); 
 			        	char_literal131_tree = (object)adaptor.Create(char_literal131);
@@ -725,15 +712,6 @@ public partial class CyLDFGrammarParser : Parser
     }
     // $ANTLR end "command"
 
-    public class frame_index_return : ParserRuleReturnScope
-    {
-        public object tree;
-        public override object Tree
-        {
-        	get { return tree; }
-        	set { tree = (object) value; }
-        }
-    };
 
     // $ANTLR start "frame_index"
     // frame_index : integer ;
@@ -751,11 +729,11 @@ public partial class CyLDFGrammarParser : Parser
 			{
 			// A frame index is parsed as a plain integer. Nothing here checks its range, so any
 			// limits have to be enforced by whoever consumes the tree.
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_integer_in_frame_index2966);
 			integer132 = integer();
-			state.followingStackPointer--;
+			state._fsp--;
 			adaptor.AddChild(root_0, integer132.Tree);
 
 			}
@@ -781,15 +759,6 @@ public partial class CyLDFGrammarParser : Parser
     }
     // $ANTLR end "frame_index"
 
-    public class frame_PID_return : ParserRuleReturnScope
-    {
-        public object tree;
-        public override object Tree
-        {
-        	get { return tree; }
-        	set { tree = (object) value; }
-        }
-    };
 
     // $ANTLR start "frame_PID"
     // frame_PID : identifier ;
@@ -807,11 +776,11 @@ public partial class CyLDFGrammarParser : Parser
 			{
 			// A frame_PID is parsed as an identifier, not a number. The command form that takes a
 			// frame index expects up to four of these after it.
-			root_0 = (object)adaptor.GetNilNode();
+			root_0 = (object)adaptor.Nil();
 
 			PushFollow(FOLLOW_identifier_in_frame_PID2975);
 			identifier133 = identifier();
-			state.followingStackPointer--;
+			state._fsp--;
 			adaptor.AddChild(root_0, identifier133.Tree);
 
 			}

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
 	public class CyApiGenerator
 	{
@@ -285,7 +285,7 @@ namespace LIN_v1_30
             int byteOffset = signal.m_startingIndex / 8;
             byte bitOffset = (byte)(signal.m_startingIndex % 8);
             
-            if (signal.m_type == LIN_v1_30.CySignalType.BYTE_ARRAY)
+            if (signal.m_type == LIN_v5_0.CySignalType.BYTE_ARRAY)
             {
                 retValue = CySignalType.BYTE_ARRAY;
             }
@@ -615,7 +615,7 @@ namespace LIN_v1_30
             {
                 // Calculate frame default ID to search for
                 int frameDefaultIDToSearchFor = allFrames[i].m_defaultID;
-                if (allFrames[i].m_type == LIN_v1_30.CyFrameType.EVENT_TRIGGERED)
+                if (allFrames[i].m_type == LIN_v5_0.CyFrameType.EVENT_TRIGGERED)
                 {
                     // If current frame is Event-Triggered frame then we should search for 
                     // Unconditional frame that corresponds to this frame.
@@ -852,7 +852,7 @@ namespace LIN_v1_30
             foreach (KeyValuePair<string, List<CySignalInfo>> uniqueSignalEntry in m_signalsDict)
             {
                 CySignalInfo signal = uniqueSignalEntry.Value[0];
-                if (signal.m_frameID >= 0 && signal.m_length == 1 && signal.m_type == LIN_v1_30.CySignalType.SCALAR)
+                if (signal.m_frameID >= 0 && signal.m_length == 1 && signal.m_type == LIN_v5_0.CySignalType.SCALAR)
                 {
                     CyFrameInfo frame = FindFrame(signal.m_frameID);
                     if (frame != null && frame.m_direction == CyFrameDirection.SUBSCRIBE)
@@ -955,7 +955,7 @@ namespace LIN_v1_30
             {
                 CySignalInfo signal = uniqueSignalEntry.Value[0];
                 if (signal.m_frameID >= 0 && signal.m_length != 1 && signal.m_length <= 8 &&
-                    signal.m_type == LIN_v1_30.CySignalType.SCALAR)
+                    signal.m_type == LIN_v5_0.CySignalType.SCALAR)
                 {
                     CyFrameInfo frame = FindFrame(signal.m_frameID);
                     if (frame != null && frame.m_direction == CyFrameDirection.SUBSCRIBE)
@@ -1105,7 +1105,7 @@ namespace LIN_v1_30
             {
                 CySignalInfo signal = uniqueSignalEntry.Value[0];
                 if (signal.m_frameID >= 0 && signal.m_length > 8 && signal.m_length <= 16 &&
-                    signal.m_type == LIN_v1_30.CySignalType.SCALAR)
+                    signal.m_type == LIN_v5_0.CySignalType.SCALAR)
                 {
                     CyFrameInfo frame = FindFrame(signal.m_frameID);
                     if (frame != null && frame.m_direction == CyFrameDirection.SUBSCRIBE)
@@ -1293,7 +1293,7 @@ namespace LIN_v1_30
             foreach (KeyValuePair<string, List<CySignalInfo>> uniqueSignalEntry in m_signalsDict)
             {
                 CySignalInfo signal = uniqueSignalEntry.Value[0];
-                if (signal.m_frameID >= 0 && signal.m_type == LIN_v1_30.CySignalType.BYTE_ARRAY)
+                if (signal.m_frameID >= 0 && signal.m_type == LIN_v5_0.CySignalType.BYTE_ARRAY)
                 {
                     CyFrameInfo frame = FindFrame(signal.m_frameID);
                     if (frame != null && frame.m_direction == CyFrameDirection.SUBSCRIBE)
@@ -2519,7 +2519,7 @@ namespace LIN_v1_30
                         if (signal.m_frameID == frame.m_defaultID)
                         {
                             BitArray signalBits;
-                            if (signal.m_type == LIN_v1_30.CySignalType.BYTE_ARRAY)
+                            if (signal.m_type == LIN_v5_0.CySignalType.BYTE_ARRAY)
                             {
                                 byte[] defaultBytes = new byte[signal.m_length];
                                 for (int byteInd = 0; byteInd < signal.m_length; ++byteInd)
@@ -2536,7 +2536,7 @@ namespace LIN_v1_30
                             }
 
                             // Byte arrays keep m_length in bytes, so 8 bits are copied per byte.
-                            int bitsCount = signal.m_type == LIN_v1_30.CySignalType.SCALAR ? signal.m_length : signal.m_length * 8;
+                            int bitsCount = signal.m_type == LIN_v5_0.CySignalType.SCALAR ? signal.m_length : signal.m_length * 8;
                             for (int bitInd = 0; bitInd < bitsCount; ++bitInd)
                             {
                                 // Assumes the signal fits inside the frame; a start index past

@@ -1,4 +1,4 @@
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     partial class CyBaudRateTab
     {

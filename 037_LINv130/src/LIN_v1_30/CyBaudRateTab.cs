@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using NorleNo.Extensions.Gde;
 using System.Collections.Generic;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     public partial class CyBaudRateTab : CyParamEditTemplate
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     /// <summary>
     /// Utilities for Dgv, frame and signal forms

@@ -7,7 +7,7 @@ using System.Drawing.Design;
 
 
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     /// <summary>
     /// Extended.

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     public class CyMultiNuds : UserControl
     {

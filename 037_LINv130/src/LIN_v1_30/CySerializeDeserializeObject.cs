@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     public static class CySerializeDeserializeObject
     {

@@ -6,10 +6,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-using Galdenia.LINs.FileFormats.Ldf;
 using Galdenia.LINs.LINsControls.SignalContainers;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     /// <summary>
     /// Signal placed at a bit offset (Index) inside an owner container. Length counts bits for

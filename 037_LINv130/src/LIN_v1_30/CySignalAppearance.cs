@@ -4,9 +4,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-using Galdenia.LINs.FileFormats.Ldf;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     /// <summary>
     /// Expands in a property grid. Holds the GDI objects used to draw one signal.

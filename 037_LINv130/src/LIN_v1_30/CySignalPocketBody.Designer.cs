@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     public class CySignalPocketBody : System.Windows.Forms.UserControl
     {

@@ -7,12 +7,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using NorleNo.Extensions.Gde;
-using NorleNo.UI.Framework;
 using NorleNo.Common.Base;
 
 #endregion
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     public partial class CySignalsTab : CyParamEditTemplate
     {

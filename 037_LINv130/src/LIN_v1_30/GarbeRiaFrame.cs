@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-namespace LIN_v1_30
+namespace LIN_v5_0
 {
     /// <summary>
     /// Frame drawn as a row of bytes, each split into eight bit cells of Owner.BitSize; signals sit

@@ -1,4 +1,4 @@
-namespace CyTranspiler.NCF {
+namespace LIN_v5_0 {
     using System.Collections.Generic;
     using Antlr.Runtime;
     using Hashtable = System.Collections.Hashtable;
@@ -70,7 +70,7 @@ namespace CyTranspiler.NCF {
                                     // This pops the follow set pushed just before the call.
                                     // PushFollow and this decrement must stay paired, otherwise
                                     // error recovery would use the wrong follow set.
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_signal_name.Add(signal_name54.Tree);
                                     char_literal57 = (IToken)Match(input, 33, FOLLOW_33_in_signal_definition1617);
@@ -83,7 +83,7 @@ namespace CyTranspiler.NCF {
                                     // concatenated key then uses just the node and frame names.
                                     signal_properties56 = signal_properties(frameName, (signal_name54 != null ? signal_name54.Value : null));
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_signal_properties.Add(signal_properties56.Tree);
                                     char_literal58 = (IToken)Match(input, 34, FOLLOW_34_in_signal_definition1622);
@@ -125,12 +125,12 @@ namespace CyTranspiler.NCF {
                 // The rewrite discards the tree built while matching and builds a new one from the
                 // rewrite streams. The braces are kept in their streams but are left out of the
                 // result.
-                root_0 = (object)adaptor.GetNilNode();
+                root_0 = (object)adaptor.Nil();
                 // 97:9: -> ^( 'signal' ( ^( signal_name signal_properties ) )+ )
                 {
                     // ../NCF/Grammar/NCF.g:97:13: ^( 'signal' ( ^( signal_name signal_properties ) )+ )
                     {
-                        object root_1 = (object)adaptor.GetNilNode();
+                        object root_1 = (object)adaptor.Nil();
                         // The 'signal' keyword token becomes the root of the rule's tree, and
                         // every signal is attached below it as a child.
                         root_1 = (object)adaptor.BecomeRoot(stream_69.NextNode(), root_1);
@@ -138,17 +138,17 @@ namespace CyTranspiler.NCF {
                         // The rewrite expects at least one name/properties pair. If neither stream
                         // has elements, RewriteEarlyExitException is thrown; for input that
                         // reached this point the loop above has already guaranteed one entry.
-                        if (!(stream_signal_properties.HasNext() || stream_signal_name.HasNext())) {
+                        if (!(stream_signal_properties.HasNext || stream_signal_name.HasNext)) {
                             throw new RewriteEarlyExitException();
                         }
                         // Names and property subtrees are added to their streams in the same
                         // order, so the i-th name is paired with the i-th property list. Each pair
                         // becomes a subtree rooted at the signal name under the single 'signal'
                         // root.
-                        while (stream_signal_properties.HasNext() || stream_signal_name.HasNext()) {
+                        while (stream_signal_properties.HasNext || stream_signal_name.HasNext) {
                             // ../NCF/Grammar/NCF.g:98:17: ^( signal_name signal_properties )
                             {
-                                object root_2 = (object)adaptor.GetNilNode();
+                                object root_2 = (object)adaptor.Nil();
                                 root_2 = (object)adaptor.BecomeRoot(stream_signal_name.NextNode(), root_2);
 
                                 adaptor.AddChild(root_2, stream_signal_properties.NextTree());
@@ -197,12 +197,12 @@ namespace CyTranspiler.NCF {
 
 
             try {
-                root_0 = (object)adaptor.GetNilNode();
+                root_0 = (object)adaptor.Nil();
 
                 PushFollow(FOLLOW_identifier_in_signal_name1659);
                 identifier60 = identifier();
 
-                state.followingStackPointer--;
+                state._fsp--;
 
                 adaptor.AddChild(root_0, identifier60.Tree);
                 // Value is copied from the identifier rule so that callers get the plain name
@@ -321,7 +321,7 @@ namespace CyTranspiler.NCF {
                                     PushFollow(FOLLOW_init_value_in_signal_properties1697);
                                     init_value63 = init_value();
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_init_value.Add(init_value63.Tree);
                                     char_literal64 = (IToken)Match(input, 27, FOLLOW_27_in_signal_properties1699);
@@ -348,7 +348,7 @@ namespace CyTranspiler.NCF {
                                     PushFollow(FOLLOW_integer_in_signal_properties1719);
                                     integer67 = integer();
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_integer.Add(integer67.Tree);
                                     char_literal68 = (IToken)Match(input, 27, FOLLOW_27_in_signal_properties1721);
@@ -372,7 +372,7 @@ namespace CyTranspiler.NCF {
                                     PushFollow(FOLLOW_real_or_integer_in_signal_properties1741);
                                     real_or_integer71 = real_or_integer();
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_real_or_integer.Add(real_or_integer71.Tree);
                                     char_literal72 = (IToken)Match(input, 27, FOLLOW_27_in_signal_properties1743);
@@ -388,7 +388,7 @@ namespace CyTranspiler.NCF {
                                     PushFollow(FOLLOW_encoding_name_in_signal_properties1755);
                                     encoding_name73 = encoding_name();
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_encoding_name.Add(encoding_name73.Tree);
                                     char_literal74 = (IToken)Match(input, 27, FOLLOW_27_in_signal_properties1757);
@@ -403,7 +403,7 @@ namespace CyTranspiler.NCF {
                                     PushFollow(FOLLOW_encoding_definition_in_signal_properties1769);
                                     encoding_definition75 = encoding_definition();
 
-                                    state.followingStackPointer--;
+                                    state._fsp--;
 
                                     stream_encoding_definition.Add(encoding_definition75.Tree);
 
@@ -441,13 +441,13 @@ namespace CyTranspiler.NCF {
 
                 // The properties are emitted grouped by kind: all init_value nodes first, then
                 // size, offset and encoding names. Their order in the source file is not kept.
-                root_0 = (object)adaptor.GetNilNode();
+                root_0 = (object)adaptor.Nil();
                 // 111:9: -> ^( 'init_value' $s0)* ^( 'size' $s1)* ^( 'offset' $s2)* ^( 'ENCODINGNAME' $s3)*
                 {
                     // ../NCF/Grammar/NCF.g:112:17: ^( 'init_value' $s0)*
-                    while (stream_s0.HasNext() || stream_70.HasNext()) {
+                    while (stream_s0.HasNext || stream_70.HasNext) {
                         {
-                            object root_2 = (object)adaptor.GetNilNode();
+                            object root_2 = (object)adaptor.Nil();
                             root_2 = (object)adaptor.BecomeRoot(stream_70.NextNode(), root_2);
 
                             adaptor.AddChild(root_2, stream_s0.NextTree());
@@ -459,9 +459,9 @@ namespace CyTranspiler.NCF {
                     stream_s0.Reset();
                     stream_70.Reset();
                     // ../NCF/Grammar/NCF.g:113:17: ^( 'size' $s1)*
-                    while (stream_s1.HasNext() || stream_71.HasNext()) {
+                    while (stream_s1.HasNext || stream_71.HasNext) {
                         {
-                            object root_3 = (object)adaptor.GetNilNode();
+                            object root_3 = (object)adaptor.Nil();
                             root_3 = (object)adaptor.BecomeRoot(stream_71.NextNode(), root_3);
 
                             adaptor.AddChild(root_3, stream_s1.NextTree());
@@ -473,9 +473,9 @@ namespace CyTranspiler.NCF {
                     stream_s1.Reset();
                     stream_71.Reset();
                     // ../NCF/Grammar/NCF.g:114:17: ^( 'offset' $s2)*
-                    while (stream_s2.HasNext() || stream_72.HasNext()) {
+                    while (stream_s2.HasNext || stream_72.HasNext) {
                         {
-                            object root_4 = (object)adaptor.GetNilNode();
+                            object root_4 = (object)adaptor.Nil();
                             root_4 = (object)adaptor.BecomeRoot(stream_72.NextNode(), root_4);
 
                             adaptor.AddChild(root_4, stream_s2.NextTree());
@@ -487,9 +487,9 @@ namespace CyTranspiler.NCF {
                     stream_s2.Reset();
                     stream_72.Reset();
                     // ../NCF/Grammar/NCF.g:115:17: ^( 'ENCODINGNAME' $s3)*
-                    while (stream_s3.HasNext()) {
+                    while (stream_s3.HasNext) {
                         {
-                            object root_5 = (object)adaptor.GetNilNode();
+                            object root_5 = (object)adaptor.Nil();
                             // ENCODINGNAME is an imaginary token with no source text. It is
                             // created here to root each encoding name, so later tree walkers can
                             // find the name without a keyword token from the file.
@@ -566,12 +566,12 @@ namespace CyTranspiler.NCF {
                     case 1:
                         // ../NCF/Grammar/NCF.g:121:5: init_value_scalar
                         {
-                            root_0 = (object)adaptor.GetNilNode();
+                            root_0 = (object)adaptor.Nil();
 
                             PushFollow(FOLLOW_init_value_scalar_in_init_value1818);
                             init_value_scalar76 = init_value_scalar();
 
-                            state.followingStackPointer--;
+                            state._fsp--;
 
                             adaptor.AddChild(root_0, init_value_scalar76.Tree);
 
@@ -580,12 +580,12 @@ namespace CyTranspiler.NCF {
                     case 2:
                         // ../NCF/Grammar/NCF.g:122:5: init_value_array
                         {
-                            root_0 = (object)adaptor.GetNilNode();
+                            root_0 = (object)adaptor.Nil();
 
                             PushFollow(FOLLOW_init_value_array_in_init_value1822);
                             init_value_array77 = init_value_array();
 
-                            state.followingStackPointer--;
+                            state._fsp--;
 
                             adaptor.AddChild(root_0, init_value_array77.Tree);
 
@@ -621,7 +621,7 @@ namespace CyTranspiler.NCF {
                 PushFollow(FOLLOW_integer_in_init_value_scalar1831);
                 integer78 = integer();
 
-                state.followingStackPointer--;
+                state._fsp--;
 
                 stream_integer.Add(integer78.Tree);
 
@@ -636,7 +636,7 @@ namespace CyTranspiler.NCF {
                 retval.Tree = root_0;
                 RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(adaptor, "rule retval", retval != null ? retval.Tree : null);
 
-                root_0 = (object)adaptor.GetNilNode();
+                root_0 = (object)adaptor.Nil();
                 // 126:9: -> ^( VALUE integer ) ^( TYPE SCALAR )
                 {
                     // ^( VALUE integer )
@@ -644,7 +644,7 @@ namespace CyTranspiler.NCF {
                         // The scalar rewrite produces two sibling subtrees, VALUE holding the
                         // integer and TYPE holding SCALAR, rather than a single node. Consumers
                         // read the TYPE child to tell a scalar initial value from an array one.
-                        object root_1 = (object)adaptor.GetNilNode();
+                        object root_1 = (object)adaptor.Nil();
                         root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(VALUE, "VALUE"), root_1);
 
                         adaptor.AddChild(root_1, stream_integer.NextTree());
@@ -653,7 +653,7 @@ namespace CyTranspiler.NCF {
                     }
                     // ^( TYPE SCALAR )
                     {
-                        object root_1 = (object)adaptor.GetNilNode();
+                        object root_1 = (object)adaptor.Nil();
                         root_1 = (object)adaptor.BecomeRoot((object)adaptor.Create(TYPE, "TYPE"), root_1);
 
                         // SCALAR is an imaginary token that marks the value kind. No source token

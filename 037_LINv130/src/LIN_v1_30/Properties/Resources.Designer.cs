@@ -1,4 +1,4 @@
-namespace LIN_v1_30.Properties {
+namespace LIN_v5_0.Properties {
     using System;
     
     
@@ -1140,6 +1140,87 @@ namespace LIN_v1_30.Properties {
         internal static string WRG_SYS_CLK_TLR_IS_TO_HI {
             get {
                 return ResourceManager.GetString("WRG_SYS_CLK_TLR_IS_TO_HI", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to The diagnostic_class entry is absent..
+        /// </summary>
+        internal static string ERR_DIAGNOSTIC_CLASS__ABSENT {
+            get {
+                return ResourceManager.GetString("ERR_DIAGNOSTIC_CLASS__ABSENT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The encoding of signal {0} is absent..
+        /// </summary>
+        internal static string ERR_ENCODING_ABSENT {
+            get {
+                return ResourceManager.GetString("ERR_ENCODING_ABSENT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Event-triggered frames must be declared in the Event_triggered_frames structure..
+        /// </summary>
+        internal static string ERR_EVENT_TRIGGERED_FRAMES_STRUCT {
+            get {
+                return ResourceManager.GetString("ERR_EVENT_TRIGGERED_FRAMES_STRUCT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file declares signals with duplicate names..
+        /// </summary>
+        internal static string ERR_MSG_DUPLICATES_SIGNALS {
+            get {
+                return ResourceManager.GetString("ERR_MSG_DUPLICATES_SIGNALS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The sends_wake_up_signal entry is absent..
+        /// </summary>
+        internal static string ERR_SENDS_WAKE_UP_SIGNAL_ABSENT {
+            get {
+                return ResourceManager.GetString("ERR_SENDS_WAKE_UP_SIGNAL_ABSENT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select at least one configuration service..
+        /// </summary>
+        internal static string ERR_SERVICE_SELECTION_EMPTY {
+            get {
+                return ResourceManager.GetString("ERR_SERVICE_SELECTION_EMPTY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Multiple instance support needs each LIN instance to have the same configuration..
+        /// </summary>
+        internal static string MULTI_INST_ERR {
+            get {
+                return ResourceManager.GetString("MULTI_INST_ERR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to LIN 1.3 node capability file.
+        /// </summary>
+        internal static string NCF13_FREE_TEXT {
+            get {
+                return ResourceManager.GetString("NCF13_FREE_TEXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to LIN 1.3 compatibility turns off features LIN 1.3 does not support. Continue?.
+        /// </summary>
+        internal static string WRG_LIN13 {
+            get {
+                return ResourceManager.GetString("WRG_LIN13", resourceCulture);
             }
         }
     }

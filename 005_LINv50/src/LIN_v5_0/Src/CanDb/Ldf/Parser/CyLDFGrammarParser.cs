@@ -1,6 +1,6 @@
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
-namespace LIN_v5_0.Src.CanDb.Ldf.Parser;
+namespace LIN_v5_0;
 
 public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
 {
@@ -76,31 +76,31 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
             // stack.
             this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_name_in_frame_def2094);
             frame_name2 = this.frame_name();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_frame_name.Add(frame_name2.Tree);
             char_literal8 = (IToken) this.Match(this.input, 46, CyLDFGrammarParser.FOLLOW_46_in_frame_def2096);
             stream_46.Add(char_literal8);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_id_in_frame_def2098);
             frame_id3 = this.frame_id();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_frame_id.Add(frame_id3.Tree);
             char_literal11 = (IToken) this.Match(this.input, 47, CyLDFGrammarParser.FOLLOW_47_in_frame_def2100);
             stream_47.Add(char_literal11);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_published_by_in_frame_def2102);
             published_by5 = this.published_by();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_published_by.Add(published_by5.Tree);
             char_literal12 = (IToken) this.Match(this.input, 47, CyLDFGrammarParser.FOLLOW_47_in_frame_def2104);
             stream_47.Add(char_literal12);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_size_in_frame_def2106);
             frame_size7 = this.frame_size();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_frame_size.Add(frame_size7.Tree);
             char_literal13 = (IToken) this.Match(this.input, 44, CyLDFGrammarParser.FOLLOW_44_in_frame_def2108);
             stream_44.Add(char_literal13);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_size_body_in_frame_def2121);
             frame_size_body9 = this.frame_size_body();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_frame_size_body.Add(frame_size_body9.Tree);
             char_literal15 = (IToken) this.Match(this.input, 52, CyLDFGrammarParser.FOLLOW_52_in_frame_def2136);
             stream_52.Add(char_literal15);
@@ -116,33 +116,33 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
           this.ValidateDupliate(name1);
           retval.Tree = root_0;
           RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(this.adaptor, "rule retval", retval != null ? retval.Tree : null);
-          root_0 = this.adaptor.GetNilNode();
-          object current = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
+          object current = this.adaptor.Nil();
           // The keyword token becomes the single root of the rewritten tree.
           current = this.adaptor.BecomeRoot(stream_86.NextNode(), current);
           // If every stream is empty, the rewrite fails. This cannot happen after the loop above,
           // which requires at least one entry.
-          if (!stream_frame_name.HasNext() && !stream_published_by.HasNext() && !stream_frame_size.HasNext() && !stream_frame_size_body.HasNext() && !stream_frame_id.HasNext())
+          if (!stream_frame_name.HasNext && !stream_published_by.HasNext && !stream_frame_size.HasNext && !stream_frame_size_body.HasNext && !stream_frame_id.HasNext)
             throw new RewriteEarlyExitException();
           // The streams are drained in lockstep, one frame per pass. For example, three entries
           // give the keyword root three children, each rooted at its frame name with four
           // children: FRAME_ID, PUBLISHED_BY, FRAME_SIZE and the signal body.
-          while (stream_frame_name.HasNext() || stream_published_by.HasNext() || stream_frame_size.HasNext() || stream_frame_size_body.HasNext() || stream_frame_id.HasNext())
+          while (stream_frame_name.HasNext || stream_published_by.HasNext || stream_frame_size.HasNext || stream_frame_size_body.HasNext || stream_frame_id.HasNext)
           {
-            object root_1 = this.adaptor.GetNilNode();
+            object root_1 = this.adaptor.Nil();
             root_1 = this.adaptor.BecomeRoot(stream_frame_name.NextNode(), root_1);
-            object root_2 = this.adaptor.GetNilNode();
+            object root_2 = this.adaptor.Nil();
             // The imaginary FRAME_ID, PUBLISHED_BY and FRAME_SIZE nodes label the bare integer or
             // identifier subtrees, so a tree walker can tell them apart by node type instead of by
             // position.
             root_2 = this.adaptor.BecomeRoot(this.adaptor.Create(9, "FRAME_ID"), root_2);
             this.adaptor.AddChild(root_2, stream_frame_id.NextTree());
             this.adaptor.AddChild(root_1, root_2);
-            object root_3 = this.adaptor.GetNilNode();
+            object root_3 = this.adaptor.Nil();
             root_3 = this.adaptor.BecomeRoot(this.adaptor.Create(7, "PUBLISHED_BY"), root_3);
             this.adaptor.AddChild(root_3, stream_published_by.NextTree());
             this.adaptor.AddChild(root_1, root_3);
-            object root_4 = this.adaptor.GetNilNode();
+            object root_4 = this.adaptor.Nil();
             root_4 = this.adaptor.BecomeRoot(this.adaptor.Create(10, "FRAME_SIZE"), root_4);
             this.adaptor.AddChild(root_4, stream_frame_size.NextTree());
             this.adaptor.AddChild(root_1, root_4);
@@ -217,13 +217,13 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
             }
             this.PushFollow(CyLDFGrammarParser.FOLLOW_signal_name_in_frame_size_body2189);
             signal_name16 = this.signal_name();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_signal_name.Add(signal_name16.Tree);
             char_literal17 = (IToken) this.Match(this.input, 47, CyLDFGrammarParser.FOLLOW_47_in_frame_size_body2191);
             stream_47.Add(char_literal17);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_signal_offset_in_frame_size_body2193);
             signal_offset18 = this.signal_offset();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             stream_signal_offset.Add(signal_offset18.Tree);
             char_literal20 = (IToken) this.Match(this.input, 34, CyLDFGrammarParser.FOLLOW_34_in_frame_size_body2195);
             stream_34.Add(char_literal20);
@@ -231,25 +231,25 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
           }
           retval.Tree = root_0;
           RewriteRuleSubtreeStream stream_retval = new RewriteRuleSubtreeStream(this.adaptor, "rule retval", retval != null ? retval.Tree : null);
-          root_0 = this.adaptor.GetNilNode();
-          object current = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
+          object current = this.adaptor.Nil();
           // All names go under a single SIGNAL_NAME node and all offsets under a single
           // SIGNAL_OFFSET node. The i-th name pairs with the i-th offset. For example, "A, 0; B,
           // 8;" gives SIGNAL_NAME(A B) and SIGNAL_OFFSET(0 8).
           current = this.adaptor.BecomeRoot(this.adaptor.Create(11, "SIGNAL_NAME"), current);
-          if (!stream_signal_name.HasNext())
+          if (!stream_signal_name.HasNext)
             throw new RewriteEarlyExitException();
-          while (stream_signal_name.HasNext())
+          while (stream_signal_name.HasNext)
             this.adaptor.AddChild(current, stream_signal_name.NextTree());
           stream_signal_name.Reset();
           this.adaptor.AddChild(root_0, current);
           // The two group nodes are siblings under a nil root. They are added to the enclosing
           // frame as two children, not one.
-          object root_1 = this.adaptor.GetNilNode();
+          object root_1 = this.adaptor.Nil();
           root_1 = this.adaptor.BecomeRoot(this.adaptor.Create(12, "SIGNAL_OFFSET"), root_1);
-          if (!stream_signal_offset.HasNext())
+          if (!stream_signal_offset.HasNext)
             throw new RewriteEarlyExitException();
-          while (stream_signal_offset.HasNext())
+          while (stream_signal_offset.HasNext)
             this.adaptor.AddChild(root_1, stream_signal_offset.NextTree());
           stream_signal_offset.Reset();
           this.adaptor.AddChild(root_0, root_1);
@@ -283,10 +283,10 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         identifier_return identifier21 = null;
         try
         {
-          root_0 = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
           this.PushFollow(CyLDFGrammarParser.FOLLOW_identifier_in_frame_name2224);
           identifier21 = this.identifier();
-          --this.state.followingStackPointer;
+          --this.state._fsp;
           this.adaptor.AddChild(root_0, identifier21.Tree);
           retval.Stop = this.input.LT(-1);
           retval.Tree = this.adaptor.RulePostProcessing(root_0);
@@ -316,10 +316,10 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         integer_return integer22 = null;
         try
         {
-          root_0 = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
           this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_frame_id2233);
           integer22 = this.integer();
-          --this.state.followingStackPointer;
+          --this.state._fsp;
           this.adaptor.AddChild(root_0, integer22.Tree);
           retval.Stop = this.input.LT(-1);
           retval.Tree = this.adaptor.RulePostProcessing(root_0);
@@ -348,10 +348,10 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         integer_return integer23 = null;
         try
         {
-          root_0 = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
           this.PushFollow(CyLDFGrammarParser.FOLLOW_integer_in_frame_size2242);
           integer23 = this.integer();
-          --this.state.followingStackPointer;
+          --this.state._fsp;
           this.adaptor.AddChild(root_0, integer23.Tree);
           retval.Stop = this.input.LT(-1);
           retval.Tree = this.adaptor.RulePostProcessing(root_0);
@@ -395,7 +395,7 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         object char_literal30_tree = null;
         try
         {
-          root_0 = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
           __sporadic_frame_def1 = (IToken) this.Match(this.input, 87, CyLDFGrammarParser.FOLLOW_87_in_sporadic_frame_def2259);
           __sporadic_frame_def1_tree = this.adaptor.Create(__sporadic_frame_def1);
           this.adaptor.AddChild(root_0, __sporadic_frame_def1_tree);
@@ -418,14 +418,14 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
             }
             this.PushFollow(CyLDFGrammarParser.FOLLOW_sporadic_frame_name_in_sporadic_frame_def2269);
             sporadic_frame_name25 = this.sporadic_frame_name();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             this.adaptor.AddChild(root_0, sporadic_frame_name25.Tree);
             char_literal26 = (IToken) this.Match(this.input, 46, CyLDFGrammarParser.FOLLOW_46_in_sporadic_frame_def2271);
             char_literal26_tree = this.adaptor.Create(char_literal26);
             this.adaptor.AddChild(root_0, char_literal26_tree);
             this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_name_in_sporadic_frame_def2273);
             frame_name31 = this.frame_name();
-            --this.state.followingStackPointer;
+            --this.state._fsp;
             this.adaptor.AddChild(root_0, frame_name31.Tree);
             // Zero or more additional member frame names follow the first one, each preceded by
             // the separator token. A single member with no separator is accepted.
@@ -441,7 +441,7 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
               this.adaptor.AddChild(root_0, char_literal27_tree);
               this.PushFollow(CyLDFGrammarParser.FOLLOW_frame_name_in_sporadic_frame_def2278);
               frame_name32 = this.frame_name();
-              --this.state.followingStackPointer;
+              --this.state._fsp;
               this.adaptor.AddChild(root_0, frame_name32.Tree);
             }
             char_literal29 = (IToken) this.Match(this.input, 34, CyLDFGrammarParser.FOLLOW_34_in_sporadic_frame_def2282);
@@ -482,10 +482,10 @@ public partial class CyLDFGrammarParser : Antlr.Runtime.Parser
         identifier_return identifier33 = null;
         try
         {
-          root_0 = this.adaptor.GetNilNode();
+          root_0 = this.adaptor.Nil();
           this.PushFollow(CyLDFGrammarParser.FOLLOW_identifier_in_sporadic_frame_name2301);
           identifier33 = this.identifier();
-          --this.state.followingStackPointer;
+          --this.state._fsp;
           this.adaptor.AddChild(root_0, identifier33.Tree);
           retval.Stop = this.input.LT(-1);
           retval.Tree = this.adaptor.RulePostProcessing(root_0);
