@@ -8,7 +8,6 @@ using BLE_PDL_v2_10.Profiles;
 using BLE_PDL_v2_10.API_Generation;
 using NorleNo.Toolkit;
 using System.Text;
-using BLE_PDL_v2_10.UI;
 
 namespace BLE_PDL_v2_10
 {
@@ -16,6 +15,13 @@ namespace BLE_PDL_v2_10
     public class CyCustomizer : ICyAPICustomize_v1, ICyParamEditHook_v1, ICyToolTipCustomize_v1, ICyDRCProvider_v1, IAlleMexLoaderSupport,
     ICyContextMenuItemProvider_v1
     {
+        // The GAP and GATT services and characteristics every profile role holds.
+        public const string GAP_CUSTOM_SERVICE_ID = CyProfileData.GAP_SERVICE_ID;
+        public const string GATT_CUSTOM_SERVICE_ID = CyProfileData.GATT_SERVICE_ID;
+        public const string DEVICE_NAME_CUSTOM_CHARACTERISTIC_ID = CyProfileData.DEVICE_NAME_CHAR_ID;
+        public const string APPEARANCE_CUSTOM_CHARACTERISTIC_ID = CyProfileData.APPEARANCE_CHAR_ID;
+        public const string PPCP_CUSTOM_CHARACTERISTIC_ID = "org.bluetooth.characteristic.gap.peripheral_preferred_connection_parameters";
+
         #region " API filtering mechanism "
 
         /// <summary>

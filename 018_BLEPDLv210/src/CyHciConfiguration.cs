@@ -1,6 +1,5 @@
 using System;
 
-using BLE_PDL_v2_10.GattBuilder;
 
 namespace BLE_PDL_v2_10 {
 	/// <summary>

@@ -1483,7 +1483,7 @@ namespace BLE_PDL_v2_10.Controls
             // Flags are added to the front only for a discoverable advertisement packet that lacks
             // them. An existing flags structure is updated in place above.
             if (adType == CyEADType.FLAGS && packet.PacketType == CyEAdvertisementPacketType.ADVERTISEMENT &&
-                peripheralConfig.AdvertisementConfig.AdvDiscoveryMode != CyEDiscoveryMode.NONDISCOVERABLE &&
+                peripheralConfig.AdvertisementConfig.AdvDiscoveryMode != CyEDiscoveryMode.NON_DISCOVERABLE &&
                 !found)
             {
                 CyADStructure adStruct = CreateADStructStatic(adType, bleConfig, peripheralConfig, null);

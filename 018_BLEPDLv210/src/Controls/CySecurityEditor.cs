@@ -83,7 +83,7 @@ namespace BLE_PDL_v2_10.Controls
             CyESecurityLevel savedValue = SecurityConfig.SecurityLevel;
 
             m_cbSecurityLevel.DataSource = null;
-            Dictionary<CyESecurityLevel, string> dict = SecurityConfig.SecurityMode == CyESecurityMode.MODE_1 ? m_cbSecurityLevel1Dictionary : m_cbSecurityLevel2Dictionary;
+            Dictionary<CyESecurityLevel, string> dict = SecurityConfig.SecurityMode == CyESecurityMode.SECURITY_MODE_1 ? m_cbSecurityLevel1Dictionary : m_cbSecurityLevel2Dictionary;
             CyUtils.FillComboFromDictionary(m_cbSecurityLevel, dict);
             
             // A level not offered in the new mode (for example secure connections after switching

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security;
 
 using BLE_PDL_v2_10.Controls;
-using BLE_PDL_v2_10.GattBuilder;
 
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;

@@ -654,7 +654,7 @@ namespace BLE_PDL_v2_10.Profiles
 
         public static string GetSecurityConfigDisplayName(int index)
         {
-            return string.Format("{0} {1}", Resource.ResourceGen.TreeNodeLabelSecurityConfig, index);
+            return string.Format("{0} {1}", ResourceGen.TreeNodeLabelSecurityConfig, index);
         }
     }
 
@@ -709,16 +709,16 @@ namespace BLE_PDL_v2_10.Profiles
             switch (gapRole)
             {
                 case CyEGapRole.PERIPHERAL:
-                    nodeText = Resource.ResourceGen.TreeNodeLabelPeripheralRole;
+                    nodeText = ResourceGen.TreeNodeLabelPeripheralRole;
                     break;
                 case CyEGapRole.CENTRAL:
-                    nodeText = Resource.ResourceGen.TreeNodeLabelCentralRole;
+                    nodeText = ResourceGen.TreeNodeLabelCentralRole;
                     break;
                 case CyEGapRole.BROADCASTER:
-                    nodeText = Resource.ResourceGen.TreeNodeLabelBroadcasterRole;
+                    nodeText = ResourceGen.TreeNodeLabelBroadcasterRole;
                     break;
                 case CyEGapRole.OBSERVER:
-                    nodeText = Resource.ResourceGen.TreeNodeLabelObserverRole;
+                    nodeText = ResourceGen.TreeNodeLabelObserverRole;
                     break;
                 case CyEGapRole.PERIPHERAL_AND_CENTRAL:
                     break;

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BLE_PDL_v2_10;
+using NorleNo.Extensions.Common;
+using NorleNo.Extensions.Gde;
+using Xunit;
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// Plays the host's part for the BLE_PDL_v2_10 customizer: the instance's committed parameters,
+    /// the edits the customizer makes, and a tabbed editor that records its pages.
+    /// </summary>
+    class P018_Host : ICyInstEdit_v1, ICyDRCProviderArgs_v1, ICyTabbedParamEditor
+    {
+        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        public readonly Dictionary<string, string> Exprs = new Dictionary<string, string>();
+        public readonly List<string> Pages = new List<string>();
+        public readonly List<ICyParamEditingControl> Controls = new List<ICyParamEditingControl>();
+        public string[] CoreList = { "CM0p", "CM4" };
+
+        public P018_Host() { Values["INSTANCE_NAME"] = "BLE_1"; }
+
+        public string InstanceName { get { return (string)Values["INSTANCE_NAME"]; } }
+        public string ComponentName { get { return "BLE_PDL_v2_10"; } }
+        public string SymbolFileName { get { return "BLE_PDL_v2_10.cysym"; } }
+        public string DefaultToolTipText { get { return "BLE_1\n"; } }
+        public string[] Cores { get { return CoreList; } }
+        public bool ContainsParam(string paramName) { return Values.ContainsKey(paramName); }
+        public CyCompDevParam GetCommittedParam(string paramName)
+        {
+            object value = Values[paramName];
+            return new CyCompDevParam(paramName, Convert.ToString(value), "", Convert.ToString(value), "", "", "", "", "",
+                true, false, false, false, false, 0, value, new string[0]);
+        }
+        public IEnumerable<string> GetParamNames() { return Values.Keys; }
+        public ICyDeviceQuery_v1 DeviceQuery { get { return null; } }
+        public IDralaLixQuery_v1 DesignQuery { get { return null; } }
+        public ICyVoltageQuery_v1 VoltageQuery { get { return null; } }
+
+        public bool SetParamExpr(string paramName, string expr) { Exprs[paramName] = expr; return true; }
+        public bool CommitParamExprs() { return true; }
+        public ICyTabbedParamEditor CreateTabbedParamEditor() { return this; }
+        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { }
+        public string CreateDesignPersistantPath(string path) { return path; }
+
+        public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
+        public ICyTerminalQuery_v1 TermQueryV1 { get { return null; } }
+
+        public bool UseBigEditor { get; set; }
+        public Func<CyCompDevParam, bool> ParamFilter { get; set; }
+        public void AddCustomPage(string title, ICyParamEditingControl control, CyParamExprDelegate paramChanged, params string[] paramNames)
+        {
+            Pages.Add(title);
+            Controls.Add(control);
+        }
+        public void AddDefaultPage(string title, params string[] paramNames) { Pages.Add(title); }
+        public void ShowCustomPage(string title) { }
+        public void HideCustomPage(string title) { }
+        public void AddControl(Control control) { }
+        public DialogResult ShowDialog()
+        {
+            // The host shows its dialog; here each page is laid out once in a form, then closed.
+            using (Form form = new Form())
+            {
+                TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+                foreach (ICyParamEditingControl page in Controls)
+                {
+                    TabPage tab = new TabPage();
+                    page.DisplayControl.Dock = DockStyle.Fill;
+                    tab.Controls.Add(page.DisplayControl);
+                    tabs.TabPages.Add(tab);
+                }
+                form.Controls.Add(tabs);
+                form.Shown += (s, e) => form.Close();
+                form.ShowDialog();
+            }
+            return DialogResult.OK;
+        }
+    }
+
+    [Collection("serial")]
+    public class P018_CustomizerTests
+    {
+        static CyAPICustomizer Api(string name, Dictionary<string, string> macros)
+        {
+            return new CyAPICustomizer(name, name, "/* " + name + " */", macros, CyCustBuildTypeEnum.PROJ_SOURCE);
+        }
+
+        [Fact]
+        public void CustomizeAPIsKeepsTheModesFilesAndRenamesTheInstancePrefix()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+            host.Values["ConnectionCount"] = (byte)1;
+            var macros = new Dictionary<string, string> { { "CLOCK", "1" } };
+            var apis = new[] { "BLE.h", "BLE_config.c", "BLE_gatt.c", "BLE_hci.c", "BLE_custom.c", "Other.c" }
+                .Select(n => Api(n, macros)).ToList();
+            apis.Add(Api("BLE_1_isr.c", macros));
+
+            List<CyAPICustomizer> result = new CyCustomizer().CustomizeAPIs(host, null, apis).ToList();
+
+            // The profile files and the common ones stay; the instance prefix becomes "BLE"; every
+            // file gets the earlier macros and the generated ones.
+            Assert.Equal(new[] { "BLE.h", "BLE_config.c", "BLE_gatt.c", "BLE_1_isr.c" }, result.Select(a => a.OriginalName));
+            Assert.Equal("BLE_isr.c", result[3].OutputName);
+            Assert.All(result, a => Assert.Equal("1", a.MacroDictionary["CLOCK"]));
+            Assert.All(result, a => Assert.True(a.MacroDictionary.Count > 1));
+        }
+
+        [Fact]
+        public void EditParamsAddsTheTabsAndShowsTheDialog()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+
+            DialogResult result = new CyCustomizer().EditParams(host, null, null);
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(7, host.Pages.Count);
+            Assert.True(host.UseBigEditor);
+            Assert.All(host.Controls, c => Assert.NotNull(c.DisplayControl));
+        }
+
+        [Fact]
+        public void GetDRCsReportsTheConnectionCountAndTheSingleCore()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+            host.Values["ConnectionCount"] = (byte)0;
+            host.CoreList = new[] { "CM4" };
+
+            List<CyDRCInfo_v1> drcs = new CyCustomizer().GetDRCs(host).ToList();
+
+            Assert.Equal(2, drcs.Count);
+            Assert.All(drcs, d => Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.Error, d.Type));
+
+            host.Values["ConnectionCount"] = (byte)1;
+            host.Values["StackMode"] = CyEStackMode.ReleaseMode;
+            host.Values["HostCore"] = CyECores.CortexM4;
+            host.CoreList = new[] { "CM0p", "CM4" };
+            Assert.Empty(new CyCustomizer().GetDRCs(host));
+        }
+
+        [Fact]
+        public void CustomizeToolTipListsTheProfileCountsAndGapRoles()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+
+            string tip = new CyCustomizer().CustomizeToolTip(host, null);
+
+            Assert.StartsWith("BLE_1\n", tip);
+            Assert.Contains("Peripheral", tip);
+        }
+
+        [Fact]
+        public void IsBootloaderReadyNeedsTheBootloaderService()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+            CyCustomizer customizer = new CyCustomizer();
+
+            Assert.True(customizer.IsBootloaderReady(null).IsNotOk);
+            Assert.True(customizer.IsBootloaderReady(host).IsNotOk);
+        }
+
+        [Fact]
+        public void GetContextMenuItemsOffersTheToolLauncher()
+        {
+            var items = new CyCustomizer().GetContextMenuItems(null).ToList();
+
+            Assert.Single(items);
+            Assert.False(string.IsNullOrEmpty(items[0].Text));
+        }
+    }
+}
