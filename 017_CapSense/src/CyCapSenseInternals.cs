@@ -2,11 +2,8 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.Session;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.Common;
 using CapSense.API;
 
 namespace CapSense
@@ -315,6 +312,11 @@ namespace CapSense
         /// ISX support
         /// </summary>
         [Description("ISX")]
-        ISX = 2
+        ISX = 2,
+        /// <summary>
+        /// Shield-only mode (no widget type offers it)
+        /// </summary>
+        [Description("Shielding")]
+        SHIELDING = 3
     }
 }

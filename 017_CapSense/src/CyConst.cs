@@ -461,7 +461,7 @@ namespace CapSense
 					// Buttons in any mode other than CSD or CSX fall through to the ISX ranges.
 					if (mode == CyESensingMode.CSD || mode == CyESensingMode.CSX)
 					{
-						if (kind == CyEElectrodeKind.Generic || kind == CyEElectrodeKind.Column)
+						if (kind == CyEElectrodeKind.None || kind == CyEElectrodeKind.Column)
 						{
 							return R_BT_COUNT;
 						}
@@ -501,7 +501,7 @@ namespace CapSense
 						case CyESensingMode.CSD:
 							return R_PROX_COUNT;
 						case CyESensingMode.ISX:
-							if (kind == CyEElectrodeKind.Generic || kind == CyEElectrodeKind.Column)
+							if (kind == CyEElectrodeKind.None || kind == CyEElectrodeKind.Column)
 							{
 								return R_ISX_PROX_RX_COUNT;
 							}
@@ -519,7 +519,7 @@ namespace CapSense
 				// EncoderDial and any unlisted widget type share the encoder ranges.
 				case CyEWidgetType.EncoderDial:
 				default:
-					if (kind == CyEElectrodeKind.Generic || kind == CyEElectrodeKind.Column)
+					if (kind == CyEElectrodeKind.None || kind == CyEElectrodeKind.Column)
 					{
 						return R_ISX_ENC_RX_COUNT;
 					}

@@ -79,10 +79,10 @@ namespace CapSense
         {
             switch (mode)
             {
-                case CyESensingMode.Csd:
+                case CyESensingMode.CSD:
                     return CyEElectrodeType.Self;
-                case CyESensingMode.Csx:
-                case CyESensingMode.Isx:
+                case CyESensingMode.CSX:
+                case CyESensingMode.ISX:
                     switch (kind)
                     {
                         case CyEElectrodeKind.Column:

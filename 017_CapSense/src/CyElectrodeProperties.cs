@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using System.Xml.Serialization;
-using NorleNo.Common.Base.Interop;
 using NorleNo.Extensions.Common;
 
 namespace CapSense

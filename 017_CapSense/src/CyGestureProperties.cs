@@ -5,7 +5,6 @@ using System.ComponentModel;
 using NorleNo.Extensions.Common;
 using System.Xml.Serialization;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.Controls;
 
 namespace CapSense
 {
@@ -131,7 +130,7 @@ namespace CapSense
                 switch (Widget.Mode)
                 {
                     case CyESensingMode.CSD:
-                        return Widget.Properties.CentroidType != CyECentroidType.OneFinger &&
+                        return Widget.Properties.CentroidType != CyECentroidType.Csd3x3 &&
                             Widget.Properties.TwoFingerDetection;
                     case CyESensingMode.CSX:
                         // In CSX mode, a CsxMaxFingers of 1 or less gives false. A value of 2

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using System.Drawing;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 namespace CapSense
 {
@@ -60,7 +60,7 @@ namespace CapSense
             {
                 m_widget = value;
 
-                if (m_widget.Type != CyECompType.Widget)
+                if (m_widget.Type != CyEWidgetType.Button)
                 {
                     InitGestureGroups();
                 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using NorleNo.Extensions.Gde;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 namespace CapSense
 {     
@@ -95,7 +95,7 @@ namespace CapSense
 
                     // Passing runtime false with no tuner default or label shows each property
                     // with its design-time attributes only.
-                    var newPd = ApplyAttributes(pd, runtime: false, custDefaultTunerString: null, tunerDefaultValue: null, tunerLabel: null);
+                    var newPd = ApplyAttributes(pd, false, null, null, null);
                     coll.Add(newPd);
                 }    
             }

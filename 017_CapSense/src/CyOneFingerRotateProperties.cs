@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 using NorleNo.Extensions.Gde;
 
 namespace CapSense
@@ -75,7 +75,7 @@ namespace CapSense
                             break;
                     }
 
-                    var newPd = ApplyAttributes(pd, runtime: false, custDefaultTunerString: null, tunerDefaultValue: null, tunerLabel: null);
+                    var newPd = ApplyAttributes(pd, false, null, null, null);
                     coll.Add(newPd);
                 }  
             }

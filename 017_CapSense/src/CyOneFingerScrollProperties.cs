@@ -264,7 +264,7 @@ namespace CapSense
 
 					// Every kept descriptor is wrapped by ApplyAttributes before it is added. Ids
 					// that match no case fall through to this point, so they are always kept.
-					PropertyDescriptor newPd = ApplyAttributes(pd);
+					PropertyDescriptor newPd = ApplyAttributes(pd, false);
 					properties.Add(newPd);
 				}
 			}

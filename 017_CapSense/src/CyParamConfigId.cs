@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Sdk;
-using NorleNo.Sdk.Common;
-using NorleNo.Sdk.Endpoint;
 
 namespace CapSense
 {

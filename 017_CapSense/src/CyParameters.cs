@@ -728,7 +728,7 @@ namespace CapSense
             m_settings.OneFingerRotateEnable = isGesturesEnabled && firstGestureEnabledWidget.Gestures.OneFingerRotate.Enabled;
             // Without an enabled gesture widget, the edge swipe timeout falls back to 2000. With
             // one, it is copied from that widget's one-finger edge swipe settings.
-            m_settings.OneFingerEdgeSwipeTimeoutInterval = isGesturesEnabled ? firstGestureEnabledWidget.Gestures.OneFingerEdgeSwipe.F1_EdgeSwipe_TimeoutInterval : (ushort)2000;
+            m_settings.OneFingerEdgeSwipeTimeoutInterval = isGesturesEnabled ? (ushort)firstGestureEnabledWidget.Gestures.OneFingerEdgeSwipe.F1_EdgeSwipe_TimeoutInterval : (ushort)2000;
             m_settings.GestureGlobalEnable = HasGestures;
             m_settings.BallisticMultiplierEnable = HasBallisticMultiplier;
         }

@@ -5,38 +5,6 @@ using System.Text;
 
 namespace CapSense
 {
-    /// <summary>
-    /// instance name of a pin
-    /// </summary>
-    public enum CyEPinInstance
-    {
-        /// <summary>
-        /// No instance (dummy pin)
-        /// </summary>
-        None,
-
-        Sns,
-        Sns0,
-        Sns1,
-
-        Tx,
-        Lx,
-        Rx,
-        Mptx,
-
-        Tx2x,
-        Rx0,
-        Rx1,
-        Mptx2x,
-
-        /// <summary>
-        /// AdcInput and Shield use fixed values 14 and 15, leaving a gap after Mptx2x.
-        /// </summary>
-        AdcInput = 14,
-        Shield = 15,
-        Shield0,
-        Shield1
-    };
 
     /// <summary>
     /// The pin descriptor

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Sdk;
-using NorleNo.Sdk.Common;
-using NorleNo.Sdk.Endpoint;
 
 namespace CapSense
 {
@@ -402,7 +399,7 @@ namespace CapSense
         {
             switch (mode)
             {
-                case CyEAdcMeasureModeType.VssaMode:
+                case CyEAdcMeasureModeType.FullRangeMode:
                     return "VSSA to VDDA";
                 case CyEAdcMeasureModeType.VrefMode:
                     return "VSSA to VREF";
@@ -797,7 +794,7 @@ namespace CapSense
             double vrefVolts = GetAdcVrefMv(vref, vdda) / 1000.0;
             // In VssaMode the input spans VSSA to VDDA, so the larger of vref and VDDA minus vref
             // sets the current.
-            if (measureMode == CyEAdcMeasureModeType.VssaMode)
+            if (measureMode == CyEAdcMeasureModeType.FullRangeMode)
             {
                 vrefVolts = Math.Max(vrefVolts, vdda - vrefVolts);
             }

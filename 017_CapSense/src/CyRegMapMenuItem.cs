@@ -1,8 +1,8 @@
 #region Namespaces
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.RtfRendering;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.RtfRendering;
+using PdfSharpCore.Pdf;
 using CapSense.RegisterMap;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;

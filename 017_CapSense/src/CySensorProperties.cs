@@ -4,7 +4,6 @@ using System.ComponentModel;
 
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.Gde.Annotations;
 
 using NorleNo.Extensions.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using NorleNo.Toolkit.Extensions;
 
 using NorleNo.Extensions.Common;
 

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 namespace CapSense
 {          
@@ -113,7 +113,7 @@ namespace CapSense
                             break;       
                     }
 
-                    var newPd = ApplyAttributes(pd, runtime: false, custDefaultTunerString: null, tunerDefaultValue: null, tunerLabel: null);
+                    var newPd = ApplyAttributes(pd, false, null, null, null);
                     coll.Add(newPd);
                 }  
             }

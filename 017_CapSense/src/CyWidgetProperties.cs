@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.CyControlLibrary;
 using System.Globalization;
 
 namespace CapSense
@@ -1155,7 +1154,7 @@ namespace CapSense
         public bool HasEdgeCorrectionEnable
         {
             // Edge correction is not offered for the Standard centroid type.
-            get { return Widget.IsCsdTouchpad && Widget.Properties.CentroidType != CyECentroidType.Standard && m_parameters.ToolQuery.IsGestureSupported; }
+            get { return Widget.IsCsdTouchpad && Widget.Properties.CentroidType != CyECentroidType.Csd3x3 && m_parameters.ToolQuery.IsGestureSupported; }
         }
 
         [XmlElement("EdgeVirtualSensorTh")]
@@ -2098,14 +2097,14 @@ namespace CapSense
                         }
                         // Edge thresholds are flagged when edge correction does not apply: with
                         // the Standard type or with correction off.
-                        set = m_parameters.IsTuner || CentroidType == CyECentroidType.Standard || !EdgeCorrectionEnable;
+                        set = m_parameters.IsTuner || CentroidType == CyECentroidType.Csd3x3 || !EdgeCorrectionEnable;
                         break;
                     case CyEPropertyId.EdgePenultimateTh:
                         if (!HasEdgePenultimateTh)
                         {
                             continue;
                         }
-                        set = m_parameters.IsTuner || CentroidType == CyECentroidType.Standard || !EdgeCorrectionEnable;
+                        set = m_parameters.IsTuner || CentroidType == CyECentroidType.Csd3x3 || !EdgeCorrectionEnable;
                         break;
                     case CyEPropertyId.TwoFingerDetection:
                         if (!HasTwoFingerDetection)

@@ -52,16 +52,6 @@ namespace CapSense {
         IoBuffer = 1,
     }
     
-    public enum CyEShieldSwitchRes {
-        
-        ShieldSwitchLow = 0,
-        
-        ShieldSwitchMedium = 1,
-        
-        ShieldSwitchHigh = 2,
-        
-        ShieldSwitchLowEMI = 3,
-    }
     
     public enum CyESymbolType {
         
@@ -74,6 +64,8 @@ namespace CapSense {
         MagSense = 3,
         
         Senzei = 4,
+        
+        None = -1,
     }
     
     public enum CyETargetP4 {
@@ -129,6 +121,8 @@ namespace CapSense {
         /// </summary>
         [System.ComponentModel.Description("None")]
         None = 0,
+        
+        Unknown = 0,
         
         [System.ComponentModel.Description("Button")]
         Button = 1,

@@ -254,7 +254,7 @@ namespace CapSense
             m_suggestedModClockFreqs.Clear();
 
             // use mod clock dividers and HfClk to determine valid list
-            List<double> dFreqList = m_clock.GetSuggestedModClockFreqs();
+            List<double> dFreqList = new List<double>(m_clock.GetSuggestedModClockFreqs());
 
             foreach (double f in dFreqList)
                 m_suggestedModClockFreqs.Add(f);
@@ -267,7 +267,7 @@ namespace CapSense
             m_suggestedSenseClockFreqs.Clear();
 
             // use dividers and HfClk to determine valid list
-            List<double> dFreqList = m_clock.GetSuggestedSenseClockFreqs();
+            List<double> dFreqList = new List<double>(m_clock.GetSuggestedSenseClockFreqs());
 
             foreach (double f in dFreqList)
                 m_suggestedSenseClockFreqs.Add(f);
@@ -278,7 +278,7 @@ namespace CapSense
             m_suggestedCsxTxClockFreqs.Clear();
 
             // use dividers and HfClk to determine valid list
-            List<double> dFreqList = m_clock.GetSuggestedCsxTxClockFreqs();
+            List<double> dFreqList = new List<double>(m_clock.GetSuggestedCsxTxClockFreqs());
 
             // limit freqs to mod clock
             foreach (double f in dFreqList)
@@ -291,7 +291,7 @@ namespace CapSense
             m_suggestedIsxTxClockFreqs.Clear();
 
             // use dividers and HfClk to determine valid list
-            List<double> dFreqList = m_clock.GetSuggestedIsxTxClockFreqs();
+            List<double> dFreqList = new List<double>(m_clock.GetSuggestedIsxTxClockFreqs());
 
             // limit freqs to mod clock
             foreach (double f in dFreqList)

@@ -600,7 +600,7 @@ namespace CapSense.API
 
         private string GetCsxTxClockSource()
         {
-            var csxSource = m_parameters.ToolQuery.IsCsdV2 ? m_settings.CsxTxClockSource : CyEClockSource.DirectLfImo;
+            var csxSource = m_parameters.ToolQuery.IsCsdV2 ? m_settings.CsxTxClockSource : CyEClockSource.Direct;
             var source = CyApiFormat.ClockSourceFormat(csxSource);
             return string.Format("{0}_{1}", m_instanceName, source);
         }

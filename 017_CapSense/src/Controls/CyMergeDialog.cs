@@ -498,7 +498,7 @@ namespace CapSense.Controls
             // 
             // m_tsbExpandAll
             // 
-            this.m_tsbExpandAll.Image = CapSense.Controls.Images.ExpandAll;
+            this.m_tsbExpandAll.Image = CapSense.Images.ExpandAll;
             this.m_tsbExpandAll.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.m_tsbExpandAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.m_tsbExpandAll.Name = "m_tsbExpandAll";
@@ -508,7 +508,7 @@ namespace CapSense.Controls
             // 
             // m_tsbCollapseAll
             // 
-            this.m_tsbCollapseAll.Image = CapSense.Controls.Images.CollapseAll;
+            this.m_tsbCollapseAll.Image = CapSense.Images.CollapseAll;
             this.m_tsbCollapseAll.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.m_tsbCollapseAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.m_tsbCollapseAll.Name = "m_tsbCollapseAll";
@@ -518,7 +518,7 @@ namespace CapSense.Controls
             // 
             // m_tsbSelectAll
             // 
-            this.m_tsbSelectAll.Image = CapSense.Controls.Images.CheckboxChecked;
+            this.m_tsbSelectAll.Image = CapSense.Images.CheckboxChecked;
             this.m_tsbSelectAll.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.m_tsbSelectAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.m_tsbSelectAll.Name = "m_tsbSelectAll";
@@ -528,7 +528,7 @@ namespace CapSense.Controls
             // 
             // m_tsbDeselectAll
             // 
-            this.m_tsbDeselectAll.Image = CapSense.Controls.Images.CheckboxUnchecked;
+            this.m_tsbDeselectAll.Image = CapSense.Images.CheckboxUnchecked;
             this.m_tsbDeselectAll.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.m_tsbDeselectAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.m_tsbDeselectAll.Name = "m_tsbDeselectAll";
@@ -538,7 +538,7 @@ namespace CapSense.Controls
             // 
             // m_tsToggle
             // 
-            this.m_tsToggle.Image = CapSense.Controls.Images.Bullets;
+            this.m_tsToggle.Image = CapSense.Images.Bullets;
             this.m_tsToggle.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.m_tsToggle.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.m_tsToggle.Name = "m_tsToggle";

@@ -4,11 +4,11 @@ using System.IO;
 using NorleNo.Extensions.Common;
 using System.Text;
 using System.Text.RegularExpressions;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using MigraDoc.RtfRendering;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using MigraDocCore.RtfRendering;
+using PdfSharpCore.Pdf;
 
 namespace CapSense.RegisterMap
 {
@@ -271,7 +271,7 @@ namespace CapSense.RegisterMap
 
         private PdfDocument RenderPdfDocument(Document document)
         {
-            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true, PdfFontEmbedding.Default) { Document = document };
+            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true) { Document = document };
             renderer.RenderDocument();
             return renderer.PdfDocument;
         }
@@ -560,7 +560,7 @@ namespace CapSense.RegisterMap
 
             Table tab = new Table();
 
-            MigraDoc.DocumentObjectModel.Borders borders = tab.Borders;
+            MigraDocCore.DocumentObjectModel.Borders borders = tab.Borders;
             borders.Width = 0.5;
 
             int[] colLen = CalculateMaxColumnWidths(doc, colData, data);

@@ -51,7 +51,7 @@ namespace CapSense.RegisterMap
             }
         }
 
-        IEnumerator<T> IEnumerable<T>.GetEnumerator()
+        public new IEnumerator<T> GetEnumerator()
         {
             // The cast is needed because the array's generic enumerator is only reachable through
             // the interface.

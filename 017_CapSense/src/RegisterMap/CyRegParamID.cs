@@ -1,5 +1,4 @@
 using System;
-using CydsExtensions.CySchematic;
 
 namespace CapSense.RegisterMap
 {

@@ -64,7 +64,7 @@ namespace CapSense.RegisterMap
         /// Kept as a static field, not a const, because a MigraDoc Color cannot be a compile-time
         /// constant; it can be reassigned at run time.
         /// </summary>
-        public static MigraDoc.DocumentObjectModel.Color TABLE_COLUMN_HEADER_BACKGROUND = MigraDoc.DocumentObjectModel.Colors.LightGray;
+        public static MigraDocCore.DocumentObjectModel.Color TABLE_COLUMN_HEADER_BACKGROUND = MigraDocCore.DocumentObjectModel.Colors.LightGray;
         #endregion
     }
 }

@@ -1,7 +1,10 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.IO;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.IO;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +34,8 @@ namespace CapSense.RegisterMap
         {
             m_map = map;
             m_genTime = DateTime.Now;
+            if (ImageSource.ImageSourceImpl == null)
+                ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
             // GetTempFileName creates a file, and ChangeExtension then yields a different name.
             // This path is the one the DDL writer uses and Dispose deletes.
             m_mdddlPath = Path.ChangeExtension(Path.GetTempFileName(), "mdddl");
@@ -109,7 +114,7 @@ namespace CapSense.RegisterMap
 
             // On odd pages the logo sits at the right margin with the title on the left. The
             // even-page block mirrors this.
-            var img = sect.Headers.Primary.AddImage(m_cyLogoPath);
+            var img = sect.Headers.Primary.AddImage(ImageSource.FromFile(m_cyLogoPath));
             img.Height = "1.0cm";
             img.LockAspectRatio = true;
             img.RelativeVertical = RelativeVertical.Line;
@@ -119,7 +124,7 @@ namespace CapSense.RegisterMap
             img.WrapFormat.Style = WrapStyle.Through;
 
             var hfEven = sect.Headers.EvenPage;
-            img = hfEven.AddImage(m_cyLogoPath);
+            img = hfEven.AddImage(ImageSource.FromFile(m_cyLogoPath));
             img.Height = "1.0cm";
             img.LockAspectRatio = true;
             img.RelativeVertical = RelativeVertical.Line;
@@ -274,7 +279,7 @@ namespace CapSense.RegisterMap
             DefineEmptyHeaderFooter(document);
             GenerateExtraSpace(document.LastSection);
 
-            var imgCyLogo = titleSection.Headers.Primary.AddImage(m_cyLogoPath);
+            var imgCyLogo = titleSection.Headers.Primary.AddImage(ImageSource.FromFile(m_cyLogoPath));
             imgCyLogo.Height = "3.0cm";
             imgCyLogo.LockAspectRatio = true;
             imgCyLogo.RelativeHorizontal = RelativeHorizontal.Margin;

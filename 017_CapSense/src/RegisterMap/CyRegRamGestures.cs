@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.REGS.Common;
 
 namespace CapSense.RegisterMap
 {
@@ -15,7 +14,7 @@ namespace CapSense.RegisterMap
         /// <summary>
         /// Data for gestures
         /// </summary>
-        private readonly Global.Data.CyGestures m_gestures;
+        private readonly CyGestures m_gestures;
         /// <summary>
         /// True if widget is 2D, false if 1D
         /// </summary>
@@ -863,7 +862,7 @@ namespace CapSense.RegisterMap
                     m_gestures.OneFingerScroll.F1_ScrollInt_PosThreshold = STInScrActiveDistanceX.GetValue<int>(m_gestures.OneFingerScroll.F1_ScrollInt_PosThreshold);
                 }
                 // The byte is read back as the count-level enum rather than an int.
-                m_gestures.OneFingerScroll.F1_ScrollInt_CountLevel = STInScrCountLevel.GetValue<Global.Data.CyEInertialScrollCountLevelOptions>(m_gestures.OneFingerScroll.F1_ScrollInt_CountLevel);
+                m_gestures.OneFingerScroll.F1_ScrollInt_CountLevel = STInScrCountLevel.GetValue<CyEInertialScrollCountLevelOptions>(m_gestures.OneFingerScroll.F1_ScrollInt_CountLevel);
 
             if (m_is2d)
             {
@@ -876,7 +875,7 @@ namespace CapSense.RegisterMap
             }
                 // The two-finger count level is converted back to the same enum type as the
                 // single-finger one.
-                m_gestures.TwoFingerScroll.F2_ScrollInt_CountLevel = DTInScrCountLevel.GetValue<Global.Data.CyEInertialScrollCountLevelOptions>(m_gestures.TwoFingerScroll.F2_ScrollInt_CountLevel);
+                m_gestures.TwoFingerScroll.F2_ScrollInt_CountLevel = DTInScrCountLevel.GetValue<CyEInertialScrollCountLevelOptions>(m_gestures.TwoFingerScroll.F2_ScrollInt_CountLevel);
 
                 // Edge swipe, zoom debounce and rotate debounce are read back for both widget
                 // types.

@@ -174,7 +174,7 @@ namespace CapSense.RegisterMap
 
         private void GetIdacValues()
         {
-            Sensor.Idac.SetValues(IdacComp.GetValues(defValues: null));
+            Sensor.Idac.SetValues(IdacComp.GetValues<int>(null));
         }
 
         private void GetSignalValue()

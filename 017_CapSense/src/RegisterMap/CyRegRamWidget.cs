@@ -785,8 +785,8 @@ namespace CapSense.RegisterMap
 
         private void GetIdacValues(CyWidgetProperties props)
         {
-            props.IdacMod.SetValues(CyRegArrayExt.GetValues(IdacMod, null));
-            props.RowIdacMod.SetValues(CyRegArrayExt.GetValues(RowIdacMod, null));
+            props.IdacMod.SetValues(CyRegArrayExt.GetValues<int>(IdacMod, null));
+            props.RowIdacMod.SetValues(CyRegArrayExt.GetValues<int>(RowIdacMod, null));
 
             if (Widget.IsEncoderDial)
             {

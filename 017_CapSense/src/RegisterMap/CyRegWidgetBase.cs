@@ -126,11 +126,11 @@ namespace CapSense.RegisterMap
 			{
 			    switch(this.Widget.Mode)
 			    {
-				    case CyESensingMode.CSD_2D:
+				    case CyESensingMode.CSD:
 					    return "NUM_COLS";
 
-				    case CyESensingMode.CSX_2D:
-				    case CyESensingMode.ISX_2D:
+				    case CyESensingMode.CSX:
+				    case CyESensingMode.ISX:
 					    return "NUM_RX";
 
 				    default:
@@ -185,11 +185,11 @@ namespace CapSense.RegisterMap
 			{
 				switch(this.Widget.Mode)
 				{
-					case CyESensingMode.CSD_2D:
+					case CyESensingMode.CSD:
 						return "NUM_ROWS";
 
-					case CyESensingMode.CSX_2D:
-					case CyESensingMode.ISX_2D:
+					case CyESensingMode.CSX:
+					case CyESensingMode.ISX:
 						return "NUM_TX";
 
 					default:

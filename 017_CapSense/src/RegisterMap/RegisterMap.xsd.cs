@@ -20,6 +20,11 @@ namespace CapSense.RegisterMap {
         ///Read and write.
         ///</summary>
         RW = 2,
+        
+        /// <summary>
+        ///Not set: the parent's access applies.
+        ///</summary>
+        Undefined = 0,
     }
     
     /// <summary>

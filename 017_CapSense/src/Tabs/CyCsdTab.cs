@@ -14,9 +14,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Generic;
 using NorleNo.Extensions.Common;
-using Galdenia.Utility;
-using CapSense.Parameters;
-using CglAPIs;
 
 namespace CapSense.Tabs
 {

@@ -202,7 +202,7 @@ namespace CapSense.Tabs
             // Baseline IIR settings apply only to the Regular baseline type, and only when at
             // least one regular or proximity sensor exists.
             m_gbBaselineFilterSettings.Enabled =
-                m_settings.BaselineType == CyEBaselineType.Regular &&
+                m_settings.BaselineType == CyEBaselineType.Iir &&
                 (m_widgets.HasRegularSensors || m_widgets.HasProxSensors);
         }
 

@@ -2,10 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using NorleNo.Extensions.NorleNoProvider;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.Expressions;
 
 
 namespace CapSense.Tabs

@@ -4,7 +4,6 @@ using System.Text;
 
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.NorleNoProvider;
 
 namespace CapSense.Utils
 {

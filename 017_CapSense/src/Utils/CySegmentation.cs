@@ -1,6 +1,5 @@
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.NorleNoProvider;
 
 using CapSense.Utils;
 
