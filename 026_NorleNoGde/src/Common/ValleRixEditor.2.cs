@@ -561,7 +561,6 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        PointF m_moveTotalDelta = new PointF(0, 0);
         private void OnCanvasMouseDraggingMove(NorleNoCanvas canvas, MouseEventArgs e)
         {
             canvas.ScrollWhenMouseInCanvasMargin = true;

@@ -574,8 +574,8 @@ namespace NorleNo.Gde.Common
                 AttemptCommitTextEdit();
                 InteractionMode = CyInteractionMode.Ready;
             }
-            else if (DepAddMode == CyDepDragMode.DepDropAddCurrent ||
-                DepAddMode == CyDepDragMode.DepDropAddForDep)
+            else if (DepAddMode == CyAddElementsMode.DepDropAddCurrent ||
+                DepAddMode == CyAddElementsMode.DepDropAddForDep)
             {
                 InteractionMode = CyInteractionMode.Ready;
             }
