@@ -1,10 +1,6 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Support;
-using NorleNo.Common.Base.UndoRedo;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.GdiHelpers;
 using NorleNo.Common.UI;
-using NorleNo.Common.Utilities;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 

@@ -1,8 +1,5 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Support;
-using NorleNo.Common.Base.UndoRedo;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.GdiHelpers;
 using NorleNo.Common.UI;
 
 namespace NorleNo.Gde.Symbol
