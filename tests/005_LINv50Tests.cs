@@ -187,9 +187,11 @@ namespace NorleNo.Tests
         public void EditParamsShowsTheTabsAndWritesAnEditBack()
         {
             P005_Host host = new P005_Host();
+            host.WhileShown = form => ((CheckBox)form.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
             DialogResult result = ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null);
 
             Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(true, host.Values["BusInactivityEnabled"]);
             Assert.Equal(new[] { "General", "Bit rate switching", "Frames", "Signals", "Transport layer", "Configuration services", "Built-in mode" }, host.Pages);
         }
 
@@ -235,7 +237,13 @@ namespace NorleNo.Tests
 
             Assert.Equal(new[] { "LIN_IFC1", "LIN" }, Customizer().GetProvidedBundleIDs(host).ToArray());
             CyPropertyBundleData bundle = Customizer().GetPropertyBundle(host);
-            Assert.NotNull(bundle);
+            Assert.Contains("#include \"LIN_1.h\"", (string)bundle.Values["LIN_DWC_H"]);
+            Assert.Contains("LIN_DWC.h", (string)bundle.Values["LIN_DWC_C"]);
+            Assert.Equal((ushort)1, bundle.Values["ifcNumber"]);
+
+            host.Values["InterfaceNumber"] = (ushort)2;
+            Assert.Equal(new[] { "LIN" }, Customizer().GetProvidedBundleIDs(host).ToArray());
+            Assert.False(Customizer().GetPropertyBundle(host).Values.ContainsKey("LIN_DWC_C"));
         }
     }
 
@@ -256,9 +264,106 @@ namespace NorleNo.Tests
             Assert.Equal(4, lan.Signals.Count);
             Assert.Equal(3, lan.Frames.Count);
 
+            Assert.Equal(new[] { "LSM", "RSM" }, lan.Signals[0].SubscribedBy);
+            Assert.Equal(CyInitValueType.ARRAY, lan.Signals[3].InitValue.Type);
+            Assert.Equal(new[] { 0, 8 }, lan.Frames[1].SignalOffset);
+            CyLdfNodeInfo lsm = lan.NodesAttributes.Single();
+            Assert.Equal(0x4A4F, lsm.ProductId.SupplierId);
+            Assert.Equal(new[] { "CEM_Frm1", "LSM_Frm1" }, lsm.ConfigurableFrames.Select(f => f.FrameName));
+
             string notes;
             GarlaBexProperties props = GarlaBexTypesConverter.ConvertFromLDFinfo(new GarlaBexProperties(), "LSM", lan, out notes);
-            Assert.NotNull(props);
+            Assert.Equal(new[] { "CEM_Frm1", "LSM_Frm1" }, props.m_propertiesFrames.m_frames.Select(f => f.m_name));
+            Assert.Equal(CyFrameDirection.SUBSCRIBE, props.m_propertiesFrames.m_frames[0].m_direction);
+            Assert.Equal(CySignalAttribute.RESPONSE_ERROR, props.m_propertiesSignals.m_signals.Single(x => x.m_signalName == "LSMerror").m_attribute);
+            Assert.Equal((ushort)0x4A4F, props.m_propertiesConfigServices.m_supplierID);
+        }
+
+        [Fact]
+        public void AnNcfFileIsParsedAndItsNodeImported()
+        {
+            object parsed = new object();
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
+
+            Assert.Empty(errors.Select(e => e.m_message));
+            CyNcfNodeInfo node = ((CyNcfInfo)parsed).Nodes.Single();
+            Assert.Equal("LSM", node.Name);
+            Assert.Equal(new[] { 0xB0, 0xB2 }, node.Diagnostic.SupporSid);
+            Assert.Equal("LSMerror", node.StatusManagement.ResponseError);
+            Assert.Equal(new[] { CyFrameDirection.PUBLISH, CyFrameDirection.SUBSCRIBE }, node.Frames.Select(f => f.Kind).ToArray());
+
+            string notes;
+            GarlaBexProperties props = GarlaBexTypesConverter.ConvertFromNCFinfo(new GarlaBexProperties(), node, out notes);
+            Assert.Equal(3, props.m_propertiesSignals.m_signals.Length);
+            Assert.Equal(0x10, props.m_propertiesTransportLayer.m_initialNad);
+        }
+
+        [Fact]
+        public void AnExportedNcfReadsBack()
+        {
+            object parsed = new object();
+            new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
+            string notes;
+            GarlaBexProperties props = GarlaBexTypesConverter.ConvertFromNCFinfo(new GarlaBexProperties(), ((CyNcfInfo)parsed).Nodes[0], out notes);
+            List<string> exportNotes;
+            string text = GarlaBexFileParser.ConvertNCFInfoToString(GarlaBexTypesConverter.ConvertToNCFInfo(props, out exportNotes));
+
+            object again = new object();
+            Assert.Empty(new GarlaBexFileParser().CheckSyntaxAndParse(text, GarlaBexFileType.NCF, ref again));
+            CyNcfNodeInfo node = ((CyNcfInfo)again).Nodes.Single();
+            Assert.Equal(new[] { "LSM_Frm1", "CEM_Frm1" }, node.Frames.Select(f => f.Name).ToArray());
+            Assert.Equal(new[] { "LeftIntLightsSwitch", "LSMerror" }, node.Frames[0].Signals.Select(x => x.Name).ToArray());
+            Assert.Equal("LSMerror", node.StatusManagement.ResponseError);
+        }
+
+        private static List<GarlaBexFileError> ParseLdf(string text, out CyLdfLANInfo lan)
+        {
+            object parsed = new object();
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(text, GarlaBexFileType.LDF, ref parsed);
+            lan = (CyLdfLANInfo)parsed;
+            return errors;
+        }
+
+        private const string Header = "LIN_description_file; LIN_protocol_version = \"2.0\"; LIN_language_version = \"2.0\"; LIN_speed = 19200 kbps;\n" +
+            "Nodes { Master: M, 5 ms, 0 ms; Slaves: S; }\n";
+        private const string Body = "Signals { a: 8, 0, S, M; r: 1, 0, S, M; }\nFrames { F1: 0x10, S, 2 { a, 0; r, 8; } }\nSchedule_tables { T { F1 delay 10 ms; } }\n";
+
+        [Fact]
+        public void LinTwoZeroConfigurableFramesCarryTheirMessageIds()
+        {
+            CyLdfLANInfo lan;
+            Assert.Empty(ParseLdf(Header + Body + "Node_attributes { S { LIN_protocol = \"2.0\"; configured_NAD = 2; product_id = 1, 2; response_error = r;\n" +
+                "configurable_frames { F1 = 0x1234; } } }\n" +
+                "Event_triggered_frames { E: 0x3A, F1; }", out lan));
+
+            CyLdfNodeInfo node = lan.NodesAttributes.Single();
+            Assert.Equal(2, node.ConfiguredNAD);
+            Assert.Equal(0x1234, node.ConfigurableFrames.Single().MessageId);
+            Assert.Null(node.ProductId.Variant);
+            Assert.Equal(new[] { "F1" }, lan.EventTriggeredFrames.Single().Frames);
+            Assert.Equal(0x3A, lan.EventTriggeredFrames.Single().Frame_Id);
+        }
+
+        [Fact]
+        public void AResponseErrorSignalWiderThanOneBitIsRefused()
+        {
+            CyLdfLANInfo lan;
+            List<GarlaBexFileError> errors = ParseLdf(Header + Body + "Node_attributes { S { LIN_protocol = \"2.0\"; configured_NAD = 2; product_id = 1, 2; response_error = a;\n" +
+                "configurable_frames { F1 = 1; } } }", out lan);
+
+            Assert.Equal("Response error signal 'a' must have length = 1 bit.", errors.Single().m_message);
+        }
+
+        [Fact]
+        public void MissingSectionsAndSyntaxErrorsAreReportedWithTheirPlace()
+        {
+            CyLdfLANInfo lan;
+            List<GarlaBexFileError> errors = ParseLdf(Header + "Frames { F1: 0x10, S, 1 { a, 0; } }\nSchedule_tables { T { F1 delay 10 ms; } }\n", out lan);
+            Assert.Contains("signal_def struct is absent", errors.Select(e => e.m_message));
+
+            errors = ParseLdf(Header + "Signals { a: 8 0, S, M; }\n", out lan);
+            GarlaBexFileError error = errors.First(e => e.m_lineNumber > 0);
+            Assert.Equal(3, error.m_lineNumber);
         }
     }
 }

@@ -43,15 +43,15 @@ namespace LIN_v5_0
             return adaptor.ErrorNode(input, retval.Start, input.LT(-1), re);
         }
 
-        /// <summary>One token of the given types, as a single node.</summary>
-        private object OneOf(params int[] types)
+        /// <summary>One token of the given types.</summary>
+        private IToken OneOf(params int[] types)
         {
             if (Array.IndexOf(types, input.LA(1)) < 0)
                 throw new MismatchedSetException(null, input);
             IToken token = input.LT(1);
             input.Consume();
             state.errorRecovery = false;
-            return adaptor.Create(token);
+            return token;
         }
 
         /// <summary>The grammar has no cyclic decisions, so there is no DFA table to build.</summary>
@@ -242,7 +242,7 @@ namespace LIN_v5_0
             try
             {
                 object root = adaptor.Nil();
-                adaptor.AddChild(root, OneOf(INT, HEX));
+                adaptor.AddChild(root, adaptor.Create(OneOf(INT, HEX)));
                 retval.Tree = Done(retval, root);
             }
             catch (RecognitionException re) { retval.Tree = Failed(retval, re); }
@@ -263,42 +263,48 @@ namespace LIN_v5_0
             return retval;
         }
 
-        /// <summary>STRING</summary>
+        /// <summary>STRING; Value is its text, quotes included.</summary>
         public char_string_return char_string()
         {
             char_string_return retval = new char_string_return { Start = input.LT(1) };
             try
             {
                 object root = adaptor.Nil();
-                adaptor.AddChild(root, adaptor.Create(MatchToken(STRING, FOLLOW_STRING_in_char_string2382)));
+                IToken token = MatchToken(STRING, FOLLOW_STRING_in_char_string2382);
+                adaptor.AddChild(root, adaptor.Create(token));
+                retval.Value = token.Text;
                 retval.Tree = Done(retval, root);
             }
             catch (RecognitionException re) { retval.Tree = Failed(retval, re); }
             return retval;
         }
 
-        /// <summary>ID</summary>
+        /// <summary>ID; Value is its text.</summary>
         public identifier_return identifier()
         {
             identifier_return retval = new identifier_return { Start = input.LT(1) };
             try
             {
                 object root = adaptor.Nil();
-                adaptor.AddChild(root, adaptor.Create(MatchToken(ID, FOLLOW_ID_in_identifier2397)));
+                IToken token = MatchToken(ID, FOLLOW_ID_in_identifier2397);
+                adaptor.AddChild(root, adaptor.Create(token));
+                retval.Value = token.Text;
                 retval.Tree = Done(retval, root);
             }
             catch (RecognitionException re) { retval.Tree = Failed(retval, re); }
             return retval;
         }
 
-        /// <summary>INT | FLOAT | STRING</summary>
+        /// <summary>INT | FLOAT | STRING; Value is its text.</summary>
         public real_or_int_or_string_return real_or_int_or_string()
         {
             real_or_int_or_string_return retval = new real_or_int_or_string_return { Start = input.LT(1) };
             try
             {
                 object root = adaptor.Nil();
-                adaptor.AddChild(root, OneOf(INT, FLOAT, STRING));
+                IToken token = OneOf(INT, FLOAT, STRING);
+                adaptor.AddChild(root, adaptor.Create(token));
+                retval.Value = token.Text;
                 retval.Tree = Done(retval, root);
             }
             catch (RecognitionException re) { retval.Tree = Failed(retval, re); }

@@ -8,16 +8,16 @@ namespace LIN_v5_0
     /// </summary>
     public class CyNcfStatusManagementInfo
     {
-        /// <summary>
-        /// This keyword differs from the response_error keyword on ResponseError, so both spellings
-        /// can be matched.
-        /// </summary>
-        public const string ERROR_RESPONSE_20 = "error_response";
-        
 		[Description("response_error")]
         public string ResponseError;
 
         [Description("fault_state_signals")]
         public Collection<string> FaultStateSignals;
+
+        /// <summary>
+        /// This keyword differs from the response_error keyword on ResponseError, so both spellings
+        /// can be matched.
+        /// </summary>
+        public const string ERROR_RESPONSE_20 = "error_response";
     }
 }
