@@ -532,6 +532,7 @@ namespace NorleNo.Common.Base
 		LEADING_DOUBLE_SLASH,
 		C_STYLE,
 		UNKNOWN,
+		VERILOG,
 	}
 
 	[Flags]
@@ -678,6 +679,7 @@ namespace NorleNo.Common.Base
 		BGElab,
 		DependencyCrawl,
 		DeviceSelectorOpen,
+		CLONING_COMPONENT,
 		/// <summary>
 		/// ZZZ must stay last. Its value marks the count of actions before it.
 		/// </summary>
@@ -775,13 +777,15 @@ namespace NorleNo.Common.Base
 		BtldrDataUpdated,		// notification sent to creator gpe when new bootloaders are available from other components
 		ProjectBuildComplete,	// notification sent to creator gde when component parameters have been built, and are available to GDE
 		ToolChainContextUpdated,// notification for the tool chaning change of the project
-		CompCatalgContextChanged// notification for component catalog when device is changed
+		CompCatalgContextChanged,// notification for component catalog when device is changed
+		SYMBOL_RENAMED,         // a component's symbol was renamed
 	}
 
 	public enum CySerializationMode
 	{
 		STANDARD,
 		USER,
+		Parameter,
 		ZZZ,
 	}
 

@@ -10,7 +10,17 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcDeviceParams DeviceParams { get; }
         bool IsPSoC3 { get; }
         bool IsPSoC5 { get; }
+        bool IsPSoC4();
         CyDcResource GetResource(CyDevCatRsc rsc);
+        string PartNumber { get; }
+        ICyDcHardwareDie HardwareDie { get; }
+        ICyDcMarketingSeries MarketingSeries { get; }
+        CyPinPackage PinPackage { get; }
+        ICyDcIpBlocks IpBlocks { get; }
+        /// <summary>The JTAG id of the device's silicon.</summary>
+        uint GetSiliconID();
+        /// <summary>The silicon revision the device maps to (-1 when unknown).</summary>
+        int GetSiliconRevMapping();
     }
 
     /// <summary>The device's architecture parameters.</summary>
@@ -21,6 +31,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         uint FlashRowSizeBytes { get; }
         /// <summary>Each protection level's bit pattern for one flash row, e.g. "00".</summary>
         IDictionary<CyFlashProtectionLevel, string> FlashProtection { get; }
+        CyGlobalSignals GlobalSignals { get; }
+        /// <summary>The HSIOM select value that connects the pad to the fixed function, or the error why none does.</summary>
+        NorleNo.Common.Base.CyRsltOrErr<CyHsiomPortSelectValues> TryGetFfbHsiomInfo(CyPad pad, CyFixedFunction ff);
+        /// <summary>Each HSIOM select value of the pad with the signal it connects the pad to.</summary>
+        IEnumerable<NorleNo.Common.Base.CyPair<CyHsiomPortSelectValues, string>> GetHsiomForPad(int padNum);
     }
 
     /// <summary>A catalog resource value.</summary>
@@ -31,7 +46,22 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             DoubleValue = value;
         }
 
+        public CyDcResource(string value)
+        {
+            StringValue = value;
+        }
+
+        /// <summary>A list resource: the positions the device removes from its block's list.</summary>
+        public CyDcResource(IEnumerable<int> removedListValue)
+        {
+            RemovedListValue = new List<int>(removedListValue);
+        }
+
         public double DoubleValue { get; private set; }
+        public int IntValue { get { return (int)DoubleValue; } }
+        public bool BoolValue { get { return DoubleValue != 0; } }
+        public string StringValue { get; private set; }
+        public IList<int> RemovedListValue { get; private set; }
     }
 
     /// <summary>Catalog resource names.</summary>
@@ -39,6 +69,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         /// <summary>Flash size in kilobytes.</summary>
         Flash,
+        RSC_PACKAGE_NAME_STR,
+        CyDcAuxRscSarAdcMaxSampleRate_KSPS,
+        CyDcCommonResourceCapsenseCompMin,
+        CyDcCommonResourceCapsenseCsd,
+        CyDcCommonResourceCapsenseGesture,
+        CyDcCommonResourceCapsenseCsa,
+        CyDcCommonResourceCapsenseVidac,
     }
 
     public enum CyFlashProtectionLevel
@@ -55,6 +92,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         /// <summary>True for the PSoC 3 and PSoC 5 architectures.</summary>
+        /// <summary>Whether components generate driver-style APIs for the device's architecture.</summary>
+        public static bool UsesDriverStyleApis(ICyDcDevice dev)
+        {
+            return dev.HardwareDie.HardwareArchitecture.UsesDriverStyleApis;
+        }
+
         public static bool IsP35(ICyDcDevice dev)
         {
             return dev.IsPSoC3 || dev.IsPSoC5;

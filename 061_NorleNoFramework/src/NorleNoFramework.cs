@@ -75,13 +75,42 @@ namespace NorleNo.Framework
         /// <summary>A click on the command runs the handler through the target, while it takes the ID.</summary>
         public void RegisterCommandHandler(CyCommandID id, ICyCommandTarget target, EventHandler<CyCommandClickedEventArgs> handler)
         {
-            GetCommand(id).Click += (sender, e) =>
+            BarCommand command = GetCommand(id);
+            EventHandler click = (sender, e) =>
             {
                 if (target.IsValid(id))
                 {
                     target.Execute(handler, sender, new CyCommandClickedEventArgs(id));
                 }
             };
+            command.Click += click;
+            List<KeyValuePair<BarCommand, EventHandler>> registered;
+            if (!m_handlers.TryGetValue(target, out registered))
+            {
+                registered = new List<KeyValuePair<BarCommand, EventHandler>>();
+                m_handlers[target] = registered;
+            }
+            registered.Add(new KeyValuePair<BarCommand, EventHandler>(command, click));
         }
+
+        private readonly Dictionary<ICyCommandTarget, List<KeyValuePair<BarCommand, EventHandler>>> m_handlers =
+            new Dictionary<ICyCommandTarget, List<KeyValuePair<BarCommand, EventHandler>>>();
+
+        /// <summary>Clicks no longer reach the target through any command.</summary>
+        public void UnregisterAllCommandHandlers(ICyCommandTarget target)
+        {
+            List<KeyValuePair<BarCommand, EventHandler>> registered;
+            if (m_handlers.TryGetValue(target, out registered))
+            {
+                foreach (KeyValuePair<BarCommand, EventHandler> pair in registered)
+                {
+                    pair.Key.Click -= pair.Value;
+                }
+                m_handlers.Remove(target);
+            }
+        }
+
+        /// <summary>Takes the user to the places that messages and links name.</summary>
+        public CyDocLocMgr DocLocMgr { get; } = new CyDocLocMgr();
     }
 }

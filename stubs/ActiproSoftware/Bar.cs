@@ -53,6 +53,14 @@ namespace ActiproSoftware.UIStudio.Bar
         }
 
         public abstract BarCommandLink CreateCommandLink();
+
+        /// <summary>A link that starts a new group of links.</summary>
+        public BarCommandLink CreateCommandLink(bool beginGroup)
+        {
+            BarCommandLink link = CreateCommandLink();
+            link.BeginGroup = beginGroup;
+            return link;
+        }
     }
 
     public class BarButtonCommand : BarCommand
@@ -83,6 +91,7 @@ namespace ActiproSoftware.UIStudio.Bar
         }
 
         public BarCommand Command { get; private set; }
+        public bool BeginGroup { get; set; }
         public DefaultableBoolean Enabled { get; set; }
         public BarMergeAction MergeAction { get; set; }
     }

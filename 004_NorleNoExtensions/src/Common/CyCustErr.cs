@@ -25,6 +25,8 @@ namespace NorleNo.Extensions.Common
         /// </summary>
         public const int ID_OK = 0 ;
         public const int ID_FAIL = -1 ;
+        /// <summary>The error id of a failure to set something up (a name already in use, ...).</summary>
+        public const int INITIALIZATION_ERR = -2 ;
 
         /// <summary>
         /// Shared success instance returned by Ok and by every successful read and write. It

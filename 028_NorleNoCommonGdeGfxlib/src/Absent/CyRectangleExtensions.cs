@@ -14,6 +14,12 @@ namespace NorleNo.Common.GdeGfxlib
                 Math.Round(rect.Width, decimals), Math.Round(rect.Height, decimals));
         }
 
+        /// <summary>The rectangle's middle point.</summary>
+        public static PointF Center(this RectangleF rect)
+        {
+            return new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
         public static bool Contains(this Rectangle outer, RectangleF inner)
         {
             return ((RectangleF)outer).Contains(inner);

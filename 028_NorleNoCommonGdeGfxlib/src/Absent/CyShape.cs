@@ -40,7 +40,7 @@ namespace NorleNo.Common.GdeGfxlib
         private bool m_backgroundInteractive;
         private string m_toolTipText;
 
-        [CyNonSerializable] private object m_tag;
+        [CyNonSerializable] protected object m_tag;
         [CyNonSerializable] private bool m_selected;
         [CyNonSerializable] private bool m_active;
         [CyNonSerializable] private bool m_editing;
@@ -134,7 +134,7 @@ namespace NorleNo.Common.GdeGfxlib
 
         public int Zorder { get { return m_zorder; } }
 
-        internal void pvt_SetZorder(int zorder)
+        public void pvt_SetZorder(int zorder)
         {
             m_zorder = zorder;
         }
@@ -466,6 +466,10 @@ namespace NorleNo.Common.GdeGfxlib
         /// </summary>
         public void pvt_SetBoundsAndRefresh()
         {
+            if (SuspendSetBoundsAndRefresh)
+            {
+                return;
+            }
             RectangleF oldDisplay = m_maxDisplayBounds;
             RectangleF oldHit = m_maxHitTestBounds;
             m_editBounds = pvt_CalcEditBounds();
@@ -483,6 +487,93 @@ namespace NorleNo.Common.GdeGfxlib
             }
             Invalidate(oldDisplay);
             Invalidate(m_maxDisplayBounds);
+        }
+
+        /// <summary>While set, pvt_SetBoundsAndRefresh does nothing (a shape changing several
+        /// things at once sets it, then recalculates once).</summary>
+        protected bool SuspendSetBoundsAndRefresh { get; set; }
+
+        /// <summary>How far beyond its edit bounds a selected shape is drawn as selected.</summary>
+        protected const float SelectionMarginSize = SelectionShadowWidth / 2;
+
+        /// <summary>Repaints a client-area rectangle of the canvas.</summary>
+        public void pvt_Refresh(Rectangle clientRect)
+        {
+            CyCanvas canvas = Canvas;
+            if (canvas != null)
+            {
+                canvas.Invalidate(clientRect);
+            }
+        }
+
+        /// <summary>Repaints a world-coordinate area.</summary>
+        public void pvt_Refresh(RectangleF worldBounds)
+        {
+            Invalidate(worldBounds);
+        }
+
+        /// <summary>The area the shape is drawn in, which a refresh repaints.</summary>
+        protected RectangleF GetBoundsToRefresh()
+        {
+            return m_maxDisplayBounds;
+        }
+
+        /// <summary>Whether a refresh would be seen: the shape is on a canvas that is drawing.</summary>
+        protected bool GetReadyToRefresh()
+        {
+            CyCanvas canvas;
+            return GetReadyToRefresh(out canvas);
+        }
+
+        /// <summary>Of the shape's styles, the one with the widest outline (null when none has one).</summary>
+        protected CyStyle GetWidestStyle()
+        {
+            CyStyle widest = null;
+            foreach (CyStyle style in new[] { m_styleNormal, m_styleSelected, m_styleActive, m_styleEditing, m_styleDisabled })
+            {
+                if (style != null && (widest == null || style.OutlineWidth > widest.OutlineWidth))
+                {
+                    widest = style;
+                }
+            }
+            return widest;
+        }
+
+        /// <summary>Runs action on this shape and, for a composite, on each sub-shape in turn.</summary>
+        public void Apply(Action<CyShape> action)
+        {
+            action(this);
+            CyCompositeShape composite = this as CyCompositeShape;
+            if (composite != null)
+            {
+                foreach (CyShape shape in composite.Shapes)
+                {
+                    shape.Apply(action);
+                }
+            }
+        }
+
+        /// <summary>A deep copy made as the archiver clones (the shape's [CyClonerV2] method).</summary>
+        public object Clone()
+        {
+            return CyArchiver.DeepClone(this);
+        }
+
+        /// <summary>The vector from b to a.</summary>
+        public static PointF PointSubtract(PointF a, PointF b)
+        {
+            return new PointF(a.X - b.X, a.Y - b.Y);
+        }
+
+        /// <summary>Scales the shape about its top-left corner to the given edit-bounds size.</summary>
+        public void ScaleTo(SizeF size)
+        {
+            RectangleF bounds = EditBounds;
+            if (bounds.Width == 0 || bounds.Height == 0)
+            {
+                return;
+            }
+            pvt_SingleScaleAt(size.Width / bounds.Width, size.Height / bounds.Height, bounds.Location);
         }
 
         /// <summary>Repaints the shape where it is and where the matrix would take it.</summary>
@@ -618,6 +709,11 @@ namespace NorleNo.Common.GdeGfxlib
         public static Matrix GetMatrixMoveBy(PointF delta)
         {
             return GetMatrixMoveBy(delta.X, delta.Y);
+        }
+
+        public static Matrix GetMatrixFlipHorizontalAt(float x, float y)
+        {
+            return GetMatrixFlipHorizontalAt(new PointF(x, y));
         }
 
         public static Matrix GetMatrixFlipHorizontalAt(PointF pt)

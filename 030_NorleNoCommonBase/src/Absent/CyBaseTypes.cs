@@ -115,6 +115,29 @@ namespace NorleNo.Common.Base
             }
         }
 
+        /// <summary>Sends one ticket: the action, the project it concerns and the component
+        /// (null for all of them); the new name rides along for a rename.</summary>
+        public void RaiseEvent(CyRfrMgrAction action, IBrileVikMarker project, string componentName, string newName, bool updateAll)
+        {
+            Send(new List<ICyRfrTkt> { new CyRfrTkt(action, project, updateAll ? null : componentName, newName) });
+        }
+
+        private class CyRfrTkt : ICyRfrTkt
+        {
+            public CyRfrTkt(CyRfrMgrAction action, IBrileVikMarker project, string componentName, string newName)
+            {
+                RfrAction = action;
+                Project = project;
+                ComponentName = componentName;
+                NewName = newName;
+            }
+
+            public CyRfrMgrAction RfrAction { get; private set; }
+            public IBrileVikMarker Project { get; private set; }
+            public string ComponentName { get; private set; }
+            public string NewName { get; private set; }
+        }
+
         public void Send(List<ICyRfrTkt> tickets)
         {
             List<ICyRfrReceivingClient> clients;

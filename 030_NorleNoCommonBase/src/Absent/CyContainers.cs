@@ -14,11 +14,33 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's growable array.</summary>
     [CySerializable(Version = 1)]
-    public class CyVector<T> : List<T>, ICyEnumerable<T>
+    public class CyVector<T> : List<T>, ICyEnumerable<T>, IEquatable<CyVector<T>>
     {
         public CyVector() { }
         public CyVector(int capacity) : base(capacity) { }
         public CyVector(IEnumerable<T> items) : base(items) { }
+
+        /// <summary>A copy of src whose items are copies too where they can copy themselves.</summary>
+        public static CyVector<T> Clone(CyVector<T> src)
+        {
+            if (src == null)
+            {
+                return null;
+            }
+            CyVector<T> copy = new CyVector<T>(src.Count);
+            foreach (T item in src)
+            {
+                ICloneable cloneable = item as ICloneable;
+                copy.Add(cloneable != null ? (T)cloneable.Clone() : item);
+            }
+            return copy;
+        }
+
+        /// <summary>Equal when both hold equal items in the same order.</summary>
+        public bool Equals(CyVector<T> other)
+        {
+            return other != null && System.Linq.Enumerable.SequenceEqual(this, other);
+        }
     }
 
     /// <summary>The project's hash dictionary.</summary>
@@ -27,6 +49,7 @@ namespace NorleNo.Common.Base
     {
         public CyDictionary() { }
         public CyDictionary(IEqualityComparer<TKey> comparer) : base(comparer) { }
+        public CyDictionary(int capacity) : base(capacity) { }
         public CyDictionary(IDictionary<TKey, TVal> items) : base(items) { }
 
         public void AddOrReplace(TKey key, TVal value)
@@ -159,6 +182,8 @@ namespace NorleNo.Common.Base
     {
         T UndoInsert(T obj);
         T UndoRemove(T obj);
+        /// <summary>Makes obj the live copy and hands back the one it replaces.</summary>
+        T UndoModify(T obj);
     }
 
     /// <summary>Data an undo step keeps; it copies itself, since the live data changes in place.</summary>
@@ -239,21 +264,178 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>A named property value set exported from and imported into an editor.</summary>
-    public class CyPropBag : Dictionary<string, object>
+    public class CyPropBag : IEnumerable<CyPropDescriptor>
     {
+        private readonly List<CyPropDescriptor> m_props = new List<CyPropDescriptor>();
+
+        /// <summary>The name the bag is shown under.</summary>
+        public string LocalizedName { get; set; }
+
+        public int Count { get { return m_props.Count; } }
+
+        public void AddProp(CyPropDescriptor prop)
+        {
+            m_props.Add(prop);
+        }
+
+        /// <summary>The property of that (case-insensitive) name, or null.</summary>
+        public CyPropDescriptor Find(string name)
+        {
+            return m_props.Find(p => string.Equals(p.InsensitiveName, name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public void SetPropertyValue(string name, object value)
+        {
+            CyPropDescriptor prop = Find(name);
+            if (prop != null)
+            {
+                prop.SetValue(null, value);
+            }
+        }
+
+        public string GetPropertyAsString(string name)
+        {
+            CyPropDescriptor prop = Find(name);
+            object value = prop == null ? null : prop.GetValue(null);
+            return value == null ? null : value.ToString();
+        }
+
+        public System.ComponentModel.PropertyDescriptorCollection GetProperties()
+        {
+            return new System.ComponentModel.PropertyDescriptorCollection(m_props.ToArray());
+        }
+
+        public IEnumerator<CyPropDescriptor> GetEnumerator()
+        {
+            return m_props.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 
     /// <summary>Describes one editable property.</summary>
-    public class CyPropDescriptor
+    public class CyPropDescriptor : System.ComponentModel.PropertyDescriptor, ICyPropDescriptorValidate
     {
-        public CyPropDescriptor(string name, Type type)
+        protected object m_value;
+        private readonly Type m_type;
+        private readonly string m_description;
+        private readonly string m_category;
+        private readonly System.Drawing.Design.UITypeEditor m_editor;
+        private readonly System.ComponentModel.TypeConverter m_converter;
+        private readonly CyPropValidator m_validator;
+        private readonly CySerializationMode m_serialMode;
+        private bool m_readOnly;
+
+        public CyPropDescriptor(string name, Type type) : base(name, null)
         {
-            Name = name;
-            PropertyType = type;
+            m_type = type;
+            InsensitiveName = name;
         }
 
-        public string Name { get; private set; }
-        public Type PropertyType { get; private set; }
+        public CyPropDescriptor(string name, object value, string descr, string category, string insenName)
+            : this(value.GetType(), name, value, descr, category, null, null, null, false, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        public CyPropDescriptor(string name, object value, string descr, string category, string insenName, bool readOnly)
+            : this(value.GetType(), name, value, descr, category, null, null, null, readOnly, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        public CyPropDescriptor(Type type, string name, object value, string descr, string category, string insenName)
+            : this(type, name, value, descr, category, null, null, null, false, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        public CyPropDescriptor(string name, object value, string descr, string category,
+            System.Drawing.Design.UITypeEditor editor, System.ComponentModel.TypeConverter converter, string insenName)
+            : this(value.GetType(), name, value, descr, category, editor, converter, null, false, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        public CyPropDescriptor(string name, object value, string descr, string category, CyPropValidator validator, string insenName, bool readOnly)
+            : this(value.GetType(), name, value, descr, category, null, null, validator, readOnly, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        public CyPropDescriptor(Type type, string name, object value, string descr, string category,
+            System.Drawing.Design.UITypeEditor editor, System.ComponentModel.TypeConverter converter, string insenName)
+            : this(type, name, value, descr, category, editor, converter, null, false, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        /// <summary>
+        /// The full form: the value's type, the name shown, its value, description and category,
+        /// the editor and converter the property grid uses (null for the type's own), the check a
+        /// new value must pass, whether it is read-only, extra attributes, how it is saved and the
+        /// case-insensitive name it is looked up by.
+        /// </summary>
+        public CyPropDescriptor(Type type, string name, object value, string descr, string category,
+            System.Drawing.Design.UITypeEditor editor, System.ComponentModel.TypeConverter converter,
+            CyPropValidator validator, bool readOnly, Attribute[] attributes, CySerializationMode mode, string insenName)
+            : base(name, attributes)
+        {
+            m_type = type;
+            m_value = value;
+            m_description = descr;
+            m_category = category;
+            m_editor = editor;
+            m_converter = converter;
+            m_validator = validator;
+            m_readOnly = readOnly;
+            m_serialMode = mode;
+            InsensitiveName = insenName ?? name;
+        }
+
+        /// <summary>The name the property is looked up by, whatever its display name.</summary>
+        public string InsensitiveName { get; private set; }
+
+        /// <summary>Compares an edited value with the old one; null for Equals.</summary>
+        public System.Collections.IEqualityComparer EqualityComparer { get; set; }
+
+        public CySerializationMode SerializationMode { get { return m_serialMode; } }
+
+        public void SetReadOnly(bool readOnly)
+        {
+            m_readOnly = readOnly;
+        }
+
+        public override string Description { get { return m_description ?? base.Description; } }
+        public override string Category { get { return m_category ?? base.Category; } }
+        public override System.ComponentModel.TypeConverter Converter { get { return m_converter ?? base.Converter; } }
+
+        public override object GetEditor(Type editorBaseType)
+        {
+            if (m_editor != null && editorBaseType.IsInstanceOfType(m_editor))
+            {
+                return m_editor;
+            }
+            return base.GetEditor(editorBaseType);
+        }
+
+        public override Type PropertyType { get { return m_type; } }
+        public override Type ComponentType { get { return typeof(object); } }
+        public override bool IsReadOnly { get { return m_readOnly; } }
+        public override bool CanResetValue(object component) { return false; }
+        public override void ResetValue(object component) { }
+        public override bool ShouldSerializeValue(object component) { return false; }
+        public override object GetValue(object component) { return m_value; }
+        public override void SetValue(object component, object value)
+        {
+            m_value = value;
+            OnValueChanged(component, EventArgs.Empty);
+        }
+
+        /// <summary>Passes when there is no validator, else as the validator says.</summary>
+        public bool ValidateValue(System.ComponentModel.PropertyDescriptor pd, object value, out string msg)
+        {
+            msg = string.Empty;
+            return m_validator == null || m_validator(pd, value, out msg);
+        }
     }
 
     /// <summary>

@@ -58,6 +58,18 @@ namespace NorleNo.Common.Base
             return new CyDocLoc(loc.File, Math.Max(0, loc.Line + 1), Math.Max(0, loc.Column + 1));
         }
 
+        /// <summary>The location a URI string names.</summary>
+        public static CyDocLoc FromUri(string uri)
+        {
+            return FromUri(new Uri(uri, UriKind.RelativeOrAbsolute));
+        }
+
+        /// <summary>The location as a person reads it.</summary>
+        public string HumanReadable
+        {
+            get { return ToString(); }
+        }
+
         public static CyDocLoc FromUri(Uri uri)
         {
             return new CyDocLoc(uri.IsFile ? uri.LocalPath : uri.ToString(), 0, 0);
@@ -736,6 +748,12 @@ namespace NorleNo.Common.Base
             {
                 disp.Write(msg, level);
             }
+        }
+
+        /// <summary>Hands the formatted text to every display.</summary>
+        public void Write(string format, params object[] args)
+        {
+            Write(string.Format(format, args), CyStsMsgLevel.LEVEL_0);
         }
 
         public void Write(string msg)

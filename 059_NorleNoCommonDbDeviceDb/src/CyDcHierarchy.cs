@@ -1,0 +1,222 @@
+// Written from its callers (008's device link and device query): the device catalog's families,
+// series, architectures, dies, devices' pin packages and IP blocks, handed in by the catalog (the
+// catalog assembly is absent). Only the members the callers use.
+using System;
+using System.Collections.Generic;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.Db.DeviceDb.Catalog
+{
+    /// <summary>A named level of the catalog (family, series, architecture, die).</summary>
+    public interface ICyDcContainer
+    {
+        string Name { get; }
+    }
+
+    public interface ICyDcMarketingFamily : ICyDcContainer
+    {
+        /// <summary>The family's name as older components know it (PSoC3, PSoC4, ...).</summary>
+        string LegacyName { get; }
+        IEnumerable<ICyDcMarketingSeries> MarketingSeries { get; }
+    }
+
+    public interface ICyDcMarketingSeries : ICyDcContainer
+    {
+        ICyDcMarketingFamily MarketingFamily { get; }
+        /// <summary>The device that stands for the series when no device is chosen.</summary>
+        ICyDcDevice DefaultDevice { get; }
+    }
+
+    public interface ICyDcHardwareArchitecture : ICyDcContainer
+    {
+        /// <summary>Whether components generate driver-style APIs for this architecture.</summary>
+        bool UsesDriverStyleApis { get; }
+    }
+
+    public interface ICyDcHardwareDie : ICyDcContainer
+    {
+        ICyDcHardwareArchitecture HardwareArchitecture { get; }
+        /// <summary>The die's member name in its architecture.</summary>
+        string ArchMemberName { get; }
+    }
+
+    /// <summary>An IP block of a device: its version and how many the device and the hardware have.</summary>
+    public interface ICyHardwareIPBlock
+    {
+        int Version { get; }
+        int DeviceCount { get; }
+        int HwCount { get; }
+        /// <summary>A parameter of the block as the device sets it (empty when unset).</summary>
+        string GetParameterValue(string parameter);
+        /// <summary>A parameter of the block as the die sets it (empty when unset).</summary>
+        string GetParameterValueDie(string parameter);
+    }
+
+    /// <summary>The IP blocks of a device, by feature name.</summary>
+    public interface ICyDcIpBlocks
+    {
+        ICyHardwareIPBlock GetIPBlockInfo(string feature);
+    }
+
+    /// <summary>The select values of a port's HSIOM (what a pad connects to).</summary>
+    public enum CyHsiomPortSelectValues
+    {
+        Gpio = 0,
+        GpioDsi = 1,
+        DsiDsi = 2,
+        DsiGpio = 3,
+        Csd = 4,
+        Amuxa = 5,
+        Amuxb = 6,
+        Anapod = 7,
+        Ctsdrv = 8,
+    }
+
+    [Flags]
+    public enum CyGlobalSignals
+    {
+        CY_GLOBAL_SIG_NONE = 0,
+        CY_GLOBAL_SIG_GPIO_INTR = 1,
+    }
+
+    [Flags]
+    public enum CyIOCapability
+    {
+        CY_IO_CAP_NONE = 0,
+        CY_IO_CAP_SARMUX = 1,
+    }
+
+    /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
+    public class CyFixedFunction
+    {
+        public CyFixedFunction(string ffbType, int blockIndex, string signalName)
+        {
+            FfbType = ffbType;
+            BlockIndex = blockIndex;
+            SignalName = signalName;
+        }
+
+        public string FfbType { get; private set; }
+        public int BlockIndex { get; private set; }
+        public string SignalName { get; private set; }
+
+        public override string ToString()
+        {
+            return string.Format("{0}[{1}].{2}", FfbType, BlockIndex, SignalName);
+        }
+    }
+
+    /// <summary>A pad of a pin: its number (port * 8 + pin), I/O capabilities and fixed functions.</summary>
+    public class CyPad
+    {
+        private readonly List<CyFixedFunction> m_fixedFunctions;
+
+        public CyPad(int number, bool isIoPinPad, CyIOCapability capabilities, IEnumerable<CyFixedFunction> fixedFunctions)
+        {
+            Number = number;
+            IsIoPinPad = isIoPinPad;
+            Capabilities = capabilities;
+            m_fixedFunctions = new List<CyFixedFunction>(fixedFunctions);
+        }
+
+        public int Number { get; private set; }
+        public bool IsIoPinPad { get; private set; }
+        public CyIOCapability Capabilities { get; private set; }
+
+        public IEnumerable<CyFixedFunction> FixedFunctions
+        {
+            get { return m_fixedFunctions; }
+        }
+
+        public bool HasIoCapability(CyIOCapability capability)
+        {
+            return (Capabilities & capability) == capability;
+        }
+
+        /// <summary>Whether the pad carries the signal of a block of the type, of any index.</summary>
+        public bool HasRequiredFunctions(string ffbType, string signalName)
+        {
+            return HasRequiredFunctions(ffbType, signalName, -1);
+        }
+
+        /// <summary>Whether the pad carries the signal of a block of the type (of any index when blockIndex is -1).</summary>
+        public bool HasRequiredFunctions(string ffbType, string signalName, int blockIndex)
+        {
+            return m_fixedFunctions.Exists(ff =>
+                string.Equals(ff.FfbType, ffbType, StringComparison.OrdinalIgnoreCase) &&
+                string.Equals(ff.SignalName, signalName, StringComparison.OrdinalIgnoreCase) &&
+                (blockIndex < 0 || ff.BlockIndex == blockIndex));
+        }
+    }
+
+    /// <summary>A pin of a package and the pads bonded to it.</summary>
+    public class CyPin
+    {
+        public CyPin(string name, IEnumerable<CyPad> pads)
+        {
+            Name = name;
+            Pads = new List<CyPad>(pads);
+        }
+
+        public string Name { get; private set; }
+        public List<CyPad> Pads { get; private set; }
+    }
+
+    /// <summary>A device's package: its pins, and the pads bonded out.</summary>
+    public class CyPinPackage
+    {
+        public CyPinPackage(IEnumerable<CyPin> pins)
+        {
+            Pins = new List<CyPin>(pins);
+        }
+
+        public List<CyPin> Pins { get; private set; }
+
+        public IEnumerable<CyPad> BondedPads
+        {
+            get
+            {
+                foreach (CyPin pin in Pins)
+                {
+                    foreach (CyPad pad in pin.Pads)
+                    {
+                        yield return pad;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The bonded pad of the port's pin; null when the package has none.</summary>
+        public CyPad GetPad(int port, int pin)
+        {
+            int number = port * 8 + pin;
+            foreach (CyPad pad in BondedPads)
+            {
+                if (pad.Number == number)
+                {
+                    return pad;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The device catalog the plug-in loaded.</summary>
+    public interface ICyDcDeviceCatalog
+    {
+    }
+
+    /// <summary>The device catalog plug-in: one per application, holding the catalog it is given.</summary>
+    public class CyDcPlugin
+    {
+        private const string DataRepositoryKey = "NorleNo.Common.Db.DeviceDb.Catalog.CyDcPlugin";
+
+        public static CyDcPlugin GetAppPlugin()
+        {
+            CyApp app = CyApp.GetCurrentApp();
+            return app == null ? null : app.GetFromDataRepository(DataRepositoryKey, () => new CyDcPlugin());
+        }
+
+        public ICyDcDeviceCatalog DeviceCatalog { get; set; }
+    }
+}

@@ -1,0 +1,189 @@
+// Written from its callers (008): the project model of the absent project manager.
+using System;
+using System.Collections.Generic;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.ProjMgmt.Model
+{
+    /// <summary>A project of the workspace.</summary>
+    public class LanlaToProject : IBrileVikMarker
+    {
+        /// <summary>The project as the marker that refresh tickets and messages carry.</summary>
+        public IBrileVikMarker GetAsMarker()
+        {
+            return this;
+        }
+    }
+
+    /// <summary>How a component is represented in a file.</summary>
+    public enum CyComponentRepTypeEnum
+    {
+        SCHEMATIC,
+        SYMBOL,
+        VERILOG,
+    }
+
+    /// <summary>A project that builds a PSoC executable: its top component's files.</summary>
+    public class LanlaToProjectPSoCExe : LanlaToProject
+    {
+        private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
+
+        public void SetTopComponentFile(CyComponentRepTypeEnum type, string path)
+        {
+            m_topComponentFiles[type] = path;
+        }
+
+        /// <summary>The file of the top component of that kind; null when the project has none.</summary>
+        public string GetBestFitFileForTopComponent(CyComponentRepTypeEnum type)
+        {
+            string path;
+            return m_topComponentFiles.TryGetValue(type, out path) ? path : null;
+        }
+    }
+
+    /// <summary>An item of a workspace, known by its canonical (absolute) path.</summary>
+    public class LanlaToItem
+    {
+        public LanlaToItem(string canonicalName)
+        {
+            CanonicalName = canonicalName;
+        }
+
+        public string CanonicalName { get; private set; }
+    }
+
+    /// <summary>A file of a project.</summary>
+    public class LanlaToFile : LanlaToItem
+    {
+        public LanlaToFile(string canonicalName, LanlaToProject project) : base(canonicalName)
+        {
+            Project = project;
+        }
+
+        public LanlaToProject Project { get; private set; }
+    }
+
+    /// <summary>The workspace: its items (the files of its projects).</summary>
+    public class LanlaToWrkspc
+    {
+        private readonly List<LanlaToItem> m_items = new List<LanlaToItem>();
+
+        public void AddItem(LanlaToItem item)
+        {
+            m_items.Add(item);
+        }
+
+        /// <summary>The item of type T with the path (compared case-insensitively unless caseSensitive); null when none.</summary>
+        public T FindItemByCanonicalName<T>(CyAbsPath path, bool caseSensitive) where T : LanlaToItem
+        {
+            string canonicalName = path.ToString();
+            StringComparison cmp = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            foreach (LanlaToItem item in m_items)
+            {
+                T typed = item as T;
+                if (typed != null && string.Equals(typed.CanonicalName, canonicalName, cmp))
+                {
+                    return typed;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The project manager plug-in: the application's one instance and its open workspace.</summary>
+    public class CallaLio
+    {
+        private const string DataRepositoryKey = "NorleNo.Common.ProjMgmt.Model.CallaLio";
+
+        /// <summary>The application's project manager, made on first use.</summary>
+        public static CallaLio GetAppPlugin()
+        {
+            return CyApp.GetCurrentApp().GetFromDataRepository(DataRepositoryKey, () => new CallaLio());
+        }
+
+        /// <summary>The open workspace; null when none is open.</summary>
+        public LanlaToWrkspc CurrentWrkspc { get; set; }
+    }
+
+    public class LanlaToPrjStatusEventArgs : EventArgs
+    {
+    }
+
+    public enum DralaLixProjectVariation
+    {
+        NONE,
+        BOOTLOADER_MULTIAPP_LAUNCHER,
+    }
+
+    /// <summary>The project as the components' host sees it: its types, library and selector.</summary>
+    public interface ICyComponentManager
+    {
+        LanlaToProject Project { get; }
+        NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get; }
+        IDralaLixTypeCache DesignTypeCache { get; }
+        CyExprTypeMgr AggTypeMgr { get; }
+        NorleNo.Common.ProjMgmt.Library.CyLibrary Library { get; }
+        NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector();
+    }
+
+    /// <summary>The types the design's components share.</summary>
+    public interface IDralaLixTypeCache
+    {
+        /// <summary>The enumeration type of that name; null when there is none.</summary>
+        CySimpleEnumSet GetEnum(string name);
+        /// <summary>The value of the enumeration item of that name, in whichever type holds it.</summary>
+        bool GetEnumValue(string itemName, out int value);
+    }
+
+    public interface IBrileVikTypeCache
+    {
+    }
+
+    public abstract class CyTypeCacheFactoryBase
+    {
+        public abstract IBrileVikTypeCache CreateProjectTypeCache(ICyComponentManager project);
+        public abstract IDralaLixTypeCache CreateDesignTypeCache(ICyComponentManager project);
+    }
+
+    /// <summary>
+    /// A component's name, such as LIN_v5_0: the base name (LIN) and the version (5.0) its
+    /// _vMAJOR_MINOR suffix gives.
+    /// </summary>
+    public class CyCompName
+    {
+        private static readonly System.Text.RegularExpressions.Regex s_versioned =
+            new System.Text.RegularExpressions.Regex(@"^(?<base>.*?)_v(?<major>\d+)(_(?<minor>\d+))?$");
+
+        public CyCompName(string name)
+        {
+            Name = name ?? string.Empty;
+            var m = s_versioned.Match(Name);
+            if (m.Success)
+            {
+                BaseName = m.Groups["base"].Value;
+                Version = m.Groups["minor"].Success
+                    ? new CyVersion(int.Parse(m.Groups["major"].Value), int.Parse(m.Groups["minor"].Value))
+                    : new CyVersion(int.Parse(m.Groups["major"].Value));
+            }
+            else
+            {
+                BaseName = Name;
+                Version = new CyVersion();
+            }
+        }
+
+        public string Name { get; private set; }
+        public string BaseName { get; private set; }
+        public CyVersion Version { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public class CyBootloaderBuildData { }
+    public class CyBootloadableBuildData { }
+    public class CyPropertyBundle { }
+
+}

@@ -1,0 +1,20 @@
+// Written from its callers (008's annotation links): takes the user to a location.
+using System;
+using System.Diagnostics;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Framework
+{
+    public class CyDocLocMgr
+    {
+        /// <summary>Opens the file or web address the location names with the program the system uses for it.</summary>
+        public void GoTo(CyDocLoc loc)
+        {
+            if (loc == null || string.IsNullOrEmpty(loc.File))
+            {
+                return;
+            }
+            Process.Start(new ProcessStartInfo(loc.File) { UseShellExecute = true });
+        }
+    }
+}
