@@ -15,7 +15,6 @@ using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.GarreTec.EditorSupport;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
-using NorleNo.Framework.GDE;
 
 #endregion
 

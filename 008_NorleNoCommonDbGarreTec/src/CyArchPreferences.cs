@@ -2,7 +2,6 @@ using System.Drawing;
 
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.CyDevice;
 
 namespace NorleNo.Common.Db.GarreTec
 {

@@ -150,7 +150,7 @@ namespace NorleNo.Common.Db.GarreTec
                     {
                         var plugin = CyDcPlugin.GetAppPlugin();
                         if (plugin == null) break;
-                        var rsc = m_device.GetResource(CyDevCatRscs.RSC_PACKAGE_NAME_STR);
+                        var rsc = m_device.GetResource(CyDevCatRsc.RSC_PACKAGE_NAME_STR);
                         item.SetValue(rsc.StringValue);
                     }
                     break;

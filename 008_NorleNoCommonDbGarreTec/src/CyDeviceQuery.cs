@@ -403,7 +403,7 @@ namespace NorleNo.Common.Db.GarreTec
                     IsPSoC4 = device.IsPSoC4();
                     if (IsPSoC4)
                     {
-                        CyDcResource sarAdcRsc = device.GetResource(CyDevCatRscs.CyDcAuxRscSarAdcMaxSampleRate_KSPS);
+                        CyDcResource sarAdcRsc = device.GetResource(CyDevCatRsc.CyDcAuxRscSarAdcMaxSampleRate_KSPS);
                         if(sarAdcRsc != null)
                         {
                             P4SarAdcMaxSampleRate_KSPS = sarAdcRsc.DoubleValue;
@@ -640,7 +640,7 @@ namespace NorleNo.Common.Db.GarreTec
                     }
                 case "P4CSDCOMP":
                     {
-                        CyDcResource rsc = m_device.GetResource(CyDevCatRscs.CyDcCommonResourceCapsenseCompMin);
+                        CyDcResource rsc = m_device.GetResource(CyDevCatRsc.CyDcCommonResourceCapsenseCompMin);
                         if (rsc == null)
                         {
                             // A missing comparator resource is reported as 0 rather than -1.
@@ -650,7 +650,7 @@ namespace NorleNo.Common.Db.GarreTec
                     }
                 case "CAPSENSECSD":
                     {
-                        CyDcResource rsc = m_device.GetResource(CyDevCatRscs.CyDcCommonResourceCapsenseCsd);
+                        CyDcResource rsc = m_device.GetResource(CyDevCatRsc.CyDcCommonResourceCapsenseCsd);
                         if (rsc == null || !rsc.BoolValue)
                         {
                             return 0;
@@ -660,7 +660,7 @@ namespace NorleNo.Common.Db.GarreTec
                     }
                 case "CAPSENSEGESTURE":
                     {
-                        CyDcResource rsc = m_device.GetResource(CyDevCatRscs.CyDcCommonResourceCapsenseGesture);
+                        CyDcResource rsc = m_device.GetResource(CyDevCatRsc.CyDcCommonResourceCapsenseGesture);
                         if (rsc == null || !rsc.BoolValue)
                         {
                             return 0;
@@ -669,7 +669,7 @@ namespace NorleNo.Common.Db.GarreTec
                     }
                 case "CAPSENSEADC":
                     {
-                        CyDcResource rsc = m_device.GetResource(CyDevCatRscs.CyDcCommonResourceCapsenseCsa);
+                        CyDcResource rsc = m_device.GetResource(CyDevCatRsc.CyDcCommonResourceCapsenseCsa);
                         if (rsc == null || !rsc.BoolValue)
                         {
                             return 0;
@@ -699,7 +699,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// </summary>
         private static void GetMaxP4Dacs(ICyDcDevice device, out int maxDac7, out int maxDac8)
         {
-            CyDcResource csidacRsc = device.GetResource(CyDevCatRscs.CyDcCommonResourceCapsenseVidac);
+            CyDcResource csidacRsc = device.GetResource(CyDevCatRsc.CyDcCommonResourceCapsenseVidac);
             int m0s8_design4_count = device.IpBlocks.GetIPBlockInfo("m0s8csd").HwCount;
             if (m0s8_design4_count == 0)
             {

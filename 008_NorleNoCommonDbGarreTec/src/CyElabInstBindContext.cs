@@ -1,3 +1,4 @@
+using NorleNo.Common.Base;
 using System.Diagnostics.CodeAnalysis;
 using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;

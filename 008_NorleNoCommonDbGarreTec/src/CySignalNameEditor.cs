@@ -1,7 +1,4 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.WorkspaceManager.Model;
-using NorleNo.Common.WorkspaceManager.Controller;
-using NorleNo.Common.WinFormsBase;
 
 
 

@@ -10,16 +10,12 @@ using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.Schematic.Graph;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Containers;
-using NorleNo.Common.Db.CyDevDb;
 using NorleNo.Common.Db.GarreTec.Properties;
-using NorleNo.Common.Db.GarreTec.Types;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
-using NorleNo.Common.Base.TemplateExpansionDataContext;
 
 namespace NorleNo.Common.Db.GarreTec
 {
@@ -1718,7 +1714,7 @@ namespace NorleNo.Common.Db.GarreTec
 			bool ret = false;
 			foreach (CySimpleEnumSet local in (List<CySimpleEnumSet>)m_types.Vector)
 			{
-				if (local.GetValueForItem(name, ref intVal))
+				if (local.GetValueForItem(name, out intVal))
 				{
 					ret = true;
 					break;

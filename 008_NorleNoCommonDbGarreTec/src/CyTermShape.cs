@@ -131,7 +131,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// The copy constructor does not subscribe to the annotation's ShapeChanged;
         /// FixupAfterPasteOrUndo adds that handler after a paste or undo.
         /// </summary>
-        protected CyTermShape(CyTermShape src, CyICloneHelper helper)
+        protected CyTermShape(CyTermShape src, ICyCloneHelper helper)
             : base(src, helper)
         {
             // The annotation comes from the clone helper so the copy shares the helper's cloned

@@ -42,7 +42,7 @@ namespace NorleNo.Common.Db.GarreTec
 
 			foreach (CySimpleEnumSet item in m_types.Vector)
 			{
-				if (item.GetValueForItem(name, ref value))
+				if (item.GetValueForItem(name, out value))
 				{
 					// Enum values always surface as IntType with the decimal text as display name,
 					// e.g. 3 becomes "3".

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
+using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Tuner;
 using NorleNo.Common.Base;

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Collections;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.UI.PropertiesForm;
 using NorleNo.Common.ProjMgmt.Model;
 
 namespace NorleNo.Common.Db.GarreTec

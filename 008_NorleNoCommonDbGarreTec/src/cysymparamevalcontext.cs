@@ -41,7 +41,7 @@ namespace NorleNo.Common.Db.GarreTec
             {
                 // Only the tested parameter's errors are reported; errors in other parameters of
                 // the set are not collected here.
-                CyParamVal testVal = testParams[paramDef.CanonicalName];
+                CyParam testVal = testParams[paramDef.CanonicalName];
                 // if error count is 0 err is "error" that should not be displayed to user
                 if (testVal.ErrorCount == 0)
                     err = CyErr.Ok;

@@ -1,0 +1,724 @@
+// Written from its callers (absent from the first commit): a schematic, and an instance of a
+// component placed on one. An instance finds its component's customizer: the class marked
+// [CyCompDevCustomizer] in the namespace named after the component (e.g. LIN_v5_0).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt.Model;
+using System.Drawing;
+using NorleNo.Extensions.Gde;
+
+namespace NorleNo.Common.Db.GarreTec
+{
+    /// <summary>
+    /// A schematic: instances, wires, terminals and sheet connectors on its sheets. Its
+    /// connectivity is kept as connection nodes: a connectable that changed is a merge candidate,
+    /// and MakeConnUpToDate finds again which end points meet.
+    /// </summary>
+    [CyTypeMapper]
+    [Guid("C4E2A6B8-1D3F-4B5A-9E7C-3A2B4C6D8E95")]
+    [CySerializable(Version = 1)]
+    public class CySchematic : CySsModel, ICyUndoHost<CySchematicTerminal>, ICyUndoHost<CySheetConn>,
+        ICyUndoHost<CyWire>, ICyUndoHost<CyInst>, ICyInstHost, ICyParamsDocument
+    {
+        private CyParamSet m_params = new CyParamSet();
+
+        [CyNonSerializable] private readonly object m_invisibleInstAgent = new object();
+        [CyNonSerializable] private readonly object m_visExprAgent = new object();
+
+        /// <summary>The schematic's own parameters (its document parameters).</summary>
+        public CyParamSet Params
+        {
+            get { return m_params; }
+        }
+
+        CySsModel ICyParamsDocument.SsModel
+        {
+            get { return this; }
+        }
+
+        public ICyParamsDocument ParamEvaluationDocument
+        {
+            get { return this; }
+        }
+
+        /// <summary>What editing an instance's parameters does; set by the editor that shows the schematic.</summary>
+        public CyEditInstParams EditInstParamDelegate { get; set; }
+
+        /// <summary>Whether this is an elaborated copy (the inside of an instance).</summary>
+        public bool IsElaborated
+        {
+            get { return m_parentInst != null; }
+        }
+
+        public ICyComponentManager ComponentManager
+        {
+            get { return Project; }
+        }
+
+        /// <summary>The agents the schematic's notices about hidden instances and visibility expressions are filed under.</summary>
+        public object InvisibleInstAgent
+        {
+            get { return m_invisibleInstAgent; }
+        }
+
+        public object VisExprAgent
+        {
+            get { return m_visExprAgent; }
+        }
+
+        /// <summary>An instance was renamed: the schematic is modified.</summary>
+        public void NotifyNameChange(CyInst inst, string newName)
+        {
+            SetIsModified(inst);
+        }
+
+        public CyDocLoc CreateDocLoc(CyInst inst)
+        {
+            return CreateDocLoc(inst.ShapeName, "Inst:" + inst.GetUserGivenName());
+        }
+
+        public CyDocLoc CreateDocLoc(CyInstTerminal term)
+        {
+            return CreateDocLoc(term.ShapeName, "InstTerm:" + term.QualifiedName);
+        }
+        private CyDictionary<string, CySchematicTerminal> m_terminals = new CyDictionary<string, CySchematicTerminal>(StringComparer.OrdinalIgnoreCase);
+        private CyVector<CySheetConn> m_sheetConns = new CyVector<CySheetConn>();
+        private CyVector<CyInst> m_insts = new CyVector<CyInst>();
+
+        [CyNonSerializable] private CyInst m_parentInst;
+        [CyNonSerializable] private List<CyConnNode> m_connNodes;
+        [CyNonSerializable] private List<ICyConnectable> m_mergeCandidates;
+
+        public CySchematic(string compName, ICyComponentManager project, string canonicalFileName)
+            : base(compName, project, canonicalFileName)
+        {
+            InitConnectivity();
+        }
+
+        protected CySchematic(CyArchiver ar) : base(ar)
+        {
+        }
+
+        protected CySchematic(CySchematic src, ICyCloneHelper helper) : base(src, helper)
+        {
+            InitConnectivity();
+        }
+
+        [CyClonerV2]
+        private CySchematic Cloner(ICyCloneHelper helper)
+        {
+            return new CySchematic(this, helper);
+        }
+
+        [CyOnDeserializationFixupV2]
+        private void FixUpSchematic(CyInstanceDesc id, CyClassDesc cd)
+        {
+            InitConnectivity();
+        }
+
+        private void InitConnectivity()
+        {
+            m_connNodes = new List<CyConnNode>();
+            m_mergeCandidates = new List<ICyConnectable>();
+        }
+
+        /// <summary>The project's top schematic, read from its file (to look at, not to edit).</summary>
+        public static CySchematic GetTopSchematic_READONLY(LanlaToProjectPSoCExe project)
+        {
+            string path = project.GetBestFitFileForTopComponent(CyComponentRepTypeEnum.SCHEMATIC);
+            if (path == null || !System.IO.File.Exists(path))
+            {
+                return null;
+            }
+            byte[] md5;
+            bool isReadOnly;
+            CyErr err;
+            return Load(path, out md5, out isReadOnly, out err) as CySchematic;
+        }
+
+        /// <summary>The instance this schematic is the inside of (in an elaborated design); null at the top.</summary>
+        public CyInst ParentInst
+        {
+            get { return m_parentInst; }
+            set { m_parentInst = value; }
+        }
+
+        public IEnumerable<CySchematicTerminal> Terminals
+        {
+            get { return m_terminals.Values; }
+        }
+
+        public IEnumerable<CySheetConn> SheetConns
+        {
+            get { return m_sheetConns; }
+        }
+
+        public IEnumerable<CyInst> Insts
+        {
+            get { return m_insts; }
+        }
+
+        protected override Dictionary<int, List<CyCarton>> GatherCartonsBySheet()
+        {
+            Dictionary<int, List<CyCarton>> result = base.GatherCartonsBySheet();
+            AddCartonsTo(result, m_terminals.Values);
+            AddCartonsTo(result, m_sheetConns);
+            AddCartonsTo(result, m_insts);
+            return result;
+        }
+
+        /// <summary>Terminal and instance names are taken.</summary>
+        public override CyErr IsInUseHdlName(string canonicalBaseName)
+        {
+            foreach (CySchematicTerminal term in m_terminals.Values)
+            {
+                if (string.Equals(term.BaseName, canonicalBaseName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return new CyErr("The name '{0}' is already in use by a terminal.", canonicalBaseName);
+                }
+            }
+            return base.IsInUseHdlName(canonicalBaseName);
+        }
+
+        /// <summary>Whether a wire may be given the name: well-formed as a net name.</summary>
+        public bool IsAssignableWireName(string wireName, out CyErr err)
+        {
+            return GarreTecName.IsValidNetName(wireName, out err);
+        }
+
+        #region Terminals
+        public void InsertTerminal(CySchematicTerminal term)
+        {
+            SetUndoObj(term);
+            InsertCommon(term);
+            term.AcceptOwner();
+            SetIsModified(term);
+        }
+
+        public void RemoveTerminal(CySchematicTerminal term)
+        {
+            term.RejectOwner();
+            RemoveCommon(term);
+            UnsetUndoObj(term);
+            SetIsModified(term);
+        }
+
+        internal void InsertCommon(CySchematicTerminal term)
+        {
+            term.Model = this;
+            m_terminals[term.CanonicalName] = term;
+            if (term.Carton != null)
+            {
+                InsertCommon(term.Carton);
+                m_cartonsOfOwners.Add(term.Carton);
+            }
+        }
+
+        internal void RemoveCommon(CySchematicTerminal term)
+        {
+            m_terminals.Remove(term.CanonicalName);
+            if (term.Carton != null)
+            {
+                RemoveCommon(term.Carton);
+                m_cartonsOfOwners.Remove(term.Carton);
+            }
+        }
+
+        [CyNonSerializable]
+        private readonly List<CyCarton> m_cartonsOfOwners = new List<CyCarton>();
+
+        CySchematicTerminal ICyUndoHost<CySchematicTerminal>.UndoInsert(CySchematicTerminal obj)
+        {
+            obj = UndoInsertPrep(obj);
+            obj.RejectOwner();
+            RemoveCommon(obj);
+            UndoInsertPost(obj);
+            return obj;
+        }
+
+        CySchematicTerminal ICyUndoHost<CySchematicTerminal>.UndoRemove(CySchematicTerminal obj)
+        {
+            UndoRemovePrep(obj);
+            InsertCommon(obj);
+            obj.AcceptOwner();
+            UndoRemovePost(obj);
+            return obj;
+        }
+
+        CySchematicTerminal ICyUndoHost<CySchematicTerminal>.UndoModify(CySchematicTerminal newActive)
+        {
+            CySchematicTerminal oldActive = UndoModifyPrep(newActive);
+            oldActive.RejectOwner();
+            RemoveCommon(oldActive);
+            UndoModifyPost(oldActive, newActive);
+            InsertCommon(newActive);
+            newActive.AcceptOwner();
+            return oldActive;
+        }
+
+        public CyDocLoc CreateDocLoc(CySchematicTerminal term)
+        {
+            return CreateDocLoc(term.ShapeName, "SchTerm:" + term.BaseName);
+        }
+        #endregion
+
+        #region Sheet connectors, wires and instances (crates of their own kinds)
+        public void InsertSheetConn(CySheetConn conn)
+        {
+            InsertCrate(conn);
+            m_sheetConns.Add(conn);
+        }
+
+        public void RemoveSheetConn(CySheetConn conn)
+        {
+            m_sheetConns.Remove(conn);
+            RemoveCrate(conn);
+        }
+
+        CySheetConn ICyUndoHost<CySheetConn>.UndoInsert(CySheetConn obj)
+        {
+            m_sheetConns.Remove(UndoInsertPrep(obj));
+            return (CySheetConn)((ICyUndoHost<CyCrate>)this).UndoInsert(obj);
+        }
+
+        CySheetConn ICyUndoHost<CySheetConn>.UndoRemove(CySheetConn obj)
+        {
+            m_sheetConns.Add(obj);
+            return (CySheetConn)((ICyUndoHost<CyCrate>)this).UndoRemove(obj);
+        }
+
+        CySheetConn ICyUndoHost<CySheetConn>.UndoModify(CySheetConn newActive)
+        {
+            CySheetConn old = (CySheetConn)((ICyUndoHost<CyCrate>)this).UndoModify(newActive);
+            m_sheetConns.Remove(old);
+            m_sheetConns.Add(newActive);
+            return old;
+        }
+
+        CyWire ICyUndoHost<CyWire>.UndoInsert(CyWire obj)
+        {
+            return (CyWire)((ICyUndoHost<CyCrate>)this).UndoInsert(obj);
+        }
+
+        CyWire ICyUndoHost<CyWire>.UndoRemove(CyWire obj)
+        {
+            return (CyWire)((ICyUndoHost<CyCrate>)this).UndoRemove(obj);
+        }
+
+        CyWire ICyUndoHost<CyWire>.UndoModify(CyWire newActive)
+        {
+            return (CyWire)((ICyUndoHost<CyCrate>)this).UndoModify(newActive);
+        }
+
+        public CyErr InsertInst(CyInst inst)
+        {
+            InsertCrate(inst);
+            m_insts.Add(inst);
+            return CyErr.OK;
+        }
+
+        public CyErr RemoveInst(CyInst inst)
+        {
+            m_insts.Remove(inst);
+            RemoveCrate(inst);
+            return CyErr.OK;
+        }
+
+        CyInst ICyUndoHost<CyInst>.UndoInsert(CyInst obj)
+        {
+            m_insts.Remove(UndoInsertPrep(obj));
+            return (CyInst)((ICyUndoHost<CyCrate>)this).UndoInsert(obj);
+        }
+
+        CyInst ICyUndoHost<CyInst>.UndoRemove(CyInst obj)
+        {
+            m_insts.Add(obj);
+            return (CyInst)((ICyUndoHost<CyCrate>)this).UndoRemove(obj);
+        }
+
+        CyInst ICyUndoHost<CyInst>.UndoModify(CyInst newActive)
+        {
+            CyInst old = (CyInst)((ICyUndoHost<CyCrate>)this).UndoModify(newActive);
+            m_insts.Remove(old);
+            m_insts.Add(newActive);
+            return old;
+        }
+        #endregion
+
+        #region Sheets enabled and disabled
+        public void EnableSheetCon(CySheetConn conn)
+        {
+            conn.Shape.Visible = true;
+        }
+
+        public void DisableSheetConn(CySheetConn conn)
+        {
+            conn.Shape.Visible = false;
+        }
+
+        public void EnableSchematicTerm(CySchematicTerminal term)
+        {
+            if (term.TermShape != null)
+            {
+                term.TermShape.Visible = true;
+            }
+        }
+
+        public void DisableSchematicTerm(CySchematicTerminal term)
+        {
+            if (term.TermShape != null)
+            {
+                term.TermShape.Visible = false;
+            }
+        }
+
+        /// <summary>Undoing a sheet's enabling or disabling does the opposite.</summary>
+        public void UndoInsert(CySheetUndoInfo info)
+        {
+            SetSheetDisabled(info.SheetName, info.Operation == CySheetUndoInfo.OperationType.ENABLE);
+        }
+
+        public void UndoRemove(CySheetUndoInfo info)
+        {
+            SetSheetDisabled(info.SheetName, info.Operation == CySheetUndoInfo.OperationType.DISABLE);
+        }
+
+        private void SetSheetDisabled(string sheetName, bool disabled)
+        {
+            foreach (CySheet sheet in SheetMgr.Sheets)
+            {
+                if (sheet.Name == sheetName)
+                {
+                    sheet.Disabled = disabled;
+                }
+            }
+        }
+        #endregion
+
+        #region Connectivity
+        /// <summary>A new node for the connectable, which is dirty until the network is up to date.</summary>
+        public CyConnNode GetConnNode(ICyConnectable connectable)
+        {
+            var node = new CyConnNode(connectable);
+            m_connNodes.Add(node);
+            return node;
+        }
+
+        /// <summary>Takes the node out of its network.</summary>
+        public static void PutConnNode(CyConnNode node)
+        {
+            if (node != null)
+            {
+                node.pvt_CleanNeighbors();
+                node.State = CyConnState.PURGE;
+            }
+        }
+
+        public void AddMergeCandidate(ICyConnectable connectable)
+        {
+            if (!m_mergeCandidates.Contains(connectable))
+            {
+                m_mergeCandidates.Add(connectable);
+            }
+        }
+
+        public void RemoveMergeCandidate(ICyConnectable connectable)
+        {
+            m_mergeCandidates.Remove(connectable);
+        }
+
+        /// <summary>
+        /// Finds again the neighbours of every candidate: two connectables meet when an end point
+        /// of one is an end point of the other. Connected end points get their dot.
+        /// </summary>
+        public void MakeConnUpToDate()
+        {
+            m_connNodes.RemoveAll(n => n.State == CyConnState.PURGE);
+            if (m_mergeCandidates.Count == 0)
+            {
+                return;
+            }
+            foreach (ICyConnectable candidate in m_mergeCandidates)
+            {
+                var node = candidate.pvt_ConnNode as CyConnNode;
+                if (node != null)
+                {
+                    node.pvt_CleanNeighbors();
+                }
+            }
+            foreach (ICyConnectable candidate in m_mergeCandidates)
+            {
+                var node = candidate.pvt_ConnNode as CyConnNode;
+                if (node == null)
+                {
+                    continue;
+                }
+                foreach (CyConnNode other in m_connNodes)
+                {
+                    if (ReferenceEquals(other, node) || !Meet(candidate, other.Connectable))
+                    {
+                        continue;
+                    }
+                    if (!node.Neighbors.Contains(other.Connectable))
+                    {
+                        node.Neighbors.Add(other.Connectable);
+                    }
+                    if (!other.Neighbors.Contains(candidate))
+                    {
+                        other.Neighbors.Add(candidate);
+                    }
+                }
+            }
+            foreach (ICyConnectable candidate in m_mergeCandidates)
+            {
+                var node = candidate.pvt_ConnNode as CyConnNode;
+                if (node != null)
+                {
+                    candidate.IsConnected = node.Neighbors.Count > 0;
+                    candidate.pvt_CleanConnectInfo();
+                }
+            }
+            m_mergeCandidates.Clear();
+        }
+
+        private static bool Meet(ICyConnectable a, ICyConnectable b)
+        {
+            if (!ReferenceEquals(a.Sheet, b.Sheet))
+            {
+                return false;
+            }
+            PointF[] ends = { b.Point1, b.Point2 };
+            foreach (PointF p in ends)
+            {
+                if (p == a.Point1 || p == a.Point2)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        #endregion
+    }
+
+    /// <summary>An instance of a component on a schematic.</summary>
+    [CyTypeMapper]
+    [Guid("D5F3B7C9-2E4A-4C6B-8F1D-4B3C5D7E9FA6")]
+    [CySerializable(Version = 1)]
+    public class CyInst : CyCrate
+    {
+        private string m_componentName;
+        private string m_instGuid = Guid.NewGuid().ToString();
+
+        protected CyInst(CyArchiver ar) : base(ar)
+        {
+        }
+
+        public CyInst(ICyGdeShape shape, string componentName) : base(shape)
+        {
+            m_componentName = componentName;
+        }
+
+        protected CyInst(CyInst copy) : base(copy)
+        {
+            m_componentName = copy.m_componentName;
+            m_instGuid = copy.m_instGuid;
+            m_userGivenName = new GarreTecName(copy.m_userGivenName);
+            m_sharedMaster = copy.m_sharedMaster;
+            m_activeParams = copy.m_activeParams;
+        }
+
+        public override ICyUndoObj CopyForUndo()
+        {
+            return new CyInst(this);
+        }
+
+        public string ComponentName
+        {
+            get { return m_componentName; }
+        }
+
+        private GarreTecName m_userGivenName = new GarreTecName();
+
+        [CyNonSerializable]
+        private string m_elabName;
+
+        [CyNonSerializable]
+        private CySymbol m_sharedMaster;
+
+        private CyParamSet m_activeParams = new CyParamSet();
+
+        /// <summary>Whether the text is a well-formed instance name.</summary>
+        public static CyErr IsValidUserName(string userName, out GarreTecName name)
+        {
+            name = new GarreTecName(userName);
+            return name.Error;
+        }
+
+        /// <summary>The instance's name as its user gave it (the hierarchical name while it is elaborated).</summary>
+        public string GetUserGivenName()
+        {
+            return m_elabName ?? m_userGivenName.UserGivenName;
+        }
+
+        /// <summary>Names the instance, as it is.</summary>
+        public CyErr JamUserGivenName(string name)
+        {
+            var parsed = new GarreTecName(name);
+            if (parsed.Error.IsOK)
+            {
+                m_userGivenName = parsed;
+            }
+            return parsed.Error;
+        }
+
+        /// <summary>For elaboration: the instance takes the hierarchical name of the path (A_B_C).</summary>
+        public void pvt_JamNameForElab(List<string> elabInstNamePath)
+        {
+            m_elabName = string.Join("_", elabInstNamePath.ToArray());
+        }
+
+        /// <summary>The symbol the instance is an instance of.</summary>
+        public CySymbol SharedMaster
+        {
+            get { return m_sharedMaster; }
+            set { m_sharedMaster = value; }
+        }
+
+        /// <summary>The instance's parameters with their present values.</summary>
+        public CyParamSet ActiveParams
+        {
+            get { return m_activeParams; }
+        }
+
+        /// <summary>
+        /// Binds an instance to the context its parameters are evaluated in, for as long as the
+        /// helper lives; the instance's previous binding comes back when it is disposed.
+        /// </summary>
+        public class CyInstEvalParamHelper : IDisposable
+        {
+            private readonly CyInst m_inst;
+            private readonly CyInstBindContext m_previous;
+
+            public CyInstEvalParamHelper(CyInst inst, CyInstBindContext bindContext)
+            {
+                m_inst = inst;
+                if (inst != null)
+                {
+                    m_previous = inst.m_bindContext;
+                    inst.m_bindContext = bindContext;
+                }
+            }
+
+            void IDisposable.Dispose()
+            {
+                if (m_inst != null)
+                {
+                    m_inst.m_bindContext = m_previous;
+                }
+            }
+        }
+
+        [CyNonSerializable]
+        private CyInstBindContext m_bindContext;
+
+        /// <summary>The context the instance's parameters are being evaluated in; null outside an evaluation.</summary>
+        public CyInstBindContext BindContext
+        {
+            get { return m_bindContext; }
+        }
+
+        public string InstGuid
+        {
+            get { return m_instGuid; }
+        }
+
+        /// <summary>The schematic the instance is on.</summary>
+        public CySchematic Host
+        {
+            get { return SsModel as CySchematic; }
+        }
+
+        /// <summary>
+        /// Finds and makes the customizer of the component: the class marked [CyCompDevCustomizer]
+        /// in the namespace the component's name gives, in the loaded assemblies or those beside
+        /// this one. A component without one gets a provider that has no customizer.
+        /// </summary>
+public static CyErr GetCustomizerProvider(CyCompName compName, CyInstBindContext context, out CyInstCustomizerProvider prv)
+        {
+            prv = new CyInstCustomizerProvider();
+            Type type = FindCustomizerType(compName.Name);
+            if (type == null)
+            {
+                return CyErr.OK;
+            }
+            try
+            {
+                prv = new CyInstCustomizerProvider(Activator.CreateInstance(type));
+                return CyErr.OK;
+            }
+            catch (Exception e)
+            {
+                return new CyErr("The customizer of '{0}' could not be made: {1}", compName.Name, e.Message);
+            }
+        }
+
+
+        private static Type FindCustomizerType(string componentName)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = FindCustomizerType(assembly, componentName);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            string dir = Path.GetDirectoryName(typeof(CyInst).Assembly.Location);
+            foreach (string file in Directory.GetFiles(dir, "*.dll"))
+            {
+                try
+                {
+                    Assembly assembly = Assembly.LoadFrom(file);
+                    Type type = FindCustomizerType(assembly, componentName);
+                    if (type != null)
+                    {
+                        return type;
+                    }
+                }
+                catch (BadImageFormatException)
+                {
+                }
+                catch (FileLoadException)
+                {
+                }
+            }
+            return null;
+        }
+
+        private static Type FindCustomizerType(Assembly assembly, string componentName)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types;
+            }
+            foreach (Type type in types)
+            {
+                if (type != null && type.Namespace == componentName &&
+                    type.IsDefined(typeof(CyCompDevCustomizerAttribute), false))
+                {
+                    return type;
+                }
+            }
+            return null;
+        }
+    }
+}
