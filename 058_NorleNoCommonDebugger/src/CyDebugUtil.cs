@@ -1,4 +1,9 @@
-// Written from its callers (049's CyObjDumpParser): the absent debugger assembly.
+// Written from its callers (049's CyObjDumpParser, 057's targets): the absent debugger assembly.
+using System.Collections.Generic;
+using System.Linq;
+
+using NorleNo.Common.Db.DeviceDb.Catalog;
+
 namespace NorleNo.Common.Debugger
 {
     public static class CyDebugUtil
@@ -19,6 +24,30 @@ namespace NorleNo.Common.Debugger
             {
                 data[i] = (byte)((HexValue(hex[2 * i]) << 4) | HexValue(hex[2 * i + 1]));
             }
+        }
+
+        /// <summary>The number in up to four bytes, least significant first.</summary>
+        public static uint CreateNumber(this byte[] data)
+        {
+            uint value = 0;
+            for (int i = System.Math.Min(data.Length, 4) - 1; i >= 0; i--)
+            {
+                value = (value << 8) | data[i];
+            }
+            return value;
+        }
+
+        /// <summary>The four bytes of value, least significant first.</summary>
+        public static byte[] GetBytes(uint value)
+        {
+            return System.BitConverter.GetBytes(value);
+        }
+
+        /// <summary>The family ids (the low 12 bits of the silicon id) of the catalog's devices of these architectures.</summary>
+        public static ISet<ushort> FindFamilyIdsForArch(string[] architectures)
+        {
+            return new HashSet<ushort>(CyDcPlugin.GetAppPlugin().DeviceCatalog.Devices
+                .Where(d => architectures.Contains(d.Family)).Select(d => (ushort)(d.GetSiliconID() & 0xFFF)));
         }
 
         private static int HexValue(byte c)

@@ -21,6 +21,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         uint GetSiliconID();
         /// <summary>The silicon revision the device maps to (-1 when unknown).</summary>
         int GetSiliconRevMapping();
+        // For 057's debuggers.
+        ICyDcRegisterElement RegisterMap { get; }
+        CyDcSiliconRev Revision { get; }
+        IList<CyDcProcessor> UsableProcessors { get; }
+        string Family { get; }
     }
 
     /// <summary>The device's architecture parameters.</summary>
@@ -101,6 +106,22 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public static bool IsP35(ICyDcDevice dev)
         {
             return dev.IsPSoC3 || dev.IsPSoC5;
+        }
+
+        public static bool IsPSoC3(ICyDcDevice dev) { return dev.IsPSoC3; }
+        public static bool IsPSoC5(ICyDcDevice dev) { return dev.IsPSoC5; }
+        public static bool IsM0S8(ICyDcDevice dev) { return dev.Family == "M0S8"; }
+        public static bool IsFM(ICyDcDevice dev) { return dev.Family == "FM"; }
+        public static bool IsMxS40(this ICyDcDevice dev) { return dev.Family == "MXS40"; }
+        /// <summary>A pre-silicon (PSVP) build of a device; the catalog file lists none.</summary>
+        public static bool IsPSVP(this ICyDcDevice dev) { return dev.Family == "PSVP"; }
+        public static string GetShortName(this CyDcProcessor processor) { return processor.Type == CyDcProcessorType.CM0_PLUS ? "CM0p" : "CM4"; }
+
+        /// <summary>The device of a silicon id in a container that is the catalog; none in any other.</summary>
+        public static ICyDcDevice GetDevice(this ICyDcContainer container, uint siliconId)
+        {
+            ICyDcCatalog catalog = container as ICyDcCatalog;
+            return catalog != null ? catalog.GetDevice(siliconId) : null;
         }
     }
 }

@@ -38,6 +38,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcHardwareArchitecture HardwareArchitecture { get; }
         /// <summary>The die's member name in its architecture.</summary>
         string ArchMemberName { get; }
+        // For 057's debuggers.
+        /// <summary>The revision whose silicon revision register reads value (Unknown for none).</summary>
+        CyDcSiliconRev GetReverseSiliconRevMapping(int value);
+        IEnumerable<ICyDcDevice> GetDevices();
+        IList<CyDcProcessor> AllProcessors { get; }
     }
 
     /// <summary>An IP block of a device: its version and how many the device and the hardware have.</summary>
@@ -206,17 +211,41 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
     }
 
-    /// <summary>The device catalog plug-in: one per application, holding the catalog it is given.</summary>
-    public class CyDcPlugin
+    /// <summary>
+    /// The device catalog plug-in: one per application, kept in its data repository under the
+    /// plug-in's GUID (made there on first use when no program started it). Init loads the catalog
+    /// from the install folder's devices/devices.txt.
+    /// </summary>
+    public class CyDcPlugin : NorleNo.Framework.ICyPlugin
     {
-        private const string DataRepositoryKey = "NorleNo.Common.Db.DeviceDb.Catalog.CyDcPlugin";
+        private static readonly Guid m_guid = new Guid("{7B3D0C61-6C1E-4C7B-9A4F-2D8E0F5A9C13}");
+
+        public CyDcPlugin()
+        {
+            PluginInfo = new NorleNo.Framework.CyPluginInfo(typeof(CyDcPlugin), m_guid,
+                NorleNo.Framework.CyPluginInfo.GetAssemblyVersion(typeof(CyDcPlugin).Assembly), "Device Catalog", "Galdenia", "The devices the tools know");
+        }
 
         public static CyDcPlugin GetAppPlugin()
         {
             CyApp app = CyApp.GetCurrentApp();
-            return app == null ? null : app.GetFromDataRepository(DataRepositoryKey, () => new CyDcPlugin());
+            return app == null ? null : app.GetFromDataRepository(m_guid.ToString(), () => new CyDcPlugin());
         }
 
-        public ICyDcDeviceCatalog DeviceCatalog { get; set; }
+        public ICyDcCatalog DeviceCatalog { get; set; }
+
+        public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
+
+        public void Init(NorleNo.Framework.NorleNoFramework framework)
+        {
+            string devices = System.IO.Path.Combine(System.IO.Path.Combine(CyApp.GetCurrentApp().InstallLocation, "devices"), "devices.txt");
+            DeviceCatalog = new CyDcCatalog(devices);
+        }
+
+        public void PostPluginsLoadedInit() { }
+
+        public NorleNo.Framework.CyClosingResult Closing() { return NorleNo.Framework.CyClosingResult.CanClose; }
+
+        public void Closed() { }
     }
 }

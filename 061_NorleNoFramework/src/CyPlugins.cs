@@ -9,6 +9,69 @@ namespace NorleNo.Framework
     public enum CyClosingResult
     {
         Ok,
+        CanClose = Ok,
+    }
+
+    /// <summary>
+    /// Starts and stops a program's plug-ins: each is kept in the current application's data
+    /// repository under its GUID (where the plug-ins' GetAppPlugin finds it), initialized in list
+    /// order, then told that all are loaded; closing runs in reverse order.
+    /// </summary>
+    public static class CyPlugin
+    {
+        public static void InitializePlugins(IEnumerable<ICyPlugin> plugins)
+        {
+            InitializePlugins(plugins, null);
+        }
+
+        public static void InitializePlugins(IEnumerable<ICyPlugin> plugins, NorleNoFramework framework)
+        {
+            List<ICyPlugin> list = new List<ICyPlugin>(plugins);
+            IDictionary<string, object> repository = NorleNo.Common.Base.CyApp.GetCurrentApp().DataRepository;
+            foreach (ICyPlugin plugin in list)
+            {
+                repository[plugin.PluginInfo.Guid.ToString()] = plugin;
+                plugin.Init(framework);
+            }
+            foreach (ICyPlugin plugin in list)
+            {
+                plugin.PostPluginsLoadedInit();
+            }
+        }
+
+        public static void ClosePlugins(IEnumerable<ICyPlugin> plugins)
+        {
+            List<ICyPlugin> list = new List<ICyPlugin>(plugins);
+            list.Reverse();
+            NorleNo.Common.Base.CyApp app = NorleNo.Common.Base.CyApp.GetCurrentApp();
+            foreach (ICyPlugin plugin in list)
+            {
+                plugin.Closing();
+                plugin.Closed();
+                if (app != null)
+                {
+                    app.DataRepository.Remove(plugin.PluginInfo.Guid.ToString());
+                }
+            }
+        }
+    }
+
+    /// <summary>The add-in manager plug-in; a program without add-ins has none to load.</summary>
+    public class CyAddinManager : ICyPlugin
+    {
+        private static readonly Guid m_guid = new Guid("{C3A1E0B2-54F7-4E2B-8D0C-6A9F1B2E3D47}");
+
+        public CyAddinManager()
+        {
+            PluginInfo = new CyPluginInfo(typeof(CyAddinManager), m_guid, CyPluginInfo.GetAssemblyVersion(Assembly.GetAssembly(GetType())),
+                "Add-in Manager", "Galdenia", "Loads add-ins");
+        }
+
+        public CyPluginInfo PluginInfo { get; private set; }
+        public void Init(NorleNoFramework framework) { }
+        public void PostPluginsLoadedInit() { }
+        public CyClosingResult Closing() { return CyClosingResult.Ok; }
+        public void Closed() { }
     }
 
     /// <summary>A plug-in the framework loads: Init, PostPluginsLoadedInit once all are loaded, Closing, Closed.</summary>

@@ -1,0 +1,198 @@
+// Written from its callers (part 057's debuggers and targets): the device catalog and the parts of a
+// device its debuggers read. The catalog reads the devices from <install>/devices/devices.txt,
+// one a line: silicon id (hex), name, family (PSoC3, PSoC5, M0S8, FM, MXS40), then optionally
+// revision=value pairs (the silicon revision register's value for each revision).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace NorleNo.Common.Db.DeviceDb.Catalog
+{
+    public enum CyDcSiliconRev
+    {
+        Unknown,
+        ES1,
+        ES2,
+        ES3,
+        Production,
+        VOL_PRO_A,
+    }
+
+    public enum CyDcProcessorType
+    {
+        CM0_PLUS,
+        CKT_CORTEX_M4,
+    }
+
+    public class CyDcProcessor
+    {
+        public CyDcProcessor(CyDcProcessorType type)
+        {
+            Type = type;
+        }
+
+        public CyDcProcessorType Type { get; private set; }
+
+        public static CyDcProcessor GetGenericProcessorForType(CyDcProcessorType type)
+        {
+            return new CyDcProcessor(type);
+        }
+
+        public override bool Equals(object obj)
+        {
+            CyDcProcessor other = obj as CyDcProcessor;
+            return other != null && other.Type == Type;
+        }
+
+        public override int GetHashCode()
+        {
+            return Type.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Type.ToString();
+        }
+    }
+
+    /// <summary>An element of a device's register map: a block or a register.</summary>
+    public interface ICyDcRegisterElement
+    {
+        uint Address { get; }
+        uint Size { get; }
+        ICyDcRegisterElement GetElementByFullName(string name);
+    }
+
+    /// <summary>The catalog's devices by silicon id (the catalog 008 names ICyDcDeviceCatalog).</summary>
+    public interface ICyDcCatalog : ICyDcContainer, ICyDcDeviceCatalog
+    {
+        ICyDcDevice GetDevice(uint siliconId);
+        string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision);
+        IEnumerable<ICyDcDevice> Devices { get; }
+    }
+
+    /// <summary>The die of the devices of one line of the devices file: its revisions and processors.</summary>
+    internal class CyDcHardwareDie : ICyDcHardwareDie
+    {
+        internal readonly Dictionary<int, CyDcSiliconRev> RevisionValues = new Dictionary<int, CyDcSiliconRev>();
+        internal readonly List<ICyDcDevice> Devices = new List<ICyDcDevice>();
+
+        public CyDcHardwareDie(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+        public ICyDcHardwareArchitecture HardwareArchitecture { get { return null; } }
+        public string ArchMemberName { get { return Name; } }
+        public IList<CyDcProcessor> AllProcessors { get; internal set; }
+
+        public CyDcSiliconRev GetReverseSiliconRevMapping(int value)
+        {
+            CyDcSiliconRev rev;
+            return RevisionValues.TryGetValue(value, out rev) ? rev : CyDcSiliconRev.Unknown;
+        }
+
+        public IEnumerable<ICyDcDevice> GetDevices()
+        {
+            return Devices;
+        }
+    }
+
+    /// <summary>The devices file names no IP blocks: every block has a count of 0.</summary>
+    internal class CyDcNoIpBlocks : ICyDcIpBlocks, ICyHardwareIPBlock
+    {
+        public ICyHardwareIPBlock GetIPBlockInfo(string feature) { return this; }
+        public int Version { get { return 0; } }
+        public int DeviceCount { get { return 0; } }
+        public int HwCount { get { return 0; } }
+        public string GetParameterValue(string parameter) { return null; }
+        public string GetParameterValueDie(string parameter) { return null; }
+    }
+
+    /// <summary>One line of the devices file.</summary>
+    internal class CyDcDevice : ICyDcDevice
+    {
+        public CyDcDevice(uint siliconId, string name, string family, CyDcHardwareDie die)
+        {
+            SiliconId = siliconId;
+            Name = name;
+            Family = family;
+            HardwareDie = die;
+            UsableProcessors = die.AllProcessors;
+        }
+
+        public uint SiliconId { get; private set; }
+        public string Name { get; private set; }
+        public string Family { get; private set; }
+        public ICyDcDeviceParams DeviceParams { get { return null; } }
+        public bool IsPSoC3 { get { return Family == "PSoC3"; } }
+        public bool IsPSoC5 { get { return Family == "PSoC5"; } }
+        public bool IsPSoC4() { return Family == "M0S8"; }
+        public CyDcResource GetResource(CyDevCatRsc rsc) { return new CyDcResource(0); }
+        public string PartNumber { get { return Name; } }
+        public ICyDcHardwareDie HardwareDie { get; private set; }
+        public ICyDcMarketingSeries MarketingSeries { get { return null; } }
+        public CyPinPackage PinPackage { get { return null; } }
+        public ICyDcIpBlocks IpBlocks { get { return new CyDcNoIpBlocks(); } }
+        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public CyDcSiliconRev Revision { get { return CyDcSiliconRev.Production; } }
+        public IList<CyDcProcessor> UsableProcessors { get; private set; }
+        public uint GetSiliconID() { return SiliconId; }
+        public int GetSiliconRevMapping() { return -1; }
+    }
+
+    internal class CyDcCatalog : ICyDcCatalog
+    {
+        private readonly Dictionary<uint, ICyDcDevice> m_devices = new Dictionary<uint, ICyDcDevice>();
+
+        public CyDcCatalog(string file)
+        {
+            if (!File.Exists(file))
+            {
+                return;
+            }
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (fields.Length < 3 || fields[0].StartsWith("#"))
+                {
+                    continue;
+                }
+                CyDcHardwareDie die = new CyDcHardwareDie(fields[1]);
+                die.AllProcessors = fields[2] == "MXS40"
+                    ? new List<CyDcProcessor> { new CyDcProcessor(CyDcProcessorType.CM0_PLUS), new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) }
+                    : new List<CyDcProcessor>();
+                foreach (string pair in fields.Skip(3))
+                {
+                    string[] kv = pair.Split('=');
+                    die.RevisionValues[Convert.ToInt32(kv[1], 16)] = (CyDcSiliconRev)Enum.Parse(typeof(CyDcSiliconRev), kv[0]);
+                }
+                CyDcDevice device = new CyDcDevice(Convert.ToUInt32(fields[0], 16), fields[1], fields[2], die);
+                die.Devices.Add(device);
+                m_devices[device.SiliconId] = device;
+            }
+        }
+
+        public string Name { get { return "Device Catalog"; } }
+
+        public IEnumerable<ICyDcDevice> Devices { get { return m_devices.Values; } }
+
+        public ICyDcDevice GetDevice(uint siliconId)
+        {
+            ICyDcDevice device;
+            return m_devices.TryGetValue(siliconId, out device) ? device : null;
+        }
+
+        public string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision)
+        {
+            CyDcDevice device = GetDevice(siliconId) as CyDcDevice;
+            if (device == null)
+            {
+                return null;
+            }
+            return withRevision ? device.Name + " (" + revision + ")" : device.Name;
+        }
+    }
+}
