@@ -7,7 +7,6 @@ using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Debugger.Cache;
 using NorleNo.Common.Debugger.Extensions.Debugger;
 using NorleNo.Common.Transport;
-using NorleNo.Common.Transport.ARM;
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;

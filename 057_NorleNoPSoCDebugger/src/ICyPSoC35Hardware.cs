@@ -2,8 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using NorleNo.Common;
-using NorleNo.Common.Utils;
-using NorleNo.Common.ProcExec;
 using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
 using NorleNo.Common.Debugger.Extensions.Debugger;

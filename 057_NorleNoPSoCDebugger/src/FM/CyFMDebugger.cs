@@ -20,6 +20,8 @@ namespace NorleNo.PSoC.Debugger.FM
     {
         private const string GUID = "{317581CA-1D64-49DD-A4A1-FB3452D0B29F}";
 
+        public CyFMDebugger(bool isGraphical) : base(isGraphical) { }
+
         public override bool IsSupported(ICyDcDevice device)
         {
             return CyDcUtils.IsFM(device);

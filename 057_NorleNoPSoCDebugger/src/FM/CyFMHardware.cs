@@ -2,9 +2,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Transport;
 using NorleNo.Common.Debugger.Extensions.Debugger;
-using NorleNo.Common.Declarations;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using CyTransportHardware = NorleNo.Common.Transport.CyHardware;
 
 namespace NorleNo.PSoC.Debugger.FM
 {

@@ -3,7 +3,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Transport;
 using System;
-using NorleNo.Common.Declarations;
 using NorleNo.Common.Debugger.Extensions.Debugger;
 using NorleNo.Common.Db.DeviceDb;
 

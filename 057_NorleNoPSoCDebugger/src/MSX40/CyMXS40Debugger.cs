@@ -10,7 +10,6 @@ using NorleNo.Common.Transport;
 using NorleNo.Common.Debugger.ARM;
 using System.Collections;
 using System.Threading;
-using NorleNo.Common.Db.DeviceDb.Catalog.Project;
 
 namespace NorleNo.PSoC.Debugger.MSX40
 {
@@ -22,6 +21,8 @@ namespace NorleNo.PSoC.Debugger.MSX40
     {
         #region Members
         private const string GUID = "{968C9B3D-E19B-4114-9618-D42A5FAA85CB}";
+
+        public CyMXS40Debugger(bool isGraphical) : base(isGraphical) { }
 
         /// <summary>
         /// IPC structures are 32 bytes apart, so IPC_STRUCT2 is 0x40230000 + 2 * 32 = 0x40230040.
@@ -241,7 +242,7 @@ namespace NorleNo.PSoC.Debugger.MSX40
                 err = target.SwitchAP(1, 0, 0);
                 if (err.IsOk)
                 {
-                    err = target.EnterInfiniteLoop(0x08000000, ref ctxt);
+                    err = target.EnterInfiniteLoop(0x08000000, out ctxt);
                 }
                 if (err.IsOk)
                 {

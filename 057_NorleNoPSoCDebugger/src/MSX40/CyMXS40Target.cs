@@ -3,23 +3,11 @@ using System.Windows.Forms;
 using NorleNo.Common.Transport;
 using NorleNo.Common.Debugger;
 using NorleNo.Common.Base;
-using NorleNo.Common.Utils;
-using NorleNo.Common.CyMDK.Interfaces;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.ExtensionsBase;
-using NorleNo.Common.Utils.MiscClasses;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Debugger.Extensions;
 using NorleNo.Common.Debugger.Extensions.Debugger;
-using NorleNo.Common.Debugger.ExtensionsBase;
-using NorleNo.Common.Symbols.ElfSymbols;
-using CsfMaker.CsfData;
-using NorleNo.Common.Debugger.ARM.Events;
-using NorleNo.Common.CyMDK.MiscClasses;
-using NorleNo.Common.Debugger.ARM.CM4;
-using NorleNo.Common.Debugger.Extensions.Trace;
-using NorleNo.Common.Debugger.Extensions.Memory;
 
 namespace NorleNo.PSoC.Debugger.MSX40
 {

@@ -15,6 +15,8 @@ namespace NorleNo.PSoC.Debugger.PSoC3
     {
         private const string GUID = "{8AE022F1-6002-4b72-BB07-B2A56D27B75A}";
 
+        public CyPSoC3Debugger(bool isGraphical) : base(isGraphical) { }
+
         public override void TryRefineTargets(System.Collections.Generic.IList<ICyTransportTarget> targets)
         {
             // An empty list returns here, before targets[0] is read for the channel check.

@@ -603,7 +603,7 @@ namespace NorleNo.PSoC.Debugger.PSoC3
 
 			bool apResetSuccess = mgr.ResetAcquiredDevice(acq).IsOk;
 			// Debug device by default at startup
-			SetRunState(NorleNo.Common.Debugger.Extensions.Debugger.RaltaDexState.Stopped);
+			SetRunState(NorleNo.Common.Debugger.Extensions.Debugger.CyDeviceState.Stopped);
 			this.WriteSingleRegister( 1, new byte[] { 0x01 }); // enable debug
 
 			if( !apResetSuccess )
@@ -635,7 +635,7 @@ namespace NorleNo.PSoC.Debugger.PSoC3
 		/// <summary>
 		/// The cord is updated first; if that fails, the debug control register is left unchanged.
 		/// </summary>
-		protected override NorleNo.Common.Base.CyErr _SetRunState(NorleNo.Common.Debugger.Extensions.Debugger.RaltaDexState state)
+		protected override NorleNo.Common.Base.CyErr _SetRunState(NorleNo.Common.Debugger.Extensions.Debugger.CyDeviceState state)
 		{
 			NorleNo.Common.Base.CyErr err = UpdateCord( state );
 			if( err.IsNotOk )
@@ -644,8 +644,8 @@ namespace NorleNo.PSoC.Debugger.PSoC3
 			}
 
 			Hardware.DebugControlRegister.Enable = true;
-			Hardware.DebugControlRegister.Halt = (state == NorleNo.Common.Debugger.Extensions.Debugger.RaltaDexState.Stopped);
-			Hardware.DebugControlRegister.Step = (state == NorleNo.Common.Debugger.Extensions.Debugger.RaltaDexState.Stepping);
+			Hardware.DebugControlRegister.Halt = (state == NorleNo.Common.Debugger.Extensions.Debugger.CyDeviceState.Stopped);
+			Hardware.DebugControlRegister.Step = (state == NorleNo.Common.Debugger.Extensions.Debugger.CyDeviceState.Stepping);
 			return WriteMem(Hardware.DebugControlRegister.Address, Hardware.DebugControlRegister.Value);
 		}
 

@@ -7,7 +7,6 @@ using NorleNo.Common.Debugger.Extensions.Debugger;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using System.Collections.Generic;
 using NorleNo.Common.Transport;
-using NorleNo.Common.Utilities.DebugLogger;
 
 namespace NorleNo.PSoC.Debugger.PSoC4
 {
@@ -21,6 +20,8 @@ namespace NorleNo.PSoC.Debugger.PSoC4
         /// debugger's GUID.
         /// </summary>
         private const string GUID = "{DED4B64F-861C-4988-90A8-8D337BB1733D}";
+
+        public CyPSoC4Debugger(bool isGraphical) : base(isGraphical) { }
 
         #endregion
 

@@ -1,12 +1,10 @@
 using System.Windows.Forms;
-using NorleNo.Common.Arch;
 using NorleNo.Common.Base;
+using NorleNo.Common.Debugger;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Debugger.Extensions.Debugger;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.ErrorLog;
 using NorleNo.Common.Transport;
-using NorleNo.Common.Utilities.DebugLogger;
 
 namespace NorleNo.PSoC.Debugger.PSoC4
 {

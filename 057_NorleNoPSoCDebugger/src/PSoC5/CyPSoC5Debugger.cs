@@ -14,6 +14,8 @@ namespace NorleNo.PSoC.Debugger.PSoC5
     {
         #region fields
         private const string GUID = "{9124DDFA-91B4-4613-90AA-90FDD6FCAF6C}";
+
+        public CyPSoC5Debugger(bool isGraphical) : base(isGraphical) { }
         #endregion
 
         #region ICyDebugger overrides

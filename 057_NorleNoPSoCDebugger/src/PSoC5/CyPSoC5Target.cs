@@ -7,7 +7,6 @@ using NorleNo.Common.Debugger;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Debugger.Extensions.Debugger;
 using NorleNo.Common.Transport;
-using NorleNo.PSoC.Debugger.PSoC35;
 
 namespace NorleNo.PSoC.Debugger.PSoC5
 {
@@ -832,6 +831,8 @@ namespace NorleNo.PSoC.Debugger.PSoC5
         {
             get { return true; }
         }
+
+        public bool CanUse { get { return true; } set { } }
 
         public int Index
         {
