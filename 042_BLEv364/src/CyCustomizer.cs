@@ -232,7 +232,7 @@ namespace BLE_v3_64
                     text = string.Format(ResourceGen.TooltipParametersTextProfile, profileName, profileRole, gapRole);
                     break;
                 case CyEOperationMode.HCI:
-                    if (parameters.BleConfiguration.HciConfiguration.HciMode == CyEHciMode.HW)
+                    if (parameters.BleConfiguration.HciConfiguration.HciMode == CyEHciInterface.HciUart)
                     {
                         text = string.Format(ResourceGen.TooltipParametersTextHci, parameters.BleConfiguration.HciConfiguration.BaudRate);
                     }
@@ -572,7 +572,7 @@ namespace BLE_v3_64
             // The bundle is provided only for profile mode with bonding enabled. In every other
             // case it returns null, and no exclude size is supplied.
             if (!parameters.BleConfiguration.IsProfileMode 
-                || parameters.BleConfiguration.GapConfiguration.SecurityConfig.Bonding != CyEBondingMode.BONDING)
+                || parameters.BleConfiguration.GapConfiguration.SecurityConfig.Bonding != CyEBonding.BONDING)
             {
                 return null;
             }

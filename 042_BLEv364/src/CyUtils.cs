@@ -36,6 +36,11 @@ namespace BLE_v3_64
 		/// value that drifts slightly from a bound through conversion is still accepted.
 		/// </summary>
 		public const double EPS = 0.00001;
+		public const ushort PARAM_NOT_USED = 0xFFFF;
+		public const int MAX_TIMEOUT = 0x7FFF;
+		public const int MAX_LIMITED_ADV_TIMEOUT = 180;
+		public const int MAX_ALLOWED_MTU_SIZE = CyL2capConfiguration.MTU_SIZE_MAX_VALUE;
+		public const int MTU_HEADER_SIZE = 3;
 
 		#endregion
 

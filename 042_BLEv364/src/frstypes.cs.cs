@@ -281,6 +281,10 @@ namespace BLE_v3_64
     public enum CyEItemsChoiceType {
         
         AdditionalValues,
+
+        AdditionalEnumerations,
+
+        Field,
         
         BinaryExponent,
         

@@ -584,7 +584,7 @@ namespace BLE_v3_64.Controls
 
         public void UpdateWpHandle()
         {
-            string val = CyApiUtils.ConvertToHex(GetWptServiceHandle(), false);
+            string val = CyApiUtils.ConvertToHex(GetWptServiceHandle(), false, false);
             m_wpServiceHandleRow.Cells[1].Value = val;
         }
 
@@ -902,13 +902,13 @@ namespace BLE_v3_64.Controls
                         case CyEADType.SERVICE_UUID:
                             CyEPacketService serviceType = this.GetServiceUuidTypeByID(adStruct.ADType);
                             CyEUuidLength uuidLength = this.GetServiceUuidLength(serviceType);
-                            List<string> uuidList = this.ParsePacketServiceUUIDs(adStruct.ADData, uuidLength);
+                            List<string> uuidList = ParsePacketServiceUUIDs(adStruct.ADData, uuidLength);
                             CheckServicesRows(m_dgvParams.Rows[(int)adType].Rows, uuidList, this.Packet.IncludedServicesServiceUuid);
                             break;
                         case CyEADType.SERVICE_SOLICITATION:
                             CyEPacketSolicitation solicitType = this.GetSolicitationTypeByID(adStruct.ADType);
                             CyEUuidLength uuidLengthSolicitation = this.GetServiceSolicitationUuidLength(solicitType);
-                            List<string> solicitList = this.ParsePacketServiceUUIDs(adStruct.ADData, uuidLengthSolicitation);
+                            List<string> solicitList = ParsePacketServiceUUIDs(adStruct.ADData, uuidLengthSolicitation);
                             // A 128-bit solicitation list whose byte count is not a multiple of 16
                             // parses to nothing. The type is then unticked and the user is warned.
                             if (solicitList.Count == 0 && uuidLengthSolicitation == CyEUuidLength.BIT_128)
@@ -919,7 +919,7 @@ namespace BLE_v3_64.Controls
                             CheckServicesRows(m_dgvParams.Rows[(int)adType].Rows, solicitList, this.Packet.IncludedServicesServiceSolicitation);
                             break;
                         case CyEADType.SERVICE_DATA:
-                            int uuidLengthData = (int)this.GetUuidLengthByServiceDataID(adStruct.ADType);
+                            int uuidLengthData = (int)GetUuidLengthByServiceDataID(adStruct.ADType);
                             if (adStruct.ADData.Count >= uuidLengthData)
                             {
                                 String uuid = CyUtils.HexByteListToUUID(adStruct.ADData.GetRange(0, uuidLengthData));
@@ -962,7 +962,7 @@ namespace BLE_v3_64.Controls
                             break;
                         case CyEADType.PUBLIC_TARGET_ADDRESS:
                         case CyEADType.RANDOM_TARGET_ADDRESS:
-                            List<string> deviceAddressList = this.ParsePacketTargetDeviceAddress(adStruct.ADData);
+                            List<string> deviceAddressList = ParsePacketTargetDeviceAddress(adStruct.ADData);
                             for (int k = 0; k < deviceAddressList.Count; k++)
                             {
                                 if (k < m_dgvParams.Rows[(int)adType].Rows.Count)
@@ -1144,7 +1144,7 @@ namespace BLE_v3_64.Controls
                 case CyEADType.SERVICE_UUID:
                     CyEPacketService uuidType = this.GetServiceUuidTypeByID(adStruct.ADType);
                     CyEUuidLength uuidLength = this.GetServiceUuidLength(uuidType);
-                    List<string> uuidList = this.ParsePacketServiceUUIDs(adStruct.ADData, uuidLength);
+                    List<string> uuidList = ParsePacketServiceUUIDs(adStruct.ADData, uuidLength);
                     List<string> descList = this.GetServiceUuidDesc(uuidList, this.Packet.IncludedServicesServiceUuid);
                     for (int i = 0; i < descList.Count; i++)
                     {
@@ -1158,7 +1158,7 @@ namespace BLE_v3_64.Controls
                 case CyEADType.SERVICE_SOLICITATION:
                     CyEPacketSolicitation solType = this.GetSolicitationTypeByID(adStruct.ADType);
                     CyEUuidLength solLength = this.GetServiceSolicitationUuidLength(solType);
-                    List<string> solList = this.ParsePacketServiceUUIDs(adStruct.ADData, solLength);
+                    List<string> solList = ParsePacketServiceUUIDs(adStruct.ADData, solLength);
                     List<string> solDescList = this.GetServiceUuidDesc(solList, this.Packet.IncludedServicesServiceSolicitation);
                     for (int i = 0; i < solDescList.Count; i++)
                     {
@@ -1170,8 +1170,8 @@ namespace BLE_v3_64.Controls
                     }
                     break;
                 case CyEADType.SERVICE_DATA:
-                    int uuidLengthData = (int)this.GetUuidLengthByServiceDataID(adStruct.ADType);
-                    String serviceData = this.GetServiceUuidDesc(adStruct, this.Packet.IncludedServicesServiceData, this.Parameters.BleConfiguration);
+                    int uuidLengthData = (int)GetUuidLengthByServiceDataID(adStruct.ADType);
+                    String serviceData = GetServiceUuidDesc(adStruct, this.Packet.IncludedServicesServiceData, this.Parameters.BleConfiguration);
                     desc.Enqueue(serviceData);
                     for (int j = 0; j < uuidLengthData; j++)
                     {
@@ -1224,7 +1224,7 @@ namespace BLE_v3_64.Controls
                     break;
                 case CyEADType.PUBLIC_TARGET_ADDRESS:
                 case CyEADType.RANDOM_TARGET_ADDRESS:
-                    List<string> deviceAddressList = this.ParsePacketTargetDeviceAddress(adStruct.ADData);
+                    List<string> deviceAddressList = ParsePacketTargetDeviceAddress(adStruct.ADData);
                     for (int i = 0; i < adStruct.ADData.Count / 6; i++)
                     {
                         desc.Enqueue(deviceAddressList[i]);

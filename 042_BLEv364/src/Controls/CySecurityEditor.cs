@@ -4,7 +4,7 @@ using BLE_v3_64.Profiles;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
 using System.Windows.Forms;
-using CyUtils = BLE_v3_64.Controls.CyControlsUtils;
+using CyControlsUtils = BLE_v3_64.CyUtils;
 
 namespace BLE_v3_64.Controls
 {

@@ -308,7 +308,7 @@ namespace BLE_v3_64.Profiles
         public void SynchronizeSecurityPermission(CyESecurityMode securityMode, CyESecurityLevel securityLevel, Boolean syncRead)
         {
             // Get from global.
-            CyEEncryptionPermission basicPermission = (securityMode == CyESecurityMode.MODE_1) ? 
+            CyEEncryptionPermission basicPermission = (securityMode == CyESecurityMode.SECURITY_MODE_1) ? 
                 CyEEncryptionPermission.ENCRYPTION_REQUIRED : CyEEncryptionPermission.NO_ENCRYPTION_REQUIRED;
             CyEEncryptionPermission encryptionPermission = CyEEncryptionPermission.NO_ENCRYPTION_REQUIRED; ;
             CyEAuthenticationPermission authenticationPermission = CyEAuthenticationPermission.NO_AUTHENTICATION_REQUIRED; ;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
 
-using project;
-using com.galdenia.cdt.btprofile;
 
 namespace BLE_v3_64.Profiles
 {

@@ -13,6 +13,18 @@ namespace BLE_v3_64.Profiles
     [XmlType(TypeName = "CyDescriptor")]
     public class CyDescriptorExt : CyBaseCharDescExt
     {
+        public const string CLIENT = CyProfileData.CLIENTCHARCONFIG_DESC_ID;
+        public const string SERVER = CyProfileData.SERVERCHARCONFIG_DESC_ID;
+        public const string EXTENDED_PROPERTIES = CyProfileData.EXTPROPERTIES_DESC_ID;
+        public const string USER_DESCRIPTION = CyProfileData.CHARUSERDESC_DESC_ID;
+        public const string ES_TRIGGER_SETTING = CyProfileData.ES_TRIGGER_SETTING_DESC_ID;
+        public const string ES_CONFIGURATION = CyProfileData.ES_CONFIGURATION_DESC_ID;
+        public const string CCC_STRINGID = CLIENT;
+        public const string SCC_STRINGID = SERVER;
+        public const string CEP_STRINGID = EXTENDED_PROPERTIES;
+        public const string EXT_REPORT_STRINGID = CyProfileData.EXTERNALREPORTREF_DESC_ID;
+        public const string REPORT_REFERENCE_STRINGID = CyProfileData.REPORTREF_DESC_ID;
+
         #region PUBLIC_METHODS
         public CyDescriptorExt()
             : base()

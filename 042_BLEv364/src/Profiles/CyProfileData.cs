@@ -43,6 +43,15 @@ namespace BLE_v3_64.Profiles
         public const string CUSTOM_SERVICE_ID = "org.bluetooth.service.custom";
         public const string CUSTOM_CHARACTERISTIC_ID = "org.bluetooth.characteristic.custom";
         public const string CUSTOM_DESCRIPTOR_ID = "org.bluetooth.descriptor.custom";
+        public const string CustomServiceId = CUSTOM_SERVICE_ID;
+        public const string UuidEssServ = ESS_SERVICE_ID;
+        public const string UuidAioServ = AIOS_SERVICE_ID;
+        public const string UuidCpsServ = CPS_SERVICE_ID;
+        public const string UuidAioDigital = AIOS_DIGITAL_CHAR_ID;
+        public const string UuidAioAggregate = AIOS_AGGREGATE_CHAR_ID;
+        public const string UuidCpsFeatureChar = CYCLING_POWER_FEATURE_CHAR_ID;
+        public const string UuidCpsMeasurementChar = CYCLING_POWER_MEASUREMENT_CHAR_ID;
+        public const string UuidCpsVectorChar = CYCLING_POWER_VECTOR_CHAR_ID;
 
         public const string HID_PROFILE_ID = "org.bluetooth.profile.hid_over_gatt";
         public const int HID_ROLE_BOOT_INDEX = 1;

@@ -95,7 +95,7 @@ namespace BLE_v3_64.Profiles
         public CyEDiscoveryMode ScanDiscoveryMode
         {
             // NONE is never returned; it reads back as GENERAL.
-            get { return (m_scanDiscoveryProcedure != CyEDiscoveryMode.NONE) ? m_scanDiscoveryProcedure : CyEDiscoveryMode.GENERAL; }
+            get { return (m_scanDiscoveryProcedure != CyEDiscoveryMode.NON_DISCOVERABLE) ? m_scanDiscoveryProcedure : CyEDiscoveryMode.GENERAL; }
             set { m_scanDiscoveryProcedure = value; }
         }
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BLE_v3_64.Profiles;
-using NorleNo.Extensions.Catalog;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 
@@ -583,7 +582,7 @@ namespace BLE_v3_64.Tabs
             }
             string mesage = string.Format(ResourceGen.MsgBroadcasterModeChangeDiscovery, advDiscoveryModeDescription);
             string messageAdvType = "";
-            if (type == CyEAdvertisingType.CONNECTABLE_SCANNABLE_UNDIRECTED)
+            if (type == CyEAdvertisingType.CONNECTABLE_UNDIRECTED)
             {
                 messageAdvType = ResourceGen.MsgBroadcasterModeChangeAdvtype;
                 mesage += Environment.NewLine + messageAdvType;
@@ -687,7 +686,7 @@ namespace BLE_v3_64.Tabs
             if (m_parameters.GlobalEditMode)
             {
                 m_parameters.BleConfiguration.HciConfiguration.HciMode = m_rbHciUart.Checked ? CyEHciInterface.HciUart : 
-                    CyEHciInterface.HciEmbedded;
+                    CyEHciInterface.HciSoftTransport;
                 m_parameters.SaveHciConfig();
             }
 

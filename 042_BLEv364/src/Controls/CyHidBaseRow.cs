@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+using NorleNo.Toolkit.TableView_v1;
+
+namespace BLE_v3_64.Controls
+{
+    /// <summary>
+    /// One table row of the report editor, built only through the static Create methods, which fill
+    /// the name, value and bytes cells in column order.
+    /// </summary>
+    public class CyHidBaseRow : CyTableViewRow
+    {
+        #region members
+        readonly CyTableViewStyle m_emptyCellStyle = new CyTableViewStyle();
+        readonly CyTableViewStyle m_readonlyBackColorCellStyle = new CyTableViewStyle();
+        readonly CyTableViewStyle m_centeredStyle = new CyTableViewStyle();
+        #endregion
+
+        #region ctor
+        public CyHidBaseRow() : base()
+        {
+            // All three styles share the read-only back color, so non-editable cells look alike
+            // across rows.
+            m_readonlyBackColorCellStyle.BackColor = CyFieldBaseRow.m_readonlyColor;
+
+            m_emptyCellStyle.BorderSides = CyTableViewBorderSides.Right;
+            m_emptyCellStyle.BackColor = CyFieldBaseRow.m_readonlyColor;
+
+            m_centeredStyle.Alignment = StringAlignment.Center;
+            m_centeredStyle.BorderSides = CyTableViewBorderSides.Right;
+            m_centeredStyle.BackColor = CyFieldBaseRow.m_readonlyColor;
+
+            // Rows start read-only and expanded; editing is allowed per cell.
+            Readonly = true;
+            Expanded = true;
+        }
+        #endregion
+
+        #region helpers
+        private void CreateTextCell(string value, bool isEditable)
+        {
+            CyTableViewTextCell cell = new CyTableViewTextCell(false, value);
+            cell.Readonly = !isEditable;
+            if (!isEditable)
+            {
+                cell.CellStyle = m_readonlyBackColorCellStyle;
+            }
+            Cells.Add(cell);
+        }
+
+        private void CreateComboCell<T>(Dictionary<T, string> items, T value)
+        {
+            CyTableViewComboBoxCell cell = new CyTableViewComboBoxCell(false);
+            foreach (KeyValuePair<T, string> pair in items)
+            {
+                cell.Items.Add(pair);
+            }
+            // Items are key/value pairs, so the drop-down shows the pair's text while the key
+            // remains the stored value.
+            cell.DisplayMember = "Value";
+            cell.Readonly = false;
+            CyUtils.SetCellValueEnum(cell, value);
+            Cells.Add(cell);
+        }
+
+        private void CreateBitsCell(ushort value, Dictionary<ushort, string> items, bool isEditable)
+        {
+            CyTableViewHidReportInputCell cell = new CyTableViewHidReportInputCell(value, items);
+            cell.Readonly = !isEditable;
+            if(!isEditable)
+            {
+                cell.CellStyle = m_readonlyBackColorCellStyle;
+            }
+            Cells.Add(cell);
+        }
+
+        public static CyHidBaseRow CreateHeaderRow(string displayName, Color backcolor)
+        {
+            CyHidBaseRow row = new CyHidBaseRow();
+
+            // A header row holds a single cell, unlike the three cells of the other rows.
+            CyTableViewTextCell cell = new CyTableViewTextCell(true, displayName);
+            cell.CellStyle = new CyTableViewStyle();
+            cell.CellStyle.BackColor = backcolor;
+            row.Cells.Add(cell);
+            
+            return row;
+        }
+
+        public static CyHidBaseRow CreateHidItemRow(Dictionary<CyEReportItem, string> dict, CyHidReportItem hidItem,
+                                                    CyHidReportDescriptor parentReport, int itemIndex)
+        {
+            CyHidBaseRow row = new CyHidBaseRow();
+            row.Tag = hidItem;
+
+            // Items of kind NONE get a read-only value cell when it is shown as text.
+            bool isEditable = hidItem.Kind != CyEHidReportItemKind.NONE;
+
+            // Usage choices depend on the parent report and the item's position in it, so they are
+            // built from those; other items use a fixed list by name.
+            Dictionary<ushort, string> itemDict = hidItem.Name == CyEReportItem.USAGE ?
+                CyHidReportItem.FillUsageDictionary(hidItem.Name, parentReport, itemIndex) :
+                CyHidReportItem.FillDictionary(hidItem.Name);
+
+            // first cell
+            row.CreateComboCell(dict, hidItem.Name);
+
+            // second cell
+            if (hidItem.Kind == CyEHidReportItemKind.BITS)
+            {
+                // Input items always get the bit selector and stay editable regardless of the
+                // dictionary.
+                row.CreateBitsCell((ushort)hidItem.GetValue(), CyHidReportItem.FillDictionary(hidItem.Name), true);
+            }
+            else if (itemDict.Count == 0)
+            {
+                row.CreateTextCell(hidItem.GetDisplayValue(), isEditable);
+
+                // set read-only back color
+                if (!isEditable)
+                {
+                    row.Cells[row.Cells.Count - 1].CellStyle = row.m_readonlyBackColorCellStyle;
+                }
+            }
+            else
+            {
+                string valueString = hidItem.GetValueString();
+                ushort value = 0;
+
+                // get first item from dictionary
+                ushort firstKey = 0;
+                // Dictionary enumeration order supplies the "first" key; an empty dictionary never
+                // reaches here.
+                foreach (KeyValuePair<ushort, string> pair in itemDict)
+                {
+                    firstKey = pair.Key;
+                    break;
+                }
+
+                // An item with no value is given the first dictionary key and written back, so the
+                // stored item and the shown choice agree. The key is cast to one byte, so a key
+                // above 255 is stored truncated while the cell still shows the full key.
+                if (string.IsNullOrEmpty(valueString))
+                {
+                    List<byte> values = new List<byte>();
+                    values.Add((byte)firstKey);
+
+                    // set first item value from dictionary
+                    hidItem.SetValue(values);
+                    value = firstKey;
+                }
+                else
+                {
+                    // If parsing fails, value stays 0.
+                    UInt16.TryParse(valueString, out value);
+                }
+
+                // A usage or usage page that is not in the list, or equals 0xFF00, is shown as
+                // free text so a value outside the list can still be entered.
+                if ((!itemDict.ContainsKey(value) || value == 0xFF00) && 
+                    (hidItem.Name == CyEReportItem.USAGE || hidItem.Name == CyEReportItem.USAGE_PAGE))
+                {
+                    row.CreateTextCell(hidItem.GetDisplayValue(), true);
+                }
+                else
+                {
+                    row.CreateComboCell(itemDict, value);
+                }
+            }
+
+            // third cell
+            row.CreateTextCell("", false);
+
+            return row;
+        }
+
+        public static CyHidBaseRow CreatePropertyRow(string displayName, bool value, bool mandatory)
+        {
+            CyHidBaseRow row = new CyHidBaseRow();
+
+            // first cell
+            CyTableViewTextCell cell = new CyTableViewTextCell(false, displayName);
+            cell.CellStyle = row.m_readonlyBackColorCellStyle;
+            row.Cells.Add(cell);
+
+            // second cell
+            if (!mandatory)
+            {
+                // A non-mandatory property is a check box; a mandatory one shows fixed centered
+                // text instead.
+                CyTableViewCheckBoxCell chkCell = new CyTableViewCheckBoxCell(false, value);
+                cell.CellStyle = row.m_readonlyBackColorCellStyle;
+                chkCell.Readonly = false;
+                row.Cells.Add(chkCell);
+            }
+            else
+            {
+                row.CreateTextCell(ResourceGen.CellTextMandatory, false);
+                row.Cells[row.Cells.Count - 1].CellStyle = row.m_centeredStyle;
+            }
+
+            // third cell
+            cell = new CyTableViewTextCell(false, "");
+            cell.CellStyle = row.m_readonlyBackColorCellStyle;
+            row.Cells.Add(cell);
+
+            return row;
+        }
+
+        public static CyHidBaseRow CreatePermissionRow<T>(string displayName, T value, Dictionary<T, string> items, bool editable)
+        {
+            CyHidBaseRow row = new CyHidBaseRow();
+
+            // first cell
+            CyTableViewTextCell cell = new CyTableViewTextCell(false, displayName);
+            cell.CellStyle = row.m_readonlyBackColorCellStyle;
+            row.Cells.Add(cell);
+
+            // second cell
+            if (editable)
+            {
+                row.CreateComboCell(items, value);
+            }
+            else
+            {
+                // Throws if value is not a key of items.
+                row.CreateTextCell(items[value], false);
+                row.Cells[row.Cells.Count - 1].CellStyle = row.m_readonlyBackColorCellStyle;
+            }
+
+            // third cell
+            cell = new CyTableViewTextCell(false, "");
+            cell.CellStyle = row.m_readonlyBackColorCellStyle;
+            row.Cells.Add(cell);
+
+            return row;
+        }
+        #endregion
+    }
+}
