@@ -67,7 +67,8 @@ namespace NorleNo.Tests
             return true;
         }
         public ICyTabbedParamEditor CreateTabbedParamEditor() { return this; }
-        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { }
+        public DralaLixUpdated_v1 DesignUpdated;
+        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { DesignUpdated = callback; }
         public string CreateDesignPersistantPath(string path) { return path; }
 
         public List<CyClockData> GetClockData(string termName, int termIndex) { return new List<CyClockData> { new CyClockData(24, CyClockUnit.MHz) }; }
@@ -187,10 +188,19 @@ namespace NorleNo.Tests
         public void EditParamsShowsTheTabsAndWritesAnEditBack()
         {
             P005_Host host = new P005_Host();
-            host.WhileShown = form => ((CheckBox)form.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+            string divider = null, baudRate = null;
+            host.WhileShown = form =>
+            {
+                ((CheckBox)form.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                host.DesignUpdated(host, host);
+                divider = form.Controls.Find("labelDividerField", true).Single().Text;
+                baudRate = form.Controls.Find("labelActualBaudRateField", true).Single().Text;
+            };
             DialogResult result = ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null);
 
             Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("100", divider);
+            Assert.Equal("1500000", baudRate);
             Assert.Equal(true, host.Values["BusInactivityEnabled"]);
             Assert.Equal(new[] { "General", "Bit rate switching", "Frames", "Signals", "Transport layer", "Configuration services", "Built-in mode" }, host.Pages);
         }
@@ -345,13 +355,18 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void AResponseErrorSignalWiderThanOneBitIsRefused()
+        public void AWideResponseErrorSignalAndAnOversizedInitialValueAreRefused()
         {
             CyLdfLANInfo lan;
             List<GarlaBexFileError> errors = ParseLdf(Header + Body + "Node_attributes { S { LIN_protocol = \"2.0\"; configured_NAD = 2; product_id = 1, 2; response_error = a;\n" +
                 "configurable_frames { F1 = 1; } } }", out lan);
 
             Assert.Equal("Response error signal 'a' must have length = 1 bit.", errors.Single().m_message);
+
+            errors = ParseLdf(Header + "Signals { a: 4, 16, S, M; r: 1, 0, S, M; }\nFrames { F1: 0x10, S, 2 { a, 0; r, 8; } }\n" +
+                "Schedule_tables { T { F1 delay 10 ms; } }\nNode_attributes { S { LIN_protocol = \"2.0\"; configured_NAD = 2; product_id = 1, 2;\n" +
+                "response_error = r; configurable_frames { F1 = 1; } } }", out lan);
+            Assert.Equal("The initial value of signal 'a' (frame 'F1') doesn't fit into its size.", errors.Single().m_message);
         }
 
         [Fact]
