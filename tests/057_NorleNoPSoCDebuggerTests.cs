@@ -130,6 +130,29 @@ namespace NorleNo.Tests
         }
     }
 
+    /// <summary>Without the simulator transport no programmer gives a target: the stub says so and ends.</summary>
+    public class P057_GdbStubNoTargetTests
+    {
+        [Fact]
+        public void StubWithoutHardwareReportsNoTargetAndFails()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "callelor.exe");
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" -port 0")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using (Process p = Process.Start(info))
+            {
+                string stdErr = p.StandardError.ReadToEnd();
+                p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(30000));
+                Assert.Contains("No debug target was found", stdErr);
+            }
+        }
+    }
+
     /// <summary>The simulator's FM target, opened as the stub opens it, served over a loopback connection.</summary>
     public class P057_RemoteProtocolTests : IDisposable
     {

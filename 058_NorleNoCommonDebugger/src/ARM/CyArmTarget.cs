@@ -399,22 +399,6 @@ namespace NorleNo.Common.Debugger.ARM
 
         #region Run control
 
-        protected override CyRsltOrErr<bool> IsHalted
-        {
-            get
-            {
-                ICyDebugControlRegister control = ArmHardware.DebugControlRegister;
-                byte[] data;
-                CyErr err = ReadMem(control.Address, (uint)control.Value.Length, out data);
-                if (err.IsOk)
-                {
-                    control.ParseValue(data);
-                    return new CyRsltOrErr<bool>(control.Halt);
-                }
-                return new CyRsltOrErr<bool>(err);
-            }
-        }
-
         protected override CyErr _SetRunState(CyDeviceState state)
         {
             return SetRunStateInternal(this, ArmHardware, state);

@@ -138,7 +138,22 @@ namespace NorleNo.Common.Debugger.ARM
 
         #region Run state
 
-        protected abstract CyRsltOrErr<bool> IsHalted { get; }
+        /// <summary>Reads the core's debug control register; its Halt then tells.</summary>
+        protected virtual CyRsltOrErr<bool> IsHalted
+        {
+            get
+            {
+                ICyDebugControlRegister control = ((ICyArmHardware)Hardware).DebugControlRegister;
+                byte[] data;
+                CyErr err = ReadMem(control.Address, (uint)control.Value.Length, out data);
+                if (err.IsOk)
+                {
+                    control.ParseValue(data);
+                    return new CyRsltOrErr<bool>(control.Halt);
+                }
+                return new CyRsltOrErr<bool>(err);
+            }
+        }
 
         public virtual CyRsltOrErr<bool> IsRunning
         {
