@@ -15,7 +15,7 @@ namespace NorleNo.Tests
     /// parameters, the device, the terminals and the tabbed parameter dialog.
     /// </summary>
     class P042_Host : ICyInstEdit_v1, ICyDeviceQuery_v1, ICyTerminalQuery_v1, ICyTabbedParamEditor,
-        ICyAPICustomizeArgs_v2, ICyDRCProviderArgs_v1
+        ICyAPICustomizeArgs_v2, ICyDRCProviderArgs_v1, ICyLibraryCustomizeArgs_v1, ICyContextMenuItemArgs_v1, ICyProvidedBundleArgs_v1
     {
         public readonly Dictionary<string, object> Params = new Dictionary<string, object>();
         public readonly Dictionary<string, string> Exprs = new Dictionary<string, string>();
@@ -125,6 +125,9 @@ namespace NorleNo.Tests
         public ICyAPIFitterQuery_v2 APIFitterQuery { get { return null; } }
         public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
         public ICyTerminalQuery_v1 TermQueryV1 { get { return this; } }
+        public ICyInstQuery_v1 InstQuery_v1 { get { return this; } }
+        public ICyTerminalQuery_v1 TermQuery_v1 { get { return this; } }
+        public string BundleID { get { return "CHECKSUM_EXCLUDE_SIZE_BUNDLE"; } }
     }
 
     [Collection("serial")]
@@ -200,6 +203,159 @@ namespace NorleNo.Tests
             Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.WARNING, warning.Type);
             host.Params["UseDeepSleep"] = false;
             Assert.Empty(new CyCustomizer().GetDRCs(host));
+        }
+
+        [Fact]
+        public void ToolTipDescribesTheProfileRoleAndGapRole()
+        {
+            P042_Host host = new P042_Host();
+            string tip = new CyCustomizer().CustomizeToolTip(host, host);
+            Assert.StartsWith("BLE_v3_64", tip);
+            Assert.Contains("Alert Notification, Server, Peripheral", tip);
+        }
+
+        [Fact]
+        public void LibraryListFollowsTheGapRoleOrTheHciMode()
+        {
+            P042_Host host = new P042_Host();
+            var libs = new CyCustomizer().CustomizeLibraryList(host, null).ToList();
+            Assert.Equal(3, libs.Count);
+            Assert.Equal("gccBelmeRixStack_BLE_SOC_PERIPHERAL.a", libs[0].Key);
+            host.Params["Mode"] = (int)CyEOperationMode.HCI;
+            Assert.Equal("gccBelmeRixStack_HCI_MODE_CENTRAL_PERIPHERAL.a", new CyCustomizer().CustomizeLibraryList(host, null).First().Key);
+        }
+
+        [Fact]
+        public void ContextMenuOffersCySmart()
+        {
+            P042_Host host = new P042_Host();
+            var items = new CyCustomizer().GetContextMenuItems(host).ToList();
+            Assert.Equal("Launch CySmart", items[0].Text);
+            Assert.Null(items[1]);   // no help file beside a symbol file the test has not made
+        }
+
+        [Fact]
+        public void BootloaderNeedsTheBootloaderService()
+        {
+            P042_Host host = new P042_Host();
+            Assert.True(new CyCustomizer().IsBootloaderReady(host).IsNotOK);
+            Assert.True(new CyCustomizer().IsBootloaderReady(null).IsNotOK);
+        }
+
+        [Fact]
+        public void SharedCodeFollowsTheSharingModeAndListsEachSymbolPerToolchain()
+        {
+            P042_Host host = new P042_Host();
+            host.Params["SharingMode"] = (int)CyESharingMode.ExportSharing;
+            CyCodeSharingMode_v1 mode;
+            Assert.True(new CyCustomizer().GetCodeSharingMode(host, out mode).IsOK);
+            Assert.Equal(CyCodeSharingMode_v1.EXPORT, mode);
+
+            IEnumerable<KeyValuePair<string, CyCustBuildTypeEnum>> symbols;
+            new CyCustomizer().GetSharedSymbols(host, out symbols);
+            Assert.Equal(3, symbols.Count(kv => kv.Key == "CyBle_Start"));
+            Assert.Contains(new KeyValuePair<string, CyCustBuildTypeEnum>("Bootloader___main", CyCustBuildTypeEnum.CY_BUILD_RealView_A), symbols);
+        }
+
+        [Fact]
+        public void ChecksumExcludeSizeCountsTheCccdsOfEveryBondedDevice()
+        {
+            P042_Host host = new P042_Host();
+            host.Params["MaxBondedDevices"] = (byte)4;
+            CyPropertyBundleData bundle = new CyCustomizer().GetPropertyBundle(host);
+            // Service Changed, New Alert and Unread Alert Status each have a CCCD: (4 + 1) * 3 * 2 bytes.
+            Assert.Equal((uint)(CyProfileData.STACK_FLASH_SIZE + 30 + 2), bundle.Values["CHECKSUM_EXCLUDE_SIZE"]);
+        }
+    }
+
+    /// <summary>The rules the jobs rest on: configuration checks, the API file filter, the GATT database, HID report maps.</summary>
+    [Collection("serial")]
+    public class P042_RuleTests
+    {
+        [Fact]
+        public void AdvertisingTimeoutChecksGiveTheIdsThePeripheralEditorMarksBy()
+        {
+            CyAdvertisementConfiguration adv = new CyAdvertisementConfiguration();
+            adv.AdvDiscoveryMode = CyEDiscoveryMode.LIMITED;
+            adv.AdvFastTimeout = 0;
+            Assert.Equal(17, CyConfigValidation.ValidateAdvTimeoutPresence(adv).ErrorId);   // fast timeout box
+            adv.AdvFastTimeout = 30;
+            adv.EnableReducedAdvertising = true;
+            adv.AdvReducedTimeout = 0;
+            Assert.Equal(18, CyConfigValidation.ValidateAdvTimeoutPresence(adv).ErrorId);   // reduced timeout box
+            adv.AdvDiscoveryMode = CyEDiscoveryMode.GENERAL;
+            Assert.Equal(19, CyConfigValidation.ValidateAdvTimeoutPresence(adv).ErrorId);
+            adv.AdvFastTimeout = 0;
+            Assert.True(CyConfigValidation.ValidateAdvTimeoutPresence(adv).IsOK);
+            // Limited advertising may last 180 s in all: 100 + 100 marks both boxes (16).
+            adv.AdvDiscoveryMode = CyEDiscoveryMode.LIMITED;
+            Assert.Equal(16, CyConfigValidation.ValidateAdvTimeoutMax(adv, 100, 100).ErrorId);
+            Assert.True(CyConfigValidation.ValidateAdvTimeoutMax(adv, 100, 80).IsOK);
+        }
+
+        [Fact]
+        public void PayloadSizeOtherThan27NeedsABle42Device()
+        {
+            Assert.True(CyConfigValidation.ValidateMaxPayloadSize(27, false).IsOK);
+            Assert.Equal((int)ErrorId.ERROR_ID_MAX_PAYLOAD_SIZE_4_2, CyConfigValidation.ValidateMaxPayloadSize(251, false).ErrorId);
+            Assert.True(CyConfigValidation.ValidateMaxPayloadSize(251, true).IsOK);
+        }
+
+        [Fact]
+        public void AServiceWhoseUuidNoLongerMatchesItsTypeTakesTheCustomServiceFiles()
+        {
+            CyParameters parameters = new CyParameters(null);
+            List<CyProfileTreeItem> services = parameters.BleConfiguration.Profile.GetAllServices();
+            CyApiFileList map = CyUtils.Deserialize<CyApiFileList>(CyUtils.GetXml("api_file_list"));
+            var apis = new[] { "BLE.c", "BLE_ans.c", "BLE_custom.c" }.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE)).ToList();
+
+            Assert.Equal(new[] { "BLE.c", "BLE_ans.c" }, map.Filter(apis, services).Select(a => a.OriginalName));
+            services.Single(sv => sv.StringID == CyProfileData.ANS_SERVICE_ID).UUID = "0000ABCD00001000800000805F9B34FB";
+            Assert.Equal(new[] { "BLE.c", "BLE_custom.c" }, map.Filter(apis, services).Select(a => a.OriginalName));
+        }
+
+        [Fact]
+        public void GattDatabaseHandlesRunInTreeOrderAndServicesEndAtTheirLastAttribute()
+        {
+            CyParameters parameters = new CyParameters(null);
+            var codeGen = new BLE_v3_64.API_Generation.CyApiCodeGen(parameters.BleConfiguration);
+            string db = codeGen.CodeParameterDictionary["gattDB"];
+            // Generic Access (1..9), Generic Attribute (0x0A..0x0D), Alert Notification (0x0E..0x1A).
+            Assert.Contains("{ 0x0001u, 0x2800u, 0x0009u, 0x1800u }", db);
+            Assert.Contains("{ 0x000Au, 0x2800u, 0x000Du, 0x1801u }", db);
+            Assert.Contains("{ 0x0011u, 0x2803u, 0x0013u, 0x2A46u }", db);   // New Alert: declaration, value 0x12, CCCD 0x13
+            Assert.Equal("0x001Au", codeGen.CodeParameterDictionary["GattDBSize"]);
+            Assert.Contains("#define BELMERIX_ALERT_NOTIFICATION_NEW_ALERT_CHAR_HANDLE   (0x0012u)", codeGen.CodeParameterDictionary["Defines"]);
+        }
+
+        [Fact]
+        public void AnyProfileOfTheListLoadsItsDocuments()
+        {
+            CyParameters parameters = new CyParameters(null);
+            parameters.BleConfiguration.ChangeProfile("org.bluetooth.profile.heart_rate", CyProfileData.BleObjects);
+            List<CyProfileTreeItem> services = parameters.BleConfiguration.Profile.GetAllServices();
+            CyProfileTreeItem hrs = Assert.Single(services);
+            Assert.Equal(CyProfileData.HRS_SERVICE_ID, hrs.StringID);
+            Assert.Equal("180D", hrs.GetUUID(CyEUuidLength.BIT_16));
+        }
+
+        [Fact]
+        public void RemovingAReportMapItemReencodesTheField()
+        {
+            // Usage Page (Generic Desktop), Usage (Mouse), Collection (Application), End Collection.
+            CyFieldExt field = new CyFieldExt { ValueType = CyEFieldValueType.ARRAY, ArrayValue = new List<byte> { 0x05, 0x01, 0x09, 0x02, 0xA1, 0x01, 0xC0 } };
+            field.ByteLength = 7;
+            var editor = new BLE_v3_64.Controls.CyHidReportEditor();
+            int changed = 0;
+            editor.DataChanged += (o, e) => changed++;
+            editor.SetData(field, null);
+            Assert.Equal(4, editor.Report.Items.Count);
+            Assert.Equal(CyEReportItem.USAGE_PAGE, editor.Report.Items[0].Name);
+
+            editor.RemoveItem(1);
+            Assert.Equal(new byte[] { 0x05, 0x01, 0xA1, 0x01, 0xC0 }, field.ArrayValue);
+            Assert.Equal(5, field.ByteLength);
+            Assert.Equal(1, changed);
         }
     }
 }
