@@ -422,6 +422,7 @@ namespace BLE_v3_10
         Primary,
         Secondary,
         PrimaryOfSecondary,
+        NonApplicable,
     }
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.17929")]
     [System.SerializableAttribute()]
@@ -581,6 +582,7 @@ namespace BLE_v3_10.Controls
     {
         LIMITED_DISCOVERABLE_MODE = 0x01,
         GENERAL_DISCOVERABLE_MODE = 0x02,
+        BR_EDR_NOT_SUPPORTED = 0x04,
     }
 
     public enum CyEPacketLERole

@@ -795,7 +795,7 @@ namespace BLE_v3_10
 
             // The bundle is returned only in profile mode with NO_BONDING; in every other case the
             // result is null.
-            if (!param.BleConfiguration.IsProfileMode || param.BleConfiguration.GapConfiguration.SecurityConfig.Bonding != CyEBondingRequirement.NO_BONDING)
+            if (!param.BleConfiguration.IsProfileMode || param.BleConfiguration.GapConfiguration.SecurityConfig.Bonding != CyEBonding.NO_BOND)
                 return null;
 
             // The size depends on the profile and the maximum number of bonded devices, so

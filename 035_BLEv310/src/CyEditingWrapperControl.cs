@@ -77,7 +77,11 @@ namespace BLE_v3_10
             String errstr = String.Empty;
             List<CyCustErr> errcusterrlist = new List<CyCustErr>();
 
-            foreach (Control c in controls)
+            // A copy: Mono's ErrorProvider.GetError adds its icon control beside the one it is
+            // asked about, which would extend the collection being walked without end.
+            Control[] walked = new Control[controls.Count];
+            controls.CopyTo(walked, 0);
+            foreach (Control c in walked)
             {
                 errstr = m_errorProvider.GetError(c);
                 if (!String.IsNullOrEmpty(errstr))

@@ -632,7 +632,7 @@ namespace BLE_v3_10
             if (ret.IsOK && IsIntegerType(field.DataFormat))
             {
                 // check value limits
-                if (field.ValueType == CyEFieldValueType.PLAIN)
+                if (field.ValueType == CyEFieldValueType.BASIC)
                 {
                     if (!string.IsNullOrEmpty(field.GeneralValue))
                     {

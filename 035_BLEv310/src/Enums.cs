@@ -280,6 +280,8 @@ namespace BLE_v3_10
         /// </summary>
         public enum CyEUuidLength : int
         {
+            /*! No UUID */
+            None = 0,
             /*! 16-bit UUID */
             BIT_16 = 0x02,
             /*! 32-bit UUID */

@@ -1099,7 +1099,7 @@ namespace BLE_v3_10.Controls
                     string str = ResourceGen.FlagBrEdrNotSupported;
                     // Only the discoverable bits are described. BR/EDR not supported is always
                     // written, so its text is always included.
-                    int flagValue = byteList[0] & (int)(CyEPacketFlag.LIMITED_DISCOVERABLE | CyEPacketFlag.GENERAL_DISCOVERABLE);
+                    int flagValue = byteList[0] & (int)(CyEPacketFlag.LIMITED_DISCOVERABLE_MODE | CyEPacketFlag.GENERAL_DISCOVERABLE_MODE);
                     if (flagValue != 0)
                     {
                         str += " | " + CyUtils.GetEnumDescriptionFromRes((CyEPacketFlag)flagValue, ResourceGen.EnumPacketFlagsFull);
@@ -1899,7 +1899,7 @@ namespace BLE_v3_10.Controls
                                         disvcoveryMode == CyEDiscoveryMode.GENERAL);
             // This is set to general even when discovery is disabled. Callers must check the
             // return value before using it.
-            packetDiscoveryMode = (disvcoveryMode == CyEDiscoveryMode.LIMITED) ? CyEPacketFlag.LIMITED_DISCOVERABLE : CyEPacketFlag.GENERAL_DISCOVERABLE;
+            packetDiscoveryMode = (disvcoveryMode == CyEDiscoveryMode.LIMITED) ? CyEPacketFlag.LIMITED_DISCOVERABLE_MODE : CyEPacketFlag.GENERAL_DISCOVERABLE_MODE;
 
             return discoveryParamEnabled;
         }

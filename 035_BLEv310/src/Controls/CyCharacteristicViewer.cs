@@ -617,7 +617,7 @@ namespace BLE_v3_10.Controls
         {
             string unitsString = "";
 
-            if (field.Unit != CyEUnits.UNDEFINED)
+            if (field.Unit != CyEUnitUri.Unitless)
             {
                 // Underscores in the unit name become spaces, e.g. a name such as "per_second" is
                 // shown as "per second".
@@ -936,11 +936,11 @@ namespace BLE_v3_10.Controls
                 }
                 else if (e.Row.ParentRow == m_dgvFields.Rows[PERMISSION_ROW_INDEX].Rows[0])
                 {
-                    permission.AutoSyncRead = e.Row.Checked ? CyEAutoSyncPermission.SYNC : CyEAutoSyncPermission.RESTORE;
+                    permission.AutoSyncRead = e.Row.Checked ? CyEAutoSyncPermission.YES : CyEAutoSyncPermission.NO;
                 }
                 else if (e.Row.ParentRow == m_dgvFields.Rows[PERMISSION_ROW_INDEX].Rows[1])
                 {
-                    permission.AutoSyncWrite = e.Row.Checked ? CyEAutoSyncPermission.SYNC : CyEAutoSyncPermission.RESTORE;
+                    permission.AutoSyncWrite = e.Row.Checked ? CyEAutoSyncPermission.YES : CyEAutoSyncPermission.NO;
                 }
             }
 

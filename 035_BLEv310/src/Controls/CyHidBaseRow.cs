@@ -108,7 +108,7 @@ namespace BLE_v3_10.Controls
             row.CreateComboCell(dict, hidItem.Name);
 
             // second cell
-            if (hidItem.Kind == CyEHidReportItemKind.INPUT)
+            if (hidItem.Kind == CyEHidReportItemKind.BITS)
             {
                 // Input items always get the bit selector and stay editable regardless of the
                 // dictionary.

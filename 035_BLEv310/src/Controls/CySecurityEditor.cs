@@ -81,7 +81,7 @@ namespace BLE_v3_10.Controls
             CyESecurityLevel securityLevel = GapConfig.SecurityConfig.SecurityLevel;
 
             m_cbSecurityLevel.DataSource = null;
-            var dict = GapConfig.SecurityConfig.SecurityMode == CyESecurityMode.NO_SECURITY ? m_cbSecurityLevel1Dictionary : m_cbSecurityLevel2Dictionary;
+            var dict = GapConfig.SecurityConfig.SecurityMode == CyESecurityMode.SECURITY_MODE_1 ? m_cbSecurityLevel1Dictionary : m_cbSecurityLevel2Dictionary;
             CyUtils.FillComboFromDictionary(m_cbSecurityLevel, dict);
 
             // The stored level is kept if the new list offers it.

@@ -209,7 +209,7 @@ namespace BLE_v3_10.Profiles
         {
             // Sharing needs all three conditions; a sharing mode other than NONE is ignored in
             // non-profile modes or when the GAP role is nonconnectable.
-            get { return SharingMode != CyESharingMode.NONE && IsProfileMode && !Profile.IsGapRoleNonconnectable(); }
+            get { return SharingMode != CyESharingMode.NoneSharing && IsProfileMode && !Profile.IsGapRoleNonconnectable(); }
         }
 
         /// <summary>

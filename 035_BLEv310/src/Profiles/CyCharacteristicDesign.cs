@@ -929,7 +929,7 @@ namespace BLE_v3_10.Profiles
         /// </summary>
         public void SynchronizeSecurityPermission(CyESecurityMode securityMode, CyESecurityLevel securityLevel, bool syncRead)
         {
-            CyEEncryptionPermission dMode = (securityMode == CyESecurityMode.MODE_1) ? CyEEncryptionPermission.ENCRYPTION_REQUIRED : CyEEncryptionPermission.NO_ENCRYPTION_REQUIRED;
+            CyEEncryptionPermission dMode = (securityMode == CyESecurityMode.SECURITY_MODE_1) ? CyEEncryptionPermission.ENCRYPTION_REQUIRED : CyEEncryptionPermission.NO_ENCRYPTION_REQUIRED;
             CyEEncryptionPermission encryptionPermission = CyEEncryptionPermission.NO_ENCRYPTION_REQUIRED;
             CyEAuthenticationPermission authPermission = CyEAuthenticationPermission.NO_AUTHENTICATION_REQUIRED;
             switch (securityLevel)

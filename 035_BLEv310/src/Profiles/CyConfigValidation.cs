@@ -608,7 +608,7 @@ namespace BLE_v3_10.Profiles
             {
                 if (securityConfig.AutoPopWhitelistBondedDev)
                 {
-                    if (securityConfig.Bonding == CyEBonding.Bondable)
+                    if (securityConfig.Bonding == CyEBonding.BOND)
                     {
                         // With auto-population from bonded devices, the whitelist must be at least
                         // as large as the bonded device count.

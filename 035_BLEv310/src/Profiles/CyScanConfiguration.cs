@@ -109,7 +109,7 @@ namespace BLE_v3_10.Profiles
         {
             // NONE is never returned; it is reported as GENERAL, while the stored field keeps NONE
             // until it is set again.
-            get { return m_scanDiscoveryProcedure != CyEDiscoveryMode.NONE ? m_scanDiscoveryProcedure : CyEDiscoveryMode.GENERAL; }
+            get { return m_scanDiscoveryProcedure != CyEDiscoveryMode.NON_DISCOVERABLE ? m_scanDiscoveryProcedure : CyEDiscoveryMode.GENERAL; }
             set { m_scanDiscoveryProcedure = value; }
         }
 

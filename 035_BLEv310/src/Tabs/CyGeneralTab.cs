@@ -621,14 +621,14 @@ namespace BLE_v3_10.Tabs
             string discoveryModeName = CyUtils.GetEnumDescriptionFromRes(discoveryMode, ResourceGen.EnumDiscoveryMode);
 
             // With no discovery mode set, switching to Broadcaster needs no warning.
-            if (discoveryMode == CyEDiscoveryMode.GAP_NONE_DISC_MODE)
+            if (discoveryMode == CyEDiscoveryMode.NON_DISCOVERABLE)
             {
                 return true;
             }
 
             string notification = string.Format(ResourceGen.MsgBroadcasterModeChangeDiscovery, discoveryModeName);
             string advtypeString = "";
-            if (advertisingType == CyEAdvertisingType.GAP_CONN_ADV_UNDIRECTED)
+            if (advertisingType == CyEAdvertisingType.CONNECTABLE_UNDIRECTED)
             {
                 advtypeString = ResourceGen.MsgBroadcasterModeChangeAdvtype;
                 notification += Environment.NewLine + advtypeString;

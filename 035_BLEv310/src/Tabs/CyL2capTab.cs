@@ -56,12 +56,12 @@ namespace BLE_v3_10.Tabs
             // The minimum is Math.Min(1, NumChannels), so a stored channel count of 0 stays in the
             // control instead of being raised to 1; ValidateNewRange_2_10 then flags it against
             // the fixed 1..255 range.
-            CyUtils.SetNumericMinMax(m_numNumChannels, Math.Min(1, L2capConfig.NumChannels), 255);
+            CyUtils.SetNumericMinMax(m_numNumChannels, Math.Min(1, (int)L2capConfig.NumChannels), 255);
             CyUtils.SetNumericMinMax(m_numNumPsm, 1, 255);
             // The maximum is widened to a stored size above 65488 so loading it does not clamp it;
             // the fixed 23..65488 check in ValidateNewRange_2_10 still marks it as an error.
-            CyUtils.SetNumericMinMax(m_numMtuSize, 23, Math.Max(L2capConfig.MtuSize, 65488));
-            CyUtils.SetNumericMinMax(m_numMpsSize, 23, Math.Max(L2capConfig.MpsSize, 65488));
+            CyUtils.SetNumericMinMax(m_numMtuSize, 23, Math.Max((int)L2capConfig.MtuSize, 65488));
+            CyUtils.SetNumericMinMax(m_numMpsSize, 23, Math.Max((int)L2capConfig.MpsSize, 65488));
         }
 
         #region internal methods
@@ -142,9 +142,9 @@ namespace BLE_v3_10.Tabs
 
         private void ValidateNewRange_2_10 ()
         {
-            CyUtils.ValidateNumeric(m_numNumChannels, 1, 255, m_errorProvider);
-            CyUtils.ValidateNumeric(m_numMtuSize, 23, 65488, m_errorProvider);
-            CyUtils.ValidateNumeric(m_numMpsSize, 23, 65488, m_errorProvider);
+            CyUtils.ValidateNumeric(m_numNumChannels, 1d, 255d, m_errorProvider);
+            CyUtils.ValidateNumeric(m_numMtuSize, 23d, 65488d, m_errorProvider);
+            CyUtils.ValidateNumeric(m_numMpsSize, 23d, 65488d, m_errorProvider);
         }
         #endregion
 

@@ -275,7 +275,7 @@ namespace BLE_v3_10.Utils
 						}
 						// Only requirement M maps to Mandatory; every other requirement value
 						// becomes Optional.
-						descriptor.Requirement = descriptorExt.GetRequirement() == CyEGattRequirement.M ?
+						descriptor.Requirement = descriptorExt.GetRequirement() == CyERequirement.Mandatory ?
 							CyEDescriptorRequirements.Mandatory :
 							CyEDescriptorRequirements.Optional;
 
