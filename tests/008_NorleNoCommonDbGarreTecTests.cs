@@ -1,8 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Extensions.Common;
+using NorleNo.Extensions.Gde;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -29,6 +36,167 @@ namespace NorleNo.Tests
 
             redo.UndoModify(sch);
             Assert.Equal(15f, sch.GetAllSortedCartons(true)[0].Shape.EditBounds.X);
+        }
+
+        /// <summary>
+        /// Grouping as 026 does it: each original is removed (a Delete step), the group inserted (a
+        /// Do step); undoing both, in reverse, brings the originals back and takes the group out.
+        /// </summary>
+        [Fact]
+        public void GroupingShapesUndoesAndRedoes()
+        {
+            var sch = new CySchematic("Top", null, "top.cysch");
+            CyCrate a = sch.InsertShape(new CyGdeRectangleShape(new RectangleF(0, 0, 10, 10)));
+            CyCrate b = sch.InsertShape(new CyGdeEllipseShape(new RectangleF(20, 0, 10, 10)));
+            a.RemoveFromHost(sch);
+            b.RemoveFromHost(sch);
+            CyCrate group = sch.InsertShape(new CyGdeCompositeShape(new CyShape[] { (CyShape)a.Shape.Clone(), (CyShape)b.Shape.Clone() }));
+            Assert.Single(sch.GetAllSortedCartons(true));
+
+            group.UndoInsert(sch);
+            b.UndoRemove(sch);
+            a.UndoRemove(sch);
+            Assert.Equal(new[] { a.ShapeName, b.ShapeName }, sch.GetAllSortedCartons(true).Select(c => c.ShapeName).OrderBy(n => n));
+
+            a.UndoInsert(sch);
+            b.UndoInsert(sch);
+            group.UndoRemove(sch);
+            Assert.Same(group, sch.GetAllSortedCartons(true).Single());
+        }
+    }
+
+    [Collection("serial")]
+    public class P008_ModelFileTests
+    {
+        /// <summary>A schematic saved with its shapes loads back with the same shapes, names and places.</summary>
+        [Fact]
+        public void SchematicShapesSaveAndLoadBack()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p008-" + Guid.NewGuid().ToString("N") + ".cysch");
+            try
+            {
+                var sch = new CySchematic("Top", null, path);
+                sch.InsertShape(new CyGdeRectangleShape(new RectangleF(10, 20, 30, 40)));
+                sch.InsertShape(new CyGdeArcShape(new RectangleF(0, 0, 20, 20), 0, 90));
+                CyErr err;
+                Assert.True(sch.Save(path, true, out err), err.Message);
+
+                byte[] md5;
+                bool readOnly;
+                var loaded = (CySchematic)CySsModel.Load(path, out md5, out readOnly, out err);
+                Assert.True(err.IsOK, err.Message);
+                Assert.Equal("Top", loaded.CompName);
+                List<CyCarton> cartons = loaded.GetAllSortedCartons(true);
+                Assert.Equal(new[] { "Shape_1", "Shape_2" }, cartons.Select(c => c.ShapeName).OrderBy(n => n));
+                CyShape rect = cartons.Single(c => c.ShapeName == "Shape_1").Shape;
+                Assert.IsType<CyGdeRectangleShape>(rect);
+                Assert.Equal(new RectangleF(10, 20, 30, 40), rect.EditBounds);
+                Assert.Same(cartons[0], cartons[0].Shape.Tag);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+
+    /// <summary>The project, as the project manager (not built) hands it to the model.</summary>
+    class P008_Project : ICyComponentManager
+    {
+        public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("p008");
+        public CyLibrary Library { get { return null; } }
+        public DralaZaelector GetSelector() { return new DralaZaelector(); }
+        public LanlaToProject Project { get { return null; } }
+        public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get { return null; } }
+        public IDralaLixTypeCache DesignTypeCache { get { return null; } }
+    }
+
+    class P008_BindContext : CyInstBindContext
+    {
+        readonly P008_Project m_project = new P008_Project();
+        public override CyLibrary Library { get { return null; } }
+        public override DralaZaelector ComponentSelector { get { return m_project.GetSelector(); } }
+        public override CyExprTypeMgr AggTypeMgr { get { return m_project.AggTypeMgr; } }
+        public override ICyComponentManager ComponentManager { get { return m_project; } }
+        public override string[] ElabInstNamePath { get { return null; } }
+    }
+
+    /// <summary>Names resolve to the parameters of the set.</summary>
+    class P008_ParamContext : ICyExprContext
+    {
+        readonly CyParamSet m_params;
+        public P008_ParamContext(CyParamSet set) { m_params = set; }
+
+        public CyExprItem Lookup(string name, CyExprTypeMgr typeMgr, out ICyExprContext newCtx)
+        {
+            newCtx = this;
+            CyParam p = m_params[name];
+            return p == null ? null : p.Value;
+        }
+
+        public CyExprItem CallFunction(string name, CyExprTypeMgr typeMgr, params CyExprItem[] args) { return null; }
+        public string GetEnumName(string enumType, int enumValue) { return string.Empty; }
+    }
+
+    [Collection("serial")]
+    public class P008_ParameterTests
+    {
+        static CyErr Evaluate(string baud)
+        {
+            var sch = new CySchematic("Top", new P008_Project(), "top.cysch");
+            var defs = new CyParamDefSet(sch);
+            CyExprTypeMgr types = defs.Project.AggTypeMgr;
+            Assert.True(CyParamDef.Create(defs, "Baud", types.IntType, baud, CyParamAttr.None, "Basic", "Misc", "",
+                new[] { new CyParamValidator("$Baud <= 20000", "Baud `=$Baud` is too high") }).IsOK);
+            var values = new CyParamSet();
+            values.Add(new CyParam(defs["Baud"], null));
+            var ctx = new P008_ParamContext(values);
+            return values.EvaluateParams(ctx, ctx, defs, new P008_BindContext());
+        }
+
+        /// <summary>A parameter's validator is an expression over the parameters; a failing one reports its message, interpolated.</summary>
+        [Fact]
+        public void ValidatorReportsAValueOutOfRange()
+        {
+            Assert.True(Evaluate("9600").IsOK);
+            CyErr err = Evaluate("30000");
+            Assert.True(err.IsNotOK);
+            Assert.Contains("Baud 30000 is too high.", err.Message);
+        }
+    }
+}
+
+namespace P008_Comp_v1_0
+{
+    /// <summary>A component's customizer, as a component part ships it.</summary>
+    [CyCompDevCustomizer]
+    public class CyCustomizer : ICyDRCProvider_v1
+    {
+        public IEnumerable<CyDRCInfo_v1> GetDRCs(ICyDRCProviderArgs_v1 args)
+        {
+            yield return new CyDRCInfo_v1(CyDRCInfo_v1.CyDRCType_v1.Error, "checked");
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    [Collection("serial")]
+    public class P008_CustomizerTests
+    {
+        /// <summary>The host finds the component's customizer by its namespace and hands out the hooks it implements.</summary>
+        [Fact]
+        public void CustomizerOfAComponentIsFoundAndItsHooksHandedOut()
+        {
+            CyInstCustomizerProvider prv;
+            Assert.True(CyInst.GetCustomizerProvider(new CyCompName("P008_Comp_v1_0"), new P008_BindContext(), out prv).IsOK);
+            Assert.True(prv.HasCustomizer);
+            Assert.NotNull(prv.GetDRCProvider_v1());
+            Assert.Null(prv.GetParamEditHook_v1());
+            Assert.Equal("checked", prv.GetDRCProvider_v1().GetDRCs(null).Single().Message);
+
+            Assert.True(CyInst.GetCustomizerProvider(new CyCompName("P008_None_v1_0"), new P008_BindContext(), out prv).IsOK);
+            Assert.False(prv.HasCustomizer);
         }
     }
 }
