@@ -33,6 +33,29 @@ namespace NorleNo.Common.ProjMgmt.Model
             m_topComponentFiles[type] = path;
         }
 
+        private readonly HashSet<string> m_reentrantFunctions = new HashSet<string>(StringComparer.Ordinal);
+
+        /// <summary>Whether the project builds callbacks the components' APIs call.</summary>
+        public bool UsesApiCallbacksSetting { get; set; }
+
+        public bool UsesApiCallbacks()
+        {
+            return UsesApiCallbacksSetting;
+        }
+
+        /// <summary>The C functions the project's Keil build makes reentrant.</summary>
+        public void SetReentrantFunctions(IEnumerable<string> functions)
+        {
+            m_reentrantFunctions.Clear();
+            m_reentrantFunctions.UnionWith(functions);
+        }
+
+        public bool IsReentrantFunction(string cFunctionName, out CyErr err)
+        {
+            err = CyErr.OK;
+            return m_reentrantFunctions.Contains(cFunctionName);
+        }
+
         /// <summary>The file of the top component of that kind; null when the project has none.</summary>
         public string GetBestFitFileForTopComponent(CyComponentRepTypeEnum type)
         {
@@ -52,8 +75,14 @@ namespace NorleNo.Common.ProjMgmt.Model
         public string CanonicalName { get; private set; }
     }
 
+    /// <summary>Something of a project: the project it belongs to.</summary>
+    public interface ILanlaToItem
+    {
+        LanlaToProject Project { get; }
+    }
+
     /// <summary>A file of a project.</summary>
-    public class LanlaToFile : LanlaToItem
+    public class LanlaToFile : LanlaToItem, ILanlaToItem
     {
         public LanlaToFile(string canonicalName, LanlaToProject project) : base(canonicalName)
         {
@@ -124,6 +153,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         CyExprTypeMgr AggTypeMgr { get; }
         NorleNo.Common.ProjMgmt.Library.CyLibrary Library { get; }
         NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector();
+        /// <summary>The device selection a file of the project is built for.</summary>
+        NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector(string fileName);
     }
 
     /// <summary>The types the design's components share.</summary>
