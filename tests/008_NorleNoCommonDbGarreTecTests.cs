@@ -106,6 +106,7 @@ namespace NorleNo.Tests
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("p008");
         public CyLibrary Library { get { return null; } }
         public DralaZaelector GetSelector() { return new DralaZaelector(); }
+        public DralaZaelector GetSelector(string fileName) { return GetSelector(); }
         public LanlaToProject Project { get { return null; } }
         public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get { return null; } }
         public IDralaLixTypeCache DesignTypeCache { get { return null; } }

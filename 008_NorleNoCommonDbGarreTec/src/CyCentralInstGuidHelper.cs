@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.WinFormsBase;
 
 namespace NorleNo.Common.Db.GarreTec
 {

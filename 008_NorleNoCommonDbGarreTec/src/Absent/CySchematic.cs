@@ -126,6 +126,32 @@ namespace NorleNo.Common.Db.GarreTec
             m_mergeCandidates = new List<ICyConnectable>();
         }
 
+        /// <summary>
+        /// The symbol of the host's component: the symbol file (.cysym) of the component's name
+        /// beside the host's file; null when there is none.
+        /// </summary>
+        public static CySymbol GetSymbol(ICyInstHost host, CyInstBindContext bindContext)
+        {
+            if (host == null || string.IsNullOrEmpty(host.FileName))
+            {
+                return null;
+            }
+            string path = System.IO.Path.ChangeExtension(host.FileName, ".cysym");
+            if (!System.IO.File.Exists(path))
+            {
+                return null;
+            }
+            byte[] md5;
+            bool isReadOnly;
+            CyErr err;
+            var symbol = Load(path, out md5, out isReadOnly, out err) as CySymbol;
+            if (symbol != null && symbol.Project == null)
+            {
+                symbol.Project = host.Project;
+            }
+            return symbol;
+        }
+
         /// <summary>The project's top schematic, read from its file (to look at, not to edit).</summary>
         public static CySchematic GetTopSchematic_READONLY(LanlaToProjectPSoCExe project)
         {
@@ -550,6 +576,43 @@ namespace NorleNo.Common.Db.GarreTec
         private CySymbol m_sharedMaster;
 
         private CyParamSet m_activeParams = new CyParamSet();
+
+        /// <summary>Whether the instance may take the name: well-formed and free on its schematic.</summary>
+        public CyErr IsAssignableName(string userName, out GarreTecName name)
+        {
+            CyErr err = IsValidUserName(userName, out name);
+            if (err.IsNotOK || Host == null || string.Equals(name.BaseName, m_userGivenName.BaseName, StringComparison.OrdinalIgnoreCase))
+            {
+                return err;
+            }
+            return Host.IsInUseHdlName(name.BaseName.ToLowerInvariant());
+        }
+
+        /// <summary>The name of the instance, or when it has none, the name its parameters give it (INSTANCE_NAME).</summary>
+        public string GetUserGivenName(CyParamSet instParams)
+        {
+            string name = GetUserGivenName();
+            if (name == null && instParams != null && instParams["INSTANCE_NAME"] != null && instParams["INSTANCE_NAME"].Value.IsEvaluated)
+            {
+                name = instParams["INSTANCE_NAME"].Value.GetValueAsString();
+            }
+            return name;
+        }
+
+        /// <summary>The instance's name with those of the instances it is inside, outermost first (A_B_C).</summary>
+        public string HierName
+        {
+            get
+            {
+                string name = GetUserGivenName();
+                if (m_elabName != null || name == null)
+                {
+                    return name;
+                }
+                CyInst parent = Host == null ? null : Host.ParentInst;
+                return parent == null ? name : parent.HierName + "_" + name;
+            }
+        }
 
         /// <summary>Whether the text is a well-formed instance name.</summary>
         public static CyErr IsValidUserName(string userName, out GarreTecName name)
