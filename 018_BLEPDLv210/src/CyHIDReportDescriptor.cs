@@ -21,22 +21,6 @@ namespace BLE_PDL_v2_10
 
         #region Public properties
 
-        /// <summary>
-        /// Loaded on first access and cached for the life of the process. The check is not locked,
-        /// so two threads reading at once may each load the table.
-        /// </summary>
-        static List<CyHidUsageTable> m_usageTable = null;
-        public static List<CyHidUsageTable> UsageTable
-        {
-            get
-            {
-                if (m_usageTable == null)
-                {
-                    m_usageTable = LoadUsageTable();
-                }
-                return m_usageTable;
-            }
-        }
 
         public List<CyHidReportItem> Items
         {
@@ -67,19 +51,6 @@ namespace BLE_PDL_v2_10
 
         #region Public methods
 
-        /// <summary>
-        /// Concatenates each item's raw bytes in order. The result is the binary descriptor,
-        /// because every Value already begins with its prefix byte.
-        /// </summary>
-        public List<Byte> ConvertToByteList()
-        {
-            List<Byte> byteList = new List<Byte>();
-            for (int x = 0; x < this.Items.Count; x++)
-            {
-                byteList.AddRange(this.Items[x].Value);
-            }
-            return byteList;
-        }
         #endregion
 
 
@@ -217,14 +188,6 @@ namespace BLE_PDL_v2_10
         }
 
 
-        /// <summary>
-        /// Reads the "usage_list" XML resource and deserializes it into one table per usage page.
-        /// </summary>
-        static List<CyHidUsageTable> LoadUsageTable()
-        {
-            String xmlContent = CyUtils.GetXml(@"usage_list");
-            return CyUtils.Deserialize<List<CyHidUsageTable>>(xmlContent);
-        }
 
         #endregion
     }

@@ -57,81 +57,10 @@ namespace BLE_PDL_v2_10
         
         
         #region Static methods
-        /// <summary>
-        /// Gets number of reports with non-zero of specified type
-        /// </summary>
-        public static Int32 GetCount(List<CyHidReportID> reports, CyEReportItem name)
-        { 
-            Int32 counter = 0;
-            for (int x = 0; x < reports.Count; x++)
-            {
-                if (reports[x].SizeDictionary[name] > 0)
-                {
-                    counter++;
-                }
-            }
-            return counter;
-        }
 
-        /// <summary>
-        /// Gets maximum of report IDs
-        /// </summary>
-        public static Byte GetMaxReportID(List<CyHidReportID> reports)
-        {
-            Byte maxID = 0;
-            for (int x = 0; x < reports.Count; x++)
-            {
-                if (reports[x].ID > maxID)
-                {
-                    maxID = reports[x].ID;
-                }
-            }
-            return maxID;
-        }
 
-        /// <summary>
-        /// Gets maximum of report IDs of specific type
-        /// </summary>
-        public static Byte GetMaxReportID(List<CyHidReportID> reports, CyEReportItem name)
-        {
-            Byte maxID = 0;
-            for (int x = 0; x < reports.Count; x++)
-            {
-                if ( (name == CyEReportItem.INPUT) && (reports[x].SizeDictionary[name] > 0) && (reports[x].ID > maxID) )
-                {
-                    maxID = reports[x].ID;
-                }
-            }
-            return maxID;
-        }
 
-        /// <summary>
-        /// Gets reference to report in collection with specified ID
-        /// </summary>
-        public static CyHidReportID ReportWithID(List<CyHidReportID> reports, Byte id, CyEReportItem name)
-        {
-            CyHidReportID report = null;
 
-            for (int x = 0; x < reports.Count; x++)
-            {
-                if ( (reports[x].ID == id) && (reports[x].SizeDictionary[name] > 0) )
-                {
-                    report = reports[x];
-                    break;
-                }
-            }
-            return report;
-        }
-
-        public String GetIDString()
-        {
-            String value = "";
-            if (m_hasID)
-            {
-                value = "_ID" + m_id;
-            }
-            return value;
-        }
 
         public static List<CyHidReportID> GetReportIDList(CyHidReportDescriptor hidReportDescr)
         {

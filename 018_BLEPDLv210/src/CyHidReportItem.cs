@@ -19,11 +19,8 @@ namespace BLE_PDL_v2_10
         const Byte SIZE_MASK = 0x03;
 
         public const Byte PREFIX_MASK = 0xFC;
-        public const Byte PREFIX_SHIFT = 2;
-        public const Byte PREFIX_INDEX = 0;
 
         public const Byte VALUE_LIST_MIN_SIZE = 2;
-        public const Byte VALUE_LIST_MAX_SIZE = 5;
 
         /// <summary>
         /// Maps item name to prefix and value kind. Prefixes hold size bits of zero. Lookups
@@ -261,110 +258,7 @@ namespace BLE_PDL_v2_10
             return name;
         }
 
-        // will filled dictionary on : LIST kind or INT kind
-        public static Dictionary<UInt16, String> FillDictionary(CyEReportItem name)
-        {
-            Dictionary<UInt16, String> temp = new Dictionary<UInt16, String>();
 
-            CyEHidReportItemKind kind = GetItemKind(name);
-
-            if (kind != CyEHidReportItemKind.LIST && kind != CyEHidReportItemKind.INT)
-            {
-                return temp;
-            }
-
-            temp.Clear();
-            switch (name)
-            {
-                case CyEReportItem.USAGE_PAGE:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesUsagePage);
-                    break;
-
-                case CyEReportItem.COLLECTION:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesCollection);
-                    break;
-
-                case CyEReportItem.UNIT_EXPONENT:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesUnitExponent);
-                    break;
-
-                case CyEReportItem.DELIMITER:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesDelimiter);
-                    break;
-
-                case CyEReportItem.INPUT:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesInput);
-                    break;
-
-                case CyEReportItem.OUTPUT:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesInput);
-                    // Output and Feature reuse the Input bit names, but their entries 0x0E and
-                    // 0x0F are replaced with the volatility names.
-                    temp[0x000E] = "Non Volatile";
-                    temp[0x000F] = "Volatile";
-                    break;
-
-                case CyEReportItem.FEATURE:
-                    temp = CopyItemsToDictionary(CyHIDReportItemTables.ValuesInput);
-                    temp[0x000E] = "Non Volatile";
-                    temp[0x000F] = "Volatile";
-                    break;
-            }
-            return temp;
-        }
-
-        /// <summary>
-        /// Picks the usage-name table from the nearest preceding USAGE_PAGE item. With no such
-        /// item, it defaults to Generic Desktop Controls.
-        /// </summary>
-        public static Dictionary<UInt16, String> FillUsageDictionary(CyEReportItem name, CyHidReportDescriptor parentReport, Int32 itemIndex)
-        {
-            CyEUsagePage usagePage = CyEUsagePage.GENERIC_DESKTOP_CONTROLS;
-
-            //search latest usage page in parent items
-            for (Int32 index = itemIndex - 1; index >= 0; index--)
-            {
-                if (parentReport.Items[index].Name == CyEReportItem.USAGE_PAGE)
-                {
-                    CyHidReportItem item = parentReport.Items[index];
-                    if (item.Value.Count < 2)
-                    {
-                        // A USAGE_PAGE item with no data stops the search and keeps the default
-                        // page.
-                        break;
-                    }
-                    // Page values wider than 16 bits are truncated by the cast before the enum
-                    // lookup.
-                    UInt16 value = (UInt16)ConvertByteListToUInt(item.Value.GetRange(1, item.Value.Count - 1));
-                    
-                    if (Enum.IsDefined(typeof(CyEUsagePage), (Int32)value))
-                    {
-                        usagePage = (CyEUsagePage)value;
-                    }
-                    else //if Usage page value is not defined in enum 
-                    {
-                        usagePage = CyEUsagePage.VENDOR_SPECIFIC;
-                    }
-                    break;
-                }
-            }
-
-            // search usage dictionary
-            Int32 index_usage_page = 0;
-            // If no table matches the page, index 0 is used, so the first table in the list serves
-            // as the fallback.
-            for (int index = 0; index < CyHidReportDescriptor.UsageTable.Count; index++)
-            {
-                if (CyHidReportDescriptor.UsageTable[index].UsagePage == usagePage)
-                {
-                    index_usage_page = index;
-                    break;
-                }
-            }
-
-            // will filled dictionary on USAGE item
-            return CyHidReportDescriptor.UsageTable[index_usage_page].UsageValues;
-        }
 
         /// <summary>
         /// The logical and physical bounds are decoded as signed, with the top data bit treated as
@@ -407,14 +301,6 @@ namespace BLE_PDL_v2_10
             this.Value[0] = (Byte)(this.Value[0] | this.CalculateSizeBitValue());
         }
 
-        public String GetValueString()
-        {
-            if (this.Value != null && this.Value.Count >= VALUE_LIST_MIN_SIZE)
-            {
-                return this.GetValue().ToString();
-            }
-            return String.Empty;
-        }
 
         /// <summary>
         /// Returns 0 when there are no data bytes, so a missing value cannot be told apart from a
@@ -433,26 +319,6 @@ namespace BLE_PDL_v2_10
         }
 
 
-        public String GetDisplayValue()
-        {
-            String value = this.GetValueString();
-            if (String.IsNullOrEmpty(value))
-            {
-                return String.Empty;
-            }
-
-            if (this.Kind == CyEHidReportItemKind.INT || this.Kind == CyEHidReportItemKind.LIST)
-            {
-                // INT and LIST values are shown in hex. Convert.ToInt32 throws if the decoded
-                // value does not fit in 32 bits.
-                value = CyApiUtils.ConvertToHex<Int32>(Convert.ToInt32(value), false, true);
-            }
-            else if (this.Name == CyEReportItem.CUSTOM)
-            {
-                value = CyUtils.ConvertByteListToDirectHexStr(this.Value);
-            }
-            return value;
-        }
 
 
         private static Byte GetPrefixByName(CyEReportItem name)
@@ -491,22 +357,6 @@ namespace BLE_PDL_v2_10
             return temp;
         }
 
-        /// <summary>
-        /// The source array alternates name and hex value. For example, {"Input","0x80"} maps
-        /// 0x0080 to "Input". Duplicate values throw.
-        /// </summary>
-        private static Dictionary<UInt16, String> CopyItemsToDictionary(String[] sourceArray)
-        {
-            Dictionary<UInt16, String> result = new Dictionary<UInt16, String>();
-
-            Int32 sourceLength = sourceArray.Length;
-            for (int indx = 0; indx < sourceLength; indx += 2 )
-            {
-                result.Add(Convert.ToUInt16(sourceArray[indx + 1], 16), sourceArray[indx]);
-            }
-
-            return result;
-        }
 
         /// <summary>
         /// Sign-extends or zero-extends little-endian bytes to 64 bits. For example, FF 80 signed

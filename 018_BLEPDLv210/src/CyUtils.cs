@@ -1423,12 +1423,6 @@ namespace BLE_PDL_v2_10
             return ret;
         }
 
-        public static void SetCellValueNumeric(CyTableViewNumericUpDownCell cell, decimal value)
-        {
-            if (value < cell.MinValue) value = cell.MinValue;
-            else if (value > cell.MaxValue) value = cell.MaxValue;
-            cell.ValueAsDecimal = value;
-        }
 
         public static int CalculateDropDownWidth<T>(CyTableViewComboBoxCell cbcell, Font fnt)
         {
@@ -1608,17 +1602,6 @@ namespace BLE_PDL_v2_10
             return res;
         }
 
-        public static UInt64 HexStrToUInt64(string s)
-        {
-            UInt64 res = 0;
-            try
-            {
-                res = Convert.ToUInt64(s.Replace("0x", "").Trim(), 16);
-            }
-            catch { }
-
-            return res;
-        }
 
         /// <summary>
         /// Reads s as big-endian hex (dashes removed) into little-endian bytes of uuidByteLength.

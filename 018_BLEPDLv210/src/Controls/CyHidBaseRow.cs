@@ -65,16 +65,6 @@ namespace BLE_PDL_v2_10.Controls
             Cells.Add(cell);
         }
 
-        private void CreateBitsCell(ushort value, Dictionary<ushort, string> items, bool isEditable)
-        {
-            CyTableViewHidReportInputCell cell = new CyTableViewHidReportInputCell(value, items);
-            cell.Readonly = !isEditable;
-            if(!isEditable)
-            {
-                cell.CellStyle = m_readonlyBackColorCellStyle;
-            }
-            Cells.Add(cell);
-        }
 
         public static CyHidBaseRow CreateHeaderRow(string displayName, Color backcolor)
         {
@@ -89,92 +79,6 @@ namespace BLE_PDL_v2_10.Controls
             return row;
         }
 
-        public static CyHidBaseRow CreateHidItemRow(Dictionary<CyEReportItem, string> dict, CyHidReportItem hidItem,
-                                                    CyHidReportDescriptor parentReport, int itemIndex)
-        {
-            CyHidBaseRow row = new CyHidBaseRow();
-            row.Tag = hidItem;
-
-            // Items of kind NONE get a read-only value cell when it is shown as text.
-            bool isEditable = hidItem.Kind != CyEHidReportItemKind.NONE;
-
-            // Usage choices depend on the parent report and the item's position in it, so they are
-            // built from those; other items use a fixed list by name.
-            Dictionary<ushort, string> itemDict = hidItem.Name == CyEReportItem.USAGE ?
-                CyHidReportItem.FillUsageDictionary(hidItem.Name, parentReport, itemIndex) :
-                CyHidReportItem.FillDictionary(hidItem.Name);
-
-            // first cell
-            row.CreateComboCell(dict, hidItem.Name);
-
-            // second cell
-            if (hidItem.Kind == CyEHidReportItemKind.INPUT)
-            {
-                // Input items always get the bit selector and stay editable regardless of the
-                // dictionary.
-                row.CreateBitsCell((ushort)hidItem.GetValue(), CyHidReportItem.FillDictionary(hidItem.Name), true);
-            }
-            else if (itemDict.Count == 0)
-            {
-                row.CreateTextCell(hidItem.GetDisplayValue(), isEditable);
-
-                // set read-only back color
-                if (!isEditable)
-                {
-                    row.Cells[row.Cells.Count - 1].CellStyle = row.m_readonlyBackColorCellStyle;
-                }
-            }
-            else
-            {
-                string valueString = hidItem.GetValueString();
-                ushort value = 0;
-
-                // get first item from dictionary
-                ushort firstKey = 0;
-                // Dictionary enumeration order supplies the "first" key; an empty dictionary never
-                // reaches here.
-                foreach (KeyValuePair<ushort, string> pair in itemDict)
-                {
-                    firstKey = pair.Key;
-                    break;
-                }
-
-                // An item with no value is given the first dictionary key and written back, so the
-                // stored item and the shown choice agree. The key is cast to one byte, so a key
-                // above 255 is stored truncated while the cell still shows the full key.
-                if (string.IsNullOrEmpty(valueString))
-                {
-                    List<byte> values = new List<byte>();
-                    values.Add((byte)firstKey);
-
-                    // set first item value from dictionary
-                    hidItem.SetValue(values);
-                    value = firstKey;
-                }
-                else
-                {
-                    // If parsing fails, value stays 0.
-                    UInt16.TryParse(valueString, out value);
-                }
-
-                // A usage or usage page that is not in the list, or equals 0xFF00, is shown as
-                // free text so a value outside the list can still be entered.
-                if ((!itemDict.ContainsKey(value) || value == 0xFF00) && 
-                    (hidItem.Name == CyEReportItem.USAGE || hidItem.Name == CyEReportItem.USAGE_PAGE))
-                {
-                    row.CreateTextCell(hidItem.GetDisplayValue(), true);
-                }
-                else
-                {
-                    row.CreateComboCell(itemDict, value);
-                }
-            }
-
-            // third cell
-            row.CreateTextCell("", false);
-
-            return row;
-        }
 
         public static CyHidBaseRow CreatePropertyRow(string displayName, bool value, bool mandatory)
         {

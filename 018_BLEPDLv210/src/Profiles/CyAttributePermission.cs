@@ -18,10 +18,6 @@ namespace BLE_PDL_v2_10.Profiles
         public const int READ_INDEX = 0;
         public const int WRITE_INDEX = 1;
 
-        public const int ENCRYPTION_INDEX = 0;
-        public const int AUTHENTICATION_INDEX = 1;
-        public const int AUTHORIZATION_INDEX = 2;
-        public const int AUTOSYNC_INDEX = 3;
 
         private const byte PERMISSION_READ_VALUE = 0x01;
         private const byte PERMISSION_WRITE_VALUE = 0x01;

@@ -32,76 +32,59 @@ namespace BLE_PDL_v2_10.Profiles
         public const string CUSTOM_CHARACTERISTIC_ID = "org.bluetooth.characteristic.custom";
         public const string CUSTOM_DESCRIPTOR_ID = "org.bluetooth.descriptor.custom";
 
-        public const string HID_PROFILE_ID = "org.bluetooth.profile.hid_over_gatt";
-        public const int HID_ROLE_BOOT_INDEX = 1;
-        public const int HID_ROLE_REPORT_INDEX = 2;
-        public const int HID_ROLE_BOOTREPORT_INDEX = 3;
 
-        public const string CPP_PROFILE_ID = "org.bluetooth.profile.cycling_power";
-        public const int CPP_SERVER_ROLE_INDEX = 0;
-        public const int CPP_BROADCASTER_ROLE_INDEX = 1;
-        public const int EMPTY_SERVER_ROLE_INDEX = -1;
 
-        public const string IPSP_PROFILE_ID = "org.bluetooth.profile.internet_protocol_support";
 
-        public const string WSP_PROFILE_ID = "org.bluetooth.profile.weight_scale";
 
-        public const string BOOTLOADER_PROFILE_ID = "org.bluetooth.profile.bootloader";
 
         //Services
         public const string GATT_SERVICE_ID = "org.bluetooth.service.generic_attribute"; //0x1801
         public const string GAP_SERVICE_ID = "org.bluetooth.service.generic_access";     //0x1800
         public const string HID_SERVICE_ID = "org.bluetooth.service.human_interface_device";//0x1812
         public const string BAS_SERVICE_ID = "org.bluetooth.service.battery_service"; //0x180F
-        public const string BLS_SERVICE_ID = "org.bluetooth.service.blood_pressure"; //0x1810
-        public const string LLS_SERVICE_ID = "org.bluetooth.service.link_loss"; //0x1803
-        public const string HTS_SERVICE_ID = "org.bluetooth.service.health_thermometer"; //0x1809
-        public const string HRS_SERVICE_ID = "org.bluetooth.service.heart_rate"; //0x180D
-        public const string GLS_SERVICE_ID = "org.bluetooth.service.glucose"; //0x1808
-        public const string CTS_SERVICE_ID = "org.bluetooth.service.current_time";  //0x1805
-        public const string TPS_SERVICE_ID = "org.bluetooth.service.tx_power"; //0x1804
-        public const string DIS_SERVICE_ID = "org.bluetooth.service.device_information"; //0x180A
-        public const string SCS_SERVICE_ID = "org.bluetooth.service.scan_parameters"; //0x1813
-        public const string IAS_SERVICE_ID = "org.bluetooth.service.immediate_alert"; //0x1802
-        public const string ANS_SERVICE_ID = "org.bluetooth.service.alert_notification"; //0x1811
-        public const string RSCS_SERVICE_ID = "org.bluetooth.service.running_speed_and_cadence"; //0x1814
-        public const string CPS_SERVICE_ID = "org.bluetooth.service.cycling_power"; //0x1818
-        public const string CSCS_SERVICE_ID = "org.bluetooth.service.cycling_speed_and_cadence"; //0x1816
-        public const string LNS_SERVICE_ID = "org.bluetooth.service.location_and_navigation"; //0x1819
-        public const string NSCS_SERVICE_ID = "org.bluetooth.service.next_dst_change"; //0x1807
-        public const string PASS_SERVICE_ID = "org.bluetooth.service.phone_alert_status"; //0x180E
-        public const string RTUS_SERVICE_ID = "org.bluetooth.service.reference_time_update"; //0x1806
-        public const string UDS_SERVICE_ID = "org.bluetooth.service.user_data"; //0x181C
-        public const string CGMS_SERVICE_ID = "org.bluetooth.service.continuous_glucose_monitoring"; //0x181F
-        public const string ESS_SERVICE_ID = "org.bluetooth.service.environmental_sensing"; //0x181A
-        public const string BTS_SERVICE_ID = "org.bluetooth.service.bootloader"; 
-        public const string BMS_SERVICE_ID = "org.bluetooth.service.bond_management"; //0x181E
-        public const string BCS_SERVICE_ID = "org.bluetooth.service.body_composition"; //0x181B
-        public const string WSS_SERVICE_ID = "org.bluetooth.service.weight_scale"; //0x181D
-        public const string IPSS_SERVICE_ID = "org.bluetooth.service.internet_protocol_support"; //0x1820
-        public const string WPTS_SERVICE_ID = "org.bluetooth.service.wireless_power_transfer";
-        public const string ANCS_SERVICE_ID = "org.bluetooth.service.apple_notification_center";
-        public const string IPS_SERVICE_ID = "org.bluetooth.service.indoor_positioning";
-        public const string HPS_SERVICE_ID = "org.bluetooth.service.http_proxy";
-        public const string AIOS_SERVICE_ID = "org.bluetooth.service.automation_io";
-        public const string PLXS_SERVICE_ID = "org.bluetooth.service.pulse_oximeter";
-        public const string OTS_SERVICE_ID = "org.bluetooth.service.object_transfer"; //0x1825
+ //0x1810
+ //0x1803
+ //0x1809
+ //0x180D
+ //0x1808
+  //0x1805
+ //0x1804
+ //0x180A
+ //0x1813
+ //0x1802
+ //0x1811
+ //0x1814
+ //0x1818
+ //0x1816
+ //0x1819
+ //0x1807
+ //0x180E
+ //0x1806
+ //0x181C
+ //0x181F
+ //0x181A
+ 
+ //0x181E
+ //0x181B
+ //0x181D
+ //0x1820
+ //0x1825
 
         //Characteristics
         public const string DEVICE_NAME_CHAR_ID = "org.bluetooth.characteristic.gap.device_name";                           //0x2A00
         public const string APPEARANCE_CHAR_ID = "org.bluetooth.characteristic.gap.appearance";                           //0x2A01
         public const string DEVICE_NAME_CHARACTERISTIC_DISPLAYNAME = "Device Name";
         public const string APPEARANCE_CHARACTERISTIC_DISPLAYNAME = "Appearance";
-        public const string PERPREFCONPARAMS_CHAR_ID = "org.bluetooth.characteristic.gap.peripheral_preferred_connection_parameters"; //0x2A04
-        public const string CENTRALADDRRESOLUTION_CHAR_ID = "org.bluetooth.characteristic.gap.central_address_resolution";  //0x2AA6
+ //0x2A04
+  //0x2AA6
         public const string HID_REPORTMAP_CHAR_ID = "org.bluetooth.characteristic.report_map"; //0x2A4B
-        public const string HID_REPORT_CHAR_ID = "org.bluetooth.characteristic.report"; //0x2A4D
-        public const string HID_BOOTKEYBOARDINPUT_CHAR_ID = "org.bluetooth.characteristic.boot_keyboard_input_report"; //0x2A22
-        public const string HID_BOOTKEYBOARDOUTPUT_CHAR_ID = "org.bluetooth.characteristic.boot_keyboard_output_report"; //0x2A32   
-        public const string HID_BOOTMOUSEINPUT_CHAR_ID = "org.bluetooth.characteristic.boot_mouse_input_report"; //0x2A33  
-        public const string HID_PROTOCOLMODE_CHAR_ID = "org.bluetooth.characteristic.protocol_mode"; //0x2A4E
-        public const string HID_HIDINFORMATION_CHAR_ID = "org.bluetooth.characteristic.hid_information"; //0x2A4A 
-        public const string HID_HIDCONTROLPOINT_CHAR_ID = "org.bluetooth.characteristic.hid_control_point"; //0x2A4C 
+ //0x2A4D
+ //0x2A22
+ //0x2A32   
+ //0x2A33  
+ //0x2A4E
+ //0x2A4A 
+ //0x2A4C 
         public const string HEART_RATE_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.heart_rate_measurement"; //0x2A37
         public const string BLOOD_PRESSURE_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.blood_pressure_measurement"; //0x2A35
         public const string INTERMEDIATE_CUFF_PRESSURE_CHAR_ID = "org.bluetooth.characteristic.intermediate_cuff_pressure"; //0x2A36
@@ -113,56 +96,34 @@ namespace BLE_PDL_v2_10.Profiles
         public const string CGM_FEATURE_CHAR_ID = "org.bluetooth.characteristic.cgm_feature"; //0x2AA8
         public const string CGM_STATUS_CHAR_ID = "org.bluetooth.characteristic.cgm_status"; //0x2AA9
         public const string CGM_SESSION_START_TIME_CHAR_ID = "org.bluetooth.characteristic.cgm_session_start_time"; //0x2AAA
-        public const string CGM_SESSION_RUN_TIME_CHAR_ID = "org.bluetooth.characteristic.cgm_session_run_time"; //0x2AAB
-        public const int CGM_MEASUREMENT_CRC_FIELD_INDEX = 9; //CRC - index 9
-        public const int CGM_STATUS_CRC_FIELD_INDEX = 2; //CRC - index 2
-        public const int CGM_SESSION_START_TIME_CRC_FIELD_INDEX = 8; //CRC - index 8
-        public const int CGM_SESSION_RUN_TIME_CRC_FIELD_INDEX = 1; //CRC - index 1
-        public const int CGM_FEATURE_CRC_FIELD_INDEX = 3; //CRC - index 3
+ //0x2AAB
+ //CRC - index 9
+ //CRC - index 2
+ //CRC - index 8
+ //CRC - index 1
+ //CRC - index 3
         public const string RSC_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.rsc_measurement";
         public const string CYCLING_POWER_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.cycling_power_measurement"; //0x2A63
         public const string CYCLING_POWER_VECTOR_CHAR_ID = "org.bluetooth.characteristic.cycling_power_vector"; //0x2A64
-        public const string CYCLING_POWER_FEATURE_CHAR_ID = "org.bluetooth.characteristic.cycling_power_feature"; //0x2A65
+ //0x2A65
         public const string CSC_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.csc_measurement"; //0x2A5B
         public const string LOCATION_SPEED_CHAR_ID = "org.bluetooth.characteristic.location_and_speed"; //0x2A67
         public const string POSITION_QUALITY_CHAR_ID = "org.bluetooth.characteristic.position_quality"; //0x2A69
         public const string NAVIGATION_CHAR_ID = "org.bluetooth.characteristic.navigation"; //0x2A68
-        public const string BOND_MANAGEMENT_CONTROL_POINT_CHAR_ID = "org.bluetooth.characteristic.bond_management_control_point"; //0x2AA4
-        public const string CURRENT_TIME_CHAR_ID = "org.bluetooth.characteristic.current_time";                         //0x2A2B
-        public const string LOCAL_TIME_CHAR_ID = "org.bluetooth.characteristic.local_time_information"; //0x2A0F
+ //0x2AA4
+                         //0x2A2B
+ //0x2A0F
         public const string ANCS_CONTROL_POINT_CHAR_ID = "org.bluetooth.characteristic.ancs.control_point";
         public const string PRU_ALERT_CHAR_ID = "org.bluetooth.characteristic.pru_alert";
-        public const string IPS_CONFIGURATION_CHAR_ID = "org.bluetooth.characteristic.indoor_positioning_configuration";
-        public const string IPS_LATITUDE_CHAR_ID = "org.bluetooth.characteristic.latitude";
-        public const string IPS_LONGITUDE_CHAR_ID = "org.bluetooth.characteristic.longitude";
-        public const string IPS_LOCAL_NORTH_COORD_CHAR_ID = "org.bluetooth.characteristic.local_north_coordinate";
-        public const string IPS_LOCAL_EAST_COORD_CHAR_ID = "org.bluetooth.characteristic.local_east_coordinate";
-        public const string IPS_FLOOR_NUMBER_CHAR_ID = "org.bluetooth.characteristic.floor_number";
-        public const string IPS_ALTITUDE_CHAR_ID = "org.bluetooth.characteristic.altitude";
-        public const string IPS_UNCERTAINTY_CHAR_ID = "org.bluetooth.characteristic.uncertainty";
         public const string PLX_SPOT_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.plx_spot_check_measurement";
         public const string PLX_CONT_MEASUREMENT_CHAR_ID = "org.bluetooth.characteristic.plx_continuous_measurement";
-        public const string AIOS_DIGITAL_CHAR_ID = "org.bluetooth.characteristic.digital";
-        public const string AIOS_ANALOG_CHAR_ID = "org.bluetooth.characteristic.analog";
-        public const string AIOS_AGGREGATE_CHAR_ID = "org.bluetooth.characteristic.aggregate";
-        public const string OTS_FILTER_CHAR_ID = "org.bluetooth.characteristic.object_list_filter";
-        public const string BOOTLOADER_COMMAND_ID = "org.bluetooth.characteristic.bootloader_command";
-        public const int BTS_COMMAND_DATA_FIELD_INDEX = 3;
-        public const int BTS_COMMAND_DATA_FIELD_LENGTH = 265;
 
-        //Descriptors
-        public const string EXTERNALREPORTREF_DESC_ID = "org.bluetooth.descriptor.external_report_reference"; //0x2907
-        public const string REPORTREF_DESC_ID = "org.bluetooth.descriptor.report_reference"; //0x2908
-        public const string CLIENTCHARCONFIG_DESC_ID = "org.bluetooth.descriptor.gatt.client_characteristic_configuration"; //0x2902
-        public const string SERVERCHARCONFIG_DESC_ID = "org.bluetooth.descriptor.gatt.server_characteristic_configuration"; //0x2903
-        public const string CHARUSERDESC_DESC_ID = "org.bluetooth.descriptor.gatt.characteristic_user_description"; //0x2901
-        public const string EXTPROPERTIES_DESC_ID = "org.bluetooth.descriptor.gatt.characteristic_extended_properties"; //0x2900
-        public const string VALIDRANGE_DESC_ID = "org.bluetooth.descriptor.valid_range"; //0x2906
-        public const string CHARPRESFORMAT_DESC_ID = "org.bluetooth.descriptor.gatt.characteristic_presentation_format"; //0x2904
-        public const string ES_CONFIGURATION_DESC_ID = "org.bluetooth.descriptor.es_configuration";
-        public const string ES_MEASUREMENT_DESC_ID = "org.bluetooth.descriptor.es_measurement";
-        public const string ES_TRIGGER_SETTING_DESC_ID = "org.bluetooth.descriptor.es_trigger_setting";
-        public const string AIOS_NUMBER_DIGITALS_DESC_ID = "org.bluetooth.descriptor.number_of_digitals";
+ //0x2902
+ //0x2903
+ //0x2901
+ //0x2900
+ //0x2906
+ //0x2904
         public const string AIOS_TIME_TRIGGER_DESC_ID = "org.bluetooth.descriptor.time_trigger_setting";
         public const string AIOS_VALUE_TRIGGER_DESC_ID = "org.bluetooth.descriptor.value_trigger_setting";
 
@@ -254,44 +215,23 @@ namespace BLE_PDL_v2_10.Profiles
         //UUIDs
         public const ushort UUID_PRIMARY_SERVICE = 0x2800;
         public const ushort UUID_SECONDARY_SERVICE = 0x2801;
-        public const ushort UUID_INCLUDE = 0x2802;
-        public const ushort UUID_CHARACTERISTIC = 0x2803;
 
-        public const ushort UUID_CHAR_EXT_PROPERTIES = 0x2900;
-        public const ushort UUID_CHAR_USER_DESC = 0x2901;
-        public const ushort UUID_CLIENT_CHAR_CONFIG_DESC = 0x2902;
-        public const ushort UUID_SERVER_CHAR_CONFIG_DESC = 0x2903;
-        public const ushort UUID_CHAR_FORMAT_DESC = 0x2904;
-        public const ushort UUID_CLIENT_CHAR_CONFIG_AGGR_FORMAT_DESC = 0x2905;
 
-        public const string DEFAULT_DEVICE_ADDRESS = "00A050000000";
         public const int UUID_16BIT_STRING_LENGTH = 4;
         public const int UUID_32BIT_STRING_LENGTH = 8;
         public const int UUID_128BIT_STRING_LENGTH = 32;
-        public const int UUID_16BIT_BYTE_LENGTH = 2;
-        public const int UUID_32BIT_BYTE_LENGTH = 4;
-        public const int UUID_128BIT_BYTE_LENGTH = 16;
         /// <summary>
         /// Character offset in BLUETOOTH_BASE_UUID where a 16-bit UUID is placed, that is, after 4
         /// leading characters.
         /// </summary>
         public const int UUID_16BIT_START_INDEX = 4;
         public const int UUID_32BIT_START_INDEX = 0;
-        public const int FIELD_LENGTH_MIN = 0;
-        public const int FIELD_LENGTH_MAX = 512;
-        public const int HID_BOOTKEYBOARD_CHAR_LEN = 8;
-        public const int HID_BOOTMOUSE_CHAR_LEN = 3;
         /// <summary>
         /// BLE_IDS lists the 25 profile IDs, including the custom profile, before the services.
         /// Adding or removing a profile ID moves this index and shifts every shortcut lookup.
         /// </summary>
 
-        public const int CUSTOM_ROLE_SERVER_INDEX = 0;
-        public const int CUSTOM_ROLE_CLIENT_INDEX = 1;
-        public const int CUSTOM_ROLE_CLIENT_SERVER_INDEX = 2;
 
-        public const sbyte TX_POWER_LEVEL_DEFAULT = 0;
-        public const int TX_POWER_LEVEL_SHARED = 3;
         /// <summary>
         /// Allowed TX power levels in dBm, in ascending order.
         /// </summary>
@@ -299,129 +239,29 @@ namespace BLE_PDL_v2_10.Profiles
 
         // GAP constants
 
-        public const int DEVICE_NAME_MAX_LENGTH = 248;
 
-        // The Device Address Length is the number of bytes this address can have.
-        public const int DEVICE_ADDRESS_BYTE_LENGTH = 6;
 
-        // The number of characters in the Device Address string.
-        public const int DEVICE_ADDRESS_STRING_LENGTH = DEVICE_ADDRESS_BYTE_LENGTH * 2;
 
-        // Multiplier for the Slave Connection Interval Range and connection parameters. The value is fixed at 1.25 ms in the BLE standard
-        // The Advertising and Scan Intervals is 0.625 ms in the BLE standard
-        public const double TIME_INTERVAL_MULT_ADV_SCAN = 0.625;
 
-        /// <summary>
-        /// Connection interval unit in ms. For example, a raw value of 6 gives 7.5 ms, the minimum
-        /// connection interval.
-        /// </summary>
-        public const double TIME_INTERVAL_MULT_CONN = 1.25;
 
-        // The Connection Parameter multiplier for Supervision Timeout
-        public const double TIME_MULT_CONN_TIMEOUT = 10.0;
 
-        /// <summary>
-        /// 20 ms corresponds to a raw value of 32 in 0.625 ms units.
-        /// </summary>
-        public const double ADV_INTERVAL_MIN_FAST = 20.0;
-        public const double ADV_INTERVAL_MAX_FAST = 10240.0;
-        public const double ADV_INTERVAL_MAX_FAST_DEFAULT = 30.0;
-        public const double ADV_INTERVAL_MIN_REDUCED = 1000.0;
-        public const double ADV_INTERVAL_MAX_REDUCED = 10240.0;
-        public const double ADV_INTERVAL_MIN = 20.0;
-        public const double ADV_INTERVAL_MAX = 10240.0;
-        public const double ADV_INTERVAL_DEFAULT = 10240.0;
-        public const ushort ADV_TIMEOUT_MIN = 1; // timeout limits
-        public const ushort ADV_TIMEOUT_MAX = 65535;
-        public const ushort ADV_TIMEOUT_SEC_MAX = 32767;
-        public const ushort ADV_FAST_TIMEOUT_DEFAULT = 30;
-        public const ushort ADV_REDUCED_TIMEOUT_DEFAULT = 150;
-        public const ushort ADV_TOTAL_LIMITED_TIMEOUT_MAX = 180;
+ // timeout limits
 
-        /// <summary>
-        /// 2.5 ms corresponds to a raw value of 4 in 0.625 ms units. 10240 ms corresponds to 16384.
-        /// </summary>
-        public const double SCAN_INTERVAL_MIN_FAST = 2.5;
-        public const double SCAN_INTERVAL_MAX_FAST = 10240.0;
-        public const double SCAN_INTERVAL_FAST = 30.0;
-        public const double SCAN_INTERVAL_MIN_REDUCED = 2.5;
-        public const double SCAN_INTERVAL_MIN_REDUCED_DEFAULT = 1280.0;
-        public const double SCAN_INTERVAL_MAX_REDUCED = 10240.0;
-        public const double SCAN_WINDOW_MIN = 2.5;
-        public const double SCAN_WINDOW_MAX = 10240.0;
-        public const double SCAN_WINDOW_FAST = 30.0;
-        public const double SCAN_WINDOW_REDUCED = 1125.0;
-        public const ushort SCAN_TIMEOUT_FAST_DEFAULT = 30;
-        public const ushort SCAN_TIMEOUT_REDUCED_DEFAULT = 150;
-        public const ushort SCAN_TIMEOUT_MIN = 1; // timeout limits
-        public const ushort SCAN_TIMEOUT_MAX = 65535;
-        public const ushort SCAN_TIMEOUT_SEC_MAX = 32767;
+ // timeout limits
 
-        public const double SCAN_LIM_DISC_TIMEOUT = 10.0;
-        public const double SCAN_GEN_DISC_TIMEOUT = 10.0;
-        public const double SCAN_DISC_TIMEOUT_MIN = 0.0;
-        public const double SCAN_DISC_TIMEOUT_MAX = 65535.0;
 
-        public const ushort TIMEOUT_UNDEFINED = 0x0000;
 
-        public const double CONN_INTERVAL_RANGE_MIN = 7.5;
-        public const double CONN_INTERVAL_RANGE_MAX = 4000.0;
-        public const double CONN_INTERVAL_RANGE_MAX_DEFAULT = 50.0;
-        /// <summary>
-        /// Equals 65535 * 1.25 ms, the connection interval when the raw value is 0xFFFF.
-        /// </summary>
-        public const double CONN_INTERVAL_RANGE_UNDEFINED = 81918.75;
 
-        public const int SLAVE_LATENCY_MIN = 0;
-        public const int SLAVE_LATENCY_MAX = 499;
-        public const int SLAVE_LATENCY_DEFAULT = 0;
 
-        public const double CONN_TIMEOUT_MIN = 100.0;
-        public const double CONN_TIMEOUT_MAX = 32000.0;
-        public const double CONN_TIMEOUT_DEFAULT = 10000.0;
-        /// <summary>
-        /// Equals 65535 * 10 ms = 655350 ms, the supervision timeout when the raw value is 0xFFFF.
-        /// </summary>
-        public const double CONN_TIMEOUT_UNDEFINED = 65535 * TIME_MULT_CONN_TIMEOUT;
 
-        public const ushort CONNECTION_VALUE_UNDEFINED = 0xFFFF;
 
-        public const sbyte TX_POWER_MIN = -127;
-        public const sbyte TX_POWER_MAX = 127;
 
-        public const sbyte LOCAL_NAME_MIN = 1;
-        public const sbyte LOCAL_NAME_MAX = 29;
 
-        public const ushort MANUFACTURER_COMPANY_ID_MIN = 0;
-        public const ushort MANUFACTURER_COMPANY_ID_MAX = 65535;
-        public const ushort MANUFACTURER_COMPANY_ID_DEFAULT = 0xFFFF;
 
-        public const sbyte WPT_PRU_PWR_MIN = -20;
-        public const sbyte WPT_PRU_PWR_MAX = 10;
 
-        public const sbyte WPT_PRU_GAIN_MIN = -5;
-        public const sbyte WPT_PRU_GAIN_MAX = 1;
 
-        public const byte WPT_TIMESET_OFFSET = 2;
-        public const byte WPT_OVPSTATUS_OFFSET = 3;
-        public const byte WPT_REBOOT_OFFSET = 4;
-        public const byte WPT_IMPEDANCESHIFT_OFFSET = 5;
 
-        public const byte WPT_PRU_PWR_OFFSET = 3;
-        public const byte WPT_PRU_PWR_UNDEFINED = 0x1F;
-        public const byte WPT_PRU_GAIN_UNDEFINED = 0x7;
-        /// <summary>
-        /// Keeps the low 3 bits, giving raw values 0 to 7. 0x7 also serves as the undefined gain
-        /// value.
-        /// </summary>
-        public const byte WPT_PRU_GAIN_MASK = 0x7;
         
-        // Service Data length for Wireless Power Transfer when included in AD
-        public const byte WPT_SERVICE_DATA_LENGTH = 4;
-        public const byte WPT_RSSI_BYTE_OFFSET = 2;
-        public const byte WPT_ADVFLAGS_BYTE_OFFSET = 3;
-        public const ushort MTU_SIZE_MIN = 23;
-        public const ushort MTU_SIZE_MAX = 512;
 
         #region AD Type Constants
 
@@ -1110,76 +950,10 @@ private static bool? m_enableAllProfiles = null;
             return lst;
         }        
 
-        /// <summary>
-        /// Gets the count of descriptors of type 'cccd'
-        /// </summary>
-        /// <param name="profile"></param>
-        /// <returns>
-        /// Count of descriptors
-        /// </returns>
-        public static int GetCccdDescCount(CyProfileExt profile)
-        {
-            if (profile == null)
-            {
-                return 0;
-            }
 
-            int count = 0;
-            List<CyProfileTreeItem> lst = profile.GetAllExternalCharacteristics(string.Empty);
 
-            for (int i = 0; i < lst.Count; i++)
-            {
-                CyCharacteristicExt charact = (CyCharacteristicExt)lst[i];
-                for (int j = 0; j < charact.Nodes.Count; j++)
-                {
-                    // This assumes every child of an external characteristic is a descriptor. A
-                    // child of another type makes the cast yield null, and reading StringID then
-                    // throws.
-                    if ((charact.Nodes[j] as CyDescriptorExt).StringID == CLIENTCHARCONFIG_DESC_ID)
-                    {
-                        count++;
-                    }
-                }
-            }
 
-            return count;
-        }
-
-        public static uint CalculateChecksumExcudeSize(CyProfileExt profile, int maxBondedDevices)
-        {
-            int cccdCount = CyProfileData.GetCccdDescCount(profile);
-            // Each CCCD takes 2 bytes. When there are no CCCDs, a single byte is still reserved.
-            int attrSize = (cccdCount == 0) ? 1 : (cccdCount * 2);
-            // There is one set of CCCD data per bonded device plus one more. For example, 3 CCCDs
-            // and 4 bonded devices give (4 + 1) * 6 = 30 bytes.
-            int lenCount = (maxBondedDevices + 1) * attrSize;
-
-            // The total adds the fixed stack flash size and 2 more bytes. For the example above
-            // this is 633 + 30 + 2 = 665.
-            return (uint)(CyProfileData.STACK_FLASH_SIZE + lenCount + 2);
-        }
-
-        /// <summary>
-        /// Check if the profile needs to be instantiated as client and server.
-        /// </summary>
-        /// <param name="profile">Profile to be checked</param>
-        /// <returns>True or False</returns>
-        public static bool HasServerAndClientGattRole(CyProfileTreeItem profile)
-        {
-            // Only the IPS and weight scale profiles are created with both GATT client and server
-            // roles.
-            return profile.StringID == CyProfileData.IPSP_PROFILE_ID || profile.StringID == CyProfileData.WSP_PROFILE_ID;
-        }
-
-        public static CyProfileRole CreateDefaultProfileRole()
-        {
-            CyProfileRole newRole = new CyProfileRole();
-            newRole.name = "Server";
-            // An empty array is used rather than null, so callers can enumerate the services
-            // without a null check.
-            newRole.Service = new CyProfileRoleServiceBase[0];
-            return newRole;
-        }        
+        
 
         #endregion BLE objects
 
@@ -1260,27 +1034,16 @@ private static bool? m_enableAllProfiles = null;
         #region GATT ServiceHandleRanges
 
         public static readonly XmlSerializer SerializerCyProfile = new XmlSerializer(typeof(CyProfile));
-        public static readonly XmlSerializer SerializerCyProfileRole = new XmlSerializer(typeof(CyProfileRole));
         public static readonly XmlSerializer SerializerCyService = new XmlSerializer(typeof(CyService));
         public static readonly XmlSerializer SerializerCyCharacteristic = new XmlSerializer(typeof(CyCharacteristic));
         public static readonly XmlSerializer SerializerCyDescriptor = new XmlSerializer(typeof(CyDescriptor));
         public static readonly XmlSerializer SerializerCyProfileExt = new XmlSerializer(typeof(CyProfileExt));
 
-        public const int PERPREFCONPARAMS_CHAR_INDEX = 2;        
+        
 
         public static readonly XmlSerializer SerializerCyGapConfiguration = new XmlSerializer(typeof(CyGapConfiguration));
-        public static readonly XmlSerializer SerializerCyHciConfiguration = new XmlSerializer(typeof(CyHciConfiguration));
-        public static readonly XmlSerializer SerializerCyL2capConfiguration = new XmlSerializer(typeof(CyL2capConfiguration));
 
-        public const int MIN_CONNECTION_INTERVAL_FIELD_INDEX = 0;
-        public const int MAX_CONNECTION_INTERVAL_FIELD_INDEX = 1;
-        public const int SLAVE_LATENCY_FIELD_INDEX = 2;
-        public const int CONNECTION_TIMEOUT_FIELD_INDEX = 3;
-        public const int PPCP_FIELD_COUNT = 4;
-        /// <summary>
-        /// Used by the checksum-exclude size calculation above as its fixed base.
-        /// </summary>
-        public const int STACK_FLASH_SIZE = 633; //Size of Stack which resides on flash
+ //Size of Stack which resides on flash
 
         #endregion // GATT ServiceHandleRanges
 
