@@ -177,3 +177,81 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using BLE_PDL_v2_10.API_Generation;
+    using BLE_PDL_v2_10.Profiles;
+
+    /// <summary>The rules the jobs rest on: parameter reads, the API file filter, the profile and its checks.</summary>
+    [Collection("serial")]
+    public class P018_RuleTests
+    {
+        [Fact]
+        public void AnEnumParameterOutsideTheEnumReadsAsItsFirstMember()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = (CyEOperationMode)7;
+            host.Values["SharingMode"] = "ExportSharing";
+
+            Assert.Equal(CyEOperationMode.Profile, CyParameters.GetValue<CyEOperationMode>(host, "Mode"));
+            Assert.Equal(CyESharingMode.NONE, CyParameters.GetValue<CyESharingMode>(host, "SharingMode"));
+            Assert.Equal(0u, CyParameters.GetValue<uint>(host, "HalBaudRate"));
+        }
+
+        [Fact]
+        public void EnumDescriptionsThatDoNotMatchTheEnumGiveNoEntries()
+        {
+            Assert.Equal(2, CyUtils.GetEnumDictionary<CyEYesNo>("No;Yes").Count);
+            Assert.Empty(CyUtils.GetEnumDictionary<CyEYesNo>("No;Yes;Maybe"));
+        }
+
+        [Fact]
+        public void TheApiFilterAddsTheHciFilesAndACustomServicesFiles()
+        {
+            CyApiFileList list = CyUtils.Deserialize<CyApiFileList>(CyUtils.GetXml("api_file_list"));
+            var apis = new[] { "BLE.h", "BLE_gatt.c", "BLE_hci.c", "BLE_custom.c" }
+                .Select(n => new CyAPICustomizer("src/" + n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE)).ToList();
+            CyProfileExt profile = new CyProfileExt(CyProfileData.BleObjects);
+            CyProfileRoleExt server = (CyProfileRoleExt)profile.Nodes[0];
+            var services = new List<CyProfileTreeItem> { server.Nodes[0], server.AddNewService("org.bluetooth.service.custom") };
+
+            Assert.Equal(new[] { "BLE.h", "BLE_hci.c" }, list.Filter(apis, new List<CyProfileTreeItem>(), false, true).Select(a => a.OutputName));
+            Assert.Equal(new[] { "BLE.h", "BLE_gatt.c", "BLE_custom.c" }, list.Filter(apis, services, true, false).Select(a => a.OutputName));
+        }
+
+        [Fact]
+        public void TheDefaultProfileHoldsTheGapServiceAndItsDeviceName()
+        {
+            CyProfileExt profile = new CyProfileExt(CyProfileData.BleObjects);
+            string name;
+
+            Assert.Equal(new[] { "org.bluetooth.service.generic_access", "org.bluetooth.service.generic_attribute" },
+                profile.GetAllServices(CyEGattRole.SERVER, false).Select(s => s.StringID));
+            Assert.Empty(profile.GetAllServices(CyEGattRole.SERVER));
+            profile.SetDeviceName("Sensor");
+            Assert.True(profile.GetDeviceName(out name).IsOk);
+            Assert.Equal("Sensor", name);
+        }
+
+        [Fact]
+        public void TheConnectionCountStaysWithinOneToFour()
+        {
+            BelmeRixConfiguration config = new BelmeRixConfiguration(CyProfileData.BleObjects);
+            config.ConnectionCount = 4;
+            Assert.True(CyConfigValidation.ValidateConnectionCount(config).IsOk);
+            config.ConnectionCount = 5;
+            Assert.True(CyConfigValidation.ValidateConnectionCount(config).IsNotOk);
+        }
+
+        [Fact]
+        public void TheHciToolTipGivesTheBaudRate()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.HCI;
+            host.Values["HalBaudRate"] = 115200u;
+
+            Assert.Contains("115200", new CyCustomizer().CustomizeToolTip(host, null));
+        }
+    }
+}
