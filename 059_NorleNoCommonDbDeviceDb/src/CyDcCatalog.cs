@@ -68,6 +68,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     public interface ICyDcCatalog : ICyDcContainer, ICyDcDeviceCatalog
     {
         ICyDcDevice GetDevice(uint siliconId);
+        /// <summary>The device of a name (its part number); null when the catalog has none.</summary>
+        ICyDcDevice GetDevice(string name);
         string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision);
         IEnumerable<ICyDcDevice> Devices { get; }
     }
@@ -183,6 +185,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             ICyDcDevice device;
             return m_devices.TryGetValue(siliconId, out device) ? device : null;
+        }
+
+        public ICyDcDevice GetDevice(string name)
+        {
+            return m_devices.Values.FirstOrDefault(d => string.Equals(d.PartNumber, name, StringComparison.OrdinalIgnoreCase));
         }
 
         public string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision)

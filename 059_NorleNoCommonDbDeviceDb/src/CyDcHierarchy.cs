@@ -232,6 +232,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return app == null ? null : app.GetFromDataRepository(m_guid.ToString(), () => new CyDcPlugin());
         }
 
+        /// <summary>Loads the catalog into the application's plug-in, for programs that load no plug-ins.</summary>
+        public static void ManuallyLoadCatalog()
+        {
+            GetAppPlugin().Init(null);
+        }
+
         public ICyDcCatalog DeviceCatalog { get; set; }
 
         public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
