@@ -290,6 +290,22 @@ namespace NorleNo.Tests
         }
 
         [Fact]
+        public void EverySectionOfALin21DescriptionIsRead()
+        {
+            object parsed = new object();
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("full.ldf")), GarlaBexFileType.LDF, ref parsed);
+
+            Assert.Empty(errors.Select(e => e.m_message));
+            CyLdfLANInfo lan = (CyLdfLANInfo)parsed;
+            CyLdfEventTriggeredFrameInfo et = lan.EventTriggeredFrames.Single();
+            Assert.Equal("Collision", et.CollisionResolvingScheduleTable);
+            Assert.Equal(new[] { "LSM_Frm1", "RSM_Frm1" }, et.Frames);
+            Assert.Equal(new[] { "LeftIntLightsSwitch" }, lan.NodesAttributes[0].FaultStateSignals);
+            Assert.Equal(1000, lan.NodesAttributes[0].N_As_timeout);
+            Assert.Null(lan.NodesAttributes[1].ProductId.Variant);
+        }
+
+        [Fact]
         public void AnNcfFileIsParsedAndItsNodeImported()
         {
             object parsed = new object();
@@ -306,6 +322,23 @@ namespace NorleNo.Tests
             GarlaBexProperties props = GarlaBexTypesConverter.ConvertFromNCFinfo(new GarlaBexProperties(), node, out notes);
             Assert.Equal(3, props.m_propertiesSignals.m_signals.Length);
             Assert.Equal(0x10, props.m_propertiesTransportLayer.m_initialNad);
+        }
+
+        [Fact]
+        public void EverySectionOfAnNcfIsRead()
+        {
+            object parsed = new object();
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("full.ncf")), GarlaBexFileType.NCF, ref parsed);
+
+            Assert.Empty(errors.Select(e => e.m_message));
+            CyNcfNodeInfo node = ((CyNcfInfo)parsed).Nodes.Single();
+            Assert.Equal(new[] { "9.6", "19.2" }, node.General.Bitrate.Birates);
+            Assert.Equal("0x21 0x22", node.Diagnostic.NAD);
+            CyNcfFrameInfo frame = node.Frames.Single();
+            Assert.Equal("ETF1", frame.EventTriggeredFrame);
+            Assert.Equal(32, frame.Signals[0].InitValue.Values.Single());
+            Assert.Equal("TempEnc", frame.Signals[0].EncodingName);
+            Assert.Equal(new[] { "Temp", "RSMerror" }, node.StatusManagement.FaultStateSignals);
         }
 
         [Fact]

@@ -71,8 +71,10 @@ namespace LIN_v5_0
                 while (Uri.IsHexDigit((char)LA(1))) input.Consume();
                 state.type = Named("HEX");
             }
-            else if (char.IsDigit((char)c))
+            else if (char.IsDigit((char)c) || (c == '-' && !m_named.ContainsKey("MINUS") && char.IsDigit((char)LA(2))))
             {
+                // A grammar without a MINUS token (NCF) takes the sign as part of the number.
+                input.Consume();
                 while (char.IsDigit((char)LA(1))) input.Consume();
                 state.type = Named("INT");
                 if (LA(1) == '.' && char.IsDigit((char)LA(2)))
