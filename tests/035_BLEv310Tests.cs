@@ -284,4 +284,110 @@ namespace NorleNo.Tests
         public ICyTerminalQuery_v1 TermQuery_v1 { get { return m_host; } }
         public string BundleID { get; private set; }
     }
+    /// <summary>The rules the jobs rest on: GATT documents, profile building, API generation, HID reports.</summary>
+    [Collection("serial")]
+    public class P035_RuleTests
+    {
+        [Fact]
+        public void Every_GATT_document_the_component_names_loads_as_its_kind()
+        {
+            Dictionary<string, ICyBaseBleObject> objects = CyProfileData.BleObjects;
+
+            Assert.All(CyProfileData.BLE_IDS, id => Assert.NotNull(objects[id]));
+            Assert.IsType<CyProfile>(objects["org.bluetooth.profile.heart_rate"]);
+            Assert.IsType<CyService>(objects["org.bluetooth.service.heart_rate"]);
+            Assert.Equal("180D", objects["org.bluetooth.service.heart_rate"].uuid);
+            Assert.IsType<CyDescriptor>(objects["org.bluetooth.descriptor.report_reference"]);
+        }
+
+        [Fact]
+        public void A_profile_builds_its_role_services_characteristics_and_descriptors()
+        {
+            var host = new P035_Host().WithProfile("org.bluetooth.profile.heart_rate");
+            var parameters = new CyParameters((ICyInstQuery_v1)host);
+
+            List<CyProfileTreeItem> services = parameters.BleConfiguration.Profile.GetAllServices();
+            CyProfileTreeItem heartRate = services.Single(s => s.StringID == "org.bluetooth.service.heart_rate");
+            var measurement = (CyCharacteristicExt)heartRate.Nodes.Single(c => c.StringID == "org.bluetooth.characteristic.heart_rate_measurement");
+
+            Assert.Equal("org.bluetooth.service.generic_access", parameters.BleConfiguration.Profile.GetGapService().StringID);
+            Assert.Contains(services, s => s.StringID == "org.bluetooth.service.device_information");
+            Assert.True(measurement.IsPropertyPresent(CyECharacteristicProperties.NOTIFY));
+            Assert.False(measurement.IsPropertyPresent(CyECharacteristicProperties.WRITE));
+            Assert.Contains(measurement.Nodes, d => d.StringID == "org.bluetooth.descriptor.gatt.client_characteristic_configuration");
+        }
+
+        [Fact]
+        public void API_code_parameters_number_the_server_services_and_give_their_UUIDs()
+        {
+            var host = new P035_Host().WithProfile("org.bluetooth.profile.heart_rate");
+            var parameters = new CyParameters((ICyInstQuery_v1)host);
+
+            var macros = new BLE_v3_10.API_Generation.CyApiCodeGen(parameters.BleConfiguration).CodeParameterDictionary;
+
+            int servers = parameters.BleConfiguration.Profile.GetAllServices(CyEGattRole.SERVER).Count;
+            Assert.Equal("0x" + servers.ToString("X2") + "u", macros["ServerServiceCount"]);
+            Assert.Contains("#define BELMERIX_HEART_RATE_SERVICE_UUID   (0x180Du)", macros["Defines"]);
+            Assert.Equal("0x01u", macros["GATT_ROLE"]);
+        }
+
+        [Fact]
+        public void The_device_address_is_written_least_significant_byte_first()
+        {
+            Assert.Equal("{0x06u, 0x05u, 0x04u, 0x03u, 0x02u, 0x01u}", BLE_v3_10.API_Generation.CyApiCodeGen.GenerateDeviceAddress("01:02:03:04:05:06"));
+            Assert.Equal("{0x01u, 0x00u, 0x00u, 0x00u, 0x00u, 0x00u}", BLE_v3_10.API_Generation.CyApiCodeGen.GenerateDeviceAddress("01"));
+        }
+
+        [Fact]
+        public void The_API_file_filter_keeps_the_files_of_the_profile_services_only()
+        {
+            var host = new P035_Host().WithProfile("org.bluetooth.profile.heart_rate");
+            var apis = new[] { "BLE.c", "BLE_hrs.c", "BLE_dis.h", "BLE_bas.c", "BLE_custom.c" }.Select(P035_Api.File).ToList();
+
+            var names = new CyCustomizer().CustomizeAPIs(host, host, apis).Select(a => a.OutputName).ToList();
+
+            Assert.Equal(new[] { "BLE.c", "BLE_hrs.c", "BLE_dis.h" }, names);
+        }
+
+        [Fact]
+        public void A_HID_report_map_parses_into_items_and_back_to_the_same_bytes()
+        {
+            var bytes = new List<byte> { 0x05, 0x01, 0x09, 0x02, 0xA1, 0x01, 0x15, 0x81, 0x81, 0x02, 0xC0 };
+
+            var report = new CyHidReportDescriptor(bytes);
+
+            Assert.Equal(new[] { CyEReportItem.USAGE_PAGE, CyEReportItem.USAGE, CyEReportItem.COLLECTION, CyEReportItem.LOGICAL_MINIMUM, CyEReportItem.INPUT, CyEReportItem.END_COLLECTION },
+                report.Items.Select(i => i.Name).ToArray());
+            Assert.Equal(-127, report.Items[3].GetValue());
+            Assert.Equal(bytes, report.ConvertToByteList());
+        }
+
+        [Fact]
+        public void The_report_map_editor_shows_an_item_a_row_and_writes_a_changed_value_back()
+        {
+            var field = new CyFieldExt { ArrayValue = new List<byte> { 0x05, 0x01, 0x09, 0x02, 0xC0 } };
+            using (var editor = new BLE_v3_10.Controls.CyHidReportEditor())
+            using (var form = new Form())
+            {
+                int changes = 0;
+                editor.DataChanged += (s, e) => changes++;
+                form.Controls.Add(editor);
+                form.Show();
+                editor.SetData(field, null);
+
+                Assert.Equal(3, editor.View.TableView.Rows.Count);
+                // The user picks "Consumer Devices" (0x0C) in the usage page's drop-down.
+                var table = editor.View.TableView;
+                var grid = table.Controls.OfType<DataGridView>().Single();
+                table.CurrentCell = table.Rows[0].Cells[BLE_v3_10.Controls.CyHidView.COL_VALUE_INDEX];
+                Assert.True(grid.BeginEdit(false));
+                var combo = (ComboBox)grid.EditingControl;
+                combo.SelectedIndex = combo.Items.IndexOf("Consumer Devices");
+                Assert.True(grid.EndEdit());
+
+                Assert.Equal(new List<byte> { 0x05, 0x0C, 0x09, 0x02, 0xC0 }, field.ArrayValue);
+                Assert.Equal(1, changes);
+            }
+        }
+    }
 }
