@@ -24,8 +24,11 @@ namespace NorleNo.Tests
         public readonly Dictionary<string, string> Pending = new Dictionary<string, string>();
         public readonly List<string> Pages = new List<string>();
         public readonly List<string> Shapes = new List<string>();
-        public string Dir = Path.GetTempPath();
+        /// <summary>The component's folder (the symbol's and the help data's).</summary>
+        public string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "017_CapSense");
         public Form Shown;
+        /// <summary>Looks at the editor while it is shown, before it closes.</summary>
+        public Action<Form> Inspect = delegate { };
 
         public P017_Host()
         {
@@ -148,12 +151,37 @@ namespace NorleNo.Tests
         public void HideCustomPage(string title) { }
         public void AddControl(Control control) { control.Dock = DockStyle.Top; m_form.Controls.Add(control); }
 
+        /// <summary>Errors raised on the UI thread while the editor was open.</summary>
+        public readonly List<Exception> UiErrors = new List<Exception>();
+
+        /// <summary>Shows the editor, brings each page up in turn and closes it with OK.</summary>
         public DialogResult ShowDialog()
         {
-            using (m_form)
+            System.Threading.ThreadExceptionEventHandler onError = (o, e) => UiErrors.Add(e.Exception);
+            Application.ThreadException += onError;
+            try
             {
-                m_form.Shown += delegate { Shown = m_form; m_form.DialogResult = DialogResult.OK; m_form.Close(); };
-                return m_form.ShowDialog();
+                using (m_form)
+                using (Timer timer = new Timer { Interval = 200 })
+                {
+                    timer.Tick += delegate
+                    {
+                        if (m_tabs.SelectedIndex + 1 < m_tabs.TabCount)
+                            m_tabs.SelectedIndex++;
+                        else
+                        {
+                            timer.Stop();
+                            m_form.DialogResult = DialogResult.OK;
+                            m_form.Close();
+                        }
+                    };
+                    m_form.Shown += delegate { Shown = m_form; Inspect(m_form); timer.Start(); };
+                    return m_form.ShowDialog();
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= onError;
             }
         }
 
@@ -195,10 +223,17 @@ namespace NorleNo.Tests
         public void EditParamsShowsTheTabbedEditor()
         {
             P017_Host host = new P017_Host();
+            host.Params["IsGestureSupported"] = true;
+            P017_ParametersTests.WithWidget(host, CapSense.CyEWidgetType.Touchpad, CapSense.CyESensingMode.CSD);
+            object typeShown = null;
+            host.Inspect = form => typeShown = P017_ParametersTests.Find<DataGridView>(form).First()[0, 0].FormattedValue;
             DialogResult result = Customizer().EditParams(host, host, null);
             Assert.Equal(DialogResult.OK, result);
             Assert.NotNull(host.Shown);
-            Assert.Equal(new[] { "Basic", "Advanced", "Built-in" }, host.Pages.ToArray());
+            Assert.Empty(host.UiErrors);
+            Assert.Equal(new[] { "Basic", "Advanced", "Gestures", "Built-in" }, host.Pages.ToArray());
+            // the widget list shows the widget's type as its drop-down item
+            Assert.Equal("Touchpad", ((CapSense.CyDropDownItem<CapSense.CyEWidgetType, CapSense.CyESensingMode>)typeShown).Text);
         }
 
         [Fact]
@@ -270,6 +305,78 @@ namespace NorleNo.Tests
             var result = Customizer().CustomizeAPIs(host, apis).ToList();
             Assert.Equal(new[] { "CapSense_Structure.c" }, result.Select(a => a.OutputName).ToArray());
             Assert.NotEmpty(result[0].MacroDictionary);
+        }
+    }
+
+    /// <summary>The rules the jobs rest on: widgets kept in the instance, the register map files.</summary>
+    [Collection("serial")]
+    public class P017_ParametersTests
+    {
+        /// <summary>Parameters over the host, as the jobs make them, with one widget stored in it.</summary>
+        internal static CapSense.CyParameters WithWidget(P017_Host host, CapSense.CyEWidgetType type, CapSense.CyESensingMode mode)
+        {
+            var parameters = new CapSense.CyParameters(false, new CapSense.CyInstParameters(host), host, host);
+            parameters.GetWidgetDataXml();
+            parameters.Settings.GlobalEditMode = true;
+            parameters.CreateWidget(type, mode);
+            parameters.OnWidgetLayoutChanged();
+            return parameters;
+        }
+
+        internal static IEnumerable<T> Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) yield return (T)c;
+                foreach (T inner in Find<T>(c)) yield return inner;
+            }
+        }
+
+        [Fact]
+        public void AWidgetIsStoredInTheInstanceAndReadBack()
+        {
+            P017_Host host = new P017_Host();
+            WithWidget(host, CapSense.CyEWidgetType.Button, CapSense.CyESensingMode.CSD);
+            Assert.Contains("Button0", (string)host.Params["WidgetData"]);
+
+            var again = new CapSense.CyParameters(false, new CapSense.CyInstParameters(host), host, host);
+            again.GetWidgetDataXml();
+            Assert.Equal(1, again.Widgets.Count);
+            Assert.Equal(CapSense.CyEWidgetType.Button, again.Widgets[0].Type);
+        }
+
+        [Fact]
+        public void RegisterMapExportsWriteXmlAndPdf()
+        {
+            P017_Host host = new P017_Host();
+            var parameters = WithWidget(host, CapSense.CyEWidgetType.Button, CapSense.CyESensingMode.CSD);
+            parameters.LoadResourceDb();
+            string xml = Path.Combine(Path.GetTempPath(), "P017_RegisterMap.xml");
+            string pdf = Path.Combine(Path.GetTempPath(), "P017_RegisterMap.pdf");
+            try
+            {
+                Assert.True(parameters.SaveRegMapToXml(false, xml).IsOk);
+                Assert.Contains("Button0", File.ReadAllText(xml));
+                CyCustErr err = parameters.SaveRegMapToPdf(false, pdf);
+                Assert.True(err.IsOk, err.Message);
+                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            }
+            finally
+            {
+                File.Delete(xml);
+                File.Delete(pdf);
+            }
+        }
+
+        [Fact]
+        public void CustomizeApisKeepsTheFilesOfTheSensingModesInUse()
+        {
+            P017_Host host = new P017_Host();
+            WithWidget(host, CapSense.CyEWidgetType.Button, CapSense.CyESensingMode.CSD);
+            string[] names = { "CapSense_SensingCSD_LL.c", "CapSense_SensingCSX_LL.c", "CapSense_Configuration.h", "CapSense_Gesture.c" };
+            var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
+            var kept = new CapSense_P4_v7_0.CyCustomizer().CustomizeAPIs(host, apis).Select(a => a.OriginalName).ToArray();
+            Assert.Equal(new[] { "CapSense_SensingCSD_LL.c", "CapSense_Configuration.h" }, kept);
         }
     }
 }

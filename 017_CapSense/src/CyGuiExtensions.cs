@@ -238,6 +238,9 @@ namespace CapSense
             // This uses non-public PropertyGrid members through reflection, and the call throws if
             // those members are missing.
             MethodInfo getPropertyGridViewMethod = pgType.GetMethod("GetPropertyGridView", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Mono's grid keeps its view in a field instead.
+            if (getPropertyGridViewMethod == null)
+                return pgType.GetField("property_grid_view", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(propertyGrid);
             return getPropertyGridViewMethod.Invoke(propertyGrid, new object[] { });
         }
 
@@ -250,7 +253,8 @@ namespace CapSense
         {
             Object pgView = GetPropertyGridView(propertyGrid);
             PropertyInfo internalLabelWidthProperty = pgView.GetType().GetProperty
-                ("InternalLabelWidth", BindingFlags.NonPublic | BindingFlags.Instance);
+                ("InternalLabelWidth", BindingFlags.NonPublic | BindingFlags.Instance) ??
+                pgView.GetType().GetProperty("SplitterLocation", BindingFlags.NonPublic | BindingFlags.Instance);
             return (Int32)internalLabelWidthProperty.GetValue(pgView, null);
         }
 
@@ -264,6 +268,13 @@ namespace CapSense
             Object pgView = GetPropertyGridView(propertyGrid);
             MethodInfo moveSplitterToMethod = pgView.GetType().GetMethod
                     ("MoveSplitterTo", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (moveSplitterToMethod == null)
+            {
+                // Mono's view keeps the splitter as a fraction of the grid's width.
+                pgView.GetType().GetProperty("SplitterPercent", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(pgView, xpos / (double)propertyGrid.Width, null);
+                return;
+            }
             moveSplitterToMethod.Invoke(pgView, new object[] { xpos });
         }
 

@@ -61,8 +61,6 @@ namespace CapSense.Controls
             DataGridViewElementStates cellState, object value, object formattedValue, string errorText,
             DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
         {
-            base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText,
-                cellStyle, advancedBorderStyle, paintParts);
             bool selected = (cellState & DataGridViewElementStates.Selected) != 0;
             using (Brush back = new SolidBrush(selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
                 graphics.FillRectangle(back, cellBounds.X, cellBounds.Y, cellBounds.Width - 1, cellBounds.Height - 1);

@@ -1060,7 +1060,8 @@ namespace CapSense.Tabs
                         m_dgvWidgetList.Columns[e.ColumnIndex].HeaderCell :
                         m_dgvWidgetList.Rows[e.RowIndex].Cells[e.ColumnIndex];
 
-                    string text = formattedCell.FormattedValue.ToString();
+                    // A header cell's formatted value is its value (Mono's header cells give none).
+                    string text = (isHeaderRow ? formattedCell.Value : formattedCell.FormattedValue).ToString();
                     bool selected = formattedCell.Selected;
                     bool paint = true;
 
