@@ -201,3 +201,82 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using NorleNo.Common.Db.DeviceDb.Catalog;
+
+    /// <summary>The device catalog's answers, as the catalog (not built) hands them in.</summary>
+    class P008_Family : ICyDcMarketingFamily
+    {
+        public string Name { get { return "PSoC 4100"; } }
+        public string LegacyName { get { return "PSoC4"; } }
+        public List<ICyDcMarketingSeries> Series = new List<ICyDcMarketingSeries>();
+        public IEnumerable<ICyDcMarketingSeries> MarketingSeries { get { return Series; } }
+    }
+
+    class P008_Series : ICyDcMarketingSeries
+    {
+        public string Name { get; set; }
+        public ICyDcMarketingFamily MarketingFamily { get; set; }
+        public ICyDcDevice DefaultDevice { get; set; }
+    }
+
+    class P008_IpBlock : ICyHardwareIPBlock, ICyDcIpBlocks
+    {
+        public int Version { get; set; }
+        public int DeviceCount { get { return 1; } }
+        public int HwCount { get { return 1; } }
+        public string GetParameterValue(string parameter) { return string.Empty; }
+        public string GetParameterValueDie(string parameter) { return string.Empty; }
+        public ICyHardwareIPBlock GetIPBlockInfo(string feature) { return this; }
+    }
+
+    class P008_Device : ICyDcDevice
+    {
+        public ICyDcIpBlocks IpBlocks { get; set; }
+        public ICyDcMarketingSeries MarketingSeries { get; set; }
+        public ICyDcDeviceParams DeviceParams { get { return null; } }
+        public bool IsPSoC3 { get { return false; } }
+        public bool IsPSoC5 { get { return false; } }
+        public bool IsPSoC4() { return true; }
+        public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
+        public string PartNumber { get { return "CY8C4125"; } }
+        public ICyDcHardwareDie HardwareDie { get { return null; } }
+        public CyPinPackage PinPackage { get { return null; } }
+        public uint GetSiliconID() { return 0; }
+        public int GetSiliconRevMapping() { return -1; }
+        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
+        public IList<CyDcProcessor> UsableProcessors { get { return null; } }
+        public string Family { get { return "PSoC4"; } }
+    }
+
+    [Collection("serial")]
+    public class P008_DeviceQueryTests
+    {
+        /// <summary>
+        /// With only a family selected, a customizer's device query answers for the family, and a
+        /// feature's version is the highest among the series' default devices.
+        /// </summary>
+        [Fact]
+        public void DeviceQueryAnswersForTheSelectedFamily()
+        {
+            var family = new P008_Family();
+            foreach (int version in new[] { 1, 3 })
+            {
+                var dev = new P008_Device { IpBlocks = new P008_IpBlock { Version = version } };
+                var series = new P008_Series { Name = "S" + version, MarketingFamily = family, DefaultDevice = dev };
+                dev.MarketingSeries = series;
+                family.Series.Add(series);
+            }
+            ICyDeviceQuery_v1 query = new CyDeviceQuery(new DralaZaelector { DeviceFamily = family });
+
+            Assert.Equal("PSoC4", query.DeviceFamily);
+            Assert.True(query.IsPSoC4);
+            Assert.False(query.IsPSoC3);
+            Assert.False(query.PartNumberAvailable);
+            Assert.Equal(3, query.GetFeatureVersion("m0s8csd"));
+        }
+    }
+}
