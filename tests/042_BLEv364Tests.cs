@@ -266,6 +266,40 @@ namespace NorleNo.Tests
             // Service Changed, New Alert and Unread Alert Status each have a CCCD: (4 + 1) * 3 * 2 bytes.
             Assert.Equal((uint)(CyProfileData.STACK_FLASH_SIZE + 30 + 2), bundle.Values["CHECKSUM_EXCLUDE_SIZE"]);
         }
+        [Fact]
+        public void EveryTreeNodeOfTheEditorShowsAndThePagesReportTheirErrors()
+        {
+            P042_Host host = new P042_Host();
+            var shown = new List<string>();
+            var errors = new Dictionary<string, int>();
+            host.OnShow = form =>
+            {
+                foreach (TreeView tree in FindAll<TreeView>(form))
+                {
+                    var nodes = new List<TreeNode>();
+                    Action<TreeNodeCollection> walk = null;
+                    walk = list => { foreach (TreeNode n in list) { nodes.Add(n); walk(n.Nodes); } };
+                    walk(tree.Nodes);
+                    foreach (TreeNode node in nodes)
+                    {
+                        tree.SelectedNode = node;
+                        Application.DoEvents();
+                        shown.Add(node.Text);
+                    }
+                }
+                // The host asks each page for its errors when the dialog closes.
+                foreach (var page in host.Pages)
+                    errors[page.Key] = page.Value.GetErrors().Count();
+                return DialogResult.OK;
+            };
+
+            new CyCustomizer().EditParams(host, host, null);
+
+            Assert.Contains("Alert Notification", shown);          // the profile tree
+            Assert.Contains("Security title", shown);              // the GAP settings categories
+            Assert.Equal(5, errors.Count);
+            Assert.Equal(0, errors["L2cap tab display name"]);
+        }
     }
 
     /// <summary>The rules the jobs rest on: configuration checks, the API file filter, the GATT database, HID report maps.</summary>

@@ -113,8 +113,12 @@ namespace BLE_v3_64
             string err = string.Empty;
             List<CyCustErr> errors = new List<CyCustErr>();
 
-            // recurse through controls, checks all child controls
-            foreach (Control c in controls)
+            // recurse through controls, checks all child controls. The loop runs over a copy: on
+            // Mono the error provider adds a window beside each control it is asked about, which
+            // would otherwise keep the collection growing under the loop.
+            Control[] snapshot = new Control[controls.Count];
+            controls.CopyTo(snapshot, 0);
+            foreach (Control c in snapshot)
             {
                 // Children are checked before recursing, so a parent's error comes ahead of its
                 // descendants' errors in the list.
