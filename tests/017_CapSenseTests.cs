@@ -378,5 +378,20 @@ namespace NorleNo.Tests
             var kept = new CapSense_P4_v7_0.CyCustomizer().CustomizeAPIs(host, apis).Select(a => a.OriginalName).ToArray();
             Assert.Equal(new[] { "CapSense_SensingCSD_LL.c", "CapSense_Configuration.h" }, kept);
         }
+    
+        [Fact]
+        public void AStandaloneAdcGetsOnlyItsFilesWithItsStructureRenamed()
+        {
+            P017_Host host = new P017_Host();
+            host.Params["IsCapSenseSupported"] = false;
+            host.Params["IsAdcSupported"] = true;
+            host.Params["AdcEnable"] = true;
+            host.Params["AdcTotalChannels"] = 2;
+            string[] names = { "CapSense_AdcStructure.c", "CapSense_Structure.c", "CapSense_Adc.c", "CapSense_SensingCSD_LL.c", "CapSense_Control.c" };
+            var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
+            var kept = new CapSense_P4_v7_0.CyCustomizer().CustomizeAPIs(host, apis).ToList();
+            Assert.Equal(new[] { "CapSense_AdcStructure.c", "CapSense_Adc.c" }, kept.Select(a => a.OriginalName).ToArray());
+            Assert.Equal("CapSense_Structure.c", kept[0].OutputName);
+        }
     }
 }
