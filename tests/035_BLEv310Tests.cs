@@ -21,6 +21,8 @@ namespace NorleNo.Tests
         public readonly List<string> Pages = new List<string>();
         public readonly List<Control> Shown = new List<Control>();
         public uint JtagId;
+        /// <summary>What the user does while the dialog is open.</summary>
+        public Action WhileShown;
         public List<CyClockData> Clocks = new List<CyClockData>();
         readonly List<ICyParamEditingControl> m_controls = new List<ICyParamEditingControl>();
 
@@ -118,6 +120,8 @@ namespace NorleNo.Tests
                 }
                 form.Show();
                 Application.DoEvents();
+                if (WhileShown != null)
+                    WhileShown();
                 foreach (ICyParamEditingControl c in m_controls)
                     c.GetErrors().ToList();
                 form.Close();
@@ -387,6 +391,49 @@ namespace NorleNo.Tests
 
                 Assert.Equal(new List<byte> { 0x05, 0x0C, 0x09, 0x02, 0xC0 }, field.ArrayValue);
                 Assert.Equal(1, changes);
+            }
+        }
+        [Fact]
+        public void The_profiles_tab_shows_every_node_of_the_HID_profile_and_the_report_map_in_its_editor()
+        {
+            var host = new P035_Host().WithProfile("org.bluetooth.profile.hid_over_gatt");
+            int shown = 0;
+            BLE_v3_10.Controls.CyHidReportEditor editor = null;
+            host.WhileShown = () =>
+            {
+                Control tab = host.Shown[1];
+                TreeView tree = Descendants(tab).OfType<TreeView>().First();
+                foreach (TreeNode node in Nodes(tree.Nodes).ToList())
+                {
+                    tree.SelectedNode = node;
+                    Application.DoEvents();
+                    shown++;
+                    if (((CyProfileTreeItem)node.Tag).StringID == "org.bluetooth.characteristic.report_map")
+                        editor = Descendants(tab).OfType<BLE_v3_10.Controls.CyHidReportEditor>().Single(e => e.Report != null);
+                }
+            };
+
+            new CyCustomizer().EditParams(host, host, null);
+
+            Assert.True(shown > 20, shown.ToString());
+            Assert.NotNull(editor);
+        }
+
+        static IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control c in control.Controls)
+            {
+                yield return c;
+                foreach (Control d in Descendants(c)) yield return d;
+            }
+        }
+
+        static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                yield return n;
+                foreach (TreeNode d in Nodes(n.Nodes)) yield return d;
             }
         }
     }
