@@ -77,9 +77,9 @@ namespace NorleNo.Tests
             Assert.Equal(1, Run(out err, Args(ide, "NOPE", "0x20000")));
             Assert.Contains("Unknown device NOPE", err);
             Assert.Equal(1, Run(out err, Args(ide, Device, "big")));
-            Assert.StartsWith("USAGE", err);
+            Assert.Contains("USAGE: cyidevalidate", err);
             Assert.Equal(1, Run(out err, Args(ide, Device, "0x20000").Take(10).ToArray()));
-            Assert.StartsWith("USAGE", err);
+            Assert.Contains("USAGE: cyidevalidate", err);
         }
     }
 }
