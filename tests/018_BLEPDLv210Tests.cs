@@ -76,6 +76,8 @@ namespace NorleNo.Tests
                 form.Controls.Add(tabs);
                 form.Shown += (s, e) => form.Close();
                 form.ShowDialog();
+                // The pages stay the customizer's: they leave the dialog before it is disposed.
+                foreach (TabPage tab in tabs.TabPages) tab.Controls.Clear();
             }
             return DialogResult.OK;
         }
@@ -142,6 +144,44 @@ namespace NorleNo.Tests
             host.Values["HostCore"] = CyECores.CortexM4;
             host.CoreList = new[] { "CM0p", "CM4" };
             Assert.Empty(new CyCustomizer().GetDRCs(host));
+        }
+
+        [Fact]
+        public void SelectingEachProfileTreeNodeShowsItsEditor()
+        {
+            P018_Host host = new P018_Host();
+            host.Values["Mode"] = CyEOperationMode.Profile;
+            new CyCustomizer().EditParams(host, null, null);
+            Control profiles = host.Controls[1].DisplayControl;
+            TreeView tree = Find<TreeView>(profiles);
+            var nodes = new List<TreeNode>();
+            Action<TreeNodeCollection> walk = null;
+            walk = c => { foreach (TreeNode n in c) { nodes.Add(n); walk(n.Nodes); } };
+            walk(tree.Nodes);
+
+            // The profile, the server role (no client instance), GAP with its three characteristics,
+            // GATT with Service Changed and its client configuration descriptor.
+            Assert.Equal(9, nodes.Count);
+            using (Form form = new Form())
+            {
+                form.Controls.Add(profiles);
+                form.Show();
+                foreach (TreeNode node in nodes)
+                {
+                    tree.SelectedNode = node;
+                    Application.DoEvents();
+                }
+            }
+        }
+
+        static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         [Fact]

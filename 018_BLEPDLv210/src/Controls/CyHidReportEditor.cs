@@ -5,7 +5,8 @@ using BLE_PDL_v2_10.Profiles;
 namespace BLE_PDL_v2_10.Controls
 {
     /// <summary>
-    /// Editor of a HID Report Map field: lists the items of the field's report descriptor.
+    /// Editor of a HID Report Map field: lists the items of the field's report descriptor, each
+    /// with its value.
     /// </summary>
     public class CyHidReportEditor : UserControl
     {
@@ -26,6 +27,14 @@ namespace BLE_PDL_v2_10.Controls
             m_field = field;
             m_characteristic = characteristic;
             m_items.Items.Clear();
+            if (field != null && field.ArrayValue != null)
+            {
+                CyHidReportDescriptor report = new CyHidReportDescriptor(field.ArrayValue);
+                foreach (CyHidReportItem item in report.Items ?? new System.Collections.Generic.List<CyHidReportItem>())
+                {
+                    m_items.Items.Add(string.Format("{0} ({1})", item.Name, item.GetValue()));
+                }
+            }
         }
 
         public void Clear()
