@@ -41,6 +41,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         NorleNo.Common.Base.CyRsltOrErr<CyHsiomPortSelectValues> TryGetFfbHsiomInfo(CyPad pad, CyFixedFunction ff);
         /// <summary>Each HSIOM select value of the pad with the signal it connects the pad to.</summary>
         IEnumerable<NorleNo.Common.Base.CyPair<CyHsiomPortSelectValues, string>> GetHsiomForPad(int padNum);
+        /// <summary>The FM family's data: how many blocks of each type the device has.</summary>
+        CyDcFmData FmData { get; }
+        /// <summary>The primitive block of the type (e.g. fm_mfs); null when the device has none.</summary>
+        NorleNo.Common.Db.DeviceDb.Arch.CyPrimitiveBlockDef GetBlock(string blockType);
     }
 
     /// <summary>A catalog resource value.</summary>
@@ -81,6 +85,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CyDcCommonResourceCapsenseGesture,
         CyDcCommonResourceCapsenseCsa,
         CyDcCommonResourceCapsenseVidac,
+        /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
+        CY_RSC_COUNT,
     }
 
     public enum CyFlashProtectionLevel

@@ -94,16 +94,25 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
     public class CyFixedFunction
     {
-        public CyFixedFunction(string ffbType, int blockIndex, string signalName)
+        /// <summary>index: the bit of a wide signal (-1 for a one-bit signal); altId: the port group of a
+        /// relocatable function (the pads of one block's signals that belong together share it).</summary>
+        public CyFixedFunction(string ffbType, int blockIndex, string signalName, int index = -1, int altId = 0)
         {
             FfbType = ffbType;
             BlockIndex = blockIndex;
             SignalName = signalName;
+            Index = index;
+            AltID = altId;
         }
 
         public string FfbType { get; private set; }
         public int BlockIndex { get; private set; }
         public string SignalName { get; private set; }
+        public int Index { get; private set; }
+        public int AltID { get; private set; }
+        // The names the fitters use.
+        public string FFB { get { return FfbType; } }
+        public int Inst { get { return BlockIndex; } }
 
         public override string ToString()
         {
@@ -128,9 +137,42 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public bool IsIoPinPad { get; private set; }
         public CyIOCapability Capabilities { get; private set; }
 
-        public IEnumerable<CyFixedFunction> FixedFunctions
+        public IList<CyFixedFunction> FixedFunctions
         {
             get { return m_fixedFunctions; }
+        }
+
+        /// <summary>Whether the pad is a general-purpose I/O pin.</summary>
+        public bool IsGPIO { get { return IsIoPinPad; } }
+        public int Port { get { return Number / 8; } }
+        public int PortPin { get { return Number % 8; } }
+        /// <summary>The pad's name as placement directives give it, e.g. P3[2].</summary>
+        public string Name { get { return string.Format("P{0:X}[{1}]", Port, PortPin); } }
+
+        /// <summary>
+        /// Whether the pad carries bit termIndex of the block's signal (any block index when blockIndex is -1;
+        /// any bit when termIndex is -1 or the terminal's bits may be permuted). With signalIsPrefix the
+        /// pad's signal need only start with the name given.
+        /// </summary>
+        public bool HasRequiredFunctions(string ffbType, string signalName, int blockIndex, int termIndex, bool isPermutable, bool signalIsPrefix)
+        {
+            return m_fixedFunctions.Exists(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex) &&
+                (termIndex < 0 || isPermutable || f.Index < 0 || f.Index == termIndex));
+        }
+
+        /// <summary>The pad's first fixed function of the block type (and block index, unless -1) whose
+        /// signal is the one given; null when it has none.</summary>
+        public CyFixedFunction GetFFBFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1)
+        {
+            return m_fixedFunctions.Find(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex));
+        }
+
+        private static bool Matches(CyFixedFunction ff, string ffbType, string signalName, bool signalIsPrefix, int blockIndex)
+        {
+            return string.Equals(ff.FfbType, ffbType, StringComparison.OrdinalIgnoreCase) &&
+                (signalIsPrefix ? ff.SignalName.StartsWith(signalName, StringComparison.OrdinalIgnoreCase)
+                                : string.Equals(ff.SignalName, signalName, StringComparison.OrdinalIgnoreCase)) &&
+                (blockIndex < 0 || ff.BlockIndex == blockIndex);
         }
 
         public bool HasIoCapability(CyIOCapability capability)

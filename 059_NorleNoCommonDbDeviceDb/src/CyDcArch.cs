@@ -1,0 +1,127 @@
+// Written from its callers (part 033): the device database's primitive blocks and the FM family's
+// block counts, of which the database assembly is absent. Only the members the callers use.
+using System;
+using System.Collections.Generic;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+
+namespace NorleNo.Common.Db.DeviceDb.Arch
+{
+    /// <summary>The direction of a primitive's terminal.</summary>
+    public enum CyDirection
+    {
+        CY_IN,
+        CY_OUT,
+        CY_BIDIRECT,
+        CY_INPUT = CY_IN,
+        CY_OUTPUT = CY_OUT,
+    }
+
+    /// <summary>A primitive's name, such as fm_mfs_v1_0, and its base name (fm_mfs), which is the block type.</summary>
+    public class CyPrimitiveBlockName
+    {
+        public CyPrimitiveBlockName(string name)
+        {
+            Name = name;
+            int version = name.LastIndexOf("_v", StringComparison.Ordinal);
+            BaseName = (version > 0 && version + 2 < name.Length && char.IsDigit(name[version + 2])) ? name.Substring(0, version) : name;
+        }
+
+        public string Name { get; private set; }
+        public string BaseName { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>A terminal of a primitive block: its name, width and what the fitter may do with it.</summary>
+    public class CyPrimitiveTerminalDef
+    {
+        public CyPrimitiveTerminalDef(string name, string pdlName, CyDirection direction, uint width, int minPaddingWidth,
+            bool isPermutable, bool performAltIDMatch, bool alwaysGenerateInst, bool neverPad)
+        {
+            Name = name;
+            PdlName = pdlName;
+            Direction = direction;
+            Width = width;
+            MinPaddingWidth = minPaddingWidth;
+            IsPermutable = isPermutable;
+            PerformAltIDMatch = performAltIDMatch;
+            AlwaysGenerateInst = alwaysGenerateInst;
+            NeverPad = neverPad;
+        }
+
+        public string Name { get; private set; }
+        public string PdlName { get; private set; }
+        public CyDirection Direction { get; private set; }
+        public uint Width { get; private set; }
+        public int MinPaddingWidth { get; private set; }
+        public bool IsPermutable { get; private set; }
+        /// <summary>The pads of this terminal and the block's other such terminals must be of one port group.</summary>
+        public bool PerformAltIDMatch { get; private set; }
+        public bool AlwaysGenerateInst { get; private set; }
+        public bool NeverPad { get; private set; }
+    }
+
+    /// <summary>A primitive block of the device: its terminals and the driver group (PDSC) it belongs to.</summary>
+    public class CyPrimitiveBlockDef
+    {
+        public CyPrimitiveBlockDef(string name, string pdscGroup, IEnumerable<CyPrimitiveTerminalDef> terminals, bool hasRequiredTerminal)
+        {
+            Name = new CyPrimitiveBlockName(name);
+            PdscGroup = pdscGroup;
+            Terminals = new List<CyPrimitiveTerminalDef>(terminals);
+            HasRequiredTerminal = hasRequiredTerminal;
+        }
+
+        public CyPrimitiveBlockName Name { get; private set; }
+        public string PdscGroup { get; private set; }
+        public IList<CyPrimitiveTerminalDef> Terminals { get; private set; }
+        /// <summary>Whether a block must reach a pad; else every counted instance is usable.</summary>
+        public bool HasRequiredTerminal { get; private set; }
+    }
+}
+
+namespace NorleNo.Common.Db.DeviceDb.Catalog
+{
+    /// <summary>The FM family's device data: the count of each block type (fm_gpio, fm_mfs, ...).</summary>
+    public class CyDcFmData
+    {
+        private readonly SortedDictionary<string, uint> m_resourceCounts;
+
+        public CyDcFmData(IDictionary<string, uint> resourceCounts)
+        {
+            m_resourceCounts = new SortedDictionary<string, uint>(resourceCounts);
+        }
+
+        public IEnumerable<KeyValuePair<string, uint>> ResourceCounts
+        {
+            get { return m_resourceCounts; }
+        }
+
+        /// <summary>The count of the block type; 0 when the device has none.</summary>
+        public uint GetResourceCount(string blockType)
+        {
+            uint count;
+            return m_resourceCounts.TryGetValue(blockType, out count) ? count : 0;
+        }
+    }
+
+    /// <summary>Maps a fixed-function block type to the catalog resource that counts it.</summary>
+    public static class CyResourceMap
+    {
+        /// <summary>The resource of the block type's name; CY_RSC_COUNT when no resource counts it.</summary>
+        public static CyDevCatRsc MapFFBTypeToDevCatWoundingResource(string ffbType)
+        {
+            CyDevCatRsc rsc;
+            return Enum.TryParse(ffbType, true, out rsc) && rsc != CyDevCatRsc.CY_RSC_COUNT ? rsc : CyDevCatRsc.CY_RSC_COUNT;
+        }
+
+        /// <summary>The number of blocks a count resource gives.</summary>
+        public static int GetCount(CyDcResource rsc)
+        {
+            return rsc.IntValue;
+        }
+    }
+}
