@@ -1,4 +1,6 @@
 // Stand-in for the Actipro UIStudio tab strip: a WinForms TabControl with the members the project calls.
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace ActiproSoftware.UIStudio.TabStrip
@@ -18,8 +20,39 @@ namespace ActiproSoftware.UIStudio.TabStrip
     {
     }
 
-    public class TabStrip : TabControl
+    public class TabStrip : TabControl, ISupportInitialize
     {
+        /// <summary>The pages, in tab order.</summary>
+        public IList<TabStripPage> Pages
+        {
+            get
+            {
+                var pages = new List<TabStripPage>();
+                foreach (TabPage page in TabPages)
+                {
+                    if (page is TabStripPage)
+                    {
+                        pages.Add((TabStripPage)page);
+                    }
+                }
+                return pages;
+            }
+        }
+
+        public TabStripPage SelectedPage
+        {
+            get { return SelectedTab as TabStripPage; }
+            set { SelectedTab = value; }
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+
         public TabStripTabOverflowStyle TabOverflowStyle { get; set; }
 
         public TabStripRenderer Renderer { get; set; }
@@ -40,6 +73,21 @@ namespace ActiproSoftware.UIStudio.TabStrip
             if (TabCount > 0)
             {
                 SelectedIndex = (SelectedIndex + TabCount - 1) % TabCount;
+            }
+        }
+    }
+
+    /// <summary>A page of the tab strip.</summary>
+    public class TabStripPage : TabPage
+    {
+        public string Key { get; set; }
+
+        public bool IsSelected
+        {
+            get
+            {
+                TabControl owner = Parent as TabControl;
+                return owner != null && owner.SelectedTab == this;
             }
         }
     }
