@@ -587,6 +587,12 @@ namespace NorleNo.CyAutomation
             Message = message;
         }
 
+        /// <summary>A failure whose message is the format filled with the arguments.</summary>
+        public CyAutoErr(string format, params object[] args)
+        {
+            Message = string.Format(format, args);
+        }
+
         public static readonly CyAutoErr Ok = new CyAutoErr(null);
 
         public string Message { get; private set; }
@@ -594,6 +600,11 @@ namespace NorleNo.CyAutomation
         public bool IsOk
         {
             get { return Message == null; }
+        }
+
+        public bool IsNotOk
+        {
+            get { return !IsOk; }
         }
     }
 
