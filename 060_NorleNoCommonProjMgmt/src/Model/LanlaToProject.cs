@@ -26,6 +26,9 @@ namespace NorleNo.Common.ProjMgmt.Model
     /// <summary>A project that builds a PSoC executable: its top component's files.</summary>
     public class LanlaToProjectPSoCExe : LanlaToProject
     {
+        /// <summary>The project's design-wide resources.</summary>
+        public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
+
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 
         public void SetTopComponentFile(CyComponentRepTypeEnum type, string path)
