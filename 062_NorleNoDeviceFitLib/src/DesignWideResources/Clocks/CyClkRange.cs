@@ -1,0 +1,93 @@
+// Written from its callers (part 022's clock models and PLL solver): a clock's period with the
+// accuracy of its frequency, as the range of periods the clock may run at.
+using System;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
+{
+    /// <summary>
+    /// A nominal period (femtoseconds, as <see cref="CyFrequency.ToPeriodfs"/> gives) and the
+    /// percentages by which the frequency may run slower (minus) or faster (plus).
+    /// </summary>
+    public class CyClkRange
+    {
+        public CyClkRange(double period, double minusPercent, double plusPercent)
+        {
+            Period = period;
+            MinusPercent = minusPercent;
+            PlusPercent = plusPercent;
+        }
+
+        public double Period { get; private set; }
+
+        public double MinusPercent { get; private set; }
+
+        public double PlusPercent { get; private set; }
+
+        /// <summary>The period at the fastest frequency (nominal frequency plus PlusPercent).</summary>
+        public double MinPeriod
+        {
+            get { return Period / (1.0 + PlusPercent / 100.0); }
+        }
+
+        /// <summary>The period at the slowest frequency (nominal frequency less MinusPercent).</summary>
+        public double MaxPeriod
+        {
+            get { return Period / (1.0 - MinusPercent / 100.0); }
+        }
+
+        /// <summary>True when every period of the other range lies in this one.</summary>
+        public bool Contains(CyClkRange other)
+        {
+            return other.MinPeriod >= MinPeriod && other.MaxPeriod <= MaxPeriod;
+        }
+
+        public bool IntersectsWith(CyClkRange other)
+        {
+            return other.MinPeriod <= MaxPeriod && other.MaxPeriod >= MinPeriod;
+        }
+
+        /// <summary>
+        /// True when the range lies between the slowest period of <paramref name="min"/> and the
+        /// fastest period of <paramref name="max"/>.
+        /// </summary>
+        public static bool RangeContains(CyClkRange min, CyClkRange max, CyClkRange range)
+        {
+            return range.MaxPeriod <= min.MaxPeriod && range.MinPeriod >= max.MinPeriod;
+        }
+
+        /// <summary>Of two upper limits, the one whose fastest frequency is the lower.</summary>
+        public static CyClkRange Min(CyClkRange a, CyClkRange b)
+        {
+            return a.MinPeriod >= b.MinPeriod ? a : b;
+        }
+
+        /// <summary>
+        /// The widest range around <paramref name="freq"/> that stays between the slowest period of
+        /// <paramref name="min"/> and the fastest period of <paramref name="max"/>.
+        /// </summary>
+        public static CyClkRange CreateMaxLegalRange(CyFrequency freq, CyClkRange min, CyClkRange max)
+        {
+            double period = freq.ToPeriodfs();
+            double minusPercent = (1.0 - period / min.MaxPeriod) * 100.0;
+            double plusPercent = (period / max.MinPeriod - 1.0) * 100.0;
+            return new CyClkRange(period, minusPercent, plusPercent);
+        }
+
+        /// <summary>The frequencies from the slowest of <paramref name="min"/> to the fastest of <paramref name="max"/>.</summary>
+        public static string RangeToString(CyClkRange min, CyClkRange max)
+        {
+            return string.Format("{0} - {1}", CyFrequency.PeriodToFreq(min.MaxPeriod), CyFrequency.PeriodToFreq(max.MinPeriod));
+        }
+
+        public override string ToString()
+        {
+            CyFrequency freq = CyFrequency.PeriodToFreq(Period);
+            if (MinusPercent == 0.0 && PlusPercent == 0.0)
+            {
+                return freq.ToString();
+            }
+            return string.Format("{0} (-{1}%, +{2}%)", freq, MinusPercent.ToString("0.###"), PlusPercent.ToString("0.###"));
+        }
+    }
+}
