@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CapSense.Tuner.Properties;
-using CapSense.Tuner.Skins;
 using System.ComponentModel;
 
 namespace CapSense.Tuner
@@ -68,8 +66,8 @@ namespace CapSense.Tuner
             // Index order is relied on throughout the class: slider 0 holds the matrix columns and
             // slider 1 the matrix rows.
             m_sliders = new List<CyLinearSliderControl>();
-            m_sliders.Add(new CyLinearSliderControl(widget, CyEElectrodeKind.CY_ELECTRODE_MATRIX_COLUMN, sensor0Count));
-            m_sliders.Add(new CyLinearSliderControl(widget, CyEElectrodeKind.CY_ELECTRODE_MATRIX_ROW, sensor1Start));
+            m_sliders.Add(new CyLinearSliderControl(widget, CyEElectrodeKind.Column, sensor0Count));
+            m_sliders.Add(new CyLinearSliderControl(widget, CyEElectrodeKind.Row, sensor1Start));
 
             // Unify segments in one collection to make easy them to select from widget control level.
             foreach (CyLinearSliderControl item in m_sliders)
@@ -269,7 +267,7 @@ namespace CapSense.Tuner
         public bool UpdateSensorWidth()
         {
             // For now we support width adjustment only for CSD 2D widget.
-            if (m_sliders[0].Widget.Type == CyEWidgetType.CY_LS_CTRL && m_sliders[1].Widget.Type == CyEWidgetType.CY_LS_CTRL)
+            if (m_sliders[0].Widget.Type == CyEWidgetType.LinearSlider && m_sliders[1].Widget.Type == CyEWidgetType.LinearSlider)
             {
                 // Only the two axis resolutions are compared to pick the slider that gets widened.
                 // Example: cols 200 and rows 100 give index 0, so column segments get the scaled

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using CapSense.Tuner.Skins;
 
 namespace CapSense.Tuner
 {
@@ -42,7 +41,7 @@ namespace CapSense.Tuner
             {
                 // 65535 means no position and is passed through unchanged. Other raw values above
                 // 32767 are read as signed 16-bit; for example, 65534 becomes -2.
-                int res = GetPosition(CyEElectrodeKind.CY_ELECTRODE_RADIAL);
+                int res = GetPosition(CyEElectrodeKind.None);
                 if (res == 65535)
                     return 65535;
 
@@ -193,7 +192,7 @@ namespace CapSense.Tuner
 
         public override string GetPositionString()
         {
-            int pos = GetPosition(CyEElectrodeKind.CY_ELECTRODE_RADIAL);
+            int pos = GetPosition(CyEElectrodeKind.None);
 
             if (pos != 0xFFFF && Resolution != 0)
             {

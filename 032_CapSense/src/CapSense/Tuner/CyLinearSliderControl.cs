@@ -18,7 +18,7 @@ namespace CapSense.Tuner
 		/// </summary>
 		private const int  INVALID_POSITION = 65535;
 
-		private CyEElectrodeKind   m_kind       = CyEElectrodeKind.CY_HORIZONTAL_KIND;
+		private CyEElectrodeKind   m_kind       = CyEElectrodeKind.Column;
 		private System.ComponentModel.IContainer components;
 		private int?               m_angle      = null;
 
@@ -27,7 +27,7 @@ namespace CapSense.Tuner
 			InitializeComponent();
 		}
 		public CyLinearSliderControl(CyWidget widget)
-			: this(widget, CyEElectrodeKind.CY_HORIZONTAL_KIND)
+			: this(widget, CyEElectrodeKind.Column)
 		{
 		}
 		public CyLinearSliderControl(CyWidget widget, CyEElectrodeKind kind)
@@ -38,15 +38,15 @@ namespace CapSense.Tuner
             // constructor ran.
             switch (widget.Mode)
             {
-                case CyESensingMode.CsdMode:
+                case CyESensingMode.CSD:
                     Sensors = widget.GetCsdSensors(kind);
                     break;
-                case CyESensingMode.CsxMode:
+                case CyESensingMode.CSX:
                     Sensors = widget.GetCsxDummySensors(kind);
                     break;
             }
 			m_kind = kind;
-			if (Widget.Type == CyEWidgetType.HORIZONTAL)
+			if (Widget.Type == CyEWidgetType.LinearSlider)
 			{
 				ShowPosition = false;
 			}
@@ -89,8 +89,8 @@ namespace CapSense.Tuner
             bool result = false;
             switch( m_kind )
             {
-                case CyEElectrodeKind.CY_HORIZONTAL_KIND: 
-                case CyEElectrodeKind.CY_VERTICAL_KIND: 
+                case CyEElectrodeKind.Column: 
+                case CyEElectrodeKind.Row: 
             		if (onlyUpdate && FlippedX || !onlyUpdate)
             		{
             			Sensors.Reverse();
@@ -101,7 +101,7 @@ namespace CapSense.Tuner
             		}
             		result = FlippedX;
                     break;
-                case CyEElectrodeKind.CY_RADIAL_KIND:
+                case CyEElectrodeKind.None:
             		if (onlyUpdate && FlippedY || !onlyUpdate)
             		{
             			Sensors.Reverse();

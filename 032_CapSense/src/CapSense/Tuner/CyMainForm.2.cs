@@ -2,24 +2,12 @@
 using ActiproSoftware.UIStudio.TabStrip;
 using CapSense.Tuner.CmdController;
 using CapSense.Tuner.Communication;
-using CapSense.Tuner.CommunicationStatus;
-using CapSense.Tuner.Connector;
 using CapSense.Tuner.Controls;
 using CapSense.Tuner.Controls.Charts;
-using CapSense.Tuner.DeviceDefs;
-using CapSense.Tuner.DeviceIO;
-using CapSense.Tuner.DialogsInterface;
-using CapSense.Tuner.Extensions;
-using CapSense.Tuner.Parameters;
-using CapSense.Tuner.Parameters.Checkers;
 using CapSense.Tuner.Preferences;
 using CapSense.Tuner.Preferences.Options;
-using CapSense.Tuner.ProtocolConfiguration;
 using CapSense.Tuner.Utils;
 using CapSense.Tuner.Utils.DataStructures;
-using CapSense.Tuner.WidgetParameters.Csd;
-using CapSense.Tuner.WidgetParameters.Csx;
-using CapSense.Tuner.WidgetParameters.Generic;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart.Drawing;
 using System;
@@ -478,11 +466,11 @@ namespace CapSense.Tuner
                 {
                     switch (widget.Type)
                     {
-                        case CyEWidgetType.RADIAL_SLIDER:
-                        case CyEWidgetType.LINEAR_SLIDER:
+                        case CyEWidgetType.RadialSlider:
+                        case CyEWidgetType.LinearSlider:
                             m_positionChart.AddSliderSeries(widget.Name);
                             break;
-                        case CyEWidgetType.TOUCHPAD:
+                        case CyEWidgetType.Touchpad:
                             switch (widget.Mode)
                             {
                                 case CyESensingMode.CSD:
@@ -490,7 +478,7 @@ namespace CapSense.Tuner
                                     // centroid type exists, is advanced, and two-finger detection
                                     // is on. Every other CSD touchpad gets the plain series.
                                     if (widget.Properties.HasCentroidType &&
-                                        widget.Properties.CentroidType == CyECentroidType.ADVANCED_CENTROID &&
+                                        widget.Properties.CentroidType == CyECentroidType.Csd5x5 &&
                                         widget.Properties.TwoFingerDetection)
                                     {
                                         m_positionChart.AddAdvancedCsdTouchpadSeries(widget.Name);

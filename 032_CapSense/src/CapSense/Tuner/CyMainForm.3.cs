@@ -8,12 +8,9 @@ using System.Windows.Forms;
 using CapSense.Tuner.Communication;
 using CapSense.Tuner.CmdController;
 using NorleNo.CyAutomation;
-using CapSense.Description;
 using CapSense.RegisterMap;
-using CapSense.Tuner.Communication.Manual;
 using CapSense.Tuner.Controls;
 using CapSense.Tuner.Controls.Charts;
-using CapSense.Tuner.Controls.UIBlocks;
 
 namespace CapSense.Tuner
 {
@@ -436,7 +433,7 @@ namespace CapSense.Tuner
         /// </summary>
         private CyAutoErr AutoConnect()
         {
-            if (m_fwk.Communication.Connect() != CyCustErr.Ok)
+            if (m_fwk.Communication.Connect() != CyECommError.SUCCESS)
                 return new CyAutoErr("Cannot connect to device");
             UpdateGuiConnected();
             return CyAutoErr.Ok;
@@ -635,7 +632,7 @@ namespace CapSense.Tuner
             bool enabled;
             if (!bool.TryParse(enabledArg, out enabled))
                 return new CyAutoErr("enabled arg should be a boolean");
-            SetSyncRead(enabled ? CyEReadMode.SyncRead : CyEReadMode.AsyncRead);
+            SetSyncRead(enabled ? CyEReadMode.SyncRead : CyEReadMode.Async);
             return CyAutoErr.Ok;
         }
 

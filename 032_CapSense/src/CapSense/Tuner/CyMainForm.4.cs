@@ -7,15 +7,12 @@ using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Dock;
 using ActiproSoftware.UIStudio.TabStrip;
 
-using CapSense.Component;
 using CapSense.RegisterMap;
 using CapSense.Tuner.Controls.Charts;
-using CapSense.Tuner.Controls.Panels;
 using CapSense.Tuner.Forms;
 using CapSense.Tuner.Utils;
 using CapSense.Tuner.Utils.DataStructures;
 using CapSense.Tuner.Communication;
-using CapSense.Tuner.UIControls;
 
 
 
@@ -31,153 +28,6 @@ namespace CapSense.Tuner
     /// </remarks>
     public partial class CyMainForm : Form, ICyMessageHost
     {
-      
-        #region Definitions
-        /// <summary>
-        /// Refering to field variable m_context_menu, instance of the class for displaying widgets context menu.
-        /// 
-        /// Property of type <see cref="ContextMenuStrip"/>
-        /// </summary>
-        private ContextMenuStrip m_context_menu;
-        #endregion
-        #region Fields Member
-        /// <summary>
-        /// Fw framework for managing all 
-        /// </summary>
-        private readonly CyTunerFramework m_fwk;
-
-        /// <summary>
-        /// Tuner Object and Parent of the application
-        /// </summary>
-        private readonly CyTuner m_tuner;
-
-        /// <summary>
-        /// Appplication Datalogger. Logs all communication in file
-        /// </summary>
-        private GarbeRiaLogger m_logger;
-
-        /// <summary>
-        /// Flag for ignoring invalid packets
-        /// </summary>
-        private bool m_ignoreInvalidPackets;
-
-        /// <summary>
-        /// Used for refreshing the GUI in a slower pace
-        /// </summary>
-        private Timer m_guiUpdateTimer;
-
-        /// <summary>
-        /// Used for refreshing PropertyGrid independently from the rest of the Gui
-        /// </summary>
-        private Timer m_propertyGridUpdateTimer;
-
-        /// <summary>
-        /// BarChart Control
-        /// </summary>
-        private CyBarChart m_barChart;
-
-        /// <summary>
-        /// SensorDataChart control
-        /// </summary>
-        private CySensorDataChart m_snsDataChart;
-
-        ///     <summary>
-        ///Sensor Signal Chart control 
-        ///     </summary>
-        private CySensorSignalChart m_snsSignalChart;
-
-        ///     <summary>
-        ///Sensor Status Chart control 
-        ///     </summary>
-        private CySensorStatusChart m_snsStatusChart;
-
-        ///     <summary>
-        ///Position Chart control 
-        ///     </summary>
-        private CyPositionChart m_positionChart;
-       
-        /// <summary>
-        /// Frame Control used for representing a widget
-        /// </summary>
-        protected List<CyWidgetFrameControl> m_frameControls;
-        /// <summary>
-        /// Controls and Displays the WidgetViewPanel
-        /// </summary>
-        private CyWidgetViewPanel m_widgetViewPanel;
-
-        /// <summary>
-        /// List of Checked Widgets
-        /// </summary>
-        private List<CyWidget> m_checkedWidgets;
-
-        /// <summary>
-        /// List of Checked Sensors
-        /// </summary>
-        private List<CySensor> m_checkedSensors;
-
-        private CyWidget m_selectedWidget;
-
-        private CySensor m_selectedSensor;
-
-        /// <summary>
-        /// Snr Viewer
-        /// </summary>
-        private CapSense.Tuner.Controls.CySnrViewControl m_snrView;
-
-        private CapSense.Tuner.Controls.CyTouchpadViewControl m_touchpadViewControl;
-
-        /// <summary>
-        /// Touchpad Control container
-        /// </summary>
-        private List<CapSense.Tuner.Controls.CyTouchpadViewControl> m_touchpadViewControlList;
-
-        #endregion
-
-        /// <summary>
-        /// Main Gui PropertyGrid control
-        /// </summary>
-        private PropertyGrid m_propertyGrid;
-
-        private ToolStripMenuItem m_rotate_clockwise;
-
-        private ToolStripMenuItem m_rotate_counter_clockwise;
-
-        private ToolStripMenuItem m_flip_sensors;
-
-        private ToolStripMenuItem m_flip_columns_sensors;
-
-        private ToolStripMenuItem m_flip_rows_sensors;
-
-        private ToolStripMenuItem m_flip_column_row_sensors;
-
-        private ToolStripMenuItem m_zoom_in;
-
-        private ToolStripMenuItem m_zoom_out;
-
-        /// <summary>
-        /// Explorer Selected Item
-        /// </summary>
-        private Label m_lblSelectedItemType;
-
-        /// <summary>
-        /// Explorer Selected Item
-        /// </summary>
-        private Label m_lblSelectedItemName;
-
-        #region GUI Tabs
-
-        /// <summary>
-        /// Main Gui tab strip control
-        /// </summary>
-        private TabStrip m_tabs;
-
-        /// <summary>
-        /// Main Gui treeview widget Explorer control
-        /// </summary>
-        private CyExtTreeView m_treeWidgetExplorer;
-
-        #endregion
-
         #region Event Handlers
 
         /// <summary>
@@ -546,20 +396,15 @@ namespace CapSense.Tuner
                         
                     // These properties can change which other properties are shown or editable, so
                     // the grid is redrawn.
-                    case CyEPropertyId.SensingMethod:
-                    case CyEPropertyId.WidPrescaler:
-                    case CyEPropertyId.ShieldTankCap:
-                    case CyEPropertyId.IdacAutoCalibration:
-                    case CyEPropertyId.CompensationIdac:
+                    case CyEPropertyId.IdacComp:
                         m_propertyGrid.Refresh();
                         break;
 
                     // These properties change the widget's scan time, which has to be recomputed
                     // before the grid shows it.
-                    case CyEPropertyId.RowSubConversions:
-                    case CyEPropertyId.Resolution:
-                    case CyEPropertyId.SenseClk:
-                    case CyEPropertyId.ExcludeSensor:
+                    case CyEPropertyId.NumConversions:
+                    case CyEPropertyId.ScanResolution:
+                    case CyEPropertyId.SenseClockFreq:
                         m_selectedWidget.Properties.UpdateScanTime();
                         m_propertyGrid.Refresh();
                         break;
@@ -567,7 +412,6 @@ namespace CapSense.Tuner
                     case CyEPropertyId.FingerCap:
                         m_selectedWidget.Properties.UpdateFingerCap();
                         break;
-                    case CyEPropertyId.BistThreshold:
                         m_selectedWidget.Properties.UpdateScanTime();
                         m_propertyGrid.Refresh();
                        
@@ -586,8 +430,7 @@ namespace CapSense.Tuner
                 CyEPropertyId changedPropertyId = CyPropertyIdAttribute.GetPropertyId(e.ChangedItem.PropertyDescriptor);
                 switch (changedPropertyId)
                 {
-                    case CyEPropertyId.SenseClk:
-                    case CyEPropertyId.ExcludeSensor:
+                    case CyEPropertyId.SenseClockFreq:
                         m_propertyGrid.Refresh();
                         break;
                 }
@@ -610,15 +453,15 @@ namespace CapSense.Tuner
             {
                 case CyEWidgetType.Proximity:
                 case CyEWidgetType.Button:
-                case CyEWidgetType.Matrix:
+                case CyEWidgetType.MatrixButtons:
                     e.Cancel = true;
                     break;
             }
 
-            bool isSlider = widgetControl.WidgetControl.WidgetType == CyEWidgetType.Slider;
+            bool isSlider = widgetControl.WidgetControl.WidgetType == CyEWidgetType.LinearSlider;
             // Sliders can be rotated and flipped. The manual tuning radial type can only be
             // flipped.
-            bool isRadial = isSlider || widgetControl.WidgetControl.WidgetType == CyEWidgetType.ManualTuningRadial;
+            bool isRadial = isSlider || widgetControl.WidgetControl.WidgetType == CyEWidgetType.RadialSlider;
             m_rotate_clockwise.Visible = isSlider;
             m_rotate_counter_clockwise.Visible = isSlider;
             m_flip_sensors.Visible = isRadial;
@@ -1015,7 +858,7 @@ namespace CapSense.Tuner
             do
             {
                 CyMailbox p = null;
-                if (!queue.Dequeue(ref p))
+                if (!queue.Dequeue(out p))
                     break;
                 mailboxes.Add(p);
                 ++readCount;

@@ -158,7 +158,7 @@ namespace CapSense.Tuner
 
             if (regWidget.Widget.IsCsdTouchpad)
             {
-                if (regWidget.Widget.Properties.CentroidType == CyECentroidType.MULTI_CENTROID)
+                if (regWidget.Widget.Properties.CentroidType == CyECentroidType.Csd5x5)
                 {
                     int numFingers = regWidget.AdvPosition.TouchNum.GetValue(0);
 
@@ -365,7 +365,7 @@ namespace CapSense.Tuner
                 case CyESensingMode.CSD:
                     switch (m_tuner.Settings.CsdTuningMode)
                     {
-                        case CyECsdTuningMode.Basic:
+                        case CyECsdTuningMode.Manual:
                             switch (label)
                             {
                                 case "Modulator IDAC":
@@ -386,7 +386,7 @@ namespace CapSense.Tuner
                                 default:
                                     return true;
                             }
-                        case CyECsdTuningMode.SmartSense:
+                        case CyECsdTuningMode.SmartSenseAuto:
                             switch (label)
                             {
                                 case "Finger threshold":
@@ -404,7 +404,7 @@ namespace CapSense.Tuner
                                 default:
                                     return false;
                             }
-                        case CyECsdTuningMode.QuickSense:
+                        case CyECsdTuningMode.SmartSenseManual:
                             switch (label)
                             {
                                 case "Finger capacitance (pF)":
@@ -533,7 +533,7 @@ namespace CapSense.Tuner
             CyI2cProtocolInfo sum_i2c = m_fwk.Communication.ProtocolInfo.I2cProtocolInfo;
             if (sum_i2c != null)
             {
-                m_tsslSlaveAddressValue.Text = GalviRoHelper.ToHex(sum_i2c.Address);
+                m_tsslSlaveAddressValue.Text = CyTunerHelper.ToHex(sum_i2c.Address);
                 m_tsslI2cClockValue.Text = CyClockUtils.FormatClockFrequency(sum_i2c.FrequencyKHz);
                 // The ADC voltage is in millivolts and is shown in volts to two decimals, e.g.
                 // 3312 shows as 3.31 V. A value of zero or less shows as "-".
@@ -585,15 +585,15 @@ namespace CapSense.Tuner
             CyEMergeStatus mergeStatus = m_tuner.MergeTunerChanges(this);
             switch (mergeStatus)
             {
-                case CyEMergeStatus.ErrorUserCancel:
+                case CyEMergeStatus.MergeCancelled:
                     // The user cancelled the merge, so closing is aborted and the timers and
                     // communication stay running.
                     e.Cancel = true;
                     return;
-                case CyEMergeStatus.Success:
+                case CyEMergeStatus.MergeDone:
                     m_tuner.InitialParameters.SetCommitParams();
                     break;
-                case CyEMergeStatus.NothingToCommit:
+                case CyEMergeStatus.NoDiff:
                     // Display-only changes merged into the initial widgets still count as applied
                     // to the project, even when the merge itself found nothing to commit.
                     if (m_appliedToProject)
@@ -601,7 +601,7 @@ namespace CapSense.Tuner
                     else if (!pref_saved)
                         DialogResult = DialogResult.Cancel;
                     break;
-                case CyEMergeStatus.ErrorMergeFailed:
+                case CyEMergeStatus.MergeError:
                     DialogResult = DialogResult.Cancel;
                     break;
             }
@@ -623,7 +623,7 @@ namespace CapSense.Tuner
         {
             // Auto-connect is attempted only when a last port is stored and selecting that port
             // succeeds.
-            if (!String.IsNullOrEmpty(m_tuner.Preferences.View.LastConnectedPort) && (m_fwk.Communication.SelectPort(m_tuner.Preferences.View.LastConnectedPort) == CyECommError.NoError))
+            if (!String.IsNullOrEmpty(m_tuner.Preferences.View.LastConnectedPort) && (m_fwk.Communication.SelectPort(m_tuner.Preferences.View.LastConnectedPort) == CyECommError.SUCCESS))
             {
                 Connect(new[] { m_tuner.Preferences.View.LastConnectedPort });
             }
@@ -652,7 +652,7 @@ namespace CapSense.Tuner
                         // reopen custom widget view
                         foreach (CyWidgetFrameControl frameControl in m_frameControls)
                         {
-                            if (frameControl.WidgetControl.WidgetType == CyEWidgetType.CustomWidget)
+                            if (frameControl.WidgetControl.WidgetType == CyEWidgetType.None)
                             {
                                 frameControl.WidgetControl.OwnCustomControl();
                             }
@@ -671,7 +671,7 @@ namespace CapSense.Tuner
         /// <param name="e"></param>
         void m_communication_CommunicationError(object sender, CyCommunicationErrorEventArgs e)
         {
-            if (e.ErrorCode != CyECommError.NoError)
+            if (e.ErrorCode != CyECommError.SUCCESS)
             {
                 // If there was some critical connection error, but it is still resolvable - then just stop the communication thread, do not disconnect from the device.
                 // Though, if error is non-resolvable then just disconnect from the device
@@ -690,7 +690,7 @@ namespace CapSense.Tuner
                 // The error code is recorded for automation before the message is shown.
                 m_fwk.Auto.CommunicationError = e.ErrorCode;
 
-                GalviRoGuiHelper.ShowErrorMessage(m_fwk.IsAutomationMode, this, descr);
+                CyTunerGuiHelper.ShowErrorMessage(m_fwk.IsAutomationMode, this, descr);
             }
         }
 
@@ -730,7 +730,7 @@ namespace CapSense.Tuner
         /// <param name="e"></param>
         void m_numSamples_TextChanged(object sender, EventArgs e)
         {
-            bool isValid = GalviRoGuiHelper.ValidateNumeric((NumericUpDown)sender, (int)m_numSamples.Minimum, (int)m_numSamples.Maximum, m_lblNumSamples.Text.Trim(':', ' '), m_errorProvider);
+            bool isValid = CyTunerGuiHelper.ValidateNumeric((NumericUpDown)sender, (int)m_numSamples.Minimum, (int)m_numSamples.Maximum, m_lblNumSamples.Text.Trim(':', ' '), m_errorProvider);
             uint value;
             // The chart range changes only when the text is valid and differs from the current
             // maximum, so it is not rebuilt on every keystroke.

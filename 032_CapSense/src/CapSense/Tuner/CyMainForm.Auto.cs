@@ -2,20 +2,13 @@ using System;
 using System.Reflection;
 using NorleNo.Extensions.Tuner;
 using NorleNo.Common.Base;
-using NorleNo.Extensions.Controls;
 using NorleNo.Extensions.Common;
-using NorleNo.Common;
 using NorleNo.CyAutomation;
 
 using CapSense.Tuner.Communication;
 using NorleNo.Extensions.Gde;
-using NorleNo.UI.UIFramework.ResourceTracker;
-using NorleNo.Extensions.TreeUpdate;
 
-using CapSense.Tuner.Common;
-using CapSense.Tuner.Controls.View;
 using CapSense.Tuner.Forms;
-using NorleNo.Common.Base.TerminalServices;
 namespace CapSense.Tuner
 {
     partial class CyMainForm

@@ -1296,8 +1296,8 @@ namespace CapSense.Tuner
             this.m_barChart.Size = new System.Drawing.Size(462, 319);
             this.m_barChart.SuspendInvalidate = false;
             this.m_barChart.TabIndex = 0;
-            this.m_barChart.XAxisMaximum = 500D;
-            this.m_barChart.YAxisMaximum = 50D;
+            this.m_barChart.XAxisMaximum = 500;
+            this.m_barChart.YAxisMaximum = 50;
             // 
             // m_snsDataChart
             // 
@@ -1317,8 +1317,8 @@ namespace CapSense.Tuner
             this.m_snsDataChart.SuspendInvalidate = false;
             this.m_snsDataChart.TabIndex = 0;
             this.m_snsDataChart.VisibleSensors = null;
-            this.m_snsDataChart.XAxisMaximum = 500D;
-            this.m_snsDataChart.YAxisMaximum = 50D;
+            this.m_snsDataChart.XAxisMaximum = 500;
+            this.m_snsDataChart.YAxisMaximum = 50;
             // 
             // m_snsSignalChart
             // 
@@ -1334,8 +1334,8 @@ namespace CapSense.Tuner
             this.m_snsSignalChart.Size = new System.Drawing.Size(251, 57);
             this.m_snsSignalChart.SuspendInvalidate = false;
             this.m_snsSignalChart.TabIndex = 0;
-            this.m_snsSignalChart.XAxisMaximum = 500D;
-            this.m_snsSignalChart.YAxisMaximum = 50D;
+            this.m_snsSignalChart.XAxisMaximum = 500;
+            this.m_snsSignalChart.YAxisMaximum = 50;
             // 
             // m_snsStatusChart
             // 
@@ -1351,8 +1351,8 @@ namespace CapSense.Tuner
             this.m_snsStatusChart.Size = new System.Drawing.Size(251, 47);
             this.m_snsStatusChart.SuspendInvalidate = false;
             this.m_snsStatusChart.TabIndex = 0;
-            this.m_snsStatusChart.XAxisMaximum = 500D;
-            this.m_snsStatusChart.YAxisMaximum = 0D;
+            this.m_snsStatusChart.XAxisMaximum = 500;
+            this.m_snsStatusChart.YAxisMaximum = 0;
             // 
             // m_positionChart
             // 
@@ -1368,9 +1368,9 @@ namespace CapSense.Tuner
             this.m_positionChart.SuspendInvalidate = false;
             this.m_positionChart.TabIndex = 0;
             this.m_positionChart.VisibleWidgets = ((System.Collections.Generic.List<string>)(resources.GetObject("m_positionChart.VisibleWidgets")));
-            this.m_positionChart.XAxisMaximum = 500D;
+            this.m_positionChart.XAxisMaximum = 500;
             this.m_positionChart.XCheckboxVisible = false;
-            this.m_positionChart.YAxisMaximum = 0D;
+            this.m_positionChart.YAxisMaximum = 0;
             this.m_positionChart.YCheckboxVisible = false;
             this.m_positionChart.ZCheckboxVisible = false;
             // 

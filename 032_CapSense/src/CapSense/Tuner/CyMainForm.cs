@@ -4,23 +4,16 @@ namespace CapSense.Tuner
     using ActiproSoftware.UIStudio.TabStrip;
     using CapSense;
     using CapSense.RegisterMap;
-    using CapSense.Tuner.Comm;
     using CapSense.Tuner.Communication;
     using CapSense.Tuner.Controls;
     using CapSense.Tuner.Controls.Charts;
     using CapSense.Tuner.Controls.Options;
-    using CapSense.Tuner.Controls.PropertyGridEditors;
-    using CapSense.Tuner.Controls.PropertyGridEditors.WidgetSpecific;
     using CapSense.Tuner.CmdController;
     using CapSense.Tuner.CmdController.Commands;
-    using CapSense.Tuner.CmdController.Gui;
-    using CapSense.Tuner.Data;
     using CapSense.Tuner.Forms;
     using CapSense.Tuner.Preferences;
     using CapSense.Tuner.Utils;
     using CapSense.Tuner.Utils.DataStructures;
-    using CydsToolkit.Controls;
-    using CydsToolkit.Extensions;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -416,13 +409,13 @@ namespace CapSense.Tuner
             // sends the user to the setup dialog rather than to an error message.
             CyECommError selectError = m_fwk.Communication.SelectPort(port);
             // connect
-            if (CyECommError.NoError != selectError)
+            if (CyECommError.SUCCESS != selectError)
             {
                 // This can recurse: the setup dialog reconnects through Connect when a connection
                 // was already open, and a port that still fails selection opens the dialog again.
                 LaunchCommunicationSetup(null);
             }
-            else if (CyECommError.NoError == m_fwk.Communication.Connect())
+            else if (CyECommError.SUCCESS == m_fwk.Communication.Connect())
             {
                 // memorize the port
                 m_tuner.Preferences.View.LastConnectedPort = m_fwk.Communication.SelectedPort;
@@ -545,7 +538,7 @@ namespace CapSense.Tuner
             m_propertyGridUpdateTimer.Stop();
 
             // Clear gesture ID and note label if status is Stop
-            m_gestureId = CyEGestureId.NO_GESTURE;
+            m_gestureId = CyEGestureId.NoGesture;
             // The touchpad and gesture views can be null when the design has no such widgets.
             if (m_touchpadViewControl != null)
             {
@@ -582,8 +575,8 @@ namespace CapSense.Tuner
             // Only a successful merge or an empty change set counts as applied. Any other status
             // leaves the dirty flags and the device untouched.
             CyEMergeStatus status = m_tuner.ApplyToDevice();
-            if (status == CyEMergeStatus.ChangesMerged
-                || status == CyEMergeStatus.NothingToApply)
+            if (status == CyEMergeStatus.MergeDone
+                || status == CyEMergeStatus.NoDiff)
             {
                 // as the parameters are applied to the device, they are considered as device defaults
                 m_tuner.SetDeviceParametersAsDefault();
@@ -611,7 +604,7 @@ namespace CapSense.Tuner
                 if (!m_fwk.Communication.IsRunning)
                 {
                     CyECommError err = m_fwk.Communication.WriteToRam();
-                    if (CyECommError.NoError != err)
+                    if (CyECommError.SUCCESS != err)
                     {
                         m_fwk.Communication.ShowCommErrorMessage(err);
                     }
@@ -647,12 +640,12 @@ namespace CapSense.Tuner
             CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(
                                 m_tuner.CurrentParameters.Widgets,
                                 m_tuner.InitialParameters.Widgets,
-                                CyEMergeMode.SilentMode,
-                                CyEMergeStrategy.ForceAllChanges,
+                                CyEMergeMode.Automatic,
+                                CyEMergeStrategy.AllChanged,
                                 null);
 
-            if (status == CyEMergeStatus.ChangesMerged
-                || status == CyEMergeStatus.NothingToApply)
+            if (status == CyEMergeStatus.MergeDone
+                || status == CyEMergeStatus.NoDiff)
             {
                 // Only the project dirty flag is cleared here. m_dutParametersDirty belongs to the
                 // device apply path.
@@ -883,6 +876,25 @@ namespace CapSense.Tuner
                 }
             }
         }
+
+        #region ICyMessageHost
+
+        public void ShowError(string format, params string[] args)
+        {
+            MessageBox.Show(this, string.Format(format, args), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public DialogResult ShowYesNoCancel(string format, params string[] args)
+        {
+            return MessageBox.Show(this, string.Format(format, args), Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+        }
+
+        public DialogResult ShowOkCancel(string format, params string[] args)
+        {
+            return MessageBox.Show(this, string.Format(format, args), Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+        }
+
+        #endregion
 
         /// <summary>
         /// Initializes the commands and the command manager for easy launching of the tuner app's

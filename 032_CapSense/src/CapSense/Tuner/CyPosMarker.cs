@@ -51,9 +51,7 @@ namespace CapSense.Tuner
 
             switch (m_sensorType)
             {
-                case CyEWidgetType.CY_LS_CTRL:
-                case CyEWidgetType.VER_BAR_LIGHTING:
-                case CyEWidgetType.HOR_BAR_LIGHTING:
+                case CyEWidgetType.LinearSlider:
 
 
                     width = (int)(WIDTH * m_scale);
@@ -74,8 +72,7 @@ namespace CapSense.Tuner
 
                     break;
 
-                case CyEWidgetType.RADIAL_CTRL:
-                case CyEWidgetType.ROTARY_CTRL:
+                case CyEWidgetType.RadialSlider:
 
                     int insideRadius = 100;
                     int outsideRadius = 50;

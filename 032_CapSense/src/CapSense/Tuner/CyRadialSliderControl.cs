@@ -23,7 +23,7 @@ namespace CapSense.Tuner
         private int Position
         {
             // Always read through the horizontal kind.
-            get { return GetPosition(CyEElectrodeKind.CY_HORIZONTAL_KIND); }
+            get { return GetPosition(CyEElectrodeKind.Column); }
         }
 		/// <summary>
 		/// Each sensor gets 360 / SensorCount degrees starting at -90, e.g. 8 sensors give 45 per

@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using CapSense.Tuner.Properties;
-using CapSense.Tuner.Extensions;
 using CapSense.Tuner.Preferences;
 
 namespace CapSense.Tuner
@@ -124,9 +122,9 @@ namespace CapSense.Tuner
             get
             {
                 return (
-                    Widget.Mode != CyESensingMode.Csd &&
-                    Widget.Mode != CyESensingMode.Csx ||
-                    WidgetType == CyEWidgetType.NormalSensing);
+                    Widget.Mode != CyESensingMode.CSD &&
+                    Widget.Mode != CyESensingMode.CSX ||
+                    WidgetType == CyEWidgetType.Button);
             }
         }
 
@@ -266,22 +264,21 @@ namespace CapSense.Tuner
 
             switch (WidgetType)
             {
-                case CyEWidgetType.NormalSensing:
                 case CyEWidgetType.Button:
-                case CyEWidgetType.ProximitySensing:
+                case CyEWidgetType.Proximity:
                     location.X = 50 * m_scale / 2.0f;
                     location.Y = 50 * m_scale / 2.0f;
                     break;
                 case CyEWidgetType.Touchpad:
-                case CyEWidgetType.CircleTouchpad:
+                case CyEWidgetType.RadialSlider:
                     location.X = 75 * m_scale;
                     // Touchpad points are given before rotation, 75 x scale out along the x axis,
                     // which lies midway between RAD_IN and RAD_OUT. The rotation below then
                     // carries this point to the middle of the segment.
                     location.Y = 4; // to handle the angle = 0 the name and index have to be above the rect
                     break;
-                case CyEWidgetType.SliderV:
-                case CyEWidgetType.MatrixButtonNode:
+                case CyEWidgetType.LinearSlider:
+                case CyEWidgetType.MatrixButtons:
                     location.X = SensorWidth * m_scale / 2.0f;
                     location.Y = 50 * m_scale / 2.0f;
                     // At angle 0 or 270 the arrow shape's body lies off the geometric centre, so
@@ -299,7 +296,7 @@ namespace CapSense.Tuner
             location.Y += Shift.Y;
 
             // Depending on the control bounds, name and index are adjusted to be centered inside the control
-            if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.CircleTouchpad)
+            if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.RadialSlider)
             {
                 using (Matrix wMatrix = new Matrix())
                 {
@@ -356,16 +353,16 @@ namespace CapSense.Tuner
 
             switch (WidgetType)
             {
-                case CyEWidgetType.ProximitySensing:
+                case CyEWidgetType.Proximity:
                     m_sensorBounds.AddRectangle(new System.Drawing.Rectangle(0, 0, (int)(50 * m_scale), (int)(50 * m_scale)));
                     break;
 
-                case CyEWidgetType.NormalSensing:
+                case CyEWidgetType.Button:
                     m_sensorBounds.AddEllipse(0, 0, 50 * m_scale, 50 * m_scale);
                     break;
 
-                case CyEWidgetType.SliderV:
-                case CyEWidgetType.MatrixButtonNode:
+                case CyEWidgetType.LinearSlider:
+                case CyEWidgetType.MatrixButtons:
                     {
                         // Builds an arrow-shaped hexagon. For example, SensorWidth 50 gives dW 75,
                         // a notch at cX 25 and a shoulder at cY 50, with dH 50.
@@ -385,7 +382,7 @@ namespace CapSense.Tuner
                     }
                     break;
 
-                case CyEWidgetType.CircleTouchpad:
+                case CyEWidgetType.RadialSlider:
                     {
                         m_sensorBounds.AddEllipse((int)(0), (int)(0), (int)(200), (int)(200));
                         m_sensorBounds.AddEllipse((int)(RAD_IN), (int)(RAD_IN), (int)(RAD_OUT), (int)(RAD_OUT));
@@ -429,7 +426,6 @@ namespace CapSense.Tuner
                     }
                     break;
 
-                case CyEWidgetType.Button:
                     m_sensorBounds.AddRectangle(new System.Drawing.Rectangle(0, 0, (int)(SensorWidth), RAD_IN));
                     break;
             }
@@ -437,7 +433,7 @@ namespace CapSense.Tuner
 
             // setting the Sensor bounds.
             MatrixScale(ref m_sensorBounds, m_scale);
-            if (WidgetType == CyEWidgetType.Button || WidgetType == CyEWidgetType.SliderV || WidgetType == CyEWidgetType.MatrixButtonNode)
+            if (WidgetType == CyEWidgetType.Button || WidgetType == CyEWidgetType.LinearSlider || WidgetType == CyEWidgetType.MatrixButtons)
             {
                 // Do nothing for 0 degree.
                 if (m_angle != 0)
@@ -446,7 +442,7 @@ namespace CapSense.Tuner
                 }
             }
 
-            if ((WidgetType != CyEWidgetType.Touchpad) && (WidgetType != CyEWidgetType.CircleTouchpad))
+            if ((WidgetType != CyEWidgetType.Touchpad) && (WidgetType != CyEWidgetType.RadialSlider))
             {
                 // Where the bar sits at the left or top edge, the sensor is moved past it. The
                 // same offset is kept in Shift, which the text position uses.
@@ -494,7 +490,7 @@ namespace CapSense.Tuner
                 }
             }
 
-            if ((WidgetType != CyEWidgetType.Touchpad) && (WidgetType != CyEWidgetType.CircleTouchpad))
+            if ((WidgetType != CyEWidgetType.Touchpad) && (WidgetType != CyEWidgetType.RadialSlider))
             {
                 RectangleF senBounds = m_sensorBounds.GetBounds();
                 RectangleF barBounds = m_barBounds.GetBounds();
@@ -605,7 +601,7 @@ namespace CapSense.Tuner
                 Size sensorSize = GetSensorSize();
                 Rectangle rect = new Rectangle(new Point(0, 0), new Size((int)(sensorSize.Width * m_scale), (int)(sensorSize.Height * m_scale)));
                 Brush brush;
-                if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.CircleTouchpad)
+                if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.RadialSlider)
                 {
                     brush = new LinearGradientBrush(
                         new Point(0, 0),
@@ -632,12 +628,12 @@ namespace CapSense.Tuner
                     gr.DrawPath(pen, m_sensorBounds);
                 }
 
-                if (WidgetType == CyEWidgetType.ProximitySensing)
+                if (WidgetType == CyEWidgetType.Proximity)
                 {
                     gr.DrawImage(TunerImages.ProxAntenna, rect);
                 }
 
-                if (WidgetType != CyEWidgetType.NormalSensing && WidgetType != CyEWidgetType.ProximitySensing && WidgetType != CyEWidgetType.CircleTouchpad)
+                if (WidgetType != CyEWidgetType.Button && WidgetType != CyEWidgetType.Proximity && WidgetType != CyEWidgetType.RadialSlider)
                 {
                     using (Brush txtBrush = new SolidBrush(CyTunerConst.SensorTextColor))
                     {
@@ -665,7 +661,7 @@ namespace CapSense.Tuner
                 {
                     Brush brush;
 
-                    if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.CircleTouchpad)
+                    if (WidgetType == CyEWidgetType.Touchpad || WidgetType == CyEWidgetType.RadialSlider)
                     {
                         brush = new LinearGradientBrush(
                             new Point(0, 0),
@@ -687,7 +683,7 @@ namespace CapSense.Tuner
                 }
                 else
                 {
-                    if (WidgetType == CyEWidgetType.CircleTouchpad)
+                    if (WidgetType == CyEWidgetType.RadialSlider)
                     {
                         Brush brush = new LinearGradientBrush(
                             new Point(0, 0),
@@ -699,7 +695,7 @@ namespace CapSense.Tuner
                     }
                 }
 
-                if (WidgetType == CyEWidgetType.ProximitySensing)
+                if (WidgetType == CyEWidgetType.Proximity)
                 {
                     // Touch takes precedence over proximity when choosing the antenna image.
                     if (m_sensor.IsActive)

@@ -79,7 +79,7 @@ namespace CapSense.Tuner
         }
         private bool IsTouchPad
         {
-            get { return m_widget.Type == CyEWidgetType.TouchPad; }
+            get { return m_widget.Type == CyEWidgetType.Touchpad; }
         }
         private bool IsMatrixButtons
         {
@@ -303,7 +303,7 @@ namespace CapSense.Tuner
                         // Dequeue fills the list with every position buffered since the last
                         // paint, so all samples are traced, not just the latest one. Each entry
                         // holds x1, y1, x2, y2.
-                        if (m_widget.Positions != null) m_widget.Positions.Dequeue(ref positions);  
+                        if (m_widget.Positions != null) m_widget.Positions.Dequeue(out positions);  
                         for (int i = 0; i < positions.Count; i++)
                         {
                             var pos1 = new Point(positions[i][0], positions[i][1]);

@@ -5,25 +5,14 @@ using System.Xml;
 using System.Diagnostics.Contracts;
 
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.Sellania;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.REG;
+using NorleNo.Extensions.Tuner;
 
 using CapSense.Tuner.Communication;
 using CapSense.Tuner.Controls;
-using CapSense.Tuner.Protocol;
-using CapSense.Tuner.Fifo;
-using CapSense.Tuner.Bridge;
 using CapSense.Tuner.Preferences;
 using CapSense.RegisterMap;
-using CapSense.Tuner.Chart;
-using CapSense.Tuner.Macros;
-using CapSense.Tuner.Log;
-using CapSense.Tuner.Customizer;
 
-using Galdenia.Utils.DotTerrain;
-using Galdenia.Utils.DotTerrain.Netlist;
-using CapSense.Tuner.Expressions;
 
 namespace CapSense.Tuner
 {
@@ -133,7 +122,7 @@ namespace CapSense.Tuner
         {
             inst.GetInitialParams();
             CyParameters parameters = new CyParameters(true, inst, new CyTunerToolQuery());
-            XmlDocument doc = parameters.GetWidgetDataXml();
+            parameters.GetWidgetDataXml();
             parameters.UpdateWidgetsScanTimes();
             return parameters;
         }
@@ -228,12 +217,12 @@ namespace CapSense.Tuner
         /// </summary>
         public CyEMergeStatus ApplyToProject()
         {
-            return CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Btoa_Copy, CyEMergeStrategy.MergeWidgets);
+            return CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.AllChanged);
         }
 
         public CyEMergeStatus ApplyToDevice()
         {
-            return CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_deviceParameters.Widgets, CyEMergeMode.Btoa_Copy, CyEMergeStrategy.MergeSelected);
+            return CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_deviceParameters.Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.UserOnly);
         }
 
         /// <summary>
@@ -242,8 +231,8 @@ namespace CapSense.Tuner
         public void UpdateParametersDirtyFlag()
         {
             m_parametersDirty = false;
-            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Check_Difference, CyEMergeStrategy.MergeWidgets);
-            if(status == CyEMergeStatus.ChangesExist)
+            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Preview, CyEMergeStrategy.AllChanged);
+            if(status == CyEMergeStatus.MergePending)
             {
                 m_parametersDirty = true;
             }
@@ -256,8 +245,8 @@ namespace CapSense.Tuner
         public void UpdateDutParametersDirtyFlag()
         {
             m_dutParametersDirty = false;
-            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_deviceParameters.Widgets, CyEMergeMode.Check_Difference, CyEMergeStrategy.MergeSelected);
-            if(status == CyEMergeStatus.ChangesExist)
+            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_deviceParameters.Widgets, CyEMergeMode.Preview, CyEMergeStrategy.UserOnly);
+            if(status == CyEMergeStatus.MergePending)
             {
                 m_dutParametersDirty = true;
             }
@@ -303,9 +292,9 @@ namespace CapSense.Tuner
         /// </summary>
         public CyEMergeStatus MergeTunerChanges(ICyMessageHost owner = null)
         {
-            CyEMergeStatus mergeStatus = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Check_Difference, CyEMergeStrategy.MergeSelected);
+            CyEMergeStatus mergeStatus = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Preview, CyEMergeStrategy.UserOnly);
 
-            if(mergeStatus == CyEMergeStatus.NoChanges)
+            if(mergeStatus == CyEMergeStatus.NoDiff)
             {
                 return mergeStatus;
             }
@@ -320,7 +309,7 @@ namespace CapSense.Tuner
                     mergeStatus = CyEMergeStatus.MergeCancelled;
                     break;
                 case DialogResult.No:
-                    mergeStatus = CyEMergeStatus.NoChanges;
+                    mergeStatus = CyEMergeStatus.NoDiff;
                     break;
                 case DialogResult.Yes:
                     {
@@ -336,11 +325,11 @@ namespace CapSense.Tuner
                             }
                             else
                             {
-                                mergeStatus = CyEMergeStatus.ChangesDiscarded;
+                                mergeStatus = CyEMergeStatus.MergeCancelled;
                             }
                             break;
                         }
-                        mergeStatus = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Btoa_Copy, CyEMergeStrategy.MergeSelected);
+                        mergeStatus = CyTunerDiff.MergeTunerConfig(m_currentParameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.UserOnly);
                     }
                     break;
             }
@@ -359,7 +348,7 @@ namespace CapSense.Tuner
             List<string> sensorWarnings = new List<string>();
             foreach (var widget in parameters.Widgets)
             {
-                string[] errors = widget.Properties.GetErrors();
+                var errors = widget.Properties.GetErrors();
                 foreach (var err in errors)
                 {
                     widgetsWarnings.Add(string.Format("{0}: {1}", widget.Name, err));
@@ -367,7 +356,7 @@ namespace CapSense.Tuner
             }
             foreach (var sensor in parameters.Sensors)
             {
-                string[] errors = sensor.Properties.GetErrors();
+                var errors = sensor.Properties.GetErrors();
                 foreach (var err in errors)
                 {
                     sensorWarnings.Add(string.Format("{0}: {1}", sensor.Name, err));

@@ -2,8 +2,6 @@ using System;
 
 using CapSense.Tuner.Communication;
 using NorleNo.Extensions.Gde;
-using NorleNo.UI.UIFramework.ResourceTracker;
-using NorleNo.Extensions.TreeUpdate;
 using NorleNo.Extensions.Tuner;
 using NorleNo.Extensions.Common;
 

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using CapSense.Tuner.Controls.Charts;
-using CapSense.Tuner.Properties;
 using Steema.TeeChart;
 
 namespace CapSense.Tuner

@@ -5,11 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CapSense.Tuner.Configuration;
 using CapSense.Tuner.Controls.Charts;
-using CapSense.Tuner.Exceptions;
-using CapSense.Tuner.ProtocolConstants;
-using CapSense.Tuner.Properties;
 using CapSense.Tuner.Utils.DataStructures;
 
 namespace CapSense.Tuner

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NorleNo.Extensions.Gde;
-using Galdenia.Utils.DotTerrain;
 using NorleNo.Extensions.Tuner;
 
 namespace CapSense.Tuner

@@ -9,7 +9,6 @@ using NorleNo.Extensions.Common;
 using NorleNo.CyAutomation;
 
 using CapSense.Tuner.Utils;
-using CapSense.Tuner.SellaNia;
 
 namespace CapSense.Tuner
 {

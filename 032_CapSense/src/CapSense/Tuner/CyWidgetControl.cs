@@ -128,7 +128,7 @@ namespace CapSense.Tuner
                 // 3 * 4 = 12.
                 int resolution = 0;
                 // Get the resolution for ButtonsWidget
-                if ((Widget.Type == CyEWidgetType.Buttons) || (Widget.Type == CyEWidgetType.ProximitySensor))
+                if ((Widget.Type == CyEWidgetType.Button) || (Widget.Type == CyEWidgetType.Proximity))
                 {
                     resolution = Widget.Properties.MaxPosition;
                 }
@@ -143,10 +143,10 @@ namespace CapSense.Tuner
                 {
                     case CyESensingMode.CSD:
                         // Get the resolution for SensorTuner widget
-                        if (Widget.Type == CyEWidgetType.SensorTuner)
+                        if (Widget.Type == CyEWidgetType.Button)
                         {
                             CyCsdSensor sensor = Widget.Sensors[0] as CyCsdSensor;
-                            resolution = (sensor.Electrode.Kind == CyEElectrodeKind.X_Axis ? 
+                            resolution = (sensor.Electrode.Kind == CyEElectrodeKind.Column ? 
                                 Widget.Properties.MaxXPosition : Widget.Properties.MaxYPosition);
                         }
                         break;
@@ -264,12 +264,12 @@ namespace CapSense.Tuner
         {
             base.OnPaint(e);
             // These widget types never draw position text.
-            if ((WidgetType == CyEWidgetType.ButtonMonitor) || (WidgetType == CyEWidgetType.SensorTuner))
+            if ((WidgetType == CyEWidgetType.Button) || (WidgetType == CyEWidgetType.Button))
             {
                 return;
             }
             // draw text
-            int position = GetPosition(CyEElectrodeKind.Common);
+            int position = GetPosition(CyEElectrodeKind.None);
             // 65535 means there is no valid position. GetPosition also returns it when
             // ShowPosition is false.
             if (position != 65535)
@@ -432,7 +432,7 @@ namespace CapSense.Tuner
         /// <returns>The position of the widget, or an empty string if the position is invalid</returns>
         public virtual string GetPositionString()
         {
-            int position = GetPosition(CyEElectrodeKind.Common);
+            int position = GetPosition(CyEElectrodeKind.None);
             if (position != 65535)
             {
                 return position.ToString();
@@ -531,16 +531,16 @@ namespace CapSense.Tuner
             int pos = 65535;
             switch (kind)
             {
-                case CyEElectrodeKind.Common:
+                case CyEElectrodeKind.None:
                     pos = m_widget.Properties.Position[0];
                     break;
                 
-                case CyEElectrodeKind.X_Axis:
+                case CyEElectrodeKind.Column:
                     // Touchpads report X/Y, and other widgets report column/row.
                     pos = (m_widget.IsTouchpad ? m_widget.Properties.PosX : m_widget.Properties.PosColumn);
                     break;
 
-                case CyEElectrodeKind.Y_Axis:
+                case CyEElectrodeKind.Row:
                     pos = (m_widget.IsTouchpad ? m_widget.Properties.PosY : m_widget.Properties.PosRow);
                     break;
             }

@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using CapSense.Tuner;
-using Galdenia.Utils.DotTerrain;
 using CapSense.Tuner.Controls;
-using CapSense.Tuner.Expressions;
 
 namespace CapSense.Tuner
 {
@@ -81,7 +79,6 @@ namespace CapSense.Tuner
 
             switch (widget.Type)
             {
-                case CyEWidgetType.ButtonList:
                 case CyEWidgetType.Button:
                     widgetCtrl = new CyWidgetControl(widget, sensor);
                     break;
@@ -94,10 +91,9 @@ namespace CapSense.Tuner
                 case CyEWidgetType.EncoderDial:
                     widgetCtrl = new CyEncoderDialControl(widget);
                     break;
-                case CyEWidgetType.CustomizableSlider:
                     widgetCtrl = new CyCustomWidgetControl(widget, customControl);
                     break;
-                case CyEWidgetType.TwoDimensional:
+                case CyEWidgetType.Touchpad:
                     Cy2DControl ctrl = new Cy2DControl(widget);
                     // m_touchField is readonly, so it can only be captured here, in the
                     // constructor.
@@ -129,7 +125,7 @@ namespace CapSense.Tuner
             // Centres the label on the first segment: widget Top + half the segment width - half
             // the text height. Example: Top 10, width 40, text height 13 gives 10 + 20 - 6 = 24.
             // This reads Segments[0], so a button widget needs at least one segment.
-            if (m_widgetCtrl.WidgetType == CyEWidgetType.Button || m_widgetCtrl.WidgetType == CyEWidgetType.ButtonList)
+            if (m_widgetCtrl.WidgetType == CyEWidgetType.Button || m_widgetCtrl.WidgetType == CyEWidgetType.Button)
             {
                 Size size = TextRenderer.MeasureText(m_name_label.Text, m_name_label.Font);
 

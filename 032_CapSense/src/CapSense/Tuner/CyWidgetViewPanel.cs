@@ -162,7 +162,7 @@ namespace CapSense.Tuner
                     image = TunerImages.LinearSlider;
                     break;
                 case CyEWidgetType.RadialSlider:
-                case CyEWidgetType.Encoder:
+                case CyEWidgetType.EncoderDial:
                     image = TunerImages.RadialSlider;
                     break;
                 case CyEWidgetType.Touchpad:

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using System.Timers;
 
-using UIFramework.Product2.WinForms.Controls;
 
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Tuner;
@@ -970,7 +969,7 @@ namespace CapSense.Tuner.Communication
             
             for (int i = 0; i < accessMask.Length; i++)
             {
-                if (accessMask[i] == CyEAccess.WRITE)
+                if (accessMask[i] == CyEAccess.RW)
                 {
                     WriteMask.Add(newData[i]);
                     lastWritePending = false;
@@ -1199,7 +1198,7 @@ namespace CapSense.Tuner.Communication
             CyProtocolInfo protocolInfo = new CyProtocolInfo(CyProtocolInfo.GetProtocol(summaryInfo));
             switch (protocolInfo.Protocol)
             {
-                case CyProtocolInfo.CyEProtocol.COM:
+                case CyProtocolInfo.CyEProtocol.UART:
                     break;
 
                 case CyProtocolInfo.CyEProtocol.I2C:

@@ -1,5 +1,3 @@
-using CapSense.Tuner.Exceptions;
-using CapSense.Tuner.ProtocolConstants;
 using CapSense.Tuner.Utils;
 
 namespace CapSense.Tuner.Communication

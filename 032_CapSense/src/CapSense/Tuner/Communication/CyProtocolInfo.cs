@@ -13,7 +13,8 @@ namespace CapSense.Tuner.Communication
         {
             None,
             I2C,
-            UART
+            UART,
+            SPI
         }
 
         #endregion

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing;
-using CapSense.Tuner.Properties;
-using CapSense.Tuner.Skins;
 using System.Drawing.Drawing2D;
 
 namespace CapSense.Tuner.Controls

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using CapSense.Tuner.Configuration.Interfaces;
-using CapSense.Tuner.Properties;
 using CapSense.Tuner.Utils.DataStructures;
 
 namespace CapSense.Tuner.Controls

@@ -101,7 +101,7 @@ namespace CapSense.Tuner.Controls
                foreach (CyChartPositionPacket posPacket in posPackets)
                 {
                     // Ignore GID_NO_GESTURE
-                    if (posPacket.GestureId != CyEGestureId.GID_NO_GESTURE)
+                    if (posPacket.GestureId != CyEGestureId.NoGesture)
                     {
                         // Only positions that report a value count as fingers, and only those are
                         // written below. Colons in the time format are quoted so they stay literal

@@ -59,49 +59,49 @@ namespace CapSense.Tuner.Controls
         {
             switch (gesture)
             {
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SINGLE_CLICK: m_gestureImage.Image = GestureImages.OneFingerSingleClick; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_DOUBLE_CLICK: m_gestureImage.Image = GestureImages.OneFingerDoubleClick; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_CLICK_DRAG: m_gestureImage.Image = GestureImages.OneFingerClickDrag; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SINGLE_CLICK: m_gestureImage.Image = GestureImages.TwoFingerSingleClick; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_ZOOM_IN: m_gestureImage.Image = GestureImages.TwoFingerZoomIn; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_ZOOM_OUT: m_gestureImage.Image = GestureImages.TwoFingerZoomOut; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_UP: m_gestureImage.Image = GestureImages.OneFingerFlickUp; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_UP_RIGHT: m_gestureImage.Image = GestureImages.OneFingerFlickUpRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_RIGHT: m_gestureImage.Image = GestureImages.OneFingerFlickRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_DOWN_RIGHT: m_gestureImage.Image = GestureImages.OneFingerFlickDownRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_DOWN: m_gestureImage.Image = GestureImages.OneFingerFlickDown; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_DOWN_LEFT: m_gestureImage.Image = GestureImages.OneFingerFlickDownLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_LEFT: m_gestureImage.Image = GestureImages.OneFingerFlickLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_FLICK_UP_LEFT: m_gestureImage.Image = GestureImages.OneFingerFlickUpLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_TOUCHDOWN: m_gestureImage.Image = GestureImages.OneFingerTouchdown; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_LIFT_OFF: m_gestureImage.Image = GestureImages.OneFingerLiftOff; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_ROTATE_CW: m_gestureImage.Image = GestureImages.OneFingerRotateCW; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_ROTATE_CCW: m_gestureImage.Image = GestureImages.OneFingerRotateCCW; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_UP: m_gestureImage.Image = GestureImages.OneFingerScrollUp; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_RIGHT: m_gestureImage.Image = GestureImages.OneFingerScrollRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_DOWN: m_gestureImage.Image = GestureImages.OneFingerScrollDown; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_LEFT: m_gestureImage.Image = GestureImages.OneFingerScrollLeft; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_UP: m_gestureImage.Image = GestureImages.TwoFingerScrollUp; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_RIGHT: m_gestureImage.Image = GestureImages.TwoFingerScrollRight; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_DOWN: m_gestureImage.Image = GestureImages.TwoFingerScrollDown; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_LEFT: m_gestureImage.Image = GestureImages.TwoFingerScrollLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_INERTIAL_UP: m_gestureImage.Image = GestureImages.OneFingerScrollInertialUp; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_INERTIAL_RIGHT: m_gestureImage.Image = GestureImages.OneFingerScrollInertialRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_INERTIAL_DOWN: m_gestureImage.Image = GestureImages.OneFingerScrollInertialDown; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_SCROLL_INERTIAL_LEFT: m_gestureImage.Image = GestureImages.OneFingerScrollInertialLeft; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_INERTIAL_UP: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialUp; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_INERTIAL_RIGHT: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialRight; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_INERTIAL_DOWN: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialDown; break;
-                case CyEGestureId.GESTURE_ID_TWO_FINGER_SCROLL_INERTIAL_LEFT: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_EDGE_SWIPE_LEFT: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeLeft; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_EDGE_SWIPE_RIGHT: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeRight; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_EDGE_SWIPE_TOP: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeTop; break;
-                case CyEGestureId.GESTURE_ID_ONE_FINGER_EDGE_SWIPE_BOTTOM: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeBottom; break;
-                case CyEGestureId.GESTURE_ID_UNRECOGNIZED_GESTURE: m_gestureImage.Image = GestureImages.UnrecognizedGesture; break;
+                case CyEGestureId.SingleClick: m_gestureImage.Image = GestureImages.OneFingerSingleClick; break;
+                case CyEGestureId.DoubleClick: m_gestureImage.Image = GestureImages.OneFingerDoubleClick; break;
+                case CyEGestureId.ClickAndDrag: m_gestureImage.Image = GestureImages.OneFingerClickDrag; break;
+                case CyEGestureId.TwoFingerClick: m_gestureImage.Image = GestureImages.TwoFingerSingleClick; break;
+                case CyEGestureId.ZoomIn: m_gestureImage.Image = GestureImages.TwoFingerZoomIn; break;
+                case CyEGestureId.ZoomOut: m_gestureImage.Image = GestureImages.TwoFingerZoomOut; break;
+                case CyEGestureId.FlickNorth: m_gestureImage.Image = GestureImages.OneFingerFlickUp; break;
+                case CyEGestureId.FlickNorthEast: m_gestureImage.Image = GestureImages.OneFingerFlickUpRight; break;
+                case CyEGestureId.FlickEast: m_gestureImage.Image = GestureImages.OneFingerFlickRight; break;
+                case CyEGestureId.FlickSouthEast: m_gestureImage.Image = GestureImages.OneFingerFlickDownRight; break;
+                case CyEGestureId.FlickSouth: m_gestureImage.Image = GestureImages.OneFingerFlickDown; break;
+                case CyEGestureId.FlickSouthWest: m_gestureImage.Image = GestureImages.OneFingerFlickDownLeft; break;
+                case CyEGestureId.FlickWest: m_gestureImage.Image = GestureImages.OneFingerFlickLeft; break;
+                case CyEGestureId.FlickNorthWest: m_gestureImage.Image = GestureImages.OneFingerFlickUpLeft; break;
+                case CyEGestureId.TouchDown: m_gestureImage.Image = GestureImages.OneFingerTouchdown; break;
+                case CyEGestureId.LiftOff: m_gestureImage.Image = GestureImages.OneFingerLiftOff; break;
+                case CyEGestureId.RotateCW: m_gestureImage.Image = GestureImages.OneFingerRotateCW; break;
+                case CyEGestureId.RotateCCW: m_gestureImage.Image = GestureImages.OneFingerRotateCCW; break;
+                case CyEGestureId.OneFingerScrollNorth: m_gestureImage.Image = GestureImages.OneFingerScrollUp; break;
+                case CyEGestureId.OneFingerScrollEast: m_gestureImage.Image = GestureImages.OneFingerScrollRight; break;
+                case CyEGestureId.OneFingerScrollSouth: m_gestureImage.Image = GestureImages.OneFingerScrollDown; break;
+                case CyEGestureId.OneFingerScrollWest: m_gestureImage.Image = GestureImages.OneFingerScrollLeft; break;
+                case CyEGestureId.TwoFingerScrollNorth: m_gestureImage.Image = GestureImages.TwoFingerScrollUp; break;
+                case CyEGestureId.TwoFingerScrollEast: m_gestureImage.Image = GestureImages.TwoFingerScrollRight; break;
+                case CyEGestureId.TwoFingerScrollSouth: m_gestureImage.Image = GestureImages.TwoFingerScrollDown; break;
+                case CyEGestureId.TwoFingerScrollWest: m_gestureImage.Image = GestureImages.TwoFingerScrollLeft; break;
+                case CyEGestureId.InertialOneFingerScrollNorth: m_gestureImage.Image = GestureImages.OneFingerScrollInertialUp; break;
+                case CyEGestureId.InertialOneFingerScrollEast: m_gestureImage.Image = GestureImages.OneFingerScrollInertialRight; break;
+                case CyEGestureId.InertialOneFingerScrollSouth: m_gestureImage.Image = GestureImages.OneFingerScrollInertialDown; break;
+                case CyEGestureId.InertialOneFingerScrollWest: m_gestureImage.Image = GestureImages.OneFingerScrollInertialLeft; break;
+                case CyEGestureId.InertialTwoFingerScrollNorth: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialUp; break;
+                case CyEGestureId.InertialTwoFingerScrollEast: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialRight; break;
+                case CyEGestureId.InertialTwoFingerScrollSouth: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialDown; break;
+                case CyEGestureId.InertialTwoFingerScrollWest: m_gestureImage.Image = GestureImages.TwoFingerScrollInertialLeft; break;
+                case CyEGestureId.LeftEdgeSwipe: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeLeft; break;
+                case CyEGestureId.RightEdgeSwipe: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeRight; break;
+                case CyEGestureId.TopEdgeSwipe: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeTop; break;
+                case CyEGestureId.BottomEdgeSwipe: m_gestureImage.Image = GestureImages.OneFingerEdgeSwipeBottom; break;
+                case CyEGestureId.UnrecognizedGesture: m_gestureImage.Image = GestureImages.UnrecognizedGesture; break;
                 // NO_GESTURE and INVALID leave the current picture as it is. Any id not listed
                 // clears it.
-                case CyEGestureId.GESTURE_ID_NO_GESTURE:
-                case CyEGestureId.GESTURE_ID_INVALID:
+                case CyEGestureId.NoGesture:
+                case CyEGestureId.NonValidParameter:
                     break;
                 default:
                     m_gestureImage.Image = null;
@@ -109,7 +109,7 @@ namespace CapSense.Tuner.Controls
             }
             // NO_GESTURE does not restart the countdown, so a run of no-gesture reports lets the
             // delay expire. INVALID does restart it, even though it keeps the current picture.
-            if(m_chbDelay.Checked && (gesture != CyEGestureId.GESTURE_ID_NO_GESTURE))
+            if(m_chbDelay.Checked && (gesture != CyEGestureId.NoGesture))
             {
                 // Stopping before Start restarts the countdown, so the delay is measured from the
                 // latest gesture.

@@ -204,33 +204,33 @@ namespace CapSense.Tuner.Controls
         {
             switch (gesture)
             {
-                case CyEGestureId.TWO_FINGER_ZOOM_IN:
+                case CyEGestureId.ZoomIn:
                     {
                         AnimZoomIn(ZOOM_FACTOR);
                         break;
                     }
-                case CyEGestureId.TWO_FINGER_ZOOM_OUT:
+                case CyEGestureId.ZoomOut:
                     {
                         AnimZoomOut(ZOOM_FACTOR);
                         break;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_UP:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_DOWN:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_LEFT:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_RIGHT:
-                case CyEGestureId.ONE_FINGER_SCROLL_UP:
-                case CyEGestureId.ONE_FINGER_SCROLL_DOWN:
-                case CyEGestureId.ONE_FINGER_SCROLL_LEFT:
-                case CyEGestureId.ONE_FINGER_SCROLL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_RIGHT:
+                case CyEGestureId.InertialOneFingerScrollNorth:
+                case CyEGestureId.InertialOneFingerScrollSouth:
+                case CyEGestureId.InertialOneFingerScrollWest:
+                case CyEGestureId.InertialOneFingerScrollEast:
+                case CyEGestureId.InertialTwoFingerScrollNorth:
+                case CyEGestureId.InertialTwoFingerScrollSouth:
+                case CyEGestureId.InertialTwoFingerScrollWest:
+                case CyEGestureId.InertialTwoFingerScrollEast:
+                case CyEGestureId.OneFingerScrollNorth:
+                case CyEGestureId.OneFingerScrollSouth:
+                case CyEGestureId.OneFingerScrollWest:
+                case CyEGestureId.OneFingerScrollEast:
+                case CyEGestureId.TwoFingerScrollNorth:
+                case CyEGestureId.TwoFingerScrollSouth:
+                case CyEGestureId.TwoFingerScrollWest:
+                case CyEGestureId.TwoFingerScrollEast:
                     {
                         ScrollImage(gesture);
                         break;
@@ -326,10 +326,10 @@ namespace CapSense.Tuner.Controls
 
             switch (gesture)
             {
-                case CyEGestureId.ONE_FINGER_SCROLL_UP:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_UP:
+                case CyEGestureId.OneFingerScrollNorth:
+                case CyEGestureId.InertialOneFingerScrollNorth:
+                case CyEGestureId.TwoFingerScrollNorth:
+                case CyEGestureId.InertialTwoFingerScrollNorth:
                     {
                         offset.X = 0; // vertical movement
                         // Offsets come out non-negative, and a positive Y moves down in Windows
@@ -338,28 +338,28 @@ namespace CapSense.Tuner.Controls
                         break;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_DOWN:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_DOWN:
+                case CyEGestureId.OneFingerScrollSouth:
+                case CyEGestureId.InertialOneFingerScrollSouth:
+                case CyEGestureId.TwoFingerScrollSouth:
+                case CyEGestureId.InertialTwoFingerScrollSouth:
                     {
                         offset.X = 0; // vertical movement
                         break;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_RIGHT:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_RIGHT:
+                case CyEGestureId.OneFingerScrollEast:
+                case CyEGestureId.InertialOneFingerScrollEast:
+                case CyEGestureId.TwoFingerScrollEast:
+                case CyEGestureId.InertialTwoFingerScrollEast:
                     {
                         offset.Y = 0; // horizontal movement
                         break;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_LEFT:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_LEFT:
+                case CyEGestureId.OneFingerScrollWest:
+                case CyEGestureId.InertialOneFingerScrollWest:
+                case CyEGestureId.TwoFingerScrollWest:
+                case CyEGestureId.InertialTwoFingerScrollWest:
                     {
                         offset.X = -offset.X;  // horizontal movement
                         offset.Y = 0;
@@ -388,14 +388,14 @@ namespace CapSense.Tuner.Controls
         {
             switch (gestureId)
             {
-                case CyEGestureId.ONE_FINGER_SCROLL_UP:
-                case CyEGestureId.ONE_FINGER_SCROLL_DOWN:
-                case CyEGestureId.ONE_FINGER_SCROLL_LEFT:
-                case CyEGestureId.ONE_FINGER_SCROLL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_RIGHT:
+                case CyEGestureId.OneFingerScrollNorth:
+                case CyEGestureId.OneFingerScrollSouth:
+                case CyEGestureId.OneFingerScrollWest:
+                case CyEGestureId.OneFingerScrollEast:
+                case CyEGestureId.TwoFingerScrollNorth:
+                case CyEGestureId.TwoFingerScrollSouth:
+                case CyEGestureId.TwoFingerScrollWest:
+                case CyEGestureId.TwoFingerScrollEast:
                     {
                         return true;
                     }
@@ -411,14 +411,14 @@ namespace CapSense.Tuner.Controls
         {
             switch (gestureId)
             {
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_UP:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_DOWN:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_LEFT:
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_RIGHT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_UP:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_DOWN:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_LEFT:
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_RIGHT:
+                case CyEGestureId.InertialOneFingerScrollNorth:
+                case CyEGestureId.InertialOneFingerScrollSouth:
+                case CyEGestureId.InertialOneFingerScrollWest:
+                case CyEGestureId.InertialOneFingerScrollEast:
+                case CyEGestureId.InertialTwoFingerScrollNorth:
+                case CyEGestureId.InertialTwoFingerScrollSouth:
+                case CyEGestureId.InertialTwoFingerScrollWest:
+                case CyEGestureId.InertialTwoFingerScrollEast:
                     {
                         return true;
                     }
@@ -434,209 +434,209 @@ namespace CapSense.Tuner.Controls
         {
             switch (gestureId)
             {
-                case CyEGestureId.NO_GESTURE:
+                case CyEGestureId.NoGesture:
                     {
                         return string.Empty;
                     }
 
-                case CyEGestureId.ONE_FINGER_SINGLE_CLICK:
+                case CyEGestureId.SingleClick:
                     {
                         return GestureResources.OneFingerSingleClick;
                     }
 
-                case CyEGestureId.ONE_FINGER_DOUBLE_CLICK:
+                case CyEGestureId.DoubleClick:
                     {
                         return GestureResources.OneFingerDoubleClick;
                     }
 
-                case CyEGestureId.ONE_FINGER_CLICK_DRAG:
+                case CyEGestureId.ClickAndDrag:
                     {
                         return GestureResources.OneFingerClickDrag;
                     }
 
-                case CyEGestureId.TWO_FINGER_CLICK:
+                case CyEGestureId.TwoFingerClick:
                     {
                         return GestureResources.TwoFingerClick;
                     }
 
-                case CyEGestureId.TWO_FINGER_ZOOM_IN:
+                case CyEGestureId.ZoomIn:
                     {
                         return GestureResources.TwoFingerZoomIn;
                     }
 
-                case CyEGestureId.TWO_FINGER_ZOOM_OUT:
+                case CyEGestureId.ZoomOut:
                     {
                         return GestureResources.TwoFingerZoomOut;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_UP:
+                case CyEGestureId.FlickNorth:
                     {
                         return GestureResources.OneFingerFlickUp;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_UP_RIGHT:
+                case CyEGestureId.FlickNorthEast:
                     {
                         return GestureResources.OneFingerFlickUpRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_RIGHT:
+                case CyEGestureId.FlickEast:
                     {
                         return GestureResources.OneFingerFlickRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_DOWN_RIGHT:
+                case CyEGestureId.FlickSouthEast:
                     {
                         return GestureResources.OneFingerFlickDownRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_DOWN:
+                case CyEGestureId.FlickSouth:
                     {
                         return GestureResources.OneFingerFlickDown;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_DOWN_LEFT:
+                case CyEGestureId.FlickSouthWest:
                     {
                         return GestureResources.OneFingerFlickDownLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_LEFT:
+                case CyEGestureId.FlickWest:
                     {
                         return GestureResources.OneFingerFlickLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_FLICK_UP_LEFT:
+                case CyEGestureId.FlickNorthWest:
                     {
                         return GestureResources.OneFingerFlickUpLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_TOUCH_DOWN:
+                case CyEGestureId.TouchDown:
                     {
                         return GestureResources.OneFingerTouchDown;
                     }
 
-                case CyEGestureId.ONE_FINGER_LIFT_OFF:
+                case CyEGestureId.LiftOff:
                     {
                         return GestureResources.OneFingerLiftOff;
                     }
 
-                case CyEGestureId.ONE_FINGER_ROTATE_CW:
+                case CyEGestureId.RotateCW:
                     {
                         return GestureResources.OneFingerRotateCW;
                     }
 
-                case CyEGestureId.ONE_FINGER_ROTATE_CCW:
+                case CyEGestureId.RotateCCW:
                     {
                         return GestureResources.OneFingerRotateCCW;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_UP:
+                case CyEGestureId.OneFingerScrollNorth:
                     {
                         return GestureResources.OneFingerScrollUp;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_RIGHT:
+                case CyEGestureId.OneFingerScrollEast:
                     {
                         return GestureResources.OneFingerScrollRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_DOWN:
+                case CyEGestureId.OneFingerScrollSouth:
                     {
                         return GestureResources.OneFingerScrollDown;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_LEFT:
+                case CyEGestureId.OneFingerScrollWest:
                     {
                         return GestureResources.OneFingerScrollLeft;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_UP:
+                case CyEGestureId.TwoFingerScrollNorth:
                     {
                         return GestureResources.TwoFingerScrollUp;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_RIGHT:
+                case CyEGestureId.TwoFingerScrollEast:
                     {
                         return GestureResources.TwoFingerScrollRight;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_DOWN:
+                case CyEGestureId.TwoFingerScrollSouth:
                     {
                         return GestureResources.TwoFingerScrollDown;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_LEFT:
+                case CyEGestureId.TwoFingerScrollWest:
                     {
                         return GestureResources.TwoFingerScrollLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_UP:
+                case CyEGestureId.InertialOneFingerScrollNorth:
                     {
                         return GestureResources.OneFingerScrollInertialUp;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_RIGHT:
+                case CyEGestureId.InertialOneFingerScrollEast:
                     {
                         return GestureResources.OneFingerScrollInertialRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_DOWN:
+                case CyEGestureId.InertialOneFingerScrollSouth:
                     {
                         return GestureResources.OneFingerScrollInertialDown;
                     }
 
-                case CyEGestureId.ONE_FINGER_SCROLL_INERTIAL_LEFT:
+                case CyEGestureId.InertialOneFingerScrollWest:
                     {
                         return GestureResources.OneFingerScrollInertialLeft;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_UP:
+                case CyEGestureId.InertialTwoFingerScrollNorth:
                     {
                         return GestureResources.TwoFingerScrollInertialUp;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_RIGHT:
+                case CyEGestureId.InertialTwoFingerScrollEast:
                     {
                         return GestureResources.TwoFingerScrollInertialRight;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_DOWN:
+                case CyEGestureId.InertialTwoFingerScrollSouth:
                     {
                         return GestureResources.TwoFingerScrollInertialDown;
                     }
 
-                case CyEGestureId.TWO_FINGER_SCROLL_INERTIAL_LEFT:
+                case CyEGestureId.InertialTwoFingerScrollWest:
                     {
                         return GestureResources.TwoFingerScrollInertialLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_EDGE_SWIPE_LEFT:
+                case CyEGestureId.LeftEdgeSwipe:
                     {
                         return GestureResources.OneFingerEdgeSwipeLeft;
                     }
 
-                case CyEGestureId.ONE_FINGER_EDGE_SWIPE_RIGHT:
+                case CyEGestureId.RightEdgeSwipe:
                     {
                         return GestureResources.OneFingerEdgeSwipeRight;
                     }
 
-                case CyEGestureId.ONE_FINGER_EDGE_SWIPE_TOP:
+                case CyEGestureId.TopEdgeSwipe:
                     {
                         return GestureResources.OneFingerEdgeSwipeTop;
                     }
 
-                case CyEGestureId.ONE_FINGER_EDGE_SWIPE_BOTTOM:
+                case CyEGestureId.BottomEdgeSwipe:
                     {
                         return GestureResources.OneFingerEdgeSwipeBottom;
                     }
 
-                case CyEGestureId.INVALID_GESTURE:
+                case CyEGestureId.UnrecognizedGesture:
                     {
                         // These two names are fixed literals, unlike the resource-based names
                         // above.
                         return "Unrecognized Gesture";
                     }
 
-                case CyEGestureId.INVALID_PARAM:
+                case CyEGestureId.NonValidParameter:
                     {
                         return "Invalid Parameter";
                     }

@@ -670,10 +670,8 @@ namespace CapSense.Tuner.Controls
                                 return true;
                         }
                         break;
-                    case CyESnrMode.Noise:
                         RestartNoise();
                         return true;
-                    case CyESnrMode.Signal:
                         RestartSignal();
                         return true;
                 }

@@ -1,6 +1,5 @@
 #region NameSpaces
 
-using CapSense.Product;
 
 using System.ComponentModel;
 using System.Drawing;

@@ -1,6 +1,5 @@
 #region NameSpaces
 
-using CapSense.Product;
 
 using System;
 using System.ComponentModel;

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CapSense.Tuner.Controls.Interfaces;
-using CapSense.Tuner.Misc;
 using CapSense.Tuner.Utils.DataStructures;
 using Steema.TeeChart;
 using Steema.TeeChart.Styles;

@@ -166,7 +166,7 @@ namespace CapSense.Tuner.Controls
             SetGestureMonitorVisibility();
 
             // Must initialize own chart control for top design instance
-            if (TouchpadControlMode == CyETouchpadViewControlMode.OWN_CONTROL)
+            if (TouchpadControlMode == CyETouchpadViewControlMode.Independent)
             {
                 OwnChartControl();
             }
@@ -345,7 +345,7 @@ namespace CapSense.Tuner.Controls
             m_pnlChart.Controls.Add(m_chart);
 
             // Add/Remove gesture monitor to form.
-            if (CyFeatureSet.IsFeatureSupported(CyEFeature.GESTURE_SUPPORT))
+            if (CyFeatureSet.IsFeatureSupported(CyEFeature.Gestures))
             {
                 m_splitContainerMain.Panel2.Controls.Add(m_gestureMonitor);
             }
@@ -388,7 +388,7 @@ namespace CapSense.Tuner.Controls
                 m_dgvCsdTouches.Rows.Add();
                 // If any CSD touchpad reports two centroids, a second row is added. Everything
                 // below the table moves down by one row height so nothing overlaps.
-                if (m_csdTouchpads.Any(tp => tp.Properties.CentroidType == CyECentroidType.CSD_TWO_CENTROIDS))
+                if (m_csdTouchpads.Any(tp => tp.Properties.CentroidType == CyECentroidType.Csd5x5))
                 {
                     // Insert second row for second centroid
                     var newRowIndex = m_dgvCsdTouches.Rows.Add();

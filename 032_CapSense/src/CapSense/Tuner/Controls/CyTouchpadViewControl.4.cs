@@ -13,7 +13,6 @@ using CapSense.Tuner.Utils.DataStructures;
 using Transform = System.Drawing.Drawing2D.Matrix;
 using Steema.TeeChart;
 using System.Drawing.Drawing2D;
-using Steema.TeeChart.Functions;
 using Steema.TeeChart.Drawing;
 
 namespace CapSense.Tuner.Controls

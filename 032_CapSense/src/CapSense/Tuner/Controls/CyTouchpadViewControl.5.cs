@@ -7,14 +7,10 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
-using Steema.TeeChart.Functions;
 using Steema.TeeChart.Styles;
-using CapSense.Tuner.Ctrls;
 using CapSense.Tuner.Preferences;
-using CapSense.Tuner.Extensions;
 using CapSense.Tuner.Utils;
 using CapSense.Tuner.Utils.DataStructures;
-using CapSense.Win32;
 
 namespace CapSense.Tuner.Controls
 {
@@ -909,7 +905,7 @@ namespace CapSense.Tuner.Controls
         {
             // The handler is copied to a local first, so an unsubscribe between the check and the
             // call cannot leave a null delegate to invoke.
-            EventHandler<CySensorEventArgs> eventHandler = bu;
+            EventHandler<CySensorEventArgs> eventHandler = SensorSelected;
             if (null != eventHandler)
                 eventHandler(sender, args);
         }
@@ -918,7 +914,7 @@ namespace CapSense.Tuner.Controls
         {
             // The handler is copied to a local first, so an unsubscribe between the check and the
             // call cannot leave a null delegate to invoke.
-            PropertyChangedEventHandler handler = bv;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if (null != handler)
             {
                 handler(this, new PropertyChangedEventArgs(propertyName));

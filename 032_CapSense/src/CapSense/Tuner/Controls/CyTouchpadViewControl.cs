@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using CapSense.Tuner.Preferences;
-using CapSense.Tuner.Resources;
 using CapSense.Tuner.Utils;
 using CapSense.Tuner.Utils.DataStructures;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
-using Steema.TeeChart.Functions;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart.Tools;
 
@@ -713,7 +711,7 @@ namespace CapSense.Tuner.Controls
             // A widget whose Mode is neither CSD_WIDGET nor CSX_WIDGET leaves both selections
             // null. The count properties then fall back to m_xAxisCount/m_yAxisCount or to the
             // first touchpad.
-            if (touchpadWidgetData.Mode == CyESensingMode.CSD_WIDGET)
+            if (touchpadWidgetData.Mode == CyESensingMode.CSD)
             {
                 this.SelectedCsdWidget = touchpadWidgetData;
                 this.SelectedCsxWidget = null;
@@ -722,7 +720,7 @@ namespace CapSense.Tuner.Controls
                 DisplaySettings.CsdMaxYAxisPos = touchpadWidgetData.Properties.MaxYPosition;
             }
 
-            if (touchpadWidgetData.Mode == CyESensingMode.CSX_WIDGET)
+            if (touchpadWidgetData.Mode == CyESensingMode.CSX)
             {
                 this.SelectedCsxWidget = touchpadWidgetData;
                 this.SelectedCsdWidget = null;

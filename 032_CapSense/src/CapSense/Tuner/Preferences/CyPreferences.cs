@@ -20,7 +20,7 @@ namespace CapSense.Tuner.Preferences
         {
         }
 
-        public CyPreferences(NorleNo.Extensions.Common.ICyInstParameters inst)
+        public CyPreferences(ICyInstParameters inst)
             : base(inst)
         {
             // Defaults until Load replaces them.

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using CapSense.Tuner.Controls.Common;
 
 namespace CapSense.Tuner.Preferences
 {

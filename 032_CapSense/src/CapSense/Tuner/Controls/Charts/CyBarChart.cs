@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;
-using Steema.TeeChart.Themes;
 
-using CapSense.Tuner.DataStructures;
 
 namespace CapSense.Tuner.Controls.Charts
 {

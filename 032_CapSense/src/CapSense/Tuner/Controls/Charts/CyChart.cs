@@ -8,8 +8,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using AlviRex.Tuner;
-using AlviRex.Tuner.Features;
 
 namespace CapSense.Tuner.Controls.Charts
 {
@@ -143,7 +141,7 @@ namespace CapSense.Tuner.Controls.Charts
 
       // The double-click handler that opens the chart editor is attached only when this feature is
       // supported.
-      if (CyFeatureSet.IsFeatureSupported(CyEFeature.AxisTitlesForChart))
+      if (CyFeatureSet.IsFeatureSupported(CyEFeature.ChartEditor))
         m_chart.DoubleClick += m_chart_DoubleClick;
 
       m_chart.ResumeLayout();

@@ -8,7 +8,6 @@ using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart.Tools;
 
-using CapSense.Tuner.DataStructures;
 
 namespace CapSense.Tuner.Controls.Charts
 {

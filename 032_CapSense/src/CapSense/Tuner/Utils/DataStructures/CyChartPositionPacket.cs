@@ -39,7 +39,7 @@ namespace CapSense.Tuner.Utils.DataStructures
             // Positions starts empty, so HasPos is false until something is added.
             Positions = new List<CyPosition>();
             // Gesture id starts as None until the caller sets one.
-            GestureId = CyEGestureId.None;
+            GestureId = CyEGestureId.NoGesture;
 
             WidgetName = widgetName;
             TimeStamp = timeStamp;
