@@ -16,6 +16,14 @@ namespace ActiproSoftware.UIStudio.TabStrip
 
     public class VisualStudio2005DocumentWindowTabStripRenderer : TabStripRenderer
     {
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotPressedBackgroundFill { get; set; }
+    }
+
+    public class VisualStudio2005ToolWindowTabStripRenderer : TabStripRenderer
+    {
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotPressedBackgroundFill { get; set; }
     }
 
     public class TabStrip : TabControl
