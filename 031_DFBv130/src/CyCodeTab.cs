@@ -252,8 +252,8 @@ namespace DFB_v1_30
             listBus1.Document.Text = m_parameters.Bus1_data;
             listBus2.Document.Text = m_parameters.Bus2_data;
 
-            string outputSource1 = m_parameters.InitialOutput1Source;
-            string outputSource2 = m_parameters.InitialOutput2Source;
+            string outputSource1 = m_parameters.InitialOutput1Source.ToString();
+            string outputSource2 = m_parameters.InitialOutput2Source.ToString();
         }
         #endregion
 

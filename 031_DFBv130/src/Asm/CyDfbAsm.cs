@@ -246,7 +246,7 @@ namespace DFB_v1_30.Asm
             parser.Errors = errorListing;
 			// Labels, assignments and the state table collected in pass 1 are handed on, so pass 2
 			// can resolve forward references.
-			parser.pass2(m_stateTable, (Dictionary<string,int>)m_labels, (Dictionary<string,string>)m_assignments, out m_errorPass2, out m_asmWarning, out m_cfsmError);
+			parser.pass2(m_stateTable, (Dictionary<string,int>)m_labels, (Dictionary<string,string>)m_assignments, ref m_errorPass2, ref m_asmWarning, ref m_cfsmError);
 		}
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace DFB_v1_30.Asm
         private void Pass1(CyAsmLexer lexer, CyAsmParser parser)
 		{
 			parser.prime(ref m_control, ref m_data_A, ref m_data_B, ref m_acu, ref m_cfsm, ref m_compactorCFSM);
-			m_stateTable = (Dictionary<int,CyState>)parser.pass1(out m_errorPass1, out m_cfsmError, out m_labels, out m_assignments, out m_commands);
+			m_stateTable = (Dictionary<int,CyState>)parser.pass1(ref m_errorPass1, ref m_cfsmError, ref m_labels, ref m_assignments, ref m_commands);
 			// Pass 1 takes its error recorder from the parser, so AsmError counts the errors from
 			// both passes.
 			errorListing = parser.Errors;
