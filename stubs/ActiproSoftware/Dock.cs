@@ -1,12 +1,14 @@
-// Stand-in for the Actipro UIStudio docking windows: a tool window is a tab page of its container
-// (a tab control docked at a side of the host); the manager knows its tool windows and saves and
-// restores their docked sizes as layout XML. No floating, auto-hide or dragging.
+// Stand-in for the Actipro UIStudio docking windows (not served by any registry): a dock manager
+// that holds its settings and knows its tool windows (their docked sizes saved and restored as layout
+// XML), and tool windows and their containers as plain docked WinForms panels. No floating,
+// auto-hide or dragging.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
+using ActiproSoftware.ComponentModel;
 
 namespace ActiproSoftware.Drawing
 {
@@ -34,29 +36,37 @@ namespace ActiproSoftware.UIStudio.Dock
         public MultiColorLinearGradient DockContainerTitleBarButtonHotPressedBackgroundFill { get; set; }
     }
 
+    /// <summary>Keeps the docking settings of the windows it hosts; the layout is WinForms docking.</summary>
     public class DockManager : Component, ISupportInitialize
     {
         private readonly List<ToolWindow> m_toolWindows = new List<ToolWindow>();
 
-        public DockManager() { }
+        public DockManager()
+        {
+        }
 
         public DockManager(IContainer container)
         {
-            container.Add(this);
+            if (container != null)
+            {
+                container.Add(this);
+            }
         }
 
-        public bool AutoCreateToolWindowsForLayoutLoad { get; set; }
-        public DockRenderer DockRenderer { get; set; }
-        public Control HostContainerControl { get; set; }
-        public TabStripRenderer TabbedMdiContainerTabStripRenderer { get; set; }
-        public TabStripRenderer ToolWindowContainerTabStripRenderer { get; set; }
-        public bool ToolWindowsCanAutoHide { get; set; }
+        public ContainerControl HostContainerControl { get; set; }
+        public bool ToolWindowsCanBecomeDocuments { get; set; }
         public bool ToolWindowsCanClose { get; set; }
         public bool ToolWindowsCanFloat { get; set; }
+        public bool ToolWindowsCanAutoHide { get; set; }
+        public bool AutoCreateToolWindowsForLayoutLoad { get; set; }
+        public DockRenderer DockRenderer { get; set; }
+        public TabStripRenderer TabbedMdiContainerTabStripRenderer { get; set; }
+        public TabStripRenderer ToolWindowContainerTabStripRenderer { get; set; }
 
         /// <summary>Raised when the user drags a tool window to another place.</summary>
         public event EventHandler ToolWindowDragged;
 
+        /// <summary>The tool windows whose DockManager is this one.</summary>
         public IEnumerable<ToolWindow> ToolWindows
         {
             get { return m_toolWindows; }
@@ -104,20 +114,19 @@ namespace ActiproSoftware.UIStudio.Dock
             }
         }
 
-        public void BeginInit() { }
-        public void EndInit() { }
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
     }
 
-    /// <summary>A tool window: one tab of the container it is added to.</summary>
-    public class ToolWindow : TabPage
+    /// <summary>A docked window with a title: a panel that shows its children.</summary>
+    public class ToolWindow : Panel
     {
         private DockManager m_dockManager;
-
-        public string Key { get; set; }
-        public Image Image { get; set; }
-
-        /// <summary>The size the window takes when docked; its container follows it.</summary>
-        public Size DockedSize { get; set; }
 
         public DockManager DockManager
         {
@@ -131,11 +140,43 @@ namespace ActiproSoftware.UIStudio.Dock
                 }
             }
         }
+
+        public DefaultableBoolean CanClose { get; set; }
+
+        /// <summary>The key the layout data knows the window by.</summary>
+        public string Key { get; set; }
+
+        public Image Image { get; set; }
+
+        /// <summary>The size the window takes while docked; the panel takes it too.</summary>
+        public Size DockedSize
+        {
+            get { return Size; }
+            set { Size = value; }
+        }
     }
 
-    /// <summary>Holds tool windows as tabs, docked at one side of the host.</summary>
-    public class ToolWindowContainer : TabControl
+    /// <summary>Holds tool windows (one shows at a time in the real control; here all are docked).</summary>
+    public class ToolWindowContainer : Panel
     {
         public DockManager DockManager { get; set; }
+
+        public ToolWindow SelectedToolWindow { get; set; }
+
+        /// <summary>Closing a container hides it.</summary>
+        public void Close()
+        {
+            Hide();
+        }
+    }
+
+    /// <summary>Holds tool window containers side by side.</summary>
+    public class DockContainerContainer : Panel
+    {
+        public DockManager DockManager { get; set; }
+
+        public Orientation Orientation { get; set; }
+
+        public ToolWindow SelectedToolWindow { get; set; }
     }
 }
