@@ -23,6 +23,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         CM0_PLUS,
         CKT_CORTEX_M4,
+        M8C,
+        M8C3K,
+        CY8051,
+        ARM_CM0,
+        ARM_CM3,
+        ARM_CM7,
+        ARM_CM0P = CM0_PLUS,
+        ARM_CM4 = CKT_CORTEX_M4,
     }
 
     public class CyDcProcessor
@@ -89,6 +97,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public ICyDcHardwareArchitecture HardwareArchitecture { get { return null; } }
         public string ArchMemberName { get { return Name; } }
         public IList<CyDcProcessor> AllProcessors { get; internal set; }
+        public CyDcProcessorType ProcessorType { get; internal set; }
 
         public CyDcSiliconRev GetReverseSiliconRevMapping(int value)
         {
@@ -149,6 +158,16 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         private readonly Dictionary<uint, ICyDcDevice> m_devices = new Dictionary<uint, ICyDcDevice>();
 
+        /// <summary>The main processor of each family's dies.</summary>
+        private static readonly Dictionary<string, CyDcProcessorType> FAMILY_PROCESSORS = new Dictionary<string, CyDcProcessorType>
+        {
+            { "PSoC3", CyDcProcessorType.CY8051 },
+            { "PSoC5", CyDcProcessorType.ARM_CM3 },
+            { "M0S8", CyDcProcessorType.ARM_CM0 },
+            { "FM", CyDcProcessorType.ARM_CM0P },
+            { "MXS40", CyDcProcessorType.ARM_CM4 },
+        };
+
         public CyDcCatalog(string file)
         {
             if (!File.Exists(file))
@@ -166,6 +185,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 die.AllProcessors = fields[2] == "MXS40"
                     ? new List<CyDcProcessor> { new CyDcProcessor(CyDcProcessorType.CM0_PLUS), new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) }
                     : new List<CyDcProcessor>();
+                die.ProcessorType = FAMILY_PROCESSORS.ContainsKey(fields[2]) ? FAMILY_PROCESSORS[fields[2]] : CyDcProcessorType.ARM_CM0;
                 foreach (string pair in fields.Skip(3))
                 {
                     string[] kv = pair.Split('=');

@@ -43,6 +43,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CyDcSiliconRev GetReverseSiliconRevMapping(int value);
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
+        /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
+        CyDcProcessorType ProcessorType { get; }
     }
 
     /// <summary>An IP block of a device: its version and how many the device and the hardware have.</summary>
