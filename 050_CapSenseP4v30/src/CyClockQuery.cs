@@ -4,7 +4,6 @@ using System.Linq;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using System.Xml.Linq;
-using NorleNo.Extensions.CySignal;
 
 namespace CapSense_P4_v3_0
 {

@@ -184,7 +184,8 @@ namespace CapSense_P4_v3_0
   {
     CapSense = 0,
     CapSense_ADC = 1,
-    ADC = 2
+    ADC = 2,
+    None = 3
   }
 
   public enum CyEScanResolution
@@ -416,7 +417,9 @@ namespace CapSense_P4_v3_0
 	{
 		UserOnly,	// only merge user params
 		RuntimeOnly,	// only merge runtime params
-		AllChanged	// merge all changed params
+		AllChanged,	// merge all changed params
+		CompileTimeOnly = UserOnly,
+		FirmwareOnly = UserOnly
 	}
 
 	public enum CyEMergeStatus

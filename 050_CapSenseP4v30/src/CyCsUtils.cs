@@ -59,7 +59,7 @@ namespace CapSense_P4_v3_0
             return CyESymbolType.CapSense_ADC;
         }
 
-        public static CyESensorProxKind GetFilterSensorType(CyEWidgetType type)
+        public static CyESensorProxKind GetFilterSensorType(this CyEWidgetType type)
         {
             switch(type)
             {

@@ -221,7 +221,7 @@ namespace CapSense_P4_v3_0
                     delegate(object sender, EventArgs e) { parameters.OnCustomizerLoad(basicTab.ParentForm); };
             }
 
-            if (symbolType != CyESymbolType.CSD)
+            if (symbolType != CyESymbolType.CapSense)
             {
                 adcTab = new Tabs.CyAdcTab(parameters);
 

@@ -1,4 +1,3 @@
-using CapSense_P4_v3_0.Designer;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -415,7 +415,7 @@ namespace CapSense_P4_v3_0
                     if (isAmuxbPin)
                         yield return CyPin.CreateDummyPin(name);
                     else
-                        yield return new CyPin(CyEPinInstance.Adc, adcInputIdx++, name);
+                        yield return new CyPin(CyEPinInstance.AdcInput, adcInputIdx++, name);
                 }
             }
         }

@@ -76,7 +76,7 @@ namespace CapSense_P4_v3_0
         public string FormatSensingMode()
         {
             return Csd0Empty ? string.Empty :
-                Csd0Sensor.Mode == CyESensingMethod.CSD ?
+                Csd0Sensor.Mode == CyESensingMode.CSD ?
                 "CSD" : "CSX";
         }
 

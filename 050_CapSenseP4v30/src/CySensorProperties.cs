@@ -94,7 +94,7 @@ namespace CapSense_P4_v3_0
                         }
                         // We don't want users changing this value when smart tuning is enabled.
                         // This applies only to CSD sensing.
-                        if ( Sensor.Mode == ESensorMode.Csd && m_settings.IsSmartSenseEnabled )
+                        if ( Sensor.Mode == CyESensingMode.CSD && m_settings.IsSmartSenseEnabled )
                         {
                             isReadOnly = true;
                         }

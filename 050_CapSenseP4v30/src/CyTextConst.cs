@@ -156,7 +156,7 @@ namespace CapSense_P4_v3_0
         /// Returns the base text for widget names of this type; a generic or unknown type gets an
         /// empty string.
         /// </summary>
-        public static string GetWidgetBaseName(CyEWidgetType widgetType)
+        public static string GetWidgetBaseName(this CyEWidgetType widgetType)
         {
             switch (widgetType)
             {

@@ -4,8 +4,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-using CapSense_P4_v3_0.IdacBase;
-using CapSense_P4_v3_0.StructsNew;
 
 using NorleNo.Extensions.Common;
 

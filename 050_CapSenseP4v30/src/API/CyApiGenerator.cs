@@ -473,14 +473,14 @@ namespace CapSense_P4_v3_0.API
         #region CSD API helpers
 
         /// <summary>
-        /// With no CSD widgets, the tuning mode macro is fixed to CSD_TUNE_MODE_ON whatever the
+        /// With no CSD widgets, the tuning mode macro is fixed to Manual (SmartSense off) whatever the
         /// stored setting is. The IDAC enables below are likewise forced to 0 in that case.
         /// </summary>
         private string GetCsdTuningMode()
         {
             CyECsdTuningMode value = m_settings.HasCsdWidgets
                 ? m_settings.CsdTuningMode
-                : CyECsdTuningMode.CSD_TUNE_MODE_ON;
+                : CyECsdTuningMode.Manual;
 
             string mode = CyApiFormat.CsdTuningModeFormat(value);
             return string.Format("{0}_{1}", m_instanceName, mode);
@@ -682,13 +682,13 @@ namespace CapSense_P4_v3_0.API
         }
 
         /// <summary>
-        /// Only the V2 block has a selectable TX clock source; other blocks always use SYSCLK.
+        /// Only the V2 block has a selectable TX clock source; other blocks always use the direct (undivided) clock.
         /// </summary>
         private string GetCsxTxClockSource()
         {
             CyEClockSource value = m_parameters.ToolQuery.IsCsdV2
                 ? m_settings.CsxTxClockSource
-                : CyEClockSource.SYSCLK;
+                : CyEClockSource.Direct;
 
             string mode = CyApiFormat.ClockSourceFormat(value);
             return string.Format("{0}_{1}", m_instanceName, mode);
@@ -1842,7 +1842,7 @@ const {0}_{1} {0}_adcIoList[{0}_{2}] =", m_instanceName, FLASH_IO_STRUCT, "ADC_T
 
                 // RAM registers are written with the next test value and read back. Flash
                 // registers cannot be written, so only their stored value is compared.
-                if (regItem.Location == CyEVariableLocation.Ram)
+                if (regItem.Location == CyERegLocation.Ram)
                 {
                     string randomValue = m_regRand.GetNextRand(regSize);
                     writer.AppendFormatLine("    {0} = {1};", regAddress, randomValue);

@@ -1,5 +1,4 @@
 using System.IO;
-using CapSense_P4_v3_0.Data;
 using System.Drawing.Imaging;
 
 namespace CapSense_P4_v3_0.Controls

@@ -17,7 +17,7 @@ namespace CapSense_P4_v3_0.RegisterMap
 
             // Widget names become keys, so two widgets with the same name make Add throw.
             this.WidgetDict = new Dictionary<string, CyRegFlashWidget>(this.WdgtArray.Count);
-            foreach (var widget in this.WdgtArray)
+            foreach (CyRegFlashWidget widget in this.WdgtArray)
             {
                 this.WidgetDict.Add(widget.Widget.Name, widget);
             }

@@ -1,10 +1,10 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.Rendering;
-using MigraDoc.RtfRendering;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.Rendering;
+using MigraDocCore.RtfRendering;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 
 namespace CapSense_P4_v3_0.RegisterMap
 {

@@ -3,11 +3,14 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Security.Principal;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.IO;
-using ColorNameTable = MigraDoc.DocumentObjectModel.Colors;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.IO;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
+using ColorNameTable = MigraDocCore.DocumentObjectModel.Colors;
 
 namespace CapSense_P4_v3_0.RegisterMap
 {
@@ -38,6 +41,8 @@ namespace CapSense_P4_v3_0.RegisterMap
         {
             m_map = map;
             m_genTime = DateTime.Now;
+            if (ImageSource.ImageSourceImpl == null)
+                ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
             try
             {
                 // MigraDoc images are added by file path, so the embedded logo bytes are written
@@ -148,7 +153,7 @@ namespace CapSense_P4_v3_0.RegisterMap
             paraHeaderQ1.Format.Alignment = ParagraphAlignment.Left;
 
             // Add logo on the right side of the page.
-            Image imgCyLogoP = lastSection.Headers.Primary.AddImage(m_cyLogoPath);
+            Image imgCyLogoP = lastSection.Headers.Primary.AddImage(ImageSource.FromFile(m_cyLogoPath));
             imgCyLogoP.Height = "0.7cm";
             imgCyLogoP.LockAspectRatio = true;
             imgCyLogoP.RelativeVertical = RelativeVertical.Line;
@@ -162,7 +167,7 @@ namespace CapSense_P4_v3_0.RegisterMap
             HeaderFooter headerF2 = lastSection.Headers.EvenPage;
 
             // Insert the logo.
-            Image imgCyLogoE = headerF2.AddImage(m_cyLogoPath);
+            Image imgCyLogoE = headerF2.AddImage(ImageSource.FromFile(m_cyLogoPath));
             imgCyLogoE.Height = "0.7cm";
             imgCyLogoE.LockAspectRatio = true;
             imgCyLogoE.RelativeVertical = RelativeVertical.Line;
@@ -491,7 +496,7 @@ namespace CapSense_P4_v3_0.RegisterMap
             GenerateExtraSpace(document.LastSection);
 
             // Add logo on the right side of the page.
-            Image imgCyLogo1 = section.Headers.Primary.AddImage(m_cyLogoPath);
+            Image imgCyLogo1 = section.Headers.Primary.AddImage(ImageSource.FromFile(m_cyLogoPath));
             imgCyLogo1.Height = "3.0cm";
             imgCyLogo1.LockAspectRatio = true;
             imgCyLogo1.RelativeHorizontal = RelativeHorizontal.Margin;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Extensions.Common;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
-using MigraDoc.RtfRendering;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
+using MigraDocCore.RtfRendering;
+using PdfSharpCore.Pdf;
 
 
 namespace CapSense_P4_v3_0.RegisterMap
@@ -270,9 +270,8 @@ namespace CapSense_P4_v3_0.RegisterMap
         //////////////////////////////////////////////////////////////////////////
         private PdfDocument RenderPdfDocument(Document document)
         {
-            // The first argument asks for Unicode text output, and fonts use the library's default
-            // embedding.
-            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+            // The argument asks for Unicode text output.
+            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true);
             renderer.Document = document;
             renderer.RenderDocument();
             return renderer.PdfDocument;

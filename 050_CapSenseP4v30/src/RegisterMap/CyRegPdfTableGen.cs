@@ -4,8 +4,8 @@ using System.Text;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace CapSense_P4_v3_0.RegisterMap
 {

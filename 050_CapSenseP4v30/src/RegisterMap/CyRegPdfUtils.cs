@@ -1,5 +1,5 @@
 using System;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace CapSense_P4_v3_0.RegisterMap
 {

@@ -785,8 +785,8 @@ namespace CapSense_P4_v3_0.RegisterMap
         /// </summary>
         private void GetIdacValues(CyWidgetProperties props)
         {
-            props.IdacMod.SetValues(IdacMod.GetValues(null));
-            props.RowIdacMod.SetValues(RowIdacMod.GetValues(null));
+            props.IdacMod.SetValues(IdacMod.GetValues<int>(null));
+            props.RowIdacMod.SetValues(RowIdacMod.GetValues<int>(null));
         }
 
         /// <summary>

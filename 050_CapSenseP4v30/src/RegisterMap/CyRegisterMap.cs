@@ -7,7 +7,7 @@ using CapSense_P4_v3_0.API;
 
 namespace CapSense_P4_v3_0.RegisterMap
 {
-    public enum CyEAccess { NA, RO, RW }
+    public enum CyEAccess { NA, RO, RW, Undefined = NA }
 
     /// <summary>
     /// XmlEnum names are the exact text read and written in XML, so they must stay as shown even if

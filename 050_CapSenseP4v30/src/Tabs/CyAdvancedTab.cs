@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CapSense_P4_v3_0.Controls;
 using NorleNo.Extensions.Common;
-using NorleNo.Extensions.CyDWR;
 using NorleNo.Extensions.Gde;
 
 namespace CapSense_P4_v3_0.Tabs

@@ -837,7 +837,8 @@ namespace CapSense_P4_v3_0.Tabs
                 }
 
                 DataGridViewCell cell = isHeaderRow ? m_dgvWidgetList.Columns[e.ColumnIndex].HeaderCell : m_dgvWidgetList.Rows[e.RowIndex].Cells[e.ColumnIndex];
-                string text = cell.FormattedValue.ToString();
+                // Mono formats no header cell (row -1): the header text is its value.
+                string text = Convert.ToString(isHeaderRow ? cell.Value : cell.FormattedValue);
                 bool selected = cell.Selected;
                 bool paint = true;
                 Rectangle cellRect = Rectangle.Empty;

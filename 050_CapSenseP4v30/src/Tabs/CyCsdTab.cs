@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.PSoC4.Extensions.Common;
 
 namespace CapSense_P4_v3_0.Tabs
 {

@@ -74,7 +74,7 @@ namespace CapSense_P4_v3_0.Tabs
 
             foreach (CyEWidgetType type in Enum.GetValues(typeof(CyEWidgetType)))
             {
-                if (type != CyEWidgetType.Untyped)
+                if (type != CyEWidgetType.None)
                 {
                     Image icon = GetWidgetIcon(type);
                     m_treeView.ImageList.Images.Add(icon);

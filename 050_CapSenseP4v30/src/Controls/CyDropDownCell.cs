@@ -1,0 +1,81 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace CapSense_P4_v3_0.Controls
+{
+    /// <summary>
+    /// Grid cell whose value is a key of its drop-down (the widget type); it shows and edits the
+    /// drop-down's item of that key, whose sub-key is the mode picked with it.
+    /// </summary>
+    public class CyDropDownCell<T, S> : DataGridViewCell
+    {
+        private CyDropDown<T, S> m_dropDown;
+
+        public CyDropDownCell(CyDropDown<T, S> dropDown)
+        {
+            m_dropDown = dropDown;
+        }
+
+        public override Type ValueType { get { return typeof(T); } }
+        public override Type FormattedValueType { get { return typeof(CyDropDownItem<T, S>); } }
+        public override Type EditType { get { return typeof(CyDropDownEditingControl<T, S>); } }
+
+        public override object Clone()
+        {
+            CyDropDownCell<T, S> cell = (CyDropDownCell<T, S>)base.Clone();
+            cell.m_dropDown = m_dropDown;
+            return cell;
+        }
+
+        /// <summary>The item of the key, the drop-down's default item for no key.</summary>
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+            TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            CyDropDownItem<T, S> item;
+            if (value is T && m_dropDown.Items.TryGetValue((T)value, out item))
+                return item;
+            return m_dropDown.DefaultItem;
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            CyDropDownItem<T, S> item = formattedValue as CyDropDownItem<T, S>;
+            return item != null ? (object)item.Key : default(T);
+        }
+
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle style)
+        {
+            base.InitializeEditingControl(rowIndex, initialFormattedValue, style);
+            CyDropDownEditingControl<T, S> control = DataGridView.EditingControl as CyDropDownEditingControl<T, S>;
+            if (control != null)
+            {
+                control.DropDown = m_dropDown;
+                control.Value = (initialFormattedValue as CyDropDownItem<T, S>) ?? m_dropDown.DefaultItem;
+                control.SetSize(DataGridView.GetCellDisplayRectangle(ColumnIndex, rowIndex, false).Size);
+            }
+        }
+
+        protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex,
+            DataGridViewElementStates cellState, object value, object formattedValue, string errorText,
+            DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
+        {
+            bool selected = (cellState & DataGridViewElementStates.Selected) != 0;
+            using (Brush back = new SolidBrush(selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+                graphics.FillRectangle(back, cellBounds);
+            PaintBorder(graphics, clipBounds, cellBounds, cellStyle, advancedBorderStyle);
+            CyDropDownItem<T, S> item = formattedValue as CyDropDownItem<T, S>;
+            if (item != null && item.Image != null)
+            {
+                Rectangle box = new Rectangle(cellBounds.X + 1, cellBounds.Y + 1, cellBounds.Width - 3, cellBounds.Height - 3);
+                graphics.DrawImage(item.Image, box.X + Math.Max(0, (box.Width - item.Image.Width) / 2),
+                    box.Y + Math.Max(0, (box.Height - item.Image.Height) / 2));
+            }
+            else if (item != null)
+                TextRenderer.DrawText(graphics, item.Text, cellStyle.Font, cellBounds,
+                    selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor, TextFormatFlags.VerticalCenter);
+        }
+    }
+}
