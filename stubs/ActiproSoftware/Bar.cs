@@ -41,6 +41,23 @@ namespace ActiproSoftware.UIStudio.Bar
         /// <summary>Whether the user may place the command on bars of their own.</summary>
         public bool CanCustomizeCreate { get; set; }
 
+        /// <summary>Whether the user may give the command shortcuts of their own.</summary>
+        public bool CanCustomizeKeyboardShortcuts { get; set; }
+
+        /// <summary>The keys that run the command, each in its mode.</summary>
+        public List<BarKeyboardShortcut> KeyboardShortcuts { get; } = new List<BarKeyboardShortcut>();
+
+        /// <summary>Category and name together, the key of the command on bars.</summary>
+        public string FullName
+        {
+            get { return Category + "." + Name; }
+        }
+
+        public bool Enabled { get; set; } = true;
+
+        /// <summary>A check command shows a pressed state.</summary>
+        public bool Checked { get; set; }
+
         public event EventHandler Click;
 
         public void PerformClick()
@@ -83,15 +100,50 @@ namespace ActiproSoftware.UIStudio.Bar
         }
     }
 
+    /// <summary>A key, with its modifier, that runs a command while the mode is active.</summary>
+    public class BarKeyboardShortcut
+    {
+        public BarKeyboardShortcut(string mode, System.Windows.Forms.Keys modifier, System.Windows.Forms.Keys key)
+        {
+            Mode = mode;
+            Modifier = modifier;
+            Key = key;
+        }
+
+        public string Mode { get; private set; }
+        public System.Windows.Forms.Keys Modifier { get; private set; }
+        public System.Windows.Forms.Keys Key { get; private set; }
+    }
+
     public abstract class BarCommandLink
     {
         protected BarCommandLink(BarCommand command)
         {
             Command = command;
+            Text = command.Text;
         }
 
         public BarCommand Command { get; private set; }
+        /// <summary>The command the link shows (the same as Command).</summary>
+        public BarCommand CommandCore
+        {
+            get { return Command; }
+        }
         public bool BeginGroup { get; set; }
+        public bool BeginAGroup
+        {
+            get { return BeginGroup; }
+            set { BeginGroup = value; }
+        }
+        public string Text { get; set; }
+        public object Tag { get; set; }
+        /// <summary>Where the link is drawn on its bar.</summary>
+        public System.Drawing.Rectangle Bounds { get; set; }
+
+        public event System.Windows.Forms.MouseEventHandler MouseDown;
+        public event System.Windows.Forms.MouseEventHandler MouseUp;
+        public event System.Windows.Forms.MouseEventHandler MouseMove;
+        public event System.Windows.Forms.MouseEventHandler DoubleClick;
         public DefaultableBoolean Enabled { get; set; }
         public BarMergeAction MergeAction { get; set; }
     }
@@ -113,6 +165,12 @@ namespace ActiproSoftware.UIStudio.Bar
 
     public class BarCommandLinkCollection : List<BarCommandLink>
     {
+        /// <summary>Whether a link of the command with that full name is here.</summary>
+        public bool Contains(string fullName)
+        {
+            return Exists(l => l.Command.FullName == fullName);
+        }
+
         /// <summary>
         /// Adds the links of another menu: a MergePopup link whose command is already here as a popup
         /// merges its own links into that popup (and a set Enabled carries over); any other is added.
