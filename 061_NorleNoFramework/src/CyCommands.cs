@@ -49,7 +49,17 @@ namespace NorleNo.Framework
             CommandID = commandId;
         }
 
+        public CyCommandClickedEventArgs(CyCommandID commandId, BarCommand command, BarCommandLink commandLink) : this(commandId)
+        {
+            Command = command;
+            CommandLink = commandLink;
+        }
+
         public CyCommandID CommandID { get; private set; }
+        /// <summary>The command clicked.</summary>
+        public BarCommand Command { get; private set; }
+        /// <summary>The link clicked; null when the command itself was raised.</summary>
+        public BarCommandLink CommandLink { get; private set; }
     }
 
     /// <summary>Handles the commands it registered with the framework.</summary>
@@ -79,6 +89,91 @@ namespace NorleNo.Framework
             }
             return command;
         }
+
+        /// <summary>The command, drawn with the image at the index of the framework's image strip.</summary>
+        public static CyButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text, int imageIndex, CyUniqueID imageStripId)
+        {
+            CyButtonCommand command = Obtain(framework, id, text);
+            command.ImageIndex = imageIndex;
+            command.ImageStripID = imageStripId;
+            return command;
+        }
+
+        /// <summary>
+        /// A check command: clicking a command of a check group checks it and unchecks the others of
+        /// the group.
+        /// </summary>
+        public static CyButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text, int imageIndex, CyUniqueID imageStripId,
+            bool isCheck, bool autoCheck, bool isChecked, string checkGroup)
+        {
+            CyButtonCommand command = Obtain(framework, id, text, imageIndex, imageStripId);
+            if (command.CheckGroup == null)
+            {
+                command.Checked = isChecked;
+                command.CheckGroup = checkGroup;
+                if (isCheck && autoCheck)
+                {
+                    command.Click += (sender, e) => framework.CheckInGroup(command);
+                }
+            }
+            return command;
+        }
+
+        public int ImageIndex { get; private set; }
+        public CyUniqueID ImageStripID { get; private set; }
+        public string CheckGroup { get; private set; }
+    }
+
+    /// <summary>A drop-down list command (font family, font size): the items and the value shown.</summary>
+    public class CyComboBoxCommand : BarButtonCommand
+    {
+        private CyComboBoxCommand(CyCommandID id, string text) : base(id.Category, id.Name, text)
+        {
+            ID = id;
+            Items = new List<object>();
+            SelectedIndex = -1;
+        }
+
+        public CyCommandID ID { get; private set; }
+        public List<object> Items { get; private set; }
+        public int SelectedIndex { get; set; }
+        /// <summary>The text in the box, chosen or typed.</summary>
+        public string ControlValue { get; set; }
+
+        public static CyComboBoxCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
+        {
+            CyComboBoxCommand command = framework.GetCommand(id) as CyComboBoxCommand;
+            if (command == null)
+            {
+                command = new CyComboBoxCommand(id, text);
+                framework.AddCommand(id, command);
+            }
+            return command;
+        }
+    }
+
+    /// <summary>A button that applies its color, with a drop-down to choose another.</summary>
+    public class CyColorSplitButtonCommand : BarButtonCommand
+    {
+        private CyColorSplitButtonCommand(CyCommandID id, string text) : base(id.Category, id.Name, text)
+        {
+            ID = id;
+            SelectedColor = System.Drawing.Color.Black;
+        }
+
+        public CyCommandID ID { get; private set; }
+        public System.Drawing.Color SelectedColor { get; set; }
+
+        public static CyColorSplitButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
+        {
+            CyColorSplitButtonCommand command = framework.GetCommand(id) as CyColorSplitButtonCommand;
+            if (command == null)
+            {
+                command = new CyColorSplitButtonCommand(id, text);
+                framework.AddCommand(id, command);
+            }
+            return command;
+        }
     }
 
     public class CyPopupButtonCommand : BarPopupButtonCommand
@@ -86,6 +181,18 @@ namespace NorleNo.Framework
         public CyPopupButtonCommand(CyCommandID id, string text) : base(id.Category, id.Name, text)
         {
             ID = id;
+        }
+
+        /// <summary>The framework's popup command for the ID, made and registered on first use.</summary>
+        public static CyPopupButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
+        {
+            CyPopupButtonCommand command = framework.GetCommand(id) as CyPopupButtonCommand;
+            if (command == null)
+            {
+                command = new CyPopupButtonCommand(id, text);
+                framework.AddCommand(id, command);
+            }
+            return command;
         }
 
         public CyCommandID ID { get; private set; }

@@ -143,6 +143,11 @@ namespace NorleNo.Framework
     /// <summary>The framework's image strips by ID; a command's icon is an index in one of them.</summary>
     public class CyImageStripDirectory : Dictionary<CyUniqueID, Bitmap>
     {
+        /// <summary>Every editor of a kind registers the same strip under one ID; the last one stands.</summary>
+        public new void Add(CyUniqueID id, Bitmap strip)
+        {
+            this[id] = strip;
+        }
     }
 
     /// <summary>A node of the options dialog's tree: a heading, or a heading with its page.</summary>

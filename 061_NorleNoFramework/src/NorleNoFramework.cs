@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Bar;
+using NorleNo.Common.Base;
 
 namespace NorleNo.Framework
 {
@@ -13,6 +16,9 @@ namespace NorleNo.Framework
         public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
         public static readonly CyCommandID DocumentationsId = CyCommandID.ObtainID("Help", "Documentation");
         public static readonly CyCommandID RegisterId = CyCommandID.ObtainID("Help", "Registration");
+        public static readonly CyCommandID ViewZoomToSelection = CyCommandID.ObtainID("View", "Zoom To Selection");
+        public static readonly CyCommandID ViewZoomToPage = CyCommandID.ObtainID("View", "Zoom To Page");
+        public static readonly CyCommandID ViewZoomTo100 = CyCommandID.ObtainID("View", "Zoom To 100%");
 
         private readonly Dictionary<CyCommandID, BarCommand> m_commands = new Dictionary<CyCommandID, BarCommand>();
 
@@ -22,7 +28,131 @@ namespace NorleNo.Framework
             BarPopupButtonLink help = AddPopup(MainMenu.CommandLinks, HelpId, "&Help");
             AddPopup(help.CommandLinks, DocumentationsId, "&Documentation");
             AddPopup(help.CommandLinks, RegisterId, "&Registration");
+
+            // The Edit and View commands every editor handles for its own selection and canvas.
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditUndo, "&Undo");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditRedo, "&Redo");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditCut, "Cu&t");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditCopy, "&Copy");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditPaste, "&Paste");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditDelete, "&Delete");
+            CyButtonCommand.Obtain(this, CyCommandIDs.EditSelectAll, "Select &All");
+            ViewToolbar = new CyToolBar(this);
+            foreach (CyCommandID id in new[] { ViewZoomToSelection, ViewZoomToPage, ViewZoomTo100 })
+            {
+                ViewToolbar.CommandLinks.Add(CyButtonCommand.Obtain(this, id, id.Name).CreateCommandLink());
+            }
         }
+
+        /// <summary>The View tool bar (the zoom commands).</summary>
+        public CyToolBar ViewToolbar { get; private set; }
+
+        /// <summary>The open documents.</summary>
+        public CyDocumentManager DocumentManager { get; } = new CyDocumentManager();
+
+        /// <summary>The messages the status bar shows, latest last.</summary>
+        public List<CyStatusBarMessageSection> StatusBarMessages { get; } = new List<CyStatusBarMessageSection>();
+
+        /// <summary>Raised when the application has finished its work and waits for input.</summary>
+        public event EventHandler Idle
+        {
+            add { Application.Idle += value; }
+            remove { Application.Idle -= value; }
+        }
+
+        private readonly Dictionary<string, List<CyToolBar>> m_modeToolbars = new Dictionary<string, List<CyToolBar>>();
+
+        /// <summary>A mode is what the active document's tab asks the framework to show (tool bars, shortcuts).</summary>
+        public void RegisterNewMode(string mode)
+        {
+            if (!m_modeToolbars.ContainsKey(mode))
+            {
+                m_modeToolbars.Add(mode, new List<CyToolBar>());
+            }
+        }
+
+        /// <summary>The tool bars are shown while a document of the mode is active.</summary>
+        public void RequestVisible(string mode, CyToolBar[] toolbars)
+        {
+            RegisterNewMode(mode);
+            foreach (CyToolBar toolbar in toolbars)
+            {
+                if (toolbar != null && !m_modeToolbars[mode].Contains(toolbar))
+                {
+                    m_modeToolbars[mode].Add(toolbar);
+                }
+            }
+        }
+
+        /// <summary>The tool bars shown for the mode.</summary>
+        public IEnumerable<CyToolBar> GetVisibleToolbars(string mode)
+        {
+            List<CyToolBar> toolbars;
+            return m_modeToolbars.TryGetValue(mode, out toolbars) ? toolbars : new List<CyToolBar>();
+        }
+
+        /// <summary>Runs the command as a click on it would.</summary>
+        public void RaiseCommand(BarCommand command)
+        {
+            command.PerformClick();
+        }
+
+        /// <summary>Each command is enabled while one of the targets that registered for it takes it.</summary>
+        public void UpdateCommandValidity()
+        {
+            foreach (CyCommandID id in new List<CyCommandID>(m_commands.Keys))
+            {
+                UpdateCommandValidity(id);
+            }
+        }
+
+        public void UpdateCommandValidity(BarCommand command)
+        {
+            foreach (KeyValuePair<CyCommandID, BarCommand> pair in m_commands)
+            {
+                if (pair.Value == command)
+                {
+                    UpdateCommandValidity(pair.Key);
+                    return;
+                }
+            }
+        }
+
+        private void UpdateCommandValidity(CyCommandID id)
+        {
+            List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>> registered;
+            if (m_handlers.TryGetValue(id, out registered))
+            {
+                m_commands[id].Enabled = registered.Exists(pair => pair.Key.IsValid(id));
+            }
+        }
+
+        /// <summary>Clicking a command of a check group checks it alone.</summary>
+        internal void CheckInGroup(CyButtonCommand command)
+        {
+            foreach (BarCommand other in m_commands.Values)
+            {
+                CyButtonCommand button = other as CyButtonCommand;
+                if (button != null && button.CheckGroup == command.CheckGroup)
+                {
+                    button.Checked = button == command;
+                }
+            }
+        }
+
+        /// <summary>Lets the user pick a color, starting from the given one; an error when cancelled.</summary>
+        public CyRsltOrErr<Color> PromptForCustomColor(IWin32Window owner, Color initialColor)
+        {
+            using (ColorDialog dialog = new ColorDialog { Color = initialColor, FullOpen = true })
+            {
+                if (dialog.ShowDialog(owner) == DialogResult.OK)
+                {
+                    return new CyRsltOrErr<Color>(dialog.Color);
+                }
+            }
+            return new CyRsltOrErr<Color>(new CyErr("No color was chosen."));
+        }
+
 
         public CyMenuBar MainMenu { get; private set; }
 
@@ -57,6 +187,7 @@ namespace NorleNo.Framework
         internal void AddCommand(CyCommandID id, BarCommand command)
         {
             m_commands[id] = command;
+            command.Click += (sender, e) => Dispatch(id, command, sender);
         }
 
         /// <summary>The command registered under the ID, or null.</summary>
@@ -72,41 +203,51 @@ namespace NorleNo.Framework
             MainMenu.CommandLinks.Merge(menuBar.CommandLinks);
         }
 
-        /// <summary>A click on the command runs the handler through the target, while it takes the ID.</summary>
-        public void RegisterCommandHandler(CyCommandID id, ICyCommandTarget target, EventHandler<CyCommandClickedEventArgs> handler)
+        /// <summary>The target takes part in the command's validity; the command itself is handled where it is shown (a tool palette).</summary>
+        public void RegisterCommandHandler(CyCommandID id, ICyCommandTarget target)
         {
-            BarCommand command = GetCommand(id);
-            EventHandler click = (sender, e) =>
-            {
-                if (target.IsValid(id))
-                {
-                    target.Execute(handler, sender, new CyCommandClickedEventArgs(id));
-                }
-            };
-            command.Click += click;
-            List<KeyValuePair<BarCommand, EventHandler>> registered;
-            if (!m_handlers.TryGetValue(target, out registered))
-            {
-                registered = new List<KeyValuePair<BarCommand, EventHandler>>();
-                m_handlers[target] = registered;
-            }
-            registered.Add(new KeyValuePair<BarCommand, EventHandler>(command, click));
+            RegisterCommandHandler(id, target, (sender, e) => { });
         }
 
-        private readonly Dictionary<ICyCommandTarget, List<KeyValuePair<BarCommand, EventHandler>>> m_handlers =
-            new Dictionary<ICyCommandTarget, List<KeyValuePair<BarCommand, EventHandler>>>();
+        /// <summary>
+        /// A click on the command runs the handler through the target, while it takes the ID; the
+        /// command may be made after its handlers are registered.
+        /// </summary>
+        public void RegisterCommandHandler(CyCommandID id, ICyCommandTarget target, EventHandler<CyCommandClickedEventArgs> handler)
+        {
+            List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>> registered;
+            if (!m_handlers.TryGetValue(id, out registered))
+            {
+                registered = new List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>>();
+                m_handlers[id] = registered;
+            }
+            registered.Add(new KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>(target, handler));
+        }
+
+        private readonly Dictionary<CyCommandID, List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>>> m_handlers =
+            new Dictionary<CyCommandID, List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>>>();
+
+        private void Dispatch(CyCommandID id, BarCommand command, object sender)
+        {
+            List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>> registered;
+            if (m_handlers.TryGetValue(id, out registered))
+            {
+                foreach (KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>> pair in registered.ToArray())
+                {
+                    if (pair.Key.IsValid(id))
+                    {
+                        pair.Key.Execute(pair.Value, sender, new CyCommandClickedEventArgs(id, command, sender as BarCommandLink));
+                    }
+                }
+            }
+        }
 
         /// <summary>Clicks no longer reach the target through any command.</summary>
         public void UnregisterAllCommandHandlers(ICyCommandTarget target)
         {
-            List<KeyValuePair<BarCommand, EventHandler>> registered;
-            if (m_handlers.TryGetValue(target, out registered))
+            foreach (List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>> registered in m_handlers.Values)
             {
-                foreach (KeyValuePair<BarCommand, EventHandler> pair in registered)
-                {
-                    pair.Key.Click -= pair.Value;
-                }
-                m_handlers.Remove(target);
+                registered.RemoveAll(pair => pair.Key == target);
             }
         }
 
