@@ -292,6 +292,21 @@ namespace NorleNo.Common.GdeGfxlib
             }
         }
         
+        /// <summary>Whether dragging with the mouse in the canvas's margin scrolls it (set while shapes are moved or pasted).</summary>
+        public bool ScrollWhenMouseInCanvasMargin { get; set; }
+
+        /// <summary>Whether the user is panning the view; this canvas has no panning mode.</summary>
+        public bool IsPanning
+        {
+            get { return false; }
+        }
+
+        /// <summary>Adds shapes of a kind: transient shapes (previews) go to the foreground layer.</summary>
+        public void Add(CyShapeCollectionType type, params CyShape[] items)
+        {
+            Add(ForegroundLayer, items);
+        }
+
         public CyLayer ForegroundLayer
         {
             get

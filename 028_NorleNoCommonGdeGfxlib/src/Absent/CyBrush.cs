@@ -15,6 +15,21 @@ namespace NorleNo.Common.GdeGfxlib
     [CySerializable(Version = 1)]
     public abstract class CyBrush : IDisposable, ICloneable
     {
+        /// <summary>Compares brushes by what they paint.</summary>
+        public static class CyBrushEqualityComparer
+        {
+            /// <summary>Two solid brushes of one color paint alike; other brushes only when they are the same one.</summary>
+            public static bool AreEquivalent(Brush a, Brush b)
+            {
+                SolidBrush solidA = a as SolidBrush, solidB = b as SolidBrush;
+                if (solidA != null && solidB != null)
+                {
+                    return solidA.Color.ToArgb() == solidB.Color.ToArgb();
+                }
+                return ReferenceEquals(a, b);
+            }
+        }
+
         public abstract Brush Brush { get; }
 
         public abstract object Clone();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -170,6 +171,51 @@ namespace NorleNo.Common.GdeGfxlib
                 bottom = Math.Max(bottom, p.Y);
             }
             return RectangleF.FromLTRB(left, top, right, bottom);
+        }
+
+        /// <summary>The rectangle with float noise taken off: each side rounded to 1/64.</summary>
+        public static RectangleF DeFuzzRectangle(RectangleF rect)
+        {
+            return RectangleF.FromLTRB(DeFuzz(rect.Left), DeFuzz(rect.Top), DeFuzz(rect.Right), DeFuzz(rect.Bottom));
+        }
+
+        private static float DeFuzz(float value)
+        {
+            return (float)Math.Round(value * 64f) / 64f;
+        }
+
+        /// <summary>The rectangle with its corners on the nearest grid points.</summary>
+        public static RectangleF SnapToGrid(RectangleF rect, float gridUnit)
+        {
+            PointF topLeft = GetNearestGridPoint(gridUnit, rect.Location);
+            PointF bottomRight = GetNearestGridPoint(gridUnit, new PointF(rect.Right, rect.Bottom));
+            return RectangleF.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
+        }
+
+        public static PointF Center(RectangleF rect)
+        {
+            return new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        /// <summary>The center of the bounds, snapped to the grid as the mode says.</summary>
+        public static PointF GetSnappedCenterPoint(RectangleF bounds, float gridUnit, CySnapMode mode)
+        {
+            return SnapToGrid(Center(DeFuzzRectangle(bounds)), gridUnit, mode);
+        }
+
+        /// <summary>The mean of the shapes' centers; the origin when there are none.</summary>
+        public static PointF GetCentroid(IEnumerable<CyShape> shapes)
+        {
+            float x = 0, y = 0;
+            int count = 0;
+            foreach (CyShape shape in shapes)
+            {
+                PointF center = Center(shape.EditBounds);
+                x += center.X;
+                y += center.Y;
+                count++;
+            }
+            return count == 0 ? PointF.Empty : new PointF(x / count, y / count);
         }
     }
 }

@@ -108,4 +108,22 @@ namespace NorleNo.Common.GdeGfxlib
     {
         public bool Handled { get; set; }
     }
+
+    /// <summary>The kinds of shapes a canvas holds apart from the model's: previews that come and go.</summary>
+    public enum CyShapeCollectionType
+    {
+        ShapeTransient,
+    }
+
+    /// <summary>The layer keys of a canvas: previews are drawn on the foreground layer.</summary>
+    public enum CyCanvasLayer
+    {
+        PreviewLayer = CyCanvas.ForegroundLayerKey,
+    }
+
+    /// <summary>The arrow keys held down while the selection is moved with them.</summary>
+    public static class CyArrowKeysEditMove
+    {
+        public const System.Windows.Forms.Keys None = System.Windows.Forms.Keys.None;
+    }
 }

@@ -796,6 +796,68 @@ namespace NorleNo.Common.GdeGfxlib
             pvt_SingleMoveBy(location.X - current.X, location.Y - current.Y);
         }
 
+        public void FlipHorizontalAt(PointF pt)
+        {
+            pvt_SingleFlipHorizontalAt(pt);
+        }
+
+        public void FlipVerticalAt(PointF pt)
+        {
+            pvt_SingleFlipVerticalAt(pt);
+        }
+
+        public void RotateAt(float degrees, PointF center)
+        {
+            pvt_SingleRotateAt(degrees, center);
+        }
+
+        /// <summary>Whether the user may cut, copy and delete the shape.</summary>
+        public virtual bool CanCutCopyDelete { get { return true; } }
+
+        /// <summary>Whether the editor shows the shape's handles while the mouse is over it.</summary>
+        public virtual bool CanEditOnHover { get { return false; } }
+
+        /// <summary>Whether deleting the shape changes it instead of taking it off its canvas.</summary>
+        public virtual bool IsDeleteTreatedAsModify { get { return false; } }
+
+        /// <summary>The change a delete makes to a shape whose delete is treated as a change.</summary>
+        public virtual void DoDeleteAsModify()
+        {
+        }
+
+        /// <summary>The largest display bounds the shape would have if the session were committed now.</summary>
+        public RectangleF EditPreviewDisplayBounds()
+        {
+            return PreviewEditRectangle(MaxDisplayBounds);
+        }
+
+        /// <summary>The rectangle moved as the edit session would move the shape.</summary>
+        public RectangleF PreviewEditRectangle(RectangleF rect)
+        {
+            using (Matrix m = EditMatrix)
+            {
+                return CyGfxMethods.ApplyTransform(m, rect);
+            }
+        }
+
+        /// <summary>The horizontal and vertical scale of the session's preview; 1 when it scales nothing.</summary>
+        public void GetScaleRatios(out float scaleX, out float scaleY)
+        {
+            float[] e = m_editScaleMatrix == null ? new float[] { 1, 0, 0, 1, 0, 0 } : m_editScaleMatrix.Elements;
+            scaleX = e[0];
+            scaleY = e[3];
+        }
+
+        public static RectangleF UnionEditBounds(IEnumerable<CyShape> shapes)
+        {
+            RectangleF bounds = RectangleF.Empty;
+            foreach (CyShape shape in shapes)
+            {
+                bounds = Union(bounds, shape.EditBounds);
+            }
+            return bounds;
+        }
+
         public void pvt_OnShapeChanged()
         {
             pvt_OnShapeChanged(EventArgs.Empty);

@@ -1,0 +1,80 @@
+// Written from its callers (026's graphical editor; 022 and 033 make it too): the canvas an editor
+// of the IDE shows a sheet on, and the rubber-band rectangle that selects or zooms on it.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using NorleNo.Framework;
+
+namespace NorleNo.Common.GdeGfxlib
+{
+    /// <summary>A canvas that belongs to an editor of the IDE framework.</summary>
+    public class NorleNoCanvas : CyCanvas
+    {
+        public NorleNoCanvas(NorleNoFramework framework)
+        {
+            Framework = framework;
+        }
+
+        public NorleNoCanvas(NorleNoFramework framework, int splitThreshold, RectangleF pageBounds, int border)
+            : base(splitThreshold, pageBounds, border)
+        {
+            Framework = framework;
+        }
+
+        public NorleNoFramework Framework { get; private set; }
+    }
+
+    /// <summary>
+    /// The rectangle the user drags out on a canvas: it starts at a world point, follows the mouse in
+    /// client points, and gives the world rectangle it covers when it stops.
+    /// </summary>
+    public class CySelectionRectangle
+    {
+        private readonly CyCanvas m_canvas;
+        private PointF m_startWorld;
+        private Rectangle m_lastDrawn = Rectangle.Empty;
+
+        public CySelectionRectangle(CyCanvas canvas)
+        {
+            m_canvas = canvas;
+        }
+
+        public void StartAtWorldPt(PointF worldPt)
+        {
+            m_startWorld = worldPt;
+        }
+
+        /// <summary>Redraws the rectangle from the start to the client point.</summary>
+        public void UpdateCurrentStopClientPt(PointF clientPt)
+        {
+            Erase();
+            m_lastDrawn = m_canvas.RectangleToScreen(Rectangle.Round(ClientRect(clientPt)));
+            ControlPaint.DrawReversibleFrame(m_lastDrawn, Color.Black, FrameStyle.Dashed);
+        }
+
+        /// <summary>Erases the rectangle and gives the world rectangle from the start to the client point.</summary>
+        public RectangleF StopAtClientPt(PointF clientPt)
+        {
+            Erase();
+            PointF stopWorld = m_canvas.ClientToWorld(clientPt);
+            return RectangleF.FromLTRB(Math.Min(m_startWorld.X, stopWorld.X), Math.Min(m_startWorld.Y, stopWorld.Y),
+                Math.Max(m_startWorld.X, stopWorld.X), Math.Max(m_startWorld.Y, stopWorld.Y));
+        }
+
+        private RectangleF ClientRect(PointF clientPt)
+        {
+            PointF start = m_canvas.WorldToClient(m_startWorld);
+            return RectangleF.FromLTRB(Math.Min(start.X, clientPt.X), Math.Min(start.Y, clientPt.Y),
+                Math.Max(start.X, clientPt.X), Math.Max(start.Y, clientPt.Y));
+        }
+
+        private void Erase()
+        {
+            if (!m_lastDrawn.IsEmpty)
+            {
+                ControlPaint.DrawReversibleFrame(m_lastDrawn, Color.Black, FrameStyle.Dashed);
+                m_lastDrawn = Rectangle.Empty;
+            }
+        }
+    }
+}
