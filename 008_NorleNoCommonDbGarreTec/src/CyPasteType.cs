@@ -12,6 +12,10 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>
         /// Item pasted from Drop operation
         /// </summary>
-        Drop
+        Drop,
+        /// <summary>
+        /// Item pasted from a Cut
+        /// </summary>
+        PasteCut
     }
 }

@@ -15,6 +15,7 @@ namespace NorleNo.Common.Db.GarreTec
         ANALOG,       // Schematic Province
         DIGITAL,      // Schematic Province
         UNDEFINED,    // Schematic Province
-        ANNOTATION    // Both Schematic and System Province
+        ANNOTATION,   // Both Schematic and System Province
+        cyDigital = DIGITAL,
     }
 }

@@ -179,6 +179,30 @@ namespace NorleNo.Common.Db.GarreTec
             return m_undoObj.CopyForUndo();
         }
 
+        /// <summary>
+        /// Deletes the shape through the editor that shows it, as one undoable step: a shape whose
+        /// delete is treated as a change is changed, any other is taken out of its model.
+        /// </summary>
+        public static void DeleteShapeFromHost(IDrateZaupporter host, CyShape shape)
+        {
+            CyCarton carton = shape.Tag as CyCarton;
+            if (carton == null)
+            {
+                return;
+            }
+            if (shape.IsDeleteTreatedAsModify)
+            {
+                host.StartingUndoableModify(carton.UndoObj);
+                shape.DoDeleteAsModify();
+                host.FinishedUndoableModify();
+            }
+            else
+            {
+                host.PushRemove(carton.UndoObj);
+                carton.DeleteShapeFromHost();
+            }
+        }
+
         /// <summary>Takes the shape's owner out of the model it is in.</summary>
         public void DeleteShapeFromHost()
         {

@@ -204,6 +204,21 @@ namespace NorleNo.Common.Db.GarreTec
         {
         }
 
+        /// <summary>A wire of the signal segment (none when null).</summary>
+        public CyWire(CyWireShape shape, CySigSeg sigSeg) : base(shape)
+        {
+            SigSeg = sigSeg;
+        }
+
+        [CyNonSerializable]
+        private CySigSeg m_sigSeg;
+
+        public CySigSeg SigSeg
+        {
+            get { return m_sigSeg; }
+            private set { m_sigSeg = value; }
+        }
+
         protected CyWire(CyWire copy) : base(copy)
         {
         }
@@ -248,6 +263,35 @@ namespace NorleNo.Common.Db.GarreTec
         public CyAttachedAnnotation(string text, PointF location, Font font, StringFormat format)
             : base(text, location, font, format)
         {
+        }
+
+        public CyAttachedAnnotation(string text, RectangleF bounds, Font font, StringFormat format)
+            : base(text, bounds, font, format)
+        {
+        }
+
+        public CyAttachedAnnotation(string text, PointF location, float size, FontFamily family, FontStyle style, StringFormat format)
+            : base(text, location, size, family, style, format)
+        {
+        }
+
+        [CyNonSerializable]
+        private ICyTextFashionConsultant m_fashionConsultant;
+
+        /// <summary>The shape whose font the annotation takes when it is updated from the preferences.</summary>
+        public ICyTextFashionConsultant FashionConsultant
+        {
+            get { return m_fashionConsultant; }
+            set { m_fashionConsultant = value; }
+        }
+
+        public override void UpdateFromPreferences()
+        {
+            base.UpdateFromPreferences();
+            if (m_fashionConsultant != null)
+            {
+                FontSettings = m_fashionConsultant.GetFont();
+            }
         }
 
         protected CyAttachedAnnotation(CyAttachedAnnotation src, ICyCloneHelper helper) : base(src, helper)

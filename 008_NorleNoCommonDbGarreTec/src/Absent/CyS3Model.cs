@@ -361,15 +361,24 @@ namespace NorleNo.Common.Db.GarreTec
         }
 
         /// <summary>The shape of that name; null when there is none.</summary>
-        public ICyGdeShape GetShape(string shapeName)
+        public CyShape GetShape(string shapeName)
+        {
+            CySheet sheet;
+            return GetShape(shapeName, out sheet);
+        }
+
+        /// <summary>The shape of that name and the sheet it is drawn on; null when there is none.</summary>
+        public CyShape GetShape(string shapeName, out CySheet sheet)
         {
             foreach (CyCarton carton in m_cartons)
             {
                 if (string.Equals(carton.ShapeName, shapeName, StringComparison.OrdinalIgnoreCase))
                 {
-                    return carton.GdeShape;
+                    sheet = carton.Sheet;
+                    return carton.Shape;
                 }
             }
+            sheet = null;
             return null;
         }
 
@@ -789,17 +798,22 @@ namespace NorleNo.Common.Db.GarreTec
         public CySheet(string name)
         {
             Name = name;
-            ZoomScale = 1f;
+            ZoomScale = "1";
         }
 
         public string Name { get; set; }
 
+        public static readonly NorleNo.Framework.CyUniqueID AddPageImageId = new NorleNo.Framework.CyUniqueID("CySheet", new Guid("{3F6A1C2B-8D4E-4B7A-9E21-5C0D7F8A6B13}"), "Add page image");
+        public static readonly NorleNo.Framework.CyUniqueID RenamePageImageId = new NorleNo.Framework.CyUniqueID("CySheet", new Guid("{3F6A1C2B-8D4E-4B7A-9E21-5C0D7F8A6B13}"), "Rename page image");
+        public static readonly NorleNo.Framework.CyUniqueID DeletePageImageId = new NorleNo.Framework.CyUniqueID("CySheet", new Guid("{3F6A1C2B-8D4E-4B7A-9E21-5C0D7F8A6B13}"), "Delete page image");
+
         /// <summary>The canvas the sheet is shown on; null while no editor shows it.</summary>
-        public CyCanvas Canvas { get; set; }
+        public NorleNoCanvas Canvas { get; set; }
 
         public CyShape PageShape { get; set; }
 
-        public float ZoomScale { get; set; }
+        /// <summary>The zoom the sheet is shown at: the scale as text, or the zoom-to-page marker.</summary>
+        public string ZoomScale { get; set; }
 
         /// <summary>A disabled sheet takes no part in the design.</summary>
         public bool Disabled { get; set; }

@@ -340,6 +340,13 @@ namespace NorleNo.Common.Db.GarreTec
             return (CyWire)((ICyUndoHost<CyCrate>)this).UndoModify(newActive);
         }
 
+        /// <summary>Puts the wire into the schematic; the wire put in is returned.</summary>
+        public CyWire InsertWire(CyWire wire)
+        {
+            InsertCrate(wire);
+            return wire;
+        }
+
         public CyErr InsertInst(CyInst inst)
         {
             InsertCrate(inst);
@@ -530,6 +537,16 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
+    /// <summary>The shape that draws an instance of a component on a schematic.</summary>
+    public abstract class CyInstShape : NorleNo.Common.GdeGfxlib.CyShape
+    {
+        /// <summary>The instance the shape draws.</summary>
+        public CyInst Instance
+        {
+            get { return Tag as CyInst; }
+        }
+    }
+
     /// <summary>An instance of a component on a schematic.</summary>
     [CyTypeMapper]
     [Guid("D5F3B7C9-2E4A-4C6B-8F1D-4B3C5D7E9FA6")]
@@ -541,6 +558,13 @@ namespace NorleNo.Common.Db.GarreTec
 
         protected CyInst(CyArchiver ar) : base(ar)
         {
+        }
+
+        /// <summary>Whether the instance is drawn disabled: it sits on a disabled sheet.</summary>
+        public static bool ShouldRenderDisabled(CyInst inst)
+        {
+            CySheet sheet = inst.Sheet;
+            return sheet != null && sheet.Disabled;
         }
 
         public CyInst(ICyGdeShape shape, string componentName) : base(shape)

@@ -47,11 +47,14 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>Outline styles in one color: normal, selected (wider) and active.</summary>
         private static CyStyle[] LineStyles(Color color, float width)
         {
+            // In the order CyShape.SetAllStyles takes them: active, disabled, editing, normal, selected.
             return new[]
             {
                 new CyStyle(new CyPen(color, width), (CyBrush)null),
-                new CyStyle(new CyPen(Color.Blue, width), (CyBrush)null),
+                new CyStyle(new CyPen(Color.Gray, width), (CyBrush)null),
                 new CyStyle(new CyPen(Color.DarkBlue, width), (CyBrush)null),
+                new CyStyle(new CyPen(color, width), (CyBrush)null),
+                new CyStyle(new CyPen(Color.Blue, width), (CyBrush)null),
             };
         }
 
