@@ -1,15 +1,46 @@
 // Stand-in for the Actipro UIStudio docking windows (not served by any registry): a dock manager
-// that holds its settings, and tool windows and their containers as plain docked WinForms panels.
+// that holds its settings and knows its tool windows (their docked sizes saved and restored as layout
+// XML), and tool windows and their containers as plain docked WinForms panels. No floating,
+// auto-hide or dragging.
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Xml;
 using ActiproSoftware.ComponentModel;
+
+namespace ActiproSoftware.Drawing
+{
+    /// <summary>A gradient fill description; the stand-in draws with the WinForms look.</summary>
+    public class MultiColorLinearGradient
+    {
+        public float Angle { get; set; }
+        public Color StartColor { get; set; }
+        public Color EndColor { get; set; }
+    }
+}
 
 namespace ActiproSoftware.UIStudio.Dock
 {
+    using ActiproSoftware.Drawing;
+    using ActiproSoftware.UIStudio.TabStrip;
+
+    public class DockRenderer
+    {
+    }
+
+    public class VisualStudio2005DockRenderer : DockRenderer
+    {
+        public MultiColorLinearGradient DockContainerTitleBarButtonHotBackgroundFill { get; set; }
+        public MultiColorLinearGradient DockContainerTitleBarButtonHotPressedBackgroundFill { get; set; }
+    }
+
     /// <summary>Keeps the docking settings of the windows it hosts; the layout is WinForms docking.</summary>
     public class DockManager : Component, ISupportInitialize
     {
+        private readonly List<ToolWindow> m_toolWindows = new List<ToolWindow>();
+
         public DockManager()
         {
         }
@@ -26,6 +57,62 @@ namespace ActiproSoftware.UIStudio.Dock
         public bool ToolWindowsCanBecomeDocuments { get; set; }
         public bool ToolWindowsCanClose { get; set; }
         public bool ToolWindowsCanFloat { get; set; }
+        public bool ToolWindowsCanAutoHide { get; set; }
+        public bool AutoCreateToolWindowsForLayoutLoad { get; set; }
+        public DockRenderer DockRenderer { get; set; }
+        public TabStripRenderer TabbedMdiContainerTabStripRenderer { get; set; }
+        public TabStripRenderer ToolWindowContainerTabStripRenderer { get; set; }
+
+        /// <summary>Raised when the user drags a tool window to another place.</summary>
+        public event EventHandler ToolWindowDragged;
+
+        /// <summary>The tool windows whose DockManager is this one.</summary>
+        public IEnumerable<ToolWindow> ToolWindows
+        {
+            get { return m_toolWindows; }
+        }
+
+        internal void Register(ToolWindow window)
+        {
+            if (!m_toolWindows.Contains(window))
+            {
+                m_toolWindows.Add(window);
+            }
+        }
+
+        /// <summary>
+        /// The layout: one ToolWindow element per window with its key and docked size. Setting it
+        /// gives the windows of those keys their saved sizes.
+        /// </summary>
+        public XmlDocument ToolWindowLayoutData
+        {
+            get
+            {
+                XmlDocument doc = new XmlDocument();
+                XmlElement root = doc.CreateElement("ToolWindowLayout");
+                doc.AppendChild(root);
+                foreach (ToolWindow window in m_toolWindows)
+                {
+                    XmlElement element = doc.CreateElement("ToolWindow");
+                    element.SetAttribute("Key", window.Key);
+                    element.SetAttribute("Width", window.DockedSize.Width.ToString());
+                    element.SetAttribute("Height", window.DockedSize.Height.ToString());
+                    root.AppendChild(element);
+                }
+                return doc;
+            }
+            set
+            {
+                foreach (XmlElement element in value.GetElementsByTagName("ToolWindow"))
+                {
+                    ToolWindow window = m_toolWindows.Find(w => w.Key == element.GetAttribute("Key"));
+                    if (window != null)
+                    {
+                        window.DockedSize = new Size(int.Parse(element.GetAttribute("Width")), int.Parse(element.GetAttribute("Height")));
+                    }
+                }
+            }
+        }
 
         public void BeginInit()
         {
@@ -39,9 +126,27 @@ namespace ActiproSoftware.UIStudio.Dock
     /// <summary>A docked window with a title: a panel that shows its children.</summary>
     public class ToolWindow : Panel
     {
-        public DockManager DockManager { get; set; }
+        private DockManager m_dockManager;
+
+        public DockManager DockManager
+        {
+            get { return m_dockManager; }
+            set
+            {
+                m_dockManager = value;
+                if (value != null)
+                {
+                    value.Register(this);
+                }
+            }
+        }
 
         public DefaultableBoolean CanClose { get; set; }
+
+        /// <summary>The key the layout data knows the window by.</summary>
+        public string Key { get; set; }
+
+        public Image Image { get; set; }
 
         /// <summary>The size the window takes while docked; the panel takes it too.</summary>
         public Size DockedSize
