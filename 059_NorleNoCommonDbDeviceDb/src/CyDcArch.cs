@@ -2,7 +2,7 @@
 // block counts, of which the database assembly is absent. Only the members the callers use.
 using System;
 using System.Collections.Generic;
-using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.Db.DeviceDb.Arch;
 
 namespace NorleNo.Common.Db.DeviceDb.Arch
 {
@@ -15,7 +15,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         CY_INPUT = CY_IN,
         CY_OUTPUT = CY_OUT,
     }
+}
 
+namespace NorleNo.Common.Db.DeviceDb.Catalog
+{
     /// <summary>A primitive's name, such as fm_mfs_v1_0, and its base name (fm_mfs), which is the block type.</summary>
     public class CyPrimitiveBlockName
     {
@@ -81,10 +84,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>Whether a block must reach a pad; else every counted instance is usable.</summary>
         public bool HasRequiredTerminal { get; private set; }
     }
-}
-
-namespace NorleNo.Common.Db.DeviceDb.Catalog
-{
     /// <summary>The FM family's device data: the count of each block type (fm_gpio, fm_mfs, ...).</summary>
     public class CyDcFmData
     {

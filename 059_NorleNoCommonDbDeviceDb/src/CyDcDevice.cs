@@ -44,7 +44,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The FM family's data: how many blocks of each type the device has.</summary>
         CyDcFmData FmData { get; }
         /// <summary>The primitive block of the type (e.g. fm_mfs); null when the device has none.</summary>
-        NorleNo.Common.Db.DeviceDb.Arch.CyPrimitiveBlockDef GetBlock(string blockType);
+        CyPrimitiveBlockDef GetBlock(string blockType);
     }
 
     /// <summary>A catalog resource value.</summary>
