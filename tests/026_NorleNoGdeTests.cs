@@ -38,7 +38,7 @@ namespace NorleNo.Tests
 
         private static RectangleF Bounds(CySchematic sch, string name)
         {
-            return sch.GetShape(name).Shape.EditBounds;
+            return sch.GetShape(name).EditBounds;
         }
 
         /// <summary>CommitMoveOnSelectedShapes: one session; each carton is pushed, then its previewed edit committed.</summary>
@@ -72,7 +72,7 @@ namespace NorleNo.Tests
             Assert.Equal(new RectangleF(15, 13, 40, 20), Bounds(sch, nameA));
 
             doc.Selection = new List<string> { nameA };
-            Commit(stack, helper, s => s.EditScaleAt(2, 1, new PointF(15, 13)), sch.GetShape(nameA).Shape);
+            Commit(stack, helper, s => s.EditScaleAt(2, 1, new PointF(15, 13)), sch.GetShape(nameA));
             Assert.Equal(new RectangleF(15, 13, 80, 20), Bounds(sch, nameA));
 
             // GroupShapesToolClicked: the originals are deleted, a group of their clones inserted
@@ -82,7 +82,7 @@ namespace NorleNo.Tests
                 List<CyShape> clones = new List<CyShape>();
                 foreach (string name in new[] { nameA, nameB })
                 {
-                    CyShape shape = sch.GetShape(name).Shape;
+                    CyShape shape = sch.GetShape(name);
                     clones.Add((CyShape)shape.Clone());
                     ICyUndoObj undoObj = ((CyCarton)shape.Tag).UndoObj;
                     stack.Push(CyUndoAction.Delete, undoObj, sch.IsModified, helper);
@@ -139,7 +139,7 @@ namespace NorleNo.Tests
             doc.Selection = new List<string> { a.ShapeName };
             Commit(stack, helper, s => s.EditMoveBy(5, 0), a.Shape);
             doc.Selection = new List<string>();
-            Commit(stack, helper, s => s.EditMoveBy(5, 0), sch.GetShape(a.ShapeName).Shape);
+            Commit(stack, helper, s => s.EditMoveBy(5, 0), sch.GetShape(a.ShapeName));
 
             stack.Undo();
             Assert.Equal(15f, Bounds(sch, a.ShapeName).X);
