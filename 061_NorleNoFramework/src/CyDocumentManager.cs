@@ -1,6 +1,7 @@
-// Written from its callers (003's editor requests): the IDE's open documents.
+// Written from its callers (003's editor requests, 026's documents and factories): the IDE's open documents.
 using System;
 using System.Collections.Generic;
+using NorleNo.Common.Base;
 
 namespace NorleNo.Framework
 {
@@ -13,6 +14,41 @@ namespace NorleNo.Framework
         public IDictionary<string, string> UnsavedDocuments
         {
             get { return m_unsaved; }
+        }
+
+        private readonly Dictionary<string, ICyDocument> m_docs = new Dictionary<string, ICyDocument>(StringComparer.OrdinalIgnoreCase);
+
+        public void AddDocument(ICyDocument doc)
+        {
+            m_docs[doc.CanonicalName] = doc;
+        }
+
+        public void RemoveDocument(ICyDocument doc)
+        {
+            m_docs.Remove(doc.CanonicalName);
+        }
+
+        public bool TryGetDocument(string canonicalName, out ICyDocument doc)
+        {
+            return m_docs.TryGetValue(canonicalName, out doc);
+        }
+
+        public void SaveDoc(ICyDocument doc)
+        {
+            doc.Save();
+        }
+
+        /// <summary>Opens the file in the editor registered for its kind; this host registers none, so it says so.</summary>
+        public bool OpenFile(string fileName, out CyErr err)
+        {
+            ICyDocument doc;
+            if (TryGetDocument(fileName, out doc))
+            {
+                err = CyErr.Ok;
+                return true;
+            }
+            err = new CyErr("No editor is registered for {0}.", fileName);
+            return false;
         }
     }
 }

@@ -174,45 +174,6 @@ namespace NorleNo.Framework
         event EventHandler ExtensionsHandledChanged;
         bool ProvidesDefaultFilter { get; }
     }
-
-    /// <summary>The open documents, by canonical file name.</summary>
-    public class CyDocumentManager
-    {
-        private readonly Dictionary<string, ICyDocument> m_docs = new Dictionary<string, ICyDocument>(StringComparer.OrdinalIgnoreCase);
-
-        public void AddDocument(ICyDocument doc)
-        {
-            m_docs[doc.CanonicalName] = doc;
-        }
-
-        public void RemoveDocument(ICyDocument doc)
-        {
-            m_docs.Remove(doc.CanonicalName);
-        }
-
-        public bool TryGetDocument(string canonicalName, out ICyDocument doc)
-        {
-            return m_docs.TryGetValue(canonicalName, out doc);
-        }
-
-        public void SaveDoc(ICyDocument doc)
-        {
-            doc.Save();
-        }
-
-        /// <summary>Opens the file in the editor registered for its kind; this host registers none, so it says so.</summary>
-        public bool OpenFile(string fileName, out CyErr err)
-        {
-            ICyDocument doc;
-            if (TryGetDocument(fileName, out doc))
-            {
-                err = CyErr.Ok;
-                return true;
-            }
-            err = new CyErr("No editor is registered for {0}.", fileName);
-            return false;
-        }
-    }
 }
 
 namespace NorleNo.Framework.FindReplace
