@@ -1,7 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using NorleNo.Common.Barc;
 using NorleNo.Common.Base;
-using NorleNo.Common.Dev.Drvr.Fm.Base;
 using NorleNo.Device.FitLib.Models;
 
 #region Code

@@ -1,17 +1,11 @@
 using System.Diagnostics;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Nn;
-using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Dev.Drvr.Fm;
-using NorleNo.Common.Dev.Drvr.Fm.Type;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitLib.Device;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitLib.CyToolRunners;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;

@@ -2,13 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using NorleNo.Common.Deu;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Nn;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Dev.Drvr.Fm;
-using NorleNo.Common.Dev.Drvr.Fm.Type;
 
 #region Code
 namespace NorleNo.Device.FitterFM

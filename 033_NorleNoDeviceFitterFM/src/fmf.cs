@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.EMV;
-using NorleNo.Common.Base.Diagnostics;
-using NorleNo.Common.Interconnect.Data;
-using NorleNo.Device.Iface;
-using NorleNo.Common.Base.Device;
 
-using NorleNo.Product.Device.FitterCommon;
 
-using NorleNo.Common.Design.Data;
 
 namespace NorleNo.Device.FitterFM
 {

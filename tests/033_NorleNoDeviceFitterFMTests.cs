@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Device.FitLib.Tools.Placer;
+using NorleNo.Device.FitterFM;
+using Xunit;
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// An FM device as the device catalog hands it to the fitter: GPIO pads P0[0..1], P1[0..1] carrying
+    /// the serial block fm_mfs (instance 0 on port 0, instance 2 on port 1; sin/sot in port group 0, and
+    /// P2[0] carrying instance 2's sot in port group 1), one plain pad P2[1], and two DMA channels.
+    /// </summary>
+    class P033_Device : ICyDcDevice, ICyDcDeviceParams
+    {
+        public static readonly CyPrimitiveBlockDef Mfs = new CyPrimitiveBlockDef("fm_mfs_v1_0", "MFS", new[]
+        {
+            new CyPrimitiveTerminalDef("sin", "SIN", CyDirection.CY_IN, 1, 0, false, true, false, false),
+            new CyPrimitiveTerminalDef("sot", "SOT", CyDirection.CY_OUT, 1, 0, false, true, false, false),
+        }, true);
+        public static readonly CyPrimitiveBlockDef Gpio = new CyPrimitiveBlockDef("fm_gpio_v1_0", "GPIO", new[]
+        {
+            new CyPrimitiveTerminalDef("io", "IO", CyDirection.CY_BIDIRECT, 1, 0, false, false, false, false),
+        }, false);
+        public static readonly CyPrimitiveBlockDef Dma = new CyPrimitiveBlockDef("fm_dma_v1_0", "DMA", new CyPrimitiveTerminalDef[0], false);
+
+        static CyPad Pad(int port, int pin, params CyFixedFunction[] ffs)
+        {
+            return new CyPad(port * 8 + pin, true, CyIOCapability.CY_IO_CAP_NONE, ffs);
+        }
+
+        public P033_Device()
+        {
+            PinPackage = new CyPinPackage(new[]
+            {
+                new CyPin("1", new[] { Pad(0, 0, new CyFixedFunction("fm_mfs", 0, "sin")) }),
+                new CyPin("2", new[] { Pad(0, 1, new CyFixedFunction("fm_mfs", 0, "sot")) }),
+                new CyPin("3", new[] { Pad(1, 0, new CyFixedFunction("fm_mfs", 2, "sin")) }),
+                new CyPin("4", new[] { Pad(1, 1, new CyFixedFunction("fm_mfs", 2, "sot")) }),
+                new CyPin("5", new[] { Pad(2, 0, new CyFixedFunction("fm_mfs", 2, "sot", -1, 1)) }),
+                new CyPin("6", new[] { Pad(2, 1) }),
+            });
+            FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
+        }
+
+        public CyDcFmData FmData { get; private set; }
+        public CyPrimitiveBlockDef GetBlock(string blockType)
+        {
+            return new[] { Mfs, Gpio, Dma }.FirstOrDefault(b => b.Name.BaseName == blockType);
+        }
+        public CyPinPackage PinPackage { get; private set; }
+        public ICyDcDeviceParams DeviceParams { get { return this; } }
+        public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
+        public string Family { get { return "FM"; } }
+        public string PartNumber { get { return "S6E1A11B0A"; } }
+        public bool IsPSoC3 { get { return false; } }
+        public bool IsPSoC5 { get { return false; } }
+        public bool IsPSoC4() { return false; }
+        public ICyDcHardwareDie HardwareDie { get { return null; } }
+        public ICyDcMarketingSeries MarketingSeries { get { return null; } }
+        public ICyDcIpBlocks IpBlocks { get { return null; } }
+        public uint GetSiliconID() { return 0; }
+        public int GetSiliconRevMapping() { return -1; }
+        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
+        public IList<CyDcProcessor> UsableProcessors { get { return null; } }
+        public uint FlashEccRatio { get { return 0; } }
+        public uint FlashRowSizeBytes { get { return 0; } }
+        public IDictionary<CyFlashProtectionLevel, string> FlashProtection { get { return null; } }
+        public CyGlobalSignals GlobalSignals { get { return CyGlobalSignals.CY_GLOBAL_SIG_NONE; } }
+        public CyRsltOrErr<CyHsiomPortSelectValues> TryGetFfbHsiomInfo(CyPad pad, CyFixedFunction ff) { return null; }
+        public IEnumerable<CyPair<CyHsiomPortSelectValues, string>> GetHsiomForPad(int padNum) { return null; }
+    }
+
+    /// <summary>The chip the fitter builds from the device: the blocks of each type and which are usable.</summary>
+    public class P033_ChipTests
+    {
+        [Fact]
+        public void ChipEnablesTheInstancesThePadsReach()
+        {
+            var chip = CyFmChip.Create(new P033_Device(), null);
+
+            // fm_mfs: slots up to the highest instance a pad reaches, only 0 and 2 usable.
+            Assert.Equal(new[] { true, false, true }, chip.GetBlocks("fm_mfs").Select(b => b.IsEnabled));
+            Assert.Null(chip.GetBlock("fm_mfs", 1));
+            Assert.NotNull(chip.GetBlock("fm_mfs", 1, false));
+            // A type no pad carries gets all its counted slots.
+            Assert.Equal(2, chip.GetBlocks("fm_dma").Count(b => b.IsEnabled));
+            // GPIO instance n is the n-th bonded GPIO pad.
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, chip.FFBInstMap["fm_gpio"]);
+            Assert.Equal("P1[0]", chip.GetPad(2).Name);
+            Assert.Equal(3, chip.GetInstance(1, 1));
+            Assert.Equal(-1, chip.GetInstance(7, 7));
+            Assert.Equal("P2[0]", chip.GetLocationDisplayName(chip.GetBlock("fm_gpio", 4)));
+            Assert.Equal(0u, chip.ReservedIOCount);
+        }
+    }
+
+    /// <summary>Placement as the fitter runs it: the FM placement rules over the backtracking placer.</summary>
+    public class P033_PlacementTests
+    {
+        readonly CyFmChip chip = CyFmChip.Create(new P033_Device(), null);
+        readonly CyFmMappedDesign design = new CyFmMappedDesign();
+
+        /// <summary>A UART (one fm_mfs) whose sin and sot drive two pins.</summary>
+        void AddUart(string name)
+        {
+            var uart = CyFmCell.CreateCell(P033_Device.Mfs, name, name + "_pf");
+            var rx = CyFmCell.CreateCell(P033_Device.Gpio, name + "_rx", name + "_rx_pf");
+            var tx = CyFmCell.CreateCell(P033_Device.Gpio, name + "_tx", name + "_tx_pf");
+            CyFmTerminal.Connect(rx.TryGetTerminal("io"), uart.TryGetTerminal("sin"), name + "_rxd");
+            CyFmTerminal.Connect(uart.TryGetTerminal("sot"), tx.TryGetTerminal("io"), name + "_txd");
+            design.AddCell(uart);
+            design.AddCell(rx);
+            design.AddCell(tx);
+        }
+
+        CyRsltOrErr<CyPlacementData> Place(params KeyValuePair<string, object>[] constraints)
+        {
+            var input = new CyBacktrackingPlacementInput(new CyFmPlacementRules(chip), chip, design, constraints);
+            return CyBacktrackingPlacer.Place(input, new StringWriter(), 30000);
+        }
+
+        static KeyValuePair<string, object> Fix(string cell, string type, int instance)
+        {
+            return new KeyValuePair<string, object>(cell, new CyFmBlockLocation(type, instance));
+        }
+
+        string At(CyPlacementData data, string cell)
+        {
+            return data.CellPlacements[design.GetCell(cell)].ToString();
+        }
+
+        [Fact]
+        public void PinsFollowTheirPeripheralAndAFixedPinMovesThePeripheral()
+        {
+            AddUart("uart");
+            var free = Place();
+            Assert.True(free.IsOk, free.IsOk ? null : free.Error.Message);
+            Assert.Equal("fm_mfs0", At(free.Value, "uart"));
+            Assert.Equal("fm_gpio0", At(free.Value, "uart_rx"));
+            Assert.Equal("fm_gpio1", At(free.Value, "uart_tx"));
+
+            // The receive pin fixed on P1[0] takes the block to instance 2 and the other pin to its sot pad.
+            var fixedRx = Place(Fix("uart_rx", "fm_gpio", 2));
+            Assert.True(fixedRx.IsOk, fixedRx.IsOk ? null : fixedRx.Error.Message);
+            Assert.Equal("fm_mfs2", At(fixedRx.Value, "uart"));
+            Assert.Equal("fm_gpio3", At(fixedRx.Value, "uart_tx"));
+        }
+
+        [Fact]
+        public void PlacementFailsWhenNoPadCarriesTheFunctionOrBlocksRunOut()
+        {
+            AddUart("uart");
+            // P2[1] carries no serial function.
+            Assert.True(Place(Fix("uart_rx", "fm_gpio", 5)).IsNotOk);
+            // A disabled instance is no location.
+            Assert.True(Place(Fix("uart", "fm_mfs", 1)).IsNotOk);
+
+            AddUart("uart2");
+            AddUart("uart3");
+            // Only two fm_mfs instances reach pads.
+            Assert.True(Place().IsNotOk);
+        }
+
+        [Fact]
+        public void PortGroupOfRelatedPinsMustMatch()
+        {
+            AddUart("uart");
+            // P2[0] carries instance 2's sot, but in another port group than its sin on P1[0].
+            Assert.True(Place(Fix("uart_rx", "fm_gpio", 2), Fix("uart_tx", "fm_gpio", 4)).IsNotOk);
+            var sameGroup = Place(Fix("uart_rx", "fm_gpio", 2), Fix("uart_tx", "fm_gpio", 3));
+            Assert.True(sameGroup.IsOk, sameGroup.IsOk ? null : sameGroup.Error.Message);
+        }
+    }
+
+    /// <summary>The fit file's resource usage section the IDE reads back.</summary>
+    public class P033_FitFileTests
+    {
+        [Fact]
+        public void ResourceUsageIsWrittenAndReadBack()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "p033-" + Guid.NewGuid().ToString("N") + ".cyfit");
+            try
+            {
+                var usage = new CyDictionary<string, uint> { { "fm_gpio", 2 }, { "fm_mfs", 1 } };
+                Assert.True(CyFmFitFile.WriteResourceUsage(file, usage).IsOk);
+                usage["fm_mfs"] = 3;
+                Assert.True(CyFmFitFile.WriteResourceUsage(file, usage).IsOk);
+
+                var read = CyFmFitFile.ReadResourceUsage(file);
+                Assert.True(read.IsOk, read.IsOk ? null : read.Error.Message);
+                Assert.Equal(2u, read.Value["fm_gpio"]);
+                Assert.Equal(3u, read.Value["fm_mfs"]);
+                Assert.True(CyFmFitFile.ReadResourceUsage(file + ".none").IsNotOk);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
