@@ -2,13 +2,9 @@ using System;
 using System.Diagnostics;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Xml;
-using NorleNo.Common.Data;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.UpgradeDb;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Arch;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

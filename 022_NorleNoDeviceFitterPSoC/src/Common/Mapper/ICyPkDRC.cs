@@ -1,7 +1,4 @@
-using NorleNo.Common.Db.DesignDb;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Device;
-using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

@@ -1,10 +1,5 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DesignDb;
 
-using NorleNo.Common.Db.DeviceDb.Dfp;
-using NorleNo.Common.Db.DeviceDb.CellTrans;
-using NorleNo.Common.Db.DeviceDb.Device;
-using NorleNo.Common.Db.DesignDb.Instance.Terminals;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db;
 using NorleNo.Device.FitterPSoC.Common.Arch;

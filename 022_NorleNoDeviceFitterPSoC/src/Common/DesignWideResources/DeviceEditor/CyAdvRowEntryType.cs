@@ -1,8 +1,6 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.Gfxlib.GRx;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

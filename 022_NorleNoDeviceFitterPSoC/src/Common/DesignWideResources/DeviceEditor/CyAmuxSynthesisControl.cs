@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.EventArgNames;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

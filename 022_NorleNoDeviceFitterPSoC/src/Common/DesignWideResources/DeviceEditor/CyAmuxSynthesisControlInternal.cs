@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.EventArgNames;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor 
 {

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using NorleNo.Common.Base;
-using NorleNo.Device.FitterPSoC.TypeMaps;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

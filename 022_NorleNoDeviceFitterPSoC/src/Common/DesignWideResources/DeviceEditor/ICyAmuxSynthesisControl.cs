@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterPSoC.Common.Analog.Routing;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor.Controls;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

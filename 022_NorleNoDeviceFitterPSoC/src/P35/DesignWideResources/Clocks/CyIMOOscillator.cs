@@ -1,4 +1,3 @@
-using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks

@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using NorleNo.Common.Base;
+using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using Xunit;
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// The PSoC 4 PLL solver, called as the PLL clock model and its configure dialog call it: with the
+    /// PLL's legal input and output ranges and the device's maximum speed (those of CyM0S8ClockInfoPLL).
+    /// </summary>
+    public class P022_PllSolverTests
+    {
+        static readonly Type Solver = Type.GetType(
+            "NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks.CyPLLSolver, NorleNo.Device.FitterPSoC", true);
+
+        static CyClkRange Mhz(double mhz, double minus = 0, double plus = 0)
+        {
+            return new CyClkRange(new CyFrequency(mhz, 6).ToPeriodfs(), minus, plus);
+        }
+
+        // 1 to 48 MHz in (2 % either side), 22.5 to 104 MHz out, a 48 MHz device with 5 % allowance.
+        static readonly CyClkRange InMin = Mhz(1, 2, 0), InMax = Mhz(48, 0, 2);
+        static readonly CyClkRange OutMin = Mhz(22.5), OutMax = Mhz(104);
+        static readonly CyClkRange DeviceMax = new CyClkRange(new CyFrequency(48, 6).ToPeriodfs() / 1.05, 0, 0);
+
+        static CyErr Solve(double desiredMhz, CyClkRange source, out int p, out int q, out double fvco)
+        {
+            MethodInfo solve = Solver.GetMethods().Single(m => m.Name == "Solve" && m.GetParameters().Length == 9);
+            object[] args = { "PLL", new CyFrequency(desiredMhz, 6), source, InMin, InMax, OutMin, OutMax, DeviceMax, null };
+            return Result(solve.Invoke(null, args), args[8], out p, out q, out fvco);
+        }
+
+        static CyErr SolveManual(CyClkRange source, int pIn, int qIn, out int p, out int q, out double fvco)
+        {
+            MethodInfo solve = Solver.GetMethods().Single(m => m.Name == "Solve" && m.GetParameters().Length == 10);
+            object[] args = { "PLL", source, InMin, InMax, OutMin, OutMax, DeviceMax, pIn, qIn, null };
+            return Result(solve.Invoke(null, args), args[9], out p, out q, out fvco);
+        }
+
+        static CyErr Result(object err, object data, out int p, out int q, out double fvco)
+        {
+            p = q = -1;
+            fvco = 0;
+            if (data != null)
+            {
+                p = (int)data.GetType().GetField("P").GetValue(data);
+                q = (int)data.GetType().GetField("Q").GetValue(data);
+                fvco = (double)data.GetType().GetField("FVCO").GetValue(data);
+            }
+            return (CyErr)err;
+        }
+
+        [Fact]
+        public void Automatic_FindsTheExactDividersOrTheClosestWithinTheLegalRange()
+        {
+            int p, q;
+            double fvco;
+            // 24 MHz in, 48 MHz out: the first Q (8) already gives it exactly.
+            Assert.True(Solve(48, Mhz(24), out p, out q, out fvco).IsOk);
+            Assert.Equal(new[] { 16, 8 }, new[] { p, q });
+            Assert.Equal(48.0, fvco, 6);
+
+            // 50 MHz: Q 8..11 give 51, 50.67, 50.4, 50.18 MHz; Q = 12 gives 50 MHz exactly.
+            Assert.True(Solve(50, Mhz(24), out p, out q, out fvco).IsOk);
+            Assert.Equal(new[] { 25, 12 }, new[] { p, q });
+
+            // 33.3 MHz from 24 MHz has no exact pair: the closest one found is kept.
+            Assert.True(Solve(33.3, Mhz(24), out p, out q, out fvco).IsOk);
+            Assert.True(Math.Abs(fvco - 33.3) < 0.05, fvco.ToString());
+            Assert.Equal(24.0 * p / q, fvco, 9);
+        }
+
+        [Fact]
+        public void Automatic_RefusesOutputsAndSourcesOutsideTheLegalRanges()
+        {
+            int p, q;
+            double fvco;
+            CyErr err = Solve(60, Mhz(24), out p, out q, out fvco);
+            Assert.True(err.IsNotOk);
+            Assert.Contains("outside the legal range", err.Message);
+            Assert.Equal(-1, p);
+
+            err = Solve(20, Mhz(24), out p, out q, out fvco);
+            Assert.True(err.IsNotOk);
+
+            // 60 MHz is above the PLL's 48 MHz (+2 %) input.
+            err = Solve(48, Mhz(60), out p, out q, out fvco);
+            Assert.True(err.IsNotOk);
+            Assert.Contains("source clock is running at", err.Message);
+        }
+
+        [Fact]
+        public void Manual_ChecksTheGivenDividers()
+        {
+            int p, q;
+            double fvco;
+            Assert.True(SolveManual(Mhz(24), 16, 8, out p, out q, out fvco).IsOk);
+            Assert.Equal(48.0, fvco, 6);
+
+            // Q runs from ceil(24/3) = 8 to min(24, 64) = 24; P from 4 to 259.
+            CyErr err = SolveManual(Mhz(24), 16, 25, out p, out q, out fvco);
+            Assert.Equal("Q is outside of the legal range of 8 - 24.", err.Message);
+            err = SolveManual(Mhz(24), 3, 8, out p, out q, out fvco);
+            Assert.Equal("P is outside of the legal range of 4 - 259.", err.Message);
+
+            // 24 * 40 / 8 = 120 MHz is faster than the device allows.
+            err = SolveManual(Mhz(24), 40, 8, out p, out q, out fvco);
+            Assert.True(err.IsNotOk);
+            Assert.Equal(40, p);
+        }
+    }
+}
