@@ -13,17 +13,18 @@ using Xunit;
 /// <summary>
 /// The device end of the tuner's channel (the host's ICyTunerCommApi_v2): a memory image of the
 /// component's register map. A command written to the tuner command register completes at once;
-/// each read of the whole map counts a scan and moves the first raw count.
+/// each read of the whole map counts a scan.
 /// </summary>
 class P032_Device : ICyTunerCommApi_v2
 {
-    public readonly byte[] Memory;
+    public byte[] Memory = new byte[0];
     public readonly List<uint> Commands = new List<uint>();
     public int Reads;
-    private readonly CyRegRam m_ram;
+    private CyRegRam m_ram;
     public bool Connected;
 
-    public P032_Device(CapSense.CyParameters parameters)
+    /// <summary>The firmware built from these parameters (the project the tuner was opened on).</summary>
+    public void Program(CapSense.CyParameters parameters)
     {
         m_ram = new CyRegRam(parameters);
         Memory = m_ram.GetByteArray();
@@ -48,7 +49,9 @@ class P032_Device : ICyTunerCommApi_v2
             if (!Connected) return 5;
             if (address == 0 && size == Memory.Length)
             {
+                // The firmware scanned again: a new scan count.
                 Reads++;
+                Put(m_ram.ScanCounter, (uint)Reads);
             }
             Array.Copy(Memory, address, data, 0, Math.Min(size, Memory.Length - address));
         }
@@ -66,16 +69,27 @@ class P032_Device : ICyTunerCommApi_v2
         {
             if (!Connected) return 5;
             Array.Copy(data, 0, Memory, address, size);
-            if (address <= m_ram.TunerCmd.Address && m_ram.TunerCmd.Address < address + size)
+            CyRegister cmd = m_ram.TunerCmd;
+            if (address <= cmd.Address && cmd.Address < address + size)
             {
-                m_ram.SetByteArray(Memory);
+                byte[] reg = new byte[cmd.Size];
+                Array.Copy(Memory, cmd.Address, reg, 0, cmd.Size);
+                cmd.SetByteArray(reg);
                 Commands.Add(m_ram.Cmd.Value);
                 m_ram.Complete.Value = 1;
-                byte[] image = m_ram.GetByteArray();
-                Array.Copy(image, m_ram.TunerCmd.Address, Memory, m_ram.TunerCmd.Address, m_ram.TunerCmd.Size);
+                Array.Copy(cmd.GetByteArray(), 0, Memory, cmd.Address, cmd.Size);
             }
         }
         return 0;
+    }
+
+    /// <summary>A register's value in the image, little-endian.</summary>
+    private void Put(CyRegItem item, uint value)
+    {
+        for (int i = 0; i < item.Size; i++)
+        {
+            Memory[item.Address + i] = (byte)(value >> (8 * i));
+        }
     }
 }
 
@@ -135,11 +149,53 @@ public class P032_TunerTests
         CyTunerParams_v1 p = InstanceParams(out parameters);
         var tuner = new CyTunerProvider();
         string title = null;
-        bool ok = Launch(tuner, p, new P032_Device(parameters), f => title = f.Text);
+        bool ok = Launch(tuner, p, new P032_Device(), f => title = f.Text);
         Assert.True(ok);
         Assert.Contains("Tuner", title);
         CyTunerParams_v1 back = tuner.GetParameters();
         Assert.Equal("CapSense", back.GetParameter("INSTANCE_NAME"));
         Assert.Contains("Button0", back.GetParameter("TunerWidgetData"));
+    }
+
+    static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+    }
+
+    /// <summary>Lets the form's timers and the channel's thread run for a while.</summary>
+    static void Pump(int ms, Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (DateTime.Now < end && !done())
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+    }
+
+    [Fact]
+    public void ConnectAndStartReadSensorDataIntoTheCharts()
+    {
+        CapSense.CyParameters parameters;
+        CyTunerParams_v1 p = InstanceParams(out parameters);
+        var device = new P032_Device();
+        string sensor = parameters.Sensors[0].Name;
+        int points = 0;
+        Launch(new CyTunerProvider(), p, device, f =>
+        {
+            var main = (CyMainForm)f;
+            device.Program(Field<CyTuner>(main, "m_tuner").CurrentParameters);
+            main.Connect(new object[] { "SIM/0001" });
+            Assert.True(device.Connected);
+            main.StartCommunication(null);
+            var chart = Field<CapSense.Tuner.Controls.Charts.CySensorDataChart>(main, "m_snsDataChart");
+            Pump(5000, () => chart.GetRawCountsSeries(sensor).Count > 3);
+            points = chart.GetRawCountsSeries(sensor).Count;
+            main.StopCommunication(null);
+            main.Disconnect(null);
+        });
+        Assert.True(device.Reads > 3);
+        Assert.False(device.Connected);
+        Assert.True(points > 3);
     }
 }
