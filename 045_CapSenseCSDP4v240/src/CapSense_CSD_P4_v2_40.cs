@@ -378,6 +378,7 @@ namespace CapSense_CSD_P4_v2_40
     public enum CyElementType
     {
         Int = 0,
+        UIntElement = Int,
         Double = 1
     }
 
@@ -431,7 +432,8 @@ namespace CapSense_CSD_P4_v2_40
         [System.ComponentModel.Description("4x")]
         IDAC_4x = 0,
         [System.ComponentModel.Description("8x")]
-        IDAC_8x
+        IDAC_8x,
+        R_32uA = IDAC_4x
     };
 
     /// <summary>

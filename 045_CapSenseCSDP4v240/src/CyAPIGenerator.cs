@@ -360,7 +360,7 @@ namespace CapSense_CSD_P4_v2_40
 
             // On blocks other than version 0, a shield delay that is enabled is emitted one step
             // higher than its enum value. A delay of None stays as it is.
-            if (!m_settings.IsCsdIpBlockVer0() && m_settings.m_shieldDelay != CyShieldDelayMode.Shield_Delay_None) {
+            if (!m_settings.IsCsdIpBlockVer0() && m_settings.m_shieldDelay != CyShieldDelayOptions.ShieldDelay_0) {
                 firstStageDelay += 1;
             }
 

@@ -5,8 +5,6 @@ using System.Drawing.Design;
 using System.Xml.Serialization;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.Extensions.Gde_v3;
-using Galdenia.Utils.UI;
 
 namespace CapSense_CSD_P4_v2_40
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NorleNo.Extensions.WidgetAPI;
 using System.Drawing;
 
 namespace CapSense_CSD_P4_v2_40

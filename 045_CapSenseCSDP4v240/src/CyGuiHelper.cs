@@ -7,13 +7,21 @@ namespace CapSense_CSD_P4_v2_40
     public static class CyGuiHelper
     {
         /// <summary>
-        /// Reaches into the grid's non-public "gridView" field and its MoveSplitterTo method.
-        /// Throws if either is absent.
+        /// Reaches into the grid's non-public "gridView" field and its MoveSplitterTo method;
+        /// Mono's grid keeps its view in "property_grid_view", with the splitter as a fraction of
+        /// the grid's width.
         /// </summary>
         public static void SetPropertyGridSplitterPosition(PropertyGrid propertyGrid, int position)
         {
             Type gridType = propertyGrid.GetType();
             FieldInfo gridFieldInfo = gridType.GetField("gridView", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (gridFieldInfo == null)
+            {
+                Object monoView = typeof(PropertyGrid).GetField("property_grid_view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(propertyGrid);
+                monoView.GetType().GetProperty("SplitterPercent", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(monoView, position / (double)Math.Max(propertyGrid.Width, 1), null);
+                return;
+            }
             Object gridView = gridFieldInfo.GetValue(propertyGrid);
             Type gridViewType = gridView.GetType();
             gridViewType.InvokeMember("MoveSplitterTo",

@@ -459,19 +459,19 @@ namespace CapSense_CSD_P4_v2_40
                                 {
                                     if (standardProperty.DisplayName == "Adaptive IIR filter")
                                     {
-                                        if ((trackpad.FilterProperties.AdaptiveIIRFilter == AdaptiveIIR.Off) &&
+                                        if ((trackpad.FilterProperties.AdaptiveIIRFilter == CyEnDis.Disabled) &&
                                             ((generatorFilterMask & 0x80) == 0))
                                             extraAttributes = new Attribute[] { ReadOnlyAttribute.Yes };
                                     }
                                     else if (standardProperty.DisplayName == "First order IIR filter")
                                     {
-                                        if ((trackpad.FilterProperties.FirstOrderIIRFilter == FirstOrderIIR.Off) &&
+                                        if ((trackpad.FilterProperties.FirstOrderIIRFilter == CyETouchpadGesturesFirstOrderIIRFilter.Disabled) &&
                                             ((generatorFilterMask & 0x08) == 0))
                                             extraAttributes = new Attribute[] { ReadOnlyAttribute.Yes };
                                     }
                                     else if (standardProperty.DisplayName == "XY jitter filter")
                                     {
-                                        if ((trackpad.FilterProperties.XYJitterFilter == XY_Jitter.Off) &&
+                                        if ((trackpad.FilterProperties.XYJitterFilter == CyEnDis.Disabled) &&
                                             ((generatorFilterMask & 0x10) == 0))
                                             extraAttributes = new Attribute[] { ReadOnlyAttribute.Yes };
                                     }
@@ -480,12 +480,12 @@ namespace CapSense_CSD_P4_v2_40
                             }
                             else if (standardProperty.Category.Equals("\tAdaptive IIR Filter Settings"))
                             {
-                                if (trackpad.m_touchpadExtension.FilterProperties.AdaptiveIIRFilter == AdaptiveIIR.Off)
+                                if (trackpad.m_touchpadExtension.FilterProperties.AdaptiveIIRFilter == CyEnDis.Disabled)
                                     extraAttributes = new Attribute[] { ReadOnlyAttribute.Yes };
                             }
                             else if (standardProperty.Category.Equals("\tBallistic Multiplier Settings"))
                             {
-                                if (trackpad.m_touchpadExtension.FilterProperties.BallisticMultiplier == BallisticMultiplier.Off)
+                                if (trackpad.m_touchpadExtension.FilterProperties.BallisticMultiplier == CyEnDis.Disabled)
                                     extraAttributes = new Attribute[] { ReadOnlyAttribute.Yes };
                             }
                         }

@@ -111,7 +111,9 @@ namespace CapSense_CSD_P4_v2_40
             string error = String.Empty;
             List<CyCustErr> errors = new List<CyCustErr>();
 
-            foreach (Control ctrl in controls)
+            // A copy is walked: Mono's error provider adds its icon beside each control it is
+            // asked about, which would grow the live collection without end.
+            foreach (Control ctrl in controls.Cast<Control>().ToList())
             {
                 error = m_errorProvider.GetError(ctrl);
                 if (!String.IsNullOrEmpty(error))

@@ -8,7 +8,6 @@ namespace CapSense_CSD_P4_v2_40
     using System.Windows.Forms;
     using NorleNo.Extensions.Common;
     using NorleNo.Extensions.Gde;
-    using NorleNo.Extensions.CyControlLibrary.DataElements;
 
     /// <summary>
     /// Two-finger scroll settings shown in a property grid. Each property reads and writes a
