@@ -205,6 +205,22 @@ namespace NorleNo.Tests
         }
 
         [Fact]
+        public void CustomizeAPIs_TrackpadWithGesturesGivesItsFilterDefines()
+        {
+            var host = new P045_Host();
+            var widgets = new CyWidgetsList();
+            widgets.AddWidget("Buttons", CySensorType.Button, false);
+            CyTouchPad trackpad = (CyTouchPad)widgets.AddWidget("Trackpad", CySensorType.TouchpadColumn, true);
+            trackpad.FilterProperties.AdaptiveFilterCoeffMax = 42;
+            host.SetWidgets(widgets);
+
+            var macros = CustomizeAPIs(host);
+            Assert.Equal("0", macros["trackpadWithGesturesWidgetID"]);   // its column part leads the widgets
+            Assert.Contains("#define CapSense_MAX_FILTER_COEF            (42u)", macros["AdaptiveIIRFilterDefines"]);
+            Assert.Equal("uint32", macros["CentroidMultReplacementString"]);
+        }
+
+        [Fact]
         public void EditParams_GesturesPageWritesTheEnabledGestures()
         {
             var host = new P045_Host();

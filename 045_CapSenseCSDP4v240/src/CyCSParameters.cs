@@ -21,8 +21,6 @@ namespace CapSense_CSD_P4_v2_40
             m_instEdit = instQuery as ICyInstEdit_v1;
         }
 
-        public ICyInstQuery_v1 InstQuery { get { return m_instQuery; } }
-
         public IEnumerable<string> GetParamNames()
         {
             return m_instQuery.GetParamNames();
