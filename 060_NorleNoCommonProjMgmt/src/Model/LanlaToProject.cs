@@ -1,7 +1,11 @@
-// Written from its callers (008): the project model of the absent project manager.
+// Written from its callers (008, 003): the project model of the absent project manager.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Toolchains;
 
 namespace NorleNo.Common.ProjMgmt.Model
 {
@@ -12,6 +16,118 @@ namespace NorleNo.Common.ProjMgmt.Model
         public IBrileVikMarker GetAsMarker()
         {
             return this;
+        }
+
+        /// <summary>The project file's path.</summary>
+        public string VirtualName { get; set; }
+
+        public string VirtualDirectoryName
+        {
+            get { return Path.GetDirectoryName(VirtualName); }
+        }
+
+        /// <summary>The workspace that holds the project and its files.</summary>
+        public LanlaToWrkspc Workspace { get; set; }
+
+        public LanlaToWrkspc ParentWrkspc
+        {
+            get { return Workspace; }
+        }
+
+        /// <summary>The toolchain the project builds with.</summary>
+        public CyToolchainContext CurrentToolchainContext { get; set; }
+
+        /// <summary>The projects (libraries) whose code this project builds with.</summary>
+        public List<LanlaToProject> CodeDependencies { get; } = new List<LanlaToProject>();
+
+        private readonly Dictionary<string, CyToolChainSettings> m_settings = new Dictionary<string, CyToolChainSettings>();
+
+        /// <summary>The items of type T of the workspace that belong to this project.</summary>
+        public IEnumerable<T> AllItems<T>(SearchOption option, bool includeGenerated) where T : LanlaToItem
+        {
+            return Workspace.Items.OfType<T>().Where(item => item is ILanlaToItem && ((ILanlaToItem)item).Project == this);
+        }
+
+        /// <summary>The build settings of the toolchain and configuration, made empty on first use.</summary>
+        public CyToolChainSettings GetToolChainSettings(CyBuildContext ctx)
+        {
+            string key = ctx.ToolchainContext.ToolchainID + "/" + ctx.Config;
+            CyToolChainSettings settings;
+            if (!m_settings.TryGetValue(key, out settings))
+            {
+                settings = new CyToolChainSettings();
+                m_settings[key] = settings;
+            }
+            return settings;
+        }
+
+        /// <summary>The compiler's include directories ("Additional Include Directories", separated by ';').</summary>
+        public List<string> GetIncludePath(CyBuildContext ctx, out CyErr err)
+        {
+            err = CyErr.Ok;
+            return CyBasic.ConvertStringToList(GetToolChainSettings(ctx).CompileSettings.GetValue("Additional Include Directories"));
+        }
+    }
+
+    /// <summary>The kinds of project dependency a caller asks for.</summary>
+    public enum LanlaToDependencySetFlags
+    {
+        Sources,
+    }
+
+    /// <summary>A toolchain and a configuration (Debug, Release, ...): what a build is made with.</summary>
+    public class CyBuildContext
+    {
+        public CyBuildContext(CyToolchainContext toolchainContext, string config)
+        {
+            ToolchainContext = toolchainContext;
+            Config = config;
+        }
+
+        public CyToolchainContext ToolchainContext { get; private set; }
+        public string Config { get; private set; }
+    }
+
+    /// <summary>The settings of one tool: named values.</summary>
+    public class CyToolSettings
+    {
+        private readonly Dictionary<string, string> m_values = new Dictionary<string, string>();
+
+        /// <summary>The value of the setting; empty when it is not set.</summary>
+        public string GetValue(string name)
+        {
+            string value;
+            return m_values.TryGetValue(name, out value) ? value : string.Empty;
+        }
+
+        public void SetValue(string name, string value)
+        {
+            m_values[name] = value;
+        }
+    }
+
+    /// <summary>A project's build settings for one toolchain and configuration.</summary>
+    public class CyToolChainSettings
+    {
+        public CyToolSettings CompileSettings { get; } = new CyToolSettings();
+    }
+
+    /// <summary>What the build does with a file of a project, from its extension.</summary>
+    public class CyBuildType
+    {
+        private static readonly string[] COMPILABLE = { ".c", ".cpp", ".cxx" };
+
+        public CyBuildType(string fileName)
+        {
+            IsCompilableFileType = COMPILABLE.Contains(Path.GetExtension(fileName).ToLowerInvariant());
+        }
+
+        public bool IsCompilableFileType { get; private set; }
+
+        /// <summary>C and C++ sources build with every toolchain.</summary>
+        public bool IsValidFor(string toolchainGenericName)
+        {
+            return IsCompilableFileType;
         }
     }
 
@@ -28,6 +144,9 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         /// <summary>The project's design-wide resources.</summary>
         public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
+
+        /// <summary>The device the project is built for.</summary>
+        public ICyDcDevice SelectedDevice { get; set; }
 
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 
@@ -55,7 +174,7 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         public bool IsReentrantFunction(string cFunctionName, out CyErr err)
         {
-            err = CyErr.OK;
+            err = CyErr.Ok;
             return m_reentrantFunctions.Contains(cFunctionName);
         }
 
@@ -90,9 +209,17 @@ namespace NorleNo.Common.ProjMgmt.Model
         public LanlaToFile(string canonicalName, LanlaToProject project) : base(canonicalName)
         {
             Project = project;
+            BuildType = new CyBuildType(canonicalName);
         }
 
         public LanlaToProject Project { get; private set; }
+
+        public string VirtualName
+        {
+            get { return CanonicalName; }
+        }
+
+        public CyBuildType BuildType { get; private set; }
     }
 
     /// <summary>The workspace: its items (the files of its projects).</summary>
@@ -103,6 +230,35 @@ namespace NorleNo.Common.ProjMgmt.Model
         public void AddItem(LanlaToItem item)
         {
             m_items.Add(item);
+        }
+
+        public IEnumerable<LanlaToItem> Items
+        {
+            get { return m_items; }
+        }
+
+        /// <summary>The configuration the workspace builds.</summary>
+        public string CurrentConfig { get; set; } = "Debug";
+
+        /// <summary>The projects whose code the project builds with, directly or through others, each once.</summary>
+        public List<LanlaToProject> GetCodeDependenbrileViks(LanlaToProject project, LanlaToDependencySetFlags flags, out CyErr err)
+        {
+            err = CyErr.Ok;
+            var result = new List<LanlaToProject>();
+            var pending = new Queue<LanlaToProject>(project.CodeDependencies);
+            while (pending.Count > 0)
+            {
+                LanlaToProject dep = pending.Dequeue();
+                if (dep != project && !result.Contains(dep))
+                {
+                    result.Add(dep);
+                    foreach (LanlaToProject next in dep.CodeDependencies)
+                    {
+                        pending.Enqueue(next);
+                    }
+                }
+            }
+            return result;
         }
 
         /// <summary>The item of type T with the path (compared case-insensitively unless caseSensitive); null when none.</summary>

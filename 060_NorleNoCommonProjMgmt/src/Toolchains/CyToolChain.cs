@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NorleNo.Common.Base;
 using NorleNo.Framework;
 
 namespace NorleNo.Common.ProjMgmt.Toolchains
@@ -11,11 +12,57 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
         ASSEMBLER,
     }
 
-    /// <summary>GUIDs of the toolchains the IDE ships; each names its plug-in and its toolchain.</summary>
+    /// <summary>The toolchains of the IDE: the GUIDs of those it ships (each names its plug-in and its toolchain) and each one's editor info.</summary>
     public class CyToolchainMgr
     {
         public static readonly Guid TOOLCHAIN_GUID_ARM_GCC_SHIPPED = new Guid("5a7e61b8-2f6c-4b1e-9a43-0d2c8e51f3a7");
         public static readonly Guid TOOLCHAIN_GUID_8051_PK51_SHIPPED = new Guid("c3f0a9d2-71e4-4c58-8b06-a4e2d97b1c65");
+
+        private const string DataRepositoryKey = "NorleNo.Common.ProjMgmt.Toolchains.CyToolchainMgr";
+
+        /// <summary>The application's toolchain manager, made on first use.</summary>
+        public static CyToolchainMgr GetAppPlugin()
+        {
+            return CyApp.GetCurrentApp().GetFromDataRepository(DataRepositoryKey, () => new CyToolchainMgr());
+        }
+
+        private readonly Dictionary<Guid, ICyCodeEditorToolchainInfo> m_editorInfos = new Dictionary<Guid, ICyCodeEditorToolchainInfo>();
+
+        /// <summary>A toolchain plug-in tells the source editor how its compiler sees the code.</summary>
+        public void RegisterToolChainInfoForEditor(Guid toolchainId, ICyCodeEditorToolchainInfo info)
+        {
+            m_editorInfos[toolchainId] = info;
+        }
+
+        /// <summary>The registered editor info of the toolchain; throws when the toolchain has none.</summary>
+        public ICyCodeEditorToolchainInfo GetToolChainInfoForEditor(Guid toolchainId)
+        {
+            return m_editorInfos[toolchainId];
+        }
+    }
+
+    /// <summary>The toolchain a project builds with.</summary>
+    public class CyToolchainContext
+    {
+        public CyToolchainContext(Guid toolchainId)
+        {
+            ToolchainID = toolchainId;
+        }
+
+        public Guid ToolchainID { get; private set; }
+    }
+
+    /// <summary>What the source editor needs to parse code as a toolchain's compiler does.</summary>
+    public interface ICyCodeEditorToolchainInfo
+    {
+        /// <summary>The name build types are valid for (e.g. "ARM_GCC").</summary>
+        string GenericName { get; }
+        bool SupportsC99 { get; }
+        /// <summary>The macros the compiler predefines, with their values.</summary>
+        IDictionary<string, string> GetDefines();
+        /// <summary>The compiler's own keywords (e.g. "__asm"), each with the text clang reads for it (null: none).</summary>
+        IEnumerable<KeyValuePair<string, string>> GetCustomKeywords();
+        IEnumerable<string> GetSystemIncludePaths();
     }
 
     /// <summary>A toolchain: its name, description, the project output folder it builds into, and its tools' bin folders.</summary>
