@@ -1,11 +1,5 @@
 using System.Windows.Forms;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.Database;
-using NorleNo.Common.Db.Tables;
-using NorleNo.Common.Db.TreeElement;
-using NorleNo.Common.Interfaces;
-using NorleNo.Common.Base.Interfaces;
-using NorleNo.UiFramework.Model.BaseDockableResource;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Base;
