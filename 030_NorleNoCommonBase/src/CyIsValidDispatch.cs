@@ -12,7 +12,11 @@ namespace NorleNo.Common.Base
             TRUE,           //  allow this user event to occur
             FALSE,          //  deny this user event from occurring
             BASE,           //  delegate the decision to the base class (also known as allow default)
-            DELEGATE        //  delegate the decision to a delegate
+            DELEGATE,       //  delegate the decision to a delegate
+            True = TRUE,
+            False = FALSE,
+            Check = BASE,
+            Delegate = DELEGATE,
         }
 
         /// <summary>

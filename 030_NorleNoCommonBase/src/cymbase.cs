@@ -684,6 +684,15 @@ namespace NorleNo.Common.Base
 		/// ZZZ must stay last. Its value marks the count of actions before it.
 		/// </summary>
 		ZZZ, /* MUST BE THE LAST ENUM ELEMENT */
+		// The names the graphical editor uses for the same actions.
+		EIMMove = PreviewMove,
+		cyCanvasMouseMove = PreviewPaste,
+		ShapeCommitMove = CommitMove,
+		cyAcceptPastePreview = CommitPaste,
+		GDE_Copy = GDECopy,
+		PasteObject = GDEPaste,
+		cySchemDocReposCmd = PasteIntoTarget,
+		cyAfterEditDone = PushOntoUndo,
 	}
 
 	public enum CyManhattanOrientation

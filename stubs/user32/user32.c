@@ -1,4 +1,4 @@
-/* Stand-in for the few user32.dll functions that parts 038 and 042 call through P/Invoke: the window
+/* Stand-in for the few user32.dll functions that parts 038, 042 and 030 (for 026) call through P/Invoke: the window
  * text length, EM_LINEINDEX, and the window placement. Under Mono a window handle belongs to
  * Mono's own WinForms, so each call finds the managed control (Control.FromHandle) through the
  * Mono runtime that has loaded this library, and asks it. Built into bin/libuser32.so and mapped
@@ -145,4 +145,21 @@ int ChangeClipboardChain(void *hwndRemove, void *hwndNewNext)
     if (clipboard_viewer == hwndRemove)
         clipboard_viewer = hwndNewNext;
     return 1;
+}
+
+/* DestroyIcon (026's editor frees the cursors it made with Bitmap.GetHicon): under Mono an icon
+ * handle is a libgdiplus image, so it is disposed there. */
+#include <dlfcn.h>
+
+int DestroyIcon(void *icon)
+{
+    static int (*dispose)(void *);
+    if (!dispose) {
+        void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+        if (!gdiplus)
+            gdiplus = dlopen("libgdiplus.so", RTLD_LAZY);
+        if (gdiplus)
+            dispose = (int (*)(void *))dlsym(gdiplus, "GdipDisposeImage");
+    }
+    return icon != NULL && dispose != NULL && dispose(icon) == 0;
 }

@@ -138,8 +138,65 @@ namespace NorleNo.Common.Base
             public string NewName { get; private set; }
         }
 
+        private int m_suspendCount;
+        private readonly List<ICyRfrTkt> m_heldTickets = new List<ICyRfrTkt>();
+
+        /// <summary>
+        /// Holds the tickets sent from now on until the returned scope is disposed; they are sent then,
+        /// once no suspension is left. The reason names who holds them.
+        /// </summary>
+        public IDisposable SuspendDistributeTkts(string reason)
+        {
+            lock (m_clients)
+            {
+                m_suspendCount++;
+            }
+            return new CySuspension(this);
+        }
+
+        private sealed class CySuspension : IDisposable
+        {
+            private CyRfrMgr m_mgr;
+
+            public CySuspension(CyRfrMgr mgr)
+            {
+                m_mgr = mgr;
+            }
+
+            public void Dispose()
+            {
+                CyRfrMgr mgr = m_mgr;
+                m_mgr = null;
+                if (mgr == null)
+                {
+                    return;
+                }
+                List<ICyRfrTkt> held = null;
+                lock (mgr.m_clients)
+                {
+                    if (--mgr.m_suspendCount == 0 && mgr.m_heldTickets.Count > 0)
+                    {
+                        held = new List<ICyRfrTkt>(mgr.m_heldTickets);
+                        mgr.m_heldTickets.Clear();
+                    }
+                }
+                if (held != null)
+                {
+                    mgr.Send(held);
+                }
+            }
+        }
+
         public void Send(List<ICyRfrTkt> tickets)
         {
+            lock (m_clients)
+            {
+                if (m_suspendCount > 0)
+                {
+                    m_heldTickets.AddRange(tickets);
+                    return;
+                }
+            }
             List<ICyRfrReceivingClient> clients;
             lock (m_clients)
             {
@@ -157,6 +214,19 @@ namespace NorleNo.Common.Base
     {
         protected CyApplicationSettingsBase()
         {
+        }
+
+        /// <summary>Raised after any setting has changed, for those that redraw from the preferences.</summary>
+        public event EventHandler PreferencesChangedEvent;
+
+        protected override void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(sender, e);
+            EventHandler handler = PreferencesChangedEvent;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
     }
 

@@ -264,6 +264,41 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>A named property value set exported from and imported into an editor.</summary>
+    /// <summary>
+    /// The properties of several objects' bags taken together: a meta property stands for the
+    /// properties of one name that every bag has.
+    /// </summary>
+    public class CyMetaPropBag
+    {
+        private readonly List<CyPropBag> m_bags = new List<CyPropBag>();
+
+        public void Add(CyPropBag bag)
+        {
+            m_bags.Add(bag);
+        }
+
+        /// <summary>How many property names all the bags have.</summary>
+        public int MetaPropCount
+        {
+            get
+            {
+                if (m_bags.Count == 0)
+                {
+                    return 0;
+                }
+                int count = 0;
+                foreach (CyPropDescriptor prop in m_bags[0])
+                {
+                    if (m_bags.TrueForAll(bag => bag.Find(prop.InsensitiveName) != null))
+                    {
+                        count++;
+                    }
+                }
+                return count;
+            }
+        }
+    }
+
     public class CyPropBag : IEnumerable<CyPropDescriptor>
     {
         private readonly List<CyPropDescriptor> m_props = new List<CyPropDescriptor>();
@@ -272,6 +307,12 @@ namespace NorleNo.Common.Base
         public string LocalizedName { get; set; }
 
         public int Count { get { return m_props.Count; } }
+
+        /// <summary>Whether any property's value was changed.</summary>
+        public bool HaveAnyValuesChanged()
+        {
+            return m_props.Exists(p => p.ValueChanged());
+        }
 
         public void AddProp(CyPropDescriptor prop)
         {
@@ -426,8 +467,26 @@ namespace NorleNo.Common.Base
         public override object GetValue(object component) { return m_value; }
         public override void SetValue(object component, object value)
         {
+            if (!m_valueSet)
+            {
+                m_originalValue = m_value;
+                m_valueSet = true;
+            }
             m_value = value;
             OnValueChanged(component, EventArgs.Empty);
+        }
+
+        private object m_originalValue;
+        private bool m_valueSet;
+
+        /// <summary>Whether a value set since the descriptor was made differs from the value it was made with.</summary>
+        public bool ValueChanged()
+        {
+            if (!m_valueSet)
+            {
+                return false;
+            }
+            return EqualityComparer != null ? !EqualityComparer.Equals(m_originalValue, m_value) : !Equals(m_originalValue, m_value);
         }
 
         /// <summary>Passes when there is no validator, else as the validator says.</summary>
@@ -593,7 +652,22 @@ namespace NorleNo.CyAutomation
             Message = string.Format(format, args);
         }
 
+        /// <summary>An automation error with its code, whether it is an exception's and that exception.</summary>
+        public CyAutoErr(int code, string message) : this(message)
+        {
+            Code = code;
+        }
+
+        public CyAutoErr(int code, bool isException, Exception exception, string message) : this(code, message)
+        {
+            Exception = exception;
+        }
+
         public static readonly CyAutoErr Ok = new CyAutoErr(null);
+        public static readonly CyAutoErr OK = Ok;
+
+        public int Code { get; private set; }
+        public Exception Exception { get; private set; }
 
         public string Message { get; private set; }
 
