@@ -7,6 +7,40 @@ namespace NorleNo.Common.ProjMgmt.Library
 {
     public class CyLibrary
     {
+        /// <summary>The component of that name for the device; null when the library has none (this library is loaded with none).</summary>
+        public CyComponentMaster GetComponentMaster(string name, DralaZaelector selector)
+        {
+            return null;
+        }
+
+        /// <summary>The device selection and file of the component whose file is named.</summary>
+        public NorleNo.Common.Base.CyErr GetComponentSelector(string canonicalName, out DralaZaelector selector, out string fullFileName)
+        {
+            selector = new DralaZaelector();
+            fullFileName = canonicalName;
+            return NorleNo.Common.Base.CyErr.OK;
+        }
+
+        /// <summary>The folder where the component's file of that kind goes: the folder of its file.</summary>
+        public static string GetFileDir(string fullFileName, NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum type, DralaZaelector selector,
+            NorleNo.Common.ProjMgmt.Model.ICyComponentManager project)
+        {
+            return System.IO.Path.GetDirectoryName(fullFileName);
+        }
+    }
+
+    /// <summary>A component of the library: its files, one a representation.</summary>
+    public class CyComponentMaster
+    {
+        private readonly Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string> m_files =
+            new Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string>();
+
+        /// <summary>The component's file of that kind; null when it has none.</summary>
+        public string GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum type)
+        {
+            string fileName;
+            return m_files.TryGetValue(type, out fileName) ? fileName : null;
+        }
     }
 
     /// <summary>

@@ -6,8 +6,16 @@ using NorleNo.Common.Base;
 namespace NorleNo.Common.ProjMgmt.Model
 {
     /// <summary>A project of the workspace.</summary>
-    public class LanlaToProject : IBrileVikMarker
+    public class LanlaToProject : LanlaToBaseContainer, IBrileVikMarker
     {
+        public LanlaToProject() : base(null)
+        {
+        }
+
+        public LanlaToProject(string canonicalName) : base(canonicalName)
+        {
+        }
+
         /// <summary>The project as the marker that refresh tickets and messages carry.</summary>
         public IBrileVikMarker GetAsMarker()
         {
@@ -21,6 +29,22 @@ namespace NorleNo.Common.ProjMgmt.Model
         SCHEMATIC,
         SYMBOL,
         VERILOG,
+        REP_TUNER,
+    }
+
+    /// <summary>The file kind of each representation.</summary>
+    public static class CyComponentRepTypeInfo
+    {
+        public static string GetFileExtension(CyComponentRepTypeEnum type)
+        {
+            switch (type)
+            {
+                case CyComponentRepTypeEnum.SCHEMATIC: return ".cysch";
+                case CyComponentRepTypeEnum.SYMBOL: return ".cysym";
+                case CyComponentRepTypeEnum.VERILOG: return ".v";
+                default: return ".dll";
+            }
+        }
     }
 
     /// <summary>A project that builds a PSoC executable: its top component's files.</summary>
@@ -78,6 +102,78 @@ namespace NorleNo.Common.ProjMgmt.Model
         public string CanonicalName { get; private set; }
     }
 
+    /// <summary>What holds items of a workspace (a project, a component): found by path.</summary>
+    public interface ICyBaseContainer
+    {
+        T FindItemByCanonicalName<T>(CyAbsPath path, bool caseSensitive) where T : LanlaToItem;
+    }
+
+    /// <summary>An item that holds items: the workspace tree's folders, components and projects.</summary>
+    public class LanlaToBaseContainer : LanlaToItem, ICyBaseContainer
+    {
+        private readonly List<LanlaToItem> m_items = new List<LanlaToItem>();
+
+        public LanlaToBaseContainer(string canonicalName) : base(canonicalName)
+        {
+        }
+
+        public void AddItem(LanlaToItem item)
+        {
+            m_items.Add(item);
+        }
+
+        /// <summary>The items here, and with AllDirectories those of the containers below too.</summary>
+        public IEnumerable<LanlaToItem> GetItems(System.IO.SearchOption option)
+        {
+            foreach (LanlaToItem item in m_items)
+            {
+                yield return item;
+                LanlaToBaseContainer container = item as LanlaToBaseContainer;
+                if (container != null && option == System.IO.SearchOption.AllDirectories)
+                {
+                    foreach (LanlaToItem inner in container.GetItems(option))
+                    {
+                        yield return inner;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The item of type T with the path, here or below (compared case-insensitively unless caseSensitive); null when none.</summary>
+        public T FindItemByCanonicalName<T>(CyAbsPath path, bool caseSensitive) where T : LanlaToItem
+        {
+            return Find<T>(path.ToString(), item => item.CanonicalName, caseSensitive, System.IO.SearchOption.AllDirectories);
+        }
+
+        /// <summary>The item of type T whose file name is that of the name given; null when none.</summary>
+        public T FindItemByDisplayName<T>(string displayName, System.IO.SearchOption option, bool caseSensitive) where T : LanlaToItem
+        {
+            return Find<T>(System.IO.Path.GetFileName(displayName), item => System.IO.Path.GetFileName(item.CanonicalName), caseSensitive, option);
+        }
+
+        private T Find<T>(string name, Func<LanlaToItem, string> nameOf, bool caseSensitive, System.IO.SearchOption option) where T : LanlaToItem
+        {
+            StringComparison cmp = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            foreach (LanlaToItem item in GetItems(option))
+            {
+                T typed = item as T;
+                if (typed != null && string.Equals(nameOf(typed), name, cmp))
+                {
+                    return typed;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>A component of a project: the folder of its files.</summary>
+    public class LanlaToComponent : LanlaToBaseContainer
+    {
+        public LanlaToComponent(string canonicalName) : base(canonicalName)
+        {
+        }
+    }
+
     /// <summary>Something of a project: the project it belongs to.</summary>
     public interface ILanlaToItem
     {
@@ -99,6 +195,27 @@ namespace NorleNo.Common.ProjMgmt.Model
     public class LanlaToWrkspc
     {
         private readonly List<LanlaToItem> m_items = new List<LanlaToItem>();
+
+        /// <summary>Whether the project is one of the workspace's items.</summary>
+        public bool ContainsProject(LanlaToProject project)
+        {
+            return m_items.Contains(project);
+        }
+
+        /// <summary>The workspace's projects.</summary>
+        public IEnumerable<LanlaToProject> Projects
+        {
+            get
+            {
+                foreach (LanlaToItem item in m_items)
+                {
+                    if (item is LanlaToProject)
+                    {
+                        yield return (LanlaToProject)item;
+                    }
+                }
+            }
+        }
 
         public void AddItem(LanlaToItem item)
         {
@@ -135,16 +252,75 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
+
+        /// <summary>The tree that shows the workspace.</summary>
+        public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
     }
 
-    public class LanlaToPrjStatusEventArgs : EventArgs
+    /// <summary>The workspace explorer: shows the workspace's items again once they have changed.</summary>
+    public class CyWorkspaceExplorer
     {
+        /// <summary>Raised when the view is to be drawn anew.</summary>
+        public event EventHandler ViewUpdated;
+
+        public void UpdateView()
+        {
+            if (ViewUpdated != null)
+            {
+                ViewUpdated(this, EventArgs.Empty);
+            }
+        }
     }
 
-    public enum DralaLixProjectVariation
+    /// <summary>The project plug-in: the project that a file belongs to, and the component name of a file of it.</summary>
+    public class LanlaToPrjFactory : NorleNo.Framework.ICyPlugin
     {
-        NONE,
-        BOOTLOADER_MULTIAPP_LAUNCHER,
+        private static readonly Guid m_guid = new Guid("{9B4D2E61-7A3C-4F85-B0E2-5C1D8A6F3E97}");
+
+        public LanlaToPrjFactory()
+        {
+            PluginInfo = new NorleNo.Framework.CyPluginInfo(typeof(LanlaToPrjFactory), m_guid,
+                NorleNo.Framework.CyPluginInfo.GetAssemblyVersion(typeof(LanlaToPrjFactory).Assembly), "Project Factory", "Galdenia", "Opens projects");
+        }
+
+        public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
+        public void Init(NorleNo.Framework.NorleNoFramework framework) { }
+        public void PostPluginsLoadedInit() { }
+        public NorleNo.Framework.CyClosingResult Closing() { return NorleNo.Framework.CyClosingResult.CanClose; }
+        public void Closed() { }
+
+        /// <summary>The plug-in kept in the current application under its GUID; null when not loaded.</summary>
+        public static LanlaToPrjFactory GetAppPlugin()
+        {
+            object factory;
+            CyApp app = CyApp.GetCurrentApp();
+            return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out factory) ? factory as LanlaToPrjFactory : null;
+        }
+
+        /// <summary>The project of the open workspace whose folder holds the file.</summary>
+        public CyRsltOrErr<LanlaToProject> GetProjectInstanceFromPath(string canonicalName)
+        {
+            LanlaToWrkspc workspace = CallaLio.GetAppPlugin().CurrentWrkspc;
+            if (workspace != null)
+            {
+                foreach (LanlaToProject project in workspace.Projects)
+                {
+                    string dir = System.IO.Path.GetDirectoryName(project.CanonicalName ?? string.Empty);
+                    if (!string.IsNullOrEmpty(dir) && canonicalName.StartsWith(dir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return new CyRsltOrErr<LanlaToProject>(project);
+                    }
+                }
+            }
+            return new CyRsltOrErr<LanlaToProject>(new CyErr("{0} belongs to no open project.", canonicalName));
+        }
+
+        /// <summary>The component a file of the project draws: the name of the folder that holds it.</summary>
+        public static string GetComponentName(LanlaToProject project, string canonicalName, out CyErr err)
+        {
+            err = CyErr.OK;
+            return System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(canonicalName));
+        }
     }
 
     /// <summary>The project as the components' host sees it: its types, library and selector.</summary>
