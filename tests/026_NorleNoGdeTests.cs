@@ -1,21 +1,230 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using NorleNo.Common.Base;
+using NorleNo.Common.Controls;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Framework;
 using NorleNo.Gde.Common;
 using Xunit;
 
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// The editor's undo of moves, resizes and grouping on a schematic (008's model and cartons, 028's
-    /// shapes): the editor's session scope and undo helper (ValleRixSessionScope, ValleRixUndoHelper)
-    /// over the document's undo stack, pushed in the order the editor's commands push
-    /// (CommitMoveOnSelectedShapes for moves and the edit handles' resizes, GroupShapesToolClicked).
-    /// The editor class itself is not in the build (README); the test plays its document's
-    /// selection (IValleRixDocument).
+    /// The graphical editor (ValleRixEditor) as the IDE makes it: the GDE plug-in is initialized in the
+    /// framework, a document factory makes the document for a new schematic (008's model, 028's shapes),
+    /// and the document makes the editor of its sheet. The test plays the user: mouse events on the
+    /// editor's canvas, and the commands of the framework (Group, Undo, Redo). The schematic document
+    /// and factory are not in the build (README), so the test's own factory and document stand for them.
+    /// </summary>
+    [Collection("serial")]
+    public class P026_EditorTests : IDisposable
+    {
+        private class Document : ValleRixDocument<CySchematic>
+        {
+            public Document(NorleNoFramework framework)
+                : base(framework, "GDE", ".cysch", "Schematics (*.cysch)|*.cysch", GarreTecShapePreferences.ShapePreference)
+            {
+            }
+
+            public void Open(CySchematic model)
+            {
+                SetModel(model);
+            }
+
+            protected override IValleRixSheetEditor CreateSheetEditor(CySheet sheet, CySchematic model)
+            {
+                return new ValleRixEditor<Document, CySchematic>(Framework, sheet, this, false, "GDE/Schematic_Editor.htm");
+            }
+        }
+
+        private class Factory : ValleRixDocumentFactory<CySchematic>
+        {
+            public Factory(NorleNoFramework framework) : base(framework) { }
+            protected override string Mode { get { return "GDE"; } }
+            protected override bool SupportsFindReplace { get { return false; } }
+            protected override string FileTypeHandled { get { return "Schematic"; } }
+            protected override ICollection<string> Extensions { get { return new[] { ".cysch" }; } }
+            protected override bool MustBeInPrjToOpen { get { return false; } }
+
+            protected override ValleRixDocument<CySchematic> CreateDocument(CySchematic model, string fileName, string canonicalName)
+            {
+                Document doc = new Document(Framework);
+                doc.Open(model);
+                return doc;
+            }
+
+            protected override CyRsltOrErr<CySchematic> CreateNewModel(string fileName, string canonicalName)
+            {
+                return new CyRsltOrErr<CySchematic>(new CySchematic("Top", null, canonicalName));
+            }
+
+            public override CyRsltOrErr<CySchematic> LoadExistingModel(string canonicalName)
+            {
+                return LoadExistingModel<CySchematic>(canonicalName);
+            }
+        }
+
+        private readonly CyApp m_app;
+        private readonly NorleNoFramework m_framework = new NorleNoFramework();
+        private readonly Document m_doc;
+        private readonly CySchematic m_sch;
+        private readonly NorleNoCanvas m_canvas;
+        private readonly Form m_form = new Form { Size = new Size(900, 700) };
+
+        public P026_EditorTests()
+        {
+            // The install folder is the one above bin/, where the settings schema is (dtd/).
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
+            CyErr err;
+            m_doc = (Document)((ICyEditorFactory)new Factory(m_framework)).NewFile("top.cysch", "/tmp/top.cysch", out err);
+            Assert.True(err.IsOk);
+            m_sch = m_doc.Model;
+            m_canvas = m_sch.SheetMgr[0].Canvas;
+            m_canvas.Dock = DockStyle.Fill;
+            m_form.Controls.Add(m_doc.ActiveEditor.DisplayControl);
+            m_form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            m_form.Dispose();
+            m_doc.Dispose();
+            m_app.Dispose();
+        }
+
+        private CyCrate Add(CyShape shape)
+        {
+            return m_sch.InsertShape((ICyGdeShape)shape);
+        }
+
+        private RectangleF Bounds(string name)
+        {
+            return m_sch.GetShape(name).EditBounds;
+        }
+
+        private void Mouse(string kind, PointF world, MouseButtons button)
+        {
+            PointF client = m_canvas.WorldToClient(world);
+            MouseEventArgs e = new MouseEventArgs(button, kind == "DoubleClick" ? 2 : 1, (int)Math.Round(client.X), (int)Math.Round(client.Y), 0);
+            typeof(Control).GetMethod("On" + (kind == "DoubleClick" ? "MouseDoubleClick" : "Mouse" + kind), BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(m_canvas, new object[] { e });
+        }
+
+        private void Drag(PointF from, PointF to)
+        {
+            Mouse("Move", from, MouseButtons.None);
+            Mouse("Down", from, MouseButtons.Left);
+            Mouse("Move", new PointF((from.X + to.X) / 2, (from.Y + to.Y) / 2), MouseButtons.Left);
+            Mouse("Move", to, MouseButtons.Left);
+            Mouse("Up", to, MouseButtons.Left);
+        }
+
+        private void Click(CyCommandID id)
+        {
+            m_framework.GetCommand(id).PerformClick();
+        }
+
+        [Fact]
+        public void MovingTheSelectedShapesUndoesAndRedoes()
+        {
+            string a = Add(new CyGdeRectangleShape(new RectangleF(120, 120, 48, 24))).ShapeName;
+            string b = Add(new CyGdeRectangleShape(new RectangleF(240, 120, 24, 24))).ShapeName;
+            m_canvas.SetSelectedItems(CySelectionTypes.REPLACE, new[] { m_sch.GetShape(a), m_sch.GetShape(b) });
+
+            Drag(new PointF(130, 130), new PointF(160, 154));
+            Assert.Equal(new RectangleF(150, 144, 48, 24), Bounds(a));
+            Assert.Equal(new RectangleF(270, 144, 24, 24), Bounds(b));
+
+            Click(CyCommandIDs.EditUndo);
+            Assert.Equal(new RectangleF(120, 120, 48, 24), Bounds(a));
+            Assert.Equal(new RectangleF(240, 120, 24, 24), Bounds(b));
+            Click(CyCommandIDs.EditRedo);
+            Assert.Equal(new RectangleF(150, 144, 48, 24), Bounds(a));
+            Assert.Equal(new RectangleF(270, 144, 24, 24), Bounds(b));
+        }
+
+        [Fact]
+        public void ResizingThroughAnEditHandleUndoesAndRedoes()
+        {
+            string a = Add(new CyGdeRectangleShape(new RectangleF(120, 120, 48, 24))).ShapeName;
+            m_canvas.SetSelectedItems(CySelectionTypes.REPLACE, m_sch.GetShape(a));
+            CyEditHandleShape handles = m_canvas.ForegroundLayer.Items.OfType<CyEditHandleShape>().Single();
+
+            Drag(new PointF(168, 144), new PointF(216, 168));
+            Assert.Equal(new RectangleF(120, 120, 96, 48), Bounds(a));
+            Assert.False(handles.IsEditing);
+
+            Click(CyCommandIDs.EditUndo);
+            Assert.Equal(new RectangleF(120, 120, 48, 24), Bounds(a));
+            Click(CyCommandIDs.EditRedo);
+            Assert.Equal(new RectangleF(120, 120, 96, 48), Bounds(a));
+        }
+
+        [Fact]
+        public void GroupingShapesUndoesAndRedoes()
+        {
+            string a = Add(new CyGdeRectangleShape(new RectangleF(120, 120, 48, 24))).ShapeName;
+            string b = Add(new CyGdeRectangleShape(new RectangleF(240, 120, 24, 24))).ShapeName;
+            m_canvas.SetSelectedItems(CySelectionTypes.REPLACE, new[] { m_sch.GetShape(a), m_sch.GetShape(b) });
+
+            Click(ValleRixPlugin.GroupShapesToolId);
+            CyCarton group = m_sch.Cartons.Single();
+            Assert.IsType<CyGdeCompositeShape>(group.Shape);
+            Assert.Equal(new RectangleF(120, 120, 144, 24), group.Shape.EditBounds);
+
+            Click(CyCommandIDs.EditUndo);
+            Assert.Equal(new[] { a, b }, m_sch.Cartons.Select(c => c.ShapeName).OrderBy(n => n));
+            Assert.Equal(new RectangleF(240, 120, 24, 24), Bounds(b));
+            Assert.Equal(2, m_canvas.SelectedShapesCount);
+            Click(CyCommandIDs.EditRedo);
+            Assert.Equal(group.ShapeName, m_sch.Cartons.Single().ShapeName);
+            Assert.IsType<CyGdeCompositeShape>(m_sch.Cartons.Single().Shape);
+        }
+
+        [Fact]
+        public void TextEditedInPlaceUndoesAndRedoes()
+        {
+            CyAnnotation note = new CyAnnotation("Hello", new PointF(120, 120), new Font(FontFamily.GenericSansSerif, 12), new StringFormat());
+            CyStyle style = new CyStyle(new CyPen(Color.Black, 1f), new CySolidBrush(Color.Black));
+            note.SetAllStyles(style, style, style, style, style, false);
+            string name = Add(note).ShapeName;
+            PointF inside = new PointF(note.EditBounds.X + 4, note.EditBounds.Y + 4);
+
+            Mouse("Move", inside, MouseButtons.None);
+            Mouse("DoubleClick", inside, MouseButtons.Left);
+            CyTextShapeEditBox box = m_canvas.Controls.OfType<CyTextShapeEditBox>().Single();
+            box.Text = "Hello world";
+            box.Text = "Hello world!";
+            // While the text is edited, Undo and Redo act on the edit box.
+            Click(CyCommandIDs.EditUndo);
+            Assert.Equal("Hello world", box.Text);
+            Click(CyCommandIDs.EditRedo);
+            Assert.Equal("Hello world!", box.Text);
+
+            // A click away from the text ends the edit and commits it.
+            Mouse("Down", new PointF(600, 500), MouseButtons.Left);
+            Mouse("Up", new PointF(600, 500), MouseButtons.Left);
+            Assert.Empty(m_canvas.Controls.OfType<CyTextShapeEditBox>());
+            Assert.Equal("Hello world!", ((CyAnnotation)m_sch.GetShape(name)).DisplayText);
+
+            Click(CyCommandIDs.EditUndo);
+            Assert.Equal("Hello", ((CyAnnotation)m_sch.GetShape(name)).DisplayText);
+            Click(CyCommandIDs.EditRedo);
+            Assert.Equal("Hello world!", ((CyAnnotation)m_sch.GetShape(name)).DisplayText);
+        }
+    }
+
+    /// <summary>
+    /// The rule of the editor's undo sessions (ValleRixSessionScope): a session begun with nothing
+    /// selected starts from the selection the last step kept, so its undo selects that again.
     /// </summary>
     [Collection("serial")]
     public class P026_EditorUndoTests
@@ -36,11 +245,6 @@ namespace NorleNo.Tests
             }
         }
 
-        private static RectangleF Bounds(CySchematic sch, string name)
-        {
-            return sch.GetShape(name).EditBounds;
-        }
-
         /// <summary>CommitMoveOnSelectedShapes: one session; each carton is pushed, then its previewed edit committed.</summary>
         private static void Commit(CyUndoStack<ValleRixUndoHelper> stack, ValleRixUndoHelper helper, Action<CyShape> edit, params CyShape[] shapes)
         {
@@ -57,77 +261,6 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void MovingResizingAndGroupingEachUndoAndRedo()
-        {
-            CySchematic sch = new CySchematic("Top", null, "top.cysch");
-            CyUndoStack<ValleRixUndoHelper> stack = new CyUndoStack<ValleRixUndoHelper>(sch);
-            Document doc = new Document();
-            ValleRixUndoHelper helper = new ValleRixUndoHelper(doc, new CySheet("Page 1"));
-            CyCrate a = sch.InsertShape(new CyGdeRectangleShape(new RectangleF(10, 10, 40, 20)));
-            CyCrate b = sch.InsertShape(new CyGdeRectangleShape(new RectangleF(100, 10, 20, 20)));
-            string nameA = a.ShapeName, nameB = b.ShapeName;
-
-            doc.Selection = new List<string> { nameA, nameB };
-            Commit(stack, helper, s => s.EditMoveBy(5, 3), a.Shape, b.Shape);
-            Assert.Equal(new RectangleF(15, 13, 40, 20), Bounds(sch, nameA));
-
-            doc.Selection = new List<string> { nameA };
-            Commit(stack, helper, s => s.EditScaleAt(2, 1, new PointF(15, 13)), sch.GetShape(nameA));
-            Assert.Equal(new RectangleF(15, 13, 80, 20), Bounds(sch, nameA));
-
-            // GroupShapesToolClicked: the originals are deleted, a group of their clones inserted
-            string groupName;
-            using (ValleRixSessionScope.Create(stack, helper))
-            {
-                List<CyShape> clones = new List<CyShape>();
-                foreach (string name in new[] { nameA, nameB })
-                {
-                    CyShape shape = sch.GetShape(name);
-                    clones.Add((CyShape)shape.Clone());
-                    ICyUndoObj undoObj = ((CyCarton)shape.Tag).UndoObj;
-                    stack.Push(CyUndoAction.Delete, undoObj, sch.IsModified, helper);
-                    undoObj.RemoveFromHost(sch);
-                }
-                CyCrate group = sch.InsertShape(new CyGdeCompositeShape(clones.ToArray()));
-                stack.Push(CyUndoAction.Do, group, sch.IsModified, helper);
-                groupName = group.ShapeName;
-                doc.Selection = new List<string> { groupName };
-            }
-            Assert.Single(sch.GetAllSortedCartons(true));
-            Assert.IsType<CyGdeCompositeShape>(sch.GetShape(groupName));
-            Assert.Equal(new RectangleF(15, 13, 110, 20), Bounds(sch, groupName));
-
-            stack.Undo();
-            Assert.Equal(2, sch.GetAllSortedCartons(true).Count);
-            Assert.Equal(new RectangleF(15, 13, 80, 20), Bounds(sch, nameA));
-            Assert.Equal(new RectangleF(105, 13, 20, 20), Bounds(sch, nameB));
-            Assert.Equal(nameA, doc.Restored[doc.Restored.Count - 1]);
-
-            stack.Undo();
-            Assert.Equal(new RectangleF(15, 13, 40, 20), Bounds(sch, nameA));
-
-            stack.Undo();
-            Assert.Equal(new RectangleF(10, 10, 40, 20), Bounds(sch, nameA));
-            Assert.Equal(new RectangleF(100, 10, 20, 20), Bounds(sch, nameB));
-            Assert.Equal(nameA + "," + nameB, doc.Restored[doc.Restored.Count - 1]);
-            Assert.False(stack.CanUndo);
-
-            stack.Redo();
-            Assert.Equal(new RectangleF(15, 13, 40, 20), Bounds(sch, nameA));
-            Assert.Equal(new RectangleF(105, 13, 20, 20), Bounds(sch, nameB));
-            stack.Redo();
-            Assert.Equal(new RectangleF(15, 13, 80, 20), Bounds(sch, nameA));
-            stack.Redo();
-            Assert.Single(sch.GetAllSortedCartons(true));
-            Assert.Equal(new RectangleF(15, 13, 110, 20), Bounds(sch, groupName));
-            Assert.Equal(groupName, doc.Restored[doc.Restored.Count - 1]);
-        }
-
-        /// <summary>
-        /// A session begun with nothing selected starts from the selection the last step kept, so
-        /// its undo selects that again (ValleRixSessionScope's empty-selection rule).
-        /// </summary>
-        [Fact]
         public void ASessionBegunWithNothingSelectedUndoesToTheLastStepsSelection()
         {
             CySchematic sch = new CySchematic("Top", null, "top.cysch");
@@ -142,7 +275,7 @@ namespace NorleNo.Tests
             Commit(stack, helper, s => s.EditMoveBy(5, 0), sch.GetShape(a.ShapeName));
 
             stack.Undo();
-            Assert.Equal(15f, Bounds(sch, a.ShapeName).X);
+            Assert.Equal(15f, sch.GetShape(a.ShapeName).EditBounds.X);
             Assert.Equal(a.ShapeName, doc.Restored[doc.Restored.Count - 1]);
         }
     }

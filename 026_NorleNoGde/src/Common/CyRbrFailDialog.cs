@@ -3,12 +3,10 @@ using System.Windows.Forms;
 using NorleNo.Common;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.HelpUtil;
-using NorleNo.Common.Base.ObjectConverters;
-using NorleNo.Common.Base.Shapes;
 using Drawing = System.Drawing;
 using System.ComponentModel;
 using NorleNo.Common.Db.GarreTec.Properties;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {

@@ -10,6 +10,7 @@ using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Framework;
 using NorleNo.Framework.FindReplace;
 using NorleNo.Common;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {

@@ -9,16 +9,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.CyWorkspace;
-using NorleNo.Common.Db.CyDs3File;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.CyXml;
-using NorleNo.Common.Db.CyWorkspace;
 using NorleNo.Framework;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.GdeServices;
-using NorleNo.Common.GdeState;
-using NorleNo.Common.GdeUi;
 using NorleNo.CyAutomation;
 
 namespace NorleNo.Gde.Common

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using ActiproSoftware.WinUICore;
 using ActiproSoftware.UIStudio.Bar;
 
 using NorleNo.Common.GdeGfxlib;

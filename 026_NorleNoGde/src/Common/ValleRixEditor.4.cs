@@ -4,11 +4,11 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Bar;
-using ActiproSoftware.WinUICore.Commands;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {

@@ -1,6 +1,7 @@
 #region using
 
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -10,15 +11,13 @@ using ActiproSoftware.ComponentModel;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Bar;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.CyErrorMessage;
 using NorleNo.Gde.Schematic;
-using NorleNo.Common.Clipboard;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.Udb;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.Hash;
 using NorleNo.Framework;
 using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Gde.Common.Properties;
 #endregion
 
 
@@ -225,7 +224,7 @@ namespace NorleNo.Gde.Common
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                     popupMenu.CommandLinks.Add(propCmd.CreateCommandLink(true));
                 }
-                else if (!(shape is ICyGdeConfigableShape<ICalroLiaShapeEditor>))   // UDB shapes will already have a format menu defined.
+                else if (!shape.GetType().GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICyGdeConfigableShape<>)))   // UDB shapes (configured by the UDB editor) will already have a format menu defined.
                 {
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                 }
@@ -452,7 +451,7 @@ namespace NorleNo.Gde.Common
 
             // Handle shapes are skipped. Every other removed shape is detached from the editor
             // supporter and framework it was given in InitShape.
-            if (!(e.Shape is CyGlobalEditHandles))
+            if (!(e.Shape is CyEditHandleShape))
             {
                 ICyGdeShape shape = e.Shape as ICyGdeShape;
 

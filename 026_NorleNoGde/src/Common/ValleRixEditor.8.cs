@@ -7,6 +7,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 using System.Windows.Forms;
+using NorleNo.Gde.Common.Properties;
 
 
 

@@ -5,7 +5,6 @@ using System.Drawing.Printing;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.Undo;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
 

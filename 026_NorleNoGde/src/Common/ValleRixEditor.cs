@@ -97,12 +97,12 @@ namespace NorleNo.Gde.Common
         private readonly string m_helpTopic;
 
         /// <summary>
-        /// Resolved through Display.Sheet on every access, so it follows whatever sheet the display
-        /// currently holds.
+        /// Resolved through the editor's sheet on every access, so it follows whatever canvas the
+        /// sheet currently holds.
         /// </summary>
         protected NorleNoCanvas Canvas
         {
-            get { return Display.Sheet.Canvas; }
+            get { return Sheet.Canvas; }
         }
 
         private List<CyShape> SelectionCapture { get; set; }

@@ -11,11 +11,11 @@ using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common;
-using NorleNo.Extensions.CyTunerExtensions;
 using System.IO;
 using NorleNo.Common.Base.RubberBandRouter;
 using NorleNo.Extensions.Common;
 using NorleNo.Gde.Symbol;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {
@@ -173,7 +173,7 @@ namespace NorleNo.Gde.Common
                     docMgr.OpenFile(fileName, out err);
                     if (err.IsNotOk)
                     {
-                        fmk.ErrorOpeningFile(CyApp.CurrentMsgMgr, fileName, err.Message);
+                        gde.ErrorOpeningFile(CyApp.CurrentMsgMgr, fileName, err.Message);
                     }
                     docMgr.TryGetDocument(fileName, out openDoc);
                     doc = openDoc as ValleRixDocument<CySymbol>;

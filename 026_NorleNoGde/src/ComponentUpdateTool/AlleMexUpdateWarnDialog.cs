@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.ComponentUpdateTool
 {
