@@ -36,6 +36,14 @@ namespace NorleNo.Common.Base {
         public const string HZ_STRING = "Hz";
         public const string PERCENTAGE_STRING = "%";
 
+        /// <summary>The unit exponents under the names the clock solvers use.</summary>
+        public static class UnitConstants
+        {
+            public const byte UNIT_HZ = HZ_UNIT;
+            public const byte UNIT_KHZ = KHZ_UNIT;
+            public const byte UNIT_MHZ = MHZ_UNIT;
+        }
+
         public const int UNIT_CONVERSION_FACTOR = 1000;
         public const int UNIT_DIFFERENCE = 3;
 
