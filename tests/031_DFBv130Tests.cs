@@ -144,6 +144,20 @@ namespace NorleNo.Tests
             "acu(clear, bogus) dmux(sa, sa) alu(set0) mac(clra)\n" +
             "acu(hold, hold) dmux(sa, sa) alu(hold) mac(hold) jmp(eob, nowhere)\n";
 
+        /// <summary>
+        /// Two states that take turns: the first reads bus 1 (dmux ba, address 1), the second writes
+        /// the value back out on bus 1.
+        /// </summary>
+        internal const string PassThrough =
+            "area acu\n" +
+            "dw 0x0000\n" +
+            "start:\n" +
+            "acu(clear, clear) dmux(sa, sa) alu(set0) mac(clra)\n" +
+            "acu(hold, hold) addr(1) dmux(ba, sa) alu(seta) mac(hold) jmp(eob, second)\n" +
+            "second:\n" +
+            "acu(hold, hold) dmux(sa, sa) alu(hold) mac(hold)\n" +
+            "acu(hold, hold) addr(1) dmux(sa, sa) alu(hold) mac(hold) write(bus) jmp(eob, start)\n";
+
         static List<CyAPICustomizer> Customize(P031_Host host)
         {
             var macros = new Dictionary<string, string> { { "INSTANCE_NAME", "DFB_1" } };
@@ -182,6 +196,24 @@ namespace NorleNo.Tests
         }
 
         [Fact]
+        public void CustomizeAPIsWithTheOptimizerSplitsTheControlStore()
+        {
+            P031_Host host = new P031_Host(PassThrough);
+            host.Params["OptimizeAssembly"] = true;
+            string c = Customize(host).Single(f => f.OutputName == "DFB_1_RAM_Data.c").OutputContent;
+            Assert.DoesNotContain("DFB_1_control[]", c);
+            Assert.Contains("DFB_1_cstoreA[] = " + Environment.NewLine + "{" + Environment.NewLine + "    0x25001760u,      0x06100003u,  ", c);
+            Assert.Contains("DFB_1_cstoreB[] = " + Environment.NewLine + "{" + Environment.NewLine + "    0x26800000u,      0x26802003u,  ", c);
+            // the first state's jump goes to state 1 at address 0 of store B (bits 17..22), not to word 2
+            Assert.Contains("DFB_1_cfsm[] = " + Environment.NewLine + "{" + Environment.NewLine + "    0x0101F821u,      0x0101F800u,  ", c);
+
+            // a state that jumps to itself cannot be placed in alternating stores
+            host = new P031_Host(Program);
+            host.Params["OptimizeAssembly"] = true;
+            Assert.Contains("Optimization failed.", Assert.ThrowsAny<Exception>(() => Customize(host)).Message);
+        }
+
+        [Fact]
         public void ValidateParamsRejectsAnInterruptOnTheDmaSemaphore()
         {
             P031_Host host = new P031_Host(Program);
@@ -197,23 +229,70 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void EditParamsAssemblesFromTheCodeTab()
+        public void EditParamsAssemblesAndStepsTheCodeFromTheCodeTab()
         {
             P031_Host host = new P031_Host(Faulty);
+            host.Params["Bus1_data"] = "0x100\n0x200\n";
             string errorList = null, output = null;
+            int cycle = -1;
             host.Inspect = form =>
             {
-                ToolStripItem assemble = P031_Host.Find<ToolStrip>(form).SelectMany(s => s.Items.Cast<ToolStripItem>())
-                    .Single(i => i.Name == "m_asmB");
-                assemble.PerformClick();
+                ToolStripItem[] buttons = P031_Host.Find<ToolStrip>(form).SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
+                buttons.Single(i => i.Name == "m_asmB").PerformClick();
                 errorList = P031_Host.Find<ActiproSoftware.UIStudio.Dock.ToolWindow>(form).Single(w => w.Key == "ErrorList").Text;
-                output = P031_Host.Find<RichTextBox>(form).Single(b => b.Name == "m_outputRTB").Text;
+                RichTextBox log = P031_Host.Find<RichTextBox>(form).Single(b => b.Name == "m_outputRTB");
+                output = log.Text;
+
+                // the user types a program that assembles, then simulates it step by step (F7, F8, F8)
+                P031_Host.Find<CyDFBTextEditor>(form).Single().EditorCurrent.Document.Text = PassThrough;
+                ToolStripItem step = buttons.Single(i => i.Name == "tsbNextStep");
+                for (int i = 0; i < 3; i++)
+                    step.PerformClick();
+                var sim = P031_Host.Find<PropertyGrid>(form).Single().SelectedObject as DFB_v1_30.Simulator.CySimulator;
+                cycle = sim == null ? -2 : sim.Cycle;
             };
             DialogResult result = ((ICyParamEditHook_v1)new CyCustomizer()).EditParams(host, host, null);
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal(new[] { "Terminals", "Code", "Built-in" }, host.Pages.ToArray());
             Assert.Equal("Error List: 3 Errors    0 Warnings    0 Notes", errorList);
             Assert.Contains("Jump to unknown label 'nowhere'.", output);
+            Assert.Equal(PassThrough, host.Params["AssemblyCodeString"]);
+            // the first click starts the simulator, the next two make a step each
+            Assert.Equal(2, cycle);
+        }
+    }
+
+    [Collection("serial")]
+    public class P031_SimulatorTests
+    {
+        [Fact]
+        public void SimulatorRunsTheAssembledProgramOverTheBusData()
+        {
+            var log = new System.Text.StringBuilder();
+            CyParameters.MsgPrintDelegate print = (text, color) => log.Append(text);
+            CyParameters.MsgPrinted += print;
+            try
+            {
+                // as the Code tab runs it: assemble (optimized), then step until the bus input runs out
+                var asm = new DFB_v1_30.Asm.CyDfbAsm();
+                asm.Compile(P031_CustomizerTests.PassThrough, true);
+                Assert.False(asm.AsmError);
+                var sim = new DFB_v1_30.Simulator.CySimulator();
+                Assert.True(sim.InitializeSimulator(new[] { 0x100, 0x200, 0x300 }, new int[0], asm.GetRamStringArrays()));
+                int steps = 0;
+                while (steps < 100 && sim.MakeStep())
+                    steps++;
+                Assert.Equal(14, steps);
+                string output = log.ToString();
+                Assert.Contains("Bus input data exhausted.", output);
+                string bus1 = output.Substring(output.IndexOf("bus1_out:"));
+                Assert.Equal(new[] { 256.0, 512.0, 768.0 }, bus1.Split('\n').Skip(1).Take(3)
+                    .Select(l => double.Parse(l, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+            }
+            finally
+            {
+                CyParameters.MsgPrinted -= print;
+            }
         }
     }
 }
