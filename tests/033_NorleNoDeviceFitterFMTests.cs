@@ -6,7 +6,9 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools.Placer;
+using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM;
+using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -176,6 +178,30 @@ namespace NorleNo.Tests
             Assert.True(Place(Fix("uart_rx", "fm_gpio", 2), Fix("uart_tx", "fm_gpio", 4)).IsNotOk);
             var sameGroup = Place(Fix("uart_rx", "fm_gpio", 2), Fix("uart_tx", "fm_gpio", 3));
             Assert.True(sameGroup.IsOk, sameGroup.IsOk ? null : sameGroup.Error.Message);
+        }
+    }
+
+    /// <summary>The clock editor's PLL solver: the K, M, N that give a wanted output from an input clock.</summary>
+    public class P033_PllSolverTests
+    {
+        // PLL input (after K) 1..16 MHz, PLL output (before M) 200..400 MHz, in Hz.
+        static readonly CyPLLInOutRange Range = new CyPLLInOutRange(1e6, 16e6, 200e6, 400e6);
+        static readonly CyClkRange Input = new CyClkRange(new CyFrequency(4, CyFrequency.MHZ_UNIT).ToPeriodfs(), 0, 0);
+
+        [Fact]
+        public void SolverFindsTheClosestLegalSettings()
+        {
+            var solved = CyPLLSolver.Solve(new CyFrequency(40, CyFrequency.MHZ_UNIT), Input, Range);
+            Assert.True(solved.IsOk, solved.IsOk ? null : solved.Error.Message);
+            // 4 MHz / K * N with 4 MHz / K * M * N inside the output range; ties keep the smallest K, M, N.
+            Assert.Equal(new[] { 1, 5, 10 }, new[] { solved.Value.K, solved.Value.M, solved.Value.N });
+            Assert.Equal(new CyFrequency(40, CyFrequency.MHZ_UNIT).ToPeriodfs(), solved.Value.ActualPeriod, 3);
+
+            // Values outside 1..16 (K, M) and 1..50 (N), or a PLL input or output outside its range, are no solution.
+            Assert.True(CyPLLSolver.Solve(Input, 0, 5, 10, Range).IsNotOk);
+            Assert.True(CyPLLSolver.Solve(Input, 1, 1, 1, Range).IsNotOk);
+            Assert.True(CyPLLSolver.Solve(new CyFrequency(40, CyFrequency.MHZ_UNIT), Input,
+                new CyPLLInOutRange(20e6, 30e6, 200e6, 400e6)).IsNotOk);
         }
     }
 
