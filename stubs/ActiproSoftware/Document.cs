@@ -57,7 +57,7 @@ namespace ActiproSoftware.SyntaxEditor
     /// A language: its key, line comment delimiter and token patterns, read from
     /// &lt;SyntaxLanguage Key=".."&gt;&lt;Token Key=".." Pattern="regex"/&gt;...&lt;/SyntaxLanguage&gt;.
     /// </summary>
-    public class SyntaxLanguage
+    public partial class SyntaxLanguage
     {
         private readonly List<KeyValuePair<string, Regex>> m_patterns = new List<KeyValuePair<string, Regex>>();
 
@@ -352,7 +352,7 @@ namespace ActiproSoftware.SyntaxEditor
         }
     }
 
-    public enum HighlightingStyleLineStyle { Default, Solid, Dot }
+    public enum HighlightingStyleLineStyle { Default, Solid, Dot, Blank }
     public enum HighlightingStyleBorderCornerStyle { Square, Rounded }
 
     /// <summary>Collects the colours and border a span indicator asks for.</summary>
