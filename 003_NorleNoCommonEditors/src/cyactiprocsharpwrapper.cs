@@ -1,11 +1,8 @@
 using System;
-using ActiproSoftware.Products.SyntaxEditor;
 using ActiproSoftware.SyntaxEditor;
 using ActiproSoftware.SyntaxEditor.Addons.DotNet.Dom;
 using System.IO;
 using NorleNo.Common.Base;
-using NorleNo.Common.Settings;
-using NorleNo.Common.Src.Interfaces;
 using NorleNo.Framework;
 using NorleNo.Framework.FontColor;
 

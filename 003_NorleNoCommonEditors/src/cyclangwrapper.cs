@@ -20,6 +20,8 @@ namespace NorleNo.Common.Editors
     using NorleNo.Common.Tools.ClangWrapper;
     using NorleNo.Framework;
 
+    using CyFileLocation = NorleNo.Common.Base.CyFileLocation1;
+
     public class CyClangWrapper : ICyEnhancedEditorSupport, IDisposable
     {
         private readonly IDralaLixContextProvider m_contextProvider;

@@ -1,9 +1,6 @@
-using ActiproSoftware.Products.SyntaxEditor;
 using ActiproSoftware.SyntaxEditor;
 using ActiproSoftware.SyntaxEditor.Addons.CSharp;
-using ActiproSoftware.SyntaxEditor.Addons.CSharp.Implementation;
 using NorleNo.Common.Base;
-using NorleNo.Common.Settings;
 using NorleNo.Framework;
 using NorleNo.Framework.FontColor;
 
