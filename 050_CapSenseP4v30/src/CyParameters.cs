@@ -696,6 +696,12 @@ namespace CapSense_P4_v3_0
             }
         }
 
+        /// <summary>The component's datasheet, beside its symbol.</summary>
+        public string GetDatasheetPath()
+        {
+            return Path.Combine(m_toolQuery.GetComponentDirectory() ?? string.Empty, GetComponentName() + ".pdf");
+        }
+
         /// <summary>The component's name, that of its namespace, e.g. CapSense_P4_v3_0.</summary>
         public static string GetComponentName()
         {

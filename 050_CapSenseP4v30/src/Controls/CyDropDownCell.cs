@@ -67,15 +67,18 @@ namespace CapSense_P4_v3_0.Controls
                 graphics.FillRectangle(back, cellBounds);
             PaintBorder(graphics, clipBounds, cellBounds, cellStyle, advancedBorderStyle);
             CyDropDownItem<T, S> item = formattedValue as CyDropDownItem<T, S>;
-            if (item != null && item.Image != null)
+            if (item == null)
+                return;
+            // The item's picture at the left, its text beside it.
+            int x = cellBounds.X + 2;
+            if (item.Image != null)
             {
-                Rectangle box = new Rectangle(cellBounds.X + 1, cellBounds.Y + 1, cellBounds.Width - 3, cellBounds.Height - 3);
-                graphics.DrawImage(item.Image, box.X + Math.Max(0, (box.Width - item.Image.Width) / 2),
-                    box.Y + Math.Max(0, (box.Height - item.Image.Height) / 2));
+                int side = Math.Max(0, cellBounds.Height - 4);
+                graphics.DrawImage(item.Image, x, cellBounds.Y + 2, side, side);
+                x += side + 4;
             }
-            else if (item != null)
-                TextRenderer.DrawText(graphics, item.Text, cellStyle.Font, cellBounds,
-                    selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor, TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(graphics, item.Text, cellStyle.Font, new Rectangle(x, cellBounds.Y, cellBounds.Right - x, cellBounds.Height),
+                selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
         }
     }
 }
