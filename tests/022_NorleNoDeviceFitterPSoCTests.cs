@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using Xunit;
@@ -110,6 +111,61 @@ namespace NorleNo.Tests
             err = SolveManual(Mhz(24), 40, 8, out p, out q, out fvco);
             Assert.True(err.IsNotOk);
             Assert.Equal(40, p);
+        }
+    }
+
+    /// <summary>
+    /// The PLL's configure dialog as the PLL clock's control opens it: it solves P and Q for the
+    /// wanted frequency, or takes the user's P and Q, and shows the result or the error.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_PllConfigDialogTests
+    {
+        static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        static int Prop(object form, string name)
+        {
+            return (int)form.GetType().GetProperty(name).GetValue(form);
+        }
+
+        static CyClkRange Mhz(double mhz, double minus = 0, double plus = 0)
+        {
+            return new CyClkRange(new CyFrequency(mhz, 6).ToPeriodfs(), minus, plus);
+        }
+
+        [Fact]
+        public void SolvesForTheWantedFrequencyThenTakesTheUsersDividers()
+        {
+            Type type = Type.GetType("NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks.CyPLLConfigDialog, NorleNo.Device.FitterPSoC", true);
+            using (Form dialog = (Form)Activator.CreateInstance(type, "PLL", "IMO", Mhz(24), "",
+                Mhz(1, 2, 0), Mhz(48, 0, 2), Mhz(22.5), Mhz(104),
+                new CyClkRange(new CyFrequency(48, 6).ToPeriodfs() / 1.05, 0, 0)))
+            {
+                type.GetMethod("Init").Invoke(dialog, new object[] { new CyFrequency(50, 6), 16, 8, false });
+                Assert.Equal(25, Prop(dialog, "P"));
+                Assert.Equal(12, Prop(dialog, "Q"));
+                Assert.StartsWith("Actual frequency: 50", Field<Label>(dialog, "m_frequencyLabel").Text);
+
+                // Manual: the user's P and Q give the frequency, written back as the wanted one.
+                Field<RadioButton>(dialog, "m_manualRadioButton").Checked = true;
+                Field<NumericUpDown>(dialog, "m_pNumericUpDown").Value = 24;
+                Assert.StartsWith("Actual frequency: 48", Field<Label>(dialog, "m_frequencyLabel").Text);
+                Assert.Equal("48", Field<TextBox>(dialog, "m_desiredFreqTextBox").Text);
+                ErrorProvider errors = Field<ErrorProvider>(dialog, "m_errorProvider");
+                Assert.Equal("", errors.GetError(Field<RadioButton>(dialog, "m_manualRadioButton")));
+
+                // 24 * 26 / 12 = 52 MHz is faster than the device allows.
+                Field<NumericUpDown>(dialog, "m_pNumericUpDown").Value = 26;
+                Assert.Contains("outside the legal range", errors.GetError(Field<RadioButton>(dialog, "m_manualRadioButton")));
+
+                // Back to automatic with a wanted frequency that is no number.
+                Field<RadioButton>(dialog, "m_automaticRadioButton").Checked = true;
+                Field<TextBox>(dialog, "m_desiredFreqTextBox").Text = "fast";
+                Assert.Equal("Actual frequency: ERROR", Field<Label>(dialog, "m_frequencyLabel").Text);
+            }
         }
     }
 }

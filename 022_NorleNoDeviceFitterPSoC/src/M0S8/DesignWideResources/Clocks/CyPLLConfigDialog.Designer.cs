@@ -1,5 +1,7 @@
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {
+    using Common = NorleNo.Common;
+
     partial class CyPLLConfigDialog
     {
         /// <summary>

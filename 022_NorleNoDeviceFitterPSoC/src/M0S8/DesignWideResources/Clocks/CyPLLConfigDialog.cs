@@ -4,6 +4,8 @@ using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {
+    using Common = NorleNo.Common;
+
     internal partial class CyPLLConfigDialog : Common.Base.Controls.CyDialog
     {
         private readonly string ClkDisplayName;
