@@ -176,7 +176,8 @@ public class P038_BridgeControlPanelTests
             form.CacheSaveBustFileNamePath(file);
             F<RichTextBox>("richTextBoxInput").Text = "w A0 20 p\r\nr A1 x x p";
             form.actToFile();
-            for (int i = 0; i < 20; i++) Pump();
+            // ToFile streams the one read: the slave's pointer goes round until it reads 0x20 again.
+            for (int i = 0; i < 3000 && !F<RichTextBox>("rtbDataCollector").Text.Contains("34 12"); i++) Pump();
             form.actStop();
             Pump();
             Assert.Contains("r A1+ 34 12 p", File.ReadAllLines(file));

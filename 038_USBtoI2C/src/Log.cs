@@ -51,9 +51,10 @@ namespace USBtoI2C
         public LogMode Mode { get { return mode; } }
         public DataGridView Table { get { return table; } }
 
-        void OnUI(Action a)
+        /// <summary>Runs on the form's thread; with wait, the caller (a running script) waits for it, so a run never gets ahead of the window.</summary>
+        void OnUI(Action a, bool wait = false)
         {
-            if (sync != null && sync.InvokeRequired) sync.BeginInvoke(a);
+            if (sync != null && sync.InvokeRequired) { if (wait) sync.Invoke(a); else sync.BeginInvoke(a); }
             else a();
         }
 
@@ -134,7 +135,7 @@ namespace USBtoI2C
                         break;
                 }
                 if (values.Count > 0) AddValues(values, x);
-            });
+            }, true);
         }
 
         void AddValues(Dictionary<string, byte[]> values, double x)
