@@ -398,7 +398,10 @@ namespace CapSense_P4_v3_0
     CDT222841,
     SensorCp,
     MergeDialog,
-    IdacSinkingCSDv2
+    IdacSinkingCSDv2,
+    ChartEditor,
+    CustomWidgetTouchPad,
+    CustomWidgetTouchPadCSX
 	}
 
 	/// <summary>

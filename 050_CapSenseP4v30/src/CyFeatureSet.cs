@@ -50,6 +50,11 @@ namespace CapSense_P4_v3_0
                     return CyETarget.IPS3B;
                 case CyEFeature.IdacSinkingCSDv2:
                     return CyETarget.IPS3B;
+                // The tuner's chart editor and custom touchpad controls: development builds only.
+                case CyEFeature.ChartEditor:
+                case CyEFeature.CustomWidgetTouchPad:
+                case CyEFeature.CustomWidgetTouchPadCSX:
+                    return CyETarget.DEV;
 
                 default:
                     throw new ArgumentException("feature");

@@ -287,6 +287,12 @@ namespace CapSense_P4_v3_0
             ToolQuery = new CyToolQuery(instQuery, termQuery);
         }
 
+        /// <summary>The tuner's form of it: the device as the tuner's tool query sees it.</summary>
+        public void UpdateDesign(ICyToolQuery toolQuery)
+        {
+            ToolQuery = toolQuery;
+        }
+
         /// <summary>
         /// Runs once the editor is shown: offers the values the tuner saved, then the clocks and
         /// pin counts of the design.

@@ -1,6 +1,5 @@
 using System;
 
-using CapSense_P4_v3_0.Forms;
 
 namespace CapSense_P4_v3_0
 {

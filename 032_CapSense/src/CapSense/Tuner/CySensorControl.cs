@@ -237,7 +237,11 @@ namespace CapSense.Tuner
         {
             get
             {
+#if CAPSENSE_P4_V3_0
+                m_lastSensorHighlighted = m_sensor.IsTouched;
+#else
                 m_lastSensorHighlighted = (m_sensor.IsActive || m_sensor.IsProxActive);
+#endif
                 return m_lastSensorHighlighted;
             }
         }
@@ -698,14 +702,20 @@ namespace CapSense.Tuner
                 if (WidgetType == CyEWidgetType.Proximity)
                 {
                     // Touch takes precedence over proximity when choosing the antenna image.
+#if CAPSENSE_P4_V3_0
+                    if (m_sensor.IsTouched)
+#else
                     if (m_sensor.IsActive)
+#endif
                     {
                         gr.DrawImage(TunerImages.ProxTouchAntenna, rect);
                     }
+#if !CAPSENSE_P4_V3_0
                     else if (m_sensor.IsProxActive)
                     {
                         gr.DrawImage(TunerImages.ProxAntenna, rect);
                     }
+#endif
                 }
 
                 if (IsSensorSelected)

@@ -104,7 +104,11 @@ namespace CapSense.Tuner
             for (int i = 0; i < m_widget.Sensors.Count; i++)
             {
                 var node= m_widget.Sensors[i] as CyCsxSensor;
+#if CAPSENSE_P4_V3_0
+                if (node.IsTouched)
+#else
                 if (node.IsActive)
+#endif
                 {
                     positions.Add(new Point(node.IndexRx, node.IndexTx));
                 }

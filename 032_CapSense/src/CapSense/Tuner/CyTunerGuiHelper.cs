@@ -48,9 +48,11 @@ namespace CapSense.Tuner
                     case CyESensingMode.CSX:
                         mode = Resources.SensingMethodCsx;
                         break;
+#if !CAPSENSE_P4_V3_0
                     case CyESensingMode.ISX:
                         mode = Resources.SensingMethodIsx;
                         break;
+#endif
                 }
 
                 TreeNode widgetNode = new TreeNode(String.Format("{0} ({1})", widget.Name, mode));
@@ -208,6 +210,21 @@ namespace CapSense.Tuner
         /// <param name="owner">Owner form.</param>
         /// <param name="format">Message string.</param>
         /// <param name="args">Params for format string.</param>
+        /// <summary>
+        /// The message in a box of its own (automation mode: on the console).
+        /// </summary>
+        public static void ShowErrorMessage(bool isAutomationMode, String message)
+        {
+            if (isAutomationMode)
+            {
+                Console.WriteLine(message);
+            }
+            else
+            {
+                MessageBox.Show(message, TunerResources.TunerError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         public static void ShowErrorMessage(bool isAutomationMode, ICyMessageHost owner, String format, params string[] args)
         {
             // Automation mode writes to the console so no dialog blocks an unattended run.
@@ -332,6 +349,7 @@ namespace CapSense.Tuner
         }
 
 
+#if !CAPSENSE_P4_V3_0
         public static bool ValidateNumeric(NumericUpDown num, double min, double max, string paramName, ErrorProvider errProvider)
         {
             // Validates the typed text instead of Value, since the text can hold something the
@@ -342,6 +360,7 @@ namespace CapSense.Tuner
             SetError(num, errMsg, errProvider);
             return isValid;
         }
+#endif
         #endregion
     }
 }

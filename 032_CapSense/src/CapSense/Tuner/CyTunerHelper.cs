@@ -212,5 +212,19 @@ namespace CapSense.Tuner
 
             return format;
         }
+
+        /// <summary>
+        /// A copy of the object and all it holds, made through its XML form.
+        /// </summary>
+        public static object DeepCopy(object source)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(source.GetType());
+            using (var stream = new MemoryStream())
+            {
+                serializer.Serialize(stream, source);
+                stream.Position = 0;
+                return serializer.Deserialize(stream);
+            }
+        }
     }
 }

@@ -132,11 +132,13 @@ namespace CapSense.Tuner
                 {
                     resolution = Widget.Properties.MaxPosition;
                 }
+#if !CAPSENSE_P4_V3_0
                 // Get the resolution for MatrixButtonsWidget
                 if (Widget.Type == CyEWidgetType.MatrixButtons)
                 {
                     resolution = Widget.Properties.NumberOfTargets * 4;
                 }
+#endif
                 // This reads the first sensor, so the widget must have at least one sensor. For a
                 // CSD SensorTuner, the first sensor's electrode kind picks the X or the Y maximum.
                 switch (Widget.Sensors[0].Mode)
@@ -152,8 +154,10 @@ namespace CapSense.Tuner
                         break;
                     case CyESensingMode.CSX:
                         break;
+#if !CAPSENSE_P4_V3_0
                     case CyESensingMode.ISX:
                         break;
+#endif
                 }
                 return resolution;
             }

@@ -162,7 +162,9 @@ namespace CapSense.Tuner
                     image = TunerImages.LinearSlider;
                     break;
                 case CyEWidgetType.RadialSlider:
+#if !CAPSENSE_P4_V3_0
                 case CyEWidgetType.EncoderDial:
+#endif
                     image = TunerImages.RadialSlider;
                     break;
                 case CyEWidgetType.Touchpad:

@@ -9,16 +9,12 @@ using CapSense_P4_v3_0.RegisterMap;
 using ActiproSoftware.UIStudio.TabStrip;
 using CapSense_P4_v3_0.Tuner.Controls;
 using CapSense_P4_v3_0.Tuner.Controls.Charts;
-using CapSense_P4_v3_0.Tuner.Controls.GUIHelpers;
 using CapSense_P4_v3_0.Tuner.CmdController;
-using CapSense_P4_v3_0.Tuner.CommManager;
 using CapSense_P4_v3_0.Tuner.Utils;
 using CapSense_P4_v3_0.Tuner.Utils.DataStructures;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Tuner;
-using NorleNo.Extensions.UIFramework;
 using NorleNo.CyAutomation;
-using NorleNo.Interfaces;
 using System.Threading;
 
 namespace CapSense_P4_v3_0.Tuner
@@ -627,8 +623,8 @@ namespace CapSense_P4_v3_0.Tuner
         /// </summary>
         private CyAutoErr AutoConnect()
         {
-            CyDeviceError status = m_communication.Connect();
-            if (status != CyDeviceError.None)
+            CyECommError status = m_communication.Connect();
+            if (status != CyECommError.SUCCESS)
             {
                 return new CyAutoErr("Cannot connect to device");
             }

@@ -6,7 +6,6 @@ using CapSense_P4_v3_0.Tuner.Communication;
 using CapSense_P4_v3_0.Tuner.Controls.Charts;
 using CapSense_P4_v3_0.Tuner.CmdController;
 using CapSense_P4_v3_0.Tuner.Utils;
-using CapSense_P4_v3_0.Tuner.Dialogs;
 using CapSense_P4_v3_0.Tuner.Preferences;
 using NorleNo.CyAutomation;
 using System.ComponentModel;
@@ -113,8 +112,8 @@ namespace CapSense_P4_v3_0.Tuner
 
             // A heat map needs both a touchpad of that sensing kind and the feature flag; the CSX
             // flag also decides whether CSX touchpads get a widget frame at all.
-            m_hasCsdHeatMap = m_parameters.Widgets.HasCsdTouchpads && m_parameters.IsFeatureSupported(CyEFeature.CSD_HEAT_MAP);
-            m_hasCsxHeatMap = m_parameters.Widgets.HasCsxTouchpads && m_parameters.IsFeatureSupported(CyEFeature.CSX_HEAT_MAP);
+            m_hasCsdHeatMap = m_parameters.Widgets.HasCsdTouchpads && m_parameters.IsFeatureSupported(CyEFeature.CsdHeatMap);
+            m_hasCsxHeatMap = m_parameters.Widgets.HasCsxTouchpads && m_parameters.IsFeatureSupported(CyEFeature.CsxHeatMap);
             m_hasHeatMap = m_hasCsdHeatMap || m_hasCsxHeatMap;
 
             InitializeCommands();
@@ -494,7 +493,7 @@ namespace CapSense_P4_v3_0.Tuner
             if (w != null)
             {
                 var property = CyPropertyIdAttribute.GetPropertyId(e.ChangedItem.PropertyDescriptor);
-                if (property == CyEPropertyId.FINGER_CAP)
+                if (property == CyEPropertyId.FingerCap)
                 {
                     m_selectedWidget.Properties.UpdateFingerCap();
                 }
@@ -502,7 +501,7 @@ namespace CapSense_P4_v3_0.Tuner
                 // The threshold type is found from the grid row's display label, so renaming a
                 // property label changes which chart line follows it.
                 CyEThresholdLineType thresholdType = CyEnumUtils.GetThresholdTypeByName(e.ChangedItem.Label);
-                if (thresholdType != CyEThresholdLineType.NONE)
+                if (thresholdType != CyEThresholdLineType.None)
                 {
                     m_barChart.SetThresholdValue(w.Name, thresholdType, (int)e.ChangedItem.Value);
                     m_snsSignalChart.SetThresholdValue(w.Name, thresholdType, (int)e.ChangedItem.Value);
@@ -524,15 +523,14 @@ namespace CapSense_P4_v3_0.Tuner
             var control = m_context_menu.SourceControl as CyWidgetFrameControl;
             var type = control.WidgetControl.WidgetType;
             // Cross and matrix button frames each show a single sensor, so no menu opens for them.
-            if( type == CyEWidgetType.CROSS ||
-                type == CyEWidgetType.MATRIX_BUTTONS )
+            if( type == CyEWidgetType.MatrixButtons )
             {
                 e.Cancel = true;
             }
             // Rotation is offered only for radial sliders; flip is offered for radial and linear
             // sliders. Flip items for 2D controls are shown separately.
-            var menuRot = (type == CyEWidgetType.RADIAL_SLIDER);
-            var menuFlip = (menuRot||type== CyEWidgetType.LINEAR_SLIDER);
+            var menuRot = (type == CyEWidgetType.RadialSlider);
+            var menuFlip = (menuRot||type== CyEWidgetType.LinearSlider);
 
             m_rotate_clockwise.Visible = menuRot;
             m_rotate_counter_clockwise.Visible = menuRot;
@@ -662,7 +660,7 @@ namespace CapSense_P4_v3_0.Tuner
             foreach (var w in m_parameters.Widgets)
             {
                 widgetFrame = null;
-                if (w.Type == CyEWidgetType.MATRIX_BUTTONS || w.Type == CyEWidgetType.CROSS)
+                if (w.Type == CyEWidgetType.MatrixButtons)
                 {
                     foreach (CySensor s in w.Sensors)
                     {

@@ -2,19 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using BaseTunerComm;
 using CapSense_P4_v3_0.RegisterMap;
 using CapSense_P4_v3_0.Tuner;
 using CapSense_P4_v3_0.Tuner.Communication;
 using CapSense_P4_v3_0.Tuner.Controls;
 using CapSense_P4_v3_0.Tuner.Controls.Charts;
-using CapSense_P4_v3_0.Tuner.Controls.GestureDetector;
 using CapSense_P4_v3_0.Tuner.Forms;
 using CapSense_P4_v3_0.Tuner.Preferences;
 using CapSense_P4_v3_0.Tuner.Utils;
 using CapSense_P4_v3_0.Tuner.Utils.DataStructures;
 using CapSense_P4_v3_0.Tuner.Utils.Performance;
-using CapSense_P4_v3_0.Tuner.Utils.SnrTest;
 using Steema.TeeChart;
 using Steema.TeeChart.Styles;
 
@@ -149,7 +146,7 @@ namespace CapSense_P4_v3_0.Tuner
                     CyPositionPacket points = null;
 
                 // If mailbox is empty it will return false.
-                if (!m_communication.ChartQueue.Dequeue(ref rtRead))
+                if (!m_communication.ChartQueue.Dequeue(out rtRead))
                     break;
 
                 m_communication.ChartQueue.GetCount();
@@ -526,17 +523,13 @@ namespace CapSense_P4_v3_0.Tuner
             switch (mergeResult)
             {
                 // Validation error - abort close operation:
-                case CyEMergeStatus.SENSORS_ENABLORDERING_OVERLAP_VALIDATION_ERROR:
+                case CyEMergeStatus.MergeCancelled:
                     // Only this result keeps the form open; the ERROR result closes it with
                     // Cancel.
                     e.Cancel = true;
                     return;
 
-                case CyEMergeStatus.OK_SENSORS_ENABLE_ORDER_CHANGED:   // Not abort close operation, but save CyComponentParams and CyTunerParams in file.
-                    m_initialParameters.SetCommitParams();
-                    break;
-
-                case CyEMergeStatus.OK_APPLIED_CHANGES:    // Merged successfully. Have changes been applied earlier?
+                case CyEMergeStatus.MergeDone:    // Merged successfully. Have changes been applied earlier?
                     if (m_appliedToProject)
                     {
                         m_initialParameters.SetCommitParams();
@@ -548,10 +541,10 @@ namespace CapSense_P4_v3_0.Tuner
                     }
                     break;
 
-                case CyEMergeStatus.OK_NO_CHANGES:
+                case CyEMergeStatus.NoDiff:
                     break;
 
-                case CyEMergeStatus.ERROR:
+                case CyEMergeStatus.MergeError:
                     DialogResult = DialogResult.Cancel;
                     break;
 
@@ -568,7 +561,7 @@ namespace CapSense_P4_v3_0.Tuner
             // A saved port is reconnected only if it can still be selected; otherwise the form
             // opens disconnected without an error.
             if (!String.IsNullOrEmpty(m_preferences.View.LastConnectedPort) &&
-                m_communication.SelectPort(m_preferences.View.LastConnectedPort) == CyECommError.ERR_SUCCESS)
+                m_communication.SelectPort(m_preferences.View.LastConnectedPort) == CyECommError.SUCCESS)
             {
                 Connect(m_preferences.View.LastConnectedPort);
             }
@@ -593,7 +586,7 @@ namespace CapSense_P4_v3_0.Tuner
                 {
                     foreach (CyWidgetFrameControl w in m_frameControls)
                     {
-                        if (w.WidgetControl.WidgetType == CyEWidgetType.CSX_TOUCHPAD)
+                        if (w.WidgetControl.Widget.IsCsxTouchpad)
                         {
                             // Touchpad views on different tabs share one custom control, so the
                             // active tab takes ownership when it is shown.
@@ -615,7 +608,7 @@ namespace CapSense_P4_v3_0.Tuner
         /// </summary>
         private void m_communication_CommunicationError(object sender, CyCommunicationErrorEventArgs e)
         {
-            if (e.ErrorCode != CyECommError.ERR_SUCCESS)
+            if (e.ErrorCode != CyECommError.SUCCESS)
             {
                 if (e.ErrorCode == CyECommError.ERR_NOT_CONNECTED)
                 {

@@ -4,26 +4,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 
-using CySDKTyperDeviceFamily;
-using CySDKTyperDevicePart;
-using CySDKTyperPortProtocol;
-using GaldeniaSemiconductor.Tuner;
-using GaldeniaSemiconductor.ToolsUI.Common;
-using GaldeniaSemiconductor.ToolsUI.Common.ProjNav;
-using GaldeniaSemiconductor.ToolsUI.TunerExternals;
+using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
-using GaldeniaSemiconductor.Desktop.Framework.SystemService;
-using GaldeniaSemiconductor.Desktop.Framework;
 
 using CapSense_P4_v3_0.Tuner.Controls;
 using CapSense_P4_v3_0.Tuner.Controls.Charts;
 using CapSense_P4_v3_0.Tuner.Preferences;
 using CapSense_P4_v3_0.Tuner.Utils;
 using CapSense_P4_v3_0.Tuner.Utils.DataStructures;
-using CapSense_P4_v3_0.Tuner.Options;
-using CapSense_P4_v3_0.Tuner.Actions;
-using ICommand = CapSense_P4_v3_0.Tuner.Actions.ICommand;
-using Infralution.Controls;
 
 namespace CapSense_P4_v3_0.Tuner
 {
@@ -478,9 +466,9 @@ namespace CapSense_P4_v3_0.Tuner
 			// set, so both sets hold the same devices. A ContainWarnings status means values
 			// differ, which marks the settings as changed from the saved values.
 			var status = CyTunerDiff.MergeTunerConfig(m_parameters.Widgets, m_initialParameters.Widgets,
-				CyEMergeMode.DataMerge, CyEMergeStrategy.UpdateValuesWithNewDevices);
+				CyEMergeMode.Preview, CyEMergeStrategy.UserOnly);
 
-			if (status == CyEMergeStatus.ContainWarnings)
+			if (status == CyEMergeStatus.MergePending)
 			{
 					m_parametersDirty = true;
 			}
@@ -495,9 +483,9 @@ namespace CapSense_P4_v3_0.Tuner
 			// IgnoreUpdates compares with the on-device values without changing them. A
 			// ContainWarnings status means the settings differ from the device.
 			var status  = CyTunerDiff.MergeTunerConfig(m_parameters.Widgets, m_dutParameters.Widgets,
-				CyEMergeMode.DataMerge, CyEMergeStrategy.IgnoreUpdates);
+				CyEMergeMode.Preview, CyEMergeStrategy.UserOnly);
 
-			if (status == CyEMergeStatus.ContainWarnings)
+			if (status == CyEMergeStatus.MergePending)
 			{
 				m_dutParametersDirty = true;
 			}

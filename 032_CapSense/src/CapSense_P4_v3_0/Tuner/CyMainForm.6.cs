@@ -11,7 +11,6 @@ using CapSense_P4_v3_0.Tuner.Preferences;
 using CapSense_P4_v3_0.Tuner.Preferences.Options;
 
 using NorleNo.CyAutomation;
-using UIFramework.Product2.WinForms.Interfaces;
 
 namespace CapSense_P4_v3_0.Tuner
 {

@@ -47,7 +47,7 @@ namespace CapSense_P4_v3_0.Tuner
 			this.m_barChart = new Controls.Charts.CyBarChart();
 			this.m_dock_manager = new ActiproSoftware.UIStudio.Dock.DockManager(this.components);
 			this.m_twWidgetExplorer = new ActiproSoftware.UIStudio.Dock.ToolWindow();
-			this.m_treeWidgetExplorer = new Controls.CyExtTreeView();
+			this.m_treeWidgetExplorer = new CyExtTreeView();
 			this.m_twWidgetSensorParameters = new ActiproSoftware.UIStudio.Dock.ToolWindow();
 			this.m_config_parameters_widget_panel = new System.Windows.Forms.Panel();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();

@@ -73,25 +73,25 @@ namespace CapSense_P4_v3_0.Tuner
         /// <summary>
         /// Tuner parameters (Current Tuner Widget Parameters)
         /// </summary>
-        private GalviRoParameters m_parameters;
+        private CyTunerParameters m_parameters;
 
         /// <summary>
         /// A snapshot copy of Tuner parameters. This is the initial state read-in from 
         /// the device when the Tuner first connects to the device.
         /// </summary>
-        private readonly GalviRoParameters m_initialParameters;
+        private readonly CyTunerParameters m_initialParameters;
 
         /// <summary>
         /// A snapshot copy of Tuner parameters. This represents the last apply to device
         /// or initial state from device.
         /// </summary>
-        private GalviRoParameters m_dutParameters;
+        private CyTunerParameters m_dutParameters;
 
         /// <summary>
         /// A snapshot copy of Tuner parameters. These are the parameters used by the 
         /// charts to display the widget/sensor thresholds.
         /// </summary>
-        private GalviRoParameters m_chartParams;
+        private CyTunerParameters m_chartParams;
 
         private CyPreferences m_preferences;
         /// <summary>
@@ -145,7 +145,7 @@ namespace CapSense_P4_v3_0.Tuner
         private System.Windows.Forms.Timer m_statusBarUpdateTimer;
         private System.Windows.Forms.Timer m_propertyGridUpdateTimer;
 
-        private GalviRoAuto m_automation;
+        private CyTunerAuto m_automation;
 
         private CyBarChart m_barChart;
         private CySensorDataChart m_snsDataChart;
@@ -311,13 +311,13 @@ namespace CapSense_P4_v3_0.Tuner
             CyECommError ret = m_communication.SelectPort(port);
             // A port that cannot be selected reopens the setup dialog instead of trying to
             // connect. That dialog may call Connect again when a connection already existed.
-            if (ret != CyECommError.NONE)
+            if (ret != CyECommError.SUCCESS)
             {
                 LaunchCommunicationSetup();
             }
             else
             {
-                if (m_communication.Connect() == CyECommError.NONE)
+                if (m_communication.Connect() == CyECommError.SUCCESS)
                 {
                     // The port is remembered in preferences only after a successful connect, so a
                     // failed attempt never replaces the last working port.
@@ -419,9 +419,9 @@ namespace CapSense_P4_v3_0.Tuner
         private void ApplyToDevice(params Object[] args)
         {
             // We have to apply only user specified thresholds, so merge only user threshold parameters here
-            CyEMergeStatus status = GalviRoDiff.MergeTunerConfig(
-                m_parameters.Widgets, m_dutParameters.Widgets, CyEMergeMode.ONLY_USER, CyEMergeStrategy.TAKE_NEW, null);
-            if (status == CyEMergeStatus.MODIFIED)
+            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(
+                m_parameters.Widgets, m_dutParameters.Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.UserOnly, null);
+            if (status == CyEMergeStatus.MergeDone)
             {
                 // Only reached when the merge changed something, so the snapshot of what the
                 // device holds is refreshed before the dirty flag is cleared and command states
@@ -453,11 +453,11 @@ namespace CapSense_P4_v3_0.Tuner
                     CyECommError ret = m_communication.WriteToRam();
                     // A failed write is reported, but the DUT snapshot and dirty flag set above
                     // stay as they are. In automation mode the error is routed through
-                    // GalviRoGuiHelper with that flag rather than shown unconditionally.
-                    if (ret != CyECommError.NONE)
+                    // CyTunerGuiHelper with that flag rather than shown unconditionally.
+                    if (ret != CyECommError.SUCCESS)
                     {
                         string errorDescription = CyEnumUtils.GetCommErrorDescription(ret);
-                        GalviRoGuiHelper.ShowErrorMessage(m_parameters.IsAutomationMode, errorDescription);
+                        CyTunerGuiHelper.ShowErrorMessage(m_parameters.IsAutomationMode, errorDescription);
                     }
                     UpdateStatus(prevStatusText);
                 }
@@ -476,9 +476,9 @@ namespace CapSense_P4_v3_0.Tuner
             // TAKE_SOURCE here versus TAKE_NEW in ApplyToDevice picks which side wins a conflict
             // during the merge into the initial parameters. Only user thresholds are merged in
             // both cases.
-            CyEMergeStatus status = GalviRoDiff.MergeTunerConfig(
-                m_parameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.ONLY_USER, CyEMergeStrategy.TAKE_SOURCE, null);
-            if (status == CyEMergeStatus.MODIFIED)
+            CyEMergeStatus status = CyTunerDiff.MergeTunerConfig(
+                m_parameters.Widgets, m_initialParameters.Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.UserOnly, null);
+            if (status == CyEMergeStatus.MergeDone)
             {
                 // Set only when the merge reported a change. Applying with nothing to merge leaves
                 // this flag and m_parametersDirty untouched.
@@ -571,12 +571,12 @@ namespace CapSense_P4_v3_0.Tuner
                     case CyEGuiTabs.SnrView:
                         break;
                     case CyEGuiTabs.WidgetView:
-                        GalviRoGuiHelper.ExportChartToFile(saveDialog.FileName, m_barChart);
+                        CyTunerGuiHelper.ExportChartToFile(saveDialog.FileName, m_barChart);
                         break;
                     case CyEGuiTabs.GraphView:
                         // All four graph view charts are passed to one helper and written to the
                         // single file that was chosen.
-                        GalviRoGuiHelper.ExportChartsToFile(
+                        CyTunerGuiHelper.ExportChartsToFile(
                             saveDialog.FileName, m_snsDataChart, m_snsSignalChart, m_snsStatusChart, m_positionChart);
                         break;
                     default:

@@ -46,9 +46,9 @@ namespace CapSense_P4_v3_0.Tuner
             // The first attempt merges only when the two widget sets are the same size. Ok means
             // nothing needs asking.
             CyEMergeStatus mergeResult = CyTunerDiff.MergeTunerConfig(
-                currentParameters.Widgets, Widgets, CyEMergeMode.EqualSize, CyEMergeStrategy.Automatic);
+                currentParameters.Widgets, Widgets, CyEMergeMode.Preview, CyEMergeStrategy.UserOnly);
 
-            if (mergeResult == CyEMergeStatus.Ok)
+            if (mergeResult == CyEMergeStatus.NoDiff)
                 return mergeResult;
 
             // Without interaction, the answer is taken as Yes, so changes are validated and saved.
@@ -64,11 +64,11 @@ namespace CapSense_P4_v3_0.Tuner
             switch (res)
             {
                 case DialogResult.Cancel:
-                    mergeResult = CyEMergeStatus.ErrUserCanceled;
+                    mergeResult = CyEMergeStatus.MergeCancelled;
                     break;
                 // No discards the tuner changes but still reports Ok.
                 case DialogResult.No:
-                    mergeResult = CyEMergeStatus.Ok;
+                    mergeResult = CyEMergeStatus.NoDiff;
                     break;
                 case DialogResult.Yes:
                     // Check if there are any validation errors before saving the changes.
@@ -82,11 +82,11 @@ namespace CapSense_P4_v3_0.Tuner
                         // OK on the error box returns to the tuner. Cancel leaves without saving.
                         if (validationResult == DialogResult.OK)
                         {
-                            mergeResult = CyEMergeStatus.ErrUserCanceled;
+                            mergeResult = CyEMergeStatus.MergeCancelled;
                         }
                         else
                         {
-                            mergeResult = CyEMergeStatus.CancelNoSave;
+                            mergeResult = CyEMergeStatus.MergeError;
                         }
                     }
                     else
@@ -94,7 +94,7 @@ namespace CapSense_P4_v3_0.Tuner
                         // The second merge pairs widgets by parent index, so it also covers widget
                         // sets of different sizes.
                         mergeResult = CyTunerDiff.MergeTunerConfig(
-                            currentParameters.Widgets, Widgets, CyEMergeMode.ByParentIndex, CyEMergeStrategy.Automatic);
+                            currentParameters.Widgets, Widgets, CyEMergeMode.Automatic, CyEMergeStrategy.UserOnly);
                     }
                     break;
             }
@@ -169,7 +169,7 @@ namespace CapSense_P4_v3_0.Tuner
                 DeviceUpdated(this, e);
             }
 
-            ExecuteEvent(ClockUpdated);
+            OnClockUpdated();
         }
 
         public void OnAutoCmdSent(CyAutoCmdEventArgs e)

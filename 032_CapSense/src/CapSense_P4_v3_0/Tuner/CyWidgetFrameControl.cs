@@ -81,10 +81,10 @@ namespace CapSense_P4_v3_0.Tuner
                 case CyEWidgetType.Proximity:
                     ctrl = new CyWidgetControl(widget, sensor);
                     break;
-                case CyEWidgetType.Linear_Slider:
+                case CyEWidgetType.LinearSlider:
                     ctrl = new CyLinearSliderControl(widget);
                     break;
-                case CyEWidgetType.Radial_Slider:
+                case CyEWidgetType.RadialSlider:
                     ctrl = new CyRadialSliderControl(widget);
                     break;
                 case CyEWidgetType.Touchpad:
@@ -94,7 +94,7 @@ namespace CapSense_P4_v3_0.Tuner
                     if ((widget.IsCsd && CyFeatureSet.IsFeatureSupported(CyEFeature.CustomWidgetTouchPad)) ||
                         (widget.IsCsx && CyFeatureSet.IsFeatureSupported(CyEFeature.CustomWidgetTouchPadCSX)))
                     {
-                        ctrl = new Controls.CyCustomWidgetControl(widget, customControl);
+                        ctrl = new CyCustomWidgetControl(widget, customControl);
                     }
                     else
                     {
@@ -104,7 +104,7 @@ namespace CapSense_P4_v3_0.Tuner
                         ctrl = touchpadCont;
                     }
                     break;
-                case CyEWidgetType.Matrix_Buttons:
+                case CyEWidgetType.MatrixButtons:
                     Cy2DControl btnCont = new Cy2DControl(widget);
                     m_touchField = btnCont.TouchField;
                     ctrl = btnCont;

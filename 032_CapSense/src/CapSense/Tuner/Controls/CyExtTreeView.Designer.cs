@@ -109,7 +109,9 @@ namespace CapSense.Tuner.Controls
             this.m_treeView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.m_treeView.Location = new System.Drawing.Point(0, 25);
             this.m_treeView.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
+#if !CAPSENSE_P4_V3_0
             this.m_treeView.MultiSelect = true;
+#endif
             this.m_treeView.Name = "m_treeView";
             this.m_treeView.Size = new System.Drawing.Size(328, 421);
             this.m_treeView.TabIndex = 1;

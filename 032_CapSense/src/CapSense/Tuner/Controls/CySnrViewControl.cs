@@ -431,7 +431,9 @@ namespace CapSense.Tuner.Controls
 
         public void UpdateSpikeLimit(int limit)
         {
+#if !CAPSENSE_P4_V3_0
             m_snr.SpikeLimit = limit;
+#endif
 
             // Update label.
             UpdateTopLabels();

@@ -468,7 +468,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
                     // Without a ping reply, sync mode still tracks the counter but queues no data.
                     if (m_isSyncReadAvailable)
                     {
-                        result = SendCmd(m_regRam, CyECsCmd.STATUS_BUF_LOCK);
+                        result = SendCmd(m_regRam, CyECsCmd.SUSPEND);
                         if (result != CyECommError.SUCCESS)
                         {
                             return result;
@@ -484,7 +484,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
                         m_logQueue.Enqueue(mailbox);
                         m_currentReadMailbox = mailbox;
 
-                        result = SendCmd(m_regRam, CyECsCmd.STATUS_BUF_UNLOCK);
+                        result = SendCmd(m_regRam, CyECsCmd.RESUME);
                         if (result != CyECommError.SUCCESS)
                         {
                             return result;
@@ -566,7 +566,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
 
                     if (m_isSyncReadAvailable)
                     {
-                        result = SendCmd(m_regRam, CyECsCmd.STATUS_BUF_LOCK);
+                        result = SendCmd(m_regRam, CyECsCmd.SUSPEND);
                         if (result != CyECommError.SUCCESS)
                         {
                             return result;
@@ -667,7 +667,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
 
             for (int i = 0; i < accessMask.Length; i++)
             {
-                if (accessMask[i] == CyEAccess.WRITE)
+                if (accessMask[i] == CyEAccess.RW)
                 {
                     writeBuffer.Add(data[i]);
                     isProtected = false;
@@ -694,7 +694,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
                         // first write of each sequence will call LOCK
                         if (m_syncRead && m_isSyncReadAvailable && !statusLockSent)
                         {
-                            result = SendCmd(m_regRam, CyECsCmd.STATUS_BUF_LOCK);
+                            result = SendCmd(m_regRam, CyECsCmd.SUSPEND);
                             if(result != CyECommError.SUCCESS)
                             {
                                 break;
@@ -728,7 +728,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
                 }
                 else
                 {
-                    result = SendCmd(m_regRam, CyECsCmd.STATUS_BUF_UNLOCK);
+                    result = SendCmd(m_regRam, CyECsCmd.RESUME);
                 }
             }
 
@@ -756,7 +756,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
         CyECommError GetResponse(CyRegRam regRam, double timeoutMs)
         {
             double timeout = 0;
-            CyECsComplete complete = CyECsComplete.TIMEOUT;
+            CyECsComplete complete = CyECsComplete.CMD_EXECUTING;
 
             m_stopwatch.Start();
 
@@ -768,13 +768,13 @@ namespace CapSense_P4_v3_0.Tuner.Communication
                 complete = (CyECsComplete)regRam.Complete.Value;
                 timeout = m_stopwatch.Elapsed.TotalMilliseconds;
 
-            } while (complete == CyECsComplete.TIMEOUT && timeout < timeoutMs);
+            } while (complete == CyECsComplete.CMD_EXECUTING && timeout < timeoutMs);
             
             m_stopwatch.Stop();
             m_stopwatch.Reset();
 
             // Both a timeout and any non-success completion code map to NO_RESPONSE.
-            if (complete != CyECsComplete.SUCCESS)
+            if (complete != CyECsComplete.CMD_DONE)
             {
                 return CyECommError.NO_RESPONSE;
             }
@@ -883,7 +883,7 @@ namespace CapSense_P4_v3_0.Tuner.Communication
         void InitSnrTest()
         {            
             //stop scanning
-            SendCmd(m_regRam, CyECsCmd.STATUS_BUF_LOCK);
+            SendCmd(m_regRam, CyECsCmd.SUSPEND);
 
             //find widget and sensor indexes
             CySensor sensor = m_parameters.Sensors.Find(sns => sns.Name == m_snr.SensorName);

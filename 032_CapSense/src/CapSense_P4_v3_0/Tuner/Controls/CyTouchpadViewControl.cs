@@ -518,7 +518,7 @@ namespace CapSense_P4_v3_0.Tuner.Controls
         {
             switch (TouchpadWidget.Mode)
             {
-                case CyESensingMode.CSD_SENSING:
+                case CyESensingMode.CSD:
                     var index = TouchpadWidget.Sensors.IndexOf(sensor);
                     var csdSensor = sensor as CyCsdSensor;
                     foreach (var item in m_csdRectangles)
@@ -541,7 +541,7 @@ namespace CapSense_P4_v3_0.Tuner.Controls
                         }
                     }
                     break;
-                case CyESensingMode.CSX_SENSING:
+                case CyESensingMode.CSX:
                     for (int i = 0; i < TouchpadWidget.Sensors.Count; i++)
                     {
                         if (TouchpadWidget.Sensors[i] == sensor)
@@ -712,7 +712,7 @@ namespace CapSense_P4_v3_0.Tuner.Controls
                 g.Rectangle(rect);
 
                 var pos = DisplaySettings.FlipX ? XCount - i - 1 : i;
-                var csdRect = new CyTouchpadRect(rect, CyEElectrodeKind.TX, pos);
+                var csdRect = new CyTouchpadRect(rect, CyEElectrodeKind.Column, pos);
                 m_csdRectangles.Add(csdRect);
 
                 var str = DisplaySettings.Rotate90 ? "Y" : "X";
@@ -753,7 +753,7 @@ namespace CapSense_P4_v3_0.Tuner.Controls
                 // row gets YCount - 1 unless FlipY reverses it.
                 var indx = YCount - i - 1;
                 var pos = DisplaySettings.FlipY ? YCount - indx - 1 : indx;
-                var csdRect = new CyTouchpadRect(rect, CyEElectrodeKind.RX, pos);
+                var csdRect = new CyTouchpadRect(rect, CyEElectrodeKind.Row, pos);
                 m_csdRectangles.Add(csdRect);
 
                 var str = DisplaySettings.Rotate90 ? "X" : "Y";

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 namespace CapSense_P4_v3_0.Tuner.Preferences
 {
     using Controls = Tuner.Controls.Options;
-    using Options = Tuner.Preferences.Options;
 
     /// <summary>
     /// All options pages serialized together under the "Options" element.
@@ -46,13 +45,13 @@ namespace CapSense_P4_v3_0.Tuner.Preferences
         /// Returns the live section object, so edits made through it apply here directly. An
         /// unrecognized control gives null.
         /// </summary>
-        public Options.CyOptionsPreferencesBase GetPreferences(Controls.CyOptionsControl control)
+        public Options.CyOptionsPreferencesBase GetPreferences(CyOptionsControl control)
         {
             if (control is Controls.CySnrOptionsControl)
             {
                 return this.Snr;
             }
-            if (control is Controls.CyGraphOptionsControl)
+            if (control is CyGraphOptionsControl)
             {
                 return this.Graph;
             }

@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Collections.Generic;
-using CapSense_P4_v3_0.Tuner.BridgeTypes;
-using CapSense_P4_v3_0.Tuner.Services;
 using Steema.TeeChart.Styles;
 
 namespace CapSense_P4_v3_0.Tuner.Controls.Charts

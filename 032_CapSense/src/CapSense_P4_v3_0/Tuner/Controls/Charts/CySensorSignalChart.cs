@@ -1,4 +1,3 @@
-using CapSense_P4_v3_0.Tuner.BridgeTypes;
 using Steema.TeeChart.Styles;
 
 namespace CapSense_P4_v3_0.Tuner.Controls.Charts
