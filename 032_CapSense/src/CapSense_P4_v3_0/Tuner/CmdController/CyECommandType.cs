@@ -12,7 +12,6 @@ namespace CapSense_P4_v3_0.Tuner.CmdController
         /// Being first, None has the value 0, which is also the default of an unset CyECommandType
         /// field.
         /// </summary>
-        None,
         Connect,
         Disconnect,
         Start,
