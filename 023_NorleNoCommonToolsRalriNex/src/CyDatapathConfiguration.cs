@@ -144,7 +144,7 @@ namespace NorleNo.Common.Tools.RalriNex
                     byte bitConstant1 = CyBitField.ParseHexConstant(str1, out bitCount1);
                     byte bitConstant2 = CyBitField.ParseHexConstant(str2, out bitCount2);
                     string newStr = (bitCount1 + bitCount2).ToString() +
-                        "'h" + ((bitConstant1 << bitCount1) + bitConstant2).ToString("X2");
+                        "'h" + ((bitConstant1 << bitCount2) + bitConstant2).ToString("X2");
                     bitStringList[i] = newStr;
                     bitStringList.RemoveAt(i + 1);
                     str1 = bitStringList[i];
@@ -755,7 +755,7 @@ namespace NorleNo.Common.Tools.RalriNex
         }
 
         /// <summary>
-        /// Parses "N'hXX". N sets the field width and XX is hex. With no 'h' the value is 0. Values
+        /// Parses "N'hXX" or "N'bXX". N sets the field width and XX is hex or binary. Values
         /// above FF throw.
         /// </summary>
         public byte ParseHexConstant(string constant)
@@ -769,6 +769,10 @@ namespace NorleNo.Common.Tools.RalriNex
             if (sharp > 0)
             {
                 value = Convert.ToByte(constant.Substring(sharp + 1), 16);
+            }
+            else if ((sharp = constant.IndexOf("b")) > 0)
+            {
+                value = Convert.ToByte(constant.Substring(sharp + 1), 2);
             }
 
             return value;
@@ -785,6 +789,10 @@ namespace NorleNo.Common.Tools.RalriNex
             if (sharp > 0)
             {
                 value = Convert.ToByte(constant.Substring(sharp + 1), 16);
+            }
+            else if ((sharp = constant.IndexOf("b")) > 0)
+            {
+                value = Convert.ToByte(constant.Substring(sharp + 1), 2);
             }
 
             return value;
