@@ -99,7 +99,7 @@ namespace NorleNo.Common.Tools.RalriNex
             this.splitContainer.Panel2.Controls.Add(this.tbTextView);
             this.splitContainer.Panel2.Controls.Add(this.pnlGrids);
             this.splitContainer.Panel2.Controls.Add(this.lblConfig);
-            this.splitContainer.SplitterDistance = 160;
+            this.splitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
             // 
             // lbConfigs
             // 
@@ -144,7 +144,7 @@ namespace NorleNo.Common.Tools.RalriNex
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1360, 900);
+            this.ClientSize = new System.Drawing.Size(1280, 860);
             this.Controls.Add(this.splitContainer);
             this.Controls.Add(this.statusStrip);
             this.Controls.Add(this.menuStrip);

@@ -50,6 +50,7 @@ namespace NorleNo.Common.Tools.RalriNex
         {
             InitializeComponent();
             Text = Resources.MSG_TITLE;
+            splitContainer.SplitterDistance = 160;
 
             m_grids = new DataGridView[DGV_COLUMNS_TABLE.GetLength(0)];
             // Docked to the top in reverse, so the dynamic grid ends up first.
@@ -110,7 +111,8 @@ namespace NorleNo.Common.Tools.RalriNex
                 dgv.Rows.Add();
                 dgv.Rows[r].HeaderCell.Value = g == 0 ? "CFGRAM" + r : STATIC_REG_NAMES[g - 1];
             }
-            dgv.Height = dgv.ColumnHeadersHeight + dgv.Rows.GetRowsHeight(DataGridViewElementStates.None) + 3;
+            dgv.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            dgv.Height = dgv.ColumnHeadersHeight + DGV_COLUMNS_TABLE[g, 3] * dgv.RowTemplate.Height + 3;
 
             dgv.CurrentCellDirtyStateChanged += dgv_CurrentCellDirtyStateChanged;
             dgv.CellValueChanged += dgv_CellValueChanged;
@@ -161,6 +163,8 @@ namespace NorleNo.Common.Tools.RalriNex
             m_filling = true;
             for (int g = 0; g < m_grids.Length; g++)
             {
+                m_grids[g].EndEdit();
+                m_grids[g].CurrentCell = null;
                 int fields = DGV_COLUMNS_TABLE[g, 2];
                 for (int r = 0; r < DGV_COLUMNS_TABLE[g, 3]; r++)
                 {
@@ -189,6 +193,7 @@ namespace NorleNo.Common.Tools.RalriNex
                     row.Cells[fields].Value = reg == null ? null : GetBinaryString(reg);
                     row.Cells[fields + 1].Value = reg == null ? null : reg.m_comment;
                 }
+                m_grids[g].AutoResizeColumns();
             }
             m_filling = false;
             ShowTextView();
@@ -545,8 +550,14 @@ namespace NorleNo.Common.Tools.RalriNex
                 }
                 CyBitField incorrect = GetIncorrectField(config);
                 config.m_errorLocation = incorrect == null ? CyBitfield.NONE : incorrect.BitType;
+                m_filling = true;
+                dgv[e.ColumnIndex, e.RowIndex].Value = GetCellText(reg.m_bitFileds[e.ColumnIndex]);
+                dgv[e.ColumnIndex, e.RowIndex].Style.BackColor = reg.m_bitFileds[e.ColumnIndex].IsCorrect ? Color.Empty : Color.LightCoral;
+                dgv[fields, e.RowIndex].Value = GetBinaryString(reg);
+                m_filling = false;
             }
-            BeginInvoke((MethodInvoker)delegate { ShowConfiguration(); ShowStatus(); });
+            ShowTextView();
+            ShowStatus();
         }
 
         private void miOpen_Click(object sender, EventArgs e)
