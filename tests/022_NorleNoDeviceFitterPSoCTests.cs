@@ -168,4 +168,61 @@ namespace NorleNo.Tests
             }
         }
     }
+
+    /// <summary>
+    /// The netlist the fitter reads: 022's block definitions made in a design (as the mapper makes
+    /// them), instances of them and the signals between their ports.
+    /// </summary>
+    public class P022_NetlistTests
+    {
+        class Rtl : NorleNo.Common.Db.DeviceDb.Arch.DralaLixRtl
+        {
+            public Rtl() : base(new NorleNo.Common.Db.DeviceDb.Arch.CyDB(), 1) { }
+        }
+
+        static NorleNo.Common.Db.DeviceDb.Arch.CyCompDef Def(NorleNo.Common.Db.DeviceDb.Arch.DralaLix design, string name)
+        {
+            Type type = Type.GetType("NorleNo.Device.FitterPSoC.Common.Arch." + name + ", NorleNo.Device.FitterPSoC", true);
+            return (NorleNo.Common.Db.DeviceDb.Arch.CyCompDef)Activator.CreateInstance(type, design);
+        }
+
+        [Fact]
+        public void ABlockDrivesItsSignalAloneAndItsBusesTakeTheirWidthFromTheInstance()
+        {
+            var design = new Rtl();
+            var dma = Def(design, "CyCompDefP3DrqRtl");
+            Assert.Same(dma, design.CompDefMgr.Locate("cy_dma_v1_0"));
+            Assert.Equal(new[] { "drq", "trq", "nrq" }, dma.PortDefs.Select(p => p.Name));
+            var nrq = dma.GetPortDef("nrq");
+            var drq = dma.GetPortDef("drq");
+
+            var first = new NorleNo.Common.Db.DeviceDb.Arch.CyComp(design, dma, design.NameMgr.FindName("dma_1"));
+            var second = new NorleNo.Common.Db.DeviceDb.Arch.CyComp(design, dma, design.NameMgr.FindName("dma_2"));
+            var sig = design.SigMgr.Create(design.NameMgr.FindName("req"), NorleNo.Common.Db.DeviceDb.Arch.CySignalType.DIGITAL);
+            first.SetSignal(sig, nrq);
+            second.SetSignal(sig, drq);
+            Assert.Same(first.GetPort(nrq), sig.Source);
+            Assert.Same(second.GetPort(drq), Assert.Single(sig.Targets));
+            // A second output on the same signal is refused; a constant has no driver.
+            Assert.Throws<InvalidOperationException>(() => second.SetSignal(sig, nrq));
+            Assert.Throws<InvalidOperationException>(() => sig.MakeConstant(1));
+            // Taking the driver away frees the signal; its signals number on from the design's first id.
+            NorleNo.Common.Db.DeviceDb.Arch.CyComp.Destroy(first);
+            Assert.Null(sig.Source);
+            Assert.Equal(2, NorleNo.Common.Db.DeviceDb.Arch.DralaLix.GetStartingSigId(design));
+
+            // The LCD's common and segment buses are as wide as the instance's parameters say.
+            var lcd = Def(design, "CyCompDefP4LcdRtl");
+            var props = new System.Collections.Generic.Dictionary<NorleNo.Common.Db.DeviceDb.Arch.CyName, object>
+            {
+                { design.NameMgr.FindName("common_width"), 4 },
+                { design.NameMgr.FindName("segment_width"), "24" },
+            };
+            var panel = new NorleNo.Common.Db.DeviceDb.Arch.CyComp(design, lcd, design.NameMgr.FindName("lcd"), props);
+            Assert.Equal(4, panel.GetPorts(lcd.GetPortDef("common")).Count());
+            Assert.Equal(24, panel.GetPorts(lcd.GetPortDef("segment")).Count());
+            Assert.Equal("segment[23]", panel.Ports.Last().Name);
+            Assert.Single(panel.GetPorts(lcd.GetPortDef("clock")));
+        }
+    }
 }

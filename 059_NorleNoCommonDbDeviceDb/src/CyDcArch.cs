@@ -12,8 +12,17 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         CY_IN,
         CY_OUT,
         CY_BIDIRECT,
+        CY_NONE,
         CY_INPUT = CY_IN,
         CY_OUTPUT = CY_OUT,
+        IN = CY_IN, INPUT = CY_IN, Input = CY_IN, In = CY_IN, eINPUT = CY_IN, SINK = CY_IN, dest = CY_IN,
+        Read = CY_IN,
+        OUT = CY_OUT, OUTPUT = CY_OUT, Output = CY_OUT, Out = CY_OUT, eOUTPUT = CY_OUT, SOURCE = CY_OUT,
+        Source = CY_OUT, src = CY_OUT, DRIVE = CY_OUT,
+        INOUT = CY_BIDIRECT, Inout = CY_BIDIRECT, InOut = CY_BIDIRECT, BIDIR = CY_BIDIRECT, Bidir = CY_BIDIRECT,
+        BiDir = CY_BIDIRECT, BiDirect = CY_BIDIRECT, Bi = CY_BIDIRECT, BIDIRECTIONAL = CY_BIDIRECT,
+        Bidirectional = CY_BIDIRECT, Both = CY_BIDIRECT, DUPLEX = CY_BIDIRECT,
+        NONE = CY_NONE, NotSet = CY_NONE, ANY = CY_NONE, INTERNAL = CY_NONE,
     }
 }
 

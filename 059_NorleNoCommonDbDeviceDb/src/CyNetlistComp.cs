@@ -1,0 +1,435 @@
+// Written from its callers (absent from the first commit): component instances of a design, their
+// ports, the signals that join them, properties, and the design (DralaLix) with the database that
+// holds its RTL and mapped versions.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.Db.DeviceDb.Arch
+{
+    /// <summary>A named value on a component or signal (a parameter or an attribute).</summary>
+    [CySerializable]
+    public class CyProp
+    {
+        public CyProp(CyName name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+        protected CyProp(CyArchiver ar) { }
+
+        public CyName Name { get; private set; }
+        public object Value { get; set; }
+
+        public bool IsType<T>() { return Value is T; }
+
+        /// <summary>The value as <typeparamref name="T"/>: a string value is parsed for a number or a name.</summary>
+        public T GetAs<T>()
+        {
+            if (Value is T)
+                return (T)Value;
+            if (typeof(T) == typeof(CyName))
+                return (T)(object)new CyName(Convert.ToString(Value));
+            return (T)Convert.ChangeType(Value is CyName ? (string)(CyName)Value : Value, typeof(T));
+        }
+
+        public override string ToString() { return Name + "=" + Value; }
+    }
+
+    /// <summary>The properties of a component or signal, by name.</summary>
+    [CySerializable]
+    public class CyPropSet
+    {
+        private readonly Dictionary<CyName, CyProp> m_props = new Dictionary<CyName, CyProp>();
+
+        public CyPropSet() { }
+        protected CyPropSet(CyArchiver ar) { }
+
+        public IEnumerable<CyProp> Props { get { return m_props.Values; } }
+
+        public CyProp Locate(CyName name)
+        {
+            CyProp prop;
+            return name != null && m_props.TryGetValue(name, out prop) ? prop : null;
+        }
+
+        public CyProp Locate(string name) { return Locate(new CyName(name)); }
+
+        /// <summary>Sets the property (a new one, or the value of the one that stands).</summary>
+        public CyProp Insert(CyName name, object value)
+        {
+            CyProp prop = Locate(name);
+            if (prop == null)
+                m_props[name] = prop = new CyProp(name, value);
+            else
+                prop.Value = value;
+            return prop;
+        }
+
+        public bool Destroy(CyName name) { return m_props.Remove(name); }
+    }
+
+    /// <summary>One bit of a port of a component, and the signal it is on.</summary>
+    [CySerializable]
+    public class CyPort
+    {
+        private CySignal m_signal;
+
+        internal CyPort(CyComp comp, CyPortDef portDef, int offset)
+        {
+            Comp = comp;
+            PortDef = portDef;
+            Offset = offset;
+        }
+        protected CyPort(CyArchiver ar) { }
+
+        public CyComp Comp { get; private set; }
+        public CyPortDef PortDef { get; private set; }
+        /// <summary>The bit of the port (0 for a single-bit port).</summary>
+        public int Offset { get; private set; }
+        public CyDirection Direction { get { return PortDef.Direction; } }
+        public string Name
+        {
+            get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
+        }
+
+        /// <summary>The signal on this port. Setting it takes the port off its old signal and puts it on
+        /// the new one: an output drives the signal, any other port is one of its targets.</summary>
+        public CySignal Signal
+        {
+            get { return m_signal; }
+            set
+            {
+                if (m_signal == value)
+                    return;
+                if (m_signal != null)
+                    m_signal.Detach(this);
+                m_signal = value;
+                if (value != null)
+                    value.Attach(this);
+            }
+        }
+
+        public override string ToString() { return Comp.Name + "." + Name; }
+    }
+
+    /// <summary>A signal: one port drives it (its source) and it reaches its target ports; a
+    /// constant signal has no driver but its value.</summary>
+    [CySerializable]
+    public class CySignal
+    {
+        private readonly List<CyPort> m_targets = new List<CyPort>();
+        private CyPort m_source;
+        private int m_constantValue = -1;
+
+        public CySignal(CyName name, CySignalType type, int id)
+        {
+            Name = name;
+            SignalType = type;
+            Id = id;
+            PropSet = new CyPropSet();
+            ClockId = -1;
+        }
+        protected CySignal(CyArchiver ar) { }
+
+        public CyName Name { get; set; }
+        public int Id { get; private set; }
+        public CySignalType SignalType { get; private set; }
+        public CyPropSet PropSet { get; private set; }
+        public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
+
+        /// <summary>The port that drives the signal (null when none does).</summary>
+        public CyPort Source { get { return m_source; } }
+        public List<CyPort> Targets { get { return m_targets; } }
+        public int NumTargets { get { return m_targets.Count; } }
+        public CyPort GetTarget(int index) { return m_targets[index]; }
+
+        public bool IsConstant { get { return m_constantValue >= 0; } }
+        public bool IsZero { get { return m_constantValue == 0; } }
+        public bool IsOne { get { return m_constantValue == 1; } }
+        public int ConstantValue { get { return m_constantValue; } }
+
+        /// <summary>Makes the signal the constant 0 or 1; a constant has no driving port.</summary>
+        public void MakeConstant(int value)
+        {
+            if (value != 0 && value != 1)
+                throw new ArgumentOutOfRangeException("value");
+            if (m_source != null)
+                throw new InvalidOperationException(string.Format("Signal '{0}' is driven by {1}.", Name, m_source));
+            m_constantValue = value;
+        }
+
+        public bool IsGlobalClock { get; private set; }
+        public bool IsAnalogClock { get; private set; }
+        public bool IsFFGlobalClock { get; private set; }
+        public bool IsExternalPin { get; private set; }
+        /// <summary>The clock's number among the global clocks (-1 when the signal is no global clock).</summary>
+        public int ClockId { get; private set; }
+
+        public void MakeGlobalClock(int clockId) { IsGlobalClock = true; ClockId = clockId; }
+        public void MakeFFGlobalClock(int clockId) { IsFFGlobalClock = true; MakeGlobalClock(clockId); }
+        public void MakeAnalogGlobalClock(int clockId) { IsAnalogClock = true; ClockId = clockId; }
+        public void ResetDigitalGlobalClockId() { IsGlobalClock = false; IsFFGlobalClock = false; ClockId = -1; }
+        public void MakeExternalPin() { IsExternalPin = true; }
+
+        internal void Attach(CyPort port)
+        {
+            if (port.Direction == CyDirection.OUTPUT)
+            {
+                if (m_source != null)
+                    throw new InvalidOperationException(string.Format(
+                        "Signal '{0}' is driven by {1} already; {2} cannot drive it too.", Name, m_source, port));
+                if (IsConstant)
+                    throw new InvalidOperationException(string.Format("Signal '{0}' is a constant.", Name));
+                m_source = port;
+            }
+            else
+            {
+                m_targets.Add(port);
+            }
+        }
+
+        internal void Detach(CyPort port)
+        {
+            if (m_source == port)
+                m_source = null;
+            else
+                m_targets.Remove(port);
+        }
+
+        public override string ToString() { return (string)Name; }
+    }
+
+    /// <summary>The signals of a design, numbered from the design's first signal id.</summary>
+    [CySerializable]
+    public class CySigMgr
+    {
+        private readonly Dictionary<CyName, CySignal> m_signals = new Dictionary<CyName, CySignal>();
+        private int m_nextId;
+
+        public CySigMgr(int startingSigId) { m_nextId = startingSigId; }
+        protected CySigMgr(CyArchiver ar) { }
+
+        public IEnumerable<CySignal> Signals { get { return m_signals.Values; } }
+        public int NextId { get { return m_nextId; } }
+
+        public CySignal Create(CyName name, CySignalType type)
+        {
+            if (m_signals.ContainsKey(name))
+                throw new ArgumentException(string.Format("Signal '{0}' exists already.", name));
+            CySignal sig = new CySignal(name, type, m_nextId++);
+            m_signals[name] = sig;
+            return sig;
+        }
+
+        public CySignal Create(string name, CySignalType type) { return Create(new CyName(name), type); }
+
+        public CySignal Find(CyName name)
+        {
+            CySignal sig;
+            return m_signals.TryGetValue(name, out sig) ? sig : null;
+        }
+
+        public CySignal FindDigitalSignal(string name)
+        {
+            CySignal sig = Find(new CyName(name));
+            return sig != null && sig.IsDigital ? sig : null;
+        }
+
+        /// <summary>Takes the signal out of the design and off every port it was on.</summary>
+        public void Remove(CySignal sig)
+        {
+            if (sig.Source != null)
+                sig.Source.Signal = null;
+            foreach (CyPort target in sig.Targets.ToArray())
+                target.Signal = null;
+            m_signals.Remove(sig.Name);
+        }
+    }
+
+    /// <summary>
+    /// A component instance: a definition, a name, one port per bit of each port definition (a
+    /// bus as wide as its fixed width or as its width parameter) and properties.
+    /// </summary>
+    [CySerializable]
+    public class CyComp
+    {
+        private readonly List<CyPort> m_ports = new List<CyPort>();
+        private DralaLix m_design;
+        private CyCompDef m_compDef;
+        private CyName m_name;
+        private CyPropSet m_propSet = new CyPropSet();
+
+        public CyComp(DralaLix design, CyCompDef cDef, CyName name)
+            : this(design, cDef, name, null)
+        {
+        }
+
+        /// <summary>Makes the instance with its parameters (which may set the width of its buses).</summary>
+        public CyComp(DralaLix design, CyCompDef cDef, CyName name, IDictionary<CyName, object> props)
+        {
+            m_design = design;
+            m_compDef = cDef;
+            m_name = name;
+            if (props != null)
+                foreach (KeyValuePair<CyName, object> p in props)
+                    m_propSet.Insert(p.Key, p.Value);
+            foreach (CyPortDef def in cDef.PortDefs)
+                for (int offset = 0; offset < PortWidth(def); offset++)
+                    m_ports.Add(new CyPort(this, def, offset));
+            design.CompMgr.Add(this);
+        }
+        protected CyComp(CyArchiver ar) { }
+
+        public static CyComp Create(DralaLix design, CyCompDef cDef, CyName name)
+        {
+            return new CyComp(design, cDef, name);
+        }
+
+        /// <summary>Takes the component out of its design, and its ports off their signals.</summary>
+        public static void Destroy(CyComp comp)
+        {
+            foreach (CyPort port in comp.m_ports)
+                port.Signal = null;
+            comp.m_design.CompMgr.Remove(comp);
+        }
+
+        public CyName Name { get { return m_name; } set { m_name = value; } }
+        public CyCompDef CompDef { get { return m_compDef; } }
+        public DralaLix Design { get { return m_design; } }
+        public CyPropSet PropSet { get { return m_propSet; } }
+        public List<CyPort> Ports { get { return m_ports; } }
+
+        public CyProp GetProp(CyName name) { return m_propSet.Locate(name); }
+
+        /// <summary>The bits of a port: its fixed width, else its width parameter, else one.</summary>
+        public int PortWidth(CyPortDef def)
+        {
+            if (def.WidthName != null)
+            {
+                CyProp prop = m_propSet.Locate(def.WidthName);
+                if (prop != null)
+                    return Math.Max(1, prop.GetAs<int>());
+            }
+            return Math.Max(1, def.Width);
+        }
+
+        public CyPort GetPort(CyPortDef def) { return GetPort(def, 0); }
+
+        public CyPort GetPort(CyPortDef def, int offset)
+        {
+            return m_ports.FirstOrDefault(p => p.PortDef == def && p.Offset == offset);
+        }
+
+        public IEnumerable<CyPort> GetPorts(CyPortDef def) { return m_ports.Where(p => p.PortDef == def); }
+
+        public CySignal GetSignal(CyPortDef def) { return GetSignal(def, 0); }
+
+        public CySignal GetSignal(CyPortDef def, int offset)
+        {
+            CyPort port = GetPort(def, offset);
+            return port == null ? null : port.Signal;
+        }
+
+        public void SetSignal(CySignal sig, CyPortDef def) { SetSignal(sig, def, 0); }
+
+        public void SetSignal(CySignal sig, CyPortDef def, int offset)
+        {
+            CyPort port = GetPort(def, offset);
+            if (port == null)
+                throw new ArgumentException(string.Format("{0} has no port {1}[{2}].", m_name, def, offset));
+            port.Signal = sig;
+        }
+
+        public override string ToString() { return (string)m_name; }
+    }
+
+    /// <summary>The components of a design, by name.</summary>
+    [CySerializable]
+    public class CyCompMgr
+    {
+        private readonly Dictionary<CyName, CyComp> m_comps = new Dictionary<CyName, CyComp>();
+
+        public CyCompMgr() { }
+        protected CyCompMgr(CyArchiver ar) { }
+
+        public IEnumerable<CyComp> Comps { get { return m_comps.Values; } }
+        public int Count { get { return m_comps.Count; } }
+
+        internal void Add(CyComp comp)
+        {
+            if (m_comps.ContainsKey(comp.Name))
+                throw new ArgumentException(string.Format("Component '{0}' exists already.", comp.Name));
+            m_comps[comp.Name] = comp;
+        }
+
+        internal void Remove(CyComp comp) { m_comps.Remove(comp.Name); }
+
+        public CyComp Locate(CyName name)
+        {
+            CyComp comp;
+            return m_comps.TryGetValue(name, out comp) ? comp : null;
+        }
+    }
+
+    /// <summary>The database of one fitter run: the RTL design it reads and the design mapped from it.</summary>
+    [CySerializable]
+    public class CyDB
+    {
+        public CyDB() { NameMgr = new CyNameMgr(); }
+        protected CyDB(CyArchiver ar) { }
+
+        public CyNameMgr NameMgr { get; private set; }
+        public DralaLixRtl RtlDesign { get; set; }
+        public DralaLixMapped MappedDesign { get; set; }
+    }
+
+    /// <summary>
+    /// A design: its names (the database's), component definitions, components and signals (numbered
+    /// from a starting id, so that the signals of a design mapped from another follow on from its own).
+    /// </summary>
+    [CySerializable]
+    public abstract class DralaLix
+    {
+        private CyDB m_db;
+
+        protected DralaLix(CyDB db, int startingSigId)
+        {
+            m_db = db;
+            NameMgr = db.NameMgr;
+            CompDefMgr = new CyCompDefMgr(this);
+            CompMgr = new CyCompMgr();
+            SigMgr = new CySigMgr(startingSigId);
+        }
+        protected DralaLix(CyArchiver ar) { }
+
+        public CyDB DB { get { return m_db; } }
+        public CyNameMgr NameMgr { get; private set; }
+        public CyCompDefMgr CompDefMgr { get; private set; }
+        public CyCompMgr CompMgr { get; private set; }
+        public CySigMgr SigMgr { get; private set; }
+
+        /// <summary>The first signal id free after the given design's signals.</summary>
+        public static int GetStartingSigId(DralaLix design)
+        {
+            return design == null ? 1 : design.SigMgr.NextId;
+        }
+    }
+
+    /// <summary>The design as read from synthesis (RTL components).</summary>
+    [CySerializable]
+    public class DralaLixRtl : DralaLix
+    {
+        public DralaLixRtl(CyDB db, int startingSigId) : base(db, startingSigId) { db.RtlDesign = this; }
+        protected DralaLixRtl(CyArchiver ar) : base(ar) { }
+    }
+
+    /// <summary>The design mapped onto a device's cells.</summary>
+    [CySerializable]
+    public class DralaLixMapped : DralaLix
+    {
+        public DralaLixMapped(CyDB db, int startingSigId) : base(db, startingSigId) { }
+        protected DralaLixMapped(CyArchiver ar) : base(ar) { }
+    }
+}
