@@ -119,13 +119,26 @@ public class P038_BridgeControlPanelTests
             Assert.Contains("w A0+ 10+ AB+ CD+ p", Output);
             Assert.Contains("r A1+ AB CD p", Output);
 
-            var engine = F<CScriptEngine>("ScriptEngine");
-            RunResult r = engine.RunScript("w A0 10 EE p\r\nw A0 zz", 1, 0);
-            Assert.Equal(-1, r.result);
-            Assert.Equal(2, r.RowPos);
-            Assert.Equal(6, r.ColPos);
-            F<ToolStripProgressBar>("tsBuildPrBar").Maximum = 0;
-            Call("BuildRunningShow", false);
+            // Send with a bad line: the error box shows and takes the Return key, posted to it as
+            // the X display does (through the window's message filter, which must be gone).
+            string box = null;
+            int keys = 0;
+            MethodInfo post = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                .First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (s, e) =>
+            {
+                Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
+                if (shown == null) return;
+                box = shown.Text;
+                if (++keys > 10) shown.Close();
+                else post.Invoke(null, new object[] { shown.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, 0x0100 /* WM_KEYDOWN */), (IntPtr)Keys.Return, IntPtr.Zero });
+            };
+            answer.Start();
+            RunScript("w A0 10 EE p\r\nw A0 zz");
+            answer.Stop();
+            Assert.Equal("Error !", box);
+            Assert.True(keys <= 10, "the error box took no key");
             RunScript("w A0 10 p r A1 x p");
             Assert.Contains("r A1+ AB p", Output);   // the bad script wrote nothing
 

@@ -231,15 +231,17 @@ namespace I2C_ScriptEngine
             var lexer = new CLexemAnalizer(table);
             var syntax = new CSyntaxAnalizer(table);
             string[] lines = script.Replace("\r", "").Split('\n');
-            for (int i = 0; i < lines.Length; i++)
+            var r = new RunResult();
+            for (int i = 0; i < lines.Length && r.result == 0; i++)
             {
                 if (events && OnLineCompiled != null) OnLineCompiled(lines.Length, i, false);
                 lexer.Analize(lines[i]);
                 if (!syntax.Build(i, cmds))
-                    return new RunResult { result = -1, RowPos = i + 1, ColPos = syntax.ErrorPos + 1, Message = syntax.ErrorText };
+                    r = new RunResult { result = -1, RowPos = i + 1, ColPos = syntax.ErrorPos + 1, Message = syntax.ErrorText };
             }
+            // Also after a bad line: the form ends its busy state (and its input filter) on the last line.
             if (events && OnLineCompiled != null) OnLineCompiled(lines.Length, lines.Length, false);
-            return new RunResult();
+            return r;
         }
 
         public RunResult GetPreparsedInfo(string script, ref List<CmdInfo> info)
