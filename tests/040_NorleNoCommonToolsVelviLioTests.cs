@@ -44,11 +44,16 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void InstallWithoutNgenExitsTwo()
+        public void InstallMakesNativeImagesAndUninstallRemovesThem()
         {
+            File.WriteAllText(Path.Combine(bin, "native.dll"), "not an assembly");
+            File.WriteAllText(Path.Combine(bin, "buildCustomizers.txt"), "");
             string output;
-            Assert.Equal(2, Run("install", out output));
-            Assert.Contains("ngen.exe\" does not exist", output);
+            Assert.Equal(0, Run("install", out output));
+            Assert.True(File.Exists(Path.Combine(bin, Exe + ".so")));
+            Assert.False(File.Exists(Path.Combine(bin, "native.dll.so")));
+            Assert.Equal(0, Run("uninstall", out output));
+            Assert.False(File.Exists(Path.Combine(bin, Exe + ".so")));
         }
 
         [Fact]
