@@ -225,4 +225,60 @@ namespace NorleNo.Tests
             Assert.Single(panel.GetPorts(lcd.GetPortDef("clock")));
         }
     }
+
+    /// <summary>
+    /// The configuration the fitter writes: sections of words at a register of the device's map, and
+    /// the switches of the routing boxes whose marks those words record.
+    /// </summary>
+    public class P022_ConfigBitsTests
+    {
+        [Fact]
+        public void ValuesSpreadOverTheWordsOfASectionLowBytesFirst()
+        {
+            var reg = new NorleNo.Common.Base.CyRegister("CYREG", "PRT1_DR", 0x40005110, 8);
+            var sec = new NorleNo.Common.Db.DeviceDb.Arch.CyConfigBitsSection("IOPINS0_1", reg, 4u,
+                NorleNo.Common.Db.DeviceDb.Arch.CyDevSection.DEV_REG, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.Byte, 8);
+            Assert.Equal(0x40005114u, sec.AddressWithOffset);
+            Assert.Equal(-1, sec.NextNonZeroWord(0));
+
+            sec.SetWords(2, 0x12345678, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.DWord);
+            Assert.Equal(new uint[] { 0, 0, 0x78, 0x56, 0x34, 0x12, 0, 0 }, Enumerable.Range(0, 8).Select(sec.GetWord));
+            Assert.Equal(0x3456, sec.GetShortWord(3, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.ShortWord));
+            Assert.Equal(2, sec.NextNonZeroWord(0));
+
+            sec.SetBit(7, 7, true);
+            sec.SetBit(2, 3, false);
+            Assert.Equal(0x70u, sec.GetWord(2));
+            Assert.Equal(0x80u, sec.GetWord(7));
+            Assert.Equal(7, sec.NextNonZeroWord(6));
+            Assert.Throws<ArgumentOutOfRangeException>(() => sec.SetBit(0, 8, true));
+            Assert.Throws<ArgumentOutOfRangeException>(() => sec.GetWord(8));
+
+            // A section of 32-bit words: a byte value goes into the low byte of its word alone.
+            var wide = new NorleNo.Common.Db.DeviceDb.Arch.CyConfigBitsSection("HSIOM", reg,
+                NorleNo.Common.Db.DeviceDb.Arch.CyDevSection.HSIOM, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.BITS_32, 1);
+            wide.SetWord(0, 0xAABBCCDD);
+            wide.SetWords(0, 0x11, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.Byte);
+            Assert.Equal(0xAABBCC11u, wide.GetWord(0));
+        }
+
+        [Fact]
+        public void ASwitchClosesOnlyWhereItHasOneAndAMuxOutputFollowsOneInput()
+        {
+            var pattern = new NorleNo.Common.Db.DeviceDb.Arch.CySwitchPattern(2, 2, new[] { new[] { 0 }, new[] { 1 } });
+            Assert.Throws<InvalidOperationException>(() => pattern.Mark(0, 1));
+            pattern.Mark(1, 1);
+            Assert.True(pattern.IsMarked(1, 1));
+            Assert.False(pattern.IsMarked(0, 0));
+
+            var mux = new NorleNo.Common.Db.DeviceDb.Arch.CyMuxBox(null, null, "clk_mux", 3, 1);
+            mux.Initialize();
+            Assert.Equal(new[] { "input_0", "input_1", "input_2", "output_0" }, mux.Jacks.Select(j => j.NameTag));
+            Assert.Equal(-1, mux.GetValue());
+            mux.Mark(2, 0);
+            mux.Mark(1, 0);
+            Assert.Equal(1, mux.GetValue());
+            Assert.False(mux.SwitchPattern.IsMarked(2, 0));
+        }
+    }
 }

@@ -99,7 +99,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyName(CyName name) : this(name == null ? null : name.m_name) { }
         protected CyName(CyArchiver ar) { }
 
-        public static explicit operator string(CyName name) { return name == null ? null : name.m_name; }
+        public static implicit operator string(CyName name) { return name == null ? null : name.m_name; }
+        public static implicit operator CyName(string name) { return name == null ? null : new CyName(name); }
 
         public string Value { get { return m_name; } }
 

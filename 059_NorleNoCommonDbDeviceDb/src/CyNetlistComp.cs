@@ -24,6 +24,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public bool IsType<T>() { return Value is T; }
 
+        public void SetValue(object value) { Value = value; }
+
         /// <summary>The value as <typeparamref name="T"/>: a string value is parsed for a number or a name.</summary>
         public T GetAs<T>()
         {
@@ -68,6 +70,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public bool Destroy(CyName name) { return m_props.Remove(name); }
+
+        /// <summary>Writes the properties, one a line, indented.</summary>
+        public void PrintNested(System.IO.TextWriter dst)
+        {
+            foreach (CyProp prop in m_props.Values)
+                dst.WriteLine("    {0}", prop);
+        }
     }
 
     /// <summary>One bit of a port of a component, and the signal it is on.</summary>
@@ -171,6 +180,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void MakeFFGlobalClock(int clockId) { IsFFGlobalClock = true; MakeGlobalClock(clockId); }
         public void MakeAnalogGlobalClock(int clockId) { IsAnalogClock = true; ClockId = clockId; }
         public void ResetDigitalGlobalClockId() { IsGlobalClock = false; IsFFGlobalClock = false; ClockId = -1; }
+        public void ResetFFGlobalClockId() { ResetDigitalGlobalClockId(); }
         public void MakeExternalPin() { IsExternalPin = true; }
 
         internal void Attach(CyPort port)
@@ -253,13 +263,14 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// bus as wide as its fixed width or as its width parameter) and properties.
     /// </summary>
     [CySerializable]
-    public class CyComp
+    public class CyComp : CyArchBasic
     {
         private readonly List<CyPort> m_ports = new List<CyPort>();
         private DralaLix m_design;
         private CyCompDef m_compDef;
         private CyName m_name;
         private CyPropSet m_propSet = new CyPropSet();
+        private CyCarrier m_carrier;
 
         public CyComp(DralaLix design, CyCompDef cDef, CyName name)
             : this(design, cDef, name, null)
@@ -280,7 +291,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                     m_ports.Add(new CyPort(this, def, offset));
             design.CompMgr.Add(this);
         }
-        protected CyComp(CyArchiver ar) { }
+        protected CyComp(CyArchiver ar) : base(ar) { }
 
         public static CyComp Create(DralaLix design, CyCompDef cDef, CyName name)
         {
@@ -296,6 +307,21 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyName Name { get { return m_name; } set { m_name = value; } }
+
+        /// <summary>The carrier the component (a cell) is placed on; setting it takes it off the old one.</summary>
+        public CyCarrier Carrier
+        {
+            get { return m_carrier; }
+            set
+            {
+                if (m_carrier != null && m_carrier.Carrying == this)
+                    m_carrier.SetCarrying(null);
+                m_carrier = value;
+                if (value != null)
+                    value.SetCarrying(this);
+            }
+        }
+
         public CyCompDef CompDef { get { return m_compDef; } }
         public DralaLix Design { get { return m_design; } }
         public CyPropSet PropSet { get { return m_propSet; } }
@@ -401,6 +427,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             CompDefMgr = new CyCompDefMgr(this);
             CompMgr = new CyCompMgr();
             SigMgr = new CySigMgr(startingSigId);
+            EqnMgr = new CyEqnMgr();
         }
         protected DralaLix(CyArchiver ar) { }
 
@@ -409,6 +436,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyCompDefMgr CompDefMgr { get; private set; }
         public CyCompMgr CompMgr { get; private set; }
         public CySigMgr SigMgr { get; private set; }
+        public CyEqnMgr EqnMgr { get; private set; }
+        /// <summary>The chip the design is fitted to (a mapped design's).</summary>
+        public CyChip Chip { get; protected set; }
 
         /// <summary>The first signal id free after the given design's signals.</summary>
         public static int GetStartingSigId(DralaLix design)
@@ -431,5 +461,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     {
         public DralaLixMapped(CyDB db, int startingSigId) : base(db, startingSigId) { }
         protected DralaLixMapped(CyArchiver ar) : base(ar) { }
+
+        /// <summary>Brings back after loading what is not saved (the families' designs rebuild their chip).</summary>
+        public virtual void PostDeserializationFixup() { }
     }
 }

@@ -59,6 +59,9 @@ namespace NorleNo.Common.Base
     /// <summary>Debug helpers: aborting the process and keeping variables that only a debugger reads.</summary>
     public static class CyDebug
     {
+        /// <summary>Marks a variable as read (one a debugger reads, or a parameter kept for its signature).</summary>
+        public static void SuppressUnused(object value) { }
+
         /// <summary>Routes failed assertions to the console instead of a dialog, so no run blocks on one.</summary>
         public static void SetupErrorBox()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace NorleNo.Common.Base
 {
@@ -22,6 +23,15 @@ namespace NorleNo.Common.Base
         public uint Size { get; private set; }
         public string Desc { get; private set; }
         public bool GenerateInclude { get; set; }
+
+        /// <summary>The name of the element's address in the generated headers (CYREG_ and its full name).</summary>
+        public string DefineAddress { get { return "CYREG_" + FullName; } }
+        public string ShortDefineAddress { get { return DefineAddress; } }
+        /// <summary>The element's name in the names of its generated defines.</summary>
+        public string AddressName { get { return FullName; } }
+
+        /// <summary>The element of this name inside this one (none in a register or memory).</summary>
+        public virtual CyBlockElement GetElementByFullName(string fullName) { return null; }
 
         public abstract void Visit(ICyBlockRegMapVisitor visitor);
     }
@@ -58,6 +68,24 @@ namespace NorleNo.Common.Base
             get { return m_fields.Count; }
         }
 
+        /// <summary>The value the register holds after reset.</summary>
+        public uint ResetValue { get; set; }
+
+        public uint GetResetValue() { return ResetValue; }
+
+        public CyRegField GetFieldByName(string name) { return m_fields.Find(f => f.Name == name); }
+
+        /// <summary>The register value with the field set to the field value (its other bits kept).</summary>
+        public uint SetField(uint registerValue, CyRegField field, uint fieldValue)
+        {
+            return registerValue & ~field.Mask | fieldValue << field.Offset & field.Mask;
+        }
+
+        public byte SetField(byte registerValue, CyRegField field, int fieldValue)
+        {
+            return (byte)SetField((uint)registerValue, field, (uint)fieldValue);
+        }
+
         public override void Visit(ICyBlockRegMapVisitor visitor)
         {
             visitor.Visit(this);
@@ -87,6 +115,10 @@ namespace NorleNo.Common.Base
         public int To { get; private set; }
         public CyRegisterAccess Access { get; private set; }
         public string Desc { get; private set; }
+        /// <summary>The field's lowest bit, its number of bits and the register bits it covers.</summary>
+        public int Offset { get { return To; } }
+        public int Width { get { return From - To + 1; } }
+        public uint Mask { get { return (Width >= 32 ? uint.MaxValue : (1u << Width) - 1) << To; } }
 
         public IEnumerable<CyRegFieldValue> RegFieldValues
         {
@@ -177,7 +209,27 @@ namespace NorleNo.Common.Base
             return CyErr.Ok;
         }
 
-        public CyBlockElement GetElementByFullName(string fullName)
+        public IEnumerable<CyRegister> Registers
+        {
+            get { return m_elements.OfType<CyRegister>(); }
+        }
+
+        public CyBlockElement GetElementByName(string name)
+        {
+            return m_elements.Find(e => e.Name == name);
+        }
+
+        public CyRegister GetRegisterByName(string name)
+        {
+            return GetElementByName(name) as CyRegister;
+        }
+
+        public CyBlockInst GetBlockByName(string name)
+        {
+            return m_blocks.Find(b => b.Name == name);
+        }
+
+        public override CyBlockElement GetElementByFullName(string fullName)
         {
             CyBlockElement found = m_elements.Find(e => e.FullName == fullName);
             for (int i = 0; found == null && i < m_blocks.Count; i++)
@@ -218,6 +270,17 @@ namespace NorleNo.Common.Base
             }
             m_blocks.Add(subBlock);
             return CyErr.Ok;
+        }
+
+        public CyBlockInst GetBlockByName(string name)
+        {
+            return m_blocks.Find(b => b.Name == name);
+        }
+
+        /// <summary>The element whose define (CYREG_ and its full name) is given.</summary>
+        public CyBlockElement GetElementByDefineAddress(string define)
+        {
+            return define != null && define.StartsWith("CYREG_") ? GetElementByFullName(define.Substring(6)) : null;
         }
 
         public CyBlockElement GetElementByFullName(string fullName)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -14,9 +15,55 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's growable array.</summary>
     [CySerializable(Version = 1)]
+    /// <summary>A bag: items counted with their repeats; UniqueCount is the number of different items.</summary>
+    public class CyBag<T>
+    {
+        private readonly Dictionary<T, int> m_counts = new Dictionary<T, int>();
+
+        public void Add(T item)
+        {
+            int n;
+            m_counts.TryGetValue(item, out n);
+            m_counts[item] = n + 1;
+        }
+
+        /// <summary>Takes one repeat of the item out (false when it is not in the bag).</summary>
+        public bool Remove(T item)
+        {
+            int n;
+            if (!m_counts.TryGetValue(item, out n))
+                return false;
+            if (n == 1)
+                m_counts.Remove(item);
+            else
+                m_counts[item] = n - 1;
+            return true;
+        }
+
+        public int UniqueCount { get { return m_counts.Count; } }
+        public int Count(T item) { int n; return m_counts.TryGetValue(item, out n) ? n : 0; }
+    }
+
+    /// <summary>A GUID as the design database keeps it.</summary>
+    [CySerializable]
+    public class CyGuid : IEquatable<CyGuid>
+    {
+        public CyGuid(Guid guid) { Guid = guid; }
+
+        public Guid Guid { get; private set; }
+
+        public bool Equals(CyGuid other) { return other != null && other.Guid == Guid; }
+        public override bool Equals(object obj) { return Equals(obj as CyGuid); }
+        public override int GetHashCode() { return Guid.GetHashCode(); }
+        public override string ToString() { return Guid.ToString("B").ToUpperInvariant(); }
+    }
+
     public class CyVector<T> : List<T>, ICyEnumerable<T>, IEquatable<CyVector<T>>
     {
         public CyVector() { }
+
+        /// <summary>The items that are not null.</summary>
+        public IEnumerable<T> NonNull { get { return this.Where(x => x != null); } }
         public CyVector(int capacity) : base(capacity) { }
         public CyVector(IEnumerable<T> items) : base(items) { }
 

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.ProjectDb;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch
 {

@@ -2,12 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Interfaces;
-using NorleNo.Device.FitterPSoC.Common.Instance;
-using NorleNo.Device.FitterPSoC.Common.State;
-using NorleNo.Device.FitterPSoC.Common.Struct;
-using NorleNo.Device.FitterPSoC.Common.Instance.Constant;
-using NorleNo.Device.FitterPSoC.Common.Reg;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch
 {

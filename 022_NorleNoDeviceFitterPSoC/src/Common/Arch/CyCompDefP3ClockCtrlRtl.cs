@@ -9,7 +9,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Attrib;
 using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
 using NorleNo.Extensions.CyDeviceExtensions;
-using CyResDesManaged;
 
 
 

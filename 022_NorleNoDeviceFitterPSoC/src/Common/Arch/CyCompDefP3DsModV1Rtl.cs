@@ -10,13 +10,8 @@ using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Attrib.CompDefAttrib;
 using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
-using NorleNo.Common.Base.WinFormsWrappers;
 using NorleNo.Extensions.CyDeviceExtensions;
 using NorleNo.Extensions.CyDeviceExtensions.CyResources;
-using CyAutomationMgmt.Devices;
-using CyAutomationMgmt;
-using CyResDesManaged;
-using cydevicedb;
 using cyp3fit;
 
 #endregion

@@ -5,20 +5,14 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.DynamicCode;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Attrib.CompDefAttrib;
 using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
-using NorleNo.Common.Base.WinFormsWrappers;
 using NorleNo.Extensions.CyDeviceExtensions;
 using NorleNo.Extensions.CyDeviceExtensions.CyResources;
-using CyAutomationMgmt.Devices;
-using cydevicedb;
 using cyp3fit;
-using CyAutomationMgmt;
-using CyResDesManaged;
 
 #endregion
 

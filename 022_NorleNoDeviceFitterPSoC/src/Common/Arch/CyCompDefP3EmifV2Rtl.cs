@@ -19,17 +19,11 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Base.diagnostics.errors;
 using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
-using NorleNo.Common.Base.WinFormsWrappers;
 using NorleNo.Extensions.CyDeviceExtensions;
 using NorleNo.Extensions.CyDeviceExtensions.CyResources;
 using NorleNo.Extensions.Common;
 
-using CyAutomationMgmt.Devices;
-using CyAutomationMgmt;
-using CyCompDataExtensions.BufferAlgorithm;
-using cydevicedb;
 using cyp3fit;
 
 #endregion

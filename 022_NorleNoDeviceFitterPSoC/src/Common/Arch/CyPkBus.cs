@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.ClassGenerator;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

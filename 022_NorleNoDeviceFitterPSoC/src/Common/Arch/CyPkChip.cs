@@ -15,14 +15,9 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Tools.Router;
-using NorleNo.Device.Fitter.DeviceDBPreHook;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
-using NorleNo.Device.FitterPSoC.Common.Fab;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
-using CyPSoC4A.Device.FitterPSoC.Common.Arch;
-using CyPSoC5.Device.FitterPSoC.Common.Arch;
-using CyPSoC5.Device.FitterPSoC.Common.Fab;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch
 {

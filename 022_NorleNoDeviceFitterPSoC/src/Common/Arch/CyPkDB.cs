@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using NorleNo.Common.Authoring.DeviceData;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.BaseDrc;
-using NorleNo.Common.BaseDrc.Strategy;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
-using NorleNo.Device.FitterPSoC.Common.Db.Constraints;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Router;
-using NorleNo.Device.FitterPSoC.Naming;
 using NorleNo.Common.ProjMgmt.Model;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

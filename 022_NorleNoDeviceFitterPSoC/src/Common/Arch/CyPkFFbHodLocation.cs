@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Device.Icon.Arch;
 
 using NorleNo.Common.Db.DeviceDb.Arch;
 using System.Runtime.InteropServices;

@@ -6,7 +6,6 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
     using NorleNo.Common.Db.DeviceDb.Catalog;
     using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
     using NorleNo.Device.FitterPSoC.Common.BitStream;
-    using NorleNo.Device.FitterPSoC.Common.BitStreamAnalyzer;
     using NorleNo.Device.FitterPSoC.Common.BitStreamVerifier;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using NorleNo.Device.FitterPSoC.Common.Mapper;

@@ -1,12 +1,9 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Logging;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Common.Utils;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.P35.Analog;
-using NorleNo.Device.FitterPSoC.Parts;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

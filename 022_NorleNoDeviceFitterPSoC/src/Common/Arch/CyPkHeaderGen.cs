@@ -13,21 +13,14 @@ using NorleNo.Common.Db.DeviceDb.Hardware;
 using NorleNo.Common.Db.DeviceDb.Models;
 using NorleNo.Common.Db.DeviceDb.Route;
 using NorleNo.Common.Db.DeviceDb.Route.AnalogRouting;
-using NorleNo.Common.Db.Logging;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.TeltetiaRouter;
-using NorleNo.Device.FitterPSoC.Common.Data;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Utils;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitLib.FilesParser;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitterPSoC.Common.Routing;
 using NorleNo.Device.FitLib.PinoutImport;
 using System.Linq;
-using welsania;
-using NorleNo.Device.FitterPSoC.Common.FitterLibAdapters;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch
 {

@@ -5,7 +5,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Terminal.Session;
 
 namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
 {

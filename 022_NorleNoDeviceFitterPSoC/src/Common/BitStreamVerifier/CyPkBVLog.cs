@@ -5,7 +5,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Design;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Base.CommandLine;
 
 namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
 {

@@ -3,7 +3,6 @@ using NorleNo.Common.Design;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.Base.CommandLine;
 
 namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
 {

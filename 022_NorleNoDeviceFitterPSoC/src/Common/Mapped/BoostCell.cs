@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Designer.Attr;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Base;
 

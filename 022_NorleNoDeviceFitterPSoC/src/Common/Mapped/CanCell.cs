@@ -4,9 +4,7 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Designer.Attr;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Resource;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped
 {

@@ -18,7 +18,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Db;
 
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitterPSoC.Common.BitStream;

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.ExceptionHandling;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Objects;
 using NorleNo.Common.Db.DeviceDb.Arch.CNF;
 using NorleNo.Common.Db.DeviceDb.Arch.Db;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Db;
 
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Ph1;
-using NorleNo.Device.FitterPSoC.Common.Reporting;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.Db.Impl;
 using NorleNo.Device.FitLib.Tools;

@@ -5,9 +5,6 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Params;
-using NorleNo.Common.Designer;
-using NorleNo.Common.Designer.Attr;
-using NorleNo.Common.Designer.Interfaces;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

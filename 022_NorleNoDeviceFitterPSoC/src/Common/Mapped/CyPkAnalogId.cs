@@ -6,7 +6,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Mgrs.ProjectTool;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitLib.Tools;
 using System.Diagnostics.CodeAnalysis;

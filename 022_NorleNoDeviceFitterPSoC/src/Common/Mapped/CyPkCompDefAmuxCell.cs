@@ -7,9 +7,7 @@ using System;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.ExceptionHandling;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.CNF;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped
 {

@@ -1,6 +1,5 @@
 using System;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Expression;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb;
 using System.Runtime.InteropServices;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using NorleNo.Kernel;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Props;

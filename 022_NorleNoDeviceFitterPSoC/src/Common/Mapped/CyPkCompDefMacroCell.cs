@@ -2,7 +2,6 @@
 
 using System;
 using NorleNo.Common.Base;
-using NorleNo.Common.Data;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
 #endregion

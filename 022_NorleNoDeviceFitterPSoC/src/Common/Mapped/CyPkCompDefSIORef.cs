@@ -4,7 +4,6 @@ using System;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Data;
 
 #endregion
 

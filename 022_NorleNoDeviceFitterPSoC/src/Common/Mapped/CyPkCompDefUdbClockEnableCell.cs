@@ -4,7 +4,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.CyDatabase;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Dpm;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using System.Runtime.InteropServices;
 
-using NorleNo.Kernel;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;

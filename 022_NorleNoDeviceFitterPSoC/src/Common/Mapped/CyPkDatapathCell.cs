@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using NorleNo.Common.ComponentModel;
 using NorleNo.Common.Design;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Comp;
-using NorleNo.Common.CmpDef.Data;
 using NorleNo.Common.Db;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

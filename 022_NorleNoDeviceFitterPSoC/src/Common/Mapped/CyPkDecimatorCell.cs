@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-using NorleNo.Kernel;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;

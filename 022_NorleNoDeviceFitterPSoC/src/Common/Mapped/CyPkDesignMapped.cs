@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Utils;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Arch;

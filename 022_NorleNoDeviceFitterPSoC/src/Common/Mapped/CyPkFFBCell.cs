@@ -16,7 +16,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Db;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitLib.Tools;
 

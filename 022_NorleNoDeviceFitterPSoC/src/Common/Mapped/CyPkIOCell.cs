@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Infrastructure.Interfaces;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;

@@ -6,7 +6,6 @@ using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Data;
 
 #endregion
 

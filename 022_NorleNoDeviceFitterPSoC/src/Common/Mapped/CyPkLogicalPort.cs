@@ -19,8 +19,6 @@ using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Cells;
-using NorleNo.UI.Product;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped {
 #pragma warning disable 659

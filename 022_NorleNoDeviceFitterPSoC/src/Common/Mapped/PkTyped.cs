@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Diagnostics;
-using NorleNo.Common.File;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

@@ -5,8 +5,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
-using NorleNo.Device.FitterPSoC.Common.Route;
-using NorleNo.Common.Base.CyPalette;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped
 {

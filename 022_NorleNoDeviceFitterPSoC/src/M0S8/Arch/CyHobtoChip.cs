@@ -12,7 +12,6 @@ using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources.ClockDist;
-using NorleNo.Common.Apr.Fit.DesignWideResources;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Interfaces;
-using NorleNo.Common.Db.Archivers;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

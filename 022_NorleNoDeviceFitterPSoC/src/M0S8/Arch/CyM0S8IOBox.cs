@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Interfaces;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;

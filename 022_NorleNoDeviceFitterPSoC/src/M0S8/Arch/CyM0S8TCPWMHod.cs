@@ -10,7 +10,6 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Device.FitterPSoC.Common.Router;
-using NorleNo.Common.Base.Device;
 using System;
 using System.Diagnostics;
 using NorleNo.Device.FitLib.Tools.Router;

@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Errors;
 using System.Diagnostics;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Arch

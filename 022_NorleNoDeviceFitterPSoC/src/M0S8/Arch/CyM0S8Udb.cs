@@ -6,12 +6,9 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitLib.Tools.Router;
 using System.Diagnostics;
-using NorleNo.Device.FitterPSoC.Common.Bitfiles;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
-using NorleNo.Common.Base.BaseDatabase.Catalog.StandardTypeCollection;
 using NorleNo.Device.FitterPSoC.P35.Arch;
-using NorleNo.Common.Db.Dbi;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Arch

@@ -6,7 +6,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.BitStreamVerifier;
-using NorleNo.Device.FitterPSoC.Common.Config;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Globalization;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Agnostic;
-using NorleNo.Common.Base.HardwareBlocks;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

@@ -3,12 +3,10 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.General;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Utilities;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -11,7 +11,6 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Chip;
 using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.M0S8.DevSelCalculators;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.M0S8.Support;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -4,11 +4,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     /// <summary>
     /// The single output port is the only thing this comp def declares.

@@ -2,11 +2,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     using System;
     using System.Runtime.InteropServices;

@@ -4,11 +4,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     [Guid("D455F554-5F8B-40fc-95C8-6EE321486033")]
     [CyTypeMapper]

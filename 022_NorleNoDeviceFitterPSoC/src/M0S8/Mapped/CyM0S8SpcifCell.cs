@@ -4,11 +4,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     [Guid("761ECCEE-84D7-4fb4-99F9-02A01D8C9A59")]
     [CyTypeMapper]

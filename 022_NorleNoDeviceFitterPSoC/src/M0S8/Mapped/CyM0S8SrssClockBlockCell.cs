@@ -12,21 +12,14 @@ using NorleNo.Common.Design;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Base.DataObject;
-using NorleNo.Common.Base.TracingInfo;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.PsocMapping;
-using NorleNo.Device.FitterPSoC.Udb.FFB.Mapped;
-using NorleNo.Device.FitterPSoC.Routers.Mapped;
 using System.Text;
 
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
-using NorleNo.UI.UiFramework.Service;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Unity.TracingInfo;
-using NorleNo.Device.FitterPSoC.M0S8.Mapped.SrffBlock;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -4,11 +4,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     [Guid("351B9B41-9441-4ba5-870A-33DFFCC60119")]
     [CyTypeMapper]

@@ -4,11 +4,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
-    using NorleNo.Utils;
 
     [Guid("C12D0AE3-BDE7-4d5c-9317-2661076F2B00")]
     [CyTypeMapper]

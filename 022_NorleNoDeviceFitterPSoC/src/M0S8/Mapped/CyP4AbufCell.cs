@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.DataExchangeI;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
@@ -13,7 +12,6 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
-using NorleNo.ConcretePrimitives;
 using NorleNo.Extensions.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

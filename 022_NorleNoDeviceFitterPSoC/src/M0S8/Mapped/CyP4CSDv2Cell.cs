@@ -4,7 +4,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DB;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.M0S8.PCT;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
     using System.Linq;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using System.Runtime.InteropServices;

@@ -7,17 +7,9 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.DevSelCalculators;
-using NorleNo.Device.FitterPSoC.Common.DevSelCalculators.UIpDm;
-using NorleNo.Device.FitterPSoC.Common.RouterDataFormat;
-using NorleNo.Device.FitterPSoC.Common.Utils;
-using NorleNo.Device.FitterPSoC.M0S8.DevSelCalculators.UIpDm;
-using NorleNo.Device.FitterPSoC.M0S8.RouterDataFormat;
-using NorleNo.Device.FitterPSoC.M0S8.Utils;
 using NorleNo.Common.Base.Expressions;
 using NorleNo.Common.Design;
 using NorleNo.Device.FitterPSoC.PSoC4.Chip;
-using cydevice.CyDevice.V1;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

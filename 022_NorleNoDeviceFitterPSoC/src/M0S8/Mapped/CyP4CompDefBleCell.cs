@@ -1,7 +1,6 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Db;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Mapped.Fitting;
-using NorleNo.Device.FitterPSoC.Common.Mapped.HardwareBlocks;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Base.HardwareBlocks;
-using NorleNo.Common.Base.Utils;
 
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

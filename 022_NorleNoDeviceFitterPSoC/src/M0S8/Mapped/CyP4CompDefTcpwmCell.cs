@@ -4,10 +4,8 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using System.Diagnostics.Contracts;
-using NorleNo.Common.Db.System;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Native;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.Common;
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

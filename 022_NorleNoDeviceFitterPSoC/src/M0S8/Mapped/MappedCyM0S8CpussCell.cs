@@ -1,14 +1,10 @@
 using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.DataStructures;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Library;
-using NorleNo.Common.Routing;
-using NorleNo.Common.Base.CyAssert;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

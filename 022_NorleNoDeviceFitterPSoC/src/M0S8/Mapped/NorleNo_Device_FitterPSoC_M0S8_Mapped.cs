@@ -4,15 +4,11 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped {
     using System.Globalization;
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
-    using NorleNo.Common.Data.Db;
     using NorleNo.Common.Db.DeviceDb.Arch;
     using NorleNo.Device.FitterPSoC.Common.Analog;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using NorleNo.Device.FitterPSoC.Common.Mapper;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec.M0S8;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec.P4;
     using NorleNo.Device.FitLib.DesignWideResources.Pins;
     /// <summary>This is the definition of the abstract concept of the device component (the template). All target-specific information is abstracted from this class.</summary>
     [CySerializable(Version=1), CyTypeMapperAttribute, GuidAttribute("178317CF-7503-47F2-A06A-A2AC6C6F065B")]
@@ -337,7 +333,6 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped {
     using System.Collections.Generic;
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
-    using NorleNo.Common.Data.Db;
     using NorleNo.Common.Db.DeviceDb.View;
     using NorleNo.Common.Db.DeviceDb.Arch;
     using NorleNo.Common.Db.DeviceDb.Datum;
@@ -345,10 +340,6 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped {
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using NorleNo.Device.FitterPSoC.Common.Mapper;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec.M0S8;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec.TM;
-    using NorleNo.Device.FitterPSoC.Common.PhysSpec.P4;
     using NorleNo.Device.FitLib.DesignWideResources.Pins;
     /// <summary>This is the definition of the abstract concept of the device component (the template). All target-specific information is abstracted from this class.</summary>
     [CySerializable(Version=1), CyTypeMapperAttribute, GuidAttribute("3142F55D-8067-4658-90A6-5FBED6D2FB18")]

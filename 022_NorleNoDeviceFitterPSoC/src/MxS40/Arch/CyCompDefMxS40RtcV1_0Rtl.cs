@@ -4,7 +4,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
-using NorleNo.Device.FitterPSoC.Common.NodesDesign;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Arch

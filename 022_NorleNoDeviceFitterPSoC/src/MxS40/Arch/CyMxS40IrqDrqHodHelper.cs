@@ -3,9 +3,7 @@ using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitterPSoC.Common.Router;
-using NorleNo.Device.FitlibWrapper.DataTypes.TimingAnalyzer;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
-using NorleNo.Common.Base.Data;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Arch

@@ -9,24 +9,17 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
 	using System.Linq;
 
 	using NorleNo.Common.Base;
-	using NorleNo.Common.Db.CyArch;
 	using NorleNo.Common.Db.GarreTec;
-	using NorleNo.Common.Db.GarreTec.EventArgs;
 	using NorleNo.Common.Db.DeviceDb.Arch;
 	using NorleNo.Common.Db.DeviceDb.Catalog;
-	using NorleNo.Common.Base.Expr;
-	using NorleNo.Common.Db.CyM0S8;
-	using NorleNo.Common.Db.SC.Catalog;
 	using NorleNo.Common.ProjMgmt.DWR;
 	using NorleNo.Device.FitLib.Tools.Router;
 	using NorleNo.Device.FitterPSoC.Common.Arch;
 	using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 	using NorleNo.Device.FitterPSoC.Common.Mapped;
-	using NorleNo.Device.FitterPSoC.Common.Rtl;
 	using NorleNo.Device.FitterPSoC.M0S8.Arch;
 	using NorleNo.Device.FitterPSoC.MxS40;
 	using NorleNo.Device.FitterPSoC.MxS40.Router;
-	using NorleNo.Device.FitterPSoC.MxS40.Generator;
 	using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
 
 	#endregion

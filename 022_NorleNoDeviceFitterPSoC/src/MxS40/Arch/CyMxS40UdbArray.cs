@@ -10,7 +10,6 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Router;
-using NorleNo.Device.FitterPSoC.MxS40.Arch.Boxes;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 using NorleNo.Device.FitterPSoC.MxS40.Router;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using NorleNo.AppNativeProcs;
 using NorleNo.Common.Base;
-using NorleNo.Common.DebugCfg.Arch;
-using NorleNo.Common.DebugCfg.DeviceDbQuery;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.Arch;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -21,11 +17,6 @@ using NorleNo.Device.FitterPSoC.MxS40.Arch;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
-using NorleNo.Device.FitterPSoC.MxS40.Routing;
-using NorleNo.Device.FitterPSoC.MxS40.Routing.ClockRouting.Flow;
-using NorleNo.Device.FitterPSoC.MxS40.Routing.IO.Flow;
-using NorleNo.Device.FitterPSoC.MxS40.Routing.PeriRouting;
-using NorleNo.Device.FitterPSoC.MxS40.Routing.PeriRouting.Flow;
 using System.Linq;
 using System.Text;
 

@@ -8,11 +8,7 @@ using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitLib.Utils;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Utils;
-using NorleNo.Device.FitterPSoC.Common.Nets;
-using NorleNo.Device.FitterPSoC.Common.Nets.Requests;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Utils.CyDeviceDb;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -1,6 +1,5 @@
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Interfaces.DeviceDb.Arch;
 using System.Runtime.InteropServices;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;

@@ -9,13 +9,8 @@ using NorleNo.Device.FitLib.Utils;
 using NorleNo.Device.FitLib.Utils.Luts;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Utils;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch.Mapper;
-using NorleNo.Device.FitterPSoC.Common.Utils.CyDeviceDb;
-using NorleNo.Device.FitterPSoC.Common.Nets;
-using NorleNo.Device.FitterPSoC.Common.Nets.Requests;
-using NorleNo.Device.FitterPSoC.Common.Luts.Requests;
 
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped

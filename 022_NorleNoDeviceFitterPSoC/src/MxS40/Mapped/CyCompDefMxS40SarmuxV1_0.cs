@@ -1,6 +1,5 @@
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Interfaces.DeviceDb.Arch;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;

@@ -3,9 +3,7 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Debug;
 using System.Runtime.InteropServices;
-using NorleNo.Device.FitterPSoC.Common.Mapped.ComponentTypes;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped

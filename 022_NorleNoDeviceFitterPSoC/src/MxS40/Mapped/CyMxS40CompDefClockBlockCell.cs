@@ -1,7 +1,6 @@
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
 using System.Runtime.InteropServices;
-using NorleNo.Common.Db.Interfaces.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

@@ -5,11 +5,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Plugins.Rules.AttributeUsers;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitterPSoC.Common.Plugins.BaseClasses.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Plugins.Rules;
-using NorleNo.Device.FitterPSoC.Common.Plugins.AttributeUsers;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -8,7 +8,6 @@ using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
-using NorleNo.Device.FitterPSoC.MxS40.Map.Internal;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -4,12 +4,7 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.LowLevel.Placement;
-using NorleNo.Common.Base.SubComponents;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitterPSoC.Common.Plugins.BaseClasses.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Plugins.Rules;
-using NorleNo.Device.FitterPSoC.Common.Plugins.AttributeUsers;
 
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped

@@ -4,18 +4,7 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.MxS40.LowLevel.Placement;
-using NorleNo.Device.FitterPSoC.Common.LowLevel.Placement;
-using NorleNo.Common.Db.Resources;
-using NorleNo.Common.Db.ResAlgo;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Common.Db.Drc;
-using NorleNo.Common.Model.Drc.CyMessages;
-using NorleNo.Device.FitterPSoC.Common.Plugins.BaseClasses.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Plugins.Rules;
-using NorleNo.Device.FitterPSoC.Common.Plugins.AttributeUsers;
-using NorleNo.Device.FitterPSoC.Common.LowLevel.Routing;
-using NorleNo.Device.FitterPSoC.MxS40.LowLevel.Routing;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -7,7 +7,6 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Name;
 using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
-using NorleNo.Device.FitterPSoC.MxS40.Map.Internal;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

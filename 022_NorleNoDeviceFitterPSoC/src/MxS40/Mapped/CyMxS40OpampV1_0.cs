@@ -1,7 +1,6 @@
 using System;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.Interfaces.DeviceDb.Arch;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;

@@ -13,8 +13,6 @@ using NorleNo.Extensions.Common;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.Common;
 
-using NorleNo.Common.Db.PackageDb.Catalog;
-using NorleNo.Common.Db.PackageDb.Arch;
 
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -23,13 +21,10 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.PsocPagetable;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterPSoC.Manufacturing;
 
 using NorleNo.Common.Db.DeviceDb.Arch.BrsImpl;
-using NorleNo.Device.FitterPSoC.Common.Analog.Routing;
 using NorleNo.Device.FitterPSoC.Common.Mapper.Maps;
 
 using NorleNo.Device.FitterPSoC.M0S8.Arch;

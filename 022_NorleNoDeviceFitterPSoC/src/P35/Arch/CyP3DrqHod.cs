@@ -5,15 +5,12 @@ using System.Collections.Generic;
 using NorleNo.Extensions.Gde;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Diagnostics;
-using NorleNo.Common.ComponentModel;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb;
 
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Summary;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using pft = NorleNo.Device.FitterPSoC.Common.MessageStrings_FITTER;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.DeviceReader;
-using NorleNo.Common.DsModeler.DModel.Datatype;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;

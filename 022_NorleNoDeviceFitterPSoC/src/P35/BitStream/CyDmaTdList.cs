@@ -6,8 +6,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.P35.Reg;
-using NorleNo.Device.FitterPSoC.P35.Data;
 
 namespace NorleNo.Device.FitterPSoC.P35.BitStream
 {

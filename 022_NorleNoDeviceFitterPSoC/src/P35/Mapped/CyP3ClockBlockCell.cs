@@ -5,7 +5,6 @@ using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Diagnostics;
 using NorleNo.Common.ProjMgmt.DWR;
 
 using NorleNo.Device.FitterPSoC.Common.Arch;

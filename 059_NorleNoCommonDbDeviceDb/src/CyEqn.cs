@@ -1,0 +1,218 @@
+// Written from its callers (absent from the first commit): the logic equations of macrocells and
+// UDB inputs, as sums of product terms over signals (each signal used as it is or inverted).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NorleNo.Common.Base;
+
+namespace NorleNo.Common.Db.DeviceDb.Arch
+{
+    /// <summary>How a logic block is enabled (callers use several names for each way).</summary>
+    public enum CyEnableType
+    {
+        NONE,
+        ALWAYS,
+        LEVEL,
+        POSITIVE_EDGE,
+        SYNC,
+        Level = LEVEL, Static = LEVEL, SIGNAL = LEVEL, ClockEnable = LEVEL, CLOCK_EN = LEVEL,
+        ONE = ALWAYS, TRUE = ALWAYS, GLOBAL = ALWAYS,
+        POSEDGE = POSITIVE_EDGE, PULSE = POSITIVE_EDGE, SINGLE = POSITIVE_EDGE, Dynamic = POSITIVE_EDGE,
+    }
+
+    /// <summary>A product term: the AND of signals, each as it is or inverted. An empty term is one.</summary>
+    [CySerializable]
+    public class CyPterm
+    {
+        private readonly List<KeyValuePair<CySignal, CyPolarity>> m_literals = new List<KeyValuePair<CySignal, CyPolarity>>();
+
+        internal CyPterm(CyPtermMgr mgr) { PtermMgr = mgr; }
+        protected CyPterm(CyArchiver ar) { }
+
+        public CyPtermMgr PtermMgr { get; private set; }
+        /// <summary>A frozen term is complete and may be shared by equations.</summary>
+        public bool IsFrozen { get; private set; }
+        public int LiteralCount { get { return m_literals.Count; } }
+        public IEnumerable<CySignal> Signals { get { return m_literals.Select(l => l.Key); } }
+        public bool IsOne { get { return m_literals.Count == 0; } }
+        /// <summary>A term that holds a signal both as it is and inverted is always zero.</summary>
+        public bool IsZero
+        {
+            get { return m_literals.Any(l => m_literals.Any(o => o.Key == l.Key && o.Value != l.Value)); }
+        }
+        public bool IsUsed { get { return !IsZero; } }
+
+        public bool Exists(CySignal sig) { return m_literals.Any(l => l.Key == sig); }
+
+        public CyPolarity GetPolarity(CySignal sig) { return m_literals.First(l => l.Key == sig).Value; }
+
+        public void Insert(CySignal sig, CyPolarity pol)
+        {
+            if (IsFrozen)
+                throw new InvalidOperationException("A frozen product term cannot change.");
+            if (!m_literals.Any(l => l.Key == sig && l.Value == pol))
+                m_literals.Add(new KeyValuePair<CySignal, CyPolarity>(sig, pol));
+        }
+
+        public CyPterm Freeze()
+        {
+            IsFrozen = true;
+            return this;
+        }
+
+        internal CyPterm Replace(CySignal from, CySignal to)
+        {
+            CyPterm copy = new CyPterm(PtermMgr);
+            foreach (KeyValuePair<CySignal, CyPolarity> l in m_literals)
+                copy.Insert(l.Key == from ? to : l.Key, l.Value);
+            return copy.Freeze();
+        }
+
+        public bool IsEqual(CyPterm other)
+        {
+            return other.m_literals.Count == m_literals.Count && m_literals.All(l => other.m_literals.Contains(l));
+        }
+
+        public void PrintSingleLine(TextWriter dst) { dst.Write(ToString()); }
+
+        public override string ToString()
+        {
+            if (IsOne)
+                return "1";
+            return string.Join(" * ", m_literals.Select(l => (l.Value == CyPolarity.NEGATIVE ? "!" : "") + l.Key.Name));
+        }
+    }
+
+    /// <summary>Makes the product terms of a design.</summary>
+    [CySerializable]
+    public class CyPtermMgr
+    {
+        public CyPtermMgr() { }
+        protected CyPtermMgr(CyArchiver ar) { }
+
+        public CyPterm Create() { return new CyPterm(this); }
+        public CyPterm Create(int maxVariables) { return new CyPterm(this); }
+
+        public CyPterm CreatePterm(CySignal sig) { return CreatePterm(sig, CyPolarity.POSITIVE); }
+
+        public CyPterm CreatePterm(CySignal sig, CyPolarity pol)
+        {
+            CyPterm pterm = new CyPterm(this);
+            pterm.Insert(sig, pol);
+            return pterm.Freeze();
+        }
+    }
+
+    /// <summary>An equation: the OR of product terms. No term is zero; an empty term is one.</summary>
+    [CySerializable]
+    public class CyEqn
+    {
+        private readonly List<CyPterm> m_pterms = new List<CyPterm>();
+
+        internal CyEqn(CyEqnMgr mgr) { EqnMgr = mgr; }
+        protected CyEqn(CyArchiver ar) { }
+
+        public CyEqnMgr EqnMgr { get; private set; }
+        public IEnumerable<CyPterm> Pterms { get { return m_pterms; } }
+        public int PtermCount { get { return m_pterms.Count; } }
+        public CyPterm GetPterm(int index) { return m_pterms[index]; }
+
+        public bool IsZero { get { return m_pterms.Count == 0 || m_pterms.All(p => p.IsZero); } }
+        public bool IsOne { get { return m_pterms.Any(p => p.IsOne); } }
+        public bool IsConstant { get { return IsZero || IsOne; } }
+
+        /// <summary>The signal the equation is, when it is a single signal (its polarity set), else null.</summary>
+        public CySignal IsWire(ref CyPolarity pol)
+        {
+            if (m_pterms.Count != 1 || m_pterms[0].LiteralCount != 1)
+                return null;
+            CySignal sig = m_pterms[0].Signals.First();
+            pol = m_pterms[0].GetPolarity(sig);
+            return sig;
+        }
+
+        public bool Exists(CySignal sig) { return m_pterms.Any(p => p.Exists(sig)); }
+
+        /// <summary>Adds a term (a term that is always zero adds nothing, nor does one already there).</summary>
+        public void Insert(CyPterm pterm)
+        {
+            if (pterm.IsZero || m_pterms.Any(p => p.IsEqual(pterm)))
+                return;
+            m_pterms.Add(pterm.Freeze());
+        }
+
+        public void GatherSignals(ICollection<CySignal> signals)
+        {
+            foreach (CySignal sig in m_pterms.SelectMany(p => p.Signals))
+                if (!signals.Contains(sig))
+                    signals.Add(sig);
+        }
+
+        public void ReplaceSignal(CySignal from, CySignal to)
+        {
+            for (int i = 0; i < m_pterms.Count; i++)
+                if (m_pterms[i].Exists(from))
+                    m_pterms[i] = m_pterms[i].Replace(from, to);
+        }
+
+        public bool IsEqual(CyEqn other)
+        {
+            return other.PtermCount == PtermCount && m_pterms.All(p => other.m_pterms.Any(o => o.IsEqual(p)));
+        }
+
+        public void Print(TextWriter dst) { dst.Write(ToString()); }
+        public void PrintUser(TextWriter dst) { dst.Write(ToString()); }
+        public string Display() { return ToString(); }
+
+        public override string ToString()
+        {
+            if (IsZero)
+                return "0";
+            return string.Join(" + ", m_pterms.Select(p => "(" + p + ")"));
+        }
+    }
+
+    /// <summary>Makes the equations of a design; One is the equation that is always true.</summary>
+    [CySerializable]
+    public class CyEqnMgr
+    {
+        public CyEqnMgr()
+        {
+            PtermMgr = new CyPtermMgr();
+            One = Create();
+            One.Insert(PtermMgr.Create().Freeze());
+            Zero = Create();
+        }
+        protected CyEqnMgr(CyArchiver ar) { }
+
+        public CyPtermMgr PtermMgr { get; private set; }
+        public CyEqn One { get; private set; }
+        public CyEqn Zero { get; private set; }
+
+        public CyEqn Create() { return new CyEqn(this); }
+        public CyEqn Create(int ptermCount) { return new CyEqn(this); }
+
+        public CyEqn Create(CyEqn source)
+        {
+            CyEqn eqn = new CyEqn(this);
+            if (source != null)
+                foreach (CyPterm p in source.Pterms)
+                    eqn.Insert(p);
+            return eqn;
+        }
+
+        public CyEqn CreateEqn(CyPterm pterm)
+        {
+            CyEqn eqn = new CyEqn(this);
+            eqn.Insert(pterm);
+            return eqn;
+        }
+
+        public CyEqn CreateEqn(CySignal sig) { return CreateEqn(PtermMgr.CreatePterm(sig)); }
+
+        public void Destroy(CyEqn eqn) { }
+        public void CleanUp() { }
+        public void CleanUpIfNeeded() { }
+    }
+}
