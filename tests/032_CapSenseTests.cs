@@ -280,8 +280,14 @@ class P032_I2cDevice : NorleNo.Common.Transport.ICyI2cChannel
             {
                 if (m_pointer == 0 && count == Memory.Length)
                 {
+                    // A new scan: its counter, and each sensor's raw count rises with it.
                     Reads++;
                     for (int i = 0; i < Ram.ScanCounter.Size; i++) Memory[Ram.ScanCounter.Address + i] = (byte)(Reads >> (8 * i));
+                    foreach (var sensor in Ram.SensorDict.Values)
+                    {
+                        Memory[sensor.Raw[0].Address] = (byte)(Reads % 200);
+                        Memory[sensor.Raw[0].Address + 1] = 4;
+                    }
                 }
                 reply[0] = 1;
                 Array.Copy(Memory, m_pointer, reply, restartLoc > 0 ? stream.Length - count - 1 : 1, count);
@@ -391,6 +397,8 @@ public class P032_P4v30TunerTests
         return result;
     }
 
+    static IEnumerable<Control> Flatten(Control c) { return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Flatten)); }
+
     static uint Value(P032_I2cDevice device, CapSense_P4_v3_0.RegisterMap.CyRegItem reg)
     {
         uint value = 0;
@@ -416,11 +424,16 @@ public class P032_P4v30TunerTests
             var parameters = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.CyTunerParameters>(main, "m_parameters");
             device.Program(parameters);
             main.Connect(new object[] { device.Name });
+            // The user ticks the sensor in the widget explorer: its data goes to the charts.
+            TreeView explorer = Flatten(main).OfType<TreeView>().First(t => t.Nodes.Count > 0);
+            explorer.Nodes[0].Nodes[0].Checked = true;
             main.StartCommunication(null);
             var widget = parameters.Widgets[0];
             var chart = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.Controls.Charts.CySensorDataChart>(main, "m_snsDataChart");
             P032_TunerTests.Pump(5000, () => chart.GetRawCountsSeries(widget.Sensors[0].Name).Count > 3);
-            points = chart.GetRawCountsSeries(widget.Sensors[0].Name).Count;
+            var raw = chart.GetRawCountsSeries(widget.Sensors[0].Name);
+            points = raw.Count;
+            Assert.InRange(raw.YValues[points - 1], 1024, 1024 + 199);
 
             // The finger threshold is changed as the property grid does, then applied to the device.
             widget.Properties.FingerThreshold += 7;
