@@ -203,8 +203,8 @@ namespace SwitchedCapFilter_v1_10
             }
             else if (!realizedFilter)
             {
-                designControl.WriteFinalCoefficientsToTextBox(Resources.UnrealizedFilterText);
-                designControl.ShowWarning(Resources.UnrealizedFilterText);
+                designControl.WriteFinalCoefficientsToTextBox(Resources.UnrealizedFilterText + Environment.NewLine + unrealizedParam);
+                designControl.ShowWarning(Resources.UnrealizedFilterText + " " + unrealizedParam);
             }
             else
             {

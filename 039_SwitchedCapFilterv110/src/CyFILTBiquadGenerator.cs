@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Complex = MathNet.Numerics.Complex;
 
 namespace SwitchedCapFilter_v1_10
 {

@@ -200,7 +200,7 @@ namespace SwitchedCapFilter_v1_10
             biquadControl.ShowPrimaryFrequency(frequency);
         }
 
-        public IEnumerable<CyCustErr> GetErrors()
+        public List<CyCustErr> GetErrors()
         {
             List<CyCustErr> errors = new List<CyCustErr>();
 

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using NorleNo.Extensions.Gde;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
-using Steema.TeeChart.Functions;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart.Tools;
 using NorleNo.Extensions.Common;

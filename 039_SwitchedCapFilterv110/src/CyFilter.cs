@@ -492,8 +492,8 @@ namespace SwitchedCapFilter_v1_10
                         rows[0, 2] = -m_tSOS[i, 3 + 5 * j] / m_tSOS[i, 5 * j];
                         rows[0, 3] = -m_tSOS[i, 4 + 5 * j] / m_tSOS[i, 5 * j];
 
-                        var m = Matrix.Create(rows);
-                        var roots = m.EigenValues;
+                        var m = Matrix<double>.Build.DenseOfArray(rows);
+                        var roots = m.Evd().EigenValues;
                         m_SOS[2 * i - 1, 3 * j] = 1.0f;
 						m_SOS[2 * i, 3 * j] = 1.0f;
 						// Roots 0 and 1 form one quadratic and roots 2 and 3 the other. The
@@ -501,9 +501,9 @@ namespace SwitchedCapFilter_v1_10
 						// product drops the cross terms, which matches the expanded form when each
 						// pair is complex-conjugate.
 						m_SOS[2 * i - 1, 1 + 3 * j] = (float)(-roots[0].Real - roots[1].Real);
-						m_SOS[2 * i - 1, 2 + 3 * j] = (float)(roots[0].Real * roots[1].Real - roots[0].Imag * roots[1].Imag);
+						m_SOS[2 * i - 1, 2 + 3 * j] = (float)(roots[0].Real * roots[1].Real - roots[0].Imaginary * roots[1].Imaginary);
 						m_SOS[2 * i, 1 + 3 * j] = (float)(-roots[2].Real - roots[3].Real);
-						m_SOS[2 * i, 2 + 3 * j] = (float)(roots[2].Real * roots[3].Real - roots[2].Imag * roots[3].Imag);
+						m_SOS[2 * i, 2 + 3 * j] = (float)(roots[2].Real * roots[3].Real - roots[2].Imaginary * roots[3].Imaginary);
                     }
                 }
             }
@@ -533,14 +533,14 @@ namespace SwitchedCapFilter_v1_10
                         rows[0, 2] = -m_tSOS[i, 3 + 5 * j] / m_tSOS[i, 5 * j];
                         rows[0, 3] = -m_tSOS[i, 4 + 5 * j] / m_tSOS[i, 5 * j];
 
-                        var m = Matrix.Create(rows);
-                        var roots = m.EigenValues;
+                        var m = Matrix<double>.Build.DenseOfArray(rows);
+                        var roots = m.Evd().EigenValues;
                         m_SOS[2 * i, 3 * j] = 1.0f;
 						m_SOS[2 * i + 1, 3 * j] = 1.0f;
 						m_SOS[2 * i, 1 + 3 * j] = (float)(-roots[0].Real - roots[1].Real);
-						m_SOS[2 * i, 2 + 3 * j] = (float)(roots[0].Real * roots[1].Real - roots[0].Imag * roots[1].Imag);
+						m_SOS[2 * i, 2 + 3 * j] = (float)(roots[0].Real * roots[1].Real - roots[0].Imaginary * roots[1].Imaginary);
 						m_SOS[2 * i + 1, 1 + 3 * j] = (float)(-roots[2].Real - roots[3].Real);
-						m_SOS[2 * i + 1, 2 + 3 * j] = (float)(roots[2].Real * roots[3].Real - roots[2].Imag * roots[3].Imag);
+						m_SOS[2 * i + 1, 2 + 3 * j] = (float)(roots[2].Real * roots[3].Real - roots[2].Imaginary * roots[3].Imaginary);
                     }
                 }
             }
