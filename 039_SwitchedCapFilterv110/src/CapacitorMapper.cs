@@ -28,25 +28,27 @@ namespace SwitchedCapFilter_v1_10
 
         /// <summary>
         /// Sets the high-Q band-pass up for the modbit: its input goes through the switched CPP alone,
-        /// sized to give the same gain at the centre frequency, and CP, CPPP are freed.
+        /// sized to give the same gain at the centre frequency, and CP, CPPP are freed. The sets whose CPP
+        /// lands nearest the grid come first.
         /// </summary>
         public List<GTCaps> ModbitHackHighQ(List<GTCaps> caps)
         {
-            var result = new List<GTCaps>();
+            var result = new List<KeyValuePair<double, GTCaps>>();
             foreach (GTCaps c in caps)
             {
                 List<double> k = c.XferCoeffsHighQ();
                 double theta = Math.Acos(Math.Max(-1, Math.Min(1, -k[3] / (2 * Math.Sqrt(Math.Abs(k[4]))))));
                 double gain = Magnitude(k[0], k[1], k[2], theta);
-                double cpp = Quantize(gain * c.CB / Magnitude(1, -1, 0, theta));   // CPP adds CA CPP (1 - z^-1) / (CA CB)
-                if (cpp > MAX_CAP)
+                double ideal = gain * c.CB / Magnitude(1, -1, 0, theta);   // CPP adds CA CPP (1 - z^-1) / (CA CB)
+                double cpp = Quantize(ideal);
+                if (cpp > MAX_CAP || cpp <= 0)
                     continue;
-                result.Add(new GTCaps() { C1 = c.C1, C2 = c.C2, C3 = c.C3, C4 = c.C4, CA = c.CA, CB = c.CB, CP = 0, CPP = cpp, CPPP = 0 });
+                result.Add(new KeyValuePair<double, GTCaps>(Math.Abs(cpp - ideal) / ideal, new GTCaps() { C1 = c.C1, C2 = c.C2, C3 = c.C3, C4 = c.C4, CA = c.CA, CB = c.CB, CP = 0, CPP = cpp, CPPP = 0 }));
             }
             if (result.Count == 0)
                 throw new CapacitorMapperException(String.Format(
                     "The band-pass gain needs an input capacitor above {0} units when the modbit is on.", MAX_CAP));
-            return result;
+            return result.OrderBy(p => p.Key).Select(p => p.Value).ToList();
         }
 
         private List<GTCaps> Map(List<double> k, bool highQ)
@@ -105,10 +107,10 @@ namespace SwitchedCapFilter_v1_10
             }
             if (found.Count == 0)
             {
-                // The pole frequency as a fraction of the sample rate, from z^2 + B1 z + B2.
-                double f = Math.Acos(Math.Max(-1, Math.Min(1, -b1 / (2 * Math.Sqrt(Math.Abs(b2)))))) / (2 * Math.PI);
+                // The loop gain C2 C3 / d0 is about (2 pi f / fs)^2 for a corner f well below the sample rate.
+                double f = Math.Sqrt(loop) / (2 * Math.PI);
                 throw new CapacitorMapperException(String.Format(
-                    "The capacitors cannot reach this frequency: a pole frequency of {0:G3} of the sample rate needs capacitor " +
+                    "The capacitors cannot reach this frequency: a corner frequency of {0:G3} of the sample rate needs capacitor " +
                     "ratios the capacitor grid (1/{1} to {2} units) cannot hold within {3:P0}. Raise the frequency or lower the sample rate.",
                     f, FRACTION_STEPS, MAX_CAP, MAX_RELATIVE_ERROR));
             }

@@ -20,6 +20,10 @@ namespace Steema.TeeChart
     public enum AxisLabelAlign { Default, Opposite }
     public enum ScrollModes { None, Horizontal, Vertical, Both }
     public enum ZoomDirections { None, Horizontal, Vertical, Both }
+    public enum LegendAlignments { Left, Right, Top, Bottom }
+    public enum LegendSymbolSize { Percent, Pixels }
+    public enum LegendTextStyles { Plain, LeftValue, RightValue, LeftPercent, RightPercent, XValue, Value, Percent, XAndValue, XAndPercent }
+    public enum AxisLabelStyle { Auto, None, Value, Mark, Text, PointValue }
 
     public delegate void PaintChartEventHandler(object sender, Graphics3D g);
     public delegate void GetAxesChartRectEventHandler(object sender, GetAxesChartRectEventArgs e);
@@ -35,6 +39,7 @@ namespace Steema.TeeChart
         public TextElement() { Font = new ChartFont(); Pen = new ChartPen(); Brush = new ChartBrush(); Shadow = new Shadow(); Visible = true; }
         public bool Visible { get; set; }
         public string Text { get; set; }
+        public string Caption { get { return Text; } set { Text = value; } }
         public string[] Lines { get { return new[] { Text ?? "" }; } set { Text = value == null ? "" : string.Join(Environment.NewLine, value); } }
         public ChartFont Font { get; private set; }
         public ChartPen Pen { get; private set; }
@@ -48,6 +53,8 @@ namespace Steema.TeeChart
     public class AxisLabelsItems : List<KeyValuePair<double, string>>
     {
         public void Add(double value, string text) { Add(new KeyValuePair<double, string>(value, text)); }
+        /// <summary>A label showing the value itself.</summary>
+        public void Add(double value) { Add(value, value.ToString("0.###")); }
     }
 
     public class AxisLabels : TextElement
@@ -58,14 +65,18 @@ namespace Steema.TeeChart
         public int Separation { get; set; }
         public AxisLabelAlign Align { get; set; }
         public string ValueFormat { get; set; }
+        public AxisLabelStyle Style { get; set; }
+        public bool OnAxis { get; set; }
+        public bool MultiLine { get; set; }
     }
 
     public class Axis
     {
         private double m_minimum, m_maximum;
-        internal readonly bool Horizontal;
-        internal readonly bool OtherSide;
         internal Rectangle Rect;
+
+        /// <summary>A custom axis (vertical unless told otherwise), added to a chart's Axes.Custom.</summary>
+        public Axis(System.ComponentModel.IContainer container) : this(false, false) { }
 
         internal Axis(bool horizontal, bool otherSide)
         {
@@ -83,7 +94,19 @@ namespace Steema.TeeChart
             Labels = new AxisLabels();
             Title = new TextElement();
             m_maximum = 1;
+            EndPosition = 100;
         }
+
+        public bool Horizontal { get; set; }
+        public bool OtherSide { get; set; }
+        /// <summary>Values placed on a base-10 logarithmic scale (values above 0 only).</summary>
+        public bool Logarithmic { get; set; }
+        public int MinorTickCount { get; set; }
+        /// <summary>Where the axis starts and ends along the chart, in percent of its length.</summary>
+        public double StartPosition { get; set; }
+        public double EndPosition { get; set; }
+        public double RelativePosition { get; set; }
+        public bool MinimumRound { get; set; }
 
         public bool Visible { get; set; }
         public bool Automatic { get; set; }
@@ -122,6 +145,22 @@ namespace Steema.TeeChart
             min = m_minimum;
             max = m_maximum;
             if (max <= min) max = min + 1;
+            if (Logarithmic)
+            {
+                min = Math.Log10(Math.Max(min, 1e-12));
+                max = Math.Log10(Math.Max(max, min + 1e-12));
+                if (max <= min) max = min + 1;
+            }
+        }
+
+        private double Scaled(double value)
+        {
+            return Logarithmic ? Math.Log10(Math.Max(value, 1e-12)) : value;
+        }
+
+        private double Unscaled(double value)
+        {
+            return Logarithmic ? Math.Pow(10, value) : value;
         }
 
         public int CalcPosValue(double value)
@@ -134,7 +173,7 @@ namespace Steema.TeeChart
             double min, max;
             Range(out min, out max);
             int left = Rect.Left + MinimumOffset, right = Rect.Right - MaximumOffset;
-            double f = (value - min) / (max - min);
+            double f = (Scaled(value) - min) / (max - min);
             if (Inverted) f = 1 - f;
             return (int)Math.Round(left + f * (right - left));
         }
@@ -144,7 +183,7 @@ namespace Steema.TeeChart
             double min, max;
             Range(out min, out max);
             int top = Rect.Top + MaximumOffset, bottom = Rect.Bottom - MinimumOffset;
-            double f = (value - min) / (max - min);
+            double f = (Scaled(value) - min) / (max - min);
             if (Inverted) f = 1 - f;
             return (int)Math.Round(bottom - f * (bottom - top));
         }
@@ -156,10 +195,10 @@ namespace Steema.TeeChart
             if (Horizontal)
             {
                 int left = Rect.Left + MinimumOffset, right = Rect.Right - MaximumOffset;
-                return min + (pos - left) * (max - min) / Math.Max(1, right - left);
+                return Unscaled(min + (pos - left) * (max - min) / Math.Max(1, right - left));
             }
             int top = Rect.Top + MaximumOffset, bottom = Rect.Bottom - MinimumOffset;
-            return min + (bottom - pos) * (max - min) / Math.Max(1, bottom - top);
+            return Unscaled(min + (bottom - pos) * (max - min) / Math.Max(1, bottom - top));
         }
     }
 
@@ -171,7 +210,30 @@ namespace Steema.TeeChart
             Right = new Axis(false, true);
             Bottom = new Axis(true, false);
             Top = new Axis(true, true);
+            Depth = new Axis(true, false) { Visible = false };
+            DepthTop = new Axis(true, true) { Visible = false };
+            Custom = new List<Axis>();
             Visible = true;
+        }
+        public Axis Depth { get; private set; }
+        public Axis DepthTop { get; private set; }
+        /// <summary>Axes added beside the built-in ones; Axes[6] is the first of them.</summary>
+        public List<Axis> Custom { get; private set; }
+        public bool DrawBehind { get; set; }
+        public int Count { get { return 6 + Custom.Count; } }
+        /// <summary>Left, Top, Right, Bottom, Depth, DepthTop, then the custom axes.</summary>
+        public Axis this[int index]
+        {
+            get
+            {
+                Axis[] builtIn = { Left, Top, Right, Bottom, Depth, DepthTop };
+                return index < 6 ? builtIn[index] : Custom[index - 6];
+            }
+        }
+        internal IEnumerable<Axis> Vertical()
+        {
+            for (int i = 0; i < Count; i++)
+                if (!this[i].Horizontal && this[i] != Right) yield return this[i];
         }
         public Axis Left { get; private set; }
         public Axis Right { get; private set; }
@@ -210,6 +272,9 @@ namespace Steema.TeeChart
         public bool CustomPosition { get; set; }
         public ChartPen DividingLines { get; private set; } = new ChartPen { Visible = false };
         public LegendSymbol Symbol { get; private set; }
+        public LegendAlignments Alignment { get; set; }
+        public int VertMargin { get; set; }
+        public LegendTextStyles TextStyle { get; set; }
         public int Width { get { return Rect.Width; } }
         public int Height { get { return Rect.Height; } }
         public void Invalidate() { m_chart.Invalidate(); }
@@ -219,6 +284,7 @@ namespace Steema.TeeChart
     {
         public int Width { get; set; }
         public bool Visible { get; set; }
+        public LegendSymbolSize WidthUnits { get; set; }
     }
 
     public class Bevel
@@ -277,6 +343,12 @@ namespace Steema.TeeChart
         public bool ClipPoints { get; set; }
         public SmoothingMode SmoothingMode { get; set; }
         public System.Drawing.Text.TextRenderingHint TextSmooth { get; set; }
+        public int Elevation { get; set; }
+        public double ElevationFloat { get; set; }
+        public bool Orthogonal { get; set; }
+        public int Perspective { get; set; }
+        public int Rotation { get; set; }
+        public double RotationFloat { get; set; }
     }
 
     public class Zoom
@@ -309,6 +381,11 @@ namespace Steema.TeeChart
         public void Save(Stream stream)
         {
             using (Bitmap bmp = m_chart.Bitmap(Width, Height)) bmp.Save(stream, m_format);
+        }
+
+        public void CopyToClipboard()
+        {
+            using (Bitmap bmp = m_chart.Bitmap(Width, Height)) Clipboard.SetImage(bmp);
         }
     }
 
@@ -390,6 +467,9 @@ namespace Steema.TeeChart
             if (Parent != null && AutoRepaint) Parent.Invalidate();
         }
 
+        /// <summary>Who raises the chart's events: the TChart showing it, else the chart itself.</summary>
+        private object Sender { get { return (object)Parent ?? this; } }
+
         internal List<Series> LegendSeries()
         {
             var list = new List<Series>();
@@ -435,26 +515,29 @@ namespace Steema.TeeChart
             if (GetAxesChartRect != null)
             {
                 var e = new GetAxesChartRectEventArgs(rect);
-                GetAxesChartRect(this, e);
+                GetAxesChartRect(Sender, e);
                 rect = e.AxesChartRect;
             }
             ChartRect = rect;
-            AdjustAutomaticAxes();
             foreach (Axis a in new[] { Axes.Left, Axes.Right, Axes.Bottom, Axes.Top }) a.Rect = rect;
+            foreach (Axis a in Axes.Vertical())
+                a.Rect = Rectangle.FromLTRB(rect.Left, rect.Top + (int)(a.StartPosition * rect.Height / 100),
+                    rect.Right, rect.Top + (int)(a.EndPosition * rect.Height / 100));
+            AdjustAutomaticAxes();
 
             if (Header.Visible && !string.IsNullOrEmpty(Header.Text))
                 using (Font f = Header.Font.DrawingFont) g.DrawString(Header.Text, f, Brushes.Black, rect.Left, bounds.Top + 2);
             if (Walls.Visible && Walls.Back.Visible && !Walls.Back.Transparent)
                 using (var b = new SolidBrush(Walls.Back.Brush.Color)) g.FillRectangle(b, rect);
-            if (BeforeDrawAxes != null) BeforeDrawAxes(this, Graphics3D);
+            if (BeforeDrawAxes != null) BeforeDrawAxes(Sender, Graphics3D);
             if (Axes.Visible)
             {
-                DrawAxis(g, Axes.Left);
+                foreach (Axis a in Axes.Vertical()) DrawAxis(g, a);
                 DrawAxis(g, Axes.Bottom);
             }
             if (Walls.Back.Pen.Visible)
                 using (Pen p = Walls.Back.Pen.CreatePen()) g.DrawRectangle(p, rect);
-            if (BeforeDrawSeries != null) BeforeDrawSeries(this, Graphics3D);
+            if (BeforeDrawSeries != null) BeforeDrawSeries(Sender, Graphics3D);
             Region clip = g.Clip;
             g.SetClip(rect);
             foreach (Series s in Series)
@@ -463,24 +546,26 @@ namespace Steema.TeeChart
             foreach (Tool t in Tools)
                 if (t.Active) t.Draw(Graphics3D);
             if (Legend.Visible && legend.Count > 0) DrawLegend(g, legend);
-            if (AfterDraw != null) AfterDraw(this, Graphics3D);
+            if (AfterDraw != null) AfterDraw(Sender, Graphics3D);
             Graphics3D.SetGraphics(null);
         }
 
         private void AdjustAutomaticAxes()
         {
-            foreach (Axis axis in new[] { Axes.Left, Axes.Bottom })
+            var axes = new List<Axis>(Axes.Vertical());
+            axes.Add(Axes.Bottom);
+            foreach (Axis axis in axes)
             {
                 if (!axis.Automatic) continue;
                 double min = double.MaxValue, max = double.MinValue;
                 foreach (Series s in Series)
                 {
-                    if (!s.Visible) continue;
+                    if (!s.Visible || (axis.Horizontal ? s.GetHorizAxis : s.GetVertAxis) != axis) continue;
                     ValueList values = axis.Horizontal ? s.XValues : s.YValues;
                     for (int i = 0; i < s.Count; i++)
                     {
                         double v = axis.Horizontal ? s.XValue(i) : values[i];
-                        if (s.IsNull(i)) continue;
+                        if (s.IsNull(i) || (axis.Logarithmic && v <= 0)) continue;
                         min = Math.Min(min, v);
                         max = Math.Max(max, v);
                     }
@@ -506,7 +591,8 @@ namespace Steema.TeeChart
             if (!axis.Visible) return;
             double min, max;
             axis.Range(out min, out max);
-            int pixels = axis.Horizontal ? ChartRect.Width : ChartRect.Height;
+            int pixels = axis.Horizontal ? ChartRect.Width : axis.Rect.Height;
+            Rectangle area = axis.Horizontal ? ChartRect : axis.Rect;
             double step = axis.Increment > 0 ? Math.Max(axis.Increment, Step(max - min, pixels)) : Step(max - min, pixels);
             using (Font f = axis.Labels.Font.DrawingFont)
             using (Pen grid = axis.Grid.CreatePen())
@@ -516,17 +602,24 @@ namespace Steema.TeeChart
                     foreach (var item in axis.Labels.Items)
                     {
                         if (!axis.Labels.Visible) break;
-                        if (axis.Horizontal) g.DrawString(item.Value, f, Brushes.Black, axis.CalcXPosValue(item.Key), ChartRect.Bottom + 2);
+                        if (axis.Horizontal)
+                        {
+                            int x = axis.CalcXPosValue(item.Key);
+                            if (axis.Grid.Visible) g.DrawLine(grid, x, ChartRect.Top, x, ChartRect.Bottom);
+                            g.DrawString(item.Value, f, Brushes.Black, x - g.MeasureString(item.Value, f).Width / 2, ChartRect.Bottom + 2);
+                        }
                         else g.DrawString(item.Value, f, Brushes.Black, ChartRect.Left - g.MeasureString(item.Value, f).Width - 2, axis.CalcYPosValue(item.Key));
                     }
+                    DrawTitle(g, axis, f, area);
                     return;
                 }
-                for (double v = Math.Ceiling(min / step) * step; v <= max + step / 1000; v += step)
+                if (axis.Logarithmic) step = 1;
+                for (double v = Math.Ceiling(min / step) * step; v <= max + step / 1000 && (max - min) / step < 1000; v += step)
                 {
-                    string text = v.ToString(axis.Labels.ValueFormat ?? "0.##");
+                    string text = (axis.Logarithmic ? Math.Pow(10, v) : v).ToString(axis.Labels.ValueFormat ?? "0.##");
                     if (axis.Horizontal)
                     {
-                        int x = axis.CalcXPosValue(v);
+                        int x = axis.CalcXPosValue(axis.Logarithmic ? Math.Pow(10, v) : v);
                         if (axis.Grid.Visible) g.DrawLine(grid, x, ChartRect.Top, x, ChartRect.Bottom);
                         if (axis.Labels.Visible) g.DrawString(text, f, Brushes.Black, x - g.MeasureString(text, f).Width / 2, ChartRect.Bottom + 2);
                     }
@@ -537,14 +630,19 @@ namespace Steema.TeeChart
                         if (axis.Labels.Visible) g.DrawString(text, f, Brushes.Black, ChartRect.Left - g.MeasureString(text, f).Width - 2, y - f.Height / 2);
                     }
                 }
-                if (!string.IsNullOrEmpty(axis.Title.Text))
-                {
-                    if (axis.Horizontal)
-                        g.DrawString(axis.Title.Text, f, Brushes.Black, ChartRect.Left + ChartRect.Width / 2, ChartRect.Bottom + 2 + f.Height);
-                    else
-                        g.DrawString(axis.Title.Text, f, Brushes.Black, ChartRect.Left + 2, ChartRect.Top + 2);
-                }
+                if (!axis.Horizontal && axis != Axes.Left)
+                    using (Pen p = axis.AxisPen.CreatePen()) g.DrawLine(p, ChartRect.Left, area.Top, ChartRect.Left, area.Bottom);
+                DrawTitle(g, axis, f, area);
             }
+        }
+
+        private void DrawTitle(Graphics g, Axis axis, Font f, Rectangle area)
+        {
+            if (string.IsNullOrEmpty(axis.Title.Text)) return;
+            if (axis.Horizontal)
+                g.DrawString(axis.Title.Text, f, Brushes.Black, ChartRect.Left + ChartRect.Width / 2, ChartRect.Bottom + 2 + f.Height);
+            else
+                g.DrawString(axis.Title.Text, f, Brushes.Black, area.Left + 2, area.Top + 2);
         }
 
         private void DrawLegend(Graphics g, List<Series> items)
@@ -594,6 +692,8 @@ namespace Steema.TeeChart
         public Zoom Zoom { get { return m_chart.Zoom; } }
         public Scroll Panning { get { return m_chart.Panning; } }
         public bool AutoRepaint { get { return m_chart.AutoRepaint; } set { m_chart.AutoRepaint = value; } }
+        /// <summary>The chart as it is drawn at the control's size.</summary>
+        public Bitmap Bitmap { get { return m_chart.Bitmap(Math.Max(1, Width), Math.Max(1, Height)); } }
 
         public event PaintChartEventHandler BeforeDrawAxes { add { m_chart.BeforeDrawAxes += value; } remove { m_chart.BeforeDrawAxes -= value; } }
         public event PaintChartEventHandler AfterDraw { add { m_chart.AfterDraw += value; } remove { m_chart.AfterDraw -= value; } }
@@ -607,10 +707,20 @@ namespace Steema.TeeChart
             using (Bitmap bmp = m_chart.Bitmap(Math.Max(1, Width), Math.Max(1, Height))) { }
         }
 
+        private bool m_painting;
+
+        /// <summary>Repaints later; asked while the chart draws, it is the drawing under way.</summary>
+        public new void Invalidate()
+        {
+            if (!m_painting) base.Invalidate();
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            m_chart.Draw(e.Graphics, ClientRectangle);
+            m_painting = true;
+            try { m_chart.Draw(e.Graphics, ClientRectangle); }
+            finally { m_painting = false; }
         }
 
         internal void RaiseZoomed(bool zoomed)

@@ -15,6 +15,8 @@ namespace Steema.TeeChart.Drawing
         public Color StartColor { get; set; }
         public Color MiddleColor { get; set; }
         public Color EndColor { get; set; }
+        public bool UseMiddle { get; set; }
+        public int Transparency { get; set; }
         public LinearGradientMode Direction { get; set; }
     }
 
@@ -29,6 +31,8 @@ namespace Steema.TeeChart.Drawing
         public int Transparency { get; set; }
         /// <summary>Grid lines drawn between the labels rather than at them.</summary>
         public bool Centered { get; set; }
+        /// <summary>Length of the ticks the pen draws, in pixels.</summary>
+        public int Length { get; set; }
 
         public Pen CreatePen()
         {
@@ -121,6 +125,17 @@ namespace Steema.TeeChart.Drawing
 
         public Graphics Graphics { get { return m_graphics; } }
         internal void SetGraphics(Graphics g) { m_graphics = g; }
+
+        /// <summary>Limits drawing to the rectangle until ClearClipRegions.</summary>
+        public void ClipRectangle(int left, int top, int right, int bottom)
+        {
+            if (m_graphics != null) m_graphics.SetClip(System.Drawing.Rectangle.FromLTRB(left, top, right, bottom));
+        }
+
+        public void ClearClipRegions()
+        {
+            if (m_graphics != null) m_graphics.ResetClip();
+        }
 
         public ChartPen Pen { get; set; }
         public ChartBrush Brush { get; set; }

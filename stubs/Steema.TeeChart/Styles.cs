@@ -15,6 +15,7 @@ namespace Steema.TeeChart.Styles
     public enum ArrowHeadStyles { None, Line, Solid }
     public enum PaletteStyles { Strong, Pale, GrayScale, Inverted, Rainbow }
     public enum MarksStyles { Value, Label, LabelValue, XValue, XY }
+    public enum VerticalAxis { Left, Right, Both, Custom }
 
     public class ValueList
     {
@@ -148,7 +149,17 @@ namespace Steema.TeeChart.Styles
         public int Count { get { return YValues.Count; } }
         public object Tag { get; set; }
 
+        public event PaintChartEventHandler BeforeDrawValues;
         public event PaintChartEventHandler AfterDrawValues;
+
+        public VerticalAxis VertAxis { get; set; }
+        /// <summary>The vertical axis the series is drawn against, when not a built-in one.</summary>
+        public Axis CustomVertAxis { get; set; }
+        public Axis GetVertAxis
+        {
+            get { return CustomVertAxis ?? (VertAxis == VerticalAxis.Right ? Chart.Axes.Right : Chart.Axes.Left); }
+        }
+        public Axis GetHorizAxis { get { return Chart.Axes.Bottom; } }
 
         protected void Repaint()
         {
@@ -233,13 +244,14 @@ namespace Steema.TeeChart.Styles
             return c.IsEmpty || !ColorEach && c != Color.Transparent ? Color : c;
         }
 
-        public int CalcXPos(int index) { return Chart.Axes.Bottom.CalcXPosValue(XValues[index]); }
-        public int CalcYPos(int index) { return Chart.Axes.Left.CalcYPosValue(YValues[index]); }
-        public int CalcXPosValue(double value) { return Chart.Axes.Bottom.CalcXPosValue(value); }
-        public int CalcYPosValue(double value) { return Chart.Axes.Left.CalcYPosValue(value); }
+        public int CalcXPos(int index) { return GetHorizAxis.CalcXPosValue(XValues[index]); }
+        public int CalcYPos(int index) { return GetVertAxis.CalcYPosValue(YValues[index]); }
+        public int CalcXPosValue(double value) { return GetHorizAxis.CalcXPosValue(value); }
+        public int CalcYPosValue(double value) { return GetVertAxis.CalcYPosValue(value); }
 
         internal void Draw(Graphics3D g)
         {
+            if (BeforeDrawValues != null) BeforeDrawValues(this, g);
             if (g.Graphics != null && Chart != null) DrawValues(g);
             if (AfterDrawValues != null) AfterDrawValues(this, g);
         }
@@ -325,7 +337,11 @@ namespace Steema.TeeChart.Styles
     public class Line : Points
     {
         public Line() : this(null) { }
-        public Line(Chart chart) : base(chart) { LinePen.Color = Color; Pointer.Visible = false; }
+        public Line(Chart chart) : base(chart) { LinePen.Color = Color; Pointer.Visible = false; Brush = new ChartBrush(); }
+        public ChartBrush Brush { get; private set; }
+        public Gradient Gradient { get { return Brush.Gradient; } }
+        /// <summary>Steps: level to the next point's x, then up or down to it.</summary>
+        public bool Stairs { get; set; }
 
         protected override void DrawValues(Graphics3D g)
         {
@@ -336,11 +352,38 @@ namespace Steema.TeeChart.Styles
                 {
                     if (IsNull(i)) { last = null; continue; }
                     var p = new Point(CalcXPos(i), CalcYPos(i));
-                    if (last.HasValue) g.Graphics.DrawLine(pen, last.Value, p);
+                    if (last.HasValue && Stairs) g.Graphics.DrawLines(pen, new[] { last.Value, new Point(p.X, last.Value.Y), p });
+                    else if (last.HasValue) g.Graphics.DrawLine(pen, last.Value, p);
                     last = p;
                 }
             }
             base.DrawValues(g);
+        }
+    }
+
+    /// <summary>Bars at an angle (x, degrees) and a radius (y) around the chart's centre.</summary>
+    public class PolarBar : Points
+    {
+        public PolarBar() : this(null) { }
+        public PolarBar(Chart chart) : base(chart) { Pen = new ChartPen(); Brush = new ChartBrush(); }
+        public ChartPen Pen { get; private set; }
+        public ChartBrush Brush { get; private set; }
+        public bool Circled { get; set; }
+
+        protected override void DrawValues(Graphics3D g)
+        {
+            Rectangle r = Chart.ChartRect;
+            double radius = Math.Min(r.Width, r.Height) / 2.0, max = Math.Max(YValues.Maximum, 1e-12);
+            var centre = new Point(r.Left + r.Width / 2, r.Top + r.Height / 2);
+            using (Pen p = Pen.CreatePen())
+                for (int i = 0; i < Count; i++)
+                {
+                    if (IsNull(i)) continue;
+                    double a = XValues[i] * Math.PI / 180, len = radius * YValues[i] / max;
+                    var end = new Point(centre.X + (int)(len * Math.Cos(a)), centre.Y - (int)(len * Math.Sin(a)));
+                    if (Pen.Visible) g.Graphics.DrawLine(p, centre, end);
+                    DrawPointer(g, i, end.X, end.Y);
+                }
         }
     }
 
