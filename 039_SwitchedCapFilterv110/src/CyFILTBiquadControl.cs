@@ -49,7 +49,7 @@ namespace SwitchedCapFilter_v1_10
             comboBoxSampleRateSource.Items.AddRange(new object[] { Resources.SampleRateSourceAutoText, Resources.SampleRateSourceUserText, Resources.SampleRateSourceExternalText });
             labelShape.Text = Resources.ButterworthText;
 
-            TableLayoutPanel table = new TableLayoutPanel() { ColumnCount = 2, AutoSize = true, Dock = DockStyle.Top };
+            TableLayoutPanel table = new TableLayoutPanel() { ColumnCount = 2, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
             AddRow(table, new Label() { Text = Resources.BiquadText }, comboBoxFilterType);
             AddRow(table, new Label(), labelShape);
             AddRow(table, labelPrimary, textBoxPrimary);
@@ -88,6 +88,8 @@ namespace SwitchedCapFilter_v1_10
             table.Controls.Add(left, 0, table.RowCount);
             if (right != null)
                 table.Controls.Add(right, 1, table.RowCount);
+            else
+                table.SetColumnSpan(left, 2);
             table.RowCount++;
         }
 
@@ -180,7 +182,7 @@ namespace SwitchedCapFilter_v1_10
 
         public void ShowGain(double gain)
         {
-            labelAchievedGain.Text = String.Format("{0} {1}", comboBoxGainScale.Text, gain);
+            labelAchievedGain.Text = String.Format("Achieved gain: {0} {1}", gain, m_settings.GainScale == CyFilterGainScale.DB ? Resources.GaindBText : "");
         }
 
         public void ShowPrimaryFrequency(double frequency)
