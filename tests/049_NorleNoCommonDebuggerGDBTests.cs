@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
+using NorleNo.Common.Debugger.GDB;
+using NorleNo.Common.Debugger.GDB.MI;
 using NorleNo.Common.Debugger.GDB.Tools;
 using NorleNo.Common.Transport;
 using Xunit;
@@ -108,6 +112,143 @@ namespace NorleNo.Tests
             Assert.Equal(0x90500000ul, section.Addr);
             Assert.Equal(6ul, section.Size);
             Assert.Equal(".strtab", parser.Sections.Single(s => s.Type == "STRTAB").Name);
+        }
+    }
+
+    /// <summary>
+    /// An ARM program of its own (Debian's gcc-arm-none-eabi, at the simulated core's reset address
+    /// 0x100), and 057's stub serving the simulated target (callelor -dbgiss) on a free port.
+    /// </summary>
+    class P049_ArmSession : IDisposable
+    {
+        public const string Source = "volatile int counter;\nint buffer[4] = {1, 2, 3, 4};\nvoid tick(void);\n"
+            + "int main(void)\n{\n    for (;;)\n    {\n        counter += 2;\n        tick();\n    }\n}\n"
+            + "void tick(void)\n{\n    counter++;\n}\n";
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "p049arm-" + Guid.NewGuid().ToString("N"));
+        public readonly string Elf;
+        public readonly int Port;
+        readonly Process m_stub;
+
+        public P049_ArmSession()
+        {
+            Directory.CreateDirectory(Dir);
+            File.WriteAllText(Path.Combine(Dir, "t.c"), Source);
+            Elf = Path.Combine(Dir, "t.elf");
+            Process gcc = Process.Start(new ProcessStartInfo("arm-none-eabi-gcc",
+                "-mcpu=cortex-m0plus -mthumb -g -O0 -nostdlib -Wl,-Ttext=0x100 -Wl,-Tdata=0x20000000 -Wl,-e,main -o t.elf t.c")
+                { WorkingDirectory = Dir, UseShellExecute = false });
+            gcc.WaitForExit();
+            Assert.Equal(0, gcc.ExitCode);
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "callelor.exe");
+            m_stub = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -dbgiss -port 0")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            Match m = Regex.Match(m_stub.StandardOutput.ReadLine() ?? string.Empty, @"port (\d+)");
+            Assert.True(m.Success);
+            Port = int.Parse(m.Groups[1].Value);
+        }
+
+        public void Dispose()
+        {
+            if (!m_stub.HasExited)
+            {
+                m_stub.Kill();
+            }
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    /// <summary>049's GDB/MI session driving Debian's gdb-multiarch, connected to the stub.</summary>
+    public class P049_GdbInterfaceTests : IDisposable
+    {
+        readonly P049_ArmSession arm = new P049_ArmSession();
+        readonly CyApp app = P041_App.Create(false);
+        readonly BlockingCollection<CyReturnedBreakPoint> stops = new BlockingCollection<CyReturnedBreakPoint>();
+        readonly BlockingCollection<string> signals = new BlockingCollection<string>();
+        readonly BlockingCollection<CyErr> replies = new BlockingCollection<CyErr>();
+        readonly CyGdbInterface gdb;
+
+        public P049_GdbInterfaceTests()
+        {
+            gdb = new CyGdbInterface("gdb-multiarch", stops.Add, () => { }, (e, d) => { }, (s, bp) => signals.Add(s), new object());
+        }
+
+        public void Dispose()
+        {
+            gdb.Dispose();
+            app.Dispose();
+            arm.Dispose();
+        }
+
+        T Take<T>(BlockingCollection<T> from)
+        {
+            T item;
+            Assert.True(from.TryTake(out item, 30000), "no answer from gdb");
+            return item;
+        }
+
+        void Reply(CyErr err, int client) { replies.Add(err); }
+
+        T Data<T>(Func<ReturnedDataReply<T, int>, CyErr> request)
+        {
+            BlockingCollection<T> data = new BlockingCollection<T>();
+            Assert.True(request((e, c, d) => { Assert.True(e.IsOk, e.Message); data.Add(d); }).IsOk);
+            return Take(data);
+        }
+
+        [Fact]
+        public void DebugsAnElfOnTheSimulatedTarget()
+        {
+            Assert.True(gdb.Connect(null, arm.Elf).IsOk);
+            Assert.True(gdb.WaitForInitialization(30000).IsOk);
+            Assert.True(gdb.SetTarget("localhost:" + arm.Port, Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+            Take(stops);
+            Assert.True(gdb.Load(Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+
+            CyReturnedBreakPoint bp = Data<CyReturnedBreakPoint>(cb => gdb.SetBreakpoint("tick", false, false, null, 0, true, cb, 0));
+            Assert.Equal(14, bp.LineNumber);
+            Assert.True(gdb.Continue(Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+            CyReturnedBreakPoint hit = Take(stops);
+            Assert.Equal(CyBreakReason.Breakpoint, hit.Reason);
+            Assert.Equal("tick", hit.Function);
+            Assert.Equal(bp.Address, hit.Address);
+
+            CyReturnedRegisters regs = Data<CyReturnedRegisters>(cb => gdb.GetRegisters(cb, 0));
+            Assert.Equal((uint)hit.Address, regs.Registers.Single(r => r.First.Name == "pc").Second);
+            Assert.Equal(0x20004000u, regs.Registers.Single(r => r.First.Name == "sp").Second);
+            CyReturnedMemory mem = Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000000, new byte[8], cb, 0));
+            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 }, mem.Data);
+
+            byte[] written = { 0x78, 0x56, 0x34, 0x12, 0x9A };
+            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.WriteMemory(0x20000010, written, cb, 0)).Data);
+            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000010, new byte[5], cb, 0)).Data);
+
+            Assert.True(gdb.Next(Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+            Assert.Equal(CyBreakReason.SteppingEndRange, Take(stops).Reason);
+
+            // A breakpoint where there is no code is GDB's error, answered to the caller.
+            BlockingCollection<CyErr> failed = new BlockingCollection<CyErr>();
+            Assert.True(gdb.SetBreakpoint("t.c", 999, true, false, null, 0, true, (e, c, d) => failed.Add(e), 0).IsOk);
+            Assert.Contains("999", Take(failed).Message);
+
+            // Running, then stopped by an interrupt.
+            Assert.True(gdb.DeleteAllBreakpoints(Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+            Assert.True(gdb.Continue(Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+            Assert.True(gdb.Break(Reply, 0).IsOk);
+            Assert.Equal("SIGINT", Take(signals));
+            Assert.True(gdb.Disconnect(5000).IsOk);
+        }
+
+        [Fact]
+        public void AGdbThatCannotStartIsReported()
+        {
+            CyGdbInterface missing = new CyGdbInterface(Path.Combine(arm.Dir, "no-gdb"), null, null, null, null, new object());
+            Assert.True(missing.Connect(null, arm.Elf).IsNotOk);
         }
     }
 }

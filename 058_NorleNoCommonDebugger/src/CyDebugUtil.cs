@@ -26,6 +26,44 @@ namespace NorleNo.Common.Debugger
             }
         }
 
+        /// <summary>
+        /// The text of a quoted C string (as GDB/MI writes its streams and values): the quotes
+        /// dropped and the escapes \n, \t, \r, \", \\ and octal \NNN undone. Text without quotes
+        /// is unescaped as it is.
+        /// </summary>
+        public static string UnescapeCString(string text)
+        {
+            if (text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"')
+            {
+                text = text.Substring(1, text.Length - 2);
+            }
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c != '\\' || i + 1 == text.Length)
+                {
+                    sb.Append(c);
+                    continue;
+                }
+                c = text[++i];
+                if (c >= '0' && c <= '7')
+                {
+                    int value = 0;
+                    for (int n = 0; n < 3 && i < text.Length && text[i] >= '0' && text[i] <= '7'; n++, i++)
+                    {
+                        value = value * 8 + (text[i] - '0');
+                    }
+                    i--;
+                    sb.Append((char)value);
+                    continue;
+                }
+                int escape = "ntrabfve".IndexOf(c);
+                sb.Append(escape >= 0 ? "\n\t\r\a\b\f\v\x1b"[escape] : c);
+            }
+            return sb.ToString();
+        }
+
         /// <summary>The number in up to four bytes, least significant first.</summary>
         public static uint CreateNumber(this byte[] data)
         {

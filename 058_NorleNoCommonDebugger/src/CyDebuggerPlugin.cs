@@ -17,6 +17,17 @@ namespace NorleNo.Common.Debugger
     /// A debugger for a device family: it names the devices it supports and turns the targets a
     /// channel could not identify into its own. Its Guid is the GUID constant the derived class declares.
     /// </summary>
+    /// <summary>
+    /// The backend of a debug session: starts debugging a program on a target, and ends it
+    /// (049's CyGdbBackend, over GDB).
+    /// </summary>
+    public interface ICyDebuggerBackend
+    {
+        string Name { get; }
+        CyErr StartSession(ICySupportedTarget device, bool reprogrammed, string debugFile, IEnumerable<string> sourcePaths);
+        CyErr EndSession();
+    }
+
     public abstract class CyDebugger : ICyTargetProvider
     {
         protected CyDebugger(bool isGraphical)
@@ -138,6 +149,8 @@ namespace NorleNo.Common.Debugger
         public CyPluginInfo PluginInfo { get; private set; }
         public CyDebugHardwareMgr HardwareManager { get; private set; }
         public IEnumerable<CyDebugger> Debuggers { get { return m_debuggers; } }
+        /// <summary>Where the debugger's messages go: the application's message manager.</summary>
+        public CyStsMsgMgr DebugMessageMgr { get { return CyApp.CurrentMsgMgr; } }
 
         public void Init(NorleNoFramework framework)
         {

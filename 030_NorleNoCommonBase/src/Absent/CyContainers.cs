@@ -571,9 +571,10 @@ namespace NorleNo.Common.Base
             get { return m_proc.ExitCode; }
         }
 
-        public StreamWriter StandardInput { get { return m_proc.StandardInput; } }
-        public StreamReader StandardOutput { get { return m_proc.StandardOutput; } }
-        public StreamReader StandardError { get { return m_proc.StandardError; } }
+        /// <summary>The process's standard streams, as byte streams (its owner reads and writes raw lines).</summary>
+        public Stream StandardInput { get { return m_proc.StandardInput.BaseStream; } }
+        public Stream StandardOutput { get { return m_proc.StandardOutput.BaseStream; } }
+        public Stream StandardError { get { return m_proc.StandardError.BaseStream; } }
 
         /// <summary>Starts the process; logFile, when given, records the command line.</summary>
         public CyErr Start(string logFile)
@@ -599,15 +600,19 @@ namespace NorleNo.Common.Base
             return Start(null);
         }
 
-        /// <summary>Interrupts the process the way Ctrl+C on its console would: ETX on its input.</summary>
+        /// <summary>Interrupts the process the way Ctrl+C on its console would: SIGINT.</summary>
         public void SendCtrlC()
         {
             if (HasStarted && !m_proc.HasExited)
             {
-                m_proc.StandardInput.Write('\x03');
-                m_proc.StandardInput.Flush();
+                kill(m_proc.Id, SIGINT);
             }
         }
+
+        private const int SIGINT = 2;
+
+        [System.Runtime.InteropServices.DllImport("libc", SetLastError = true)]
+        private static extern int kill(int pid, int sig);
 
         public void Terminate()
         {

@@ -95,6 +95,8 @@ namespace NorleNo.Common.Debugger.GDB.Stub
         private int m_pushback = -1;
         private bool m_noAck;
         private bool m_done;
+        /// <summary>Set by a Ctrl-C from gdb: the next stop is reported as the halt it asked for (S02).</summary>
+        private bool m_interrupted;
 
         public CyGdbRemoteSession(Socket socket, ICySupportedTarget target)
         {
@@ -420,6 +422,7 @@ namespace NorleNo.Common.Debugger.GDB.Stub
                     if (c == INTERRUPT)
                     {
                         m_target.SetRunState(CyDeviceState.Halted);
+                        m_interrupted = true;
                     }
                 }
             }
@@ -430,6 +433,11 @@ namespace NorleNo.Common.Debugger.GDB.Stub
         {
             CyPair<CyHaltReason, CyDebugAddress> reason;
             CyErr err = m_target.GetHaltReason(out reason);
+            if (m_interrupted)
+            {
+                m_interrupted = false;
+                return "S02";
+            }
             if (err.IsNotOk || reason == null)
             {
                 return "S05";

@@ -13,6 +13,7 @@ namespace NorleNo.Common.Debugger.GDB.MI.Private
         DATA_WRITE,
         INTERRUPT,
         RUN,
-        UNKNOWN
+        UNKNOWN,
+        USER_COMMAND
     }
 }
