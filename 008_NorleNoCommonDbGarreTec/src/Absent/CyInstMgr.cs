@@ -1,17 +1,28 @@
 // Written from its callers (absent from the first commit): what a component's customizer is
-// handed about an instance while it is called: the instance's name, component and parameters.
+// handed about an instance while it is called: the instance's name, component and parameters,
+// and, while its parameters are edited, the edit object the customizer sets them through.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 
 namespace NorleNo.Common.Db.GarreTec
 {
-    public class CyInstMgr : IDisposable, ICyInstQuery_v1
+    /// <summary>
+    /// The instance query, and the edit object of a parameter edit: the customizer sets expressions
+    /// (SetParamExpr) and commits them (CommitParamExprs) into the edit's own copy of the parameters,
+    /// which the instance takes on Apply or OK (ApplyEdits); Cancel leaves the instance as it was.
+    /// </summary>
+    public class CyInstMgr : IDisposable, ICyInstEdit_v1, ICyTerminalQuery_v1, ICyExpressMgr_v1
     {
         private CyInst m_inst;
         private readonly CyInstBindContext m_bindContext;
+        private CyParamSet m_edited;
+        private readonly Dictionary<string, string> m_pending = new Dictionary<string, string>();
+        private readonly List<DralaLixUpdated_v1> m_designUpdated = new List<DralaLixUpdated_v1>();
 
         public CyInstMgr(CyInst inst, CyInstBindContext bindContext)
         {
@@ -21,6 +32,21 @@ namespace NorleNo.Common.Db.GarreTec
 
         /// <summary>The query the customizer gets; it answers only while the manager lives.</summary>
         public ICyInstQuery_v1 GetInstQueryV1()
+        {
+            return this;
+        }
+
+        /// <summary>The edit object of a parameter edit, over a copy of the instance's parameters.</summary>
+        public ICyInstEdit_v1 GetInstEditV1()
+        {
+            if (m_edited == null)
+            {
+                m_edited = Inst.ActiveParams.DeepCopy();
+            }
+            return this;
+        }
+
+        public ICyTerminalQuery_v1 GetTerminalQueryV1()
         {
             return this;
         }
@@ -42,9 +68,15 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
+        /// <summary>The parameters as the customizer sees them: the edit's copy while one is open.</summary>
+        private CyParamSet Params
+        {
+            get { return m_edited ?? Inst.ActiveParams; }
+        }
+
         public string InstanceName
         {
-            get { return Inst.GetUserGivenName(); }
+            get { return Inst.GetUserGivenName(Params); }
         }
 
         public string ComponentName
@@ -70,18 +102,24 @@ namespace NorleNo.Common.Db.GarreTec
 
         public bool ContainsParam(string paramName)
         {
-            return Inst.ActiveParams[paramName] != null;
+            return Params[paramName] != null;
         }
 
         public CyCompDevParam GetCommittedParam(string paramName)
         {
-            CyParam param = Inst.ActiveParams[paramName];
-            return param == null ? null : CyInstValidateMgr.ToCompDevParam(param);
+            CyParam param = Params[paramName];
+            return param == null ? null : CyInstValidateMgr.ToCompDevParam(param, GetDef(paramName));
+        }
+
+        private CyParamDef GetDef(string paramName)
+        {
+            CySymbol master = Inst.SharedMaster;
+            return master == null ? null : master.ParamDefSet[paramName];
         }
 
         public IEnumerable<string> GetParamNames()
         {
-            foreach (CyParam param in Inst.ActiveParams.Params)
+            foreach (CyParam param in Params.Params)
             {
                 yield return param.CanonicalName;
             }
@@ -95,12 +133,205 @@ namespace NorleNo.Common.Db.GarreTec
 
         public IDralaLixQuery_v1 DesignQuery
         {
-            get { return null; }
+            get { return new CyDesignQuery(m_bindContext); }
         }
 
         public ICyVoltageQuery_v1 VoltageQuery
         {
-            get { return null; }
+            get { return new CyDesignQuery(m_bindContext); }
+        }
+
+        #region ICyInstEdit_v1
+
+        /// <summary>Sets the expression of a parameter of the instance; it counts once committed.</summary>
+        public bool SetParamExpr(string paramName, string expr)
+        {
+            if (!ContainsParam(paramName))
+            {
+                return false;
+            }
+            m_pending[paramName] = expr;
+            return true;
+        }
+
+        /// <summary>
+        /// Evaluates the set expressions with the other parameters; they join the edit's parameters,
+        /// where an erroneous one shows its errors. False when a parameter is in error.
+        /// </summary>
+        public bool CommitParamExprs()
+        {
+            GetInstEditV1();
+            if (m_pending.Count == 0)
+            {
+                return Errors.Count == 0;
+            }
+            CyParamSet trial = new CyParamSet();
+            foreach (CyParam param in m_edited.Params)
+            {
+                string expr;
+                CyParamDef def = GetDef(param.CanonicalName);
+                if (def != null && m_pending.TryGetValue(param.CanonicalName, out expr))
+                {
+                    trial.Add(new CyParam(def, expr));
+                }
+                else
+                {
+                    param.DeepCopy(trial);
+                }
+            }
+            m_pending.Clear();
+            CyErr err = Inst.EvaluateParams(trial, m_bindContext);
+            m_edited = trial;
+            return err.IsOk;
+        }
+
+        /// <summary>The errors of the edit's parameters, each with its parameter's name.</summary>
+        public List<string> Errors
+        {
+            get
+            {
+                var errors = new List<string>();
+                foreach (CyParam param in Params.Params)
+                {
+                    foreach (string error in param.Errors)
+                    {
+                        errors.Add(param.CanonicalName + ": " + error);
+                    }
+                }
+                return errors;
+            }
+        }
+
+        /// <summary>The instance takes the edit's parameters, unless one is in error.</summary>
+        public CyErr ApplyEdits()
+        {
+            if (!CommitParamExprs())
+            {
+                return new CyErr(string.Join(Environment.NewLine, Errors.ToArray()));
+            }
+            CyErr err = Inst.pvt_SetParams(m_edited.DeepCopy(), m_bindContext, true);
+            if (err.IsOk)
+            {
+                Inst.pvt_CompletedParamEdits();
+            }
+            return err;
+        }
+
+        public ICyTabbedParamEditor CreateTabbedParamEditor()
+        {
+            GetInstEditV1();
+            CyTabbedParamEditor editor = new CyTabbedParamEditor(this);
+            editor.ApplyButtonPressedDelegate = delegate { editor.ShowApplyResult(ApplyEdits()); };
+            return editor;
+        }
+
+        /// <summary>The callback runs when the design the instance is in is updated, and once as the editor opens.</summary>
+        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback)
+        {
+            m_designUpdated.Add(callback);
+        }
+
+        public void RaiseDesignUpdated()
+        {
+            foreach (DralaLixUpdated_v1 callback in m_designUpdated)
+            {
+                callback(this, this);
+            }
+        }
+
+        /// <summary>The path as the design keeps it: relative to the folder of the instance's schematic when inside it.</summary>
+        public string CreateDesignPersistantPath(string path)
+        {
+            CySchematic host = Inst.Host;
+            if (string.IsNullOrEmpty(path) || host == null || string.IsNullOrEmpty(host.FileName))
+            {
+                return path;
+            }
+            string dir = Path.GetDirectoryName(Path.GetFullPath(host.FileName)) + Path.DirectorySeparatorChar;
+            string full = Path.GetFullPath(path);
+            return full.StartsWith(dir, StringComparison.Ordinal) ? full.Substring(dir.Length) : path;
+        }
+        #endregion
+
+        #region ICyTerminalQuery_v1
+
+        /// <summary>The clocks reaching a terminal: those the elaborated design knows; an editor's instance has none yet.</summary>
+        public List<CyClockData> GetClockData(string termName, int termIndex)
+        {
+            return new List<CyClockData>();
+        }
+
+        public List<CyClockData> GetClockData(string instPath, string termName, int termIndex)
+        {
+            return GetClockData(termName, termIndex);
+        }
+
+        public CyClockData GetSourceClockData(CyClockData clock)
+        {
+            return null;
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// The design-wide clocks and supply voltages a customizer asks for, from the project's
+    /// design-wide resources: the system model that answers them, where the project has one.
+    /// </summary>
+    public class CyDesignQuery : IDralaLixQuery_v1, ICyVoltageQuery_v1
+    {
+        /// <summary>VDDA of a design whose system settings are not changed.</summary>
+        public const double DefaultVdda = 5.0;
+
+        private readonly IDralaLixQuery_v1 m_clocks;
+        private readonly IGarreTecSystemQuery m_system;
+
+        public CyDesignQuery(CyInstBindContext bindContext)
+        {
+            var project = bindContext == null || bindContext.ComponentManager == null ? null :
+                bindContext.ComponentManager.Project as NorleNo.Common.ProjMgmt.Model.LanlaToProjectPSoCExe;
+            if (project != null && project.DWRMgr != null)
+            {
+                foreach (object model in project.DWRMgr.AllModels)
+                {
+                    m_clocks = m_clocks ?? model as IDralaLixQuery_v1;
+                    m_system = m_system ?? model as IGarreTecSystemQuery;
+                }
+            }
+        }
+
+        public IEnumerable<string> ClockIDs
+        {
+            get { return m_clocks == null ? new string[0] : m_clocks.ClockIDs; }
+        }
+
+        public string GetClockName(string clockId)
+        {
+            return m_clocks == null ? null : m_clocks.GetClockName(clockId);
+        }
+
+        public void GetClockActualFreq(string clockId, out double frequency, out byte exponent)
+        {
+            frequency = 0;
+            exponent = 0;
+            if (m_clocks != null)
+            {
+                m_clocks.GetClockActualFreq(clockId, out frequency, out exponent);
+            }
+        }
+
+        public uint GetClockDivider(string clockId)
+        {
+            return m_clocks == null ? 0 : m_clocks.GetClockDivider(clockId);
+        }
+
+        public double GetClockPlusAccuracyPercent(string clockId)
+        {
+            return m_clocks == null ? 0 : m_clocks.GetClockPlusAccuracyPercent(clockId);
+        }
+
+        public double VDDA
+        {
+            get { return m_system == null ? DefaultVdda : m_system.GetVoltageConfigurationVdda(); }
         }
     }
 }

@@ -49,13 +49,22 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>The parameter as the customizer API passes it.</summary>
         public static CyCompDevParam ToCompDevParam(CyParam param)
         {
+            return ToCompDevParam(param, null);
+        }
+
+        /// <summary>The parameter with what its definition says of it (tab, category, visibility, default), where there is one.</summary>
+        public static CyCompDevParam ToCompDevParam(CyParam param, CyParamDef def)
+        {
             CyExprItem value = param.Value;
             bool hasValue = value != null && value.IsEvaluated && !value.ValueType.IsErrorType;
             var errors = new List<string>(param.Errors);
             return new CyCompDevParam(param.CanonicalName, param.Expression, param.ExpressionTypeName,
-                hasValue ? value.GetValueAsString() : string.Empty, param.ExpressionTypeName, param.Expression,
-                string.Empty, string.Empty, string.Empty, true, false, false, false, true,
-                errors.Count, hasValue ? value.GetValueAsObject() : null, errors);
+                hasValue ? value.GetValueAsString() : string.Empty, param.ExpressionTypeName,
+                def == null ? param.Expression : def.DefaultExpr,
+                def == null ? string.Empty : def.TabName, def == null ? string.Empty : def.CategoryName,
+                def == null ? string.Empty : def.Description, def == null || !string.Equals(def.IsVisibleExpr, "false", StringComparison.OrdinalIgnoreCase),
+                def != null && def.IsReadOnly, def != null && def.IsHardware, def != null && def.IsFormal,
+                def == null || def.IsDisplayEvaluated, errors.Count, hasValue ? value.GetValueAsObject() : null, errors);
         }
     }
 

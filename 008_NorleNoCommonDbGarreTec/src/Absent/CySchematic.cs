@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt.Model;
 using System.Drawing;
+using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 
 namespace NorleNo.Common.Db.GarreTec
@@ -579,6 +580,7 @@ namespace NorleNo.Common.Db.GarreTec
             m_userGivenName = new GarreTecName(copy.m_userGivenName);
             m_sharedMaster = copy.m_sharedMaster;
             m_activeParams = copy.m_activeParams;
+            m_terminals = copy.m_terminals;
         }
 
         public override ICyUndoObj CopyForUndo()
@@ -727,6 +729,150 @@ namespace NorleNo.Common.Db.GarreTec
         public CySchematic Host
         {
             get { return SsModel as CySchematic; }
+        }
+
+        /// <summary>The count of the instance's parameters.</summary>
+        public int ActiveParamCount
+        {
+            get { return m_activeParams.Count; }
+        }
+
+        [CyNonSerializable]
+        private List<CyInstTerminal> m_terminals = new List<CyInstTerminal>();
+
+        /// <summary>The terminals of the instance, one for each of its symbol's.</summary>
+        public IEnumerable<CyInstTerminal> Terminals
+        {
+            get { return m_terminals ?? (m_terminals = new List<CyInstTerminal>()); }
+        }
+
+        /// <summary>
+        /// Evaluates the parameter set as the instance's: its symbol's definitions, the instance's
+        /// context chain and its component's validation hook; the parameters in error carry their errors.
+        /// </summary>
+        public CyErr EvaluateParams(CyParamSet set, CyInstBindContext bindContext)
+        {
+            CySymbol master = SharedMaster;
+            if (master == null)
+            {
+                return CyErr.OK;
+            }
+            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+            GetCustomizerProvider(bindContext, ref prv);
+            var local = new CyInstanceLocalChain(this, set, bindContext) { InstCustomizerProvider = prv };
+            var formal = new CyInstFormalsWithSymbolChain(this) { InstCustomizerProvider = prv };
+            return set.EvaluateParams(local, formal, master.ParamDefSet, this, prv, bindContext);
+        }
+
+        /// <summary>Sets one parameter's expression; the instance keeps it when the parameters evaluate without error.</summary>
+        public CyErr SetParamExpr(string paramName, string expr, CyInstBindContext bindContext)
+        {
+            CyParamDef def = SharedMaster == null ? null : SharedMaster.ParamDefSet[paramName];
+            if (def == null || m_activeParams[paramName] == null)
+            {
+                return new CyErr("The instance '{0}' has no parameter '{1}'.", GetUserGivenName(), paramName);
+            }
+            CyParamSet set = new CyParamSet();
+            foreach (CyParam param in m_activeParams.Params)
+            {
+                if (param.CanonicalName == paramName)
+                {
+                    set.Add(new CyParam(def, expr));
+                }
+                else
+                {
+                    param.DeepCopy(set);
+                }
+            }
+            return pvt_SetParams(set, bindContext, true);
+        }
+
+        /// <summary>The instance takes the parameter set; evaluated first when asked, and not taken when one is in error.</summary>
+        public CyErr pvt_SetParams(CyParamSet set, CyInstBindContext bindContext, bool evaluate)
+        {
+            if (evaluate)
+            {
+                CyErr err = EvaluateParams(set, bindContext);
+                if (err.IsNotOk)
+                {
+                    return err;
+                }
+            }
+            m_activeParams = set;
+            SetIsModified();
+            return CyErr.OK;
+        }
+
+        /// <summary>After an edit of the parameters: the instance takes the name its INSTANCE_NAME parameter gives.</summary>
+        public void pvt_CompletedParamEdits()
+        {
+            CyParam nameParam = m_activeParams["INSTANCE_NAME"];
+            if (nameParam != null && nameParam.IsEvaluated && !nameParam.IsInErrorState)
+            {
+                string name = nameParam.ValueAsString;
+                if (!string.IsNullOrEmpty(name) && name != GetUserGivenName() && JamUserGivenName(name).IsOK && Host != null)
+                {
+                    Host.NotifyNameChange(this, name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the instance's parameter editor: the customizer's EditParams with the edit object
+        /// over the instance, or the host's tabbed editor with the default page where the component
+        /// has no customizer of its own. OK gives the instance the edited parameters; onStart and
+        /// onEnd run around the edit (the caller's undo session).
+        /// </summary>
+        public static void LaunchInstParamEditor(CyInst inst, CyInstBindContext bindContext, NorleNo.Framework.NorleNoFramework framework,
+            ICyParamEditHook_v1 customizer, System.Windows.Forms.MethodInvoker onStart, System.Windows.Forms.MethodInvoker onEnd)
+        {
+            if (onStart != null)
+            {
+                onStart();
+            }
+            try
+            {
+                using (CyInstMgr mgr = new CyInstMgr(inst, bindContext))
+                {
+                    ICyInstEdit_v1 edit = mgr.GetInstEditV1();
+                    System.Windows.Forms.DialogResult result;
+                    if (customizer != null)
+                    {
+                        result = customizer.EditParams(edit, mgr.GetTerminalQueryV1(), mgr);
+                    }
+                    else
+                    {
+                        ICyTabbedParamEditor editor = edit.CreateTabbedParamEditor();
+                        editor.AddDefaultPage("Parameters");
+                        result = editor.ShowDialog();
+                    }
+                    if (result == System.Windows.Forms.DialogResult.OK)
+                    {
+                        CyErr err = mgr.ApplyEdits();
+                        if (err.IsNotOk)
+                        {
+                            sdb.ParamsNotCommitted(CyApp.CurrentMsgMgr, inst.GetUserGivenName(), err.Message);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                sdb.CustomizerBug(CyApp.CurrentMsgMgr, inst.ComponentName, "ICyParamEditHook_v1.EditParams", e.ToString());
+            }
+            finally
+            {
+                if (onEnd != null)
+                {
+                    onEnd();
+                }
+            }
+        }
+
+        /// <summary>The customizer of the instance's component (see the overload by component name).</summary>
+        public CyErr GetCustomizerProvider(CyInstBindContext context, ref CyInstCustomizerProvider prv)
+        {
+            return GetCustomizerProvider(new CyCompName(ComponentName), context, out prv);
         }
 
         /// <summary>

@@ -33,5 +33,10 @@ namespace NorleNo.Common.Db.GarreTec
         {
             return Show(msgMgr, "M0003", "The customizer of '{0}' failed in {1}: {2}", "The component's customizer threw an exception.", CyStsMsgType.ERROR, CyStsMsgResult.OK, component, method, why);
         }
+
+        public static CyStsMsgDisp.CyDialogResult ParamsNotCommitted(CyStsMsgMgr msgMgr, string inst, string why)
+        {
+            return Show(msgMgr, "M0004", "The parameters of '{0}' were not changed: {1}", "A parameter's value is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, inst, why);
+        }
     }
 }
