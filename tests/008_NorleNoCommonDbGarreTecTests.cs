@@ -280,3 +280,122 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The host's parameter edit: a LIN_v5_0 instance made from the installation's library opens
+    /// its customizer through CyInst.LaunchInstParamEditor; the host's tabbed editor shows its pages.
+    /// </summary>
+    [Collection("serial")]
+    public class P008_ParamEditTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly CySchematic m_sch;
+        private readonly CyEditorInstBindContext m_ctx;
+        private readonly CyInst m_inst;
+
+        public P008_ParamEditTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            var project = new LanlaToProject("/tmp/p008/p008.cyprj");
+            m_sch = new CySchematic("Top", project, "/tmp/p008/top.cysch");
+            m_ctx = new CyEditorInstBindContext(m_sch);
+            CyComponentMaster master = project.Library.GetComponentMaster("LIN_v5_0", null);
+            m_inst = CyInst.Create(master, CyInst.CreateSymbol(master, project), m_sch, m_ctx);
+            m_sch.InsertInst(m_inst);
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        /// <summary>The errors an editor the action left open showed.</summary>
+        internal static string Left;
+
+        /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
+        internal static void Edit(CyInst inst, CyInstBindContext ctx, Action<CyTabbedParamEditor> whileShown)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            int ticks = 0;
+            timer.Tick += delegate
+            {
+                if (++ticks == 200)
+                {
+                    Left = string.Join(";", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible));
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
+                }
+                CyTabbedParamEditor editor = Application.OpenForms.OfType<CyTabbedParamEditor>().FirstOrDefault();
+                if (editor != null && editor.Visible)
+                {
+                    timer.Stop();
+                    whileShown(editor);
+                    if (editor.Visible)
+                    {
+                        Left = editor.Controls.Find("errors", true).Single().Text; System.IO.File.WriteAllText("/tmp/i16_left.txt", Left);
+                        editor.Close();
+                    }
+                }
+            };
+            timer.Start();
+            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+            Assert.True(inst.GetCustomizerProvider(ctx, ref prv).IsOK);
+            CyInst.LaunchInstParamEditor(inst, ctx, null, prv.GetParamEditHook_v1(), null, null);
+            timer.Dispose();
+        }
+
+        internal static void Click(Form form, string name)
+        {
+            ((Button)form.Controls.Find(name, true).Single()).PerformClick();
+        }
+
+        [Fact]
+        public void AChangeOnTheComponentsPageIsCommittedOnOk()
+        {
+            List<string> pages = null;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                pages = editor.Controls.Find("tabs", true).OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text).ToList();
+                ((System.Windows.Forms.CheckBox)editor.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                Click(editor, "ok");
+            });
+            Assert.Null(Left);
+            Assert.Equal(new[] { "General", "Bit rate switching", "Frames", "Signals", "Transport layer", "Configuration services", "Built-in mode" }, pages);
+            Assert.True(m_inst.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+
+            bool shown = false;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                shown = ((System.Windows.Forms.CheckBox)editor.Controls.Find("checkBoxBusInactivity", true).Single()).Checked;
+                Click(editor, "cancel");
+            });
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void AnOutOfRangeValueShowsItsErrorAndIsNotCommitted()
+        {
+            string errors = null;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                var tabs = editor.Controls.Find("tabs", true).OfType<TabControl>().Single();
+                tabs.SelectedIndex = tabs.TabCount - 1;
+                DataGridView grid = (DataGridView)editor.Controls.Find("params", true).Single();
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "BaudRate");
+                grid.CurrentCell = row.Cells[1];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = "30000";
+                grid.EndEdit();
+                Click(editor, "ok");
+                errors = editor.Controls.Find("errors", true).Single().Text;
+                Click(editor, "cancel");
+            });
+            Assert.Contains("The baud rate 30000 is above 20000 bps", errors);
+            Assert.Equal(19200, m_inst.ActiveParams["BaudRate"].ValueAsInt);
+        }
+    }
+}

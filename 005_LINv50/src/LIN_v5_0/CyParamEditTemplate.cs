@@ -113,7 +113,11 @@ namespace LIN_v5_0
         {
             string error = string.Empty;
             List<CyCustErr> errors = new List<CyCustErr>();
-            foreach (Control c in controls)
+            // A copy: Mono's ErrorProvider.GetError adds its icon control beside the one it is
+            // asked about, which would extend the collection being walked without end.
+            Control[] walked = new Control[controls.Count];
+            controls.CopyTo(walked, 0);
+            foreach (Control c in walked)
             {
                 error = m_errorProvider.GetError(c);
                 if (!string.IsNullOrEmpty(error))

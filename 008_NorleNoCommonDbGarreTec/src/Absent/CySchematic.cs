@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using System.Drawing;
 using NorleNo.Extensions.Common;
@@ -538,13 +539,60 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
-    /// <summary>The shape that draws an instance of a component on a schematic.</summary>
-    public abstract class CyInstShape : NorleNo.Common.GdeGfxlib.CyShape
+    /// <summary>The shape that draws an instance of a component on a schematic: its box, its name and its component's.</summary>
+    [CyTypeMapper]
+    [Guid("8E0B6A41-5C27-4F0D-9A3E-2D7C1B9F4E63")]
+    [CySerializable(Version = 1)]
+    public class CyInstShape : CyGdeCompositeShape
     {
+        protected CyInstShape(CyArchiver ar) : base(ar)
+        {
+        }
+
+        public CyInstShape(NorleNo.Common.GdeGfxlib.CyShape[] shapes) : base(shapes)
+        {
+        }
+
+        protected CyInstShape(CyInstShape src, ICyCloneHelper helper) : base(src, helper)
+        {
+        }
+
+        [CyClonerV2]
+        private CyInstShape Cloner(ICyCloneHelper helper)
+        {
+            return new CyInstShape(this, helper);
+        }
+
+        /// <summary>The shape of a new instance: a box that holds the instance's and the component's names.</summary>
+        public static CyInstShape Create(string instName, string compName)
+        {
+            Font font = new Font(FontFamily.GenericSansSerif, 10);
+            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, 48));
+            var name = new CyAnnotation(instName, new PointF(6, 6), font, new StringFormat());
+            var comp = new CyAnnotation(compName, new PointF(6, 26), font, new StringFormat());
+            var shape = new CyInstShape(new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
+            SetupStyles(shape);
+            return shape;
+        }
+
         /// <summary>The instance the shape draws.</summary>
         public CyInst Instance
         {
             get { return Tag as CyInst; }
+        }
+
+        /// <summary>The parts of the shape are drawn in black on white.</summary>
+        public static void SetupStyles(CyInstShape shape)
+        {
+            var style = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
+                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.White));
+            var text = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
+                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.Black));
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
+            {
+                var s = part is CyAnnotation ? text : style;
+                part.SetAllStyles(s, s, s, s, s, false);
+            }
         }
     }
 
@@ -731,6 +779,62 @@ namespace NorleNo.Common.Db.GarreTec
             get { return SsModel as CySchematic; }
         }
 
+        /// <summary>The instance's shape.</summary>
+        public new CyInstShape Shape
+        {
+            get { return (CyInstShape)base.Shape; }
+        }
+
+        /// <summary>The symbol of a library component, made from its definition: its parameters, with their types, defaults and validators.</summary>
+        public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
+        {
+            var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
+            foreach (CyComponentParam p in master.Params)
+            {
+                CyParamAttr attr = CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
+                    (p.ReadOnly ? CyParamAttr.ReadOnly : CyParamAttr.None);
+                var validators = new List<CyParamValidator>();
+                foreach (Tuple<string, string> v in p.Validators)
+                {
+                    validators.Add(new CyParamValidator(v.Item1, v.Item2));
+                }
+                CyErr err = CyParamDef.Create(symbol.ParamDefSet, p.Name, project.AggTypeMgr.GetExprType(p.Type) ?? project.AggTypeMgr.StringType,
+                    p.Value, attr, p.Tab, p.Category, p.Description, validators);
+                if (err.IsNotOk)
+                {
+                    throw new InvalidDataException(string.Format("{0}: parameter {1}: {2}", master.Name, p.Name, err.Message));
+                }
+            }
+            return symbol;
+        }
+
+        /// <summary>
+        /// A new instance of the library component for the host: the symbol's parameters at their
+        /// defaults, evaluated, and the first free name the component gives (LIN_1, LIN_2, ...).
+        /// </summary>
+        public static CyInst Create(CyComponentMaster master, CySymbol symbol, ICyInstHost host, CyInstBindContext bindContext)
+        {
+            string name = null;
+            for (int i = 1; name == null; i++)
+            {
+                string candidate = master.DefaultInstanceName + "_" + i;
+                bool used = false;
+                foreach (CyInst other in host.Insts)
+                {
+                    used |= string.Equals(other.GetUserGivenName(), candidate, StringComparison.OrdinalIgnoreCase);
+                }
+                name = used ? null : candidate;
+            }
+            var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
+            inst.JamUserGivenName(name);
+            foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)
+            {
+                CyParam.Create(inst.m_activeParams, def);
+            }
+            inst.EvaluateParams(inst.m_activeParams, bindContext);
+            return inst;
+        }
+
         /// <summary>The count of the instance's parameters.</summary>
         public int ActiveParamCount
         {
@@ -900,7 +1004,21 @@ public static CyErr GetCustomizerProvider(CyCompName compName, CyInstBindContext
         }
 
 
+        [CyNonSerializable]
+        private static readonly Dictionary<string, Type> s_customizerTypes = new Dictionary<string, Type>();
+
         private static Type FindCustomizerType(string componentName)
+        {
+            Type found;
+            if (!s_customizerTypes.TryGetValue(componentName, out found))
+            {
+                found = LookUpCustomizerType(componentName);
+                s_customizerTypes[componentName] = found;
+            }
+            return found;
+        }
+
+        private static Type LookUpCustomizerType(string componentName)
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {

@@ -164,7 +164,11 @@ namespace CapSense.Tabs
             // Short-circuit the control validation process. The default one will display the control tooltip in case of error.
             if (m_errorProvider != null)
             {
-                foreach (Control ctl in controls)
+                // A copy: Mono's ErrorProvider.GetError adds its icon control beside the one it is
+                // asked about, which would extend the collection being walked without end.
+                Control[] walked = new Control[controls.Count];
+                controls.CopyTo(walked, 0);
+                foreach (Control ctl in walked)
                 {
                     // A disabled control contributes nothing here even if its error text was set
                     // earlier; SetErrorSmart clears such text instead.

@@ -1,16 +1,53 @@
 // Written from its callers (008): the component library of the absent project manager.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Common.ProjMgmt.Library
 {
+    /// <summary>
+    /// The components the installation ships: one definition file each (`components/*.cycomp` in
+    /// the install folder, XML: the component's name, its parameters with type, default, tab and
+    /// validators, and its terminals).
+    /// </summary>
     public class CyLibrary
     {
-        /// <summary>The component of that name for the device; null when the library has none (this library is loaded with none).</summary>
+        /// <summary>The folder of the installation's component definitions.</summary>
+        public const string ComponentsDir = "components";
+
+        private static CyLibrary s_installed;
+        private readonly List<CyComponentMaster> m_components = new List<CyComponentMaster>();
+
+        /// <summary>The library of the components in the folder's definition files.</summary>
+        public CyLibrary(string dir)
+        {
+            if (Directory.Exists(dir))
+            {
+                foreach (string file in Directory.GetFiles(dir, "*.cycomp").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    m_components.Add(CyComponentMaster.Load(file));
+                }
+            }
+        }
+
+        /// <summary>The library of the installation (loaded once).</summary>
+        public static CyLibrary Installed
+        {
+            get { return s_installed ?? (s_installed = new CyLibrary(Path.Combine(CyApp.GetCurrentApp().InstallLocation, ComponentsDir))); }
+        }
+
+        public IEnumerable<CyComponentMaster> Components
+        {
+            get { return m_components; }
+        }
+
+        /// <summary>The component of that name for the device; null when the library has none.</summary>
         public CyComponentMaster GetComponentMaster(string name, DralaZaelector selector)
         {
-            return null;
+            return m_components.Find(c => string.Equals(c.Name, name, StringComparison.Ordinal));
         }
 
         /// <summary>The device selection and file of the component whose file is named.</summary>
@@ -29,11 +66,70 @@ namespace NorleNo.Common.ProjMgmt.Library
         }
     }
 
-    /// <summary>A component of the library: its files, one a representation.</summary>
+    /// <summary>A component of the library: its files, one a representation, and its definition.</summary>
     public class CyComponentMaster
     {
         private readonly Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string> m_files =
             new Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string>();
+
+        /// <summary>The component's name (NAME_vMAJOR_MINOR).</summary>
+        public string Name { get; private set; }
+
+        /// <summary>The name its instances take, numbered (LIN gives LIN_1).</summary>
+        public string DefaultInstanceName { get; private set; }
+
+        public List<CyComponentParam> Params { get; } = new List<CyComponentParam>();
+
+        public List<CyComponentTerminal> Terminals { get; } = new List<CyComponentTerminal>();
+
+        /// <summary>The definition in the file: its representations are the files it names beside it.</summary>
+        public static CyComponentMaster Load(string file)
+        {
+            XElement root = XDocument.Load(file).Root;
+            var master = new CyComponentMaster
+            {
+                Name = (string)root.Attribute("name"),
+                DefaultInstanceName = (string)root.Attribute("instanceName") ?? (string)root.Attribute("name"),
+            };
+            master.m_files[NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL] = file;
+            foreach (XElement rep in root.Elements("file"))
+            {
+                master.m_files[(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum)Enum.Parse(typeof(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum),
+                    (string)rep.Attribute("type"))] = Path.Combine(Path.GetDirectoryName(file), (string)rep.Attribute("name"));
+            }
+            foreach (XElement p in root.Elements("param"))
+            {
+                master.Params.Add(new CyComponentParam
+                {
+                    Name = (string)p.Attribute("name"),
+                    Type = (string)p.Attribute("type") ?? "string",
+                    Value = (string)p.Attribute("value") ?? string.Empty,
+                    Tab = (string)p.Attribute("tab") ?? "Basic",
+                    Category = (string)p.Attribute("category") ?? "Misc",
+                    Description = (string)p.Attribute("description") ?? string.Empty,
+                    Visible = (bool?)p.Attribute("visible") ?? true,
+                    ReadOnly = (bool?)p.Attribute("readOnly") ?? false,
+                    Validators = p.Elements("validator").Select(v => Tuple.Create((string)v.Attribute("expr"), (string)v.Attribute("message"))).ToList(),
+                });
+            }
+            foreach (XElement t in root.Elements("terminal"))
+            {
+                master.Terminals.Add(new CyComponentTerminal
+                {
+                    Name = (string)t.Attribute("name"),
+                    Direction = (string)t.Attribute("direction") ?? "input",
+                    Type = (string)t.Attribute("type") ?? "digital",
+                });
+            }
+            return master;
+        }
+
+        /// <summary>Whether the component has an implementation (a schematic or Verilog) beside its symbol.</summary>
+        public bool HasImplementationRep()
+        {
+            return m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SCHEMATIC) ||
+                m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.VERILOG);
+        }
 
         /// <summary>The component's file of that kind; null when it has none.</summary>
         public string GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum type)
@@ -41,6 +137,28 @@ namespace NorleNo.Common.ProjMgmt.Library
             string fileName;
             return m_files.TryGetValue(type, out fileName) ? fileName : null;
         }
+    }
+
+    /// <summary>A parameter of a component's definition: type name (the expression types'), default expression, validators (expression, message).</summary>
+    public class CyComponentParam
+    {
+        public string Name { get; set; }
+        public string Type { get; set; }
+        public string Value { get; set; }
+        public string Tab { get; set; }
+        public string Category { get; set; }
+        public string Description { get; set; }
+        public bool Visible { get; set; }
+        public bool ReadOnly { get; set; }
+        public List<Tuple<string, string>> Validators { get; set; }
+    }
+
+    /// <summary>A terminal of a component's definition: name, direction (input, output, inout), type (digital, analog).</summary>
+    public class CyComponentTerminal
+    {
+        public string Name { get; set; }
+        public string Direction { get; set; }
+        public string Type { get; set; }
     }
 
     /// <summary>

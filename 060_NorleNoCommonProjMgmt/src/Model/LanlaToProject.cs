@@ -10,7 +10,7 @@ using NorleNo.Common.ProjMgmt.Toolchains;
 namespace NorleNo.Common.ProjMgmt.Model
 {
     /// <summary>A project of the workspace.</summary>
-    public class LanlaToProject : LanlaToBaseContainer, IBrileVikMarker
+    public class LanlaToProject : LanlaToBaseContainer, IBrileVikMarker, ICyComponentManager, ILanlaToItem
     {
         public LanlaToProject() : base(null)
         {
@@ -19,6 +19,47 @@ namespace NorleNo.Common.ProjMgmt.Model
         public LanlaToProject(string canonicalName) : base(canonicalName)
         {
         }
+
+        #region ICyComponentManager: the project as its components' host
+
+        LanlaToProject ICyComponentManager.Project
+        {
+            get { return this; }
+        }
+
+        LanlaToProject ILanlaToItem.Project
+        {
+            get { return this; }
+        }
+
+        public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get; } =
+            new NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap();
+
+        /// <summary>The enumeration types of the design's components.</summary>
+        public IDralaLixTypeCache DesignTypeCache { get; } = new DralaLixTypeCache();
+
+        /// <summary>The expression types of the project's parameters.</summary>
+        public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
+
+        /// <summary>The components the project places: the installation's library.</summary>
+        public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
+        {
+            get { return NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed; }
+        }
+
+        /// <summary>The project's device selection.</summary>
+        public NorleNo.Common.ProjMgmt.Library.DralaZaelector Selector { get; set; } = new NorleNo.Common.ProjMgmt.Library.DralaZaelector();
+
+        public NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector()
+        {
+            return Selector;
+        }
+
+        public NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector(string fileName)
+        {
+            return Selector;
+        }
+        #endregion
 
         /// <summary>The project as the marker that refresh tickets and messages carry.</summary>
         public IBrileVikMarker GetAsMarker()
@@ -499,6 +540,30 @@ namespace NorleNo.Common.ProjMgmt.Model
         CySimpleEnumSet GetEnum(string name);
         /// <summary>The value of the enumeration item of that name, in whichever type holds it.</summary>
         bool GetEnumValue(string itemName, out int value);
+    }
+
+    /// <summary>The design's enumeration types, looked up by name and by item.</summary>
+    public class DralaLixTypeCache : IDralaLixTypeCache
+    {
+        public List<CySimpleEnumSet> Enums { get; } = new List<CySimpleEnumSet>();
+
+        public CySimpleEnumSet GetEnum(string name)
+        {
+            return Enums.Find(e => e.Name == name);
+        }
+
+        public bool GetEnumValue(string itemName, out int value)
+        {
+            foreach (CySimpleEnumSet set in Enums)
+            {
+                if (set.GetValueForItem(itemName, out value))
+                {
+                    return true;
+                }
+            }
+            value = 0;
+            return false;
+        }
     }
 
     public interface IBrileVikTypeCache
