@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -14,9 +15,55 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's growable array.</summary>
     [CySerializable(Version = 1)]
+    /// <summary>A bag: items counted with their repeats; UniqueCount is the number of different items.</summary>
+    public class CyBag<T>
+    {
+        private readonly Dictionary<T, int> m_counts = new Dictionary<T, int>();
+
+        public void Add(T item)
+        {
+            int n;
+            m_counts.TryGetValue(item, out n);
+            m_counts[item] = n + 1;
+        }
+
+        /// <summary>Takes one repeat of the item out (false when it is not in the bag).</summary>
+        public bool Remove(T item)
+        {
+            int n;
+            if (!m_counts.TryGetValue(item, out n))
+                return false;
+            if (n == 1)
+                m_counts.Remove(item);
+            else
+                m_counts[item] = n - 1;
+            return true;
+        }
+
+        public int UniqueCount { get { return m_counts.Count; } }
+        public int Count(T item) { int n; return m_counts.TryGetValue(item, out n) ? n : 0; }
+    }
+
+    /// <summary>A GUID as the design database keeps it.</summary>
+    [CySerializable]
+    public class CyGuid : IEquatable<CyGuid>
+    {
+        public CyGuid(Guid guid) { Guid = guid; }
+
+        public Guid Guid { get; private set; }
+
+        public bool Equals(CyGuid other) { return other != null && other.Guid == Guid; }
+        public override bool Equals(object obj) { return Equals(obj as CyGuid); }
+        public override int GetHashCode() { return Guid.GetHashCode(); }
+        public override string ToString() { return Guid.ToString("B").ToUpperInvariant(); }
+    }
+
     public class CyVector<T> : List<T>, ICyEnumerable<T>, IEquatable<CyVector<T>>
     {
         public CyVector() { }
+
+        /// <summary>The items that are not null.</summary>
+        public IEnumerable<T> NonNull { get { return this.Where(x => x != null); } }
         public CyVector(int capacity) : base(capacity) { }
         public CyVector(IEnumerable<T> items) : base(items) { }
 
@@ -60,6 +107,18 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's hash set.</summary>
     [CySerializable(Version = 1)]
+    /// <summary>A hash set (with the comparer given).</summary>
+    public class CyHashSet<T> : HashSet<T>
+    {
+        public CyHashSet()
+        {
+        }
+
+        public CyHashSet(IEqualityComparer<T> comparer) : base(comparer)
+        {
+        }
+    }
+
     public class CySet<T> : HashSet<T>
     {
         public CySet() { }
@@ -571,9 +630,10 @@ namespace NorleNo.Common.Base
             get { return m_proc.ExitCode; }
         }
 
-        public StreamWriter StandardInput { get { return m_proc.StandardInput; } }
-        public StreamReader StandardOutput { get { return m_proc.StandardOutput; } }
-        public StreamReader StandardError { get { return m_proc.StandardError; } }
+        /// <summary>The process's standard streams, as byte streams (its owner reads and writes raw lines).</summary>
+        public Stream StandardInput { get { return m_proc.StandardInput.BaseStream; } }
+        public Stream StandardOutput { get { return m_proc.StandardOutput.BaseStream; } }
+        public Stream StandardError { get { return m_proc.StandardError.BaseStream; } }
 
         /// <summary>Starts the process; logFile, when given, records the command line.</summary>
         public CyErr Start(string logFile)
@@ -599,15 +659,19 @@ namespace NorleNo.Common.Base
             return Start(null);
         }
 
-        /// <summary>Interrupts the process the way Ctrl+C on its console would: ETX on its input.</summary>
+        /// <summary>Interrupts the process the way Ctrl+C on its console would: SIGINT.</summary>
         public void SendCtrlC()
         {
             if (HasStarted && !m_proc.HasExited)
             {
-                m_proc.StandardInput.Write('\x03');
-                m_proc.StandardInput.Flush();
+                kill(m_proc.Id, SIGINT);
             }
         }
+
+        private const int SIGINT = 2;
+
+        [System.Runtime.InteropServices.DllImport("libc", SetLastError = true)]
+        private static extern int kill(int pid, int sig);
 
         public void Terminate()
         {
@@ -680,6 +744,11 @@ namespace NorleNo.CyAutomation
         {
             get { return !IsOk; }
         }
+
+        public bool IsNotOK
+        {
+            get { return !IsOk; }
+        }
     }
 
     /// <summary>What a document's "save as" needs: the new name and folder.</summary>
@@ -694,5 +763,22 @@ namespace NorleNo.CyAutomation
     public interface ICyAutoFwkDoc
     {
         string CanonicalName { get; }
+    }
+}
+
+namespace NorleNo.Common.Utils
+{
+    /// <summary>The blocks of a component's files a message can point at.</summary>
+    public class CyCompDevParam_v0
+    {
+        public enum CyLocBlockTypes
+        {
+            /// <summary>No block: the message is the program's.</summary>
+            LBLK_NOTSPEC,
+            /// <summary>A schematic.</summary>
+            LBLK_SCHEMATIC,
+            /// <summary>A schematic document.</summary>
+            LBLK_SCHDOC,
+        }
     }
 }
