@@ -131,7 +131,7 @@ namespace NorleNo.Tests
         public CyExprItem Lookup(string name, CyExprTypeMgr typeMgr, out ICyExprContext newCtx)
         {
             newCtx = this;
-            CyParam p = m_params[name];
+            CyParam p = m_params[name.TrimStart('$')];
             return p == null ? null : p.Value;
         }
 
@@ -320,23 +320,18 @@ namespace NorleNo.Tests
         /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
         internal static void Edit(CyInst inst, CyInstBindContext ctx, Action<CyTabbedParamEditor> whileShown)
         {
+            Left = null;
             Timer timer = new Timer { Interval = 50 };
-            int ticks = 0;
             timer.Tick += delegate
             {
-                if (++ticks == 200)
-                {
-                    Left = string.Join(";", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible));
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
-                }
                 CyTabbedParamEditor editor = Application.OpenForms.OfType<CyTabbedParamEditor>().FirstOrDefault();
                 if (editor != null && editor.Visible)
                 {
                     timer.Stop();
                     whileShown(editor);
-                    if (editor.Visible)
+                    if (editor.Visible && editor.DialogResult == DialogResult.None)
                     {
-                        Left = editor.Controls.Find("errors", true).Single().Text; System.IO.File.WriteAllText("/tmp/i16_left.txt", Left);
+                        Left = editor.Controls.Find("errors", true).Single().Text;
                         editor.Close();
                     }
                 }
@@ -382,14 +377,7 @@ namespace NorleNo.Tests
             string errors = null;
             Edit(m_inst, m_ctx, editor =>
             {
-                var tabs = editor.Controls.Find("tabs", true).OfType<TabControl>().Single();
-                tabs.SelectedIndex = tabs.TabCount - 1;
-                DataGridView grid = (DataGridView)editor.Controls.Find("params", true).Single();
-                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "BaudRate");
-                grid.CurrentCell = row.Cells[1];
-                grid.BeginEdit(false);
-                grid.EditingControl.Text = "30000";
-                grid.EndEdit();
+                editor.Controls.Find("comboBoxBaudRateSelection", true).Single().Text = "30000";
                 Click(editor, "ok");
                 errors = editor.Controls.Find("errors", true).Single().Text;
                 Click(editor, "cancel");

@@ -403,14 +403,17 @@ namespace NorleNo.Common.Base
                 {
                     return ParseNumber();
                 }
+                // A parameter is named with its '$', as the contexts (the parameter links) look it up.
+                string prefix = string.Empty;
                 if (c == '$')
                 {
                     m_pos++;
+                    prefix = "$";
                 }
                 SkipSpace();
                 if (m_pos < m_text.Length && (char.IsLetter(m_text[m_pos]) || m_text[m_pos] == '_'))
                 {
-                    return ParseName();
+                    return ParseName(prefix);
                 }
                 throw new CyExprException(string.Format("Unexpected '{0}' in expression '{1}'.", c, m_text));
             }
@@ -480,7 +483,7 @@ namespace NorleNo.Common.Base
                 }
             }
 
-            private CyExprItem ParseName()
+            private CyExprItem ParseName(string prefix)
             {
                 int start = m_pos;
                 while (m_pos < m_text.Length && (char.IsLetterOrDigit(m_text[m_pos]) || m_text[m_pos] == '_' || m_text[m_pos] == '.'))
@@ -507,7 +510,7 @@ namespace NorleNo.Common.Base
                     }
                     return result;
                 }
-                return Lookup(name);
+                return Lookup(prefix + name);
             }
 
             /// <summary>The value of a name: true and false, else what the context holds, evaluated in the context that holds it.</summary>
