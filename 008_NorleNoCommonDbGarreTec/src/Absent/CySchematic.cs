@@ -7,8 +7,10 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using System.Drawing;
+using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 
 namespace NorleNo.Common.Db.GarreTec
@@ -537,13 +539,60 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
-    /// <summary>The shape that draws an instance of a component on a schematic.</summary>
-    public abstract class CyInstShape : NorleNo.Common.GdeGfxlib.CyShape
+    /// <summary>The shape that draws an instance of a component on a schematic: its box, its name and its component's.</summary>
+    [CyTypeMapper]
+    [Guid("8E0B6A41-5C27-4F0D-9A3E-2D7C1B9F4E63")]
+    [CySerializable(Version = 1)]
+    public class CyInstShape : CyGdeCompositeShape
     {
+        protected CyInstShape(CyArchiver ar) : base(ar)
+        {
+        }
+
+        public CyInstShape(NorleNo.Common.GdeGfxlib.CyShape[] shapes) : base(shapes)
+        {
+        }
+
+        protected CyInstShape(CyInstShape src, ICyCloneHelper helper) : base(src, helper)
+        {
+        }
+
+        [CyClonerV2]
+        private CyInstShape Cloner(ICyCloneHelper helper)
+        {
+            return new CyInstShape(this, helper);
+        }
+
+        /// <summary>The shape of a new instance: a box that holds the instance's and the component's names.</summary>
+        public static CyInstShape Create(string instName, string compName)
+        {
+            Font font = new Font(FontFamily.GenericSansSerif, 10);
+            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, 48));
+            var name = new CyAnnotation(instName, new PointF(6, 6), font, new StringFormat());
+            var comp = new CyAnnotation(compName, new PointF(6, 26), font, new StringFormat());
+            var shape = new CyInstShape(new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
+            SetupStyles(shape);
+            return shape;
+        }
+
         /// <summary>The instance the shape draws.</summary>
         public CyInst Instance
         {
             get { return Tag as CyInst; }
+        }
+
+        /// <summary>The parts of the shape are drawn in black on white.</summary>
+        public static void SetupStyles(CyInstShape shape)
+        {
+            var style = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
+                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.White));
+            var text = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
+                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.Black));
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
+            {
+                var s = part is CyAnnotation ? text : style;
+                part.SetAllStyles(s, s, s, s, s, false);
+            }
         }
     }
 
@@ -579,6 +628,7 @@ namespace NorleNo.Common.Db.GarreTec
             m_userGivenName = new GarreTecName(copy.m_userGivenName);
             m_sharedMaster = copy.m_sharedMaster;
             m_activeParams = copy.m_activeParams;
+            m_terminals = copy.m_terminals;
         }
 
         public override ICyUndoObj CopyForUndo()
@@ -729,6 +779,206 @@ namespace NorleNo.Common.Db.GarreTec
             get { return SsModel as CySchematic; }
         }
 
+        /// <summary>The instance's shape.</summary>
+        public new CyInstShape Shape
+        {
+            get { return (CyInstShape)base.Shape; }
+        }
+
+        /// <summary>The symbol of a library component, made from its definition: its parameters, with their types, defaults and validators.</summary>
+        public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
+        {
+            var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
+            foreach (CyComponentParam p in master.Params)
+            {
+                CyParamAttr attr = CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
+                    (p.ReadOnly ? CyParamAttr.ReadOnly : CyParamAttr.None);
+                var validators = new List<CyParamValidator>();
+                foreach (Tuple<string, string> v in p.Validators)
+                {
+                    validators.Add(new CyParamValidator(v.Item1, v.Item2));
+                }
+                CyErr err = CyParamDef.Create(symbol.ParamDefSet, p.Name, project.AggTypeMgr.GetExprType(p.Type) ?? project.AggTypeMgr.StringType,
+                    p.Value, attr, p.Tab, p.Category, p.Description, validators);
+                if (err.IsNotOk)
+                {
+                    throw new InvalidDataException(string.Format("{0}: parameter {1}: {2}", master.Name, p.Name, err.Message));
+                }
+            }
+            return symbol;
+        }
+
+        /// <summary>
+        /// A new instance of the library component for the host: the symbol's parameters at their
+        /// defaults, evaluated, and the first free name the component gives (LIN_1, LIN_2, ...).
+        /// </summary>
+        public static CyInst Create(CyComponentMaster master, CySymbol symbol, ICyInstHost host, CyInstBindContext bindContext)
+        {
+            string name = null;
+            for (int i = 1; name == null; i++)
+            {
+                string candidate = master.DefaultInstanceName + "_" + i;
+                bool used = false;
+                foreach (CyInst other in host.Insts)
+                {
+                    used |= string.Equals(other.GetUserGivenName(), candidate, StringComparison.OrdinalIgnoreCase);
+                }
+                name = used ? null : candidate;
+            }
+            var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
+            inst.JamUserGivenName(name);
+            foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)
+            {
+                CyParam.Create(inst.m_activeParams, def);
+            }
+            inst.EvaluateParams(inst.m_activeParams, bindContext);
+            return inst;
+        }
+
+        /// <summary>The count of the instance's parameters.</summary>
+        public int ActiveParamCount
+        {
+            get { return m_activeParams.Count; }
+        }
+
+        [CyNonSerializable]
+        private List<CyInstTerminal> m_terminals = new List<CyInstTerminal>();
+
+        /// <summary>The terminals of the instance, one for each of its symbol's.</summary>
+        public IEnumerable<CyInstTerminal> Terminals
+        {
+            get { return m_terminals ?? (m_terminals = new List<CyInstTerminal>()); }
+        }
+
+        /// <summary>
+        /// Evaluates the parameter set as the instance's: its symbol's definitions, the instance's
+        /// context chain and its component's validation hook; the parameters in error carry their errors.
+        /// </summary>
+        public CyErr EvaluateParams(CyParamSet set, CyInstBindContext bindContext)
+        {
+            CySymbol master = SharedMaster;
+            if (master == null)
+            {
+                return CyErr.OK;
+            }
+            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+            GetCustomizerProvider(bindContext, ref prv);
+            var local = new CyInstanceLocalChain(this, set, bindContext) { InstCustomizerProvider = prv };
+            var formal = new CyInstFormalsWithSymbolChain(this) { InstCustomizerProvider = prv };
+            return set.EvaluateParams(local, formal, master.ParamDefSet, this, prv, bindContext);
+        }
+
+        /// <summary>Sets one parameter's expression; the instance keeps it when the parameters evaluate without error.</summary>
+        public CyErr SetParamExpr(string paramName, string expr, CyInstBindContext bindContext)
+        {
+            CyParamDef def = SharedMaster == null ? null : SharedMaster.ParamDefSet[paramName];
+            if (def == null || m_activeParams[paramName] == null)
+            {
+                return new CyErr("The instance '{0}' has no parameter '{1}'.", GetUserGivenName(), paramName);
+            }
+            CyParamSet set = new CyParamSet();
+            foreach (CyParam param in m_activeParams.Params)
+            {
+                if (param.CanonicalName == paramName)
+                {
+                    set.Add(new CyParam(def, expr));
+                }
+                else
+                {
+                    param.DeepCopy(set);
+                }
+            }
+            return pvt_SetParams(set, bindContext, true);
+        }
+
+        /// <summary>The instance takes the parameter set; evaluated first when asked, and not taken when one is in error.</summary>
+        public CyErr pvt_SetParams(CyParamSet set, CyInstBindContext bindContext, bool evaluate)
+        {
+            if (evaluate)
+            {
+                CyErr err = EvaluateParams(set, bindContext);
+                if (err.IsNotOk)
+                {
+                    return err;
+                }
+            }
+            m_activeParams = set;
+            SetIsModified();
+            return CyErr.OK;
+        }
+
+        /// <summary>After an edit of the parameters: the instance takes the name its INSTANCE_NAME parameter gives.</summary>
+        public void pvt_CompletedParamEdits()
+        {
+            CyParam nameParam = m_activeParams["INSTANCE_NAME"];
+            if (nameParam != null && nameParam.IsEvaluated && !nameParam.IsInErrorState)
+            {
+                string name = nameParam.ValueAsString;
+                if (!string.IsNullOrEmpty(name) && name != GetUserGivenName() && JamUserGivenName(name).IsOK && Host != null)
+                {
+                    Host.NotifyNameChange(this, name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the instance's parameter editor: the customizer's EditParams with the edit object
+        /// over the instance, or the host's tabbed editor with the default page where the component
+        /// has no customizer of its own. OK gives the instance the edited parameters; onStart and
+        /// onEnd run around the edit (the caller's undo session).
+        /// </summary>
+        public static void LaunchInstParamEditor(CyInst inst, CyInstBindContext bindContext, NorleNo.Framework.NorleNoFramework framework,
+            ICyParamEditHook_v1 customizer, System.Windows.Forms.MethodInvoker onStart, System.Windows.Forms.MethodInvoker onEnd)
+        {
+            if (onStart != null)
+            {
+                onStart();
+            }
+            try
+            {
+                using (CyInstMgr mgr = new CyInstMgr(inst, bindContext))
+                {
+                    ICyInstEdit_v1 edit = mgr.GetInstEditV1();
+                    System.Windows.Forms.DialogResult result;
+                    if (customizer != null)
+                    {
+                        result = customizer.EditParams(edit, mgr.GetTerminalQueryV1(), mgr);
+                    }
+                    else
+                    {
+                        ICyTabbedParamEditor editor = edit.CreateTabbedParamEditor();
+                        editor.AddDefaultPage("Parameters");
+                        result = editor.ShowDialog();
+                    }
+                    if (result == System.Windows.Forms.DialogResult.OK)
+                    {
+                        CyErr err = mgr.ApplyEdits();
+                        if (err.IsNotOk)
+                        {
+                            sdb.ParamsNotCommitted(CyApp.CurrentMsgMgr, inst.GetUserGivenName(), err.Message);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                sdb.CustomizerBug(CyApp.CurrentMsgMgr, inst.ComponentName, "ICyParamEditHook_v1.EditParams", e.ToString());
+            }
+            finally
+            {
+                if (onEnd != null)
+                {
+                    onEnd();
+                }
+            }
+        }
+
+        /// <summary>The customizer of the instance's component (see the overload by component name).</summary>
+        public CyErr GetCustomizerProvider(CyInstBindContext context, ref CyInstCustomizerProvider prv)
+        {
+            return GetCustomizerProvider(new CyCompName(ComponentName), context, out prv);
+        }
+
         /// <summary>
         /// Finds and makes the customizer of the component: the class marked [CyCompDevCustomizer]
         /// in the namespace the component's name gives, in the loaded assemblies or those beside
@@ -754,7 +1004,21 @@ public static CyErr GetCustomizerProvider(CyCompName compName, CyInstBindContext
         }
 
 
+        [CyNonSerializable]
+        private static readonly Dictionary<string, Type> s_customizerTypes = new Dictionary<string, Type>();
+
         private static Type FindCustomizerType(string componentName)
+        {
+            Type found;
+            if (!s_customizerTypes.TryGetValue(componentName, out found))
+            {
+                found = LookUpCustomizerType(componentName);
+                s_customizerTypes[componentName] = found;
+            }
+            return found;
+        }
+
+        private static Type LookUpCustomizerType(string componentName)
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
