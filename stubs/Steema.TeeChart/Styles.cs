@@ -27,6 +27,7 @@ namespace Steema.TeeChart.Styles
         public double Maximum { get { double m = double.MinValue; foreach (double v in m_values) m = Math.Max(m, v); return m; } }
         public double Minimum { get { double m = double.MaxValue; foreach (double v in m_values) m = Math.Min(m, v); return m; } }
         public double[] Value { get { return m_values.ToArray(); } }
+        public double Last { get { return m_values[m_values.Count - 1]; } }
         internal void Add(double v) { m_values.Add(v); }
         internal void RemoveRange(int start, int count) { m_values.RemoveRange(start, count); }
         internal void Clear() { m_values.Clear(); }
