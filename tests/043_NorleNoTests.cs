@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using NorleNo.Common.Base.Controls;
+using NorleNo.Framework;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -63,6 +65,102 @@ namespace NorleNo.Tests
                 Assert.Equal(DialogResult.None, dialog.DialogResult);
                 Assert.True(dialog.Press(Keys.Escape));
                 Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
+            }
+        }
+    }
+
+    /// <summary>The IDE started through its own factories and run as Main runs it, with the shipped plug-ins file.</summary>
+    [Collection("serial")]
+    public class P043_IdeTests
+    {
+        static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
+
+        static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
+        {
+            ToolStripMenuItem item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
+            item.ShowDropDown();
+            return item;
+        }
+
+        /// <summary>
+        /// Starts the IDE's main window as an automation client (no registration prompt); the controller
+        /// runs once the window is shown. The window closes after 30 s whatever the controller does.
+        /// </summary>
+        static void RunIde(Action<NorleNoFramework> controller)
+        {
+            bool ran = false;
+            using (NorleNoApp app = NorleNoApp.CreateDynamicAttendedUnitTestApp(new[] { "-f", PluginsFile, "-nosplash" }))
+            using (Timer watchdog = new Timer { Interval = 30000 })
+            {
+                NorleNoFramework framework = (NorleNoFramework)app.pvt_Framework;
+                framework.AutomationHost.AutomationActive = true;
+                // Shown, not the app's unit-test controller: Xvfb has no window manager to activate the window.
+                app.AppForm.Shown += (s, e) =>
+                {
+                    ran = true;
+                    controller(framework);
+                };
+                watchdog.Tick += (s, e) => app.AppForm.Close();
+                watchdog.Start();
+                Program.Run(app);
+            }
+            Assert.True(ran);
+        }
+
+        static void ClickExit(NorleNoFramework framework)
+        {
+            Open(Open(framework.Form.MainMenuStrip.Items, "File").DropDownItems, "Exit").PerformClick();
+        }
+
+        [Fact]
+        public void Starts_with_the_plugins_menus_and_File_Exit_closes_it()
+        {
+            List<string> help = null, registration = null, edit = null, panes = null;
+            bool closed = false;
+            RunIde(framework =>
+            {
+                framework.Closed += (s, e) => closed = true;
+                ToolStripItemCollection menus = framework.Form.MainMenuStrip.Items;
+                Assert.Equal(new[] { "File", "Edit", "View", "Help" }, menus.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")));
+                ToolStripMenuItem helpMenu = Open(menus, "Help");
+                help = helpMenu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToList();
+                registration = Open(helpMenu.DropDownItems, "Registration").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToList();
+                edit = Open(menus, "Edit").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToList();
+                CyApp_WriteLine("written to the message manager");
+                panes = CyOutputPlugin.GetAppPlugin().OutputWindow.SelectedPane.Lines.ToList();
+                framework.Form.BeginInvoke(new Action(() => ClickExit(framework)));
+            });
+            Assert.Equal(new[] { "Documentation", "Registration" }, help);
+            Assert.Equal(new[] { "Keil..." }, registration);
+            Assert.Contains("Select All", edit);
+            Assert.Contains("written to the message manager", panes);
+            Assert.True(closed);
+        }
+
+        static void CyApp_WriteLine(string text)
+        {
+            NorleNo.Common.Base.CyApp.CurrentMsgMgr.WriteLine(text);
+        }
+
+        [Fact]
+        public void A_plugin_that_cannot_be_loaded_is_reported_and_the_others_load()
+        {
+            string file = Path.GetTempFileName();
+            string missing = "NorleNo.Missing" + Guid.NewGuid().ToString("N") + ".CyNoPlugin, NorleNo.Missing";
+            File.WriteAllLines(file, File.ReadAllLines(PluginsFile).Concat(new[] { missing }));
+            try
+            {
+                NorleNoFramework framework;
+                using (NorleNoApp app = NorleNoApp.CreateUnitTestApp(file))
+                {
+                    framework = (NorleNoFramework)app.pvt_Framework;
+                    Assert.Equal(File.ReadAllLines(PluginsFile).Count(l => l.Length > 0 && !l.StartsWith("#")), framework.Plugins.Count());
+                    Assert.Contains("The plug-in \"" + missing + "\" could not be loaded", File.ReadAllText(app.LogPath));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
     }

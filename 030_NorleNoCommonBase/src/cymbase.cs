@@ -680,10 +680,30 @@ namespace NorleNo.Common.Base
 		DependencyCrawl,
 		DeviceSelectorOpen,
 		CLONING_COMPONENT,
+		EndExampleProject,
+		BeginProjsDotCywrk,
+		EndProjsDotCywrk,
+		BeginCompileProject,
+		EndCompileProject,
+		BeginSilentCompile,
+		EndSilentCompile,
+		BeginSilentBuild,
+		EndSilentBuild,
+		BeginSilentImport,
+		EndSilentImport,
+		BeginPCGenProjGivenFilename,
+		BeginPCGenProjChipLevel,
+		EndPCGenProjChipLevel,
+		BeginRbrGetLatestConfiguration,
+		EndRbrGetLatestConfiguration,
+		BeginCdppFindDevice,
+		EndCdppFindDevice,
 		/// <summary>
 		/// ZZZ must stay last. Its value marks the count of actions before it.
 		/// </summary>
 		ZZZ, /* MUST BE THE LAST ENUM ELEMENT */
+		// The IDE's name for the launch it finishes once its main window is shown.
+		Startup = AppLaunch,
 		// The names the graphical editor uses for the same actions.
 		EIMMove = PreviewMove,
 		cyCanvasMouseMove = PreviewPaste,

@@ -8,11 +8,11 @@ using NorleNo.Gde.Common;
 using LanmeFen;
 using NorleNo.Common;
 using NorleNo.Common.ProjMgmt;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using System.IO;
 using System.Reflection;
-using LanmeFen.Loggers;
 using NorleNo.CyAutomation;
 using ActiproSoftware.UIStudio.Dock;
 

@@ -68,6 +68,11 @@ namespace LanmeFen
             AutoDisplayDialog(owner, productName, productVersion, productRegId, productInfo, (LevelInfo)null);
         }
 
+        public static void AutoDisplayDialog(IWin32Window owner, string productName, string productVersion, Guid productRegId, string productInfo, Icon icon)
+        {
+            AutoDisplayDialog(owner, productName, productVersion, productRegId, productInfo, null, icon);
+        }
+
         public static void AutoDisplayDialog(IWin32Window owner, string productName, string productVersion, Guid productRegId, string productInfo, LevelInfo levels)
         {
             AutoDisplayDialog(owner, productName, productVersion, productRegId, productInfo, levels, null);

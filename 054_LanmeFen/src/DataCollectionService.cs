@@ -17,7 +17,11 @@ namespace LanmeFen
 
         public DataCollectionService()
         {
-            this.Url = Environment.GetEnvironmentVariable(ENV_SERVICE_URL);
+            string url = Environment.GetEnvironmentVariable(ENV_SERVICE_URL);
+            if (!String.IsNullOrEmpty(url))
+            {
+                this.Url = url;
+            }
         }
 
         [SoapDocumentMethod(SERVICE_NAMESPACE + "doInsertCollectionData", RequestNamespace = SERVICE_NAMESPACE,

@@ -146,6 +146,7 @@ namespace NorleNo.Framework
             if (framework != null)
             {
                 framework.StatusBarMessages.Add(this);
+                framework.UpdateStatusBar();
             }
         }
 
@@ -156,6 +157,7 @@ namespace NorleNo.Framework
             if (m_framework != null)
             {
                 m_framework.StatusBarMessages.Remove(this);
+                m_framework.UpdateStatusBar();
             }
         }
     }

@@ -9,7 +9,9 @@ namespace NorleNo.Framework
     public enum CyClosingResult
     {
         Ok,
+        CRCancel,
         CanClose = Ok,
+        AllowClosing = Ok,
     }
 
     /// <summary>
@@ -30,8 +32,12 @@ namespace NorleNo.Framework
             IDictionary<string, object> repository = NorleNo.Common.Base.CyApp.GetCurrentApp().DataRepository;
             foreach (ICyPlugin plugin in list)
             {
-                repository[plugin.PluginInfo.Guid.ToString()] = plugin;
+                // A plug-in may keep itself there in its Init (the Keil toolchain does).
                 plugin.Init(framework);
+                if (!repository.ContainsKey(plugin.PluginInfo.Guid.ToString()))
+                {
+                    repository[plugin.PluginInfo.Guid.ToString()] = plugin;
+                }
             }
             foreach (ICyPlugin plugin in list)
             {

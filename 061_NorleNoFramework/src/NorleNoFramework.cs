@@ -11,7 +11,7 @@ namespace NorleNo.Framework
     /// The IDE framework handed to each plug-in's Init: its commands by ID, the main menu that plug-ins
     /// merge their menus into, and the command handlers a click runs.
     /// </summary>
-    public class NorleNoFramework
+    public partial class NorleNoFramework
     {
         public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
         public static readonly CyCommandID DocumentationsId = CyCommandID.ObtainID("Help", "Documentation");
@@ -42,6 +42,7 @@ namespace NorleNo.Framework
             {
                 ViewToolbar.CommandLinks.Add(CyButtonCommand.Obtain(this, id, id.Name).CreateCommandLink());
             }
+            CreateMainWindow();
         }
 
         /// <summary>The View tool bar (the zoom commands).</summary>

@@ -12,6 +12,13 @@ namespace NorleNo.Gde.Common
 {
     public static class CyRbrSchematicParser
     {
+        /// <summary>How far a wire is cut back from a moved shape before it is banded again (-.wiremovedepth).</summary>
+        public static int WireRemovalDepth { get; set; }
+
+        /// <summary>Whether each banding is written out as a test case (-.rbrgentestcase).</summary>
+        public static bool GenerateTestCase { get; set; }
+
+
         /// <summary>The shapes selected now, to select again once the move is dropped.</summary>
         public static List<CyShape> CaptureCurrentSelection(CyCanvas canvas)
         {

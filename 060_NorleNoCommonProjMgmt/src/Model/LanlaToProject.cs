@@ -411,6 +411,18 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The tree that shows the workspace.</summary>
         public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
+
+        /// <summary>Opens a workspace or project file; reading them is not written yet, so it reports that it can't.</summary>
+        public void OpenItem(string fileName)
+        {
+            CyApp.CurrentMsgMgr.WriteLine(string.Format("The workspace \"{0}\" can't be opened: this build reads no workspace files.", fileName));
+        }
+
+        /// <summary>Opens the file once the application's message loop runs.</summary>
+        public void DeferredOpen(string fileName)
+        {
+            CyApp.GetCurrentApp().BeginInvoke(new Action<string>(OpenItem), fileName);
+        }
     }
 
     /// <summary>The workspace explorer: shows the workspace's items again once they have changed.</summary>

@@ -105,14 +105,19 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
     /// An IDE plug-in that brings one toolchain; the IDE calls Init with its framework once the plug-in
     /// is loaded and Closed when it shuts down, and asks ToolChain for the toolchain.
     /// </summary>
-    public abstract class CyToolChainPlugin
+    public abstract class CyToolChainPlugin : ICyPlugin
     {
         protected CyToolChainPlugin(Guid guid, string name, CyToolChain toolChain)
         {
             ID = guid;
             Name = name;
             ToolChain = toolChain;
+            PluginInfo = new CyPluginInfo(GetType(), guid, CyPluginInfo.GetAssemblyVersion(GetType().Assembly), name, "Galdenia", "Toolchain");
         }
+
+        public CyPluginInfo PluginInfo { get; private set; }
+        public virtual void PostPluginsLoadedInit() { }
+        public virtual CyClosingResult Closing() { return CyClosingResult.Ok; }
 
         public Guid ID { get; private set; }
         public string Name { get; private set; }
