@@ -131,20 +131,26 @@ namespace NorleNo.Tests
 
         public P049_ArmSession()
         {
-            Directory.CreateDirectory(Dir);
-            File.WriteAllText(Path.Combine(Dir, "t.c"), Source);
-            Elf = Path.Combine(Dir, "t.elf");
-            Process gcc = Process.Start(new ProcessStartInfo("arm-none-eabi-gcc",
-                "-mcpu=cortex-m0plus -mthumb -g -O0 -nostdlib -Wl,-Ttext=0x100 -Wl,-Tdata=0x20000000 -Wl,-e,main -o t.elf t.c")
-                { WorkingDirectory = Dir, UseShellExecute = false });
-            gcc.WaitForExit();
-            Assert.Equal(0, gcc.ExitCode);
+            Elf = BuildElf(Dir);
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "callelor.exe");
             m_stub = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -dbgiss -port 0")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             Match m = Regex.Match(m_stub.StandardOutput.ReadLine() ?? string.Empty, @"port (\d+)");
             Assert.True(m.Success);
             Port = int.Parse(m.Groups[1].Value);
+        }
+
+        /// <summary>t.c built into dir/t.elf: main at 0x100 runs into tick (line 14), as the simulated core runs.</summary>
+        public static string BuildElf(string dir)
+        {
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "t.c"), Source);
+            Process gcc = Process.Start(new ProcessStartInfo("arm-none-eabi-gcc",
+                "-mcpu=cortex-m0plus -mthumb -g -O0 -nostdlib -Wl,-Ttext=0x100 -Wl,-Tdata=0x20000000 -Wl,-e,main -o t.elf t.c")
+                { WorkingDirectory = dir, UseShellExecute = false });
+            gcc.WaitForExit();
+            Assert.Equal(0, gcc.ExitCode);
+            return Path.Combine(dir, "t.elf");
         }
 
         public void Dispose()
@@ -158,18 +164,17 @@ namespace NorleNo.Tests
     }
 
     /// <summary>049's GDB/MI session driving Debian's gdb-multiarch, connected to the stub.</summary>
+    [Collection("serial")]
     public class P049_GdbInterfaceTests : IDisposable
     {
         readonly P049_ArmSession arm = new P049_ArmSession();
         readonly CyApp app = P041_App.Create(false);
-        readonly BlockingCollection<CyReturnedBreakPoint> stops = new BlockingCollection<CyReturnedBreakPoint>();
-        readonly BlockingCollection<string> signals = new BlockingCollection<string>();
         readonly BlockingCollection<CyErr> replies = new BlockingCollection<CyErr>();
         readonly CyGdbInterface gdb;
 
         public P049_GdbInterfaceTests()
         {
-            gdb = new CyGdbInterface("gdb-multiarch", stops.Add, () => { }, (e, d) => { }, (s, bp) => signals.Add(s), new object());
+            gdb = new CyGdbInterface("gdb-multiarch", bp => { }, () => { }, (e, d) => { }, (s, bp) => { }, new object());
         }
 
         public void Dispose()
@@ -195,52 +200,25 @@ namespace NorleNo.Tests
             return Take(data);
         }
 
+        /// <summary>Requests made of several commands: a write split into words, a breakpoint with its condition and disabling.</summary>
         [Fact]
-        public void DebugsAnElfOnTheSimulatedTarget()
+        public void ChainedCommandsAnswerOnceWithTheWholeResult()
         {
             Assert.True(gdb.Connect(null, arm.Elf).IsOk);
             Assert.True(gdb.WaitForInitialization(30000).IsOk);
             Assert.True(gdb.SetTarget("localhost:" + arm.Port, Reply, 0).IsOk);
             Assert.True(Take(replies).IsOk);
-            Take(stops);
-            Assert.True(gdb.Load(Reply, 0).IsOk);
-            Assert.True(Take(replies).IsOk);
 
-            CyReturnedBreakPoint bp = Data<CyReturnedBreakPoint>(cb => gdb.SetBreakpoint("tick", false, false, null, 0, true, cb, 0));
-            Assert.Equal(14, bp.LineNumber);
-            Assert.True(gdb.Continue(Reply, 0).IsOk);
-            Assert.True(Take(replies).IsOk);
-            CyReturnedBreakPoint hit = Take(stops);
-            Assert.Equal(CyBreakReason.Breakpoint, hit.Reason);
-            Assert.Equal("tick", hit.Function);
-            Assert.Equal(bp.Address, hit.Address);
-
-            CyReturnedRegisters regs = Data<CyReturnedRegisters>(cb => gdb.GetRegisters(cb, 0));
-            Assert.Equal((uint)hit.Address, regs.Registers.Single(r => r.First.Name == "pc").Second);
-            Assert.Equal(0x20004000u, regs.Registers.Single(r => r.First.Name == "sp").Second);
-            CyReturnedMemory mem = Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000000, new byte[8], cb, 0));
-            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 }, mem.Data);
-
-            byte[] written = { 0x78, 0x56, 0x34, 0x12, 0x9A };
+            byte[] written = { 0x78, 0x56, 0x34, 0x12, 0x9A, 0xBC };
             Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.WriteMemory(0x20000010, written, cb, 0)).Data);
-            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000010, new byte[5], cb, 0)).Data);
+            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000010, new byte[6], cb, 0)).Data);
 
-            Assert.True(gdb.Next(Reply, 0).IsOk);
-            Assert.True(Take(replies).IsOk);
-            Assert.Equal(CyBreakReason.SteppingEndRange, Take(stops).Reason);
-
-            // A breakpoint where there is no code is GDB's error, answered to the caller.
-            BlockingCollection<CyErr> failed = new BlockingCollection<CyErr>();
-            Assert.True(gdb.SetBreakpoint("t.c", 999, true, false, null, 0, true, (e, c, d) => failed.Add(e), 0).IsOk);
-            Assert.Contains("999", Take(failed).Message);
-
-            // Running, then stopped by an interrupt.
-            Assert.True(gdb.DeleteAllBreakpoints(Reply, 0).IsOk);
-            Assert.True(Take(replies).IsOk);
-            Assert.True(gdb.Continue(Reply, 0).IsOk);
-            Assert.True(Take(replies).IsOk);
-            Assert.True(gdb.Break(Reply, 0).IsOk);
-            Assert.Equal("SIGINT", Take(signals));
+            CyReturnedBreakPoint bp = Data<CyReturnedBreakPoint>(cb => gdb.SetBreakpoint("tick", false, false, "counter > 100", 0, false, cb, 0));
+            Assert.Equal(14, bp.LineNumber);
+            Assert.False(bp.Enabled);
+            CyReturnedBreakPoint listed = Data<CyReturnedBreakpointInfo>(cb => gdb.GetBreakpointList(cb, 0)).Breakpoints.Single();
+            Assert.Equal(bp.Tag, listed.Tag);
+            Assert.False(listed.Enabled);
             Assert.True(gdb.Disconnect(5000).IsOk);
         }
 

@@ -9,7 +9,13 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Debugger.Extensions.Debugger;
+using NorleNo.Common.Debugger.GDB;
+using NorleNo.Common.Transport;
+using NorleNo.Framework;
+using NorleNo.PSoC.Debugger;
+using System.Collections.Concurrent;
 using NorleNo.Common.Debugger.GDB.Simulator;
 using NorleNo.Common.Debugger.GDB.Stub;
 using NorleNo.PSoC.Debugger.FM;
@@ -249,6 +255,110 @@ namespace NorleNo.Tests
             Assert.True(target.WriteMem(0x1FFF8011, new byte[] { 0xCC }).IsOk);   // invalidates the cached line
             Assert.True(target.ReadMem(0x1FFF8010, 2, out data).IsOk);
             Assert.Equal(new byte[] { 0xAA, 0xCC }, data);
+        }
+    }
+
+    /// <summary>
+    /// The IDE's side of debugging: the application (with -dbgiss) and its debugger plug-ins, the FM
+    /// debugger's backend for the simulated part, debugging an ELF of its own through gdb-multiarch
+    /// and the stub the backend starts.
+    /// </summary>
+    [Collection("serial")]
+    public class P057_BackendTests : IDisposable
+    {
+        class App : CyApp
+        {
+            public App(string appData)
+                : base(new[] { CalleLorPlugin.ARG_DEBUGGING_ISS, CYCM_APP_DATA_PATH, appData }, false, false, false, true, false, CyProductInfo.CreatePSoCCreatorInfo(), null)
+            {
+            }
+        }
+
+        readonly string dir = Path.Combine(Path.GetTempPath(), "p057be-" + Guid.NewGuid().ToString("N"));
+        readonly App app;
+        readonly ICyPlugin[] plugins = { new CyAddinManager(), new CyDcPlugin(), new CyTransportPlugin(), new CyDebuggerPlugin(), new CalleLorPlugin(), new CyFMDebuggerPlugin() };
+        readonly BlockingCollection<NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint> stops = new BlockingCollection<NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint>();
+        readonly CyGdbBackend backend;
+
+        public P057_BackendTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            Directory.CreateDirectory(dir);
+            app = new App(dir);
+            CyPlugin.InitializePlugins(plugins);
+            ICyDcDevice fm = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
+            backend = (CyGdbBackend)CyDebuggerPlugin.GetAppPlugin().Debuggers.Single(d => d.IsSupported(fm)).CreateBackend();
+            backend.TargetStopped += stops.Add;
+        }
+
+        public void Dispose()
+        {
+            backend.EndSession();
+            CyPlugin.ClosePlugins(plugins);
+            app.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        T Take<T>(BlockingCollection<T> from)
+        {
+            T item;
+            Assert.True(from.TryTake(out item, 30000), "no answer from the backend");
+            return item;
+        }
+
+        T Done<T>(Func<CyCommandComplete<T, int>, CyErr> request)
+        {
+            BlockingCollection<CyCompletedCommandStatus<T, int>> done = new BlockingCollection<CyCompletedCommandStatus<T, int>>();
+            Assert.True(request(done.Add).IsOk);
+            CyCompletedCommandStatus<T, int> status = Take(done);
+            Assert.True(status.Error.IsOk, status.Error.Message);
+            return status.Data;
+        }
+
+        void Done(Func<CyCommandComplete<int>, CyErr> request)
+        {
+            BlockingCollection<CyErr> done = new BlockingCollection<CyErr>();
+            Assert.True(request(s => done.Add(s.Error)).IsOk);
+            Assert.True(Take(done).IsOk);
+        }
+
+        [Fact]
+        public void DebugsAnElfOnTheSimulatedTarget()
+        {
+            string elf = P049_ArmSession.BuildElf(dir);
+            Assert.True(backend.StartSession(null, true, elf, new string[0]).IsOk);
+            Take(stops);
+
+            NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint bp = Done<NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint>(cb => backend.SetBreakpoint(cb, 0, "t.c", 14));
+            Done(cb => backend.Continue(cb, 0));
+            NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint hit = Take(stops);
+            Assert.Equal("tick", hit.Function);
+            Assert.Equal(bp.Address, hit.Address);
+
+            CyReturnedRegisters regs = Done<CyReturnedRegisters>(cb => backend.GetRegisters(cb, 0));
+            Assert.Equal((uint)hit.Address, regs.Registers.Single(r => r.First.Name == "pc").Second);
+            Assert.Equal(new byte[] { 3, 0, 0, 0 }, Done<CyReturnedMemory>(cb => backend.ReadMemory(cb, 0, null, 0x20000008, 4)).Data);
+            byte[] written = { 0x78, 0x56, 0x34, 0x12 };
+            Done<CyReturnedMemory>(cb => backend.WriteMemory(cb, 0, null, 0x20000010, written));
+            Assert.Equal(written, Done<CyReturnedMemory>(cb => backend.ReadMemory(cb, 0, null, 0x20000010, 4)).Data);
+
+            Done(cb => backend.StepOver(cb, 0));
+            Assert.Equal(CyBreakReason.SteppingEndRange, Take(stops).Reason);
+            Done(cb => backend.DeleteBreakpoint(cb, 0, (int)bp.Tag));
+            Done(cb => backend.Continue(cb, 0));
+            Done(cb => backend.Break(cb, 0));
+            Assert.Equal(CyBreakReason.Signal, Take(stops).Reason);
+            Assert.True(backend.EndSession().IsOk);
+        }
+
+        [Fact]
+        public void ABreakpointOnALineWithoutCodeIsReported()
+        {
+            string elf = P049_ArmSession.BuildElf(dir);
+            Assert.True(backend.StartSession(null, true, elf, new string[0]).IsOk);
+            BlockingCollection<CyErr> done = new BlockingCollection<CyErr>();
+            Assert.True(backend.SetBreakpoint<int>(s => done.Add(s.Error), 0, "t.c", 999).IsOk);
+            Assert.Contains("999", Take(done).Message);
         }
     }
 }

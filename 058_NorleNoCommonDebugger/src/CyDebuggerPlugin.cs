@@ -50,6 +50,12 @@ namespace NorleNo.Common.Debugger
         public abstract bool IsSupported(ICyDcDevice device);
 
         public abstract void TryRefineTargets(IList<ICyTransportTarget> targets);
+
+        /// <summary>A new backend for a debug session on the debugger's devices (none by default).</summary>
+        public virtual ICyDebuggerBackend CreateBackend()
+        {
+            return null;
+        }
     }
 
     /// <summary>Lists the targets of the connected hardware and holds the one selected for debugging.</summary>

@@ -27,6 +27,11 @@ namespace NorleNo.PSoC.Debugger.FM
             return CyDcUtils.IsFM(device);
         }
 
+        public override ICyDebuggerBackend CreateBackend()
+        {
+            return new CyFMBackend();
+        }
+
         #region Target refinement
         /// <summary>
         /// Try to refine device to more specific device, i.e. FM.

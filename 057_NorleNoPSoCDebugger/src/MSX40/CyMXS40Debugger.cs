@@ -52,6 +52,11 @@ namespace NorleNo.PSoC.Debugger.MSX40
             return device.IsMxS40();
         }
 
+        public override ICyDebuggerBackend CreateBackend()
+        {
+            return new CyMXS40Backend();
+        }
+
         public override void TryRefineTargets(IList<ICyTransportTarget> targets)
         {
             // A refined target may expand into several entries, so the list grows while it is
