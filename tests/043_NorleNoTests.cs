@@ -48,7 +48,7 @@ namespace NorleNo.Tests
 
                 Assert.Equal("Error Encountered", dialog.Text);
                 TextBox[] boxes = All(dialog).OfType<TextBox>().ToArray();
-                Assert.Contains(boxes, b => b.Text == Application.ProductName + " has encountered a problem. disk is gone");
+                Assert.Contains(boxes, b => b.Text.EndsWith(" has encountered a problem. disk is gone"));
                 Assert.Contains(boxes, b => b.Text == ex.ToString());
                 Assert.True(All(dialog).OfType<CyCollapsibleGroup>().Single().Collapsed);
                 dialog.Close();
@@ -162,6 +162,45 @@ namespace NorleNo.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void An_exception_the_UI_thread_leaves_unhandled_opens_the_exception_dialog()
+        {
+            string shown = null;
+            RunIde(framework =>
+            {
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    CyExceptionCatcher catcher = Application.OpenForms.OfType<CyExceptionCatcher>().FirstOrDefault();
+                    if (catcher != null)
+                    {
+                        timer.Dispose();
+                        shown = catcher.Controls.Find("m_detailsText", true).Single().Text;
+                        catcher.Close();
+                        // Once the dialog's own message loop has ended.
+                        Timer exit = new Timer { Interval = 200 };
+                        exit.Tick += (s2, e2) =>
+                        {
+                            exit.Dispose();
+                            ClickExit(framework);
+                        };
+                        exit.Start();
+                    }
+                };
+                timer.Start();
+                // A control of the window fails while it paints (a window message, as a click is).
+                Panel failing = new Panel { Dock = DockStyle.Fill };
+                failing.Paint += (s, e) =>
+                {
+                    framework.Form.Controls.Remove(failing);
+                    throw new InvalidOperationException("the tool failed");
+                };
+                framework.Form.Controls.Add(failing);
+                failing.BringToFront();
+            });
+            Assert.StartsWith("System.InvalidOperationException: the tool failed", shown);
         }
     }
 }

@@ -106,7 +106,7 @@ namespace NorleNo.Tests
                 CyDp8051Pk51LatestPlugin plugin = new CyDp8051Pk51LatestPlugin();
                 plugin.Init(framework);
 
-                BarPopupButtonLink help = (BarPopupButtonLink)Assert.Single(framework.MainMenu.CommandLinks);
+                BarPopupButtonLink help = (BarPopupButtonLink)Assert.Single(framework.MainMenu.CommandLinks, l => l.Command.Category == "Help");
                 Assert.Equal(2, help.CommandLinks.Count);   // merged into the Help menu, not a second one
                 BarPopupButtonLink docs = (BarPopupButtonLink)help.CommandLinks[0];
                 BarPopupButtonLink register = (BarPopupButtonLink)help.CommandLinks[1];

@@ -15,24 +15,17 @@ namespace LanmeFen
         internal const string SERVICE_NAMESPACE = "http://tempuri.org/";
         internal const string ENV_SERVICE_URL = "CYDATATOOL_SERVICE_URL";
 
-        public DataCollectionService()
-        {
-            string url = Environment.GetEnvironmentVariable(ENV_SERVICE_URL);
-            if (!String.IsNullOrEmpty(url))
-            {
-                this.Url = url;
-            }
-        }
-
         [SoapDocumentMethod(SERVICE_NAMESPACE + "doInsertCollectionData", RequestNamespace = SERVICE_NAMESPACE,
             ResponseNamespace = SERVICE_NAMESPACE, Use = System.Web.Services.Description.SoapBindingUse.Literal,
             ParameterStyle = SoapParameterStyle.Wrapped)]
         public void doInsertCollectionData(string key, string fileName, [System.Xml.Serialization.XmlElement(DataType = "base64Binary")] byte[] data)
         {
-            if (String.IsNullOrEmpty(this.Url))
+            string url = Environment.GetEnvironmentVariable(ENV_SERVICE_URL);
+            if (String.IsNullOrEmpty(url))
             {
                 throw new InvalidOperationException(ENV_SERVICE_URL + " is not set");
             }
+            this.Url = url;
             this.Invoke("doInsertCollectionData", new object[] { key, fileName, data });
         }
     }
