@@ -13,7 +13,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     /// the install folder, XML: the component's name, its parameters with type, default, tab and
     /// validators, and its terminals).
     /// </summary>
-    public class CyLibrary
+    public partial class CyLibrary
     {
         /// <summary>The folder of the installation's component definitions.</summary>
         public const string ComponentsDir = "components";
@@ -67,7 +67,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     }
 
     /// <summary>A component of the library: its files, one a representation, and its definition.</summary>
-    public class CyComponentMaster
+    public partial class CyComponentMaster
     {
         private readonly Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string> m_files =
             new Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string>();
@@ -165,7 +165,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     /// The project's device selection: the device, or as much of it as is chosen (family, series,
     /// architecture, die).
     /// </summary>
-    public class DralaZaelector
+    public partial class DralaZaelector
     {
         public NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice Device { get; set; }
         public NorleNo.Common.Db.DeviceDb.Catalog.ICyDcMarketingFamily DeviceFamily { get; set; }
@@ -178,7 +178,7 @@ namespace NorleNo.Common.ProjMgmt.Library
 namespace NorleNo.Common.ProjMgmt.Library.ComponentState
 {
     /// <summary>What a component's state depends on: the project's device selection.</summary>
-    public class DralaZatateSelector
+    public partial class DralaZatateSelector
     {
         public DralaZatateSelector(NorleNo.Common.ProjMgmt.Library.DralaZaelector selector)
         {
@@ -207,7 +207,7 @@ namespace NorleNo.Common.ProjMgmt.Library.ComponentState
     }
 
     /// <summary>A component's state for the families it names (all families when it names none).</summary>
-    public class DralaZatateRule
+    public partial class DralaZatateRule
     {
         public DralaZatateRule(string componentName, DralaZatateNameType type, IEnumerable<string> families)
         {
