@@ -246,7 +246,7 @@ namespace NorleNo.Tests
         public CyPinPackage PinPackage { get { return null; } }
         public uint GetSiliconID() { return 0; }
         public int GetSiliconRevMapping() { return -1; }
-        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get { return null; } }
         public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
         public IList<CyDcProcessor> UsableProcessors { get { return null; } }
         public string Family { get { return "PSoC4"; } }

@@ -68,7 +68,7 @@ namespace NorleNo.Tests
         public ICyDcIpBlocks IpBlocks { get { return null; } }
         public uint GetSiliconID() { return 0; }
         public int GetSiliconRevMapping() { return -1; }
-        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get { return null; } }
         public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
         public IList<CyDcProcessor> UsableProcessors { get { return null; } }
         public uint FlashEccRatio { get { return 0; } }

@@ -69,6 +69,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyLocation Location { get { return m_location; } }
         public virtual CyChip Chip { get { return m_owner == null ? null : m_owner.Chip; } }
         public virtual CyDB DB { get { return Chip == null ? null : Chip.DB; } }
+        /// <summary>The design the carrier's chip is fitted to.</summary>
+        public DralaLix Design { get { return Chip == null ? null : Chip.Design; } }
 
         /// <summary>The name the carrier gives itself (without its location).</summary>
         public virtual string GenerateBaseName() { return GetType().Name; }
@@ -115,7 +117,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyHod(CyArchiver ar) : base(ar) { }
 
         public List<CyCarrier> Owned { get { return m_owned; } }
-        public DralaLix Design { get { return Chip == null ? null : Chip.Design; } }
 
         internal void AddOwned(CyCarrier carrier) { m_owned.Add(carrier); }
 
@@ -153,7 +154,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         private ICyDcDevice m_deviceNode;
 
         public ICyDcDevice DeviceNode { get { return m_deviceNode; } protected set { m_deviceNode = value; } }
-        public DralaLix Design { get { return m_design; } }
+        public new DralaLix Design { get { return m_design; } }
         public override CyChip Chip { get { return this; } }
         public override CyDB DB { get { return m_design == null ? null : m_design.DB; } }
     }
@@ -444,6 +445,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         protected CyCell(DralaLix design, CyCompDef cDef, CyName name) : base(design, cDef, name) { }
         protected CyCell(CyArchiver ar) : base(ar) { }
+
+        /// <summary>The chip of the cell's design.</summary>
+        public CyChip Chip { get { return Design.Chip; } }
 
         /// <summary>Where the cell is to go (set before placement, or the carrier's once placed).</summary>
         public CyLocation Location { get { return m_location ?? (Carrier == null ? null : Carrier.Location); } }

@@ -165,7 +165,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public ICyDcMarketingSeries MarketingSeries { get { return null; } }
         public CyPinPackage PinPackage { get { return null; } }
         public ICyDcIpBlocks IpBlocks { get { return new CyDcNoIpBlocks(); } }
-        public ICyDcRegisterElement RegisterMap { get { return null; } }
+        public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get; set; }
         public CyDcSiliconRev Revision { get { return CyDcSiliconRev.Production; } }
         public IList<CyDcProcessor> UsableProcessors { get; private set; }
         public uint GetSiliconID() { return SiliconId; }

@@ -22,7 +22,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The silicon revision the device maps to (-1 when unknown).</summary>
         int GetSiliconRevMapping();
         // For 057's debuggers.
-        ICyDcRegisterElement RegisterMap { get; }
+        NorleNo.Common.Base.CyBlockRegMap RegisterMap { get; }
         CyDcSiliconRev Revision { get; }
         IList<CyDcProcessor> UsableProcessors { get; }
         string Family { get; }

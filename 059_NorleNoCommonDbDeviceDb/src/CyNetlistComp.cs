@@ -324,6 +324,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public CyCompDef CompDef { get { return m_compDef; } }
         public DralaLix Design { get { return m_design; } }
+        public CyDB DB { get { return m_design.DB; } }
         public CyPropSet PropSet { get { return m_propSet; } }
         public List<CyPort> Ports { get { return m_ports; } }
 

@@ -6,9 +6,6 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Attrib;
-using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
-using NorleNo.Extensions.CyDeviceExtensions;
 
 
 

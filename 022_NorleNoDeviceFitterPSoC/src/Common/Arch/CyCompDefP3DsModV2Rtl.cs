@@ -8,11 +8,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Attrib.CompDefAttrib;
-using NorleNo.Common.Db.DeviceDb.Attrib.ModuleDefAttrib;
-using NorleNo.Extensions.CyDeviceExtensions;
-using NorleNo.Extensions.CyDeviceExtensions.CyResources;
-using cyp3fit;
 
 #endregion
 

@@ -1,7 +1,5 @@
 using NorleNo.Common;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.DeviceDb.Edl;
-using NorleNo.Common.Db.DeviceDb.Dfp;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
 
