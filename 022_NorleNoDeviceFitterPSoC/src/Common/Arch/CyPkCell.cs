@@ -236,14 +236,14 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         /// <summary>
         /// Digital signals need digital IO support; every other signal is treated as analog.
         /// </summary>
-        public virtual CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public virtual CyIOCapability RequiredIOFeatures(CySignal sig)
         {
             if (sig.IsDigital)
             {
-                return CyIOCapabilitys.Digital;
+                return CyIOCapability.Digital;
             }
 
-            return CyIOCapabilitys.Analog;
+            return CyIOCapability.Analog;
         }
 
         // need to convert a lot of strings to int array data

@@ -903,12 +903,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                     if (pad != null)
                     {
                         if( numUsbBlocks > 0 ) {
-                            if( pad.HasIoCapability( CyIOCapabilitys.dm ) )
+                            if( pad.HasIoCapability( CyIOCapability.dm ) )
                                 m_pinLocUsbDm[0] = loc;
-                            if( pad.HasIoCapability( CyIOCapabilitys.dp ) )
+                            if( pad.HasIoCapability( CyIOCapability.dp ) )
                                 m_pinLocUsbDp[0] = loc;
                         }
-                        if( pad.HasIoCapability(CyIOCapabilitys.AbuEmitter ) )
+                        if( pad.HasIoCapability(CyIOCapability.AbuEmitter ) )
                         {
                             CyFixedFunction pref = pad.GetFFBFromPad(CyPkFFBLocation.FFBType.OpAmp.ToString());
                             if(pref == null)
@@ -918,7 +918,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                             if (pinNumber >= 0 && pinNumber < m_pinLocAbufVout.Length)
                                 m_pinLocAbufVout[pinNumber] = loc;
                         }
-                        if( pad.HasIoCapability(CyIOCapabilitys.AbuVplus ) )
+                        if( pad.HasIoCapability(CyIOCapability.AbuVplus ) )
                         {
                             CyFixedFunction pref = pad.GetFFBFromPad(CyPkFFBLocation.FFBType.OpAmp.ToString());
                             if(pref == null)
@@ -928,7 +928,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                             if (pinNumber >= 0 && pinNumber < m_pinLocAbufVplus.Length)
                                 m_pinLocAbufVplus[pinNumber] = loc;
                         }
-                        if( pad.HasIoCapability(CyIOCapabilitys.AbuVneg ) )
+                        if( pad.HasIoCapability(CyIOCapability.AbuVneg ) )
                         {
                             CyFixedFunction pref = pad.GetFFBFromPad(CyPkFFBLocation.FFBType.OpAmp.ToString());
                             if(pref == null)
@@ -939,19 +939,19 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                                 m_pinLocAbufVminus[pinNumber] = loc;
                         }
 
-                        if( pad.HasIoCapability( CyIOCapabilitys.CsDacOut ))
+                        if( pad.HasIoCapability( CyIOCapability.CsDacOut ))
                         {        // CSVIDAC_OA00 or CSVIDAC_OA01
                             CyFixedFunction pref = pad.GetFFBFromPad(CyPkFFBLocation.FFBType.VIDAC.ToString());
                             int pinNumber = pref.Inst;
                             if (pinNumber >= 0 && pinNumber < m_pinLocVidacIout.Length)
                                 m_pinLocVidacIout[pinNumber] = loc;
                         }
-                        if( pad.HasIoCapability( CyIOCapabilitys.DsmExvref ))
+                        if( pad.HasIoCapability( CyIOCapability.DsmExvref ))
                         {
                             int pinNumber = -1;
-                            if( pad.HasIoCapability( CyIOCapabilitys.AOID8 ))
+                            if( pad.HasIoCapability( CyIOCapability.AOID8 ))
                                 pinNumber = 0;
-                            else if( pad.HasIoCapability( CyIOCapabilitys.AOID9 ))
+                            else if( pad.HasIoCapability( CyIOCapability.AOID9 ))
                                 pinNumber = 1;
 
                             if (pinNumber >= 0 && pinNumber < m_pinLocDsmExvref.Length)
@@ -960,7 +960,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                         // find ExtRef lines
                         IList<CyPin> pins = PinPackage.GetPins(pad);
                         CyPad extVref =
-                            pins.SelectMany(cyPin => cyPin.Pads).FirstOrDefault(p => p.HasIoCapability(CyIOCapabilitys.VsarRefin));
+                            pins.SelectMany(cyPin => cyPin.Pads).FirstOrDefault(p => p.HasIoCapability(CyIOCapability.VsarRefin));
                         if (extVref != null)
                         {
                             CyFixedFunction sar = extVref.GetFFBFromPad(CyPkFFBLocation.FFBType.SAR.ToString());
@@ -1395,8 +1395,8 @@ struct CY_DMA_TD_PROTO_ENTRY
 
                         if(isAnalog)
                         {
-                            if (pad != null && (pad.HasIoCapability(CyIOCapabilitys.analog) && !pad.IsSIO
-                                || pad.HasIoCapability(CyIOCapabilitys.dp) || pad.HasIoCapability(CyIOCapabilitys.dm)))
+                            if (pad != null && (pad.HasIoCapability(CyIOCapability.analog) && !pad.IsSIO
+                                || pad.HasIoCapability(CyIOCapability.dp) || pad.HasIoCapability(CyIOCapability.dm)))
                             {
                                 list.Add(m_ports[i].GetIo(io));
                             }

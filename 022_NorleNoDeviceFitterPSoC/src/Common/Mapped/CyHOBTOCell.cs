@@ -229,7 +229,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
                     if (pkIO != null)
                     {
                         // clear it (pins to goe to global analog bus need capability)
-                        pkIO.RequiredCapabilities = pkIO.RequiredCapabilities & ~CyIOCapabilitys.GoesToAnalogGlobalBus;
+                        pkIO.RequiredCapabilities = pkIO.RequiredCapabilities & ~CyIOCapability.GoesToAnalogGlobalBus;
                     }    
                 }
             }

@@ -159,18 +159,18 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         }
 
         #region ICyPkDRC Members
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
-            CyIOCapabilitys retval = base.RequiredIOFeatures(sig);
+            CyIOCapability retval = base.RequiredIOFeatures(sig);
             // SCL pins need negative-edge wakeup capability and SDA pins need positive-edge
             // capability. Without use_wakeup, only the base class requirements apply.
             if (UseWakeup && (sig == SclIn || sig == SclOut))
             {
-                retval |= CyIOCapabilitys.IO_CAP_WAKEUP_NEGATIVE;
+                retval |= CyIOCapability.IO_CAP_WAKEUP_NEGATIVE;
             }
             else if (UseWakeup && (sig == SdaIn || sig == SdaOut))
             {
-                retval |= CyIOCapabilitys.IO_CAP_WAKEUP_POSITIVE;
+                retval |= CyIOCapability.IO_CAP_WAKEUP_POSITIVE;
             }
             return retval;
         }
@@ -283,7 +283,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
                         // Bit 6 is set only if the pad really has positive wakeup capability. Bit
                         // 7 then picks the alternate port pair when the pad's I2C function has
                         // AltID 1.
-                        if ((pad.IOCapabilities & CyIOCapabilitys.IO_CAP_WAKEUP_POSITIVE) != 0)
+                        if ((pad.IOCapabilities & CyIOCapability.IO_CAP_WAKEUP_POSITIVE) != 0)
                         {
                             section.SetBit(0, 6, true);
                             CyFixedFunction i2cFFB = pad.GetFFBFromPad(CyPkFFBLocation.FFBType.I2C.ToString());

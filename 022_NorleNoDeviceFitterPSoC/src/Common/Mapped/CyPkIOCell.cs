@@ -1345,12 +1345,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
                 return size;
             }
         }
-        public CyIOCapabilitys RequiredCapabilities
+        public CyIOCapability RequiredCapabilities
         {
             get
             {
                 // Stored as ulong so the value is kept as a bit vector since version 7.
-                return ((CyIOCapabilitys)m_reqCapabilities);
+                return ((CyIOCapability)m_reqCapabilities);
             }
             set
             {
@@ -1475,7 +1475,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             if (7 > oldCD.Version)
             {
                 // m_reqCapabilties is spelled incorrectly, so we need to hardcode it here.
-                CyIOCapabilitys oldStyle = (CyIOCapabilitys)inst.GetFieldValue("m_reqCapabilties", oldCD);
+                CyIOCapability oldStyle = (CyIOCapability)inst.GetFieldValue("m_reqCapabilties", oldCD);
                 // The old enum value is reused bit for bit as the new bit vector, so the old enum
                 // values must stay valid as capability bits.
                 m_reqCapabilities = (ulong)oldStyle;

@@ -1662,11 +1662,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
 
                 // If any port is configured to use GPIOv2 features, then change the required caps
                 if ((ibufSels[io] > 1) || (ovtSlewCtls[io] != 0) || (ovtHystTrims[io] != 0)) {
-                    cell.RequiredCapabilities |= CyIOCapabilitys.IOCapGPIOv2;
+                    cell.RequiredCapabilities |= CyIOCapability.IOCapGPIOv2;
                 }
 
                 if (hotSwapNeeds[io] != 0) {
-                    cell.RequiredCapabilities |= CyIOCapabilitys.IOCapHotSwap;
+                    cell.RequiredCapabilities |= CyIOCapability.IOCapHotSwap;
                 }
 
                 cell.GPIOv2IBModeSetting = (CyPkIOCell.GPIOv2InputBufferMode)ibufSels[io];
@@ -1692,7 +1692,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
                 // SIO pair legality is done only by device Db legality (see CyPkIOPadDef)
                 if (sioInfo != null && io < sioInfo.Length && sioInfo[io] != 0) {
                     cell.IsSIO = true;
-                    cell.RequiredCapabilities |= CyIOCapabilitys.IOCapSIO;
+                    cell.RequiredCapabilities |= CyIOCapability.IOCapSIO;
                     // sio_info codes: 1 is an unpaired SIO, 2 is the first of a pair, 3 is the
                     // second of a pair. Codes 1 and 2 create a new SIO reference cell at group ii,
                     // and code 3 joins the cell created by the preceding 2.

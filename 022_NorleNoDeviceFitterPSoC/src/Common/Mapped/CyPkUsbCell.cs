@@ -39,18 +39,18 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         /// the negative USB pin and DP the positive one. Any other signal keeps the base
         /// requirement.
         /// </summary>
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
-            CyIOCapabilitys ret = base.RequiredIOFeatures(sig);
+            CyIOCapability ret = base.RequiredIOFeatures(sig);
             if (sig == DM)
             {
                 // Replaces rather than combines with the base result, so DM asks for this
                 // capability alone.
-                ret = CyIOCapabilitys.USB_USBIO_N;
+                ret = CyIOCapability.USB_USBIO_N;
             }
             else if (sig == DP)
             {
-                ret = CyIOCapabilitys.USB_USBIO_P;
+                ret = CyIOCapability.USB_USBIO_P;
             }
 
             return ret;

@@ -425,8 +425,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                     {
                                         // FORCEABLE is cleared and IN_IS_DSM_EXTERNAL is set on
                                         // each IO cell that the pin feeds.
-                                        ioCell.RequiredCapabilities &= ~CyIOCapabilitys.FORCEABLE;  // Not required
-                                        ioCell.RequiredCapabilities |= CyIOCapabilitys.IN_IS_DSM_EXTERNAL;  // Required
+                                        ioCell.RequiredCapabilities &= ~CyIOCapability.FORCEABLE;  // Not required
+                                        ioCell.RequiredCapabilities |= CyIOCapability.IN_IS_DSM_EXTERNAL;  // Required
                                     }
                                 }
                             }

@@ -348,7 +348,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                         {
                                             // Capabilities are ORed in, so an IO can carry both
                                             // SCLIN and SDAIN if it is reached by both lines.
-                                            io.RequiredCapabilities |= CyIOCapabilitys.SCLIN;
+                                            io.RequiredCapabilities |= CyIOCapability.SCLIN;
                                         }
                                     }
                                 }
@@ -392,7 +392,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                                 // If we're a wakeup I2C, we need to tag the IO with capabilities
                                                 if (mappedComp.UseWakeup)
                                                 {
-                                                    io.RequiredCapabilities |= CyIOCapabilitys.SCLIN;
+                                                    io.RequiredCapabilities |= CyIOCapability.SCLIN;
                                                 }
                                             }
                                         }
@@ -430,7 +430,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                         // If we're a wakeup I2C, we need to tag the IO with capabilities
                                         if (mappedComp.UseWakeup)
                                         {
-                                            io.RequiredCapabilities |= CyIOCapabilitys.SDAIN;
+                                            io.RequiredCapabilities |= CyIOCapability.SDAIN;
                                         }
                                     }
                                 }
@@ -470,7 +470,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                                 // If we're a wakeup I2C, we need to tag the IO with capabilities
                                                 if (mappedComp.UseWakeup)
                                                 {
-                                                    io.RequiredCapabilities |= CyIOCapabilitys.SDAIN;
+                                                    io.RequiredCapabilities |= CyIOCapability.SDAIN;
                                                 }
                                             }
                                         }
@@ -543,8 +543,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                     case "dp":
                     case "dm":
                         // dp maps to USBINTP and dm to USBINTN.
-                        CyIOCapabilitys cap = (rtlPort.PortDef.Name == "dp") ?
-                            CyIOCapabilitys.USBINTP : CyIOCapabilitys.USBINTN;
+                        CyIOCapability cap = (rtlPort.PortDef.Name == "dp") ?
+                            CyIOCapability.USBINTP : CyIOCapability.USBINTN;
                         mappedComp.SetSignal(mappedSignal, rtlPort.PortDef.Name);
                         if (mappedSignal.Source != null)
                         {

@@ -473,11 +473,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
                 if (siopincell1 != null && siopincell1.IsSIO)
                 {
-                    siopincell1.RequiredCapabilities |= CyIOCapabilitys.SioReferenceCapable;
+                    siopincell1.RequiredCapabilities |= CyIOCapability.SioReferenceCapable;
                 }
                 if (siopincell2 != null && siopincell2.IsSIO)
                 {
-                    siopincell2.RequiredCapabilities |= CyIOCapabilitys.SioReferenceCapable;
+                    siopincell2.RequiredCapabilities |= CyIOCapability.SioReferenceCapable;
                 }
 
                 // A SIOREF cell is made only when at least one cell of the pair is SIO.
@@ -578,26 +578,26 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 // below apply only to the other cells.
                 if (cell.UsesAnalog || inst.AccessMode == CyPkLogicalPort.AccessModes.LCD)
                 {
-                    cell.RequiredCapabilities |= CyIOCapabilitys.AnalogGlobalControl;
+                    cell.RequiredCapabilities |= CyIOCapability.AnalogGlobalControl;
                 }
                 else
                 {
                     // Needs HSIOM for digital connection
                     if (inst.AccessMode == CyPkLogicalPort.AccessModes.GPIO)
                     {
-                        cell.RequiredCapabilities |= CyIOCapabilitys.HighSpeedIoMatrixControl;
+                        cell.RequiredCapabilities |= CyIOCapability.HighSpeedIoMatrixControl;
                     }
 
                     // Check for SIO locations (fixed or floored)
                     if (cell.IsSIO)
                     {
-                        cell.RequiredCapabilities |= CyIOCapabilitys.SioReferenceCapable;
+                        cell.RequiredCapabilities |= CyIOCapability.SioReferenceCapable;
                     }
 
                     // Check for P35 pin in LCD mode
                     if (cell.InP35HwLcdPort || cell.InEMIFPort)
                     {
-                        cell.RequiredCapabilities |= CyIOCapabilitys.InP35Port;
+                        cell.RequiredCapabilities |= CyIOCapability.InP35Port;
                     }
                 }
                 // Global interrupt routing is required only when the pin's interrupt mode is
@@ -606,7 +606,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 {
                     if (inst.Interrupt != null) // if interrupt is tied in
                     {
-                        cell.RequiredCapabilities |= CyIOCapabilitys.GlobalInterruptRoutingCapable;
+                        cell.RequiredCapabilities |= CyIOCapability.GlobalInterruptRoutingCapable;
                     }
                 }
             }

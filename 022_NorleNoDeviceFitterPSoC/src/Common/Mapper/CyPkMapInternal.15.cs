@@ -27,7 +27,7 @@ using NorleNo.Device.FitterPSoC.M0S8.Mapped.Placement.PrP4Sar;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped.Placement.PrP4Temp;
 using NorleNo.Device.FitterPSoC.M0S8.PRoute.RouteMain;
 using CyFitter = NorleNo.Device.FitLib.Tools.CyFitter;
-using IOCAPS = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapabilitys;
+using IOCAPS = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -59,7 +59,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 {
                     // Only dp and dm reach this point, so every IO cell on the signal, driver or
                     // load, gets the requirement that matches its polarity.
-                    CyIOCapabilitys reqCap = (rtlPort.PortDef.Name == "dp") ? CyIOCapabilitys.ClRequiresDpUsbTypePosition : CyIOCapabilitys.ClRequiresDmUsbTypePosition;
+                    CyIOCapability reqCap = (rtlPort.PortDef.Name == "dp") ? CyIOCapability.ClRequiresDpUsbTypePosition : CyIOCapability.ClRequiresDmUsbTypePosition;
 
                     CyPkIOCell src;
                     // The source may be missing or may not be an IO cell. In either case only the

@@ -191,7 +191,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         if (rtlSignal.IsAnalog) {
                             ioCell = MakeIOCell(ioName, CySignalType.ANALOG);
                             ioCell.PinMode = CyPkLogicalPort.PortMode.ANALOG;
-                            ioCell.RequiredCapabilities |= CyIOCapabilitys.ANALOG;
+                            ioCell.RequiredCapabilities |= CyIOCapability.ANALOG;
                             ioCell.Pad = cloneInput;
                             ioCell.MergePropSet(cloneInput, false);
                             ioCell.ApplyPropSet();
@@ -229,7 +229,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                             }
                         } else {
                             ioCell = MakeIOCell(ioName, CySignalType.DIGITAL);
-                            ioCell.RequiredCapabilities |= CyIOCapabilitys.DIGITAL;
+                            ioCell.RequiredCapabilities |= CyIOCapability.DIGITAL;
                             ioCell.PinMode =
                                 pinDirection == CyDirection.OUTPUT
                                     ? CyPkLogicalPort.PortMode.OUTPUT
@@ -401,7 +401,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         CyVector<CyPkCell> rootDrivers = FindRootDrivers(ioCell.Input);
                         foreach(CyPkCell rootDriver in rootDrivers)
                         {
-                            CyIOCapabilitys inCaps = rootDriver.RequiredIOFeatures(ioCell.Input);
+                            CyIOCapability inCaps = rootDriver.RequiredIOFeatures(ioCell.Input);
                             ioCell.RequiredCapabilities |= inCaps;
                             missingDirectInput |= !HasDirectConnection(functionToPinMap, rootDriver, ioCell.Input);
                         }
@@ -413,7 +413,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         CyVector<CyPkCell> leafTargets = FindLeafTargets(ioCell.FB);
                         foreach(CyPkCell leafTarget in leafTargets)
                         {
-                            CyIOCapabilitys outCaps = leafTarget.RequiredIOFeatures(ioCell.FB);
+                            CyIOCapability outCaps = leafTarget.RequiredIOFeatures(ioCell.FB);
                             ioCell.RequiredCapabilities |= outCaps;
                             missingDirectOutput |= !HasDirectConnection(functionToPinMap, leafTarget, ioCell.FB);
                         }
@@ -421,8 +421,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
                     // Digital cells that use no FFB-direct capability and sit outside the LCD and
                     // EMIF ports are the only candidates for SYNC.
-                    if(((ioCell.RequiredCapabilities & CyIOCapabilitys.DIGITAL)    == CyIOCapabilitys.DIGITAL) &&
-                         (ioCell.RequiredCapabilities & CyPin.FFBDirectCapabilities) == CyIOCapabilitys.NONE &&
+                    if(((ioCell.RequiredCapabilities & CyIOCapability.DIGITAL)    == CyIOCapability.DIGITAL) &&
+                         (ioCell.RequiredCapabilities & CyPin.FFBDirectCapabilities) == CyIOCapability.NONE &&
                         !ioCell.InP35HwLcdPort && !ioCell.InEMIFPort) 
                     {
                         // NOTE: In PSoC6, we add a SYNC to the path if there are no fixed connections between two FFBs.
@@ -434,7 +434,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                             if(missingDirectInput || missingDirectOutput ||
                                 ioCell.InSyncNeeded   || ioCell.OutSyncNeeded || ioCell.IsPaOutputPin)
                             {
-                                ioCell.RequiredCapabilities |= CyIOCapabilitys.SYNC;
+                                ioCell.RequiredCapabilities |= CyIOCapability.SYNC;
                             }
                         }
                     }

@@ -530,9 +530,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                         }
                     }
                     pins.AddPinFromFitter(port, pin,
-                        CyIOCapabilitys.CyIOCap_Hardware |
-                        CyIOCapabilitys.CyIOCap_DSI |
-                        CyIOCapabilitys.CyIOCap_CSDCMod,
+                        CyIOCapability.CyIOCap_Hardware |
+                        CyIOCapability.CyIOCap_DSI |
+                        CyIOCapability.CyIOCap_CSDCMod,
                         supply);
                 }
             }

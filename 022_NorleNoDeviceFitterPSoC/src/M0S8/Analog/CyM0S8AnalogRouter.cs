@@ -957,7 +957,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                                 // register, or port 0 / pin 0, is skipped.
                                 if (portId > 0 && pinId > 0)
                                 {
-                                    padReg.RemoveCapabilityForPad(portId, pinId, CyIOCapabilitys.DSI);
+                                    padReg.RemoveCapabilityForPad(portId, pinId, CyIOCapability.DSI);
                                 }
                             }
                         }

@@ -105,8 +105,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
 		{
 			HookupConstDSI(csdIO);
 
-			csdIO.RequiredCapabilities &= ~CyIOCapabilitys.AbufVddio;
-			csdIO.RequiredCapabilities &= ~CyIOCapabilitys.Hsiom;
+			csdIO.RequiredCapabilities &= ~CyIOCapability.AbufVddio;
+			csdIO.RequiredCapabilities &= ~CyIOCapability.Hsiom;
 
 			CyPkRtrNode node;
 			// If the GPIO node is not in the routing graph, only the capability and DSI changes

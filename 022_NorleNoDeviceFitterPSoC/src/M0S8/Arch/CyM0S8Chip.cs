@@ -242,7 +242,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					CyPad pad = rm.GetPadFromPackageOrFitter(port.Location.RealPortId, ioIndex);
 					if (pad != null)
 						{
-						isUsed |= pad.HasIoCapability(CyIOCapabilitys.REAL_IO);
+						isUsed |= pad.HasIoCapability(CyIOCapability.REAL_IO);
 						bool isConfigured = false;
 						CyRsltOrErr<CyM0S8HsiomSel> selectVal = null;
 						if (pad.IsIoPinPad)

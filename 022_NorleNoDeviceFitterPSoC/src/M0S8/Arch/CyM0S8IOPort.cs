@@ -1040,7 +1040,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
                 foreach (CyPkIOBox io in IoBoxes.NonNull)
                 {
                     var pad = pinModel.GetPadFromPackageOrFitter(Location.PortId, io.Location.IoId);
-                    if (pad != null && pad.HasIoCapability(CyIOCapabilitys.VREF))
+                    if (pad != null && pad.HasIoCapability(CyIOCapability.VREF))
                     {
                         isHsiom = true;
                         break;
@@ -1150,7 +1150,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
                     {
                         SetDriveMode(pinConfigFlipped, ioIndex, CyPkIOCell.DriveModes.HI_Z_DIGITAL);
                     }
-                    else if (pad != null && pad.HasIoCapability(CyIOCapabilitys.VREF))
+                    else if (pad != null && pad.HasIoCapability(CyIOCapability.VREF))
                     {
                         SetDriveMode(pinConfigFlipped, ioIndex, CyPkIOCell.DriveModes.HI_Z_ANALOG);
                     }
@@ -1242,7 +1242,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
                 }
             }
 
-            if((ioCell.RequiredCapabilities & CyIOCapabilitys.OVT_SLEW_CTRL) == CyIOCapabilitys.OVT_SLEW_CTRL)
+            if((ioCell.RequiredCapabilities & CyIOCapability.OVT_SLEW_CTRL) == CyIOCapability.OVT_SLEW_CTRL)
             {
                 // If the register map has no hysteresis field, the fallback is bit 27 with width
                 // 1; the slew control fallback is bits 28 and 29.

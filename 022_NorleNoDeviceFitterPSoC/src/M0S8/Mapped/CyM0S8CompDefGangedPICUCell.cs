@@ -25,7 +25,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// constructor.
         /// </summary>
         public CyM0S8CompDefGangedPICUCell(DralaLix d)
-            : base(d, CyM0S8CompDefGangedPICUCell.RawName, (CyPkFFBLocation.FFBType)CyFFBType.CP_ACELLM0S8_GANGEDPICU)
+            : base(d, CyM0S8CompDefGangedPICUCell.RawName, (CyPkFFBLocation.FFBType)CyPkFFBLocation.FFBType.CP_ACELLM0S8_GANGEDPICU)
         { 
             // Port name is the key used to match netlist connections, so it must not change.
             Interrupt = AddPortDef("interrupt", CyDirection.OUTPUT, CySignalType.DIGITAL_UDB);

@@ -27,7 +27,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// stream instead.
         /// </summary>
         public CyM0S8CompDefFssCell(DralaLix d)
-            : base(d, CyM0S8CompDefFssCell.RawName, (CyPkFFBLocation.FFBType) CyFFBType.CP_ACELLM0S8_FSS)
+            : base(d, CyM0S8CompDefFssCell.RawName, (CyPkFFBLocation.FFBType) CyPkFFBLocation.FFBType.CP_ACELLM0S8_FSS)
         {
             SsClk = AddPortDef("ss_clock", CyDirection.INPUT, CySignalType.DIGITAL_UDB);
             // Keeps this clock input out of the miscellaneous clock analysis.

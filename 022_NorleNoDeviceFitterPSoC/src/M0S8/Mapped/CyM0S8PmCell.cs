@@ -22,7 +22,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// netlist port.
         /// </summary>
         public CyM0S8CompDefPmCell(DralaLix d)
-            : base(d, CyM0S8CompDefPmCell.RawName, (CyPkFFBLocation.FFBType) CyFFBType.CP_ACELLM0S8_PM)
+            : base(d, CyM0S8CompDefPmCell.RawName, (CyPkFFBLocation.FFBType) CyPkFFBLocation.FFBType.CP_ACELLM0S8_PM)
         { 
             PmInterrupt = AddPortDef("pm_int", CyDirection.OUTPUT, CySignalType.DIGITAL_UDB);
         }

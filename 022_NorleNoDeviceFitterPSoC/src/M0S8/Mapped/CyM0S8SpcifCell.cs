@@ -22,7 +22,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// port.
         /// </summary>
         public CyM0S8CompDefSpcifCell(DralaLix d)
-            : base(d, CyM0S8CompDefSpcifCell.RawName, (CyPkFFBLocation.FFBType) CyFFBType.CP_ACELLM0S8_SPCIF)
+            : base(d, CyM0S8CompDefSpcifCell.RawName, (CyPkFFBLocation.FFBType) CyPkFFBLocation.FFBType.CP_ACELLM0S8_SPCIF)
         { 
             SpcifInterrupt = AddPortDef("spcif_int", CyDirection.OUTPUT, CySignalType.DIGITAL_UDB);
         }

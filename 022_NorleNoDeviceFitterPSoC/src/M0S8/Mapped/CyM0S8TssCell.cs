@@ -78,20 +78,20 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
             SetSignal(sig, MyCompDef.PhaseNum, i);
         }
 
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
-            CyIOCapabilitys ret = base.RequiredIOFeatures(sig);
+            CyIOCapability ret = base.RequiredIOFeatures(sig);
 
             // ext_reject needs a true analog pin and ext_sync only an analog-capable one; all
             // other signals keep the base requirements. A null sig could match an unconnected port
             // here.
             if (sig == this.ExtReject)
             {
-                ret |= CyIOCapabilitys.TrueAnalogIO;
+                ret |= CyIOCapability.TrueAnalogIO;
             }
             else if (sig == this.ExtSync)
             {
-                ret |= CyIOCapabilitys.AnalogIO;
+                ret |= CyIOCapability.AnalogIO;
             }
             return ret;
         }

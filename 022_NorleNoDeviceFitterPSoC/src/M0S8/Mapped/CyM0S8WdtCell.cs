@@ -22,7 +22,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// port.
         /// </summary>
         public CyM0S8CompDefWdtCell(DralaLix d)
-            : base(d, CyM0S8CompDefWdtCell.RawName, (CyPkFFBLocation.FFBType) CyFFBType.CP_ACELLM0S8_WDT)
+            : base(d, CyM0S8CompDefWdtCell.RawName, (CyPkFFBLocation.FFBType) CyPkFFBLocation.FFBType.CP_ACELLM0S8_WDT)
         { 
             WdtInterrupt = AddPortDef("wdt_int", CyDirection.OUTPUT, CySignalType.DIGITAL_UDB);
         }

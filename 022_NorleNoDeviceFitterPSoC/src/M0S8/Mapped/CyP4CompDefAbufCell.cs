@@ -8,8 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Common.Base.Expressions;
-using NorleNo.Common.Design;
-using NorleNo.Device.FitterPSoC.PSoC4.Chip;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

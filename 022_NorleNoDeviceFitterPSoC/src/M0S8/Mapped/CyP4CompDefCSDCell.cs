@@ -32,7 +32,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         {}
            
         public CyP4CompDefCSDCell(DralaLix d, string rawName)
-            : base(d, rawName, (CyPkFFBLocation.FFBType)CyFFBType.CP_ACELLM0S8_CSD)
+            : base(d, rawName, (CyPkFFBLocation.FFBType)CyPkFFBLocation.FFBType.CP_ACELLM0S8_CSD)
         {
             // The Sense port is named "source" in the netlist, not "sense".
             Sense = AddPortDef("source", CyDirection.INPUT, null, 0, CySignalType.ANALOG_GLOBAL);

@@ -89,19 +89,19 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
             get { return m_numSegment; }
         }
 
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
             // Signals on any port other than com or seg, such as the clock, need no special pin
             // features.
-            CyIOCapabilitys io = 0;
+            CyIOCapability io = 0;
 
             if (sig.Source.PortDef == MyCompDef.Common)
             {
-                io = CyIOCapabilitys.LCD_COM;
+                io = CyIOCapability.LCD_COM;
             }
             else if (sig.Source.PortDef == MyCompDef.Segment)
             {
-                io = CyIOCapabilitys.LCD_SEG;
+                io = CyIOCapability.LCD_SEG;
             }
 
             return io;

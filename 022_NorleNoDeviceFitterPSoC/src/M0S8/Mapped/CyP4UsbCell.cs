@@ -56,15 +56,15 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         /// DP and DM must land on pins that have the dedicated USB capability, so placement rejects
         /// any other pin for them.
         /// </summary>
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
             if (sig == DP)
             {
-                return CyIOCapabilitys.PKGCG_USBDP;
+                return CyIOCapability.PKGCG_USBDP;
             }
             else if (sig == DM)
             {
-                return CyIOCapabilitys.PKGCG_USBDM;
+                return CyIOCapability.PKGCG_USBDM;
             }
             else
                 return base.RequiredIOFeatures(sig);

@@ -652,11 +652,11 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
             foreach (var pad in pkg.BondedPads) {
                 // A bonded pad with both OVT external control and reference voltage A marks
                 // routable OVT for the whole package.
-                if (pad.HasIoCapability(CyIOCapabilitys.OvtEnableExtCtlSel) && pad.HasIoCapability(CyIOCapabilitys.ReferenceVoltageA)) {
+                if (pad.HasIoCapability(CyIOCapability.OvtEnableExtCtlSel) && pad.HasIoCapability(CyIOCapability.ReferenceVoltageA)) {
                     hasRouteableOvt = true;
                 }
 
-                if (pad.HasIoCapability(CyIOCapabilitys.IoTtlEnHvSel) && pad.HasIoCapability(CyIOCapabilitys.IoTtlEnHvSel)) {
+                if (pad.HasIoCapability(CyIOCapability.IoTtlEnHvSel) && pad.HasIoCapability(CyIOCapability.IoTtlEnHvSel)) {
                     hasSio = true;
                 }
             }
@@ -671,13 +671,13 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
                     if (pad != null) {
                         // A fixed pin on a pad without reference voltage A cannot reach the port
                         // adapter.
-                        if (!pad.HasIoCapability(CyIOCapabilitys.ReferenceVoltageA)) {
+                        if (!pad.HasIoCapability(CyIOCapability.ReferenceVoltageA)) {
                             bool portIsBrokenOut = true;
                             // If any pin of the port has reference voltage A, the port is not
                             // broken out and only this pin location is reported as required.
                             for (int pinIndex = 0; pinIndex < m_mapped.Chip.Params.NumIoBoxesPerPort && portIsBrokenOut != false; ++pinIndex) {
                                 var potentialPinInPort = pinModel.GetPadFromPackageOrFitter(loc.PortId, pinIndex);
-                                if (potentialPinInPort != null && potentialPinInPort.HasIoCapability(CyIOCapabilitys.ReferenceVoltageA) == true) {
+                                if (potentialPinInPort != null && potentialPinInPort.HasIoCapability(CyIOCapability.ReferenceVoltageA) == true) {
                                     portIsBrokenOut = false;
                                 }
                             }
@@ -929,7 +929,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
                                         var app = CyApp.Current;
                                         string locStr = "(unavailable)";
                                         foreach (var pin in chip.DeviceNode.PinPackage.Pins) {
-                                            if (pin.Pads.Any(pad => pad.HasIoCapability(CyIOCapabilitys.ExternalVref))) {
+                                            if (pin.Pads.Any(pad => pad.HasIoCapability(CyIOCapability.ExternalVref))) {
                                                 locStr = string.Format("\"{0}\" ({1})", pin.Name, pin.Number);
                                                 break;
                                             }

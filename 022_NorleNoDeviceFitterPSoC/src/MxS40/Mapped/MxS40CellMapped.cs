@@ -446,17 +446,17 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
         /// <summary>
         /// Only the D+ and D- pads need special pin capabilities; any other signal asks for none.
         /// </summary>
-        public override CyIOCapabilitys RequiredIOFeatures(CySignal sig)
+        public override CyIOCapability RequiredIOFeatures(CySignal sig)
         {
-            CyIOCapabilitys capabilities = 0;
+            CyIOCapability capabilities = 0;
 
             if (sig.Source.PortDef == MyCompDef.UsbDpPad)
             {
-                capabilities |= CyIOCapabilitys.UsbDp;
+                capabilities |= CyIOCapability.UsbDp;
             }
             else if (sig.Source.PortDef == MyCompDef.UsbDmPad)
             {
-                capabilities |= CyIOCapabilitys.UsbDm;
+                capabilities |= CyIOCapability.UsbDm;
             }
 
             return capabilities;

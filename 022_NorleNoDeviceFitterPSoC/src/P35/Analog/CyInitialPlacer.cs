@@ -401,7 +401,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             CySignal vout = GetVoutFromAbuf( cell ).Signal;
             dedicated = new CyPkIOCell( m_design, newName, CySignalType.SIGNAL, null );
             dedicated.PinMode = CyPkLogicalPort.PortMode.ANALOG;
-            dedicated.RequiredCapabilities |= CyIOCapabilitys.ANALOG;
+            dedicated.RequiredCapabilities |= CyIOCapability.ANALOG;
 
             dedicated.AnalogTerminal = vout;
             // The pin takes the properties of the Vout signal so that it behaves like a
@@ -607,13 +607,13 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             if(dp != null)
             {
                 // USB pins require the USB capability in place of the generic analog one.
-                dp.RequiredCapabilities &= ~CyIOCapabilitys.ANALOG;
-                dp.RequiredCapabilities |= CyIOCapabilitys.USB_DP;
+                dp.RequiredCapabilities &= ~CyIOCapability.ANALOG;
+                dp.RequiredCapabilities |= CyIOCapability.USB_DP;
             }
             if(dm != null)
             {
-                dm.RequiredCapabilities &= ~CyIOCapabilitys.ANALOG;
-                dm.RequiredCapabilities |= CyIOCapabilitys.USB_DM;
+                dm.RequiredCapabilities &= ~CyIOCapability.ANALOG;
+                dm.RequiredCapabilities |= CyIOCapability.USB_DM;
             }
 
             return true;
@@ -1135,7 +1135,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                 CyPkIOCell io = (CyPkIOCell)curCell;
 
                 // Pins needing the SIO external Vref capability are left to other handling.
-                if ( ( io.RequiredCapabilities & CyIOCapabilitys.SIOEXVREF ) == CyIOCapabilitys.SIOEXVREF )
+                if ( ( io.RequiredCapabilities & CyIOCapability.SIOEXVREF ) == CyIOCapability.SIOEXVREF )
                 {
                     return true;
                 }
@@ -2288,7 +2288,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             {
                 if ( reportError )
                 {
-                    CyIOCapabilitys caps = ioCell.RequiredCapabilities & ~curPad.IOCapabilities;
+                    CyIOCapability caps = ioCell.RequiredCapabilities & ~curPad.IOCapabilities;
                     string sep = CultureInfo.CurrentCulture.TextInfo.ListSeparator + " ";
                     CyApp app = CyApp.GetCurrentApp();
                     apr.IoCapMisMatch( CyFitter.DsFitMsgMgr, app.ExecutableName, ioCell.Name, m_chip.GetRealPortId( loc.PortId ), loc.IoId, string.Join( sep, CyPin.GetPrettyCapabilityNames( caps ) ) );
@@ -2626,7 +2626,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
         /// </summary>
         /// <param name="loc">port/io identifier for this block</param>
         /// <param name="ioCell">IO block on the net.  Can be NULL</param>
-        public static CyIOCapabilitys IoBlocksSpecialFunction( CyPkIOBoxLocation loc, CyPkIOCell ioCell )
+        public static CyIOCapability IoBlocksSpecialFunction( CyPkIOBoxLocation loc, CyPkIOCell ioCell )
         {
             if ( ioCell == null )
             {
@@ -2643,7 +2643,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             int ioId = loc.IoId;
             CyPad curpad = pinModel.GetPadFromPackageOrFitter( realportid, ioId );
             // Get the current io capability bitmask
-            CyIOCapabilitys curCap = curpad.IOCapabilities;
+            CyIOCapability curCap = curpad.IOCapabilities;
 
             // What remains is what the pad offers, minus what is in use, already required, or
             // unusable in this design.
@@ -2652,8 +2652,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             curCap &= ~UnusableCapabilities( design, loc );
 
             // UDB capabilities not checked since they are not allowed in analog nets by DRC 
-            curCap &= ~( CyIOCapabilitys.HSIO | CyIOCapabilitys.UDBLOW | CyIOCapabilitys.UDBMED
-                            | CyIOCapabilitys.UDBHIGH | CyIOCapabilitys.LCDSEG | CyIOCapabilitys.LCDCOM );
+            curCap &= ~( CyIOCapability.HSIO | CyIOCapability.UDBLOW | CyIOCapability.UDBMED
+                            | CyIOCapability.UDBHIGH | CyIOCapability.LCDSEG | CyIOCapability.LCDCOM );
 
             return curCap;
         }
@@ -2665,7 +2665,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
         /// </summary>
         /// <param name="loc">port/io identifier for this block</param>
         /// <param name="ioCell">IO block on the net.  Can be NULL</param>
-        public static CyIOCapabilitys IoSpecialFunctionsInUse( CyPkIOBoxLocation loc, CyPkIOCell ioCell )
+        public static CyIOCapability IoSpecialFunctionsInUse( CyPkIOBoxLocation loc, CyPkIOCell ioCell )
         {
             if ( ioCell == null )
             {
@@ -2680,8 +2680,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             int ioId = loc.IoId;
             CyPad curpad = pinModel.GetPadFromPackageOrFitter( realportid, ioId );
             // Get the current io capability bitmask
-            CyIOCapabilitys curCap = curpad.IOCapabilities;
-            CyIOCapabilitys inUseCap = 0;
+            CyIOCapability curCap = curpad.IOCapabilities;
+            CyIOCapability inUseCap = 0;
 
             CyVector<CyPort> analogPorts = null;
             if ( ioCell.AnalogTerminal != null )
@@ -2690,64 +2690,64 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             }
 
             // check if we will have an A bus memory violation with abuf connections
-            if ( ( curCap & CyIOCapabilitys.VOUTCONNECT ) == CyIOCapabilitys.VOUTCONNECT )
+            if ( ( curCap & CyIOCapability.VOUTCONNECT ) == CyIOCapability.VOUTCONNECT )
             {
                 CyPortDef pdVout = design.CompDefAbufCell.Vout;
                 if ( analogPorts != null && analogPorts.Exists( port => port.PortDef == pdVout ) )
                 {
-                    inUseCap |= CyIOCapabilitys.VOUTCONNECT;
+                    inUseCap |= CyIOCapability.VOUTCONNECT;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.VMINUSCONNECT ) == CyIOCapabilitys.VMINUSCONNECT )
+            if ( ( curCap & CyIOCapability.VMINUSCONNECT ) == CyIOCapability.VMINUSCONNECT )
             {
                 CyPortDef pdVminus = design.CompDefAbufCell.Vminus;
                 if ( analogPorts != null && analogPorts.Exists( port => port.PortDef == pdVminus ) )
                 {
-                    inUseCap |= CyIOCapabilitys.VMINUSCONNECT;
+                    inUseCap |= CyIOCapability.VMINUSCONNECT;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.VPLUSCONNECT ) == CyIOCapabilitys.VPLUSCONNECT )
+            if ( ( curCap & CyIOCapability.VPLUSCONNECT ) == CyIOCapability.VPLUSCONNECT )
             {
                 CyPortDef pdVplus = design.CompDefAbufCell.Vplus;
                 if ( analogPorts != null && analogPorts.Exists( port => port.PortDef == pdVplus ) )
                 {
-                    inUseCap |= CyIOCapabilitys.VPLUSCONNECT;
+                    inUseCap |= CyIOCapability.VPLUSCONNECT;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.I2CSCL ) == CyIOCapabilitys.I2CSCL )
+            if ( ( curCap & CyIOCapability.I2CSCL ) == CyIOCapability.I2CSCL )
             {
                 CyPortDef i2cSCL = design.CompDefI2cCell.SclOut;
                 if ( ioCell.Input != null &&
                      ioCell.Input.Targets.Exists( port => port.Signal.Source.PortDef == i2cSCL ) )
                 {
-                    inUseCap |= CyIOCapabilitys.I2CSCL;
+                    inUseCap |= CyIOCapability.I2CSCL;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.I2CSDA ) == CyIOCapabilitys.I2CSDA )
+            if ( ( curCap & CyIOCapability.I2CSDA ) == CyIOCapability.I2CSDA )
             {
                 CyPortDef i2cSDA = design.CompDefI2cCell.SdaOut;
                 if ( ioCell.Input != null &&
                      ioCell.Input.Targets.Exists( port => port.Signal.Source.PortDef == i2cSDA ) )
                 {
-                    inUseCap |= CyIOCapabilitys.I2CSDA;
+                    inUseCap |= CyIOCapability.I2CSDA;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.DSM_EXTREF ) == CyIOCapabilitys.DSM_EXTREF )
+            if ( ( curCap & CyIOCapability.DSM_EXTREF ) == CyIOCapability.DSM_EXTREF )
             {
                 CyPortDef extVref1 = design.CompDefDsModCell.Ext_Pin_1;
                 CyPortDef extVref2 = design.CompDefDsModCell.Ext_Pin_2;
                 if ( ( analogPorts != null && analogPorts.Exists( port => port.PortDef == extVref1 ) ) ||
                     ( analogPorts != null && analogPorts.Exists( port => port.PortDef == extVref2 ) ) )
                 {
-                    inUseCap |= CyIOCapabilitys.DSM_EXTREF;
+                    inUseCap |= CyIOCapability.DSM_EXTREF;
                 }
             }
-            if ( ( curCap & CyIOCapabilitys.VDACOUT ) == CyIOCapabilitys.VDACOUT )
+            if ( ( curCap & CyIOCapability.VDACOUT ) == CyIOCapability.VDACOUT )
             {
                 CyPortDef pdIout = design.CompDefVidacCell.Iout;
                 if ( analogPorts != null && analogPorts.Exists( port => port.PortDef == pdIout ) )
                 {
-                    inUseCap |= CyIOCapabilitys.VDACOUT;
+                    inUseCap |= CyIOCapability.VDACOUT;
                 }
             }
             return inUseCap;
@@ -2760,19 +2760,19 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
         /// </summary>
         /// <param name="design">The currently mapped design</param>
         /// <param name="loc">The port/io identifier to consider</param>
-        /// <returns>A CyIOCapabilitys bit vector indicating which features it
+        /// <returns>A CyIOCapability bit vector indicating which features it
         /// is unable to carry</returns>
-        private static CyIOCapabilitys UnusableCapabilities( CyPkDesignMapped design, CyPkIOBoxLocation loc )
+        private static CyIOCapability UnusableCapabilities( CyPkDesignMapped design, CyPkIOBoxLocation loc )
         {
             CyPkChip chip = design.Chip;
             CyPkPinModel pinModel = design.DB.DWRMgr.GetResourceModel<CyPkPinModel>( CyResourceType.Pin );
 
             CyPad curPad = pinModel.PinPackage.GetPad( loc.RealPortId, loc.IoId );
-            CyIOCapabilitys iocaps = curPad.IOCapabilities;
+            CyIOCapability iocaps = curPad.IOCapabilities;
 
-            CyIOCapabilitys uncap = 0;
+            CyIOCapability uncap = 0;
 
-            CyIOCapabilitys abufCaps = CyIOCapabilitys.VPLUSCONNECT | CyIOCapabilitys.VOUTCONNECT | CyIOCapabilitys.VMINUSCONNECT;
+            CyIOCapability abufCaps = CyIOCapability.VPLUSCONNECT | CyIOCapability.VOUTCONNECT | CyIOCapability.VMINUSCONNECT;
             if ( 0 != ( iocaps & abufCaps ) )
             {
                 // An opamp instance of -1 means the pad is not tied to any opamp, so all abuf
@@ -2793,12 +2793,12 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                 }
             }
 
-            if ( 0 != ( iocaps & CyIOCapabilitys.DSM_EXTREF ) )
+            if ( 0 != ( iocaps & CyIOCapability.DSM_EXTREF ) )
             {
                 int dsmId = curPad.GetFFBFromPad( CyPkFFBLocation.FFBType.DSM.ToString() ).Inst;
                 if ( dsmId == -1 )
                 {
-                    uncap |= CyIOCapabilitys.DSM_EXTREF;
+                    uncap |= CyIOCapability.DSM_EXTREF;
                 }
                 else
                 {
@@ -2808,17 +2808,17 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                     if ( dsm == null || dsm.IsDisabled ||
                         !DesignContainsInstanceOf( design, design.CompDefDsModCell ) )
                     {
-                        uncap |= CyIOCapabilitys.DSM_EXTREF;
+                        uncap |= CyIOCapability.DSM_EXTREF;
                     }
                 }
             }
 
-            if ( 0 != ( iocaps & ( CyIOCapabilitys.I2CSCL | CyIOCapabilitys.I2CSDA ) ) )
+            if ( 0 != ( iocaps & ( CyIOCapability.I2CSCL | CyIOCapability.I2CSDA ) ) )
             {
                 int i2cId = curPad.GetFFBFromPad( CyPkFFBLocation.FFBType.I2C.ToString() ).Inst;
                 if ( i2cId == -1 )
                 {
-                    uncap |= iocaps & ( CyIOCapabilitys.I2CSCL | CyIOCapabilitys.I2CSDA );
+                    uncap |= iocaps & ( CyIOCapability.I2CSCL | CyIOCapability.I2CSDA );
                 }
                 else
                 {
@@ -2826,17 +2826,17 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                     if ( i2c == null || i2c.IsDisabled ||
                         !DesignContainsInstanceOf( design, design.CompDefI2cCell ) )
                     {
-                        uncap |= iocaps & ( CyIOCapabilitys.I2CSCL | CyIOCapabilitys.I2CSDA );
+                        uncap |= iocaps & ( CyIOCapability.I2CSCL | CyIOCapability.I2CSDA );
                     }
                 }
             }
 
-            if ( 0 != ( iocaps & CyIOCapabilitys.VDACOUT ) )
+            if ( 0 != ( iocaps & CyIOCapability.VDACOUT ) )
             {
                 int vidacId = curPad.GetFFBFromPad( CyPkFFBLocation.FFBType.VIDAC.ToString() ).Inst;
                 if ( vidacId == -1 )
                 {
-                    uncap |= CyIOCapabilitys.VDACOUT;
+                    uncap |= CyIOCapability.VDACOUT;
                 }
                 else
                 {
@@ -2846,7 +2846,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                     if ( vidac == null || vidac.IsDisabled ||
                         !DesignContainsInstanceOf( design, design.CompDefVidacCell ) )
                     {
-                        uncap |= CyIOCapabilitys.VDACOUT;
+                        uncap |= CyIOCapability.VDACOUT;
                     }
                 }
             }

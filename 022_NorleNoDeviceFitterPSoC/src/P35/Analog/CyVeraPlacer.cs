@@ -1289,7 +1289,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
                     if (ioCell2 != null)
                     {
                         // A cell requiring the EAIO capability is never displaced by an IO swap.
-                        if ((ioCell2.RequiredCapabilities & CyIOCapabilitys.EAIO) == CyIOCapabilitys.EAIO)
+                        if ((ioCell2.RequiredCapabilities & CyIOCapability.EAIO) == CyIOCapability.EAIO)
                         {
                             return null;
                         }

@@ -130,7 +130,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                     // Pads are looked up by physical port number, not by the internal index.
                     int realPortId = this.GetRealPortId(internalIOId);
                     CyPad pad = this.PinPackage.GetPad(realPortId, ioBox);
-                    if (pad != null && pad.HasIoCapability(CyIOCapabilitys.IO_ANALOG))
+                    if (pad != null && pad.HasIoCapability(CyIOCapability.IO_ANALOG))
                     {
                         // The key takes the form "GPIO P12[3]". The value -1 is stored for every
                         // analog-capable pad.
@@ -445,8 +445,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                     NorleNo.Common.Db.DeviceDb.Catalog.CyPad pad = pinModel.GetPadFromPackageOrFitter(realPortId, ioIdx);
                     if (pad != null)
                     {
-                        if (pad.HasIoCapability(CyIOCapabilitys.IO_XTALOP_ENABLED_MHz) == true
-                            || pad.HasIoCapability(CyIOCapabilitys.IO_XTAL_ENABLED_MHz) == true)
+                        if (pad.HasIoCapability(CyIOCapability.IO_XTALOP_ENABLED_MHz) == true
+                            || pad.HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_MHz) == true)
                         {
                             CyPkIOBox box = port.GetIo(ioIdx);
                             if (box != null)
@@ -475,8 +475,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                     NorleNo.Common.Db.DeviceDb.Catalog.CyPad pad = pinModel.GetPadFromPackageOrFitter(realPortId, ioIdx);
                     if (pad != null)
                     {
-                        if (pad.HasIoCapability(CyIOCapabilitys.IO_XTALOP_ENABLED_kHz) == true
-                            || pad.HasIoCapability(CyIOCapabilitys.IO_XTAL_ENABLED_kHz) == true)
+                        if (pad.HasIoCapability(CyIOCapability.IO_XTALOP_ENABLED_kHz) == true
+                            || pad.HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_kHz) == true)
                         {
                             CyPkIOBox box = port.GetIo(ioIdx);
                             if (box != null)
@@ -503,7 +503,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 for (int ioIdx = 0; ioIdx < Params.NumIoBoxesPerPort; ioIdx++)
                 {
                     NorleNo.Common.Db.DeviceDb.Catalog.CyPad pad = pinModel.GetPadFromPackageOrFitter(realPortId, ioIdx);
-                    if (pad != null && pad.HasIoCapability(CyIOCapabilitys.IO_XRES_ENABLED))
+                    if (pad != null && pad.HasIoCapability(CyIOCapability.IO_XRES_ENABLED))
                     {
                         CyPkIOBox box = port.GetIo(ioIdx);
                         if (box != null)
@@ -533,8 +533,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                         // An SWDIO pad is burned when SWV is enabled. A pad with the SWDIO_USB
                         // capability is burned only when its USB-ness equals burnUSB, so USB pads
                         // are burned only with burnUSB true and non-USB pads only with it false.
-                        if ((pad.HasIoCapability(CyIOCapabilitys.IO_SWDIO_ENABLED) && swvEnabled == true)
-                            || (pad.HasIoCapability(CyIOCapabilitys.IO_SWDIO_USB) && burnUSB == pad.IsUSBIO))
+                        if ((pad.HasIoCapability(CyIOCapability.IO_SWDIO_ENABLED) && swvEnabled == true)
+                            || (pad.HasIoCapability(CyIOCapability.IO_SWDIO_USB) && burnUSB == pad.IsUSBIO))
                         {
                             CyPkIOBox box = port.GetIo(ioIdx);
                             if (box != null)
@@ -561,8 +561,8 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                     {
                         // JTAG-enabled pads are always burned. With burnAll set, JTAG-capable pads
                         // are burned too.
-                        if (pad.HasIoCapability(CyIOCapabilitys.IO_JTAG_ENABLED)
-                            || (burnAll && pad.HasIoCapability(CyIOCapabilitys.IO_JTAG_SUPPORTED)))
+                        if (pad.HasIoCapability(CyIOCapability.IO_JTAG_ENABLED)
+                            || (burnAll && pad.HasIoCapability(CyIOCapability.IO_JTAG_SUPPORTED)))
                         {
                             CyPkIOBox box = port.GetIo(ioIdx);
                             if (box != null)
@@ -588,7 +588,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 for (int ioIdx = 0; ioIdx < Params.NumIoBoxesPerPort; ioIdx++)
                 {
                     NorleNo.Common.Db.DeviceDb.Catalog.CyPad pad = pinModel.GetPadFromPackageOrFitter(realPortId, ioIdx);
-                    if (pad != null && pad.HasIoCapability(CyIOCapabilitys.IO_TRACE_ENABLED))
+                    if (pad != null && pad.HasIoCapability(CyIOCapability.IO_TRACE_ENABLED))
                     {
                         CyPkIOBox box = port.GetIo(ioIdx);
                         if (box != null)

@@ -24,7 +24,7 @@ using NorleNo.Common.Interface;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Scripts.PSoC3;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using IoCap = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapabilitys;
+using IoCap = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 using CyArch = NorleNo.Device.FitterPSoC.P35.Arch;
 using CyMapped = NorleNo.Device.FitterPSoC.Common.Mapped;
 using CyApp = NorleNo.Common.Base.CyApp;

@@ -451,7 +451,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
                 List<CyPad> padList = new List<CyPad>();
                 foreach (CyPad pad in DeviceQuery.SelectedDevice.PinPackage.BondedPads)
                 {
-                    if (pad.HasIoCapability(CyIOCapabilitys.CLK_PAD))
+                    if (pad.HasIoCapability(CyIOCapability.CLK_PAD))
                     {
                         padList.Add(pad);
                     }
@@ -464,7 +464,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
         {
             foreach (CyPad pad in DeviceQuery.SelectedDevice.PinPackage.BondedPads)
             {
-                if (pad.HasIoCapability(CyIOCapabilitys.CLK_PAD))
+                if (pad.HasIoCapability(CyIOCapability.CLK_PAD))
                 {
                     return pad;
                 }

@@ -591,16 +591,16 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             return err.GetGuidanceFromErr(CyGuidedPinState.HardConstraint);
         }
 
-        public static CyErr GetIOCapGuidance(CyIOCapabilitys physicalCaps, CyIOCapabilitys requiredCaps, string assignment)
+        public static CyErr GetIOCapGuidance(CyIOCapability physicalCaps, CyIOCapability requiredCaps, string assignment)
 		{
 			if ((physicalCaps & requiredCaps) != requiredCaps)
 			{
 				var err = new CyErr("Capabilities Mismatch");
 				// The error names only the first missing capability in enum order. If every
 				// missing bit is part of combined values, the generic mismatch text is used.
-				foreach (var cap in Enum.GetValues(typeof(CyIOCapabilitys)))
+				foreach (var cap in Enum.GetValues(typeof(CyIOCapability)))
 				{
-					var c = (CyIOCapabilitys)cap;
+					var c = (CyIOCapability)cap;
 					if ((requiredCaps & c) == c && 
 						(physicalCaps & c) != c)
 					{
@@ -661,8 +661,8 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             {
                 // IOs that need USB are always allowed on a USB pad. The drive mode and slew
                 // checks apply only to ordinary IOs placed on it.
-                if ((requiredCaps & CyIOCapabilitys.USB_High_Speed) == CyIOCapabilitys.USB_High_Speed ||
-                    (requiredCaps & CyIOCapabilitys.USBIO) == CyIOCapabilitys.USBIO)
+                if ((requiredCaps & CyIOCapability.USB_High_Speed) == CyIOCapability.USB_High_Speed ||
+                    (requiredCaps & CyIOCapability.USBIO) == CyIOCapability.USBIO)
                 {
                     return CyErr.Ok;
                 }
@@ -789,13 +789,13 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 
 			foreach (var nonFfbPort in nonFfbPorts)
 			{
-				if (nonFfbPort.SignalType == CySignalType.DIGITAL && pad.HasIoCapability(CyIOCapabilitys.RouteSignal))
+				if (nonFfbPort.SignalType == CySignalType.DIGITAL && pad.HasIoCapability(CyIOCapability.RouteSignal))
 				{
 					var msg = string.Format(cyfitlib.PinGuidanceMessage_RoutableDigital, nonFfbPort.Comp.Name,
 						nonFfbPort.Name);
 					results.Add(new CyGuidedPinData(CyGuidedPinState.OK, msg, false, phase: CyGuidedPinPhase.UserIntent));
 				}
-				else if (nonFfbPort.SignalType == CySignalType.ANALOG && pad.HasIoCapability(CyIOCapabilitys.RouteAnalog))
+				else if (nonFfbPort.SignalType == CySignalType.ANALOG && pad.HasIoCapability(CyIOCapability.RouteAnalog))
 				{
 					var msg = string.Format(cyfitlib.PinGuidanceMessage_RoutableAnalog, nonFfbPort.Comp.Name,
 						nonFfbPort.Name);
@@ -1115,7 +1115,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 
 			// Operator precedence makes this (routed signal allowed AND pad can route) OR a
 			// trigger connection. A trigger connection alone is enough to call the pad routable.
-			if (AllowRoutedSignals(ffbType, ffbIdx, signal, signalIdx) && (pad.HasIoCapability(CyIOCapabilitys.RouteSignal)) ||
+			if (AllowRoutedSignals(ffbType, ffbIdx, signal, signalIdx) && (pad.HasIoCapability(CyIOCapability.RouteSignal)) ||
 				TriggerConnectionExists(pad, ffbType, signal))
 			{
 				var msg = string.Format(cyfitlib.PinGuidanceMessage_RoutableDigital, ffbType, signal);

@@ -27,7 +27,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         public readonly int Width;
         public readonly CyPinDataPOR_v1 POR;
 
-        private readonly CyIOCapabilitys[] m_ioCap;
+        private readonly CyIOCapability[] m_ioCap;
         private readonly string[] m_alias;
         private readonly CyPinDataSIOType_v1[] m_sioType;
         private readonly double[] m_ioVoltage;
@@ -92,7 +92,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             return null;
         }
 
-        public CyIOCapabilitys GetIOCap(int index)
+        public CyIOCapability GetIOCap(int index)
         {
             return m_ioCap[index];
         }
@@ -163,7 +163,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                 UsesInterrupts = GetPortUsesInterrupts(model, mgr, custProvider);
                 POR = GetInstPOR(model, Inst, custProvider, mgr);
 
-                m_ioCap = new CyIOCapabilitys[Width];
+                m_ioCap = new CyIOCapability[Width];
                 m_alias = new string[Width];
                 m_sioType = new CyPinDataSIOType_v1[Width];
                 m_ioVoltage = new double[Width];
@@ -374,7 +374,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// terminal on that flat net. The first USB terminal named "dp" or "dm" decides the result.
         /// An index outside the signal gives None.
         /// </summary>
-        private static bool IsUSB(CyFullDesign design, CyTerminal term, int index, out CyIOCapabilitys capability)
+        private static bool IsUSB(CyFullDesign design, CyTerminal term, int index, out CyIOCapability capability)
         {
             int ind = CyFlatDesign.ConvertIndex(index, term.FullName, term.SigSeg.FullName);
             if (term.SigSeg.FullName.IsValidIndex(ind))
@@ -392,19 +392,19 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                         {
                             if (flatTerminal.Name == "dp")
                             {
-                                capability = CyIOCapabilitys.USB_P;
+                                capability = CyIOCapability.USB_P;
                                 return true;
                             }
                             if (flatTerminal.Name == "dm")
                             {
-                                capability = CyIOCapabilitys.USB_M;
+                                capability = CyIOCapability.USB_M;
                                 return true;
                             }
                         }
                     }
                 }
             }
-            capability = CyIOCapabilitys.None;
+            capability = CyIOCapability.None;
             return false;
         }
 
@@ -412,7 +412,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// Same net scan as IsUSB, matching terminal names "ext_pin_1" and "ext_pin_2" on a DSM_v1
         /// component.
         /// </summary>
-        private static bool IsDSMExtVref(CyFullDesign design, CyTerminal term, int index, out CyIOCapabilitys capability)
+        private static bool IsDSMExtVref(CyFullDesign design, CyTerminal term, int index, out CyIOCapability capability)
         {
             int ind = CyFlatDesign.ConvertIndex(index, term.FullName, term.SigSeg.FullName);
             if (term.SigSeg.FullName.IsValidIndex(ind))
@@ -437,19 +437,19 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                         {
                             if (flatTerminal.Name == "ext_pin_1")
                             {
-                                capability = CyIOCapabilitys.VREF1;
+                                capability = CyIOCapability.VREF1;
                                 return true;
                             }
                             if (flatTerminal.Name == "ext_pin_2")
                             {
-                                capability = CyIOCapabilitys.VREF2;
+                                capability = CyIOCapability.VREF2;
                                 return true;
                             }
                         }
                     }
                 }
             }
-            capability = CyIOCapabilitys.None;
+            capability = CyIOCapability.None;
             return false;
         }
 
@@ -457,7 +457,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// Matches by the literal component name rather than by system component type, so other SAR
         /// component names are not detected.
         /// </summary>
-        private static bool IsSARExtVref(CyFullDesign design, CyTerminal term, int index, out CyIOCapabilitys capability)
+        private static bool IsSARExtVref(CyFullDesign design, CyTerminal term, int index, out CyIOCapability capability)
         {
             int ind = CyFlatDesign.ConvertIndex(index, term.FullName, term.SigSeg.FullName);
             if (term.SigSeg.FullName.IsValidIndex(ind))
@@ -472,21 +472,21 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                         {
                             if (flatTerminal.Name == "ext_pin")
                             {
-                                capability = CyIOCapabilitys.VREF3;
+                                capability = CyIOCapability.VREF3;
                                 return true;
                             }
                         }
                     }
                 }
             }
-            capability = CyIOCapabilitys.None;
+            capability = CyIOCapability.None;
             return false;
         }
 
         /// <summary>
         /// Matches "cmod" or "csh" on a CapSense_CSD component. The first match on the net wins.
         /// </summary>
-        private static bool IsCapSenseCshOrCmod(CyFullDesign design, CyTerminal term, int index, out CyIOCapabilitys capability)
+        private static bool IsCapSenseCshOrCmod(CyFullDesign design, CyTerminal term, int index, out CyIOCapability capability)
         {
             int ind = CyFlatDesign.ConvertIndex(index, term.FullName, term.SigSeg.FullName);
 
@@ -502,20 +502,20 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                     {
                         if (flatTerminal.Name == "cmod")
                         {
-                            capability = CyIOCapabilitys.MODCLK_CAP;
+                            capability = CyIOCapability.MODCLK_CAP;
                             return true;
                         }
 
                         if (flatTerminal.Name == "csh")
                         {
-                            capability = CyIOCapabilitys.CAPSENSE_CAP;
+                            capability = CyIOCapability.CAPSENSE_CAP;
                             return true;
                         }
                     }
                 }
             }
 
-            capability = CyIOCapabilitys.None;
+            capability = CyIOCapability.None;
             return false;
         }
 
@@ -740,33 +740,33 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// capability is added instead, when the pin's net reaches a USB, DSM, SAR or CapSense
         /// terminal. Any provider error or exception gives None for the whole pin.
         /// </summary>
-        private CyIOCapabilitys GetPortIOCapabilityFromInst(CyPkPinModel model, CyFullDesign design, int index, CyInstCustomizerProvider custProvider, CyInstMgr mgr)
+        private CyIOCapability GetPortIOCapabilityFromInst(CyPkPinModel model, CyFullDesign design, int index, CyInstCustomizerProvider custProvider, CyInstMgr mgr)
         {
             if (model.IsPins(Inst))
             {
                 ICyPinDataProvider_v1 prov = custProvider.GetPinDataProvider_v1();
                 if (prov == null)
-                    return CyIOCapabilitys.None;
+                    return CyIOCapability.None;
 
                 try
                 {
-                    CyIOCapabilitys result;
+                    CyIOCapability result;
 
                     CyPinDataPinType_v1 type;
                     // The pin type here is read from provider v1 only. Other methods use v1 or v5,
                     // so a v5-only component always gets None here.
                     CyCustErr err = prov.GetPinType(mgr.GetInstQueryV1(), index, out type);
                     if (err.IsNotOk)
-                        return CyIOCapabilitys.None;
+                        return CyIOCapability.None;
 
-                    result = CyIOCapabilitys.None;
+                    result = CyIOCapability.None;
                     if (IsAnalogUsed(type))
-                        result |= CyIOCapabilitys.Analog;
+                        result |= CyIOCapability.Analog;
 
                     CyPinDataSIOType_v1 sioInfo;
                     err = prov.GetSIOInfo(mgr.GetInstQueryV1(), index, out sioInfo);
                     if (err.IsNotOk)
-                        return CyIOCapabilitys.None;
+                        return CyIOCapability.None;
                     switch (sioInfo)
                     {
                         case CyPinDataSIOType_v1.None:
@@ -775,14 +775,14 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                         case CyPinDataSIOType_v1.SingleBuffer:
                         case CyPinDataSIOType_v1.BufferLowRef:
                         case CyPinDataSIOType_v1.BufferHighRef:
-                            result |= CyIOCapabilitys.SIO;
+                            result |= CyIOCapability.SIO;
                             break;
                     }
 
 				    // The associated-terminal lookup is only done for pins already marked Analog.
 				    // The existing comment notes that the lookup must still be made because it
 				    // affects digital pins that can also be analog.
-				    if ((result & CyIOCapabilitys.Analog) == CyIOCapabilitys.Analog)
+				    if ((result & CyIOCapability.Analog) == CyIOCapability.Analog)
 				    {
 					    //
 					    // For the moment, analog pins aren't IO capable, but we always have to ask the user
@@ -798,37 +798,37 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 					    // An error from the analog terminal lookup discards any flags gathered so
 					    // far and returns None.
 					    if (err.IsNotOk)
-						    return CyIOCapabilitys.None;
+						    return CyIOCapability.None;
 
 					    CyInstTerminal term = Inst.GetTerminal(compTermName);
 					    if (term != null)
 					    {
-                            CyIOCapabilitys tmpCap;
+                            CyIOCapability tmpCap;
 						    if (IsUSB(design, term, termIndex, out tmpCap))
 						    {
 							    result |= tmpCap;
 							    // Each match removes Analog and ORs in its own flag. Several
 							    // matches can therefore combine, for example USB_P together with
 							    // VREF1.
-							    result &= ~CyIOCapabilitys.Analog;
+							    result &= ~CyIOCapability.Analog;
 						    }
 
                             if (IsDSMExtVref(design, term, termIndex, out tmpCap))
 						    {
 							    result |= tmpCap;
-							    result &= ~CyIOCapabilitys.Analog;
+							    result &= ~CyIOCapability.Analog;
 						    }
 
                             if (IsSARExtVref(design, term, termIndex, out tmpCap))
                             {
                                 result |= tmpCap;
-                                result &= ~CyIOCapabilitys.Analog;
+                                result &= ~CyIOCapability.Analog;
                             }
 
                             if (IsCapSenseCshOrCmod(design, term, termIndex, out tmpCap))
                             {
                                 result |= tmpCap;
-                                result &= ~CyIOCapabilitys.Analog;
+                                result &= ~CyIOCapability.Analog;
                             }
 					    }
 				    }
@@ -842,11 +842,11 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                     if (err.IsOk)
                     {
                         CyInstTerminal term = Inst.GetTerminal(compTerminalName);
-                        CyIOCapabilitys tmpCap;
+                        CyIOCapability tmpCap;
                         if (term != null && IsUSB(design, term, terminalIndex, out tmpCap))
                         {
                             result |= tmpCap;
-                            result &= ~CyIOCapabilitys.Analog;
+                            result &= ~CyIOCapability.Analog;
                         }
                     }
                     
@@ -855,7 +855,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                 catch (Exception)
                 {
                     // Pretend we didn't see this, and fall back to the default.
-                    return CyIOCapabilitys.None;
+                    return CyIOCapability.None;
                 }
             }
 
@@ -865,7 +865,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 			if (CyPinModel.IsAnalogPort(Inst))
 			{
 				CyInstTerminal analogTerm = Inst.GetTerminalByBaseName(ANALOG_PORT_TERM_NAME);
-				CyIOCapabilitys cap;
+				CyIOCapability cap;
 				if (IsUSB(design, analogTerm, index, out cap))
 					return cap;
 				if (IsDSMExtVref(design, analogTerm, index, out cap))
@@ -874,29 +874,29 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 					return cap;
 				if (IsCapSenseCshOrCmod(design, analogTerm, index, out cap))
 					return cap;
-				return CyIOCapabilitys.Analog;
+				return CyIOCapability.Analog;
 			}
             if (CyPinModel.IsDigitalPort(Inst))
 			{
-				return CyIOCapabilitys.GPIO;
+				return CyIOCapability.GPIO;
 			}
             if (CyPinModel.IsEMIFPort(Inst))
 			{
-				return CyIOCapabilitys.GPIO;
+				return CyIOCapability.GPIO;
 			}
             if (CyPinModel.IsLCDPort(Inst))
             {
-                return CyIOCapabilitys.GPIO;
+                return CyIOCapability.GPIO;
             }
             if (CyPinModel.IsSIOPort(Inst))
             {
-                return CyIOCapabilitys.SIO;
+                return CyIOCapability.SIO;
             }
             if (CyPinModel.IsCapSensePort(Inst))
             {
-                return CyIOCapabilitys.Analog;
+                return CyIOCapability.Analog;
             }
-            return CyIOCapabilitys.None;
+            return CyIOCapability.None;
         }
 
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "System.Diagnostics.Debug.WriteLine(System.String)")]

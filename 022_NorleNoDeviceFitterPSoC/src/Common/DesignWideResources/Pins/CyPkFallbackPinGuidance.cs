@@ -284,12 +284,12 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                // for each physical pin in the collection, verify that compatible com instrinsics are provided
             foreach (int i in seg.Indexes)
             {
-                CyIOCapabilitys capsNeeded = inst.GetIOCap(i);
+                CyIOCapability capsNeeded = inst.GetIOCap(i);
 
                 // This pad we're checking to see if it's compatible with the logical pin
                 CyPad querryPad = CyContiguousLogicalSegment.GetAssociatedPad(seg.Indexes, pins, i);
 
-                CyIOCapabilitys capsProvided = querryPad.IOCapabilities;
+                CyIOCapability capsProvided = querryPad.IOCapabilities;
 
                 CyErr err = CyGuidedPinPlacer.GetIOCapGuidance(capsProvided, capsNeeded, querryPad.Name);
 

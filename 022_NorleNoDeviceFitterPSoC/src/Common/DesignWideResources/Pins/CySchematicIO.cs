@@ -79,7 +79,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         public bool IsInputUsed { get; private set; }
         public bool UsesOE { get; private set; }
         public PORModes PORState { get; private set; }
-        public CyIOCapabilitys RequiredCapabilities { get; private set; }
+        public CyIOCapability RequiredCapabilities { get; private set; }
         public float IOVoltage { get; private set; }
         public SlewSetting Slew { get; private set; }
         public DriveModes DriveMode { get; private set; }

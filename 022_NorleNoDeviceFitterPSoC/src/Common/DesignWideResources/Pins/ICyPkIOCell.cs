@@ -39,7 +39,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// </summary>
         float IOVoltage { get; }
 
-        CyIOCapabilitys RequiredCapabilities { get; }
+        CyIOCapability RequiredCapabilities { get; }
         CyPkIOCell.PORModes PORState { get; }
     }
 }

@@ -79,7 +79,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// Capabilities withheld per pad. Entries only ever gain bits, and they are applied only
         /// when the package is exported.
         /// </summary>
-        private Dictionary<CyPad, CyIOCapabilitys> m_removedCapabilities;
+        private Dictionary<CyPad, CyIOCapability> m_removedCapabilities;
 
         protected ICyFallbackPinGuidance m_fallbackGuidance;
 
@@ -88,14 +88,14 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         protected CyPkPinModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
             : base(dwrMgr, framework)
         {
-            m_removedCapabilities = new Dictionary<CyPad, CyIOCapabilitys>();
+            m_removedCapabilities = new Dictionary<CyPad, CyIOCapability>();
         }
 
         /// <summary>
         /// Pads are looked up by port and pin; a pair with no pad on this package is silently
         /// ignored.
         /// </summary>
-        public void RemoveCapabilityForPad(int port, int pin, CyIOCapabilitys toRemove)
+        public void RemoveCapabilityForPad(int port, int pin, CyIOCapability toRemove)
         {
             CyPad pad = PinPackage.GetPad(port, pin);
 
@@ -109,13 +109,13 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
         /// Removals accumulate: removing Foo and then Bar leaves both withheld, and removing the
         /// same bit twice has no further effect.
         /// </summary>
-        public void RemoveCapabilityForPad(CyPad pad, CyIOCapabilitys toRemove)
+        public void RemoveCapabilityForPad(CyPad pad, CyIOCapability toRemove)
         {
-            CyIOCapabilitys caps;
+            CyIOCapability caps;
 
             if (!m_removedCapabilities.TryGetValue(pad, out caps))
             {
-                caps = CyIOCapabilitys.None;
+                caps = CyIOCapability.None;
             }
 
             caps |= toRemove;
@@ -324,9 +324,9 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 
                     xw.WriteStartElement(ELEM_CAPABILITIES);
                     // None is skipped because it has no bit to describe.
-                    foreach (CyIOCapabilitys c in Enum.GetValues(typeof(CyIOCapabilitys)))
+                    foreach (CyIOCapability c in Enum.GetValues(typeof(CyIOCapability)))
                     {
-                        if (c != CyIOCapabilitys.None)
+                        if (c != CyIOCapability.None)
                         {
                             xw.WriteStartElement(ELEM_CAPABILITY);
                             xw.WriteAttributeString(ATTR_NAME, c.ToString());
@@ -401,9 +401,9 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                 writer.WriteAttributeString(ATTR_POWERPADNAME, pad.Name);
             }
 
-            CyIOCapabilitys caps = pad.IOCapabilities;
+            CyIOCapability caps = pad.IOCapabilities;
 
-            CyIOCapabilitys removed;
+            CyIOCapability removed;
             if (m_removedCapabilities.TryGetValue(pad, out removed))
             {
                 // Withheld bits are cleared only in the exported copy; the pad's own capabilities

@@ -211,7 +211,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
                 {
                     foreach (CyPad pad in pin.Pads)
                     {
-                        if (pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_TRACE))
+                        if (pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE))
                         {
                             foreach (CyFixedFunction functionInfo in pad.FixedFunctions)
                             {
@@ -378,23 +378,23 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
             string unused;
             CyDebugDPS dps = GetDebugSelectValue(out unused);
             // SWD holds the SWDIO pad; the combined SWD and JTAG option also holds the SWCLK pad.
-            if (((dps == CyDebugDPS.DPS_SWD || dps == CyDebugDPS.DPS_SWDAndJTAGEx) && pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_SWDIO)) ||
-                (dps == CyDebugDPS.DPS_SWDAndJTAGEx && pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_SWCLK)))
+            if (((dps == CyDebugDPS.DPS_SWD || dps == CyDebugDPS.DPS_SWDAndJTAGEx) && pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_SWDIO)) ||
+                (dps == CyDebugDPS.DPS_SWDAndJTAGEx && pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_SWCLK)))
             {
                 sysUse = "SWD Debug";
                 return true;
             }
             // Both JTAG modes hold the clock pad, while only the 4-wire mode also holds the TMS
             // pad.
-            if (((dps == CyDebugDPS.DPS_JTAG_5WIRE || dps == CyDebugDPS.DPS_JTAG_4WIRE) && pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_TCK_SWCLK)) ||
-                (dps == CyDebugDPS.DPS_JTAG_4WIRE && pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_TMS_SWDIO)))
+            if (((dps == CyDebugDPS.DPS_JTAG_5WIRE || dps == CyDebugDPS.DPS_JTAG_4WIRE) && pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_TCK_SWCLK)) ||
+                (dps == CyDebugDPS.DPS_JTAG_4WIRE && pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_TMS_SWDIO)))
             {
                 sysUse = "JTAG Debug";
                 return true;
             }
 
             bool traceEnabled;
-            if (pad.HasIoCapability(CyIOCapabilitys.IO_CAPABILITY_TRACE)
+            if (pad.HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE)
                 && GetTraceEnabled(out traceEnabled).IsOk)
             {
                 if (traceEnabled)

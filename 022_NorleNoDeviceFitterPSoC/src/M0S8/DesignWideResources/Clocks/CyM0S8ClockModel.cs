@@ -185,7 +185,7 @@ else
                     // A kHz crystal pad stays reserved for an enabled WCO. The exception is when
                     // the WCO is in bypass and the pad can take an external clock input, in which
                     // case the pad is left free.
-                    if (pad.IsKhzXtal && !(timer.Bypass && pad.HasIoCapability(CyIOCapabilitys.EXTERNAL_CLOCK_INPUT)))
+                    if (pad.IsKhzXtal && !(timer.Bypass && pad.HasIoCapability(CyIOCapability.EXTERNAL_CLOCK_INPUT)))
                     {
                         burnReason = CyPkIOBox.BurnReason.KhzXtalEnabled;
                         clkName = timer.DisplayName;
