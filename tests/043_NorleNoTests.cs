@@ -165,6 +165,15 @@ namespace NorleNo.Tests
         }
 
         [Fact]
+        public void The_perflog_switch_turns_on_the_IDEs_log_actions()
+        {
+            using (NorleNoApp app = NorleNoApp.CreateUnitTestApp(new[] { "-f", PluginsFile, "-nosplash", "-nographics", "-.perflog" }))
+            {
+                Assert.True(app.LogPluginLoad);
+            }
+        }
+
+        [Fact]
         public void An_exception_the_UI_thread_leaves_unhandled_opens_the_exception_dialog()
         {
             string shown = null;

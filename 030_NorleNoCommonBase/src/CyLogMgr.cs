@@ -450,9 +450,9 @@ namespace NorleNo.Common.Base
         private int[] m_levelMap;
 
         /// <summary>
-        /// Must be at least the largest CyLogAction value plus one or the indexed arrays overflow.
+        /// The largest CyLogAction value plus one (ZZZ's), so every action indexes the arrays.
         /// </summary>
-        private int m_actionLength = 42;
+        private int m_actionLength = (int)CyLogAction.ZZZ;
 
         private int m_activeUseCount;
         private int m_activeLevel;

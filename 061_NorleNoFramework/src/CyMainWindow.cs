@@ -399,7 +399,7 @@ namespace NorleNo.Framework
             s_message = new Label { Dock = DockStyle.Bottom, Height = 30, TextAlign = ContentAlignment.MiddleLeft };
             s_form.Controls.AddRange(new Control[] { title, s_message });
             s_form.Show();
-            s_form.Refresh();
+            Application.DoEvents();
         }
 
         /// <summary>The step shown under the title; nothing while no splash screen is up.</summary>
@@ -408,7 +408,7 @@ namespace NorleNo.Framework
             if (s_form != null)
             {
                 s_message.Text = message;
-                s_form.Refresh();
+                Application.DoEvents();
             }
         }
 
