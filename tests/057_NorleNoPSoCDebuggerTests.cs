@@ -259,33 +259,24 @@ namespace NorleNo.Tests
     }
 
     /// <summary>
-    /// The IDE's side of debugging: the application (with -dbgiss) and its debugger plug-ins, the FM
-    /// debugger's backend for the simulated part, debugging an ELF of its own through gdb-multiarch
-    /// and the stub the backend starts.
+    /// The IDE's side of debugging: the IDE started with its plug-ins file and -dbgiss, the FM
+    /// debugger's backend for the simulated part (from the IDE's debugger plug-in), debugging an ELF
+    /// of its own through gdb-multiarch and the stub the backend starts.
     /// </summary>
     [Collection("serial")]
     public class P057_BackendTests : IDisposable
     {
-        class App : CyApp
-        {
-            public App(string appData)
-                : base(new[] { CalleLorPlugin.ARG_DEBUGGING_ISS, CYCM_APP_DATA_PATH, appData }, false, false, false, true, false, CyProductInfo.CreatePSoCCreatorInfo(), null)
-            {
-            }
-        }
-
+        static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
         readonly string dir = Path.Combine(Path.GetTempPath(), "p057be-" + Guid.NewGuid().ToString("N"));
-        readonly App app;
-        readonly ICyPlugin[] plugins = { new CyAddinManager(), new CyDcPlugin(), new CyTransportPlugin(), new CyDebuggerPlugin(), new CalleLorPlugin(), new CyFMDebuggerPlugin() };
+        readonly NorleNoApp app;
         readonly BlockingCollection<NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint> stops = new BlockingCollection<NorleNo.Common.Debugger.GDB.CyReturnedBreakPoint>();
         readonly CyGdbBackend backend;
 
         public P057_BackendTests()
         {
+            // The install folder (devices/, bin/callelor.exe) is the one above the assemblies.
             Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
-            Directory.CreateDirectory(dir);
-            app = new App(dir);
-            CyPlugin.InitializePlugins(plugins);
+            app = NorleNoApp.CreateConsoleUnattendedApp(new[] { "-f", PluginsFile, "-nosplash", CalleLorPlugin.ARG_DEBUGGING_ISS });
             ICyDcDevice fm = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
             backend = (CyGdbBackend)CyDebuggerPlugin.GetAppPlugin().Debuggers.Single(d => d.IsSupported(fm)).CreateBackend();
             backend.TargetStopped += stops.Add;
@@ -294,9 +285,11 @@ namespace NorleNo.Tests
         public void Dispose()
         {
             backend.EndSession();
-            CyPlugin.ClosePlugins(plugins);
             app.Dispose();
-            Directory.Delete(dir, true);
+            if (Directory.Exists(dir))
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         T Take<T>(BlockingCollection<T> from)

@@ -215,8 +215,13 @@ namespace NorleNo.Framework
                         try
                         {
                             string[] parts = name.Split(',');
-                            Type type = parts.Length < 2 ? null :
-                                Assembly.LoadFrom(Path.Combine(binFolder, parts[1].Trim() + ".dll")).GetType(parts[0].Trim(), true);
+                            // A plug-in may live in a program's assembly (bin/<Assembly>.exe).
+                            string file = parts.Length < 2 ? null : Path.Combine(binFolder, parts[1].Trim() + ".dll");
+                            if (file != null && !File.Exists(file))
+                            {
+                                file = Path.ChangeExtension(file, ".exe");
+                            }
+                            Type type = file == null ? null : Assembly.LoadFrom(file).GetType(parts[0].Trim(), true);
                             if (type == null)
                             {
                                 throw new TypeLoadException("\"Namespace.Type, Assembly\" expected.");
