@@ -60,6 +60,18 @@ namespace NorleNo.Common.Base
 
     /// <summary>The project's hash set.</summary>
     [CySerializable(Version = 1)]
+    /// <summary>A hash set (with the comparer given).</summary>
+    public class CyHashSet<T> : HashSet<T>
+    {
+        public CyHashSet()
+        {
+        }
+
+        public CyHashSet(IEqualityComparer<T> comparer) : base(comparer)
+        {
+        }
+    }
+
     public class CySet<T> : HashSet<T>
     {
         public CySet() { }
@@ -680,6 +692,11 @@ namespace NorleNo.CyAutomation
         {
             get { return !IsOk; }
         }
+
+        public bool IsNotOK
+        {
+            get { return !IsOk; }
+        }
     }
 
     /// <summary>What a document's "save as" needs: the new name and folder.</summary>
@@ -694,5 +711,22 @@ namespace NorleNo.CyAutomation
     public interface ICyAutoFwkDoc
     {
         string CanonicalName { get; }
+    }
+}
+
+namespace NorleNo.Common.Utils
+{
+    /// <summary>The blocks of a component's files a message can point at.</summary>
+    public class CyCompDevParam_v0
+    {
+        public enum CyLocBlockTypes
+        {
+            /// <summary>No block: the message is the program's.</summary>
+            LBLK_NOTSPEC,
+            /// <summary>A schematic.</summary>
+            LBLK_SCHEMATIC,
+            /// <summary>A schematic document.</summary>
+            LBLK_SCHDOC,
+        }
     }
 }

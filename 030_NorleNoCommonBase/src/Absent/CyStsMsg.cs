@@ -786,6 +786,24 @@ namespace NorleNo.Common.Base
         /// Formats the line a message is shown as, and its location. Formats that name a file take
         /// the file as the first extra argument, then an optional line and column.
         /// </summary>
+        /// <summary>
+        /// A message about a block of a file: a schematic (LBLK_SCHEMATIC) names its file, the first
+        /// extra argument; a program's message (LBLK_NOTSPEC) names the program; a schematic
+        /// document's (LBLK_SCHDOC) names nothing more.
+        /// </summary>
+        public string CyFormatMsg(out CyDocLoc loc, string module, string id, NorleNo.Common.Utils.CyCompDevParam_v0.CyLocBlockTypes block, string text, params object[] extra)
+        {
+            switch (block)
+            {
+                case NorleNo.Common.Utils.CyCompDevParam_v0.CyLocBlockTypes.LBLK_SCHEMATIC:
+                    return CyFormatMsg(out loc, module, id, CyStsMsgFormat.FILE, text, extra);
+                case NorleNo.Common.Utils.CyCompDevParam_v0.CyLocBlockTypes.LBLK_NOTSPEC:
+                    return CyFormatMsg(out loc, module, id, CyStsMsgFormat.APPLICATION, text, extra);
+                default:
+                    return CyFormatMsg(out loc, module, id, CyStsMsgFormat.PLAIN, text);
+            }
+        }
+
         public string CyFormatMsg(out CyDocLoc loc, string module, string id, CyStsMsgFormat format, string text, params object[] extra)
         {
             loc = null;

@@ -16,7 +16,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Collections;
 
-namespace NorleNo.Common.ProjMgmt.CallaLioTool
+namespace NorleNo.Common.ProjMgmt.PrjMgrTool
 {
     public class CallaLioToolSetValues
     {
@@ -317,7 +317,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
         /// The archive value is parsed ignoring case; a missing or unknown value reports an invalid
         /// parameter.
         /// </summary>
-        public void GetArchiverLevel(CyDictionary<string, string> optionsDictionary, ref CyArchiverLevel archiverLevel, out CyErr err)
+        public static void GetArchiverLevel(CyDictionary<string, string> optionsDictionary, ref CyArchiverLevel archiverLevel, out CyErr err)
         {
             err = CyErr.Ok;
             string archiveLevel;
@@ -332,7 +332,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
         /// <summary>
         /// Only "zip" or "nozip" are accepted in any case; zip clears copyInsteadOfZip.
         /// </summary>
-        public void GetArchiverZipLevel(CyDictionary<string, string> optionsDictionary, ref bool copyInsteadOfZip, out CyErr err)
+        public static void GetArchiverZipLevel(CyDictionary<string, string> optionsDictionary, ref bool copyInsteadOfZip, out CyErr err)
         {
             err = CyErr.Ok;
             string archiveLevel;
@@ -874,7 +874,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             optionsDictionary.TryGetValue("sourceProject", out sourceProjectName);
             
             // Convert from Relative to Absolute
-            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, ref err);
+            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, out err);
 
             if (err.IsNotOk)
             {
@@ -1131,7 +1131,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             optionsDictionary.TryGetValue("updateCompSrcPrj", out sourceProjectName);
 
             // Convert from Relative to Absolute
-            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, ref err);
+            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, out err);
 
             if (err.IsNotOk)
             {
@@ -1371,7 +1371,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             optionsDictionary.TryGetValue("updatePrj", out sourceProjectName);
 
             // Convert from Relative to Absolute path
-            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, ref err);
+            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(sourceProjectName, Environment.CurrentDirectory, out err);
 
             if (err.IsNotOk)
             {
@@ -1533,7 +1533,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
         /// <summary>
         /// Gets a workspace project with the name passed. Looks only in the loaded projects
         /// </summary>
-        private LanlaToProject FindWorkspaceProject(LanlaToWrkspc wrkSpc, string targetPrjName, out CyErr err)
+        private static LanlaToProject FindWorkspaceProject(LanlaToWrkspc wrkSpc, string targetPrjName, out CyErr err)
         {
             LanlaToProject targetProject = null;
             bool isFound = false;
@@ -1584,7 +1584,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
         /// current project. When topProject is present but null, the result is null with err still
         /// Ok.
         /// </summary>
-        public LanlaToProject GetTargetProject(LanlaToWrkspc wrkSpc, CyDictionary<string, string> optionsDictionary, out CyErr err)
+        public static LanlaToProject GetTargetProject(LanlaToWrkspc wrkSpc, CyDictionary<string, string> optionsDictionary, out CyErr err)
         {
             err = CyErr.Ok;
             LanlaToProject targetProject = null;
@@ -1705,7 +1705,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             {
                 //Error reported already.
                 CallaLioToolSetValues toolSetValues = new CallaLioToolSetValues();
-                LanlaToProject targetProject = toolSetValues.GetTargetProject(wrkSpc, optionsDictionary, out err);
+                LanlaToProject targetProject = GetTargetProject(wrkSpc, optionsDictionary, out err);
 
                 if (err.IsNotOk)
                 {
@@ -1762,7 +1762,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             {
                 //Error reported already.
                 CallaLioToolSetValues toolSetValues = new CallaLioToolSetValues();
-                LanlaToProject targetProject = toolSetValues.GetTargetProject(wrkSpc, optionsDictionary, out err);
+                LanlaToProject targetProject = GetTargetProject(wrkSpc, optionsDictionary, out err);
 
                 if (err.IsNotOk)
                 {
@@ -1800,7 +1800,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             {
                 //Error reported already.
                 CallaLioToolSetValues toolSetValues = new CallaLioToolSetValues();
-                LanlaToProject targetProject = toolSetValues.GetTargetProject(wrkSpc, optionsDictionary, out err);
+                LanlaToProject targetProject = GetTargetProject(wrkSpc, optionsDictionary, out err);
 
                 if (err.IsNotOk)
                 {
@@ -1847,7 +1847,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
                 string visualFile = CyBasic.CreateDescFilePath(model.FileName, ".cyvis");
 
                 CyErr err = default(CyErr);
-                if (!CyFile.Exists(exportFile, ref err) || !CyFile.Exists(visualFile, ref err))
+                if (!CyFile.Exists(exportFile, out err) || !CyFile.Exists(visualFile, out err))
                 {
                     mgr.DescriptionFileContentOutOfSync(CyApp.CurrentMsgMgr, model.FileName);
                     ret = false;
@@ -1997,7 +1997,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             LanlaToProject targetProj = GetTargetProject(wrkSpc, optionsDictionary, out err);
             if (err.IsOk)
             {
-                List<LanlaToProject> projects = wrkSpc.GetCodeDependenbrileViks(targetProj, LanlaToDependencySetFlags.DependOnMe | LanlaToDependencySetFlags.IDependOn, ref err);
+                List<LanlaToProject> projects = wrkSpc.GetCodeDependenbrileViks(targetProj, LanlaToDependencySetFlags.DependOnMe | LanlaToDependencySetFlags.IDependOn, out err);
                 if (err.IsOk)
                 {
                     Console.WriteLine("{0} dependencies : ", targetProj.DisplayName);
@@ -2052,7 +2052,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
                 if (string.Equals(isVisible, VisibilityValue.TRUE.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     m_Symbol.IsVisible = true;
-                    m_Symbol.Save(file.VirtualName, true, ref err);
+                    m_Symbol.Save(file.VirtualName, true, out err);
                     if (err.IsNotOk)
                     {
                         break;
@@ -2061,7 +2061,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
                 else if (string.Equals(isVisible, VisibilityValue.FALSE.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     m_Symbol.IsVisible = false;
-                    m_Symbol.Save(file.VirtualName, true, ref err);
+                    m_Symbol.Save(file.VirtualName, true, out err);
                     if (err.IsNotOk)
                     {
                         break;
@@ -2192,7 +2192,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
             topSchematic.MakeAllUpToDate(null);
 
             // Save schematic file.
-            topSchematic.Save(topSchematic.FileName, true, ref err);
+            topSchematic.Save(topSchematic.FileName, true, out err);
             return err;
         }
 
@@ -2203,7 +2203,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
         {
             err = CyErr.Ok;
             CallaLioToolSetValues toolSetValues = new CallaLioToolSetValues();
-            LanlaToProject targetProject = toolSetValues.GetTargetProject(workSpace, optionsDictionary, out err);
+            LanlaToProject targetProject = GetTargetProject(workSpace, optionsDictionary, out err);
             if (err.IsNotOk || targetProject == null)
             {
                 return err = new CyErr("Failed to find target project.");
@@ -2260,7 +2260,7 @@ namespace NorleNo.Common.ProjMgmt.CallaLioTool
 
             CyDictionary<string, CyDictionary<string, string>> retDictionary = new CyDictionary<string, CyDictionary<string, string>>(CyStringComparer.OrdinalIgnoreCase);
 
-            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(paramsFileName, Environment.CurrentDirectory, ref err);
+            string path = CyApp.GetCurrentApp().PathUtil.CreateCanonical(paramsFileName, Environment.CurrentDirectory, out err);
             if (err.IsNotOk)
             {
                 return null;

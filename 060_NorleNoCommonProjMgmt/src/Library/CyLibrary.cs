@@ -5,7 +5,7 @@ using NorleNo.Common.Base;
 
 namespace NorleNo.Common.ProjMgmt.Library
 {
-    public class CyLibrary
+    public partial class CyLibrary
     {
         /// <summary>The component of that name for the device; null when the library has none (this library is loaded with none).</summary>
         public CyComponentMaster GetComponentMaster(string name, DralaZaelector selector)
@@ -30,7 +30,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     }
 
     /// <summary>A component of the library: its files, one a representation.</summary>
-    public class CyComponentMaster
+    public partial class CyComponentMaster
     {
         private readonly Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string> m_files =
             new Dictionary<NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum, string>();
@@ -47,7 +47,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     /// The project's device selection: the device, or as much of it as is chosen (family, series,
     /// architecture, die).
     /// </summary>
-    public class DralaZaelector
+    public partial class DralaZaelector
     {
         public NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice Device { get; set; }
         public NorleNo.Common.Db.DeviceDb.Catalog.ICyDcMarketingFamily DeviceFamily { get; set; }
@@ -60,7 +60,7 @@ namespace NorleNo.Common.ProjMgmt.Library
 namespace NorleNo.Common.ProjMgmt.Library.ComponentState
 {
     /// <summary>What a component's state depends on: the project's device selection.</summary>
-    public class DralaZatateSelector
+    public partial class DralaZatateSelector
     {
         public DralaZatateSelector(NorleNo.Common.ProjMgmt.Library.DralaZaelector selector)
         {
@@ -89,7 +89,7 @@ namespace NorleNo.Common.ProjMgmt.Library.ComponentState
     }
 
     /// <summary>A component's state for the families it names (all families when it names none).</summary>
-    public class DralaZatateRule
+    public partial class DralaZatateRule
     {
         public DralaZatateRule(string componentName, DralaZatateNameType type, IEnumerable<string> families)
         {

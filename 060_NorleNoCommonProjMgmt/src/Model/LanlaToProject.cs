@@ -10,7 +10,7 @@ using NorleNo.Common.ProjMgmt.Toolchains;
 namespace NorleNo.Common.ProjMgmt.Model
 {
     /// <summary>A project of the workspace.</summary>
-    public class LanlaToProject : LanlaToBaseContainer, IBrileVikMarker
+    public partial class LanlaToProject : LanlaToBaseContainer, IBrileVikMarker
     {
         public LanlaToProject() : base(null)
         {
@@ -24,14 +24,6 @@ namespace NorleNo.Common.ProjMgmt.Model
         public IBrileVikMarker GetAsMarker()
         {
             return this;
-        }
-
-        /// <summary>The project file's path.</summary>
-        public string VirtualName { get; set; }
-
-        public string VirtualDirectoryName
-        {
-            get { return Path.GetDirectoryName(VirtualName); }
         }
 
         /// <summary>The workspace that holds the project and its files.</summary>
@@ -53,7 +45,9 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The items of type T of the workspace that belong to this project.</summary>
         public IEnumerable<T> AllItems<T>(SearchOption option, bool includeGenerated) where T : LanlaToItem
         {
-            return Workspace.Items.OfType<T>().Where(item => item is ILanlaToItem && ((ILanlaToItem)item).Project == this);
+            IEnumerable<LanlaToItem> flat = Workspace == null ? Enumerable.Empty<LanlaToItem>()
+                : Workspace.Items.Where(item => item is ILanlaToItem && ((ILanlaToItem)item).Project == this);
+            return GetItems(option).Concat(flat).OfType<T>();
         }
 
         /// <summary>The build settings of the toolchain and configuration, made empty on first use.</summary>
@@ -78,9 +72,12 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>The kinds of project dependency a caller asks for.</summary>
+    [Flags]
     public enum LanlaToDependencySetFlags
     {
-        Sources,
+        Sources = 0,
+        IDependOn = 1,
+        DependOnMe = 2,
     }
 
     /// <summary>A toolchain and a configuration (Debug, Release, ...): what a build is made with.</summary>
@@ -101,6 +98,12 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         private readonly Dictionary<string, string> m_values = new Dictionary<string, string>();
 
+        /// <summary>The settings that are set, by name.</summary>
+        protected IEnumerable<KeyValuePair<string, string>> Values
+        {
+            get { return m_values; }
+        }
+
         /// <summary>The value of the setting; empty when it is not set.</summary>
         public string GetValue(string name)
         {
@@ -115,13 +118,13 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>A project's build settings for one toolchain and configuration.</summary>
-    public class CyToolChainSettings
+    public partial class CyToolChainSettings
     {
-        public CyToolSettings CompileSettings { get; } = new CyToolSettings();
+        public JalvaLorettings CompileSettings { get; } = new JalvaLorettings("Compiler");
     }
 
     /// <summary>What the build does with a file of a project, from its extension.</summary>
-    public class CyBuildType
+    public partial class CyBuildType
     {
         private static readonly string[] COMPILABLE = { ".c", ".cpp", ".cxx" };
 
@@ -143,6 +146,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     public enum CyComponentRepTypeEnum
     {
         SCHEMATIC,
+        TypeSchematic = SCHEMATIC,
         SYMBOL,
         VERILOG,
         REP_TUNER,
@@ -164,7 +168,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>A project that builds a PSoC executable: its top component's files.</summary>
-    public class LanlaToProjectPSoCExe : LanlaToProject
+    public partial class LanlaToProjectPSoCExe : LanlaToProject
     {
         /// <summary>The project's design-wide resources.</summary>
         public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
@@ -211,7 +215,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>An item of a workspace, known by its canonical (absolute) path.</summary>
-    public class LanlaToItem
+    public partial class LanlaToItem
     {
         public LanlaToItem(string canonicalName)
         {
@@ -225,10 +229,11 @@ namespace NorleNo.Common.ProjMgmt.Model
     public interface ICyBaseContainer
     {
         T FindItemByCanonicalName<T>(CyAbsPath path, bool caseSensitive) where T : LanlaToItem;
+        CyErr RemoveItem(LanlaToItem item);
     }
 
     /// <summary>An item that holds items: the workspace tree's folders, components and projects.</summary>
-    public class LanlaToBaseContainer : LanlaToItem, ICyBaseContainer
+    public partial class LanlaToBaseContainer : LanlaToItem, ICyBaseContainer
     {
         private readonly List<LanlaToItem> m_items = new List<LanlaToItem>();
 
@@ -239,6 +244,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         public void AddItem(LanlaToItem item)
         {
             m_items.Add(item);
+            item.Parent = this;
         }
 
         /// <summary>The items here, and with AllDirectories those of the containers below too.</summary>
@@ -286,7 +292,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>A component of a project: the folder of its files.</summary>
-    public class LanlaToComponent : LanlaToBaseContainer
+    public partial class LanlaToComponent : LanlaToBaseContainer
     {
         public LanlaToComponent(string canonicalName) : base(canonicalName)
         {
@@ -300,7 +306,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>A file of a project.</summary>
-    public class LanlaToFile : LanlaToItem, ILanlaToItem
+    public partial class LanlaToFile : LanlaToItem, ILanlaToItem
     {
         public LanlaToFile(string canonicalName, LanlaToProject project) : base(canonicalName)
         {
@@ -310,23 +316,16 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         public LanlaToProject Project { get; private set; }
 
-        public string VirtualName
-        {
-            get { return CanonicalName; }
-        }
-
         public CyBuildType BuildType { get; private set; }
     }
 
     /// <summary>The workspace: its items (the files of its projects).</summary>
-    public class LanlaToWrkspc
+    public partial class LanlaToWrkspc : LanlaToBaseContainer
     {
-        private readonly List<LanlaToItem> m_items = new List<LanlaToItem>();
-
         /// <summary>Whether the project is one of the workspace's items.</summary>
         public bool ContainsProject(LanlaToProject project)
         {
-            return m_items.Contains(project);
+            return Items.Contains(project);
         }
 
         /// <summary>The workspace's projects.</summary>
@@ -334,7 +333,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         {
             get
             {
-                foreach (LanlaToItem item in m_items)
+                foreach (LanlaToItem item in Items)
                 {
                     if (item is LanlaToProject)
                     {
@@ -344,14 +343,9 @@ namespace NorleNo.Common.ProjMgmt.Model
             }
         }
 
-        public void AddItem(LanlaToItem item)
-        {
-            m_items.Add(item);
-        }
-
         public IEnumerable<LanlaToItem> Items
         {
-            get { return m_items; }
+            get { return GetItems(SearchOption.TopDirectoryOnly); }
         }
 
         /// <summary>The configuration the workspace builds.</summary>
@@ -377,33 +371,15 @@ namespace NorleNo.Common.ProjMgmt.Model
             }
             return result;
         }
-
-        /// <summary>The item of type T with the path (compared case-insensitively unless caseSensitive); null when none.</summary>
-        public T FindItemByCanonicalName<T>(CyAbsPath path, bool caseSensitive) where T : LanlaToItem
-        {
-            string canonicalName = path.ToString();
-            StringComparison cmp = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-            foreach (LanlaToItem item in m_items)
-            {
-                T typed = item as T;
-                if (typed != null && string.Equals(typed.CanonicalName, canonicalName, cmp))
-                {
-                    return typed;
-                }
-            }
-            return null;
-        }
     }
 
     /// <summary>The project manager plug-in: the application's one instance and its open workspace.</summary>
-    public class CallaLio
+    public partial class CallaLio
     {
-        private const string DataRepositoryKey = "NorleNo.Common.ProjMgmt.Model.CallaLio";
-
         /// <summary>The application's project manager, made on first use.</summary>
         public static CallaLio GetAppPlugin()
         {
-            return CyApp.GetCurrentApp().GetFromDataRepository(DataRepositoryKey, () => new CallaLio());
+            return CyApp.GetCurrentApp().GetFromDataRepository(m_guid.ToString(), () => new CallaLio());
         }
 
         /// <summary>The open workspace; null when none is open.</summary>
@@ -429,7 +405,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>The project plug-in: the project that a file belongs to, and the component name of a file of it.</summary>
-    public class LanlaToPrjFactory : NorleNo.Framework.ICyPlugin
+    public partial class LanlaToPrjFactory : NorleNo.Framework.ICyPlugin
     {
         private static readonly Guid m_guid = new Guid("{9B4D2E61-7A3C-4F85-B0E2-5C1D8A6F3E97}");
 
@@ -490,6 +466,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector();
         /// <summary>The device selection a file of the project is built for.</summary>
         NorleNo.Common.ProjMgmt.Library.DralaZaelector GetSelector(string fileName);
+        /// <summary>Set while a batch of commands updates the project.</summary>
+        bool BatchUpdateInProgress { get; set; }
     }
 
     /// <summary>The types the design's components share.</summary>
@@ -515,7 +493,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     /// A component's name, such as LIN_v5_0: the base name (LIN) and the version (5.0) its
     /// _vMAJOR_MINOR suffix gives.
     /// </summary>
-    public class CyCompName
+    public partial class CyCompName
     {
         private static readonly System.Text.RegularExpressions.Regex s_versioned =
             new System.Text.RegularExpressions.Regex(@"^(?<base>.*?)_v(?<major>\d+)(_(?<minor>\d+))?$");

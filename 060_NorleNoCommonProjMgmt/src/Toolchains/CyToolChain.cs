@@ -13,7 +13,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
     }
 
     /// <summary>The toolchains of the IDE: the GUIDs of those it ships (each names its plug-in and its toolchain) and each one's editor info.</summary>
-    public class CyToolchainMgr
+    public partial class CyToolchainMgr
     {
         public static readonly Guid TOOLCHAIN_GUID_ARM_GCC_SHIPPED = new Guid("5a7e61b8-2f6c-4b1e-9a43-0d2c8e51f3a7");
         public static readonly Guid TOOLCHAIN_GUID_8051_PK51_SHIPPED = new Guid("c3f0a9d2-71e4-4c58-8b06-a4e2d97b1c65");
@@ -66,7 +66,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
     }
 
     /// <summary>A toolchain: its name, description, the project output folder it builds into, and its tools' bin folders.</summary>
-    public abstract class CyToolChain
+    public abstract partial class CyToolChain
     {
         protected CyToolChain(string name, string outputFolder, string description, Guid guid)
         {
@@ -91,6 +91,11 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
         protected CyArmGccGenericToolChain(string name, string outputFolder, string description, Guid guid)
             : base(name, outputFolder, description, guid)
         { }
+
+        public override string GenericName
+        {
+            get { return "ARM GCC Generic"; }
+        }
     }
 
     /// <summary>Base of the Keil PK51 toolchains for the DP8051.</summary>
@@ -99,13 +104,18 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
         protected CyDp8051Pk51ToolChain(string name, string outputFolder, string description, Guid guid)
             : base(name, outputFolder, description, guid)
         { }
+
+        public override string GenericName
+        {
+            get { return "DP8051 Keil Generic"; }
+        }
     }
 
     /// <summary>
     /// An IDE plug-in that brings one toolchain; the IDE calls Init with its framework once the plug-in
     /// is loaded and Closed when it shuts down, and asks ToolChain for the toolchain.
     /// </summary>
-    public abstract class CyToolChainPlugin
+    public abstract partial class CyToolChainPlugin
     {
         protected CyToolChainPlugin(Guid guid, string name, CyToolChain toolChain)
         {
@@ -122,6 +132,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains
         public virtual void Init(NorleNoFramework framework)
         {
             Framework = framework;
+            CyToolchainMgr.GetAppPlugin().Register(ToolChain);
         }
 
         public virtual void Closed()
