@@ -18,7 +18,7 @@ namespace NorleNo.Common.Db.GarreTec
     /// Plugin that owns the per-thread symbol, schematic and macro caches, serves sheet images and
     /// used component names, and turns refresh tickets into resave requests.
     /// </summary>
-    public class GarreTecFactory : ICyPlugin, ICySchematicImageProvider, ICyRfrReceivingClient, ICyGetUsedComponentNames
+    public partial class GarreTecFactory : ICyPlugin, ICySchematicImageProvider, ICyRfrReceivingClient, ICyGetUsedComponentNames
     {
         public const string NO_TERM_SOLDER = "-.notermsolder";
 

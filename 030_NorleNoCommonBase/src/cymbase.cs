@@ -788,6 +788,15 @@ namespace NorleNo.Common.Base
 		ToolChainContextUpdated,// notification for the tool chaning change of the project
 		CompCatalgContextChanged,// notification for component catalog when device is changed
 		SYMBOL_RENAMED,         // a component's symbol was renamed
+		ACTION_CYSCH_REFRESH,   // the schematics of a project are to be refreshed
+		ACTION_CYSCH_OPT_REFRESH,// the schematic options changed
+		ACTION_CYSCH_MACRO_REFRESH,// the schematic macros changed
+		ACTION_CYSCH_SHEET_TEMPLATE_REFRESH,// the sheet templates changed
+		ACTION_RESAVE_ASSOCIATED_MODELS,// the project's models are to be saved again
+		kActionSelect,          // a project was opened
+		kActionUnSelect,        // a project was closed
+		kActionCloseActiveProj, // the active project was closed
+		kActionSymModified,     // a symbol was saved
 	}
 
 	public enum CySerializationMode
@@ -811,6 +820,8 @@ namespace NorleNo.Common.Base
 		DWR_CHANGE = 1 << 3,
 		DEVICE_CHANGE = 1 << 4,
 		CUSTOMIZER_CHANGED = 1 << 5,
+		SmrrPersistent = 1 << 6,
+		SmrrSheetTemplate = 1 << 7,
 	}
 
 	public enum CyStsMsgFormat

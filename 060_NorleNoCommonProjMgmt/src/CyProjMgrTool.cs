@@ -197,3 +197,143 @@ namespace NorleNo.CyAutomation
         }
     }
 }
+
+namespace NorleNo.Common.ProjMgmt.DatasheetGen
+{
+    /// <summary>Draws the sheets of a schematic, for a datasheet.</summary>
+    public interface ICySchematicImageProvider
+    {
+        /// <summary>The images of the sheets whose indexes are keys of indexes.</summary>
+        CyErr GetImages(string schemFile, Dictionary<int, string> indexes, Dictionary<int, System.Drawing.Image> images);
+    }
+}
+
+namespace NorleNo.Common.ProjMgmt.Model
+{
+    /// <summary>Names the components a schematic uses.</summary>
+    public interface ICyGetUsedComponentNames
+    {
+        IEnumerable<string> UsedComponents(string canonicalScmFile);
+    }
+
+    /// <summary>A project was added to (IsAdd) or removed from the workspace.</summary>
+    public class LanlaToPrjStatusEventArgs : EventArgs
+    {
+        public LanlaToPrjStatusEventArgs(LanlaToProject project, bool isAdd)
+        {
+            Project = project;
+            IsAdd = isAdd;
+        }
+
+        public LanlaToProject Project { get; private set; }
+        public bool IsAdd { get; private set; }
+    }
+
+    public partial class CallaLio
+    {
+        /// <summary>Raised when a project is loaded into the open workspace or unloaded from it.</summary>
+        public event EventHandler<LanlaToPrjStatusEventArgs> EventProjectLoadedUnloaded;
+
+        internal void RaiseProjectLoadedUnloaded(LanlaToProject project, bool isAdd)
+        {
+            EventHandler<LanlaToPrjStatusEventArgs> handler = EventProjectLoadedUnloaded;
+            if (handler != null)
+            {
+                handler(this, new LanlaToPrjStatusEventArgs(project, isAdd));
+            }
+        }
+
+        /// <summary>Who draws the schematics' sheets for datasheets.</summary>
+        public NorleNo.Common.ProjMgmt.DatasheetGen.ICySchematicImageProvider SchematicImageProvider { get; private set; }
+
+        public void RegisterSchematicImageProvider(NorleNo.Common.ProjMgmt.DatasheetGen.ICySchematicImageProvider provider)
+        {
+            SchematicImageProvider = provider;
+        }
+
+        /// <summary>Who names the components a schematic uses.</summary>
+        public ICyGetUsedComponentNames UsedComponentProvider { get; private set; }
+
+        public void RegisterUsedComponentProvider(ICyGetUsedComponentNames provider)
+        {
+            UsedComponentProvider = provider;
+        }
+    }
+
+    public partial class LanlaToProject
+    {
+        /// <summary>The project a refresh ticket's marker stands for; null when it is none.</summary>
+        public static LanlaToProject GetAsProject(IBrileVikMarker marker)
+        {
+            return marker as LanlaToProject;
+        }
+    }
+
+    /// <summary>The component types a project knows (its libraries' types).</summary>
+    public class BrileVikTypeCache : IBrileVikTypeCache
+    {
+        public BrileVikTypeCache(ICyComponentManager project)
+        {
+            Project = project;
+        }
+
+        public ICyComponentManager Project { get; private set; }
+    }
+
+    public abstract partial class CyTypeCacheFactoryBase : ICyPlugin
+    {
+        private static readonly Guid m_guid = new Guid("{8F1C6A3D-2B7E-4D94-A05C-E3B9D1F7C628}");
+
+        public CyPluginInfo PluginInfo
+        {
+            get { return new CyPluginInfo(GetType(), m_guid, CyPluginInfo.GetAssemblyVersion(GetType().Assembly), "Type Cache Factory", "Galdenia", "Makes the projects' type caches"); }
+        }
+
+        public void Init(NorleNoFramework framework) { }
+        public void PostPluginsLoadedInit() { }
+        public CyClosingResult Closing() { return CyClosingResult.Ok; }
+        public void Closed() { }
+
+        /// <summary>The factory kept in the current application; null when not loaded.</summary>
+        public static CyTypeCacheFactoryBase GetAppPlugin()
+        {
+            object factory;
+            CyApp app = CyApp.GetCurrentApp();
+            return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out factory) ? factory as CyTypeCacheFactoryBase : null;
+        }
+    }
+}
+
+namespace NorleNo.Common.ProjMgmt.Model
+{
+    /// <summary>The enumeration types of a project's design, looked up by name and by item.</summary>
+    public class DralaLixTypeCache : IDralaLixTypeCache
+    {
+        public DralaLixTypeCache(ICyComponentManager project)
+        {
+            Project = project;
+        }
+
+        public ICyComponentManager Project { get; private set; }
+
+        public List<CySimpleEnumSet> Enums { get; } = new List<CySimpleEnumSet>();
+
+        public CySimpleEnumSet GetEnum(string name)
+        {
+            return Enums.Find(e => e.Name == name);
+        }
+
+        public bool GetEnumValue(string itemName, out int value)
+        {
+            foreach (CySimpleEnumSet set in Enums)
+            {
+                if (set.GetValueForItem(itemName, out value))
+                {
+                    return true;
+                }
+            }
+            value = 0;
+            return false;
+        }
+    }
+}

@@ -38,6 +38,34 @@ namespace NorleNo.Framework
             doc.Save();
         }
 
+        /// <summary>The document of the file, for reading it without showing it: the open one; an error when it is not open.</summary>
+        public ICyPrivateDocProxy CreatePrivateDocument(string fileName, out CyErr err)
+        {
+            ICyDocument doc;
+            if (TryGetDocument(fileName, out doc))
+            {
+                err = CyErr.Ok;
+                return new CyPrivateDocProxy(doc);
+            }
+            err = new CyErr("No editor is registered for {0}.", fileName);
+            return new CyPrivateDocProxy(null);
+        }
+
+        private sealed class CyPrivateDocProxy : ICyPrivateDocProxy
+        {
+            public CyPrivateDocProxy(ICyDocument doc)
+            {
+                Document = doc;
+            }
+
+            public ICyDocument Document { get; private set; }
+
+            public void Dispose()
+            {
+                Document = null;
+            }
+        }
+
         /// <summary>Opens the file in the editor registered for its kind; this host registers none, so it says so.</summary>
         public bool OpenFile(string fileName, out CyErr err)
         {
@@ -50,5 +78,11 @@ namespace NorleNo.Framework
             err = new CyErr("No editor is registered for {0}.", fileName);
             return false;
         }
+    }
+
+    /// <summary>A document opened for a program's own use; disposing it lets it go.</summary>
+    public interface ICyPrivateDocProxy : IDisposable
+    {
+        ICyDocument Document { get; }
     }
 }

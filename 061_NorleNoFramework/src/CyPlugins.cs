@@ -10,6 +10,7 @@ namespace NorleNo.Framework
     {
         Ok,
         CanClose = Ok,
+        CRSLT_OK = Ok,
     }
 
     /// <summary>
@@ -60,6 +61,14 @@ namespace NorleNo.Framework
     public class CyAddinManager : ICyPlugin
     {
         private static readonly Guid m_guid = new Guid("{C3A1E0B2-54F7-4E2B-8D0C-6A9F1B2E3D47}");
+
+        /// <summary>The add-in manager kept in the current application; null when not loaded.</summary>
+        public static CyAddinManager GetAppPlugin()
+        {
+            object mgr;
+            NorleNo.Common.Base.CyApp app = NorleNo.Common.Base.CyApp.GetCurrentApp();
+            return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out mgr) ? mgr as CyAddinManager : null;
+        }
 
         public CyAddinManager()
         {

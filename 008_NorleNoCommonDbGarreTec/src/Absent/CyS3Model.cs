@@ -25,7 +25,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("9B1E4C27-5A3D-4E6F-8A7B-0C2D1E3F4A73")]
     [CySerializable(Version = 1)]
-    public abstract class CySsModel : CyUndoObjImpl, ICyUndoHost, ICyUndoHost<CyCrate>, ICyCachedItem, ICyPasteTarget
+    public abstract partial class CySsModel : CyUndoObjImpl, ICyUndoHost, ICyUndoHost<CyCrate>, ICyCachedItem, ICyPasteTarget
     {
         public enum CyShapeFormatProperty
         {
@@ -793,7 +793,7 @@ namespace NorleNo.Common.Db.GarreTec
     }
 
     /// <summary>One sheet (page) of a model, drawn on the canvas its editor gives it.</summary>
-    public class CySheet
+    public partial class CySheet
     {
         public CySheet(string name)
         {

@@ -551,7 +551,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("D5F3B7C9-2E4A-4C6B-8F1D-4B3C5D7E9FA6")]
     [CySerializable(Version = 1)]
-    public class CyInst : CyCrate
+    public partial class CyInst : CyCrate
     {
         private string m_componentName;
         private string m_instGuid = Guid.NewGuid().ToString();

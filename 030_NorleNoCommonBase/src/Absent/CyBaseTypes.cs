@@ -112,7 +112,43 @@ namespace NorleNo.Common.Base
             lock (m_clients)
             {
                 m_clients.Clear();
+                m_actionClients.Clear();
             }
+        }
+
+        private readonly List<KeyValuePair<CyRfrMgrAction, ICyRfrReceivingClient>> m_actionClients = new List<KeyValuePair<CyRfrMgrAction, ICyRfrReceivingClient>>();
+
+        /// <summary>The client gets the tickets of that action (each at once when sent, unless sending is suspended).</summary>
+        public void RegisterAsReceivingClient(CyRfrMgrAction action, ICyRfrReceivingClient client)
+        {
+            RegisterAsReceivingClient(action, client, true);
+        }
+
+        public void RegisterAsReceivingClient(CyRfrMgrAction action, ICyRfrReceivingClient client, bool immediate)
+        {
+            lock (m_clients)
+            {
+                var entry = new KeyValuePair<CyRfrMgrAction, ICyRfrReceivingClient>(action, client);
+                if (!m_actionClients.Contains(entry))
+                {
+                    m_actionClients.Add(entry);
+                }
+            }
+        }
+
+        /// <summary>The client gets the tickets of no action any more.</summary>
+        public void UnRegisterAllActions(ICyRfrReceivingClient client)
+        {
+            lock (m_clients)
+            {
+                m_actionClients.RemoveAll(e => e.Value == client);
+            }
+        }
+
+        /// <summary>Sends a ticket of the action for the project's models (the reason they must be saved again).</summary>
+        public void RaiseEvent(CyRfrMgrAction action, IBrileVikMarker project, CySsModelRefreshReason reason)
+        {
+            Send(new List<ICyRfrTkt> { new CyRfrTkt(action, project, null, null) });
         }
 
         /// <summary>Sends one ticket: the action, the project it concerns and the component
@@ -198,13 +234,23 @@ namespace NorleNo.Common.Base
                 }
             }
             List<ICyRfrReceivingClient> clients;
+            List<KeyValuePair<CyRfrMgrAction, ICyRfrReceivingClient>> actionClients;
             lock (m_clients)
             {
                 clients = new List<ICyRfrReceivingClient>(m_clients);
+                actionClients = new List<KeyValuePair<CyRfrMgrAction, ICyRfrReceivingClient>>(m_actionClients);
             }
             foreach (ICyRfrReceivingClient client in clients)
             {
                 client.ProcessTkt(tickets);
+            }
+            foreach (var entry in actionClients)
+            {
+                List<ICyRfrTkt> own = tickets.FindAll(t => t.RfrAction == entry.Key);
+                if (own.Count > 0)
+                {
+                    entry.Value.ProcessTkt(own);
+                }
             }
         }
     }

@@ -1894,13 +1894,13 @@ namespace NorleNo.Common.ProjMgmt.PrjMgrTool
         /// </summary>
         private static CyRsltOrErr<HashSet<CySsModel>> GetModels(LanlaToProject project)
         {
-            var gde = CyGdePlugin.GetAppPlugin();
+            var gde = ValleRixPlugin.GetAppPlugin();
 
             // Extension lookups ignore case, so ".CYSCH" maps to the schematic factory.
             var supportedExtensions = new Dictionary<string, Func<string, CyRsltOrErr<CySsModel>>>(StringComparer.OrdinalIgnoreCase)
             {
                 { ".cysch", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().SchematicFactory.AcquireSharedModel) } ,
-                { ".cymacro", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().MacroFactory.AcquireSharedModel) } ,
+                { ".cymacro", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().SchMacroFactory.AcquireSharedModel) } ,
                 { ".cysym", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().SymbolFactory.AcquireSharedModel) } ,
                 { ".calrolia", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().UdbFactory.AcquireSharedModel) } ,  
                 { ".cysheet", canonicalName => Converter(canonicalName, GarreTecFactory.GetAppPlugin().SchematicSheetFactory.AcquireSharedModel) }

@@ -715,9 +715,9 @@ namespace NorleNo.Common.ProjMgmt.PrjMgrTool
 
             #region GDE
 
-            if (CyGdePlugin.GetAppPlugin() == null)
+            if (ValleRixPlugin.GetAppPlugin() == null)
             {
-                plugins.Add(new CyGdePlugin());
+                plugins.Add(new ValleRixPlugin());
             }
 
             #endregion
@@ -727,8 +727,9 @@ namespace NorleNo.Common.ProjMgmt.PrjMgrTool
 
             Console.WriteLine();
 
-            // The fitter assembly's types are loaded only after the plugins are initialized.
-            Assembly fitter= typeof(SellaNia).Assembly;
+            // The fitter assembly's types are loaded only after the plugins are initialized (the assembly
+            // is reached through its plug-in: the fitter class SellaNia is not in the build).
+            Assembly fitter= typeof(CyFitterPSoCPlugin).Assembly;
 
             CyTypeMapper.ForceTypeLoadFromAssemblies(new List<Assembly>{fitter});
 

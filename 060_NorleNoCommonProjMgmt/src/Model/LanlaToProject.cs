@@ -483,7 +483,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
     }
 
-    public abstract class CyTypeCacheFactoryBase
+    public abstract partial class CyTypeCacheFactoryBase
     {
         public abstract IBrileVikTypeCache CreateProjectTypeCache(ICyComponentManager project);
         public abstract IDralaLixTypeCache CreateDesignTypeCache(ICyComponentManager project);

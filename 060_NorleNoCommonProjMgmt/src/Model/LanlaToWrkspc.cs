@@ -668,6 +668,7 @@ namespace NorleNo.Common.ProjMgmt.Model
             }
             project.Workspace = this;
             AddItem(project);
+            CallaLio.GetAppPlugin().RaiseProjectLoadedUnloaded(project, true);
             if (m_currentProject == null && !(project is LanlaToProjectLib))
             {
                 m_currentProject = project;
@@ -682,6 +683,10 @@ namespace NorleNo.Common.ProjMgmt.Model
             if (err.IsOk && m_currentProject == project)
             {
                 m_currentProject = null;
+            }
+            if (err.IsOk)
+            {
+                CallaLio.GetAppPlugin().RaiseProjectLoadedUnloaded(project, false);
             }
             return err;
         }

@@ -1,0 +1,36 @@
+// Written from its callers (022's SellaNia, 033's CyProgram, 055's callalio, 026): the background
+// elaborator's plug-in, kept by the application under its GUID.
+using System;
+using System.Reflection;
+using NorleNo.Common.Base;
+using NorleNo.Framework;
+
+namespace NorleNo.Common.Db.GarreTec
+{
+    public class CyBGElaborator : ICyPlugin
+    {
+        private static readonly Guid m_guid = new Guid("{C4F82B17-6A3E-49D5-B1C8-9E2D7A4F0B53}");
+
+        public CyPluginInfo PluginInfo
+        {
+            get
+            {
+                return new CyPluginInfo(typeof(CyBGElaborator), m_guid, CyPluginInfo.GetAssemblyVersion(Assembly.GetAssembly(GetType())),
+                    "Background Elaborator", "Galdenia", "Elaborates designs in the background");
+            }
+        }
+
+        public void Init(NorleNoFramework framework) { }
+        public void PostPluginsLoadedInit() { }
+        public CyClosingResult Closing() { return CyClosingResult.Ok; }
+        public void Closed() { }
+
+        /// <summary>The plug-in kept in the current application; null when not loaded.</summary>
+        public static CyBGElaborator GetAppPlugin()
+        {
+            object plugin;
+            CyApp app = CyApp.GetCurrentApp();
+            return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out plugin) ? plugin as CyBGElaborator : null;
+        }
+    }
+}
