@@ -110,6 +110,7 @@ namespace NorleNo.Tests
         public LanlaToProject Project { get { return null; } }
         public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get { return null; } }
         public IDralaLixTypeCache DesignTypeCache { get { return null; } }
+        public bool BatchUpdateInProgress { get; set; }
     }
 
     class P008_BindContext : CyInstBindContext

@@ -80,6 +80,24 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcDevice GetDevice(string name);
         string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision);
         IEnumerable<ICyDcDevice> Devices { get; }
+        /// <summary>The architectures (families) of the catalog's devices, with their dies.</summary>
+        IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get; }
+        IEnumerable<ICyDcDevice> GetDevices();
+    }
+
+    /// <summary>The dies of the catalog's devices of one family.</summary>
+    internal class CyDcHardwareArchitecture : ICyDcHardwareArchitecture
+    {
+        internal readonly List<ICyDcHardwareDie> Dies = new List<ICyDcHardwareDie>();
+
+        public CyDcHardwareArchitecture(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+        public bool UsesDriverStyleApis { get { return Name == "MXS40"; } }
+        public IEnumerable<ICyDcHardwareDie> HardwareDies { get { return Dies; } }
     }
 
     /// <summary>The die of the devices of one line of the devices file: its revisions and processors.</summary>
@@ -141,7 +159,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public bool IsPSoC3 { get { return Family == "PSoC3"; } }
         public bool IsPSoC5 { get { return Family == "PSoC5"; } }
         public bool IsPSoC4() { return Family == "M0S8"; }
-        public CyDcResource GetResource(CyDevCatRsc rsc) { return new CyDcResource(0); }
+        public CyDcResource GetResource(CyDevCatRsc rsc) { return new CyDcResource(0) { DisplayName = rsc.ToString() }; }
         public string PartNumber { get { return Name; } }
         public ICyDcHardwareDie HardwareDie { get; private set; }
         public ICyDcMarketingSeries MarketingSeries { get { return null; } }
@@ -193,6 +211,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 }
                 CyDcDevice device = new CyDcDevice(Convert.ToUInt32(fields[0], 16), fields[1], fields[2], die);
                 die.Devices.Add(device);
+                CyDcHardwareArchitecture arch = m_architectures.Find(a => a.Name == fields[2]);
+                if (arch == null)
+                {
+                    m_architectures.Add(arch = new CyDcHardwareArchitecture(fields[2]));
+                }
+                arch.Dies.Add(die);
                 m_devices[device.SiliconId] = device;
             }
         }
@@ -200,6 +224,15 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string Name { get { return "Device Catalog"; } }
 
         public IEnumerable<ICyDcDevice> Devices { get { return m_devices.Values; } }
+
+        private readonly List<CyDcHardwareArchitecture> m_architectures = new List<CyDcHardwareArchitecture>();
+
+        public IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get { return m_architectures; } }
+
+        public IEnumerable<ICyDcDevice> GetDevices()
+        {
+            return Devices;
+        }
 
         public ICyDcDevice GetDevice(uint siliconId)
         {

@@ -71,6 +71,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public bool BoolValue { get { return DoubleValue != 0; } }
         public string StringValue { get; private set; }
         public IList<int> RemovedListValue { get; private set; }
+
+        /// <summary>The name of the resource the value is of.</summary>
+        public string DisplayName { get; set; }
     }
 
     /// <summary>Catalog resource names.</summary>
@@ -96,6 +99,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
     public static class CyDcUtils
     {
+        /// <summary>The resources the catalog gives for a device: every one it names.</summary>
+        public static IEnumerable<CyDevCatRsc> GetResources(this ICyDcDevice device)
+        {
+            foreach (CyDevCatRsc rsc in System.Enum.GetValues(typeof(CyDevCatRsc)))
+            {
+                if (rsc != CyDevCatRsc.CY_RSC_COUNT)
+                {
+                    yield return rsc;
+                }
+            }
+        }
+
         /// <summary>A memory resource (held in kilobytes) in bytes.</summary>
         public static uint GetMemSizeInBytes(ICyDcDevice dev, CyDevCatRsc rsc)
         {

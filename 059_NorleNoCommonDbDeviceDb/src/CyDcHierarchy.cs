@@ -31,6 +31,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         /// <summary>Whether components generate driver-style APIs for this architecture.</summary>
         bool UsesDriverStyleApis { get; }
+        IEnumerable<ICyDcHardwareDie> HardwareDies { get; }
     }
 
     public interface ICyDcHardwareDie : ICyDcContainer
