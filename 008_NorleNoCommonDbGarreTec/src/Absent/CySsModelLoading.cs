@@ -195,3 +195,133 @@ namespace NorleNo.Common.Db.GarreTec
         }
     }
 }
+
+namespace NorleNo.Common.Db.GarreTec
+{
+    public partial class CyInst
+    {
+        /// <summary>Whether the instance is of a design-wide component (placed by the design-wide resources, not drawn).</summary>
+        public bool IsDesignWideComp { get; set; }
+
+        /// <summary>Sets one parameter's expression (of a parameter the instance's symbol defines).</summary>
+        public CyErr SetParamExpr(string paramName, string expr)
+        {
+            CyParamDef def = SharedMaster == null ? null : SharedMaster.ParamDefSet[paramName];
+            if (def == null || m_activeParams[paramName] == null)
+            {
+                return new CyErr("The instance '{0}' has no parameter '{1}'.", GetUserGivenName(), paramName);
+            }
+            CyParamSet set = new CyParamSet();
+            foreach (CyParam param in m_activeParams.Params)
+            {
+                if (param.CanonicalName == paramName)
+                {
+                    set.Add(new CyParam(def, expr));
+                }
+                else
+                {
+                    param.DeepCopy(set);
+                }
+            }
+            m_activeParams = set;
+            if (Host != null)
+            {
+                Host.SetIsModified(this);
+            }
+            return CyErr.OK;
+        }
+
+        /// <summary>After the parameters were edited: the first error of a parameter, when validate asks for them.</summary>
+        public CyErr pvt_CompletedParamEdits(bool validate)
+        {
+            CyParam bad = validate ? m_activeParams.Params.FirstOrDefault(p => p.IsInErrorState) : null;
+            return bad == null ? CyErr.OK : new CyErr("{0}: {1}", bad.CanonicalName, string.Join("; ", bad.Errors));
+        }
+
+        /// <summary>Whether the instance has a parameter of that name.</summary>
+        public bool ContainsParam(string paramName)
+        {
+            return m_activeParams[paramName] != null;
+        }
+
+        /// <summary>The instance becomes one of the component of that name (another version of it).</summary>
+        public void pvt_SetComponentName(string componentName)
+        {
+            m_componentName = componentName;
+            m_sharedMaster = null;
+            if (Host != null)
+            {
+                Host.SetIsModified(this);
+            }
+        }
+    }
+
+    public abstract partial class CySsModel
+    {
+        /// <summary>The model is made current with every update its format knows (the stored form has one version), and is to be saved.</summary>
+        public void MakeAllUpToDate(object context)
+        {
+            SetIsModifiedState(true);
+        }
+    }
+
+    /// <summary>The project manager's component update over the projects' schematics.</summary>
+    public static class CyComponentUpdate
+    {
+        /// <summary>
+        /// For each instance on the projects' schematics, asks choose which version it becomes
+        /// (among the versions of its component the project holds as components, and its own) and
+        /// moves it there; the schematics changed are saved. Returns what was updated.
+        /// </summary>
+        public static string PerformComponentUpdate(this NorleNo.Common.ProjMgmt.Model.CallaLio mgr, List<NorleNo.Common.ProjMgmt.Model.LanlaToProject> projects,
+            Func<NorleNo.Common.ProjMgmt.Model.ICyComponentManager, List<NorleNo.Common.ProjMgmt.Model.CyCompName>, CyInst, NorleNo.Common.ProjMgmt.Model.CyCompName> choose)
+        {
+            var report = new System.Text.StringBuilder();
+            int count = 0;
+            foreach (var project in projects)
+            {
+                var compMgr = project as NorleNo.Common.ProjMgmt.Model.ICyComponentManager;
+                if (compMgr == null || GarreTecFactory.GetAppPlugin() == null)
+                {
+                    continue;
+                }
+                var comps = project.AllItems<NorleNo.Common.ProjMgmt.Model.LanlaToComponent>(SearchOption.AllDirectories, false)
+                    .Select(c => new NorleNo.Common.ProjMgmt.Model.CyCompName(c.DisplayName)).ToList();
+                foreach (var file in project.AllItems<NorleNo.Common.ProjMgmt.Model.LanlaToFile>(SearchOption.AllDirectories, false)
+                    .Where(f => string.Equals(Path.GetExtension(f.VirtualName), ".cysch", StringComparison.OrdinalIgnoreCase)))
+                {
+                    CyRsltOrErr<CySchematic> sch = GarreTecFactory.GetAppPlugin().SchematicFactory.AcquireSharedModel(file.VirtualName);
+                    if (sch.IsNotOk)
+                    {
+                        continue;
+                    }
+                    bool changed = false;
+                    foreach (CyInst inst in sch.Value.Insts.ToList())
+                    {
+                        var current = new NorleNo.Common.ProjMgmt.Model.CyCompName(inst.ComponentName);
+                        var available = comps.Where(c => string.Equals(c.BaseName, current.BaseName, StringComparison.OrdinalIgnoreCase)).ToList();
+                        if (!available.Any(c => c.CompareTo(current) == 0))
+                        {
+                            available.Add(current);
+                        }
+                        NorleNo.Common.ProjMgmt.Model.CyCompName target = choose(compMgr, available, inst);
+                        if (target != null && target.CompareTo(current) != 0)
+                        {
+                            report.AppendFormat("{0}: {1} updated from {2} to {3}", project.DisplayName, inst.GetUserGivenName(), current, target).AppendLine();
+                            inst.pvt_SetComponentName(target.Name);
+                            changed = true;
+                            count++;
+                        }
+                    }
+                    CyErr err;
+                    if (changed && !sch.Value.Save(file.VirtualName, true, out err))
+                    {
+                        report.AppendLine(err.Message);
+                    }
+                }
+            }
+            report.AppendFormat("{0} instance(s) updated.", count);
+            return report.ToString();
+        }
+    }
+}
