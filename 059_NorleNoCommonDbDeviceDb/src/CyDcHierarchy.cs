@@ -283,7 +283,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             GetAppPlugin().Init(null);
         }
 
-        public ICyDcCatalog DeviceCatalog { get; set; }
+        private ICyDcCatalog m_catalog;
+
+        /// <summary>The catalog; a plug-in made on first use (that no program started) loads it on first use.</summary>
+        public ICyDcCatalog DeviceCatalog
+        {
+            get
+            {
+                if (m_catalog == null)
+                {
+                    Init(null);
+                }
+                return m_catalog;
+            }
+            set { m_catalog = value; }
+        }
 
         public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
 

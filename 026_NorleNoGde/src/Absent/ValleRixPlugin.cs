@@ -96,6 +96,11 @@ namespace NorleNo.Gde.Common
         public void Init(NorleNoFramework framework)
         {
             m_framework = framework;
+            if (framework == null)
+            {
+                // A console program (callalio, the fitters) has no window: no tool bars or commands.
+                return;
+            }
             FormattingToolbar = new CyToolBar(framework);
             FormattingToolbar.CommandLinks.Add(CyComboBoxCommand.Obtain(framework, FontFamiliesId, "Font").CreateCommandLink());
             FormattingToolbar.CommandLinks.Add(CyComboBoxCommand.Obtain(framework, FontSizeId, "Font Size").CreateCommandLink());

@@ -131,8 +131,14 @@ namespace NorleNo.Common.ProjMgmt.Model
                 return false;
             }
             SetValue(name, value);
+            if (Changed != null)
+            {
+                Changed();
+            }
             return true;
         }
+
+        internal Action Changed;
     }
 
     public partial class CyToolChainSettings
@@ -145,6 +151,15 @@ namespace NorleNo.Common.ProjMgmt.Model
         public IEnumerable<JalvaLorettings> AllTools
         {
             get { return new[] { GeneralSettings, AsmSettings, CompileSettings, LinkSettings, LibrarySettings }; }
+        }
+
+        /// <summary>The action runs whenever a tool's setting is set.</summary>
+        internal void OnChanged(Action changed)
+        {
+            foreach (JalvaLorettings tool in AllTools)
+            {
+                tool.Changed = changed;
+            }
         }
 
         /// <summary>The tool of that ID.</summary>
@@ -176,7 +191,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The archive's path (the zip file, or the folder of the copy); null when it failed.</summary>
         public static string CreateArchive(LanlaToBaseContainer item, string workingDir, CyArchiverLevel level, bool zip)
         {
-            string name = item.DisplayName;
+            string name = Path.GetFileNameWithoutExtension(item.VirtualName);
             string copyDir = Path.Combine(workingDir, name);
             var map = new Dictionary<string, string>();
             CyErr err = item.GetArchivingPaths(item.VirtualDirectoryName, copyDir, false, level, ref map, new List<string>());

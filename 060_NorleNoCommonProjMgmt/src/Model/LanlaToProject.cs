@@ -58,6 +58,7 @@ namespace NorleNo.Common.ProjMgmt.Model
             if (!m_settings.TryGetValue(key, out settings))
             {
                 settings = new CyToolChainSettings();
+                settings.OnChanged(() => IsModified = true);
                 m_settings[key] = settings;
             }
             return settings;
@@ -349,7 +350,13 @@ namespace NorleNo.Common.ProjMgmt.Model
         }
 
         /// <summary>The configuration the workspace builds.</summary>
-        public string CurrentConfig { get; set; } = "Debug";
+        public string CurrentConfig
+        {
+            get { return m_currentConfig; }
+            set { m_currentConfig = value; m_modified = true; }
+        }
+
+        private string m_currentConfig = "Debug";
 
         /// <summary>The projects whose code the project builds with, directly or through others, each once.</summary>
         public List<LanlaToProject> GetCodeDependenbrileViks(LanlaToProject project, LanlaToDependencySetFlags flags, out CyErr err)

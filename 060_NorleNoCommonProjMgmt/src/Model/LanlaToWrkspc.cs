@@ -431,6 +431,7 @@ namespace NorleNo.Common.ProjMgmt.Model
             if (!m_settings.TryGetValue(key, out settings))
             {
                 settings = new CyToolChainSettings();
+                settings.OnChanged(() => IsModified = true);
                 m_settings[key] = settings;
             }
             return settings;
@@ -641,10 +642,10 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The projects whose files could not be read.</summary>
         public List<LanlaToProject> UnloadedProjects { get; } = new List<LanlaToProject>();
 
-        /// <summary>Whether the workspace (its project list, top project or configuration) changed since it was read or written.</summary>
+        /// <summary>Whether the workspace (its project list, top project or configuration) or one of its projects changed since it was read or written.</summary>
         public bool IsModified
         {
-            get { return m_modified; }
+            get { return m_modified || AllProjects.Any(p => p.IsModified); }
         }
 
         internal override void SetModified()
@@ -739,9 +740,17 @@ namespace NorleNo.Common.ProjMgmt.Model
             return new CyRsltOrErr<LanlaToWrkspc>(wrkspc);
         }
 
-        /// <summary>Writes the workspace file (the project files are written by their projects).</summary>
+        /// <summary>Writes the workspace file and the files of its changed projects.</summary>
         public CyErr Save()
         {
+            foreach (LanlaToProject project in AllProjects.Where(p => p.IsModified))
+            {
+                CyErr err = project.Save();
+                if (err.IsNotOk)
+                {
+                    return err;
+                }
+            }
             string dir = VirtualDirectoryName;
             var data = new LanlaToWrkspcData
             {
