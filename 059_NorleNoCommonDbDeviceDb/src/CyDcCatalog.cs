@@ -85,6 +85,33 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         IEnumerable<ICyDcDevice> GetDevices();
     }
 
+    /// <summary>A family of the devices file, with the one series its devices are of (named as the family).</summary>
+    internal class CyDcMarketingFamily : ICyDcMarketingFamily
+    {
+        public CyDcMarketingFamily(string name)
+        {
+            Name = name;
+            Series = new CyDcMarketingSeries(this);
+        }
+
+        public string Name { get; private set; }
+        public string LegacyName { get { return Name; } }
+        public CyDcMarketingSeries Series { get; private set; }
+        public IEnumerable<ICyDcMarketingSeries> MarketingSeries { get { return new ICyDcMarketingSeries[] { Series }; } }
+    }
+
+    internal class CyDcMarketingSeries : ICyDcMarketingSeries
+    {
+        public CyDcMarketingSeries(CyDcMarketingFamily family)
+        {
+            MarketingFamily = family;
+        }
+
+        public string Name { get { return MarketingFamily.Name; } }
+        public ICyDcMarketingFamily MarketingFamily { get; private set; }
+        public ICyDcDevice DefaultDevice { get; internal set; }
+    }
+
     /// <summary>The dies of the catalog's devices of one family.</summary>
     internal class CyDcHardwareArchitecture : ICyDcHardwareArchitecture
     {
@@ -159,10 +186,15 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public bool IsPSoC3 { get { return Family == "PSoC3"; } }
         public bool IsPSoC5 { get { return Family == "PSoC5"; } }
         public bool IsPSoC4() { return Family == "M0S8"; }
-        public CyDcResource GetResource(CyDevCatRsc rsc) { return new CyDcResource(0) { DisplayName = rsc.ToString() }; }
+        /// <summary>The devices file gives no resource values: a text resource (_STR) is empty, a number 0.</summary>
+        public CyDcResource GetResource(CyDevCatRsc rsc)
+        {
+            return rsc.ToString().EndsWith("_STR") ? new CyDcResource(string.Empty) { DisplayName = rsc.ToString() }
+                : new CyDcResource(0, "0") { DisplayName = rsc.ToString() };
+        }
         public string PartNumber { get { return Name; } }
         public ICyDcHardwareDie HardwareDie { get; private set; }
-        public ICyDcMarketingSeries MarketingSeries { get { return null; } }
+        public ICyDcMarketingSeries MarketingSeries { get; internal set; }
         public CyPinPackage PinPackage { get { return null; } }
         public ICyDcIpBlocks IpBlocks { get { return new CyDcNoIpBlocks(); } }
         public ICyDcRegisterElement RegisterMap { get { return null; } }
@@ -211,6 +243,16 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 }
                 CyDcDevice device = new CyDcDevice(Convert.ToUInt32(fields[0], 16), fields[1], fields[2], die);
                 die.Devices.Add(device);
+                CyDcMarketingFamily family = m_families.Find(f => f.Name == fields[2]);
+                if (family == null)
+                {
+                    m_families.Add(family = new CyDcMarketingFamily(fields[2]));
+                }
+                device.MarketingSeries = family.Series;
+                if (family.Series.DefaultDevice == null)
+                {
+                    family.Series.DefaultDevice = device;
+                }
                 CyDcHardwareArchitecture arch = m_architectures.Find(a => a.Name == fields[2]);
                 if (arch == null)
                 {
@@ -226,6 +268,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public IEnumerable<ICyDcDevice> Devices { get { return m_devices.Values; } }
 
         private readonly List<CyDcHardwareArchitecture> m_architectures = new List<CyDcHardwareArchitecture>();
+        private readonly List<CyDcMarketingFamily> m_families = new List<CyDcMarketingFamily>();
 
         public IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get { return m_architectures; } }
 

@@ -60,6 +60,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             StringValue = value;
         }
 
+        /// <summary>A number with its text.</summary>
+        public CyDcResource(double value, string text)
+        {
+            DoubleValue = value;
+            StringValue = text;
+        }
+
         /// <summary>A list resource: the positions the device removes from its block's list.</summary>
         public CyDcResource(IEnumerable<int> removedListValue)
         {
