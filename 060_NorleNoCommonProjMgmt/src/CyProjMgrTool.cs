@@ -21,15 +21,6 @@ namespace NorleNo.Common.ProjMgmt.Library
         }
     }
 
-    public partial class CyComponentMaster
-    {
-        /// <summary>Whether the component has an implementation (a schematic, Verilog or its customizer).</summary>
-        public bool HasImplementationRep()
-        {
-            return m_files.Keys.Any(t => t != NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL);
-        }
-    }
-
     public partial class DralaZaelector
     {
         /// <summary>A selection that asks only whether a component exists.</summary>
@@ -306,34 +297,18 @@ namespace NorleNo.Common.ProjMgmt.Model
 
 namespace NorleNo.Common.ProjMgmt.Model
 {
-    /// <summary>The enumeration types of a project's design, looked up by name and by item.</summary>
-    public class DralaLixTypeCache : IDralaLixTypeCache
+    public partial class DralaLixTypeCache
     {
+        public DralaLixTypeCache()
+        {
+        }
+
+        /// <summary>The design types of the project (the type-cache factory makes one per project).</summary>
         public DralaLixTypeCache(ICyComponentManager project)
         {
             Project = project;
         }
 
         public ICyComponentManager Project { get; private set; }
-
-        public List<CySimpleEnumSet> Enums { get; } = new List<CySimpleEnumSet>();
-
-        public CySimpleEnumSet GetEnum(string name)
-        {
-            return Enums.Find(e => e.Name == name);
-        }
-
-        public bool GetEnumValue(string itemName, out int value)
-        {
-            foreach (CySimpleEnumSet set in Enums)
-            {
-                if (set.GetValueForItem(itemName, out value))
-                {
-                    return true;
-                }
-            }
-            value = 0;
-            return false;
-        }
     }
 }

@@ -203,37 +203,16 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>Whether the instance is of a design-wide component (placed by the design-wide resources, not drawn).</summary>
         public bool IsDesignWideComp { get; set; }
 
-        /// <summary>Sets one parameter's expression (of a parameter the instance's symbol defines).</summary>
+        /// <summary>Sets one parameter's expression, evaluated in the instance's bind context (a value in error is not taken).</summary>
         public CyErr SetParamExpr(string paramName, string expr)
         {
-            CyParamDef def = SharedMaster == null ? null : SharedMaster.ParamDefSet[paramName];
-            if (def == null || m_activeParams[paramName] == null)
-            {
-                return new CyErr("The instance '{0}' has no parameter '{1}'.", GetUserGivenName(), paramName);
-            }
-            CyParamSet set = new CyParamSet();
-            foreach (CyParam param in m_activeParams.Params)
-            {
-                if (param.CanonicalName == paramName)
-                {
-                    set.Add(new CyParam(def, expr));
-                }
-                else
-                {
-                    param.DeepCopy(set);
-                }
-            }
-            m_activeParams = set;
-            if (Host != null)
-            {
-                Host.SetIsModified(this);
-            }
-            return CyErr.OK;
+            return SetParamExpr(paramName, expr, BindContext);
         }
 
-        /// <summary>After the parameters were edited: the first error of a parameter, when validate asks for them.</summary>
+        /// <summary>After the parameters were edited (the instance takes its new name); with validate, the first error of a parameter.</summary>
         public CyErr pvt_CompletedParamEdits(bool validate)
         {
+            pvt_CompletedParamEdits();
             CyParam bad = validate ? m_activeParams.Params.FirstOrDefault(p => p.IsInErrorState) : null;
             return bad == null ? CyErr.OK : new CyErr("{0}: {1}", bad.CanonicalName, string.Join("; ", bad.Errors));
         }

@@ -316,8 +316,8 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         private readonly Dictionary<string, string> m_buildProperties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>The components' states, as the project's library declares them.</summary>
-        public DralaZatateMap ComponentStateMap { get; } = new DralaZatateMap();
+        /// <summary>Set while a batch of commands updates the project.</summary>
+        public bool BatchUpdateInProgress { get; set; }
 
         /// <summary>The automation proxy of the project (an IDE design project).</summary>
         public NorleNo.CyAutomation.CyAutoPmDsnPrj CreateAutomationPrjMgmtItemProxy()
@@ -508,7 +508,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         }
     }
 
-    public partial class LanlaToProjectPSoCExe : ICyComponentManager
+    public partial class LanlaToProjectPSoCExe
     {
         public LanlaToProjectPSoCExe() { }
 
@@ -525,23 +525,6 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The path of the peripheral driver library the project builds with.</summary>
         public string PdlPath { get; set; }
-
-        public CyLibrary Library { get; } = new CyLibrary();
-
-        LanlaToProject ICyComponentManager.Project { get { return this; } }
-        public IDralaLixTypeCache DesignTypeCache { get { return null; } }
-        public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
-        public bool BatchUpdateInProgress { get; set; }
-
-        public DralaZaelector GetSelector()
-        {
-            return new DralaZaelector(SelectedDevice);
-        }
-
-        public DralaZaelector GetSelector(string fileName)
-        {
-            return GetSelector();
-        }
 
         internal override string Kind
         {
@@ -573,19 +556,11 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>A library project: components that other projects import.</summary>
-    public class LanlaToProjectLib : LanlaToProject, ICyComponentManager
+    public class LanlaToProjectLib : LanlaToProject
     {
         public LanlaToProjectLib() { }
 
         public LanlaToProjectLib(string path) : base(path) { }
-
-        public CyLibrary Library { get; } = new CyLibrary();
-        LanlaToProject ICyComponentManager.Project { get { return this; } }
-        public IDralaLixTypeCache DesignTypeCache { get { return null; } }
-        public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("library");
-        public bool BatchUpdateInProgress { get; set; }
-        public DralaZaelector GetSelector() { return new DralaZaelector(); }
-        public DralaZaelector GetSelector(string fileName) { return GetSelector(); }
 
         internal override string Kind
         {
