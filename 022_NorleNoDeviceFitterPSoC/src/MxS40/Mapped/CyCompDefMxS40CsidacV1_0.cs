@@ -3,9 +3,7 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Intr;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitLib.Utils;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;

@@ -3,14 +3,10 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Intr;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitLib.Utils;
-using NorleNo.Device.FitLib.Utils.Luts;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Mapper;
 
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped

@@ -1,4 +1,3 @@
-using NorleNo.Device.FitterPSoC.Common.FitterHelpers;
 using NorleNo.Device.FitLib.Models;
 
 
