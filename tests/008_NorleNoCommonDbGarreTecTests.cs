@@ -317,8 +317,8 @@ namespace NorleNo.Tests
         /// <summary>The errors an editor the action left open showed.</summary>
         internal static string Left;
 
-        /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
-        internal static void Edit(CyInst inst, CyInstBindContext ctx, Action<CyTabbedParamEditor> whileShown)
+        /// <summary>The action runs on the parameter editor once it is shown (an editor it leaves open is closed).</summary>
+        internal static Timer WhenShown(Action<CyTabbedParamEditor> whileShown)
         {
             Left = null;
             Timer timer = new Timer { Interval = 50 };
@@ -337,10 +337,18 @@ namespace NorleNo.Tests
                 }
             };
             timer.Start();
-            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
-            Assert.True(inst.GetCustomizerProvider(ctx, ref prv).IsOK);
-            CyInst.LaunchInstParamEditor(inst, ctx, null, prv.GetParamEditHook_v1(), null, null);
-            timer.Dispose();
+            return timer;
+        }
+
+        /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
+        internal static void Edit(CyInst inst, CyInstBindContext ctx, Action<CyTabbedParamEditor> whileShown)
+        {
+            using (WhenShown(whileShown))
+            {
+                CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+                Assert.True(inst.GetCustomizerProvider(ctx, ref prv).IsOK);
+                CyInst.LaunchInstParamEditor(inst, ctx, null, prv.GetParamEditHook_v1(), null, null);
+            }
         }
 
         internal static void Click(Form form, string name)

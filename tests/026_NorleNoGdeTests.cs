@@ -10,68 +10,23 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
+using NorleNo.Gde.Schematic;
 using Xunit;
 
 namespace NorleNo.Tests
 {
     /// <summary>
     /// The graphical editor (ValleRixEditor) as the IDE makes it: the GDE plug-in is initialized in the
-    /// framework, a document factory makes the document for a new schematic (008's model, 028's shapes),
+    /// framework, its schematic factory makes the document for a new schematic (008's model, 028's shapes),
     /// and the document makes the editor of its sheet. The test plays the user: mouse events on the
-    /// editor's canvas, and the commands of the framework (Group, Undo, Redo). The schematic document
-    /// and factory are not in the build (README), so the test's own factory and document stand for them.
+    /// editor's canvas, and the commands of the framework (Group, Undo, Redo).
     /// </summary>
     [Collection("serial")]
     public class P026_EditorTests : IDisposable
     {
-        private class Document : ValleRixDocument<CySchematic>
-        {
-            public Document(NorleNoFramework framework)
-                : base(framework, "GDE", ".cysch", "Schematics (*.cysch)|*.cysch", GarreTecShapePreferences.ShapePreference)
-            {
-            }
-
-            public void Open(CySchematic model)
-            {
-                SetModel(model);
-            }
-
-            protected override IValleRixSheetEditor CreateSheetEditor(CySheet sheet, CySchematic model)
-            {
-                return new ValleRixEditor<Document, CySchematic>(Framework, sheet, this, false, "GDE/Schematic_Editor.htm");
-            }
-        }
-
-        private class Factory : ValleRixDocumentFactory<CySchematic>
-        {
-            public Factory(NorleNoFramework framework) : base(framework) { }
-            protected override string Mode { get { return "GDE"; } }
-            protected override bool SupportsFindReplace { get { return false; } }
-            protected override string FileTypeHandled { get { return "Schematic"; } }
-            protected override ICollection<string> Extensions { get { return new[] { ".cysch" }; } }
-            protected override bool MustBeInPrjToOpen { get { return false; } }
-
-            protected override ValleRixDocument<CySchematic> CreateDocument(CySchematic model, string fileName, string canonicalName)
-            {
-                Document doc = new Document(Framework);
-                doc.Open(model);
-                return doc;
-            }
-
-            protected override CyRsltOrErr<CySchematic> CreateNewModel(string fileName, string canonicalName)
-            {
-                return new CyRsltOrErr<CySchematic>(new CySchematic("Top", null, canonicalName));
-            }
-
-            public override CyRsltOrErr<CySchematic> LoadExistingModel(string canonicalName)
-            {
-                return LoadExistingModel<CySchematic>(canonicalName);
-            }
-        }
-
         private readonly CyApp m_app;
         private readonly NorleNoFramework m_framework = new NorleNoFramework();
-        private readonly Document m_doc;
+        private readonly CySchematicDocument m_doc;
         private readonly CySchematic m_sch;
         private readonly NorleNoCanvas m_canvas;
         private readonly Form m_form = new Form { Size = new Size(900, 700) };
@@ -83,7 +38,7 @@ namespace NorleNo.Tests
             m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
             CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
             CyErr err;
-            m_doc = (Document)((ICyEditorFactory)new Factory(m_framework)).NewFile("top.cysch", "/tmp/top.cysch", out err);
+            m_doc = (CySchematicDocument)((ICyEditorFactory)ValleRixPlugin.GetAppPlugin().SchematicFactory).NewFile("top.cysch", "/tmp/top.cysch", out err);
             Assert.True(err.IsOk);
             m_sch = m_doc.Model;
             m_canvas = m_sch.SheetMgr[0].Canvas;
@@ -277,6 +232,80 @@ namespace NorleNo.Tests
             stack.Undo();
             Assert.Equal(15f, sch.GetShape(a.ShapeName).EditBounds.X);
             Assert.Equal(a.ShapeName, doc.Restored[doc.Restored.Count - 1]);
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using System.IO;
+    using NorleNo.Common.ProjMgmt.Library;
+    using NorleNo.Gde.Schematic;
+
+    /// <summary>
+    /// A schematic as the IDE makes it: the GDE plug-in registers its schematic factory with the
+    /// framework's document manager, which makes a new schematic and opens a saved one. A LIN_v5_0
+    /// of the installation's library is dropped on it; a double-click opens its customizer.
+    /// </summary>
+    [Collection("serial")]
+    public class P026_SchematicTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly NorleNoFramework m_framework = new NorleNoFramework();
+        private readonly string m_file = Path.Combine(Path.GetTempPath(), "p026-" + Guid.NewGuid().ToString("N"), "top.cysch");
+
+        public P026_SchematicTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
+            Directory.CreateDirectory(Path.GetDirectoryName(m_file));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+            Directory.Delete(Path.GetDirectoryName(m_file), true);
+        }
+
+        [Fact]
+        public void APlacedComponentOpensItsCustomizerAndKeepsItsParametersThroughSaveAndReopen()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            Assert.True(err.IsOK, err.Message);
+            var editor = (CySchematicEditor)doc.ActiveEditor;
+            CyComponentMaster lin = doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null);
+            Assert.True(editor.PlaceComponent(lin, new PointF(240, 240)).IsOK);
+            CyInst inst = doc.Model.Insts.Single();
+            Assert.Equal("LIN_1", inst.GetUserGivenName());
+
+            // A double-click on the instance opens the customizer with the component's pages.
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            PointF inside = new PointF(inst.Shape.EditBounds.X + 60, inst.Shape.EditBounds.Y + 40);
+            using (P008_ParamEditTests.WhenShown(e =>
+            {
+                ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                P008_ParamEditTests.Click(e, "ok");
+            }))
+            {
+                PointF client = canvas.WorldToClient(inside);
+                typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 2, (int)client.X, (int)client.Y, 0) });
+            }
+            Assert.Null(P008_ParamEditTests.Left);
+            Assert.True(inst.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+
+            doc.Save();
+            m_framework.DocumentManager.CloseDocument(doc);
+            Assert.True(m_framework.DocumentManager.OpenFile(m_file, out err), err.Message);
+            ICyDocument reopened;
+            Assert.True(m_framework.DocumentManager.TryGetDocument(m_file, out reopened));
+            CyInst again = ((CySchematicDocument)reopened).Model.Insts.Single();
+            Assert.Equal("LIN_1", again.GetUserGivenName());
+            Assert.Equal("LIN_v5_0", again.ComponentName);
+            Assert.True(again.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+            Assert.Equal(19200, again.ActiveParams["BaudRate"].ValueAsInt);
         }
     }
 }

@@ -350,7 +350,9 @@ namespace NorleNo.Common.Db.GarreTec
         public enum OperationType
         {
             DISABLE = 0,
-            ENABLE
+            ENABLE,
+            Disable = DISABLE,
+            Enable = ENABLE
         }
 
         public readonly string SheetName;

@@ -228,6 +228,12 @@ namespace NorleNo.Common.Db.GarreTec
             get { return (CyWireShape)GdeShape; }
         }
 
+        /// <summary>The wire is drawn in the preferences' styles again.</summary>
+        public void SetupStyles()
+        {
+            WireShape.Invalidate();
+        }
+
         public override ICyUndoObj CopyForUndo()
         {
             return new CyWire(this);

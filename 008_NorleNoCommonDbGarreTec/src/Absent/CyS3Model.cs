@@ -534,7 +534,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>A location naming a shape of the model, for messages.</summary>
         public CyDocLoc CreateDocLoc(string shapeName, string readable)
         {
-            return new CyDocLoc(m_fileName, "Shape", shapeName, readable);
+            return new CyDocLoc(m_fileName, "shape", shapeName, readable);
         }
 
         /// <summary>Whether the name is already used in the model; the base model uses none.</summary>
@@ -649,6 +649,12 @@ namespace NorleNo.Common.Db.GarreTec
         {
         }
         #endregion
+
+        /// <summary>The ID of the project the model belongs to, which its notices carry; null outside a project.</summary>
+        public static Guid? GetProjectId(CySsModel model)
+        {
+            return model.Project == null || model.Project.Project == null ? (Guid?)null : model.Project.Project.ProjectGuid;
+        }
 
         #region Loading and saving
         /// <summary>Restores a model saved with Save.</summary>
@@ -819,6 +825,32 @@ namespace NorleNo.Common.Db.GarreTec
         public bool Disabled { get; set; }
 
         public CySheetMgr SheetMgr { get; internal set; }
+
+        /// <summary>The sheet's place among its model's sheets, from 0.</summary>
+        public int SheetIndex
+        {
+            get { return SheetMgr == null ? 0 : SheetMgr.IndexOf(this); }
+        }
+
+        public void DisableSheet()
+        {
+            Disabled = true;
+            SetModelModified();
+        }
+
+        public void EnableSheet()
+        {
+            Disabled = false;
+            SetModelModified();
+        }
+
+        private void SetModelModified()
+        {
+            if (SheetMgr != null && SheetMgr.Model != null)
+            {
+                SheetMgr.Model.SetIsModifiedState(true);
+            }
+        }
     }
 
     /// <summary>The sheets of a model, in order.</summary>
@@ -853,6 +885,11 @@ namespace NorleNo.Common.Db.GarreTec
         public IEnumerable<CySheet> Sheets
         {
             get { return m_sheets; }
+        }
+
+        public int IndexOf(CySheet sheet)
+        {
+            return m_sheets.IndexOf(sheet);
         }
     }
 

@@ -190,6 +190,70 @@ namespace NorleNo.Common.Db.GarreTec
             get { return m_insts; }
         }
 
+        public IEnumerable<CyWire> Wires
+        {
+            get
+            {
+                foreach (CyCarton carton in Cartons)
+                {
+                    if (carton is CyWire)
+                    {
+                        yield return (CyWire)carton;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The instance of that GUID; null when the schematic has none.</summary>
+        public CyInst GetInstByGuid(string instGuid)
+        {
+            return m_insts.Find(inst => inst.InstGuid == instGuid);
+        }
+
+        [CyNonSerializable] private string m_substitutedFonts;
+        [CyNonSerializable] private string m_replaceFont;
+        [CyNonSerializable] private readonly object m_missingFontAgent = new object();
+
+        /// <summary>The fonts of the file this machine lacks, replaced by ReplaceFont; null when none was replaced.</summary>
+        public string SubstitutedFonts
+        {
+            get { return m_substitutedFonts; }
+            set { m_substitutedFonts = value; }
+        }
+
+        public string ReplaceFont
+        {
+            get { return m_replaceFont; }
+            set { m_replaceFont = value; }
+        }
+
+        /// <summary>The agent the missing-font notices are filed under.</summary>
+        public object MissingFontAgent
+        {
+            get { return m_missingFontAgent ?? m_invisibleInstAgent; }
+        }
+
+        /// <summary>The connections' dots are found again.</summary>
+        public void UpdateSolderDots()
+        {
+            foreach (CyWire wire in Wires)
+            {
+                AddMergeCandidate(wire.WireShape);
+            }
+            MakeConnUpToDate();
+        }
+
+        /// <summary>After the instances' parameters changed: each instance is evaluated again, and the wires' connections found again.</summary>
+        public void MakeAllUpToDate(IDrateZaupporter supporter)
+        {
+            var bindContext = new CyEditorInstBindContext(this);
+            foreach (CyInst inst in m_insts)
+            {
+                inst.EvaluateParams(inst.ActiveParams, bindContext);
+            }
+            UpdateSolderDots();
+        }
+
         protected override Dictionary<int, List<CyCarton>> GatherCartonsBySheet()
         {
             Dictionary<int, List<CyCarton>> result = base.GatherCartonsBySheet();
@@ -971,6 +1035,25 @@ namespace NorleNo.Common.Db.GarreTec
                     onEnd();
                 }
             }
+        }
+
+        /// <summary>
+        /// The instance's datasheet: the file its CY_DATASHEET_FILE parameter names (overridePath),
+        /// else the datasheet the component's library folder holds (NAME.pdf beside its definition).
+        /// </summary>
+        public static CyRsltOrErr<string> GetDataSheetPath(CyInstBindContext bindContext, CyInst inst, out string overridePath)
+        {
+            CyParam param = inst.ActiveParams[CySymbol.BUILTIN_DATASHEET_FILE];
+            overridePath = param != null && param.IsEvaluated && !param.IsInErrorState && !string.IsNullOrEmpty(param.ValueAsString) ? param.ValueAsString : null;
+            CyComponentMaster master = bindContext == null || bindContext.Library == null ? null :
+                bindContext.Library.GetComponentMaster(inst.ComponentName, bindContext.ComponentSelector);
+            string definition = master == null ? null : master.GetFileName(CyComponentRepTypeEnum.SYMBOL);
+            string path = definition == null ? null : Path.ChangeExtension(definition, ".pdf");
+            if (path == null || !File.Exists(path))
+            {
+                return new CyRsltOrErr<string>(new CyErr("No datasheet of '{0}' is installed.", inst.ComponentName));
+            }
+            return new CyRsltOrErr<string>(path);
         }
 
         /// <summary>The customizer of the instance's component (see the overload by component name).</summary>

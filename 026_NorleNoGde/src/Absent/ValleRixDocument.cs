@@ -13,6 +13,12 @@ using NorleNo.Framework;
 
 namespace NorleNo.Gde.Common
 {
+    /// <summary>Where a document shows a tab of its own beside its sheets' tabs.</summary>
+    public enum CySpecialTabLocation
+    {
+        None,
+    }
+
     public abstract class ValleRixDocument<T> : ICyDocument, IValleRixDocument, IDrateZaupporter, ICyCommandTarget, IDisposable
         where T : CySsModel
     {
@@ -99,6 +105,12 @@ namespace NorleNo.Gde.Common
             SetActive(model.SheetMgr[0], null);
         }
 
+        /// <summary>The document shows the model (its factory's call).</summary>
+        internal void Load(T model)
+        {
+            SetModel(model);
+        }
+
         /// <summary>Drops the editors and the model.</summary>
         protected virtual void RemoveModel()
         {
@@ -121,12 +133,14 @@ namespace NorleNo.Gde.Common
             }
             if (!ReferenceEquals(editor, m_activeEditor))
             {
+                IValleRixSheetEditor prevEditor = m_activeEditor;
                 if (m_activeEditor != null)
                 {
                     m_activeEditor.Hidden();
                 }
                 m_activeEditor = editor;
                 editor.Shown();
+                OnActiveSheetChanged(prevEditor, editor);
             }
             if (selectedShapeIds != null)
             {
@@ -318,6 +332,7 @@ namespace NorleNo.Gde.Common
             {
                 Model.SetIsModifiedState(false);
                 TimeStamp = DateTime.Now;
+                PrugePostSaveNotices(Model);
             }
         }
 
@@ -332,8 +347,111 @@ namespace NorleNo.Gde.Common
         public void CloseDoc() { Dispose(); }
         public void RestrictionsUpdated(bool clearCache) { }
         public void OpenedInDocMgr() { }
-        public ICyAutoFwkDoc CreateAutomationProxy() { return null; }
+        ICyAutoFwkDoc ICyDocument.CreateAutomationProxy() { return CreateAutomationProxy(); }
 
+        /// <summary>The document's automation proxy; none for a plain GDE document.</summary>
+        protected virtual ICyAutoFwkDoc CreateAutomationProxy() { return null; }
+
+        #endregion
+
+        #region What a kind of document adds
+
+        /// <summary>The sheet whose editor is shown.</summary>
+        public CySheet ActiveSheet
+        {
+            get
+            {
+                foreach (KeyValuePair<CySheet, IValleRixSheetEditor> pair in m_editors)
+                {
+                    if (ReferenceEquals(pair.Value, m_activeEditor))
+                    {
+                        return pair.Key;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The factory that makes documents of this kind.</summary>
+        protected virtual ValleRixDocumentFactory<T> GetFactory() { return null; }
+
+        protected virtual string SaveAsInitialDirectory { get { return string.Empty; } }
+        protected virtual void OnBeforeFileNameChanged(T model) { }
+        protected virtual void OnAfterFileNameChanged(T model) { }
+        protected virtual void DocumentRenamed(T model, string oldCompName) { }
+
+        /// <summary>After a save: the notices the save answers are withdrawn.</summary>
+        protected virtual void PrugePostSaveNotices(T model) { }
+
+        protected virtual bool CanAddSheet { get { return false; } }
+        protected virtual CySpecialTabLocation SpecialTabLocation { get { return CySpecialTabLocation.None; } }
+        protected virtual string GetAddSheetDisplayName() { return "Page"; }
+        protected virtual ICyAutoGdeSheet CreateAutomationSheetProxy(NorleNoFramework fwk, CySheet sheet, IValleRixSheetEditor editor) { return null; }
+        protected virtual void OnSheetRenamed(CySheet sheet) { }
+        protected virtual void OnSheetsReordered() { }
+        protected virtual void OnActiveSheetChanged(IValleRixSheetEditor prevEditor, IValleRixSheetEditor editor) { }
+
+        /// <summary>The preferences changed: each editor draws again.</summary>
+        protected virtual void PerformUpdateFromPerferences()
+        {
+            foreach (IValleRixSheetEditor editor in m_editors.Values)
+            {
+                editor.DisplayControl.Invalidate(true);
+            }
+        }
+
+        /// <summary>The shapes a location names ("shape" locations: by shape name), by sheet.</summary>
+        protected IEnumerable<KeyValuePair<CySheet, List<CyShape>>> FindShapesForLocs(CyDocLoc loc)
+        {
+            foreach (CySheet sheet in m_editors.Keys)
+            {
+                List<CyShape> shapes = new List<CyShape>();
+                foreach (CyCarton carton in Model.Cartons)
+                {
+                    if (ReferenceEquals(carton.Sheet, sheet) && carton.Shape != null && carton.ShapeName == loc.Item)
+                    {
+                        shapes.Add(carton.Shape);
+                    }
+                }
+                if (shapes.Count > 0)
+                {
+                    yield return new KeyValuePair<CySheet, List<CyShape>>(sheet, shapes);
+                }
+            }
+        }
+
+        /// <summary>Shows the sheet of the first shape the locations name, with those shapes selected.</summary>
+        protected virtual void GoToLocs(Dictionary<string, List<CyDocLoc>> locsByNamespace)
+        {
+            List<CyDocLoc> locs;
+            if (!locsByNamespace.TryGetValue("shape", out locs))
+            {
+                return;
+            }
+            foreach (CyDocLoc loc in locs)
+            {
+                foreach (KeyValuePair<CySheet, List<CyShape>> pair in FindShapesForLocs(loc))
+                {
+                    SetActive(pair.Key, locs.ConvertAll(l => l.Item));
+                    return;
+                }
+            }
+        }
+
+        /// <summary>The shapes the locations name are selected (highlighted) or not.</summary>
+        protected virtual void SetShapeHighlightState(IList<CyDocLoc> locations, bool showHighlight)
+        {
+            foreach (CyDocLoc loc in locations)
+            {
+                foreach (KeyValuePair<CySheet, List<CyShape>> pair in FindShapesForLocs(loc))
+                {
+                    if (showHighlight)
+                    {
+                        pair.Key.Canvas.SetSelectedItems(CySelectionTypes.ADD, pair.Value.ToArray());
+                    }
+                }
+            }
+        }
         #endregion
 
         protected virtual void Dispose(bool disposing)

@@ -115,7 +115,14 @@ namespace NorleNo.Gde.Common
             CyPopupButtonCommand.Obtain(framework, SelectMenuId, "Select");
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.PropertiesId, ValleRixResource.Properties);
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
+
+            // The schematic documents: File > New and File > Open make them through the factory.
+            SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(framework);
+            framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
         }
+
+        /// <summary>The factory of schematic documents.</summary>
+        public NorleNo.Gde.Schematic.CySchematicEditorFactory SchematicFactory { get; private set; }
 
         private static void AddButtons(NorleNoFramework framework, CyToolBar toolbar, params CyCommandID[] ids)
         {

@@ -7,11 +7,8 @@ using System.ComponentModel;
 using System.Linq;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.S3Db;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.Dt;
 using NorleNo.Common.Db.GarreTec.Properties;
-using NorleNo.Common.Extensibility.Transport;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.CyAutomation;
@@ -19,9 +16,8 @@ using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
+using NorleNo.Gde.Common.Properties;
 using NorleNo.Gde.Tuner;
-using NorleNo.Toolkit.BaseClasses.FormsAndToolbars;
-using NorleNo.Toolkit.BaseClasses.FormsAndToolbars.DetachableTabControl;
 
 namespace NorleNo.Gde.Schematic
 {

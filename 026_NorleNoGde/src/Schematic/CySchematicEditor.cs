@@ -13,25 +13,18 @@ using System.IO;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.TopDesign;
-using NorleNo.Common.Files.Ui;
 using NorleNo.Framework;
-using NorleNo.Common.WinFormUI.ReferenceViewer;
-using NorleNo.Common.WinFormUI.DockingWindow;
 using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.Library;
-using NorleNo.Common.TextFileUtils;
 using NorleNo.Gde.Common;
+using NorleNo.Gde.Common.Properties;
 using NorleNo.Gde.Tuner;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Ext.CyWaitablePopup;
 using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Tuner;
 
-using NorleNo.Common.ComCat.Catalog;
-using NorleNo.Common.ComCat.Presentation;
 
 namespace NorleNo.Gde.Schematic
 {
@@ -226,7 +219,7 @@ namespace NorleNo.Gde.Schematic
                 {
                     if (errRtn.IsOk)
                     {
-                        CyInstCustomizerProvider customizerProvider = null;
+                        CyInstCustomizerProvider customizerProvider = new CyInstCustomizerProvider();
 
                         errRtn = inst.GetCustomizerProvider(bindContext, ref customizerProvider);
                         ICyParamEditHook_v1 paramEditHook = customizerProvider.GetParamEditHook_v1();
@@ -264,7 +257,7 @@ namespace NorleNo.Gde.Schematic
             // thread and run again there.
             if (app.InvokeRequired)
             {
-                app.BeginInvoke(new CyTunerStartup.ParamCommit(CommitTunerParams), instId, editorPath, newParameters);
+                app.BeginInvoke(new Action<string, string, CyTunerParams_v1>(CommitTunerParams), instId, editorPath, newParameters);
                 return;
             }
 
@@ -280,7 +273,7 @@ namespace NorleNo.Gde.Schematic
                 docMgr.OpenFile(editorPath, out err);
                 if (err.IsNotOk)
                 {
-                    fmk.ErrorOpeningFile(CyApp.CurrentMsgMgr, editorPath, err.Message);
+                    gde.ErrorOpeningFile(CyApp.CurrentMsgMgr, editorPath, err.Message);
                 }
 
                 docMgr.TryGetDocument(editorPath, out doc);
