@@ -797,6 +797,7 @@ namespace NorleNo.Common.Base
 		kActionUnSelect,        // a project was closed
 		kActionCloseActiveProj, // the active project was closed
 		kActionSymModified,     // a symbol was saved
+		NAME,                   // a component's name changed
 	}
 
 	public enum CySerializationMode

@@ -1,6 +1,7 @@
 // Written from its callers (003's editor requests, 026's documents and factories): the IDE's open documents.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Framework
@@ -66,7 +67,27 @@ namespace NorleNo.Framework
             }
         }
 
-        /// <summary>Opens the file in the editor registered for its kind; this host registers none, so it says so.</summary>
+        private readonly List<ICyEditorFactory> m_factories = new List<ICyEditorFactory>();
+
+        /// <summary>The editor factories the plug-ins registered, each for the file extensions it handles.</summary>
+        public IEnumerable<ICyEditorFactory> EditorFactories
+        {
+            get { return m_factories; }
+        }
+
+        public void RegisterEditorFactory(ICyEditorFactory factory)
+        {
+            m_factories.Add(factory);
+        }
+
+        /// <summary>The factory registered for the file's extension; null when none is.</summary>
+        public ICyEditorFactory GetEditorFactory(string fileName)
+        {
+            string ext = System.IO.Path.GetExtension(fileName);
+            return m_factories.Find(f => f.Extensions.Any(e => string.Equals(e, ext, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>Opens the file in the editor registered for its kind (an open document stays as it is).</summary>
         public bool OpenFile(string fileName, out CyErr err)
         {
             ICyDocument doc;
@@ -75,8 +96,58 @@ namespace NorleNo.Framework
                 err = CyErr.Ok;
                 return true;
             }
-            err = new CyErr("No editor is registered for {0}.", fileName);
-            return false;
+            ICyEditorFactory factory = GetEditorFactory(fileName);
+            if (factory == null)
+            {
+                err = new CyErr("No editor is registered for {0}.", fileName);
+                return false;
+            }
+            if (!factory.OpenFile(fileName, out doc, out err))
+            {
+                return false;
+            }
+            AddDocument(doc);
+            return true;
+        }
+
+        /// <summary>A new document of the file's kind, made by the factory registered for it.</summary>
+        public ICyDocument NewFile(string fileName, out CyErr err)
+        {
+            ICyEditorFactory factory = GetEditorFactory(fileName);
+            if (factory == null)
+            {
+                err = new CyErr("No editor is registered for {0}.", fileName);
+                return null;
+            }
+            ICyDocument doc = factory.NewFile(System.IO.Path.GetFileName(fileName), fileName, out err);
+            if (doc != null)
+            {
+                AddDocument(doc);
+            }
+            return doc;
+        }
+
+        /// <summary>Closes the document: it leaves the open documents.</summary>
+        public void CloseDocument(ICyDocument doc)
+        {
+            RemoveDocument(doc);
+            doc.CloseDoc();
+        }
+
+        /// <summary>Shows a component's datasheet: the override file when there is one, else the datasheet found, else the error.</summary>
+        public void OpenDataSheet(CyRsltOrErr<string> dataSheet, string overridePath)
+        {
+            string path = !string.IsNullOrEmpty(overridePath) ? overridePath : dataSheet.IsOk ? dataSheet.Value : null;
+            if (path == null)
+            {
+                bse.UnableToOpenUrl(CyApp.CurrentMsgMgr, string.Empty, dataSheet.Error.Message);
+                return;
+            }
+            CyErr err = CyWinShell.OpenUrlInDefaultBrowser(path);
+            if (err.IsNotOk)
+            {
+                bse.UnableToOpenUrl(CyApp.CurrentMsgMgr, path, err.Message);
+            }
         }
     }
 

@@ -13,6 +13,7 @@ namespace NorleNo.Framework
     /// </summary>
     public class NorleNoFramework
     {
+        public static NorleNoFramework MainFramework { get; set; } // TMP-I16
         public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
         public static readonly CyCommandID DocumentationsId = CyCommandID.ObtainID("Help", "Documentation");
         public static readonly CyCommandID RegisterId = CyCommandID.ObtainID("Help", "Registration");

@@ -25,12 +25,36 @@ namespace NorleNo.Common.Db.GarreTec
         public CyClosingResult Closing() { return CyClosingResult.Ok; }
         public void Closed() { }
 
+        /// <summary>The schematics open in editors, which the elaboration reads instead of their files.</summary>
+        public CyElabSchMgr ElabSchMgr { get; } = new CyElabSchMgr();
+
         /// <summary>The plug-in kept in the current application; null when not loaded.</summary>
         public static CyBGElaborator GetAppPlugin()
         {
             object plugin;
             CyApp app = CyApp.GetCurrentApp();
             return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out plugin) ? plugin as CyBGElaborator : null;
+        }
+    }
+
+    /// <summary>The schematics open in editors, by file name.</summary>
+    public class CyElabSchMgr
+    {
+        private readonly System.Collections.Generic.Dictionary<string, CySchematic> m_schematics =
+            new System.Collections.Generic.Dictionary<string, CySchematic>(StringComparer.OrdinalIgnoreCase);
+
+        public void RegisterSchematic(string fileName, CySchematic schematic)
+        {
+            m_schematics[fileName] = schematic;
+        }
+
+        public void UnRegisterSchematic(string fileName, CySchematic schematic)
+        {
+            CySchematic registered;
+            if (m_schematics.TryGetValue(fileName, out registered) && ReferenceEquals(registered, schematic))
+            {
+                m_schematics.Remove(fileName);
+            }
         }
     }
 }

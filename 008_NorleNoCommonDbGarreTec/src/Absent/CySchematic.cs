@@ -99,6 +99,9 @@ namespace NorleNo.Common.Db.GarreTec
             : base(compName, project, canonicalFileName)
         {
             InitConnectivity();
+            // The name and number of the page shown, which the page's text (e.g. its title block) reads.
+            DocProps.Add(new CyDocProp<string>("Doc.PageName", "Name of the page shown", string.Empty, true, "Page"));
+            DocProps.Add(new CyDocProp<int>("Doc.PageNumber", "Number of the page shown", 1, true, "Page"));
         }
 
         protected CySchematic(CyArchiver ar) : base(ar)
@@ -853,6 +856,7 @@ namespace NorleNo.Common.Db.GarreTec
         public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
         {
             var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
+            symbol.DocProps.Lookup(CySymbol.DefaultInstanceNameKey).Value = master.DefaultInstanceName;
             foreach (CyComponentParam p in master.Params)
             {
                 CyParamAttr attr = CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
@@ -971,18 +975,11 @@ namespace NorleNo.Common.Db.GarreTec
             return CyErr.OK;
         }
 
-        /// <summary>After an edit of the parameters: the instance takes the name its INSTANCE_NAME parameter gives.</summary>
+        /// <summary>After an edit of the parameters: the schematic is modified and the instance drawn again.</summary>
         public void pvt_CompletedParamEdits()
         {
-            CyParam nameParam = m_activeParams["INSTANCE_NAME"];
-            if (nameParam != null && nameParam.IsEvaluated && !nameParam.IsInErrorState)
-            {
-                string name = nameParam.ValueAsString;
-                if (!string.IsNullOrEmpty(name) && name != GetUserGivenName() && JamUserGivenName(name).IsOK && Host != null)
-                {
-                    Host.NotifyNameChange(this, name);
-                }
-            }
+            SetIsModified();
+            Shape.Invalidate();
         }
 
         /// <summary>

@@ -105,7 +105,7 @@ namespace NorleNo.Gde.Schematic
         private static ICyComponentManager GetProject(string canonicalName, out string blockName)
         {
             ICyComponentManager project;
-            if (GetPrjDataToCreateNewModelFrom(canonicalName, out blockName, out project).IsOk && project != null)
+            if (LanlaToPrjFactory.GetAppPlugin() != null && GetPrjDataToCreateNewModelFrom(canonicalName, out blockName, out project).IsOk && project != null)
             {
                 return project;
             }

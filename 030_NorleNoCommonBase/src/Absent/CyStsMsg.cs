@@ -29,6 +29,12 @@ namespace NorleNo.Common.Base
         public readonly string Item;
         public readonly string DisplayName;
 
+        /// <summary>The kind of item the location names (the view's name, e.g. "shape").</summary>
+        public string NameSpace
+        {
+            get { return View; }
+        }
+
         /// <summary>No location.</summary>
         public CyDocLoc() : this(null, 0, 0)
         {

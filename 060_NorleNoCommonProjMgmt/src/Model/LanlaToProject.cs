@@ -22,6 +22,9 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         #region ICyComponentManager: the project as its components' host
 
+        /// <summary>The project's ID, which its notices carry.</summary>
+        public Guid ProjectGuid { get; } = Guid.NewGuid();
+
         LanlaToProject ICyComponentManager.Project
         {
             get { return this; }
@@ -450,6 +453,16 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
 
+        /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
+        public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
+        {
+            string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "examples");
+            List<string> found = !Directory.Exists(dir) ? new List<string>() : Directory.GetDirectories(dir).Select(Path.GetFileName)
+                .Where(n => keywords.Any(k => n.IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            System.Windows.Forms.MessageBox.Show(found.Count == 0 ? "No example project uses this component." : string.Join(Environment.NewLine, found),
+                "Find Example Project");
+        }
+
         /// <summary>The tree that shows the workspace.</summary>
         public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
     }
@@ -606,6 +619,12 @@ namespace NorleNo.Common.ProjMgmt.Model
         public string Name { get; private set; }
         public string BaseName { get; private set; }
         public CyVersion Version { get; private set; }
+
+        /// <summary>The words an example project of the component is found by: its name and base name.</summary>
+        public IEnumerable<string> CreateKeywordList()
+        {
+            return new[] { Name, BaseName }.Distinct();
+        }
 
         public override string ToString()
         {
