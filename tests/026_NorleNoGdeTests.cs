@@ -307,5 +307,30 @@ namespace NorleNo.Tests
             Assert.True(again.ActiveParams["BusInactivityEnabled"].ValueAsBool);
             Assert.Equal(19200, again.ActiveParams["BaudRate"].ValueAsInt);
         }
+
+        /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
+        [Theory]
+        [InlineData("DFB_v1_30", "DFB_1")]
+        [InlineData("BLE_v3_64", "BLE_1")]
+        public void OtherComponentsOpenTheirCustomizersTheSameWay(string component, string name)
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            var editor = (CySchematicEditor)doc.ActiveEditor;
+            Assert.True(editor.PlaceComponent(doc.Model.Project.Library.GetComponentMaster(component, null), new PointF(240, 240)).IsOK);
+            CyInst inst = doc.Model.Insts.Single();
+            List<string> pages = null;
+            using (P008_ParamEditTests.WhenShown(e =>
+            {
+                pages = e.Controls.Find("tabs", true).OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text).ToList();
+                P008_ParamEditTests.Click(e, "cancel");
+            }))
+            {
+                editor.EditInstParams(inst);
+            }
+            Assert.Equal(name, inst.GetUserGivenName());
+            Assert.NotNull(pages);
+            Assert.True(pages.Count > 1, string.Join(",", pages));
+        }
     }
 }
