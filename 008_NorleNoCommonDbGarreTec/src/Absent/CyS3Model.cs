@@ -826,12 +826,6 @@ namespace NorleNo.Common.Db.GarreTec
 
         public CySheetMgr SheetMgr { get; internal set; }
 
-        /// <summary>The sheet's place among its model's sheets, from 0.</summary>
-        public int SheetIndex
-        {
-            get { return SheetMgr == null ? 0 : SheetMgr.IndexOf(this); }
-        }
-
         public void DisableSheet()
         {
             Disabled = true;
@@ -885,11 +879,6 @@ namespace NorleNo.Common.Db.GarreTec
         public IEnumerable<CySheet> Sheets
         {
             get { return m_sheets; }
-        }
-
-        public int IndexOf(CySheet sheet)
-        {
-            return m_sheets.IndexOf(sheet);
         }
     }
 
