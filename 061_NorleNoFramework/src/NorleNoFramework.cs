@@ -11,7 +11,7 @@ namespace NorleNo.Framework
     /// The IDE framework handed to each plug-in's Init: its commands by ID, the main menu that plug-ins
     /// merge their menus into, and the command handlers a click runs.
     /// </summary>
-    public class NorleNoFramework
+    public partial class NorleNoFramework
     {
         public static NorleNoFramework MainFramework { get; set; } // TMP-I16
         public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
@@ -43,6 +43,7 @@ namespace NorleNo.Framework
             {
                 ViewToolbar.CommandLinks.Add(CyButtonCommand.Obtain(this, id, id.Name).CreateCommandLink());
             }
+            CreateMainWindow();
         }
 
         /// <summary>The View tool bar (the zoom commands).</summary>

@@ -448,6 +448,26 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The tree that shows the workspace.</summary>
         public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
+
+        /// <summary>Opens a workspace file with its projects; one that can't be read is reported.</summary>
+        public void OpenItem(string fileName)
+        {
+            CyRsltOrErr<LanlaToWrkspc> wrkspc = LanlaToWrkspc.Load(fileName, true);
+            if (wrkspc.IsOk)
+            {
+                OpenWorkspace(wrkspc.Value);
+            }
+            else
+            {
+                CyApp.CurrentMsgMgr.WriteLine(wrkspc.Error.Message);
+            }
+        }
+
+        /// <summary>Opens the file once the application's message loop runs.</summary>
+        public void DeferredOpen(string fileName)
+        {
+            CyApp.GetCurrentApp().BeginInvoke(new Action<string>(OpenItem), fileName);
+        }
     }
 
     /// <summary>The workspace explorer: shows the workspace's items again once they have changed.</summary>
