@@ -107,6 +107,7 @@ namespace NorleNo.Framework
                 return false;
             }
             AddDocument(doc);
+            doc.ShowDoc(true);
             return true;
         }
 
@@ -123,6 +124,7 @@ namespace NorleNo.Framework
             if (doc != null)
             {
                 AddDocument(doc);
+                doc.ShowDoc(true);
             }
             return doc;
         }

@@ -73,9 +73,22 @@ namespace NorleNo.Framework
             // File, Edit and View come before Help.
             BarCommandLinkCollection first = new BarCommandLinkCollection();
             BarPopupButtonLink file = AddPopup(first, FileId, "&File");
+            // New and Open ask for a file of a kind a plug-in's editor factory handles; Save writes the shown document.
+            CyButtonCommand newFile = CyButtonCommand.Obtain(this, FileNewId, "&New...");
+            newFile.Click += (sender, e) => AskForFile(new SaveFileDialog(), name => DocumentManager.NewFile(name, out m_fileErr) != null);
+            CyButtonCommand open = CyButtonCommand.Obtain(this, FileOpenId, "&Open...");
+            open.Click += (sender, e) => AskForFile(new OpenFileDialog(), name => DocumentManager.OpenFile(name, out m_fileErr));
+            CyButtonCommand save = CyButtonCommand.Obtain(this, FileSaveId, "&Save");
+            save.Click += (sender, e) =>
+            {
+                if (m_documentTabs.SelectedTab != null)
+                {
+                    DocumentManager.SaveDoc((ICyDocument)m_documentTabs.SelectedTab.Tag);
+                }
+            };
             CyButtonCommand exit = CyButtonCommand.Obtain(this, FileExitId, "E&xit");
             exit.Click += (sender, e) => Form.Close();
-            file.CommandLinks.Add(exit.CreateCommandLink());
+            file.CommandLinks.AddRange(new[] { newFile.CreateCommandLink(), open.CreateCommandLink(), save.CreateCommandLink(), exit.CreateCommandLink() });
             BarPopupButtonLink edit = AddPopup(first, EditId, "&Edit");
             foreach (CyCommandID id in new[] { CyCommandIDs.EditUndo, CyCommandIDs.EditRedo, CyCommandIDs.EditCut, CyCommandIDs.EditCopy,
                 CyCommandIDs.EditPaste, CyCommandIDs.EditDelete, CyCommandIDs.EditSelectAll })
@@ -103,12 +116,72 @@ namespace NorleNo.Framework
             }
             m_menuStrip = new MenuStrip();
             // The document area fills what the bars and tool windows leave.
-            Form.Controls.AddRange(new Control[] { new Panel { Dock = DockStyle.Fill, BackColor = SystemColors.AppWorkspace },
+            m_documentTabs = new TabControl { Dock = DockStyle.Fill, BackColor = SystemColors.AppWorkspace };
+            Form.Controls.AddRange(new Control[] { m_documentTabs,
                 splitter, m_toolWindowTabs, status, toolStrip, m_menuStrip });
             Form.MainMenuStrip = m_menuStrip;
             BuildMenu();
             Form.FormClosing += Form_FormClosing;
             Form.FormClosed += (sender, e) => RaiseClosed(e);
+        }
+
+        public static readonly CyCommandID FileNewId = CyCommandID.ObtainID("File", "New");
+        public static readonly CyCommandID FileOpenId = CyCommandID.ObtainID("File", "Open");
+        public static readonly CyCommandID FileSaveId = CyCommandID.ObtainID("File", "Save");
+
+        private TabControl m_documentTabs;
+        private CyErr m_fileErr;
+
+        /// <summary>Asks for a file of the kinds the registered editor factories handle, then makes or opens it; a failure is reported.</summary>
+        private void AskForFile(FileDialog dialog, Func<string, bool> action)
+        {
+            using (dialog)
+            {
+                dialog.Filter = string.Join("|", System.Linq.Enumerable.Select(DocumentManager.EditorFactories, f => f.Filter));
+                if (dialog.ShowDialog(Form) == DialogResult.OK && !action(dialog.FileName))
+                {
+                    CyApp.GetCurrentApp().MessageManager.WriteLine(m_fileErr.Message);
+                }
+            }
+        }
+
+        /// <summary>Shows the document's view in a tab of the document area (nothing without a main window).</summary>
+        public void ShowDocument(ICyDocument doc, Control view)
+        {
+            if (m_documentTabs == null)
+            {
+                return;
+            }
+            foreach (TabPage open in m_documentTabs.TabPages)
+            {
+                if (ReferenceEquals(open.Tag, doc))
+                {
+                    m_documentTabs.SelectedTab = open;
+                    return;
+                }
+            }
+            TabPage page = new TabPage(doc.ShortName) { Tag = doc };
+            view.Dock = DockStyle.Fill;
+            page.Controls.Add(view);
+            m_documentTabs.TabPages.Add(page);
+            m_documentTabs.SelectedTab = page;
+        }
+
+        /// <summary>The document's tab closes.</summary>
+        public void HideDocument(ICyDocument doc)
+        {
+            if (m_documentTabs == null)
+            {
+                return;
+            }
+            foreach (TabPage open in m_documentTabs.TabPages)
+            {
+                if (ReferenceEquals(open.Tag, doc))
+                {
+                    m_documentTabs.TabPages.Remove(open);
+                    return;
+                }
+            }
         }
 
         /// <summary>The menu strip shows the main menu as it stands (plug-ins merge into it).</summary>

@@ -13,7 +13,6 @@ namespace NorleNo.Framework
     /// </summary>
     public partial class NorleNoFramework
     {
-        public static NorleNoFramework MainFramework { get; set; } // TMP-I16
         public static readonly CyCommandID HelpId = CyCommandID.ObtainID("Help", "Help");
         public static readonly CyCommandID DocumentationsId = CyCommandID.ObtainID("Help", "Documentation");
         public static readonly CyCommandID RegisterId = CyCommandID.ObtainID("Help", "Registration");

@@ -339,12 +339,27 @@ namespace NorleNo.Gde.Common
         public bool ValidAsRecentFile() { return true; }
         public void SuspendMouseDownHandling() { }
         public void ResumeMouseDownHandling() { }
-        public void ShowDoc(bool giveFocus) { if (giveFocus) SetAsFocused(); }
+        /// <summary>The framework shows the active sheet's editor in its document area.</summary>
+        public void ShowDoc(bool giveFocus)
+        {
+            if (m_activeEditor != null)
+            {
+                Framework.ShowDocument(this, m_activeEditor.DisplayControl);
+            }
+            if (giveFocus)
+            {
+                SetAsFocused();
+            }
+        }
         public void RenameDoc(string newName, bool canonical) { TabText = newName; }
         public CyAutoFwkSaveAsInfo GetSaveAsInfo() { return null; }
         public CyAutoFwkSaveAsInfo GetSaveAsInfo(string canonicalName) { return null; }
         public CyAutoErr SaveAs(CyAutoFwkSaveAsInfo info) { return null; }
-        public void CloseDoc() { Dispose(); }
+        public void CloseDoc()
+        {
+            Framework.HideDocument(this);
+            Dispose();
+        }
         public void RestrictionsUpdated(bool clearCache) { }
         public void OpenedInDocMgr() { }
         ICyAutoFwkDoc ICyDocument.CreateAutomationProxy() { return CreateAutomationProxy(); }

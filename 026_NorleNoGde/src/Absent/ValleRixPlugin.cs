@@ -120,10 +120,6 @@ namespace NorleNo.Gde.Common
             CyPopupButtonCommand.Obtain(framework, SelectMenuId, "Select");
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.PropertiesId, ValleRixResource.Properties);
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
-
-            // The schematic documents: File > New and File > Open make them through the factory.
-            SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(framework);
-            framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
         }
 
         /// <summary>The factory of schematic documents.</summary>
@@ -137,7 +133,15 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        public void PostPluginsLoadedInit() { }
+        /// <summary>The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept).</summary>
+        public void PostPluginsLoadedInit()
+        {
+            if (m_framework != null)
+            {
+                SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
+            }
+        }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
         public void Closed() { }
 
