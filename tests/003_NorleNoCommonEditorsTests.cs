@@ -9,6 +9,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Editors;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.Toolchains;
+using NorleNo.Common.ProjMgmt.Toolchains.GnuArmShipped;
 using NorleNo.Framework;
 using NorleNo.Framework.FontColor;
 using Xunit;
@@ -23,15 +24,6 @@ namespace NorleNo.Tests
     [Collection("serial")]
     public class P003_ClangWrapperTests : IDisposable
     {
-        private class P003_ToolchainInfo : ICyCodeEditorToolchainInfo
-        {
-            public string GenericName { get { return "ARM_GCC"; } }
-            public bool SupportsC99 { get { return true; } }
-            public IDictionary<string, string> GetDefines() { return new Dictionary<string, string> { { "__GNUC__", "4" }, { "__ARM_ARCH", "6" } }; }
-            public IEnumerable<KeyValuePair<string, string>> GetCustomKeywords() { return new[] { new KeyValuePair<string, string>("CYCODE", "") }; }
-            public IEnumerable<string> GetSystemIncludePaths() { return new string[0]; }
-        }
-
         private const string A_C =
             "#include \"b.h\"\n" +                                       // 1
             "#define TWICE(x) ((x)*2)\n" +                                // 2
@@ -64,7 +56,7 @@ namespace NorleNo.Tests
             File.WriteAllText(Path.Combine(m_dir, "other.c"), OTHER_C);
 
             m_app = CyApp.CreateConsoleUnattendedApp(new string[] { "-.appdatapath", m_dir });
-            CyToolchainMgr.GetAppPlugin().RegisterToolChainInfoForEditor(CyToolchainMgr.TOOLCHAIN_GUID_ARM_GCC_SHIPPED, new P003_ToolchainInfo());
+            new CyArmGCCLatestPlugin().Init(null);   // the GNU ARM toolchain registers its editor info as it loads
 
             var workspace = new LanlaToWrkspc();
             var project = new LanlaToProject
@@ -170,12 +162,12 @@ namespace NorleNo.Tests
             Assert.True((members.Kind & CyCompletionContext.DotMemberAccess) != 0);
             Assert.Equal(new[] { "FieldDecl: int x", "FieldDecl: int y" }, members.Completions.Select(c => c.ToString()));
 
-            // At the start of a statement: functions, variables and the toolchain's keyword; no macros.
+            // At the start of a statement: functions, variables and the custom keyword register; no macros.
             CyCompletionResults names = Wait<CyCompletionResults>(cb => m_wrapper.GetCompletions(mgr, At("a.c", 14, (uint)column - 2), true, false, true, null, cb));
             var typed = names.Completions.Select(c => c.Chunks.First(ch => ch.Kind == CyCodeCompletion.Chunk.ChunkKind.TypedText).Text).ToList();
             Assert.Contains("add", typed);
             Assert.Contains("counter", typed);
-            Assert.Contains("CYCODE", typed);
+            Assert.Contains("register", typed);
             Assert.DoesNotContain("TWICE", typed);
             Assert.DoesNotContain(typed, t => t.StartsWith("__"));
             Assert.Equal(typed.OrderBy(t => t, StringComparer.OrdinalIgnoreCase), typed);

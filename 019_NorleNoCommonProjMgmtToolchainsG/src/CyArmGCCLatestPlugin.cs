@@ -1,5 +1,6 @@
 using System;
 using NorleNo.Common.Base;
+using NorleNo.Framework;
 
 namespace NorleNo.Common.ProjMgmt.Toolchains.GnuArmShipped
 {
@@ -15,6 +16,13 @@ namespace NorleNo.Common.ProjMgmt.Toolchains.GnuArmShipped
         public CyArmGCCLatestPlugin() :
             base(GUID, string.Empty, new CyARMGCCLatestToolchain(GUID))
         {
+        }
+
+        //! Once loaded, the toolchain tells the source editor how its compiler sees the code.
+        public override void Init(NorleNoFramework framework)
+        {
+            base.Init(framework);
+            CyToolchainMgr.GetAppPlugin().RegisterToolChainInfoForEditor(GUID, (CyARMGCCLatestToolchain)ToolChain);
         }
     }
 }

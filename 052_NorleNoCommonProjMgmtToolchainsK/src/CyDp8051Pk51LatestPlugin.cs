@@ -52,6 +52,7 @@ namespace NorleNo.Common.ProjMgmt.Toolchains.KeilPk51
 
 			CyApp currentApp = CyApp.GetCurrentApp();
 			currentApp.DataRepository.Add(GUID.ToString(), this);
+			CyToolchainMgr.GetAppPlugin().RegisterToolChainInfoForEditor(GUID, (CyDp8051Pk51LatestToolchain)ToolChain);
 
 			if (framework != null)
 			{
