@@ -131,7 +131,7 @@ namespace NorleNo.Tests
         public CyExprItem Lookup(string name, CyExprTypeMgr typeMgr, out ICyExprContext newCtx)
         {
             newCtx = this;
-            CyParam p = m_params[name];
+            CyParam p = m_params[name.TrimStart('$')];
             return p == null ? null : p.Value;
         }
 
@@ -277,6 +277,113 @@ namespace NorleNo.Tests
             Assert.False(query.IsPSoC3);
             Assert.False(query.PartNumberAvailable);
             Assert.Equal(3, query.GetFeatureVersion("m0s8csd"));
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The host's parameter edit: a LIN_v5_0 instance made from the installation's library opens
+    /// its customizer through CyInst.LaunchInstParamEditor; the host's tabbed editor shows its pages.
+    /// </summary>
+    [Collection("serial")]
+    public class P008_ParamEditTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly CySchematic m_sch;
+        private readonly CyEditorInstBindContext m_ctx;
+        private readonly CyInst m_inst;
+
+        public P008_ParamEditTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            var project = new LanlaToProject("/tmp/p008/p008.cyprj");
+            m_sch = new CySchematic("Top", project, "/tmp/p008/top.cysch");
+            m_ctx = new CyEditorInstBindContext(m_sch);
+            CyComponentMaster master = project.Library.GetComponentMaster("LIN_v5_0", null);
+            m_inst = CyInst.Create(master, CyInst.CreateSymbol(master, project), m_sch, m_ctx);
+            m_sch.InsertInst(m_inst);
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        /// <summary>The errors an editor the action left open showed.</summary>
+        internal static string Left;
+
+        /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
+        internal static void Edit(CyInst inst, CyInstBindContext ctx, Action<CyTabbedParamEditor> whileShown)
+        {
+            Left = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                CyTabbedParamEditor editor = Application.OpenForms.OfType<CyTabbedParamEditor>().FirstOrDefault();
+                if (editor != null && editor.Visible)
+                {
+                    timer.Stop();
+                    whileShown(editor);
+                    if (editor.Visible && editor.DialogResult == DialogResult.None)
+                    {
+                        Left = editor.Controls.Find("errors", true).Single().Text;
+                        editor.Close();
+                    }
+                }
+            };
+            timer.Start();
+            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+            Assert.True(inst.GetCustomizerProvider(ctx, ref prv).IsOK);
+            CyInst.LaunchInstParamEditor(inst, ctx, null, prv.GetParamEditHook_v1(), null, null);
+            timer.Dispose();
+        }
+
+        internal static void Click(Form form, string name)
+        {
+            ((Button)form.Controls.Find(name, true).Single()).PerformClick();
+        }
+
+        [Fact]
+        public void AChangeOnTheComponentsPageIsCommittedOnOk()
+        {
+            List<string> pages = null;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                pages = editor.Controls.Find("tabs", true).OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text).ToList();
+                ((System.Windows.Forms.CheckBox)editor.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                Click(editor, "ok");
+            });
+            Assert.Null(Left);
+            Assert.Equal(new[] { "General", "Bit rate switching", "Frames", "Signals", "Transport layer", "Configuration services", "Built-in mode" }, pages);
+            Assert.True(m_inst.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+
+            bool shown = false;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                shown = ((System.Windows.Forms.CheckBox)editor.Controls.Find("checkBoxBusInactivity", true).Single()).Checked;
+                Click(editor, "cancel");
+            });
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void AnOutOfRangeValueShowsItsErrorAndIsNotCommitted()
+        {
+            string errors = null;
+            Edit(m_inst, m_ctx, editor =>
+            {
+                editor.Controls.Find("comboBoxBaudRateSelection", true).Single().Text = "30000";
+                Click(editor, "ok");
+                errors = editor.Controls.Find("errors", true).Single().Text;
+                Click(editor, "cancel");
+            });
+            Assert.Contains("The baud rate 30000 is above 20000 bps", errors);
+            Assert.Equal(19200, m_inst.ActiveParams["BaudRate"].ValueAsInt);
         }
     }
 }

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
+using NorleNo.Common.Debugger.GDB;
+using NorleNo.Common.Debugger.GDB.MI;
 using NorleNo.Common.Debugger.GDB.Tools;
 using NorleNo.Common.Transport;
 using Xunit;
@@ -108,6 +112,121 @@ namespace NorleNo.Tests
             Assert.Equal(0x90500000ul, section.Addr);
             Assert.Equal(6ul, section.Size);
             Assert.Equal(".strtab", parser.Sections.Single(s => s.Type == "STRTAB").Name);
+        }
+    }
+
+    /// <summary>
+    /// An ARM program of its own (Debian's gcc-arm-none-eabi, at the simulated core's reset address
+    /// 0x100), and 057's stub serving the simulated target (callelor -dbgiss) on a free port.
+    /// </summary>
+    class P049_ArmSession : IDisposable
+    {
+        public const string Source = "volatile int counter;\nint buffer[4] = {1, 2, 3, 4};\nvoid tick(void);\n"
+            + "int main(void)\n{\n    for (;;)\n    {\n        counter += 2;\n        tick();\n    }\n}\n"
+            + "void tick(void)\n{\n    counter++;\n}\n";
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "p049arm-" + Guid.NewGuid().ToString("N"));
+        public readonly string Elf;
+        public readonly int Port;
+        readonly Process m_stub;
+
+        public P049_ArmSession()
+        {
+            Elf = BuildElf(Dir);
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "callelor.exe");
+            m_stub = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -dbgiss -port 0")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            Match m = Regex.Match(m_stub.StandardOutput.ReadLine() ?? string.Empty, @"port (\d+)");
+            Assert.True(m.Success);
+            Port = int.Parse(m.Groups[1].Value);
+        }
+
+        /// <summary>t.c built into dir/t.elf: main at 0x100 runs into tick (line 14), as the simulated core runs.</summary>
+        public static string BuildElf(string dir)
+        {
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "t.c"), Source);
+            Process gcc = Process.Start(new ProcessStartInfo("arm-none-eabi-gcc",
+                "-mcpu=cortex-m0plus -mthumb -g -O0 -nostdlib -Wl,-Ttext=0x100 -Wl,-Tdata=0x20000000 -Wl,-e,main -o t.elf t.c")
+                { WorkingDirectory = dir, UseShellExecute = false });
+            gcc.WaitForExit();
+            Assert.Equal(0, gcc.ExitCode);
+            return Path.Combine(dir, "t.elf");
+        }
+
+        public void Dispose()
+        {
+            if (!m_stub.HasExited)
+            {
+                m_stub.Kill();
+            }
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    /// <summary>049's GDB/MI session driving Debian's gdb-multiarch, connected to the stub.</summary>
+    [Collection("serial")]
+    public class P049_GdbInterfaceTests : IDisposable
+    {
+        readonly P049_ArmSession arm = new P049_ArmSession();
+        readonly CyApp app = P041_App.Create(false);
+        readonly BlockingCollection<CyErr> replies = new BlockingCollection<CyErr>();
+        readonly CyGdbInterface gdb;
+
+        public P049_GdbInterfaceTests()
+        {
+            gdb = new CyGdbInterface("gdb-multiarch", bp => { }, () => { }, (e, d) => { }, (s, bp) => { }, new object());
+        }
+
+        public void Dispose()
+        {
+            gdb.Dispose();
+            app.Dispose();
+            arm.Dispose();
+        }
+
+        T Take<T>(BlockingCollection<T> from)
+        {
+            T item;
+            Assert.True(from.TryTake(out item, 30000), "no answer from gdb");
+            return item;
+        }
+
+        void Reply(CyErr err, int client) { replies.Add(err); }
+
+        T Data<T>(Func<ReturnedDataReply<T, int>, CyErr> request)
+        {
+            BlockingCollection<T> data = new BlockingCollection<T>();
+            Assert.True(request((e, c, d) => { Assert.True(e.IsOk, e.Message); data.Add(d); }).IsOk);
+            return Take(data);
+        }
+
+        /// <summary>Requests made of several commands: a write split into words, a breakpoint with its condition and disabling.</summary>
+        [Fact]
+        public void ChainedCommandsAnswerOnceWithTheWholeResult()
+        {
+            Assert.True(gdb.Connect(null, arm.Elf).IsOk);
+            Assert.True(gdb.WaitForInitialization(30000).IsOk);
+            Assert.True(gdb.SetTarget("localhost:" + arm.Port, Reply, 0).IsOk);
+            Assert.True(Take(replies).IsOk);
+
+            byte[] written = { 0x78, 0x56, 0x34, 0x12, 0x9A, 0xBC };
+            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.WriteMemory(0x20000010, written, cb, 0)).Data);
+            Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000010, new byte[6], cb, 0)).Data);
+
+            CyReturnedBreakPoint bp = Data<CyReturnedBreakPoint>(cb => gdb.SetBreakpoint("tick", false, false, "counter > 100", 0, false, cb, 0));
+            Assert.Equal(14, bp.LineNumber);
+            Assert.False(bp.Enabled);
+            CyReturnedBreakPoint listed = Data<CyReturnedBreakpointInfo>(cb => gdb.GetBreakpointList(cb, 0)).Breakpoints.Single();
+            Assert.Equal(bp.Tag, listed.Tag);
+            Assert.False(listed.Enabled);
+            Assert.True(gdb.Disconnect(5000).IsOk);
+        }
+
+        [Fact]
+        public void AGdbThatCannotStartIsReported()
+        {
+            CyGdbInterface missing = new CyGdbInterface(Path.Combine(arm.Dir, "no-gdb"), null, null, null, null, new object());
+            Assert.True(missing.Connect(null, arm.Elf).IsNotOk);
         }
     }
 }
