@@ -77,7 +77,7 @@ namespace NorleNo.Gde.Symbol
         /// </summary>
         public CyVector<CyParamValidator> Validators
         {
-            get { return m_paramDef.Validators; }
+            get { return (CyVector<CyParamValidator>)m_paramDef.Validators; }
             // Assigning replaces the whole validator collection on the param def, so editors
             // should pass a finished copy here rather than mutate the live vector.
             set { m_paramDef.pvt_SetValidators(value); }
