@@ -334,3 +334,30 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    [Collection("serial")]
+    public class P026_SymbolParamTests
+    {
+        /// <summary>The symbol's parameter grid edits a parameter's validators through their proxy: the grid
+        /// shows their count, and a new list set through the proxy becomes the parameter's own.</summary>
+        [Fact]
+        public void ValidatorProxyShowsCountAndReplacesTheParamDefsValidators()
+        {
+            var defs = new CyParamDefSet(new CySchematic("Top", new P008_Project(), "top.cysch"));
+            CyExprTypeMgr types = defs.Project.AggTypeMgr;
+            Assert.True(CyParamDef.Create(defs, "Baud", types.IntType, "9600", CyParamAttr.None, "Basic", "Misc", "",
+                new[] { new CyParamValidator("$Baud <= 20000", "too high") }).IsOK);
+            var proxy = new NorleNo.Gde.Symbol.CySymParamVldEditProxy(types, defs["Baud"], null);
+            var converter = new NorleNo.Gde.Symbol.CySymParamVldEditProxyTypeConverter();
+
+            Assert.Equal("1 Validator", converter.ConvertTo(null, null, proxy, typeof(string)));
+            proxy.Validators = new CyVector<CyParamValidator>(new[]
+                { new CyParamValidator("$Baud > 0", "too low"), new CyParamValidator("$Baud < 9", "x") });
+            Assert.Equal(2, defs["Baud"].ValidatorCount);
+            Assert.Equal("2 Validator", converter.ConvertTo(null, null, proxy, typeof(string)));
+            Assert.False(converter.CanConvertFrom(null, typeof(string)));
+        }
+    }
+}
