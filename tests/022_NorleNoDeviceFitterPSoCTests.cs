@@ -281,4 +281,32 @@ namespace NorleNo.Tests
             Assert.False(mux.SwitchPattern.IsMarked(2, 0));
         }
     }
+
+    /// <summary>The routing architecture the fitter describes for the router.</summary>
+    public class P022_RouterArchTests
+    {
+        [Fact]
+        public void InstancesJoinTheirOwnPortsToNetsAndMergedNetsKeepEveryTerminal()
+        {
+            var arch = new NorleNo.Device.FitLib.Tools.Router.CySjArch();
+            var cell = arch.CreateBlockType("drqcell");
+            var drq = cell.CreatePortAndNet("drq", NorleNo.Common.Db.DeviceDb.Arch.CyDirection.Input);
+            var top = arch.CreateBlockType("chip");
+            var other = top.CreatePort("clk", NorleNo.Common.Db.DeviceDb.Arch.CyDirection.Input);
+            var a = top.CreateNet("a");
+            var b = top.CreateNet("b");
+            var i0 = top.CreateInst("drq_0", cell);
+            var i1 = top.CreateInst("drq_1", arch.GetBlockType("drqcell"));
+            Assert.Same(cell.Nets["drq"], drq.Net);
+            Assert.Throws<ArgumentException>(() => i0.CreateTerm(other, a));
+            i0.CreateTerm(drq, a);
+            i1.CreateTerm(drq, b);
+            Assert.Throws<ArgumentException>(() => i1.CreateTerm(drq, a));
+
+            a.Merge(b);
+            Assert.Same(a, i1.Terminals["drq"].Net);
+            Assert.Equal(2, a.Terms.Count);
+            Assert.False(top.Nets.ContainsKey("b"));
+        }
+    }
 }
