@@ -38,5 +38,10 @@ namespace NorleNo.Common.Db.GarreTec
         {
             return Show(msgMgr, "M0004", "The parameters of '{0}' were not changed: {1}", "A parameter's value is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, inst, why);
         }
+
+        public static CyStsMsgDisp.CyDialogResult InValidParameter(CyStsMsgMgr msgMgr, string why)
+        {
+            return Show(msgMgr, "M0005", "{0}", "A parameter's definition is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
+        }
     }
 }
