@@ -109,7 +109,9 @@ namespace Steema.TeeChart
         public bool MinimumRound { get; set; }
 
         public bool Visible { get; set; }
-        public bool Automatic { get; set; }
+        /// <summary>Both ends follow the data: setting it sets AutomaticMaximum and AutomaticMinimum too.</summary>
+        public bool Automatic { get { return m_automatic; } set { m_automatic = value; AutomaticMaximum = value; AutomaticMinimum = value; } }
+        private bool m_automatic;
         public bool AutomaticMaximum { get; set; }
         public bool AutomaticMinimum { get; set; }
         public double Minimum { get { return m_minimum; } set { m_minimum = value; } }

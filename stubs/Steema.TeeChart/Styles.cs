@@ -221,6 +221,9 @@ namespace Steema.TeeChart.Styles
         {
             count = Math.Min(count, Count - start);
             if (count <= 0) return;
+            // Closing the gap moves the later points back by the x distance the deleted ones spanned.
+            double gap = removeGap && start + count < Count ? XValues[start + count] - XValues[start] : 0;
+            for (int i = start + count; i < Count; i++) XValues[i] -= gap;
             XValues.RemoveRange(start, count);
             YValues.RemoveRange(start, count);
             Labels.RemoveRange(start, count);
