@@ -252,7 +252,13 @@ namespace NorleNo.Common.ProjMgmt.Model
         public string GetBestFitFileForTopComponent(CyComponentRepTypeEnum type)
         {
             string path;
-            return m_topComponentFiles.TryGetValue(type, out path) ? path : null;
+            if (m_topComponentFiles.TryGetValue(type, out path))
+            {
+                return path;
+            }
+            string ext = CyComponentRepTypeInfo.GetFileExtension(type);
+            return TopComponent == null ? null : TopComponent.AllItems<LanlaToFile>(SearchOption.AllDirectories, false)
+                .Select(f => f.VirtualName).FirstOrDefault(f => string.Equals(Path.GetExtension(f), ext, StringComparison.OrdinalIgnoreCase));
         }
     }
 
