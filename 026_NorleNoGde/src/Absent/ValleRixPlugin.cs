@@ -122,6 +122,9 @@ namespace NorleNo.Gde.Common
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
         }
 
+        /// <summary>The factory of schematic documents.</summary>
+        public NorleNo.Gde.Schematic.CySchematicEditorFactory SchematicFactory { get; private set; }
+
         private static void AddButtons(NorleNoFramework framework, CyToolBar toolbar, params CyCommandID[] ids)
         {
             foreach (CyCommandID id in ids)
@@ -130,7 +133,15 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        public void PostPluginsLoadedInit() { }
+        /// <summary>The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept).</summary>
+        public void PostPluginsLoadedInit()
+        {
+            if (m_framework != null)
+            {
+                SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
+            }
+        }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
         public void Closed() { }
 
