@@ -117,40 +117,8 @@ namespace NorleNo.Common.Db.GarreTec
 
         public string CanonicalFileName { get; private set; }
 
-        /// <summary>
-        /// A schematic read from its file gets its project (the open workspace's project that holds
-        /// the file) and each instance its component's symbol from the project's library, which the
-        /// stored form leaves out.
-        /// </summary>
         public CyErr PerformFixup(CySsModel item)
         {
-            CySchematic sch = item as CySchematic;
-            if (sch == null)
-            {
-                return CyErr.OK;
-            }
-            if (sch.Project == null && NorleNo.Common.ProjMgmt.Model.LanlaToPrjFactory.GetAppPlugin() != null)
-            {
-                CyRsltOrErr<NorleNo.Common.ProjMgmt.Model.LanlaToProject> prj =
-                    NorleNo.Common.ProjMgmt.Model.LanlaToPrjFactory.GetAppPlugin().GetProjectInstanceFromPath(CanonicalFileName);
-                if (prj.IsOk)
-                {
-                    sch.Project = prj.Value;
-                }
-            }
-            if (sch.Project == null)
-            {
-                return CyErr.OK;
-            }
-            foreach (CyInst inst in sch.Insts)
-            {
-                NorleNo.Common.ProjMgmt.Library.CyComponentMaster master = inst.SharedMaster == null && sch.Project.Library != null
-                    ? sch.Project.Library.GetComponentMaster(inst.ComponentName, null) : null;
-                if (master != null)
-                {
-                    inst.SharedMaster = CyInst.CreateSymbol(master, sch.Project);
-                }
-            }
             return CyErr.OK;
         }
     }
@@ -264,15 +232,6 @@ namespace NorleNo.Common.Db.GarreTec
             {
                 Host.SetIsModified(this);
             }
-        }
-    }
-
-    public abstract partial class CySsModel
-    {
-        /// <summary>The model is made current with every update its format knows (the stored form has one version), and is to be saved.</summary>
-        public void MakeAllUpToDate(object context)
-        {
-            SetIsModifiedState(true);
         }
     }
 
