@@ -288,8 +288,13 @@ namespace NorleNo.Framework
                         try
                         {
                             string[] parts = name.Split(',');
-                            Type type = parts.Length < 2 ? null :
-                                Assembly.LoadFrom(Path.Combine(binFolder, parts[1].Trim() + ".dll")).GetType(parts[0].Trim(), true);
+                            // A plug-in may live in a program's assembly (bin/<Assembly>.exe).
+                            string file = parts.Length < 2 ? null : Path.Combine(binFolder, parts[1].Trim() + ".dll");
+                            if (file != null && !File.Exists(file))
+                            {
+                                file = Path.ChangeExtension(file, ".exe");
+                            }
+                            Type type = file == null ? null : Assembly.LoadFrom(file).GetType(parts[0].Trim(), true);
                             if (type == null)
                             {
                                 throw new TypeLoadException("\"Namespace.Type, Assembly\" expected.");
@@ -472,7 +477,7 @@ namespace NorleNo.Framework
             s_message = new Label { Dock = DockStyle.Bottom, Height = 30, TextAlign = ContentAlignment.MiddleLeft };
             s_form.Controls.AddRange(new Control[] { title, s_message });
             s_form.Show();
-            s_form.Refresh();
+            Application.DoEvents();
         }
 
         /// <summary>The step shown under the title; nothing while no splash screen is up.</summary>
@@ -481,7 +486,7 @@ namespace NorleNo.Framework
             if (s_form != null)
             {
                 s_message.Text = message;
-                s_form.Refresh();
+                Application.DoEvents();
             }
         }
 
