@@ -56,7 +56,7 @@ namespace NorleNo.Tests
         {
             string err;
             Assert.Equal(0, Run(out err, Args(Project(Device, "0x20000"), Device, "0x20000")));
-            Assert.Equal("", err);
+            Assert.Equal("", err.Replace("Could not set X locale modifiers", "").Trim());
             Assert.Equal(1, Run(out err, Args(Project(Device, "0x20000"), Device, "0x10000")));
             Assert.Contains("Flash", err);
         }
