@@ -84,7 +84,7 @@ namespace NorleNo.Gde.Common
             }
             foreach (CySheet sheet in model.SheetMgr.Sheets)
             {
-                NorleNoCanvas canvas = new NorleNoCanvas(Framework);
+                NorleNoCanvas canvas = new NorleNoCanvas(Framework) { Dock = System.Windows.Forms.DockStyle.Fill };
                 sheet.Canvas = canvas;
                 if (sheet.PageShape == null)
                 {
