@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
+using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using Steema.TeeChart;
@@ -12,12 +15,10 @@ using Xunit;
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// Plays the host's part for the filter customizer: its parameters (text), a 24 MHz clock on both
-    /// clock terminals, the display the symbol starts with (log frequency axis, gain in dB, phase in degrees,
-    /// the gain, phase and step charts and the coefficients shown), and a tabbed editor that shows the pages and closes (P039_SHOW_MS keeps it open
-    /// that long, for a screenshot).
+    /// Plays the host's part where the IDE calls the customizer at build and check time (CustomizeAPIs,
+    /// GetDRCs): the instance's parameters (text) and a 24 MHz clock on both clock terminals.
     /// </summary>
-    public class P039_Host : ICyInstEdit_v1, ICyTerminalQuery_v1, IDralaLixQuery_v1, ICyDRCProviderArgs_v1, ICyTabbedParamEditor
+    public class P039_Host : ICyInstEdit_v1, ICyTerminalQuery_v1, IDralaLixQuery_v1, ICyDRCProviderArgs_v1
     {
         public readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
@@ -26,10 +27,6 @@ namespace NorleNo.Tests
             { "FilterType", "" }, { "PrimaryFrequency", "" }, { "UabClockFreq", "" },
         };
         private readonly Dictionary<string, string> m_pending = new Dictionary<string, string>();
-        private readonly List<ICyParamEditingControl> m_controls = new List<ICyParamEditingControl>();
-        public readonly List<string> Pages = new List<string>();
-        public Action<Form> WhileShown;
-        public DralaLixUpdated_v1 DesignUpdated;
 
         public P039_Host(string passType, double primary, double secondary, string source = "AUTO", double userSampleRate = 100)
         {
@@ -61,8 +58,8 @@ namespace NorleNo.Tests
             m_pending.Clear();
             return true;
         }
-        public ICyTabbedParamEditor CreateTabbedParamEditor() { return this; }
-        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { DesignUpdated = callback; }
+        public ICyTabbedParamEditor CreateTabbedParamEditor() { return null; }
+        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { }
         public string CreateDesignPersistantPath(string path) { return path; }
 
         public List<CyClockData> GetClockData(string termName, int termIndex) { return new List<CyClockData> { new CyClockData(24, CyClockUnit.MHz) }; }
@@ -75,45 +72,6 @@ namespace NorleNo.Tests
         public double GetClockPlusAccuracyPercent(string clockId) { return 0; }
         public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
         public ICyTerminalQuery_v1 TermQueryV1 { get { return this; } }
-
-        public bool UseBigEditor { get; set; }
-        public void AddCustomPage(string title, ICyParamEditingControl control, CyParamExprDelegate paramChanged, params string[] paramNames)
-        {
-            Pages.Add(title);
-            m_controls.Add(control);
-        }
-        public void AddDefaultPage(string title, params string[] paramNames) { Pages.Add(title); }
-        public Func<CyCompDevParam, bool> ParamFilter { get; set; }
-        public void ShowCustomPage(string title) { }
-        public void HideCustomPage(string title) { }
-        public void AddControl(Control control) { }
-        public DialogResult ShowDialog()
-        {
-            using (Form form = new Form { Width = 1300, Height = 700 })
-            {
-                TabControl tabs = new TabControl { Dock = DockStyle.Fill };
-                for (int i = 0; i < m_controls.Count; i++)
-                {
-                    TabPage page = new TabPage(Pages[i]);
-                    page.Controls.Add(m_controls[i].DisplayControl);
-                    tabs.TabPages.Add(page);
-                }
-                form.Controls.Add(tabs);
-                form.Shown += (s, e) =>
-                {
-                    Application.DoEvents();
-                    DesignUpdated(this, this);
-                    WhileShown(form);
-                    for (int wait = int.Parse(Environment.GetEnvironmentVariable("P039_SHOW_MS") ?? "0"); wait > 0; wait -= 50)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(50);
-                    }
-                    form.DialogResult = DialogResult.OK;
-                };
-                return form.ShowDialog();
-            }
-        }
 
         public static T Find<T>(Form form, string name) where T : Control
         {
@@ -128,7 +86,7 @@ namespace NorleNo.Tests
         }
     }
 
-    /// <summary>The customizer's jobs, started on the class marked [CyCompDevCustomizer].</summary>
+    /// <summary>The customizer's build and check jobs, started on the class marked [CyCompDevCustomizer].</summary>
     [Collection("serial")]
     public class P039_CustomizerTests
     {
@@ -136,69 +94,6 @@ namespace NorleNo.Tests
         {
             Type type = typeof(CyCustomizer).Assembly.GetTypes().Single(t => t.IsDefined(typeof(CyCompDevCustomizerAttribute), false));
             return (CyCustomizer)Activator.CreateInstance(type);
-        }
-
-        private static double GainAt(List<KeyValuePair<double, double>> curve, double frequency)
-        {
-            return curve.OrderBy(p => Math.Abs(p.Key - frequency)).First().Value;
-        }
-
-        [Fact]
-        public void EditParamsDesignsALowPassAndShowsItsCapacitorsAndResponse()
-        {
-            P039_Host host = new P039_Host("LOW_PASS", 2, 12);
-            string coefficients = null;
-            List<KeyValuePair<double, double>> curve = null;
-            host.WhileShown = form =>
-            {
-                P039_Host.Find<TextBox>(form, "textBoxPrimary").Text = "3";
-                coefficients = P039_Host.Find<TextBox>(form, "textBoxCoefficients").Text;
-                curve = P039_Host.GainCurve(form);
-            };
-
-            Assert.Equal(DialogResult.OK, ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null));
-
-            Assert.Equal("3 kHz", host.Values["PrimaryFrequency"]);
-            Assert.Equal("Low Pass ", host.Values["FilterType"]);
-            Assert.Contains("C1, C2, C3, C4, CP, CPP, CPPP, CA, CB", coefficients);
-            Assert.InRange(GainAt(curve, 0.3), -0.5, 0.5);        // pass band, dB
-            Assert.InRange(GainAt(curve, 3), -4, -2);             // corner: -3 dB
-            Assert.True(GainAt(curve, 8) < -15);                  // towards the notch at 12 kHz
-        }
-
-        [Fact]
-        public void EditParamsDesignsABandPassPeakingAtItsCentre()
-        {
-            P039_Host host = new P039_Host("BAND_PASS", 5, 2);
-            List<KeyValuePair<double, double>> curve = null;
-            string coefficients = null;
-            host.WhileShown = form =>
-            {
-                curve = P039_Host.GainCurve(form);
-                coefficients = P039_Host.Find<TextBox>(form, "textBoxCoefficients").Text;
-            };
-
-            ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null);
-
-            Assert.Equal("bp", host.Values["FilterTypeLabel"]);
-            double peak = curve.OrderByDescending(p => p.Value).First().Key;
-            Assert.InRange(peak, 4.8, 5.2);
-            Assert.InRange(GainAt(curve, 4), -4, -2);             // band edges
-            Assert.InRange(GainAt(curve, 6), -4, -2);
-            Assert.Contains("CPPP", coefficients);
-        }
-
-        [Fact]
-        public void EditParamsShowsTheMappersMessageForACornerTheCapacitorsCannotReach()
-        {
-            P039_Host host = new P039_Host("LOW_PASS", 0.04, 1, "USER", 2000);
-            string coefficients = null;
-            host.WhileShown = form => coefficients = P039_Host.Find<TextBox>(form, "textBoxCoefficients").Text;
-
-            ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null);
-
-            Assert.Contains("The filter cannot be realized.", coefficients);
-            Assert.Contains("The capacitors cannot reach this frequency", coefficients);
         }
 
         [Fact]
@@ -233,6 +128,104 @@ namespace NorleNo.Tests
             List<CyDRCInfo_v1> drcs = Customizer().GetDRCs(host).ToList();
 
             Assert.Contains(drcs, d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Warning && d.Message.Contains("under 10"));
+        }
+    }
+
+    /// <summary>
+    /// EditParams from the IDE: an instance made from the installation's library (components/) opens its
+    /// customizer through the host (CyInst.LaunchInstParamEditor). The editor's instance has no clock
+    /// yet, so the filter runs at the sample rate its settings hold (1 MHz).
+    /// </summary>
+    [Collection("serial")]
+    public class P039_IdeEditTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly CyEditorInstBindContext m_ctx;
+        private readonly CyInst m_inst;
+
+        public P039_IdeEditTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            var project = new LanlaToProject("/tmp/p039/p039.cyprj");
+            var sch = new CySchematic("Top", project, "/tmp/p039/top.cysch");
+            m_ctx = new CyEditorInstBindContext(sch);
+            CyComponentMaster master = project.Library.GetComponentMaster("SwitchedCapFilter_v1_10", null);
+            m_inst = CyInst.Create(master, CyInst.CreateSymbol(master, project), sch, m_ctx);
+            sch.InsertInst(m_inst);
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        private static double GainAt(List<KeyValuePair<double, double>> curve, double frequency)
+        {
+            return curve.OrderBy(p => Math.Abs(p.Key - frequency)).First().Value;
+        }
+
+        private string Param(string name)
+        {
+            return Convert.ToString(m_inst.ActiveParams[name].ValueAsObject);
+        }
+
+        [Fact]
+        public void ALowPassDesignShowsItsCapacitorsAndResponse()
+        {
+            string coefficients = null;
+            List<KeyValuePair<double, double>> curve = null;
+            P008_ParamEditTests.Edit(m_inst, m_ctx, editor =>
+            {
+                P039_Host.Find<TextBox>(editor, "textBoxPrimary").Text = "20";
+                P039_Host.Find<TextBox>(editor, "textBoxSecondary").Text = "80";
+                coefficients = P039_Host.Find<TextBox>(editor, "textBoxCoefficients").Text;
+                curve = P039_Host.GainCurve(editor);
+                P008_ParamEditTests.Click(editor, "ok");
+            });
+
+            Assert.Null(P008_ParamEditTests.Left);
+            Assert.Equal("20 kHz", Param("PrimaryFrequency"));
+            Assert.Contains("<primary_freq=20>", Param("FilterSettings"));
+            Assert.Contains("C1, C2, C3, C4, CP, CPP, CPPP, CA, CB", coefficients);
+            Assert.InRange(GainAt(curve, 2), -0.5, 0.5);          // pass band, dB
+            Assert.InRange(GainAt(curve, 20), -4, -2);            // corner: -3 dB
+            Assert.True(GainAt(curve, 50) < -15);                 // towards the notch at 80 kHz
+        }
+
+        [Fact]
+        public void ABandPassDesignPeaksAtItsCentre()
+        {
+            List<KeyValuePair<double, double>> curve = null;
+            P008_ParamEditTests.Edit(m_inst, m_ctx, editor =>
+            {
+                P039_Host.Find<ComboBox>(editor, "comboBoxFilterType").SelectedIndex = (int)CyFilterPass.BAND_PASS;
+                P039_Host.Find<TextBox>(editor, "textBoxPrimary").Text = "50";
+                P039_Host.Find<TextBox>(editor, "textBoxSecondary").Text = "20";
+                curve = P039_Host.GainCurve(editor);
+                P008_ParamEditTests.Click(editor, "ok");
+            });
+
+            Assert.Equal("bp", Param("FilterTypeLabel"));
+            Assert.InRange(curve.OrderByDescending(p => p.Value).First().Key, 47, 51);
+            Assert.InRange(GainAt(curve, 40), -4, -2);            // band edges
+            Assert.InRange(GainAt(curve, 60), -4, -2);
+        }
+
+        [Fact]
+        public void ACornerTheCapacitorsCannotReachShowsTheMappersMessage()
+        {
+            string coefficients = null;
+            P008_ParamEditTests.Edit(m_inst, m_ctx, editor =>
+            {
+                P039_Host.Find<TextBox>(editor, "textBoxPrimary").Text = "0.02";
+                coefficients = P039_Host.Find<TextBox>(editor, "textBoxCoefficients").Text;
+                P008_ParamEditTests.Click(editor, "cancel");
+            });
+
+            Assert.Contains("The filter cannot be realized.", coefficients);
+            Assert.Contains("The capacitors cannot reach this frequency", coefficients);
+            Assert.Equal("10 kHz", Param("PrimaryFrequency"));
         }
     }
 

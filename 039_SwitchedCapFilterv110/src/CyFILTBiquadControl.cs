@@ -23,6 +23,8 @@ namespace SwitchedCapFilter_v1_10
         private bool m_loading;
         private readonly Dictionary<Control, string> m_errors = new Dictionary<Control, string>();
         private readonly ErrorProvider m_errorProvider = new ErrorProvider();
+        /// <summary>Shows an unknown clock: the sample rate then stays as it was saved, which is no error.</summary>
+        private readonly ErrorProvider m_infoProvider = new ErrorProvider();
 
         private readonly ComboBox comboBoxFilterType = new ComboBox() { Name = "comboBoxFilterType", DropDownStyle = ComboBoxStyle.DropDownList };
         private readonly Label labelShape = new Label() { Name = "labelShape" };
@@ -49,24 +51,22 @@ namespace SwitchedCapFilter_v1_10
             comboBoxSampleRateSource.Items.AddRange(new object[] { Resources.SampleRateSourceAutoText, Resources.SampleRateSourceUserText, Resources.SampleRateSourceExternalText });
             labelShape.Text = Resources.ButterworthText;
 
-            TableLayoutPanel table = new TableLayoutPanel() { ColumnCount = 2, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
-            AddRow(table, new Label() { Text = Resources.BiquadText }, comboBoxFilterType);
-            AddRow(table, new Label(), labelShape);
-            AddRow(table, labelPrimary, textBoxPrimary);
-            AddRow(table, checkBoxNotch, null);
-            AddRow(table, labelSecondary, textBoxSecondary);
-            AddRow(table, textBoxGain, comboBoxGainScale);
-            AddRow(table, comboBoxSampleRateSource, textBoxSampleRate);
-            AddRow(table, new Label(), labelSampleRate);
-            AddRow(table, checkBoxModBit, null);
-            AddRow(table, labelAchievedFrequency, null);
-            AddRow(table, labelAchievedGain, null);
-            AddRow(table, linkCoefficients, null);
-            table.Controls.Add(textBoxCoefficients, 0, table.RowCount);
-            table.SetColumnSpan(textBoxCoefficients, 2);
-            textBoxCoefficients.Size = new Size(270, 240);
-            Controls.Add(table);
+            AddRow(new Label() { Text = Resources.BiquadText }, comboBoxFilterType);
+            AddRow(new Label(), labelShape);
+            AddRow(labelPrimary, textBoxPrimary);
+            AddRow(checkBoxNotch, null);
+            AddRow(labelSecondary, textBoxSecondary);
+            AddRow(textBoxGain, comboBoxGainScale);
+            AddRow(comboBoxSampleRateSource, textBoxSampleRate);
+            AddRow(new Label(), labelSampleRate);
+            AddRow(checkBoxModBit, null);
+            AddRow(labelAchievedFrequency, null);
+            AddRow(labelAchievedGain, null);
+            AddRow(linkCoefficients, null);
+            textBoxCoefficients.Bounds = new Rectangle(3, m_rowTop, 270, 240);
+            Controls.Add(textBoxCoefficients);
             m_errorProvider.ContainerControl = this;
+            m_infoProvider.ContainerControl = this;
             SetCoefficientsVisible(true);
 
             comboBoxFilterType.SelectedIndexChanged += delegate { Edit(() => m_settings.PassType = (CyFilterPass)comboBoxFilterType.SelectedIndex); };
@@ -82,15 +82,20 @@ namespace SwitchedCapFilter_v1_10
             Load += new EventHandler(CyFILTTextBoxImprovement.MainContainer_Load);
         }
 
-        private static void AddRow(TableLayoutPanel table, Control left, Control right)
+        private int m_rowTop = 3;
+
+        // One row of the panel: a control at the left and one beside it (or none, the left one taking the row).
+        private void AddRow(Control left, Control right)
         {
             left.AutoSize = true;
-            table.Controls.Add(left, 0, table.RowCount);
+            left.Location = new Point(3, m_rowTop);
+            Controls.Add(left);
             if (right != null)
-                table.Controls.Add(right, 1, table.RowCount);
-            else
-                table.SetColumnSpan(left, 2);
-            table.RowCount++;
+            {
+                right.Bounds = new Rectangle(145, m_rowTop, 125, right.Height);
+                Controls.Add(right);
+            }
+            m_rowTop += 26;
         }
 
         public void ConnectToSettings(CyFILTBiquadSettings settings)
@@ -134,16 +139,16 @@ namespace SwitchedCapFilter_v1_10
             double charFreq = CyScheduler.GetFilterCharFreq_kHz(m_settings.PassType, m_settings.PrimaryFrequency, m_settings.SecondaryFrequency);
             double sampleRate;
             int divider;
-            SetError(comboBoxSampleRateSource, null);
+            m_infoProvider.SetError(comboBoxSampleRateSource, "");
             if (m_settings.SampleRateSourceIsExternal)
             {
                 if (m_settings.ExternalClockData == null)
-                    SetError(comboBoxSampleRateSource, Resources.ErrMsgExternalClockUnknown);
+                    m_infoProvider.SetError(comboBoxSampleRateSource, Resources.ErrMsgExternalClockUnknown);
                 else
                     m_settings.SampleRate = m_settings.ExternalClockData.Frequency * Math.Pow(10, m_settings.ExternalClockData.UnitAsExponent) / 4 / 1000;
             }
             else if (m_settings.InternalClockData == null)
-                SetError(comboBoxSampleRateSource, Resources.ErrMsgInternalClockUnknown);
+                m_infoProvider.SetError(comboBoxSampleRateSource, Resources.ErrMsgInternalClockUnknown);
             else
             {
                 if (m_settings.SampleRateSource == CyFilterSampleSource.AUTO)

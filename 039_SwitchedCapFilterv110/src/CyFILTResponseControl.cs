@@ -1902,7 +1902,9 @@ namespace SwitchedCapFilter_v1_10
             List<CyCustErr> errs = new List<CyCustErr>();
             // This collects every error-provider message on this control's child controls,
             // searching them recursively.
-            foreach (Control c in this.Controls)   //Parent control i.e User Control
+            Control[] walked = new Control[this.Controls.Count];   // a copy, as in GetChildErrs
+            this.Controls.CopyTo(walked, 0);
+            foreach (Control c in walked)   //Parent control i.e User Control
             {
                 errs.AddRange(GetChildErrs(c));
             }
@@ -1922,7 +1924,11 @@ namespace SwitchedCapFilter_v1_10
             if (!string.IsNullOrEmpty(err))
                 errs.Add(new CyCustErr(err));
 
-            foreach (Control cChild in ctrl.Controls)  //For Child controls
+            // A copy: Mono's ErrorProvider.GetError adds its icon control beside the one it is
+            // asked about, which would extend the collection being walked without end.
+            Control[] walked = new Control[ctrl.Controls.Count];
+            ctrl.Controls.CopyTo(walked, 0);
+            foreach (Control cChild in walked)  //For Child controls
             {
                 errs.AddRange(GetChildErrs(cChild));
             }
