@@ -87,11 +87,122 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CY_GLOBAL_SIG_GPIO_INTR = 1,
     }
 
+    /// <summary>What a pad can do (callers use several names for one capability; each a bit).</summary>
     [Flags]
-    public enum CyIOCapability
+    public enum CyIOCapability : ulong
     {
         CY_IO_CAP_NONE = 0,
-        CY_IO_CAP_SARMUX = 1,
+        None = CY_IO_CAP_NONE,
+        NONE = CY_IO_CAP_NONE,
+        CY_IO_CAP_SARMUX = 1UL << 0,
+        VsarRefin = CY_IO_CAP_SARMUX,
+        ANALOG = 1UL << 1,
+        Analog = ANALOG,
+        analog = ANALOG,
+        AnalogIO = ANALOG,
+        IO_ANALOG = ANALOG,
+        TrueAnalogIO = ANALOG,
+        RouteAnalog = ANALOG,
+        GoesToAnalogGlobalBus = ANALOG,
+        AnalogGlobalControl = ANALOG,
+        EAIO = ANALOG,
+        DIGITAL = 1UL << 2,
+        Digital = DIGITAL,
+        GPIO = DIGITAL,
+        IOCapGPIOv2 = DIGITAL,
+        REAL_IO = DIGITAL,
+        RouteSignal = DIGITAL,
+        DSI = 1UL << 3,
+        CyIOCap_DSI = DSI,
+        HSIOM = 1UL << 4,
+        Hsiom = HSIOM,
+        HSIO = HSIOM,
+        HighSpeedIoMatrixControl = HSIOM,
+        CyIOCap_Hardware = HSIOM,
+        SIO = 1UL << 5,
+        IOCapSIO = SIO,
+        SIO_REFERENCE = 1UL << 6,
+        SioReferenceCapable = SIO_REFERENCE,
+        SIOEXVREF = SIO_REFERENCE,
+        USBIO = 1UL << 7,
+        USB_High_Speed = USBIO,
+        USB_DP = 1UL << 8,
+        dp = USB_DP,
+        UsbDp = USB_DP,
+        USB_P = USB_DP,
+        USB_USBIO_P = USB_DP,
+        USBINTP = USB_DP,
+        PKGCG_USBDP = USB_DP,
+        ClRequiresDpUsbTypePosition = USB_DP,
+        USB_DM = 1UL << 9,
+        dm = USB_DM,
+        UsbDm = USB_DM,
+        USB_M = USB_DM,
+        USB_USBIO_N = USB_DM,
+        USBINTN = USB_DM,
+        PKGCG_USBDM = USB_DM,
+        ClRequiresDmUsbTypePosition = USB_DM,
+        I2CSCL = 1UL << 10,
+        SCLIN = I2CSCL,
+        I2CSDA = 1UL << 11,
+        SDAIN = I2CSDA,
+        VREF = 1UL << 12,
+        VREF1 = VREF,
+        VREF2 = VREF,
+        VREF3 = VREF,
+        ReferenceVoltageA = VREF,
+        ExternalVref = VREF,
+        DSM_EXTREF = 1UL << 13,
+        DsmExvref = DSM_EXTREF,
+        IN_IS_DSM_EXTERNAL = DSM_EXTREF,
+        CAPSENSE_CAP = 1UL << 14,
+        CyIOCap_CSDCMod = CAPSENSE_CAP,
+        MODCLK_CAP = CAPSENSE_CAP,
+        LCDCOM = 1UL << 15,
+        LCD_COM = LCDCOM,
+        LCDSEG = 1UL << 16,
+        LCD_SEG = LCDSEG,
+        VPLUSCONNECT = 1UL << 17,
+        AbuVplus = VPLUSCONNECT,
+        VMINUSCONNECT = 1UL << 18,
+        AbuVneg = VMINUSCONNECT,
+        VOUTCONNECT = 1UL << 19,
+        AbuEmitter = VOUTCONNECT,
+        AbufVddio = VOUTCONNECT,
+        VDACOUT = 1UL << 20,
+        CsDacOut = VDACOUT,
+        IO_CAPABILITY_SWCLK = 1UL << 21,
+        IO_CAPABILITY_TCK_SWCLK = IO_CAPABILITY_SWCLK,
+        IO_CAPABILITY_SWDIO = 1UL << 22,
+        IO_CAPABILITY_TMS_SWDIO = IO_CAPABILITY_SWDIO,
+        IO_SWDIO_ENABLED = IO_CAPABILITY_SWDIO,
+        IO_SWDIO_USB = 1UL << 23,
+        IO_CAPABILITY_TRACE = 1UL << 24,
+        IO_TRACE_ENABLED = IO_CAPABILITY_TRACE,
+        IO_JTAG_SUPPORTED = 1UL << 25,
+        IO_JTAG_ENABLED = IO_JTAG_SUPPORTED,
+        IO_XRES_ENABLED = 1UL << 26,
+        IO_XTAL_ENABLED_MHz = 1UL << 27,
+        IO_XTALOP_ENABLED_MHz = IO_XTAL_ENABLED_MHz,
+        IO_XTAL_ENABLED_kHz = 1UL << 28,
+        IO_XTALOP_ENABLED_kHz = IO_XTAL_ENABLED_kHz,
+        EXTERNAL_CLOCK_INPUT = 1UL << 29,
+        CLK_PAD = EXTERNAL_CLOCK_INPUT,
+        IO_CAP_WAKEUP_POSITIVE = 1UL << 30,
+        IO_CAP_WAKEUP_NEGATIVE = 1UL << 31,
+        IOCapHotSwap = 1UL << 32,
+        OVT_SLEW_CTRL = 1UL << 33,
+        OvtEnableExtCtlSel = OVT_SLEW_CTRL,
+        IoTtlEnHvSel = OVT_SLEW_CTRL,
+        FORCEABLE = 1UL << 34,
+        SYNC = 1UL << 35,
+        InP35Port = 1UL << 36,
+        GlobalInterruptRoutingCapable = 1UL << 37,
+        UDBLOW = 1UL << 38,
+        UDBMED = 1UL << 39,
+        UDBHIGH = 1UL << 40,
+        AOID8 = 1UL << 41,
+        AOID9 = 1UL << 42,
     }
 
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
@@ -116,6 +227,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         // The names the fitters use.
         public string FFB { get { return FfbType; } }
         public int Inst { get { return BlockIndex; } }
+        public string Signal { get { return SignalName; } }
+        public int Wire { get { return Index; } }
 
         public override string ToString()
         {
@@ -283,7 +396,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             GetAppPlugin().Init(null);
         }
 
-        public ICyDcCatalog DeviceCatalog { get; set; }
+        private ICyDcCatalog m_catalog;
+
+        /// <summary>The catalog; a plug-in made on first use (that no program started) loads it on first use.</summary>
+        public ICyDcCatalog DeviceCatalog
+        {
+            get
+            {
+                if (m_catalog == null)
+                {
+                    Init(null);
+                }
+                return m_catalog;
+            }
+            set { m_catalog = value; }
+        }
 
         public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
 

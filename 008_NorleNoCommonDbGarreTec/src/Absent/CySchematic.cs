@@ -99,6 +99,9 @@ namespace NorleNo.Common.Db.GarreTec
             : base(compName, project, canonicalFileName)
         {
             InitConnectivity();
+            // The name and number of the page shown, which the page's text (e.g. its title block) reads.
+            DocProps.Add(new CyDocProp<string>("Doc.PageName", "Name of the page shown", string.Empty, true, "Page"));
+            DocProps.Add(new CyDocProp<int>("Doc.PageNumber", "Number of the page shown", 1, true, "Page"));
         }
 
         protected CySchematic(CyArchiver ar) : base(ar)
@@ -188,6 +191,70 @@ namespace NorleNo.Common.Db.GarreTec
         public IEnumerable<CyInst> Insts
         {
             get { return m_insts; }
+        }
+
+        public IEnumerable<CyWire> Wires
+        {
+            get
+            {
+                foreach (CyCarton carton in Cartons)
+                {
+                    if (carton is CyWire)
+                    {
+                        yield return (CyWire)carton;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The instance of that GUID; null when the schematic has none.</summary>
+        public CyInst GetInstByGuid(string instGuid)
+        {
+            return m_insts.Find(inst => inst.InstGuid == instGuid);
+        }
+
+        [CyNonSerializable] private string m_substitutedFonts;
+        [CyNonSerializable] private string m_replaceFont;
+        [CyNonSerializable] private readonly object m_missingFontAgent = new object();
+
+        /// <summary>The fonts of the file this machine lacks, replaced by ReplaceFont; null when none was replaced.</summary>
+        public string SubstitutedFonts
+        {
+            get { return m_substitutedFonts; }
+            set { m_substitutedFonts = value; }
+        }
+
+        public string ReplaceFont
+        {
+            get { return m_replaceFont; }
+            set { m_replaceFont = value; }
+        }
+
+        /// <summary>The agent the missing-font notices are filed under.</summary>
+        public object MissingFontAgent
+        {
+            get { return m_missingFontAgent ?? m_invisibleInstAgent; }
+        }
+
+        /// <summary>The connections' dots are found again.</summary>
+        public void UpdateSolderDots()
+        {
+            foreach (CyWire wire in Wires)
+            {
+                AddMergeCandidate(wire.WireShape);
+            }
+            MakeConnUpToDate();
+        }
+
+        /// <summary>After the instances' parameters changed: each instance is evaluated again, and the wires' connections found again.</summary>
+        public void MakeAllUpToDate(IDrateZaupporter supporter)
+        {
+            var bindContext = new CyEditorInstBindContext(this);
+            foreach (CyInst inst in m_insts)
+            {
+                inst.EvaluateParams(inst.ActiveParams, bindContext);
+            }
+            UpdateSolderDots();
         }
 
         protected override Dictionary<int, List<CyCarton>> GatherCartonsBySheet()
@@ -600,7 +667,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("D5F3B7C9-2E4A-4C6B-8F1D-4B3C5D7E9FA6")]
     [CySerializable(Version = 1)]
-    public class CyInst : CyCrate
+    public partial class CyInst : CyCrate
     {
         private string m_componentName;
         private string m_instGuid = Guid.NewGuid().ToString();
@@ -789,6 +856,7 @@ namespace NorleNo.Common.Db.GarreTec
         public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
         {
             var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
+            symbol.DocProps.Lookup(CySymbol.DefaultInstanceNameKey).Value = master.DefaultInstanceName;
             foreach (CyComponentParam p in master.Params)
             {
                 CyParamAttr attr = CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
@@ -907,18 +975,11 @@ namespace NorleNo.Common.Db.GarreTec
             return CyErr.OK;
         }
 
-        /// <summary>After an edit of the parameters: the instance takes the name its INSTANCE_NAME parameter gives.</summary>
+        /// <summary>After an edit of the parameters: the schematic is modified and the instance drawn again.</summary>
         public void pvt_CompletedParamEdits()
         {
-            CyParam nameParam = m_activeParams["INSTANCE_NAME"];
-            if (nameParam != null && nameParam.IsEvaluated && !nameParam.IsInErrorState)
-            {
-                string name = nameParam.ValueAsString;
-                if (!string.IsNullOrEmpty(name) && name != GetUserGivenName() && JamUserGivenName(name).IsOK && Host != null)
-                {
-                    Host.NotifyNameChange(this, name);
-                }
-            }
+            SetIsModified();
+            Shape.Invalidate();
         }
 
         /// <summary>
@@ -971,6 +1032,25 @@ namespace NorleNo.Common.Db.GarreTec
                     onEnd();
                 }
             }
+        }
+
+        /// <summary>
+        /// The instance's datasheet: the file its CY_DATASHEET_FILE parameter names (overridePath),
+        /// else the datasheet the component's library folder holds (NAME.pdf beside its definition).
+        /// </summary>
+        public static CyRsltOrErr<string> GetDataSheetPath(CyInstBindContext bindContext, CyInst inst, out string overridePath)
+        {
+            CyParam param = inst.ActiveParams[CySymbol.BUILTIN_DATASHEET_FILE];
+            overridePath = param != null && param.IsEvaluated && !param.IsInErrorState && !string.IsNullOrEmpty(param.ValueAsString) ? param.ValueAsString : null;
+            CyComponentMaster master = bindContext == null || bindContext.Library == null ? null :
+                bindContext.Library.GetComponentMaster(inst.ComponentName, bindContext.ComponentSelector);
+            string definition = master == null ? null : master.GetFileName(CyComponentRepTypeEnum.SYMBOL);
+            string path = definition == null ? null : Path.ChangeExtension(definition, ".pdf");
+            if (path == null || !File.Exists(path))
+            {
+                return new CyRsltOrErr<string>(new CyErr("No datasheet of '{0}' is installed.", inst.ComponentName));
+            }
+            return new CyRsltOrErr<string>(path);
         }
 
         /// <summary>The customizer of the instance's component (see the overload by component name).</summary>

@@ -96,6 +96,11 @@ namespace NorleNo.Gde.Common
         public void Init(NorleNoFramework framework)
         {
             m_framework = framework;
+            if (framework == null)
+            {
+                // A console program (callalio, the fitters) has no window: no tool bars or commands.
+                return;
+            }
             FormattingToolbar = new CyToolBar(framework);
             FormattingToolbar.CommandLinks.Add(CyComboBoxCommand.Obtain(framework, FontFamiliesId, "Font").CreateCommandLink());
             FormattingToolbar.CommandLinks.Add(CyComboBoxCommand.Obtain(framework, FontSizeId, "Font Size").CreateCommandLink());
@@ -117,6 +122,9 @@ namespace NorleNo.Gde.Common
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
         }
 
+        /// <summary>The factory of schematic documents.</summary>
+        public NorleNo.Gde.Schematic.CySchematicEditorFactory SchematicFactory { get; private set; }
+
         private static void AddButtons(NorleNoFramework framework, CyToolBar toolbar, params CyCommandID[] ids)
         {
             foreach (CyCommandID id in ids)
@@ -125,7 +133,15 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        public void PostPluginsLoadedInit() { }
+        /// <summary>The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept).</summary>
+        public void PostPluginsLoadedInit()
+        {
+            if (m_framework != null)
+            {
+                SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
+            }
+        }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
         public void Closed() { }
 
