@@ -25,9 +25,25 @@ namespace NorleNo.Tests
             File.WriteAllText(Path.Combine(dir, "t.c"), Source);
             string elf = Path.Combine(dir, "t.elf");
             Process gcc = Process.Start(new ProcessStartInfo("gcc", "-gdwarf-4 -O0 -o t.elf t.c") { WorkingDirectory = dir, UseShellExecute = false });
-            gcc.WaitForExit();
-            Assert.Equal(0, gcc.ExitCode);
+            Exited(gcc);
             return elf;
+        }
+
+        /// <summary>The process ended with exit code 0 within a minute (else it is killed).</summary>
+        public static void Exited(Process p)
+        {
+            if (!p.WaitForExit(60000))
+            {
+                p.Kill();
+            }
+            Assert.True(p.HasExited && p.ExitCode == 0);
+        }
+
+        /// <summary>The next line of the process's output, or null after 30 s.</summary>
+        public static string ReadLine(Process p)
+        {
+            System.Threading.Tasks.Task<string> line = p.StandardOutput.ReadLineAsync();
+            return line.Wait(30000) ? line.Result : null;
         }
     }
 
@@ -135,7 +151,7 @@ namespace NorleNo.Tests
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "callelor.exe");
             m_stub = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -dbgiss -port 0")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            Match m = Regex.Match(m_stub.StandardOutput.ReadLine() ?? string.Empty, @"port (\d+)");
+            Match m = Regex.Match(P049_Elf.ReadLine(m_stub) ?? string.Empty, @"port (\d+)");
             Assert.True(m.Success);
             Port = int.Parse(m.Groups[1].Value);
         }
@@ -148,8 +164,7 @@ namespace NorleNo.Tests
             Process gcc = Process.Start(new ProcessStartInfo("arm-none-eabi-gcc",
                 "-mcpu=cortex-m0plus -mthumb -g -O0 -nostdlib -Wl,-Ttext=0x100 -Wl,-Tdata=0x20000000 -Wl,-e,main -o t.elf t.c")
                 { WorkingDirectory = dir, UseShellExecute = false });
-            gcc.WaitForExit();
-            Assert.Equal(0, gcc.ExitCode);
+            P049_Elf.Exited(gcc);
             return Path.Combine(dir, "t.elf");
         }
 

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -97,8 +98,8 @@ namespace NorleNo.Tests
                 try
                 {
                     // "Listening for gdb on port N (target: ...)": the FM debugger refined the simulator's target.
-                    string line = p.StandardOutput.ReadLine();
-                    Match m = Regex.Match(line ?? p.StandardError.ReadToEnd(), @"port (\d+) \(target: FM0\+_S6E1A1\)");
+                    string line = P049_Elf.ReadLine(p);
+                    Match m = Regex.Match(line ?? string.Empty, @"port (\d+) \(target: FM0\+_S6E1A1\)");
                     Assert.True(m.Success, line);
                     using (P057_GdbClient gdb = new P057_GdbClient(int.Parse(m.Groups[1].Value)))
                     {
@@ -151,10 +152,12 @@ namespace NorleNo.Tests
             };
             using (Process p = Process.Start(info))
             {
-                string stdErr = p.StandardError.ReadToEnd();
-                p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(30000));
-                Assert.Contains("No debug target was found", stdErr);
+                if (!p.WaitForExit(30000))
+                {
+                    p.Kill();
+                }
+                Assert.True(p.HasExited);
+                Assert.Contains("No debug target was found", p.StandardError.ReadToEnd());
             }
         }
     }
@@ -352,6 +355,114 @@ namespace NorleNo.Tests
             BlockingCollection<CyErr> done = new BlockingCollection<CyErr>();
             Assert.True(backend.SetBreakpoint<int>(s => done.Add(s.Error), 0, "t.c", 999).IsOk);
             Assert.Contains("999", Take(done).Message);
+        }
+    }
+
+    /// <summary>
+    /// The IDE as its user starts it (-dbgiss for the simulated part, -dbgcc for the command console):
+    /// Debug starts a session on the ELF (what the command does with the file it asks for), Debug >
+    /// Windows > Command Console shows GDB's console, Stop Debugging ends the session.
+    /// </summary>
+    [Collection("serial")]
+    public class P057_IdeDebugTests : IDisposable
+    {
+        static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
+        readonly string dir = Path.Combine(Path.GetTempPath(), "p057ide-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
+        {
+            ToolStripMenuItem item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
+            item.ShowDropDown();
+            return item;
+        }
+
+        /// <summary>Pumps the UI until the condition holds (30 s at most).</summary>
+        static bool Until(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!condition() && DateTime.Now < end)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        static void Type(TextBox input, string command)
+        {
+            input.Text = command;
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(input, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        [Fact]
+        public void DebugShowsTheStopAndRegistersInTheConsoleAndStopEndsTheSession()
+        {
+            string elf = P049_ArmSession.BuildElf(dir);
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            string console = null, output = null;
+            bool ended = false;
+            Exception failure = null;
+            // The install folder (devices/, bin/callelor.exe) is the one above the assemblies.
+            using (NorleNoApp app = NorleNoApp.CreateDynamicAttendedApp(new[] { "-f", PluginsFile, "-nosplash", CalleLorPlugin.ARG_DEBUGGING_ISS, "-dbgcc" }))
+            using (System.Windows.Forms.Timer watchdog = new System.Windows.Forms.Timer { Interval = 120000 })
+            {
+                NorleNoFramework framework = (NorleNoFramework)app.pvt_Framework;
+                // As an automation client: no registration prompts.
+                framework.AutomationHost.AutomationActive = true;
+                NorleNo.Common.ProjMgmt.LanlaToSettings settings = CyApp.AquireSettings<NorleNo.Common.ProjMgmt.LanlaToSettings>();
+                bool noKeilDialog = settings.NoKeilRegistrationDialog;
+                settings.NoKeilRegistrationDialog = true;
+                CyBackendWrapper session = CyDebuggerPlugin.GetAppPlugin().BackendWrapper;
+                app.AppForm.Shown += (s, e) =>
+                {
+                    try
+                    {
+                        // A file gdb can't read is reported in the Output window, and no session runs.
+                        Assert.True(session.StartSession(Path.Combine(dir, "none.elf")).IsNotOk);
+                        output = string.Join("\n", NorleNo.Framework.CyOutputPlugin.GetAppPlugin().OutputWindow.SelectedPane.Lines);
+                        Assert.Equal(CyAutomation.CyAutoDbgRunState.NotRunning, session.RunStatus);
+
+                        CyErr err = session.StartSession(elf);
+                        Assert.True(err.IsOk, err.Message);
+                        ToolStripItemCollection menus = framework.Form.MainMenuStrip.Items;
+                        Open(Open(Open(menus, "Debug").DropDownItems, "Windows").DropDownItems, "Command Console").PerformClick();
+                        CyConsoleView view = framework.ToolWindows.OfType<CyDebugToolWindow<CyConsoleView>>().Single().View;
+                        Type(view.Input, "break tick");
+                        Assert.True(Until(() => view.Output.Text.Contains("Breakpoint 1 at")));
+                        Type(view.Input, "continue");
+                        Assert.True(Until(() => view.Output.Text.Contains("*stopped,reason=\"breakpoint-hit\"") && !session.WillRun));
+                        Type(view.Input, "info registers");
+                        Assert.True(Until(() => view.Output.Text.Contains("<tick+")));
+                        console = view.Output.Text;
+                        Open(Open(menus, "Debug").DropDownItems, "Stop Debugging").PerformClick();
+                        ended = session.RunStatus == CyAutomation.CyAutoDbgRunState.NotRunning;
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                    finally
+                    {
+                        settings.NoKeilRegistrationDialog = noKeilDialog;
+                        session.EndSession();
+                        framework.Form.BeginInvoke(new Action(() => framework.Form.Close()));
+                    }
+                };
+                watchdog.Tick += (s, e) => app.AppForm.Close();
+                watchdog.Start();
+                NorleNo.Program.Run(app);
+            }
+            Assert.Null(failure);
+            Assert.Contains("Unable to start debugging", output);
+            Assert.Contains("func=\"tick\",args=[],file=\"t.c\"", console);
+            Assert.Matches(@"pc +0x[0-9a-f]+ +0x[0-9a-f]+ <tick\+\d+>", console);
+            Assert.True(ended);
         }
     }
 }

@@ -151,6 +151,9 @@ namespace NorleNo.Common.Debugger.GDB
         /// <summary>The session failed (GDB ended, the target went away); the text is GDB's.</summary>
         public event Action<string> SessionError;
 
+        /// <summary>GDB's traffic, line by line: true for what it gives.</summary>
+        public event Action<string, bool> LogChanged;
+
         #region Session
 
         /// <summary>
@@ -176,6 +179,14 @@ namespace NorleNo.Common.Debugger.GDB
             if (err.IsOk)
             {
                 m_interface = new CyGdbInterface(GetExePath(NorbeViaExe.GDB), OnBreakpointHit, OnSessionComplete, OnSessionError, OnSignal, m_lock);
+                m_interface.OnLogChanged += (sender, e) =>
+                {
+                    Action<string, bool> handler = LogChanged;
+                    if (handler != null)
+                    {
+                        handler(e.Data, e.Response);
+                    }
+                };
                 err = m_interface.Connect(null, debugFile);
             }
             if (err.IsOk)
@@ -249,9 +260,14 @@ namespace NorleNo.Common.Debugger.GDB
                 return new CyErr(e, "Unable to start the debug stub {0}: {1}", GetExePath(NorbeViaExe.STUB), e.Message);
             }
             // "Listening for gdb on port N (target: ...)"; the stub ends at once when it finds no target.
-            Match m = Regex.Match(m_stub.StandardOutput.ReadLine() ?? string.Empty, @"port (\d+)");
+            System.Threading.Tasks.Task<string> line = m_stub.StandardOutput.ReadLineAsync();
+            Match m = Regex.Match(line.Wait(START_TIMEOUT) ? line.Result ?? string.Empty : string.Empty, @"port (\d+)");
             if (!m.Success)
             {
+                if (!m_stub.WaitForExit(CyGdbInterface.DEFAULT_DISCONNECT_TIME))
+                {
+                    m_stub.Kill();
+                }
                 return new CyErr("The debug stub did not start: {0}", m_stub.StandardError.ReadToEnd().Trim());
             }
             port = int.Parse(m.Groups[1].Value);
@@ -339,6 +355,13 @@ namespace NorleNo.Common.Debugger.GDB
         #endregion
 
         #region Execution and breakpoints
+
+        /// <summary>A command of GDB's console; its output comes as LogChanged.</summary>
+        public CyErr ExecuteCommand(string command)
+        {
+            return m_interface == null ? new CyErr("No debug session is running.")
+                : m_interface.GenericCommand<int>((err, client, data) => { }, 0, command);
+        }
 
         public CyErr Continue<Ttag>(CyCommandComplete<Ttag> cb, Ttag tag)
         {

@@ -26,6 +26,10 @@ namespace NorleNo.Common.Debugger
         string Name { get; }
         CyErr StartSession(ICySupportedTarget device, bool reprogrammed, string debugFile, IEnumerable<string> sourcePaths);
         CyErr EndSession();
+        /// <summary>What GDB gives (true) and is sent, line by line.</summary>
+        event Action<string, bool> LogChanged;
+        /// <summary>A command of GDB's console, while the target is halted.</summary>
+        CyErr ExecuteCommand(string command);
     }
 
     public abstract class CyDebugger : ICyTargetProvider
@@ -53,6 +57,12 @@ namespace NorleNo.Common.Debugger
 
         /// <summary>A new backend for a debug session on the debugger's devices (none by default).</summary>
         public virtual ICyDebuggerBackend CreateBackend()
+        {
+            return null;
+        }
+
+        /// <summary>A new frontend for the IDE's side of a session (none by default).</summary>
+        public virtual ICyDebuggerFrontend CreateFrontend()
         {
             return null;
         }
@@ -157,11 +167,19 @@ namespace NorleNo.Common.Debugger
         public IEnumerable<CyDebugger> Debuggers { get { return m_debuggers; } }
         /// <summary>Where the debugger's messages go: the application's message manager.</summary>
         public CyStsMsgMgr DebugMessageMgr { get { return CyApp.CurrentMsgMgr; } }
+        /// <summary>In the IDE: the debug session and the Debug menu (null in a program without a main window).</summary>
+        public CyBackendWrapper BackendWrapper { get; private set; }
+        public CyInterfaceMgr InterfaceMgr { get; private set; }
 
         public void Init(NorleNoFramework framework)
         {
             m_transportMgr = CyTransportPlugin.GetAppPlugin().TransportManager;
             HardwareManager = new CyDebugHardwareMgr(m_transportMgr);
+            if (framework != null)
+            {
+                BackendWrapper = new CyBackendWrapper(framework);
+                InterfaceMgr = new CyInterfaceMgr(framework, BackendWrapper);
+            }
         }
 
         public void PostPluginsLoadedInit()
@@ -175,6 +193,10 @@ namespace NorleNo.Common.Debugger
 
         public void Closed()
         {
+            if (BackendWrapper != null)
+            {
+                BackendWrapper.EndSession();
+            }
             HardwareManager.ReleaseTarget();
         }
 

@@ -77,6 +77,7 @@ namespace NorleNo.Framework
         }
 
         public CyCommandID ID { get; private set; }
+        public CyCommandID CommandID { get { return ID; } }
 
         /// <summary>The framework's command for the ID, made and registered on first use.</summary>
         public static CyButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)

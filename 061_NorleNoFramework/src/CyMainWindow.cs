@@ -358,6 +358,12 @@ namespace NorleNo.Framework
             m_toolWindowTabs.Visible = m_toolWindowTabs.TabPages.Count > 0;
         }
 
+        /// <summary>Whether a saved layout names a window no plug-in has made yet: the framework saves no layouts.</summary>
+        public bool UnknownToolWindowStatePreservationInfoExistsFor(CyUniqueID id)
+        {
+            return false;
+        }
+
         internal void SelectToolWindow(CyToolWindow toolWindow)
         {
             m_toolWindowTabs.SelectedTab = toolWindow.Page;

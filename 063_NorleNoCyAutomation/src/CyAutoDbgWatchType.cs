@@ -1,4 +1,4 @@
-// Written from its callers (049's GDB/MI session): the watchpoint kinds of the IDE's debugger automation.
+// Written from its callers (049's GDB/MI session, 057's frontend): the watchpoint kinds and run state of the IDE's debugger automation.
 namespace NorleNo.CyAutomation
 {
     /// <summary>What a debugger watchpoint breaks on: a write (GDB's watch), a read (rwatch) or either (awatch).</summary>
@@ -7,5 +7,12 @@ namespace NorleNo.CyAutomation
         Write,
         Read,
         ReadWrite,
+    }
+
+    /// <summary>Whether a debug session runs.</summary>
+    public enum CyAutoDbgRunState
+    {
+        NotRunning,
+        Running,
     }
 }

@@ -30,6 +30,12 @@ namespace ActiproSoftware.UIStudio.Dock
     {
     }
 
+    /// <summary>How a tool window joins a dock area.</summary>
+    public enum DockOperationType
+    {
+        AddToDockContainer,
+    }
+
     public class VisualStudio2005DockRenderer : DockRenderer
     {
         public MultiColorLinearGradient DockContainerTitleBarButtonHotBackgroundFill { get; set; }

@@ -32,6 +32,11 @@ namespace NorleNo.PSoC.Debugger.FM
             return new CyFMBackend();
         }
 
+        public override ICyDebuggerFrontend CreateFrontend()
+        {
+            return new CyPsocFrontend();
+        }
+
         #region Target refinement
         /// <summary>
         /// Try to refine device to more specific device, i.e. FM.

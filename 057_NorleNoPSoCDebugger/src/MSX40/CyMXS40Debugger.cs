@@ -57,6 +57,11 @@ namespace NorleNo.PSoC.Debugger.MSX40
             return new CyMXS40Backend();
         }
 
+        public override ICyDebuggerFrontend CreateFrontend()
+        {
+            return new CyPsocFrontend();
+        }
+
         public override void TryRefineTargets(IList<ICyTransportTarget> targets)
         {
             // A refined target may expand into several entries, so the list grows while it is

@@ -3,6 +3,9 @@ using System.Drawing;
 
 namespace NorleNo.Framework.FontColor
 {
+    /// <summary>Settings that the font and color options list (the debugger windows').</summary>
+    public interface ICyFontColorSettings { }
+
     /// <summary>How the user wants one kind of text drawn: colours and font.</summary>
     public class CyFontColor
     {
