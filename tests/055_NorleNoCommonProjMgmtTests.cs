@@ -1,9 +1,15 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.Toolchains;
+using NorleNo.Framework;
+using NorleNo.Gde.Common;
+using NorleNo.Gde.Schematic;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -49,14 +55,21 @@ namespace NorleNo.Tests
                 UseShellExecute = false,
                 RedirectStandardError = true,
                 RedirectStandardOutput = true,
+                RedirectStandardInput = true,
                 WorkingDirectory = dir,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process p = Process.Start(info))
             {
+                p.StandardInput.Close();
                 var err = p.StandardError.ReadToEndAsync();
-                output = p.StandardOutput.ReadToEnd() + err.Result;
-                p.WaitForExit();
+                var outp = p.StandardOutput.ReadToEndAsync();
+                if (!p.WaitForExit(120000))
+                {
+                    p.Kill();
+                    p.WaitForExit();
+                }
+                output = outp.Result + err.Result;
                 return p.ExitCode;
             }
         }
@@ -71,6 +84,38 @@ namespace NorleNo.Tests
             Assert.Contains("LibPrj", output);
             Assert.Equal(3, Run(out output, "-w", "Missing.cywrk"));
             Assert.Contains("could not be loaded", output);
+        }
+
+        [Fact]
+        public void AnInstanceParameterIsSetFromAFileAndABadValueIsRefused()
+        {
+            // The top design as the IDE saves it: a LIN_v5_0 and a DFB_v1_30 placed through its schematic document.
+            string sch = Path.Combine(dir, "Design01", "TopDesign", "TopDesign.cysch");
+            File.Delete(sch);
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            using (CyApp app = CyApp.CreateConsoleUnattendedApp(new string[0]))
+            {
+                var framework = new NorleNoFramework();
+                CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, framework);
+                CyErr err;
+                var doc = (CySchematicDocument)framework.DocumentManager.NewFile(sch, out err);
+                var editor = (CySchematicEditor)doc.ActiveEditor;
+                editor.PlaceComponent(doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null), new PointF(240, 240));
+                editor.PlaceComponent(doc.Model.Project.Library.GetComponentMaster("DFB_v1_30", null), new PointF(600, 240));
+                doc.Save();
+
+                string output;
+                File.WriteAllText(Path.Combine(dir, "params.txt"), "inst_name=LIN_1\nBaudRate=9600\ninst_name=DFB_1\nInitialInterruptMode=1\n");
+                File.WriteAllText(Path.Combine(dir, "bad.txt"), "inst_name=DFB_1\nInitialInterruptMode=4\nInitialDMAMode=2\n");
+                Assert.Equal(0, Run(out output, "-w", "Demo.cywrk", "-n", "TopDesign", "-m", "params.txt"));
+                Assert.Equal(2, Run(out output, "-w", "Demo.cywrk", "-n", "TopDesign", "-m", "bad.txt"));
+                Assert.Contains("same semaphore", output);
+                byte[] md5;
+                bool readOnly;
+                var saved = (CySchematic)CySsModel.Load(sch, out md5, out readOnly, out err);
+                Assert.Equal("9600", saved.Insts.Single(i => i.ComponentName == "LIN_v5_0").ActiveParams["BaudRate"].Expression);
+                Assert.Equal("1", saved.Insts.Single(i => i.ComponentName == "DFB_v1_30").ActiveParams["InitialInterruptMode"].Expression);
+            }
         }
 
         [Fact]

@@ -249,12 +249,43 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>After the instances' parameters changed: each instance is evaluated again, and the wires' connections found again.</summary>
         public void MakeAllUpToDate(IDrateZaupporter supporter)
         {
+            BindToProject();
             var bindContext = new CyEditorInstBindContext(this);
             foreach (CyInst inst in m_insts)
             {
                 inst.EvaluateParams(inst.ActiveParams, bindContext);
             }
             UpdateSolderDots();
+        }
+
+        /// <summary>The open project whose folder holds the file.</summary>
+        protected override LanlaToProject FindOwningProject()
+        {
+            LanlaToPrjFactory factory = LanlaToPrjFactory.GetAppPlugin();
+            CyRsltOrErr<LanlaToProject> project = factory == null || CallaLio.GetAppPlugin() == null || FileName == null ? null : factory.GetProjectInstanceFromPath(FileName);
+            return project != null && project.IsOk ? project.Value : null;
+        }
+
+        /// <summary>
+        /// The schematic's project: one read from a file (or a cache, which keeps it apart from its
+        /// project) is joined to the open project that holds the file, and its instances to their
+        /// library components' symbols (neither is stored).
+        /// </summary>
+        public ICyComponentManager BindToProject()
+        {
+            if (Project == null)
+            {
+                Project = FindOwningProject() as ICyComponentManager;
+            }
+            foreach (CyInst inst in m_insts)
+            {
+                CyComponentMaster master = inst.SharedMaster != null || Project == null ? null : Project.Library.GetComponentMaster(inst.ComponentName, ComponentSelector);
+                if (master != null)
+                {
+                    inst.SharedMaster = CyInst.CreateSymbol(master, Project);
+                }
+            }
+            return Project;
         }
 
         protected override Dictionary<int, List<CyCarton>> GatherCartonsBySheet()
@@ -852,14 +883,14 @@ namespace NorleNo.Common.Db.GarreTec
             get { return (CyInstShape)base.Shape; }
         }
 
-        /// <summary>The symbol of a library component, made from its definition: its parameters, with their types, defaults and validators.</summary>
+        /// <summary>The symbol of a library component, made from its definition: its parameters (formal: the instance's settings), with their types, defaults and validators.</summary>
         public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
         {
             var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
             symbol.DocProps.Lookup(CySymbol.DefaultInstanceNameKey).Value = master.DefaultInstanceName;
             foreach (CyComponentParam p in master.Params)
             {
-                CyParamAttr attr = CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
+                CyParamAttr attr = CyParamAttr.Formal | CyParamAttr.DisplayEvaluated | (p.Visible ? CyParamAttr.Visible : CyParamAttr.None) |
                     (p.ReadOnly ? CyParamAttr.ReadOnly : CyParamAttr.None);
                 var validators = new List<CyParamValidator>();
                 foreach (Tuple<string, string> v in p.Validators)

@@ -107,7 +107,10 @@ namespace NorleNo.Common.Db.GarreTec
         }
     }
 
-    /// <summary>The loader of a model read as it is: nothing to fix up.</summary>
+    /// <summary>
+    /// The loader of a model read as it is; a schematic is joined to the open project that holds
+    /// its file, and its instances to their library components' symbols (neither is stored).
+    /// </summary>
     public class CyNormalSsModelLoader : ICySsModelLoader
     {
         public CyNormalSsModelLoader(string canonicalFileName)
@@ -119,6 +122,11 @@ namespace NorleNo.Common.Db.GarreTec
 
         public CyErr PerformFixup(CySsModel item)
         {
+            CySchematic sch = item as CySchematic;
+            if (sch != null)
+            {
+                sch.BindToProject();
+            }
             return CyErr.OK;
         }
     }
@@ -203,15 +211,27 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>Whether the instance is of a design-wide component (placed by the design-wide resources, not drawn).</summary>
         public bool IsDesignWideComp { get; set; }
 
-        /// <summary>Sets one parameter's expression, evaluated in the instance's bind context (a value in error is not taken).</summary>
+        /// <summary>Sets one parameter's expression; it is evaluated when the edits are completed.</summary>
         public CyErr SetParamExpr(string paramName, string expr)
         {
-            return SetParamExpr(paramName, expr, BindContext);
+            if (!ContainsParam(paramName))
+            {
+                return new CyErr("The instance '{0}' has no parameter '{1}'.", GetUserGivenName(), paramName);
+            }
+            m_activeParams[paramName].Expression = expr;
+            return CyErr.OK;
         }
 
-        /// <summary>After the parameters were edited (the instance takes its new name); with validate, the first error of a parameter.</summary>
+        /// <summary>
+        /// After the parameters were edited: they are evaluated on the instance's schematic (its
+        /// symbol's validators and its component's ValidateParams); with validate, the first error of a parameter.
+        /// </summary>
         public CyErr pvt_CompletedParamEdits(bool validate)
         {
+            if (Host != null && Host.BindToProject() != null)
+            {
+                EvaluateParams(m_activeParams, BindContext ?? new CyEditorInstBindContext(Host));
+            }
             pvt_CompletedParamEdits();
             CyParam bad = validate ? m_activeParams.Params.FirstOrDefault(p => p.IsInErrorState) : null;
             return bad == null ? CyErr.OK : new CyErr("{0}: {1}", bad.CanonicalName, string.Join("; ", bad.Errors));
