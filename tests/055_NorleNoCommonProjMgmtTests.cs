@@ -27,6 +27,7 @@ namespace NorleNo.Tests
             File.WriteAllText(Path.Combine(dir, "Design01", "main.c"), "int main(void) { return 0; }");
             File.WriteAllText(Path.Combine(dir, "Design01", "TopDesign", "TopDesign.cysch"), "sch");
             File.WriteAllText(Path.Combine(dir, "LibPrj", "MyComp_v1_0", "MyComp_v1_0.cysym"), "sym");
+            File.WriteAllText(Path.Combine(dir, "LibPrj", "MyComp_v1_0", "MyComp_v1_0.cs"), "namespace MyComp_v1_0 { public class CyCustomizer { } }");
             var exe = new LanlaToProjectPSoCExe(Prj("Design01"));
             exe.AddPath(Path.Combine(dir, "Design01", "main.c"));
             exe.AddPath(Path.Combine(dir, "Design01", "TopDesign"));
@@ -116,6 +117,17 @@ namespace NorleNo.Tests
                 Assert.Equal("9600", saved.Insts.Single(i => i.ComponentName == "LIN_v5_0").ActiveParams["BaudRate"].Expression);
                 Assert.Equal("1", saved.Insts.Single(i => i.ComponentName == "DFB_v1_30").ActiveParams["InitialInterruptMode"].Expression);
             }
+        }
+
+        [Fact]
+        public void ABatchArchivesAndTheLibrarysCustomizerIsBuilt()
+        {
+            string output;
+            File.WriteAllText(Path.Combine(dir, "batch.txt"), "-prj Design01 -c Release\n-archive typical zip\n");
+            Assert.Equal(0, Run(out output, "-w", "Demo.cywrk", "-batch", "batch.txt", "-buildPreCompCust", Prj("LibPrj")));
+            Assert.True(File.Exists(Path.Combine(dir, "Archive", "Demo.zip")));
+            Assert.True(File.Exists(Path.Combine(dir, "LibPrj", "LibPrj.dll")));
+            Assert.Equal(4, Run(out output, "-w", "Demo.cywrk", "-batch", "none.txt"));
         }
 
         [Fact]
