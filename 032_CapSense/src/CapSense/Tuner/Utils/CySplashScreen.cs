@@ -26,7 +26,15 @@ namespace CapSense.Tuner.Utils
         {
             // A second call while the thread reference is set does nothing, so only one splash
             // screen runs at a time.
-            if (m_splashThread == null)
+            if (m_splashThread == null && m_form == null && Type.GetType("Mono.Runtime") != null)
+            {
+                // Mono's Windows Forms and GDI+ are not safe for a second UI thread: there the
+                // splash shows on the caller's thread.
+                m_form = new CySplashScreenForm();
+                m_form.Show();
+                m_form.Refresh();
+            }
+            else if (m_splashThread == null && m_form == null)
             {
                 m_splashThread = new Thread(_showSplashScreen);
                 // As a background thread the splash does not keep the process alive if the main

@@ -17,7 +17,15 @@ namespace CapSense_P4_v3_0.Tuner.Forms
 
         public static void ShowSplashScreen()
         {
-            if (m_splashThread == null)
+            if (m_splashThread == null && m_form == null && Type.GetType("Mono.Runtime") != null)
+            {
+                // Mono's Windows Forms and GDI+ are not safe for a second UI thread: there the
+                // splash shows on the caller's thread.
+                m_form = new CySplashScreenForm();
+                m_form.Show();
+                m_form.Refresh();
+            }
+            else if (m_splashThread == null && m_form == null)
             {
                 // A second call while a splash thread exists does nothing; the field is cleared
                 // only by _closeSplashScreen.
