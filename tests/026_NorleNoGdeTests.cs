@@ -312,6 +312,7 @@ namespace NorleNo.Tests
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]
         [InlineData("BLE_v3_64", "BLE_1")]
+        [InlineData("CapSense_P4_v7_0", "CapSense_1")]
         public void OtherComponentsOpenTheirCustomizersTheSameWay(string component, string name)
         {
             CyErr err;

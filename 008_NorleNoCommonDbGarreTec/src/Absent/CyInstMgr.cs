@@ -108,6 +108,12 @@ namespace NorleNo.Common.Db.GarreTec
         public CyCompDevParam GetCommittedParam(string paramName)
         {
             CyParam param = Params[paramName];
+            if (param == null && paramName == "INSTANCE_NAME")
+            {
+                // The built-in parameter of every instance: its name.
+                string name = InstanceName;
+                return new CyCompDevParam(paramName, name, "string", name, "string", name, "", "", "", false, true, false, true, true, 0, name, null);
+            }
             return param == null ? null : CyInstValidateMgr.ToCompDevParam(param, GetDef(paramName));
         }
 

@@ -78,6 +78,9 @@ namespace NorleNo.Common.ProjMgmt.Library
         /// <summary>The name its instances take, numbered (LIN gives LIN_1).</summary>
         public string DefaultInstanceName { get; private set; }
 
+        /// <summary>What implements the component besides its files, as its definition says (API: the API its customizer generates); null when nothing.</summary>
+        public string Implementation { get; private set; }
+
         public List<CyComponentParam> Params { get; } = new List<CyComponentParam>();
 
         public List<CyComponentTerminal> Terminals { get; } = new List<CyComponentTerminal>();
@@ -90,6 +93,7 @@ namespace NorleNo.Common.ProjMgmt.Library
             {
                 Name = (string)root.Attribute("name"),
                 DefaultInstanceName = (string)root.Attribute("instanceName") ?? (string)root.Attribute("name"),
+                Implementation = (string)root.Attribute("implementation"),
             };
             master.m_files[NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL] = file;
             foreach (XElement rep in root.Elements("file"))
@@ -124,10 +128,10 @@ namespace NorleNo.Common.ProjMgmt.Library
             return master;
         }
 
-        /// <summary>Whether the component has an implementation (a schematic or Verilog) beside its symbol.</summary>
+        /// <summary>Whether the component has an implementation (a schematic, Verilog, or the API its definition names) beside its symbol.</summary>
         public bool HasImplementationRep()
         {
-            return m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SCHEMATIC) ||
+            return !string.IsNullOrEmpty(Implementation) || m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SCHEMATIC) ||
                 m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.VERILOG);
         }
 
