@@ -245,6 +245,7 @@ class P032_I2cDevice : NorleNo.Common.Transport.ICyI2cChannel
 
     public string Name { get { return "Bridge/SIM0001"; } }
     public string Serialize { get { return Name; } }
+    public double OperatingFrequency { get { return 1; } }
     public IEnumerable<NorleNo.Common.Transport.ICyTransportTarget> Targets { get { return new NorleNo.Common.Transport.ICyTransportTarget[0]; } }
     public bool IsTransportActive<T>() { return typeof(T) == typeof(NorleNo.Common.Transport.ICyI2cChannel); }
     public NorleNo.Common.Base.CyErr AcquireChannel() { return NorleNo.Common.Base.CyErr.Ok; }

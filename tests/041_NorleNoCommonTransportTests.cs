@@ -67,6 +67,7 @@ namespace NorleNo.Tests
             public IEnumerable<ICyJtagTarget> JtagChain { get { return Chain; } }
             public string Name { get { return "jtag"; } }
             public string Serialize { get { return Name; } }
+            public double OperatingFrequency { get { return 1; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
             public CyErr SwitchTo(byte index) { return CyErr.Ok; }
             public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }
@@ -136,6 +137,7 @@ namespace NorleNo.Tests
             public List<ICyTransportTarget> TargetList = new List<ICyTransportTarget>();
             public string Name { get; set; }
             public string Serialize { get { return Name; } }
+            public double OperatingFrequency { get { return 1; } }
             public bool RequiresCmsisDapWorkaround { get { return false; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CySwdPacket> packets) { return CyErr.Ok; }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }

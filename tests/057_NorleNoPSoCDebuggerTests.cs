@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -366,7 +367,7 @@ namespace NorleNo.Tests
     [Collection("serial")]
     public class P057_IdeDebugTests : IDisposable
     {
-        static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
+        internal static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
         readonly string dir = Path.Combine(Path.GetTempPath(), "p057ide-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
@@ -463,6 +464,53 @@ namespace NorleNo.Tests
             Assert.Contains("func=\"tick\",args=[],file=\"t.c\"", console);
             Assert.Matches(@"pc +0x[0-9a-f]+ +0x[0-9a-f]+ <tick\+\d+>", console);
             Assert.True(ended);
+        }
+    }
+
+    /// <summary>
+    /// The PSoC 5 debugger's backend checks the project's design-wide resources before a session
+    /// (CyPsocBackend): a setting that blocks the debug port, and a bus clock under 3x the channel's.
+    /// </summary>
+    [Collection("serial")]
+    public class P057_PsocBackendTests
+    {
+        class BlockingSystem : NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel
+        {
+            public override CyErr GetDebugEnabled(out bool debugEnabled, out string settingName)
+            {
+                debugEnabled = false;
+                settingName = "Debug Select";
+                return CyErr.Ok;
+            }
+        }
+
+        class Clocks : NorleNo.Common.ProjMgmt.DWR.ICyResourceModel, NorleNo.Device.FitLib.DesignWideResources.ICyClockModel
+        {
+            public NorleNo.Common.ProjMgmt.DWR.CyResourceType ResourceType { get { return NorleNo.Common.ProjMgmt.DWR.CyResourceType.cTypeClocks; } }
+            public CyFrequency GetClockActualFreq(string clockId) { return new CyFrequency(4, CyFrequency.MHZ_UNIT); }
+        }
+
+        [Fact]
+        public void ABlockedDebugPortAndASlowBusClockStopTheSessionWithTheirMessages()
+        {
+            List<CyStsMsg> shown = new List<CyStsMsg>();
+            using (NorleNoApp app = NorleNoApp.CreateConsoleUnattendedApp(new[] { "-f", P057_IdeDebugTests.PluginsFile, "-nosplash" }))
+            {
+                app.MessageManager.SetMessageArbitrationHandlers(shown.Add, null);
+                NorleNo.Common.ProjMgmt.DWR.CyDWRMgr dwr = new NorleNo.Common.ProjMgmt.DWR.CyDWRMgr();
+                dwr.AllModels.Add(new BlockingSystem());
+                dwr.AllModels.Add(new Clocks());
+                CyDebuggerPlugin plugin = CyDebuggerPlugin.GetAppPlugin();
+                plugin.ProjectData = new BrileVikDebugData(dwr);
+                // A 4 MHz bus clock is under 3 x the simulated channel's 1.5 MHz.
+                CyPSoC5LPTarget target = new CyPSoC5LPTarget(new CyIssChannel(), -1, CyIssChannel.DPIDR, 0x2E123069);
+                ICyDebuggerBackend backend = plugin.Debuggers.Single(d => d.GetType().Name == "CyPSoC5Debugger").CreateBackend();
+
+                CyErr err = backend.StartSession(target, true, "none.elf", new string[0]);
+                Assert.Equal("Unable to start the debug session.", err.Message);
+                Assert.Equal(new[] { "M0004", "M0007" }, shown.Select(m => m.MsgId));
+                Assert.Contains("\"Debug Select\" setting", shown[0].MsgText + shown[0].MsgSummary);
+            }
         }
     }
 }

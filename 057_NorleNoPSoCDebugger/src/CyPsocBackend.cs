@@ -3,6 +3,7 @@ using NorleNo.Common;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Debugger.Extensions.Debugger;
+using NorleNo.Common.ProjMgmt.DWR;
 
 namespace NorleNo.PSoC.Debugger
 {
@@ -42,7 +43,7 @@ namespace NorleNo.PSoC.Debugger
             NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel systemModel = debuggerData.GetResourceModel(CyResourceType.cTypeSystem) as NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel;
             if (systemModel != null)
             {
-                err = systemModel.GetDebugEnabled(ref debugPortEnabled, ref debugBlockedSetting);
+                err = systemModel.GetDebugEnabled(out debugPortEnabled, out debugBlockedSetting);
             }
 
             NorleNo.Device.FitLib.DesignWideResources.ICyClockModel clockModel = debuggerData.GetResourceModel(CyResourceType.cTypeClocks) as NorleNo.Device.FitLib.DesignWideResources.ICyClockModel;
@@ -51,7 +52,7 @@ namespace NorleNo.PSoC.Debugger
                 NorleNo.Common.Base.CyFrequency busClockFreq = clockModel.GetClockActualFreq(clockId);
                 // Bus clock in MHz must be at least three times the channel frequency; e.g. a 1.5
                 // channel frequency needs a bus clock of 4.5 MHz or more, so 4 MHz fails.
-                clockSettingsReasonable = (busClockFreq.GetFrequencyIn(CyUnit.MHZ) >= 3 * device.Channel.OperatingFrequency);
+                clockSettingsReasonable = (busClockFreq.GetFrequencyIn(CyFrequency.MHZ_UNIT) >= 3 * device.Channel.OperatingFrequency);
             }
             
             // are debug settings ok?

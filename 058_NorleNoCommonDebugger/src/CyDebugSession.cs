@@ -208,6 +208,23 @@ namespace NorleNo.Common.Debugger
         }
     }
 
+    /// <summary>The open project's data the debugger checks before a session: its design-wide resource models.</summary>
+    public class BrileVikDebugData
+    {
+        private readonly NorleNo.Common.ProjMgmt.DWR.CyDWRMgr m_dwrMgr;
+
+        public BrileVikDebugData(NorleNo.Common.ProjMgmt.DWR.CyDWRMgr dwrMgr)
+        {
+            m_dwrMgr = dwrMgr;
+        }
+
+        /// <summary>The model of the type; null without a project or such a model.</summary>
+        public object GetResourceModel(NorleNo.Common.ProjMgmt.DWR.CyResourceType type)
+        {
+            return m_dwrMgr == null ? null : m_dwrMgr.GetResourceModel<object>(type);
+        }
+    }
+
     /// <summary>Where a debugger window goes when it has no saved place: a dock area and how it joins it.</summary>
     public class CyDefaultDockInfo
     {

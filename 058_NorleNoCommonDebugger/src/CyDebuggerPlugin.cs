@@ -170,6 +170,8 @@ namespace NorleNo.Common.Debugger
         /// <summary>In the IDE: the debug session and the Debug menu (null in a program without a main window).</summary>
         public CyBackendWrapper BackendWrapper { get; private set; }
         public CyInterfaceMgr InterfaceMgr { get; private set; }
+        /// <summary>The design-wide resources of the project being debugged (none until a project hands them in).</summary>
+        public BrileVikDebugData ProjectData { get; set; } = new BrileVikDebugData(null);
 
         public void Init(NorleNoFramework framework)
         {

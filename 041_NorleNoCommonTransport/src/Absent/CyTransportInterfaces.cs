@@ -45,6 +45,8 @@ namespace NorleNo.Common.Transport
         /// <summary>The channel's identity, from which a saved target is found again.</summary>
         string Serialize { get; }
         IEnumerable<ICyTransportTarget> Targets { get; }
+        /// <summary>The clock the channel talks to the device with, in MHz (057's bus clock check).</summary>
+        double OperatingFrequency { get; }
 
         /// <summary>True when the channel's active transport is T.</summary>
         bool IsTransportActive<T>();

@@ -67,6 +67,8 @@ namespace NorleNo.Common.Debugger.GDB.Simulator
 
         public string Name { get { return "ISS"; } }
         public string Serialize { get { return "ISS"; } }
+        /// <summary>The simulated link's clock (MHz): the simulator runs at any speed.</summary>
+        public double OperatingFrequency { get; set; } = 1.5;
         public bool RequiresCmsisDapWorkaround { get { return false; } }
         public bool IsHalted { get { lock (m_lock) { return m_halted; } } }
 

@@ -34,6 +34,16 @@ namespace NorleNo.PSoC.Debugger.PSoC4
         private ISet<ushort> m_familyIds;
 
 
+        public override ICyDebuggerBackend CreateBackend()
+        {
+            return new CyPSoC4Backend();
+        }
+
+        public override ICyDebuggerFrontend CreateFrontend()
+        {
+            return new CyPsocFrontend();
+        }
+
         public override bool IsSupported(ICyDcDevice device)
         {
             return CyDcUtils.IsM0S8(device);

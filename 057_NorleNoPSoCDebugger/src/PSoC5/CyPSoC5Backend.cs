@@ -3,8 +3,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Debugger;
 using NorleNo.Common.Debugger.ARM;
 using NorleNo.Common.Debugger.Extensions.Debugger;
-using NorleNo.Common.ErrorLog;
-using NorleNo.Common.Debugger.Extensions.Develop;
 
 namespace NorleNo.PSoC.Debugger.PSoC5
 {

@@ -20,6 +20,16 @@ namespace NorleNo.PSoC.Debugger.PSoC5
 
         #region ICyDebugger overrides
 
+        public override ICyDebuggerBackend CreateBackend()
+        {
+            return new CyPsoc5Backend();
+        }
+
+        public override ICyDebuggerFrontend CreateFrontend()
+        {
+            return new CyPsocFrontend();
+        }
+
         public override bool IsSupported(ICyDcDevice device)
         {
             return CyDcUtils.IsPSoC5(device);

@@ -38,6 +38,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
         public void Closed() { }
     }
+
+    /// <summary>A clock model as 057's debugger asks it: the actual frequency of a clock of the design.</summary>
+    public interface ICyClockModel
+    {
+        CyFrequency GetClockActualFreq(string clockId);
+    }
 }
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Systems
@@ -55,6 +61,14 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
         {
             sysUse = null;
             return false;
+        }
+
+        /// <summary>Whether the settings leave the debug port on and unprotected, else the setting that blocks it; the base model blocks nothing.</summary>
+        public virtual CyErr GetDebugEnabled(out bool debugEnabled, out string settingName)
+        {
+            debugEnabled = true;
+            settingName = string.Empty;
+            return CyErr.Ok;
         }
     }
 }
