@@ -486,7 +486,7 @@ namespace NorleNo.Tests
 
         class Clocks : NorleNo.Common.ProjMgmt.DWR.ICyResourceModel, NorleNo.Device.FitLib.DesignWideResources.ICyClockModel
         {
-            public NorleNo.Common.ProjMgmt.DWR.CyResourceType ResourceType { get { return NorleNo.Common.ProjMgmt.DWR.CyResourceType.cTypeClocks; } }
+            public NorleNo.Common.ProjMgmt.DWR.CyResourceType ResourceType { get { return NorleNo.Common.ProjMgmt.DWR.CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK; } }
             public CyFrequency GetClockActualFreq(string clockId) { return new CyFrequency(4, CyFrequency.MHZ_UNIT); }
         }
 

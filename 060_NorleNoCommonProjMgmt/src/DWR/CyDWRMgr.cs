@@ -11,9 +11,6 @@ namespace NorleNo.Common.ProjMgmt.DWR
         CY_RESOURCE_TYPE_SYSTEM,
         CY_RESOURCE_TYPE_DCT_DCLK,
         CY_RESOURCE_TYPE_IO,
-        // The names 057's debugger gives the system and clock models.
-        cTypeSystem = CY_RESOURCE_TYPE_SYSTEM,
-        cTypeClocks = CY_RESOURCE_TYPE_DCT_DCLK,
     }
 
     /// <summary>A design-wide resource model (clocks, pins, system, ...).</summary>
