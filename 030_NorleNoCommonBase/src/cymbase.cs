@@ -826,6 +826,7 @@ namespace NorleNo.Common.Base
 		USER,
 		Parameter,
 		ZZZ,
+		NoSerialization,
 	}
 
 	[Flags]

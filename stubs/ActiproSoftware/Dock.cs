@@ -18,6 +18,20 @@ namespace ActiproSoftware.Drawing
         public float Angle { get; set; }
         public Color StartColor { get; set; }
         public Color EndColor { get; set; }
+        public LinearGradientColorPosition[] IntermediateColors { get; set; }
+    }
+
+    /// <summary>A colour of a gradient at a position between its ends (0 to 1).</summary>
+    public class LinearGradientColorPosition
+    {
+        public LinearGradientColorPosition(Color color, float position)
+        {
+            Color = color;
+            Position = position;
+        }
+
+        public Color Color { get; private set; }
+        public float Position { get; private set; }
     }
 }
 

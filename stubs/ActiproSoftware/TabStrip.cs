@@ -9,6 +9,24 @@ namespace ActiproSoftware.UIStudio.TabStrip
     {
         None,
         Gradient,
+        DropDownMenu,
+    }
+
+    public enum TabStripTabAlignment
+    {
+        Top,
+        Bottom,
+    }
+
+    /// <summary>The page a selection change is about.</summary>
+    public class TabStripPageEventArgs : System.EventArgs
+    {
+        public TabStripPageEventArgs(TabStripPage page)
+        {
+            Page = page;
+        }
+
+        public TabStripPage Page { get; private set; }
     }
 
     /// <summary>Draws the tabs; the stand-in keeps the WinForms look.</summary>
@@ -30,21 +48,60 @@ namespace ActiproSoftware.UIStudio.TabStrip
 
     public class TabStrip : TabControl, ISupportInitialize
     {
-        /// <summary>The pages, in tab order.</summary>
+        /// <summary>The pages, in tab order; a page added or removed here is added to or removed from the strip.</summary>
         public IList<TabStripPage> Pages
         {
             get
             {
-                var pages = new List<TabStripPage>();
+                var pages = new PageList(this);
                 foreach (TabPage page in TabPages)
                 {
                     if (page is TabStripPage)
                     {
-                        pages.Add((TabStripPage)page);
+                        pages.Items.Add((TabStripPage)page);
                     }
                 }
                 return pages;
             }
+        }
+
+        private class PageList : System.Collections.ObjectModel.Collection<TabStripPage>
+        {
+            private readonly TabStrip m_owner;
+
+            public PageList(TabStrip owner)
+            {
+                m_owner = owner;
+            }
+
+            public new IList<TabStripPage> Items { get { return base.Items; } }
+
+            protected override void InsertItem(int index, TabStripPage item)
+            {
+                base.InsertItem(index, item);
+                m_owner.TabPages.Insert(index, item);
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                m_owner.TabPages.Remove(this[index]);
+                base.RemoveItem(index);
+            }
+        }
+
+        /// <summary>Raised when another page is selected.</summary>
+        public event System.EventHandler<TabStripPageEventArgs> SelectionChanged;
+
+        protected override void OnSelectedIndexChanged(System.EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            SelectionChanged?.Invoke(this, new TabStripPageEventArgs(SelectedPage));
+        }
+
+        public TabStripTabAlignment TabAlignment
+        {
+            get { return Alignment == System.Windows.Forms.TabAlignment.Bottom ? TabStripTabAlignment.Bottom : TabStripTabAlignment.Top; }
+            set { Alignment = value == TabStripTabAlignment.Bottom ? System.Windows.Forms.TabAlignment.Bottom : System.Windows.Forms.TabAlignment.Top; }
         }
 
         public TabStripPage SelectedPage
@@ -88,6 +145,16 @@ namespace ActiproSoftware.UIStudio.TabStrip
     /// <summary>A page of the tab strip.</summary>
     public class TabStripPage : TabPage
     {
+        public TabStripPage()
+        {
+        }
+
+        public TabStripPage(string text, string key, int imageIndex) : base(text)
+        {
+            Key = key;
+            ImageIndex = imageIndex;
+        }
+
         public string Key { get; set; }
 
         public bool IsSelected

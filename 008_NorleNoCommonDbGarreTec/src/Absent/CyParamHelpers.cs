@@ -92,6 +92,44 @@ namespace NorleNo.Common.Db.GarreTec
             }
             return null;
         }
+
+        /// <summary>
+        /// The enumeration type of that name: the dialog's proposed types first, then the symbol's,
+        /// then the design's; null when none has it.
+        /// </summary>
+        public CySimpleEnumSet FindEnumSet(string name)
+        {
+            var proposed = m_proposedTypes as NorleNo.Common.Base.Containers.CyUndoVector<CySimpleEnumSet>;
+            IEnumerable<CySimpleEnumSet> sets = proposed != null ? (IEnumerable<CySimpleEnumSet>)proposed.Vector : m_symbol.Types;
+            foreach (CySimpleEnumSet set in sets)
+            {
+                if (set.Name == name)
+                {
+                    return set;
+                }
+            }
+            return m_symbol.Project == null || m_symbol.Project.DesignTypeCache == null ? null : m_symbol.Project.DesignTypeCache.GetEnum(name);
+        }
+
+        /// <summary>The values a parameter's default can take from a list: true and false for a bool, the items of its enumeration type.</summary>
+        public IEnumerable<string> GetBoolAndEnumValues(CyParamDef def)
+        {
+            var values = new List<string>();
+            if (def.ExprType != null && def.ExprType.Name == "bool")
+            {
+                values.Add("true");
+                values.Add("false");
+            }
+            CySimpleEnumSet set = def.HasSimpleTypeName() ? FindEnumSet(def.SimpleTypeName) : null;
+            if (set != null)
+            {
+                foreach (CySimpleEnumItem item in set.Items)
+                {
+                    values.Add(item.IdName);
+                }
+            }
+            return values;
+        }
     }
 
     /// <summary>The component catalog's placement of a symbol: per hierarchy, its column values.</summary>

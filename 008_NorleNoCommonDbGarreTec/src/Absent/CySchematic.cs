@@ -852,10 +852,25 @@ namespace NorleNo.Common.Db.GarreTec
             get { return (CyInstShape)base.Shape; }
         }
 
-        /// <summary>The symbol of a library component, made from its definition: its parameters, with their types, defaults and validators.</summary>
+        /// <summary>The symbol of a library component, made from its definition (its parameters, with their types, defaults and validators) or read from its symbol file.</summary>
         public static CySymbol CreateSymbol(CyComponentMaster master, ICyComponentManager project)
         {
-            var symbol = new CySymbol(master.Name, project, master.GetFileName(CyComponentRepTypeEnum.SYMBOL));
+            string symbolFile = master.GetFileName(CyComponentRepTypeEnum.SYMBOL);
+            if (string.Equals(System.IO.Path.GetExtension(symbolFile), ".cysym", StringComparison.OrdinalIgnoreCase))
+            {
+                // A symbol saved by the symbol editor: its parameter definitions are the component's.
+                byte[] md5;
+                bool isReadOnly;
+                CyErr loadErr;
+                var saved = CySsModel.Load(symbolFile, out md5, out isReadOnly, out loadErr) as CySymbol;
+                if (saved == null)
+                {
+                    throw new InvalidDataException(string.Format("{0}: {1}", symbolFile, loadErr == null ? "not a symbol" : loadErr.Message));
+                }
+                saved.Project = project;
+                return saved;
+            }
+            var symbol = new CySymbol(master.Name, project, symbolFile);
             symbol.DocProps.Lookup(CySymbol.DefaultInstanceNameKey).Value = master.DefaultInstanceName;
             foreach (CyComponentParam p in master.Params)
             {

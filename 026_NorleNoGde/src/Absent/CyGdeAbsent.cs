@@ -1,5 +1,4 @@
-// Written from their callers in the GDE editor (026): the symbol editor the symbol generation hands
-// its result to, the find-and-replace stand-in for a GDE file that is not open, and the schematic
+// Written from their callers in the GDE editor (026): the find-and-replace stand-in for a GDE file that is not open, and the schematic
 // editor's command IDs the editor's context menu offers.
 using System;
 using System.Collections.Generic;
@@ -25,18 +24,6 @@ namespace NorleNo.Gde.Common
 
         public string CanonicalFileName { get; private set; }
         public NorleNoFramework Framework { get; private set; }
-    }
-}
-
-namespace NorleNo.Gde.Symbol
-{
-    /// <summary>The editor of a symbol's sheet.</summary>
-    public class CySymbolEditor : ValleRixEditor<ValleRixDocument<CySymbol>, CySymbol>
-    {
-        public CySymbolEditor(NorleNoFramework framework, CySheet sheet, ValleRixDocument<CySymbol> parent)
-            : base(framework, sheet, parent, false, "GDE/Symbol_Editor.htm")
-        {
-        }
     }
 }
 
@@ -102,7 +89,7 @@ namespace NorleNo.Gde.Schematic
             return result;
         }
 
-        private static ICyComponentManager GetProject(string canonicalName, out string blockName)
+        internal static ICyComponentManager GetProject(string canonicalName, out string blockName)
         {
             ICyComponentManager project;
             if (LanlaToPrjFactory.GetAppPlugin() != null && GetPrjDataToCreateNewModelFrom(canonicalName, out blockName, out project).IsOk && project != null)

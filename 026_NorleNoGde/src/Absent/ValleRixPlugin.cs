@@ -125,6 +125,9 @@ namespace NorleNo.Gde.Common
         /// <summary>The factory of schematic documents.</summary>
         public NorleNo.Gde.Schematic.CySchematicEditorFactory SchematicFactory { get; private set; }
 
+        /// <summary>The factory of symbol documents.</summary>
+        public NorleNo.Gde.Symbol.CySymbolEditorFactory SymbolFactory { get; private set; }
+
         private static void AddButtons(NorleNoFramework framework, CyToolBar toolbar, params CyCommandID[] ids)
         {
             foreach (CyCommandID id in ids)
@@ -133,13 +136,15 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        /// <summary>The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept).</summary>
+        /// <summary>The schematic and symbol documents: File > New and File > Open make them through the factories (which find this plug-in kept).</summary>
         public void PostPluginsLoadedInit()
         {
             if (m_framework != null)
             {
                 SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(m_framework);
                 m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
+                SymbolFactory = new NorleNo.Gde.Symbol.CySymbolEditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(SymbolFactory);
             }
         }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }

@@ -15,6 +15,7 @@ using NorleNo.Common.Base.Expressions;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Framework;
+using NorleNo.Gde.Common.Properties;
 using System.Drawing;
 
 namespace NorleNo.Gde.Symbol
@@ -843,7 +844,7 @@ namespace NorleNo.Gde.Symbol
             {
                 // After the enum list is replaced, params are revalidated and both type drop-downs
                 // are rebuilt, since type names may have been added or removed.
-                m_proposedTypes.Vector = editExprTypes.UpdatedList;
+                m_proposedTypes.Vector = (CyVector<CySimpleEnumSet>)editExprTypes.UpdatedList;
                 ValidateAllParams();
                 m_formalTV.SetAvailableTypes(AvailableTypeNames);
                 m_localTV.SetAvailableTypes(AvailableTypeNames);

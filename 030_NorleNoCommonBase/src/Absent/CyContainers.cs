@@ -358,9 +358,40 @@ namespace NorleNo.Common.Base
         }
     }
 
-    public class CyPropBag : IEnumerable<CyPropDescriptor>
+    /// <summary>Named properties; a property grid shows the bag as an object with these properties.</summary>
+    public class CyPropBag : System.ComponentModel.CustomTypeDescriptor, IEnumerable<CyPropDescriptor>
     {
         private readonly List<CyPropDescriptor> m_props = new List<CyPropDescriptor>();
+
+        public CyPropBag()
+        {
+        }
+
+        public CyPropBag(string localizedName)
+        {
+            LocalizedName = localizedName;
+        }
+
+        /// <summary>The property of that (case-insensitive) name, or null.</summary>
+        public CyPropDescriptor this[string name]
+        {
+            get { return Find(name); }
+        }
+
+        public IEnumerable<CyPropDescriptor> Properties
+        {
+            get { return m_props; }
+        }
+
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            return GetProperties();
+        }
+
+        public override object GetPropertyOwner(System.ComponentModel.PropertyDescriptor pd)
+        {
+            return this;
+        }
 
         /// <summary>The name the bag is shown under.</summary>
         public string LocalizedName { get; set; }
@@ -401,7 +432,7 @@ namespace NorleNo.Common.Base
             return value == null ? null : value.ToString();
         }
 
-        public System.ComponentModel.PropertyDescriptorCollection GetProperties()
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties()
         {
             return new System.ComponentModel.PropertyDescriptorCollection(m_props.ToArray());
         }
@@ -455,6 +486,77 @@ namespace NorleNo.Common.Base
             System.Drawing.Design.UITypeEditor editor, System.ComponentModel.TypeConverter converter, string insenName)
             : this(value.GetType(), name, value, descr, category, editor, converter, null, false, null, CySerializationMode.STANDARD, insenName)
         {
+        }
+
+        public CyPropDescriptor(string name, object value, string descr, string category, CyPropValidator validator, string insenName)
+            : this(value.GetType(), name, value, descr, category, null, null, validator, false, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        /// <summary>A property whose value is one of the choices (offered in the grid's list).</summary>
+        public CyPropDescriptor(string name, object value, string descr, string category,
+            System.Drawing.Design.UITypeEditor editor, bool readOnly, string[] choices, string insenName)
+            : this(value.GetType(), name, value, descr, category, editor, choices == null ? null : new CyChoiceConverter(choices),
+                  null, readOnly, null, CySerializationMode.STANDARD, insenName)
+        {
+        }
+
+        /// <summary>The full form with the editor the grid opens given as any object (used when it is a UITypeEditor).</summary>
+        public CyPropDescriptor(Type type, string name, object value, string descr, string category,
+            object editor, System.ComponentModel.TypeConverter converter, CyPropValidator validator, bool readOnly,
+            Attribute[] attributes, CySerializationMode mode, string insenName, bool changed)
+            : this(type, name, value, descr, category, editor as System.Drawing.Design.UITypeEditor, converter, validator, readOnly, attributes, mode, insenName)
+        {
+            m_valueSet = changed;
+        }
+
+        private class CyChoiceConverter : System.ComponentModel.StringConverter
+        {
+            private readonly string[] m_choices;
+
+            public CyChoiceConverter(string[] choices)
+            {
+                m_choices = choices;
+            }
+
+            public override bool GetStandardValuesSupported(System.ComponentModel.ITypeDescriptorContext context) { return true; }
+
+            public override StandardValuesCollection GetStandardValues(System.ComponentModel.ITypeDescriptorContext context)
+            {
+                return new StandardValuesCollection(m_choices);
+            }
+        }
+
+        /// <summary>The value as text (a bool as True or False).</summary>
+        public void GetValueAsString(ref string value)
+        {
+            value = m_value == null ? string.Empty : Converter.ConvertToInvariantString(m_value);
+        }
+
+        /// <summary>
+        /// Sets the value from its text, converted to the property's type; as the initial value (not
+        /// counted as a change) when initial.
+        /// </summary>
+        public CyErr SetValueFromString(string text, bool initial)
+        {
+            object value;
+            try
+            {
+                value = m_type == typeof(string) ? text : Converter.ConvertFromInvariantString(text ?? string.Empty);
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e.Message);
+            }
+            if (initial)
+            {
+                m_value = value;
+            }
+            else
+            {
+                SetValue(null, value);
+            }
+            return CyErr.OK;
         }
 
         public CyPropDescriptor(string name, object value, string descr, string category, CyPropValidator validator, string insenName, bool readOnly)

@@ -570,6 +570,12 @@ namespace NorleNo.Common.Base.Controls
             return true;
         }
 
+        /// <summary>Deletes the selected rows (never the placeholder) unless UserDeletingRows cancels, as the Delete key does.</summary>
+        public bool DeleteSelectedRows(bool userInitiated)
+        {
+            return DeleteSelectedRows();
+        }
+
         /// <summary>Deletes the selected rows (never the placeholder) unless UserDeletingRows cancels.</summary>
         private bool DeleteSelectedRows()
         {

@@ -3373,6 +3373,7 @@ namespace NorleNo.Common.Base.Controls {
       RowHeaderRightBorder,       //headercell
       Row,
       Column,
+      EmptyFillSpace,             //below the last row
     }
 
     public delegate CyTableViewRow CyPlaceholderRowCreatorDelegate();

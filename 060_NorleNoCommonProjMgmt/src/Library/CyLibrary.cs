@@ -11,7 +11,7 @@ namespace NorleNo.Common.ProjMgmt.Library
     /// <summary>
     /// The components the installation ships: one definition file each (`components/*.cycomp` in
     /// the install folder, XML: the component's name, its parameters with type, default, tab and
-    /// validators, and its terminals).
+    /// validators, and its terminals), or a symbol file (`*.cysym`) made in the symbol editor.
     /// </summary>
     public partial class CyLibrary
     {
@@ -26,7 +26,7 @@ namespace NorleNo.Common.ProjMgmt.Library
         {
             if (Directory.Exists(dir))
             {
-                foreach (string file in Directory.GetFiles(dir, "*.cycomp").OrderBy(f => f, StringComparer.Ordinal))
+                foreach (string file in Directory.GetFiles(dir, "*.cycomp").Concat(Directory.GetFiles(dir, "*.cysym")).OrderBy(f => f, StringComparer.Ordinal))
                 {
                     m_components.Add(CyComponentMaster.Load(file));
                 }
@@ -85,6 +85,14 @@ namespace NorleNo.Common.ProjMgmt.Library
         /// <summary>The definition in the file: its representations are the files it names beside it.</summary>
         public static CyComponentMaster Load(string file)
         {
+            if (string.Equals(Path.GetExtension(file), ".cysym", StringComparison.OrdinalIgnoreCase))
+            {
+                // A component drawn in the symbol editor: its symbol file holds its parameters.
+                var drawn = new CyComponentMaster { Name = Path.GetFileNameWithoutExtension(file) };
+                drawn.DefaultInstanceName = drawn.Name;
+                drawn.m_files[NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL] = file;
+                return drawn;
+            }
             XElement root = XDocument.Load(file).Root;
             var master = new CyComponentMaster
             {

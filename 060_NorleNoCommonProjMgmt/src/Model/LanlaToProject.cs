@@ -564,6 +564,10 @@ namespace NorleNo.Common.ProjMgmt.Model
         CySimpleEnumSet GetEnum(string name);
         /// <summary>The value of the enumeration item of that name, in whichever type holds it.</summary>
         bool GetEnumValue(string itemName, out int value);
+        /// <summary>Whether the design has an enumeration type of that name.</summary>
+        bool IsKnownEnum(string name);
+        /// <summary>The names of the design's enumeration types, but for those of the components named.</summary>
+        IEnumerable<string> GetTypeList(IList<string> excludedComponents);
     }
 
     /// <summary>The design's enumeration types, looked up by name and by item.</summary>
@@ -574,6 +578,16 @@ namespace NorleNo.Common.ProjMgmt.Model
         public CySimpleEnumSet GetEnum(string name)
         {
             return Enums.Find(e => e.Name == name);
+        }
+
+        public bool IsKnownEnum(string name)
+        {
+            return GetEnum(name) != null;
+        }
+
+        public IEnumerable<string> GetTypeList(IList<string> excludedComponents)
+        {
+            return Enums.Where(e => !excludedComponents.Contains(e.SymbolName)).Select(e => e.Name);
         }
 
         public bool GetEnumValue(string itemName, out int value)

@@ -1,0 +1,120 @@
+// Written from their callers in the GDE editor (026): the symbol document (.cysym), its editor and
+// the factory the GDE plug-in registers for symbol files.
+using System.Collections.Generic;
+using System.Windows.Forms;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
+using NorleNo.Framework;
+using NorleNo.Gde.Common;
+using NorleNo.Gde.Schematic;
+
+namespace NorleNo.Gde.Symbol
+{
+    /// <summary>The editor of a symbol's sheet; its canvas menu opens the symbol's parameter definitions.</summary>
+    public class CySymbolEditor : ValleRixEditor<ValleRixDocument<CySymbol>, CySymbol>
+    {
+        public static readonly CyCommandID SymbolParamsId = CyCommandID.ObtainID("Symbol", "Symbol Parameters");
+
+        public CySymbolEditor(NorleNoFramework framework, CySheet sheet, ValleRixDocument<CySymbol> parent)
+            : base(framework, sheet, parent, false, "GDE/Symbol_Editor.htm")
+        {
+            CyButtonCommand.Obtain(framework, SymbolParamsId, "Symbol Parameters...");
+            Framework.RegisterCommandHandler(SymbolParamsId, this, (s, e) => EditSymbolParams());
+        }
+
+        /// <summary>The parameter that sets the terminal's mode.</summary>
+        public static string GetTermModeParamName(CySymbolTerminal term)
+        {
+            return "TermMode_" + term.BaseName;
+        }
+
+        /// <summary>The parameter that keeps the terminal's visibility expression.</summary>
+        public static string GetTermVisibilityParamName(CySymbolTerminal term)
+        {
+            return "TermVisibility_" + term.BaseName;
+        }
+
+        protected override void GetEditorSpecifiedPopupMenu(ref CyPopupMenu popupMenu)
+        {
+            popupMenu.CommandLinks.Add(((CyButtonCommand)Framework.GetCommand(SymbolParamsId)).CreateCommandLink(true));
+        }
+
+        /// <summary>
+        /// Opens the parameter definitions dialog; on OK with changes the symbol takes the edited
+        /// definitions and types (the document is then modified).
+        /// </summary>
+        public void EditSymbolParams()
+        {
+            using (var dialog = new CySymParamDefEditUI(Model, Framework))
+            {
+                if (dialog.ShowDialog(DisplayControl.FindForm()) == DialogResult.OK)
+                {
+                    Model.ParamDefSet = dialog.NewParamDefs;
+                    Model.UndoTypes = dialog.ProposedTypes;
+                    Model.SetIsModifiedState(true);
+                }
+            }
+        }
+    }
+
+    /// <summary>An open symbol file: one sheet, edited by a CySymbolEditor.</summary>
+    public class CySymbolDocument : ValleRixDocument<CySymbol>
+    {
+        public CySymbolDocument(NorleNoFramework framework)
+            : base(framework, "Symbol", ".cysym", "Symbols (*.cysym)|*.cysym", GarreTecShapePreferences.ShapePreference)
+        {
+        }
+
+        protected override IValleRixSheetEditor CreateSheetEditor(CySheet sheet, CySymbol model)
+        {
+            return new CySymbolEditor(Framework, sheet, this);
+        }
+
+        protected override void DestroySheetEditor(IValleRixSheetEditor editor)
+        {
+            editor.Dispose();
+        }
+    }
+
+    /// <summary>The factory of symbol documents (.cysym), registered with the framework's document manager.</summary>
+    public class CySymbolEditorFactory : ValleRixDocumentFactory<CySymbol>
+    {
+        public CySymbolEditorFactory(NorleNoFramework framework) : base(framework)
+        {
+        }
+
+        protected override string Mode { get { return "Symbol"; } }
+        protected override bool SupportsFindReplace { get { return false; } }
+        protected override string FileTypeHandled { get { return "Symbol"; } }
+        protected override ICollection<string> Extensions { get { return new[] { ".cysym" }; } }
+        protected override bool MustBeInPrjToOpen { get { return false; } }
+
+        protected override ValleRixDocument<CySymbol> CreateDocument(CySymbol model, string fileName, string canonicalName)
+        {
+            var doc = new CySymbolDocument(Framework);
+            doc.Load(model);
+            doc.TabText = System.IO.Path.GetFileName(fileName);
+            return doc;
+        }
+
+        protected override CyRsltOrErr<CySymbol> CreateNewModel(string fileName, string canonicalName)
+        {
+            string blockName;
+            var project = CySchematicEditorFactory.GetProject(canonicalName, out blockName);
+            return new CyRsltOrErr<CySymbol>(new CySymbol(blockName, project, canonicalName));
+        }
+
+        /// <summary>The symbol of the file, in the project of its folder.</summary>
+        public override CyRsltOrErr<CySymbol> LoadExistingModel(string canonicalName)
+        {
+            CyRsltOrErr<CySymbol> result = LoadExistingModel<CySymbol>(canonicalName);
+            if (result.IsOk)
+            {
+                string blockName;
+                result.Value.Project = CySchematicEditorFactory.GetProject(canonicalName, out blockName);
+                result.Value.SetIsModifiedState(false);
+            }
+            return result;
+        }
+    }
+}
