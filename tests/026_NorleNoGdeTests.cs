@@ -361,3 +361,113 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using System.IO;
+    using NorleNo.Common.Base.Controls;
+    using NorleNo.Common.ProjMgmt.Library;
+    using NorleNo.Gde.Symbol;
+
+    /// <summary>
+    /// A component's symbol as the IDE makes it: the symbol factory of the GDE plug-in makes the
+    /// document, the editor's Symbol Parameters command opens the parameter dialog, the user types a
+    /// new parameter into its table and saves; an instance of the component placed on a schematic
+    /// shows the parameter in its customizer.
+    /// </summary>
+    [Collection("serial")]
+    public class P026_SymbolTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly NorleNoFramework m_framework = new NorleNoFramework();
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p026-" + Guid.NewGuid().ToString("N"));
+
+        public P026_SymbolTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        private static Timer WhenShown<T>(Action<T> whileShown) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form != null && form.Visible)
+                {
+                    timer.Stop();
+                    whileShown(form);
+                    if (form.Visible)
+                    {
+                        form.Close();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>Types the text into the cell, as the user does: the cell becomes current, is edited and left.</summary>
+        private static void Type(CyParamDefTV tv, CyTableViewCell cell, string text)
+        {
+            tv.CurrentCell = cell;
+            Assert.True(tv.BeginEdit(true));
+            tv.EditingControl.EditingControl.Text = text;
+            Assert.True(tv.EndEdit());
+        }
+
+        [Fact]
+        public void AParameterAddedInTheSymbolsDialogShowsInThePlacedInstancesCustomizer()
+        {
+            string symFile = Path.Combine(m_dir, "Widget_v1_0.cysym");
+            CyErr err;
+            var doc = (CySymbolDocument)m_framework.DocumentManager.NewFile(symFile, out err);
+            Assert.True(err.IsOK, err.Message);
+            using (WhenShown<CySymParamDefEditUI>(dialog =>
+            {
+                CyParamDefTV formals = All(dialog).OfType<CyParamDefTV>().First();
+                Type(formals, formals.Rows[formals.Rows.Count - 1].Cells[0], "Gain");
+                // The new row is the last but the placeholder (after the symbol's built-in parameters).
+                Type(formals, formals.Rows[formals.Rows.Count - 2].Cells[2], "42");
+                ((Button)dialog.Controls.Find("m_cyOkButton", true).Single()).PerformClick();
+            }))
+            {
+                m_framework.GetCommand(CySymbolEditor.SymbolParamsId).PerformClick();
+            }
+            Assert.Equal("42", doc.Model.ParamDefSet["Gain"].DefaultExpr);
+            Assert.True(doc.IsModified);
+            doc.Save();
+
+            CyErr schErr;
+            var sch = (NorleNo.Gde.Schematic.CySchematicDocument)m_framework.DocumentManager.NewFile(Path.Combine(m_dir, "top.cysch"), out schErr);
+            var editor = (NorleNo.Gde.Schematic.CySchematicEditor)sch.ActiveEditor;
+            // The component drawn in the project's folder is one of the project's components.
+            Assert.True(editor.PlaceComponent(sch.Model.Project.Library.GetComponentMaster("Widget_v1_0", null), new PointF(240, 240)).IsOK);
+            List<string> shown = null;
+            using (P008_ParamEditTests.WhenShown(e =>
+            {
+                var grid = e.Controls.Find("params", true).OfType<DataGridView>().Single();
+                shown = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToList();
+                P008_ParamEditTests.Click(e, "cancel");
+            }))
+            {
+                editor.EditInstParams(sch.Model.Insts.Single());
+            }
+            Assert.Contains("Gain=42", shown);
+        }
+    }
+}

@@ -868,6 +868,11 @@ namespace NorleNo.Common.Db.GarreTec
                     throw new InvalidDataException(string.Format("{0}: {1}", symbolFile, loadErr == null ? "not a symbol" : loadErr.Message));
                 }
                 saved.Project = project;
+                CyErr fixErr = saved.PostDeserializeFixup(symbolFile, new CySymExprEvalBindContext(saved), null);
+                if (fixErr.IsNotOk)
+                {
+                    throw new InvalidDataException(string.Format("{0}: {1}", symbolFile, fixErr.Message));
+                }
                 return saved;
             }
             var symbol = new CySymbol(master.Name, project, symbolFile);

@@ -299,10 +299,10 @@ namespace NorleNo.Common.Db.GarreTec
             get { return m_symbol.Project; }
         }
 
-        /// <summary>A symbol is no elaborated instance: the path is the symbol alone.</summary>
+        /// <summary>A symbol is no elaborated instance: it has no path (no instance name to jam).</summary>
         public override string[] ElabInstNamePath
         {
-            get { return new[] { m_symbol.CompName }; }
+            get { return new string[0]; }
         }
     }
 }

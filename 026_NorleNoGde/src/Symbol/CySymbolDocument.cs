@@ -34,6 +34,11 @@ namespace NorleNo.Gde.Symbol
             return "TermVisibility_" + term.BaseName;
         }
 
+        protected override bool IsValid(CyCommandID commandId)
+        {
+            return commandId == SymbolParamsId || base.IsValid(commandId);
+        }
+
         protected override void GetEditorSpecifiedPopupMenu(ref CyPopupMenu popupMenu)
         {
             popupMenu.CommandLinks.Add(((CyButtonCommand)Framework.GetCommand(SymbolParamsId)).CreateCommandLink(true));
@@ -112,6 +117,11 @@ namespace NorleNo.Gde.Symbol
             {
                 string blockName;
                 result.Value.Project = CySchematicEditorFactory.GetProject(canonicalName, out blockName);
+                CyErr err = result.Value.PostDeserializeFixup(canonicalName, new CySymExprEvalBindContext(result.Value), null);
+                if (err.IsNotOk)
+                {
+                    return new CyRsltOrErr<CySymbol>(err);
+                }
                 result.Value.SetIsModifiedState(false);
             }
             return result;

@@ -48,7 +48,7 @@ namespace NorleNo.Common.Base
         /// <summary>Runs the fix-up hooks of what was restored and closes the session.</summary>
         public void EndSession()
         {
-            for (int i = m_fixups.Count - 1; i >= 0; i--)
+            for (int i = 0; i < m_fixups.Count; i++)
             {
                 RunFixups(m_fixups[i].Key, m_fixups[i].Value, true);
             }

@@ -33,6 +33,14 @@ namespace NorleNo.Common.ProjMgmt.Library
             }
         }
 
+        /// <summary>This library's components and those of the folder (a project's own components, drawn in its folder).</summary>
+        public CyLibrary WithComponentsOf(string dir)
+        {
+            var library = new CyLibrary(dir);
+            library.m_components.AddRange(m_components.Where(c => library.m_components.All(own => own.Name != c.Name)));
+            return library;
+        }
+
         /// <summary>The library of the installation (loaded once).</summary>
         public static CyLibrary Installed
         {

@@ -44,10 +44,15 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The expression types of the project's parameters.</summary>
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
 
-        /// <summary>The components the project places: the installation's library.</summary>
+        /// <summary>The components the project places: the installation's library and the components of the project's folder.</summary>
         public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
         {
-            get { return NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed; }
+            get
+            {
+                string dir = CanonicalName == null ? null : Path.GetDirectoryName(CanonicalName);
+                return string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
+                    : NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed.WithComponentsOf(dir);
+            }
         }
 
         /// <summary>The project's device selection.</summary>
