@@ -115,22 +115,21 @@ namespace NorleNo.Framework
         /// <summary>Shows the menu's enabled commands at the point of the control; a click runs its command.</summary>
         public void Show(Control control, Point location, bool raiseClosed)
         {
-            using (ContextMenuStrip strip = new ContextMenuStrip())
+            // The strip stays alive while it is shown (Show returns at once); it goes with its control.
+            ContextMenuStrip strip = new ContextMenuStrip();
+            foreach (BarCommandLink link in CommandLinks)
             {
-                foreach (BarCommandLink link in CommandLinks)
-                {
-                    BarCommand command = link.Command;
-                    strip.Items.Add(new ToolStripMenuItem(command.Text, null, (s, e) => command.PerformClick()));
-                }
-                strip.Closed += (s, e) =>
-                {
-                    if (raiseClosed && Closed != null)
-                    {
-                        Closed(this, EventArgs.Empty);
-                    }
-                };
-                strip.Show(control, location);
+                BarCommand command = link.Command;
+                strip.Items.Add(new ToolStripMenuItem(command.Text, null, (s, e) => command.PerformClick()));
             }
+            strip.Closed += (s, e) =>
+            {
+                if (raiseClosed && Closed != null)
+                {
+                    Closed(this, EventArgs.Empty);
+                }
+            };
+            strip.Show(control, location);
         }
     }
 
