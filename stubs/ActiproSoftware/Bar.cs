@@ -55,6 +55,9 @@ namespace ActiproSoftware.UIStudio.Bar
 
         public bool Enabled { get; set; } = true;
 
+        /// <summary>Data the code hands on with the command to its handler.</summary>
+        public object Tag { get; set; }
+
         /// <summary>A check command shows a pressed state.</summary>
         public bool Checked { get; set; }
 

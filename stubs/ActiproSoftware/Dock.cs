@@ -143,6 +143,23 @@ namespace ActiproSoftware.UIStudio.Dock
 
         public DefaultableBoolean CanClose { get; set; }
 
+        /// <summary>Whether the window may be dragged into the document area (not done by the stand-in).</summary>
+        public DefaultableBoolean CanBecomeDocument { get; set; }
+
+        /// <summary>Raised before the window shows: when it is docked into a parent.</summary>
+        protected virtual void OnActivating(TabbedMdiWindowEventArgs e)
+        {
+        }
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (Parent != null)
+            {
+                OnActivating(new TabbedMdiWindowEventArgs(this));
+            }
+        }
+
         /// <summary>The key the layout data knows the window by.</summary>
         public string Key { get; set; }
 
@@ -154,6 +171,26 @@ namespace ActiproSoftware.UIStudio.Dock
             get { return Size; }
             set { Size = value; }
         }
+    }
+
+    /// <summary>Where a tool window goes when first shown.</summary>
+    public enum ToolWindowState
+    {
+        DockableInsideHost,
+        Floating,
+        AutoHide,
+        TabbedDocument,
+    }
+
+    /// <summary>The window that an activation event is about.</summary>
+    public class TabbedMdiWindowEventArgs : EventArgs
+    {
+        public TabbedMdiWindowEventArgs(Control window)
+        {
+            TabbedMdiWindow = window;
+        }
+
+        public Control TabbedMdiWindow { get; private set; }
     }
 
     /// <summary>Holds tool windows (one shows at a time in the real control; here all are docked).</summary>
