@@ -17,4 +17,13 @@ namespace NorleNo.Framework
             Process.Start(new ProcessStartInfo(loc.File) { UseShellExecute = true });
         }
     }
+
+    /// <summary>The messages about web pages.</summary>
+    public static class CyBrowserMessages
+    {
+        public static void CannotOpenWebpage(CyStsMsgMgr msgMgr, string url, string reason)
+        {
+            msgMgr.WriteLine("Cannot open the web page {0}: {1}", url, reason);
+        }
+    }
 }

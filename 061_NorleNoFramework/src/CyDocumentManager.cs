@@ -159,3 +159,36 @@ namespace NorleNo.Framework
         ICyDocument Document { get; }
     }
 }
+
+namespace NorleNo.Framework.Properties
+{
+    /// <summary>The document manager's user settings: the start page at start-up, the length of the recent lists.</summary>
+    [System.Configuration.SettingsProvider(typeof(CyLocalFileSettingsProvider))]
+    public sealed class CyDocumentManagerSettings : CyApplicationSettingsBase
+    {
+        [System.Configuration.UserScopedSetting]
+        [System.Configuration.DefaultSettingValue("True")]
+        public bool ShowStartPageAtStartup
+        {
+            get { return (bool)this["ShowStartPageAtStartup"]; }
+            set { this["ShowStartPageAtStartup"] = value; }
+        }
+
+        /// <summary>Whether the start page opens its web page chosen by the views so far.</summary>
+        [System.Configuration.UserScopedSetting]
+        [System.Configuration.DefaultSettingValue("True")]
+        public bool ShowAutoPageAtStartup
+        {
+            get { return (bool)this["ShowAutoPageAtStartup"]; }
+            set { this["ShowAutoPageAtStartup"] = value; }
+        }
+
+        [System.Configuration.UserScopedSetting]
+        [System.Configuration.DefaultSettingValue("10")]
+        public int NumRecentFiles
+        {
+            get { return (int)this["NumRecentFiles"]; }
+            set { this["NumRecentFiles"] = value; }
+        }
+    }
+}

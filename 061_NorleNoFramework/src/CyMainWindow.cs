@@ -23,6 +23,8 @@ namespace NorleNo.Framework
         public static readonly CyCommandID FileExitId = CyCommandID.ObtainID("File", "Exit");
         public static readonly CyCommandID EditId = CyCommandID.ObtainID("Edit", "Edit");
         public static readonly CyCommandID ViewId = CyCommandID.ObtainID("View", "View");
+        public static readonly CyCommandID MenuViewId = ViewId;
+        public static readonly CyCommandID MenuOtherWindowsId = CyCommandID.ObtainID("View", "Other Windows");
 
         private const string PluginFileFlag = "-f";
 
@@ -433,9 +435,26 @@ namespace NorleNo.Framework
             get { return Page != null; }
         }
 
-        public bool FocusOnStart { get; set; }
-        public bool AlwaysCloseOnStart { get; set; }
-        public bool AlwaysShowOnStart { get; set; }
+        public virtual bool FocusOnStart { get; set; }
+        public virtual bool AlwaysCloseOnStart { get; set; }
+        public virtual bool AlwaysShowOnStart { get; set; }
+
+        /// <summary>Where the window goes when first shown (the framework docks every tool window as a tab).</summary>
+        public CyDefaultDockInfo GlobalDefaultDockInfo { get; set; }
+
+        /// <summary>The help topics of the window, under the help file.</summary>
+        public List<string> HelpTopics { get; } = new List<string>();
+
+        public void AddHelp(string topic)
+        {
+            HelpTopics.Add(topic);
+        }
+
+        /// <summary>The user asked for the window (its menu entry): it is shown with the focus.</summary>
+        public void UserActivate()
+        {
+            Activate(true);
+        }
 
         /// <summary>Docks the window and brings it to the front, with the focus if asked.</summary>
         public void Activate(bool focus)
@@ -452,6 +471,17 @@ namespace NorleNo.Framework
         {
             Framework.RemoveVisibleRequest(this);
         }
+    }
+
+    /// <summary>The state a tool window is first shown in.</summary>
+    public class CyDefaultDockInfo
+    {
+        public CyDefaultDockInfo(ToolWindowState state)
+        {
+            State = state;
+        }
+
+        public ToolWindowState State { get; private set; }
     }
 
     /// <summary>The splash screen shown while the IDE loads its plug-ins, with the step being done.</summary>

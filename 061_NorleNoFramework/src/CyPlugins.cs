@@ -84,9 +84,45 @@ namespace NorleNo.Framework
 
         public CyPluginInfo PluginInfo { get; private set; }
         public void Init(NorleNoFramework framework) { }
-        public void PostPluginsLoadedInit() { }
+        public void PostPluginsLoadedInit() { RefreshAddins(); }
         public CyClosingResult Closing() { return CyClosingResult.Ok; }
         public void Closed() { }
+
+        private List<CyKitInfo> m_kits = new List<CyKitInfo>();
+
+        /// <summary>Raised, off the UI thread, once the add-ins have been looked for again.</summary>
+        public event EventHandler AddinsRefreshed;
+
+        public bool AreAddinsLoaded { get; private set; }
+
+        /// <summary>The kits the add-ins bring (no kit add-in is installed with this build).</summary>
+        public IEnumerable<CyKitInfo> Kits
+        {
+            get { return m_kits; }
+        }
+
+        /// <summary>Looks for the add-ins again in the background; AddinsRefreshed tells when done.</summary>
+        public void RefreshAddins()
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                m_kits = new List<CyKitInfo>();
+                AreAddinsLoaded = true;
+                AddinsRefreshed?.Invoke(this, EventArgs.Empty);
+            });
+        }
+    }
+
+    /// <summary>A development kit an add-in brings: its documentation and example workspaces.</summary>
+    public class CyKitInfo
+    {
+        public string DisplayName { get; set; }
+        public bool DisplayOnStartPage { get; set; }
+        /// <summary>Whether this version of the product can use the kit.</summary>
+        public bool Valid { get; set; }
+        public string ProductVersionString { get; set; }
+        public string DocFilePath { get; set; }
+        public List<string> Workspaces { get; } = new List<string>();
     }
 
     /// <summary>A plug-in the framework loads: Init, PostPluginsLoadedInit once all are loaded, Closing, Closed.</summary>

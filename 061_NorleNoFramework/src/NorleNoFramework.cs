@@ -98,6 +98,17 @@ namespace NorleNo.Framework
             command.PerformClick();
         }
 
+        /// <summary>Runs the command registered under the ID; false when there is none.</summary>
+        public bool RaiseCommand(CyCommandID id)
+        {
+            BarCommand command = GetCommand(id);
+            if (command != null)
+            {
+                RaiseCommand(command);
+            }
+            return command != null;
+        }
+
         /// <summary>Each command is enabled while one of the targets that registered for it takes it.</summary>
         public void UpdateCommandValidity()
         {

@@ -97,7 +97,7 @@ namespace NorleNo.Common.Base.Controls
 
         internal override void OnCurrentCellChanged(CyTableViewCell cell, Keys modifiers)
         {
-            SelectedItem = cell == null ? null : cell.OwningRow;
+            SelectedItem = cell == null || !cell.OwningRow.Selectable ? null : cell.OwningRow;
             OnSelectionChanged();
         }
 
@@ -597,6 +597,25 @@ namespace NorleNo.Common.Base.Controls
                 }
             }
             return true;
+        }
+    }
+
+    /// <summary>The table's scroll position, kept while its rows are rebuilt; the selection is not kept.</summary>
+    public class CyTableViewNoSelectionState
+    {
+        private Point m_scrollPosition;
+
+        /// <summary>Takes the state of the table, whose bounds updates are suspended.</summary>
+        public static CyTableViewNoSelectionState Save(CyTableViewBase table)
+        {
+            return new CyTableViewNoSelectionState { m_scrollPosition = table.ScrollPosition };
+        }
+
+        /// <summary>Resumes the table's bounds updates and scrolls it back.</summary>
+        public void Restore(CyTableViewBase table)
+        {
+            table.ResumeBoundsUpdates();
+            table.ScrollPosition = m_scrollPosition;
         }
     }
 }

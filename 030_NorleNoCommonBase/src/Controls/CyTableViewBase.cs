@@ -1900,6 +1900,17 @@ namespace NorleNo.Common.Base.Controls {
     /// This is the inverse of PointToClient for each system. The two must stay paired, or hit
     /// testing and painting will drift apart while scrolled.
     /// </summary>
+    /// <summary>The client point in the coordinates of the cell's bounds.</summary>
+    public Point PointFromClient(CyTableViewCell cell, Point clientPt) {
+      return PointFromClient(clientPt, cell.CoordinateSystem);
+    }
+
+    /// <summary>How far the rows are scrolled.</summary>
+    internal Point ScrollPosition {
+      get { return new Point(-m_worldControl.AutoScrollPosition.X, -m_worldControl.AutoScrollPosition.Y); }
+      set { m_worldControl.AutoScrollPosition = value; }
+    }
+
     internal Point PointFromClient(Point clientPt, CyCoordinateSystem toSystem) {
       var adjustedPoint = _adjustByScrollFromClient(clientPt);
 
@@ -2396,7 +2407,7 @@ namespace NorleNo.Common.Base.Controls {
       return -1;
     }
 
-    private CyHitTestInfo CurrentInfo { get { return m_currentInfo; } set { m_currentInfo = value; } }
+    protected CyHitTestInfo CurrentInfo { get { return m_currentInfo; } set { m_currentInfo = value; } }
 
     /// <summary>
     /// Rows under a collapsed ancestor still count here, because only Visible is required.
@@ -2514,7 +2525,7 @@ namespace NorleNo.Common.Base.Controls {
           if (!String.IsNullOrEmpty(cell.ErrorText) && cell.ErrorBounds.Contains(pt)) {
             return new CyHitTestInfo(CyHitTestType.CellErrorIcon, source, column, row, cell);
           }
-          if (cell.ContentBounds.Contains(pt)) {
+          if (cell.IsHittingContents(pt)) {
             return new CyHitTestInfo(CyHitTestType.CellContents, source, column, row, cell);
           }
           if (cell.Bounds.Contains(pt)) {
@@ -3361,6 +3372,7 @@ namespace NorleNo.Common.Base.Controls {
       Cell,                       //cell
       CellErrorIcon,              //cell
       CellContents,               //cell
+      Contents = CellContents,
       RowImage,                   //cell
       RowCheckBox,                //cell
       PlusMinusSign,              //cell
