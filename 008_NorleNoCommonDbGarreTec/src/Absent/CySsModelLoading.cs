@@ -235,15 +235,6 @@ namespace NorleNo.Common.Db.GarreTec
         }
     }
 
-    public abstract partial class CySsModel
-    {
-        /// <summary>The model is made current with every update its format knows (the stored form has one version), and is to be saved.</summary>
-        public void MakeAllUpToDate(object context)
-        {
-            SetIsModifiedState(true);
-        }
-    }
-
     /// <summary>The project manager's component update over the projects' schematics.</summary>
     public static class CyComponentUpdate
     {
