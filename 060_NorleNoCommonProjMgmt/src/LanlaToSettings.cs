@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using NorleNo.Common.Base;
 
@@ -14,6 +15,54 @@ namespace NorleNo.Common.ProjMgmt
         {
             get { return (bool)this["NoKeilRegistrationDialog"]; }
             set { this["NoKeilRegistrationDialog"] = value; }
+        }
+
+        /// <summary>The workspaces opened last, the latest first.</summary>
+        [UserScopedSetting]
+        [SettingsSerializeAs(SettingsSerializeAs.Xml)]
+        public CyRecentList RecentPrjs
+        {
+            get { return (CyRecentList)this["RecentPrjs"] ?? new CyRecentList(); }
+            set { this["RecentPrjs"] = value; }
+        }
+    }
+
+    /// <summary>Recently opened files, the latest first.</summary>
+    public class CyRecentList : System.Collections.Generic.List<string>
+    {
+        /// <summary>The latest count files.</summary>
+        public System.Collections.Generic.IEnumerable<string> GetList(int count)
+        {
+            return System.Linq.Enumerable.Take(this, count);
+        }
+
+        /// <summary>A list with the file first and the others after it.</summary>
+        public CyRecentList WithFirst(string fileName)
+        {
+            CyRecentList list = new CyRecentList { fileName };
+            list.AddRange(FindAll(f => !string.Equals(f, fileName, StringComparison.OrdinalIgnoreCase)));
+            return list;
+        }
+    }
+}
+
+namespace NorleNo.Common.ProjMgmt.GUI.Properties
+{
+    /// <summary>The New Project dialog's user settings.</summary>
+    [SettingsProvider(typeof(CyLocalFileSettingsProvider))]
+    public sealed class CyNewProjectDialogSettings : CyApplicationSettingsBase
+    {
+        /// <summary>The folder new projects go into; the user's documents folder when none is set.</summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("")]
+        public string DefaultLocation
+        {
+            get
+            {
+                string location = (string)this["DefaultLocation"];
+                return string.IsNullOrEmpty(location) ? Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) : location;
+            }
+            set { this["DefaultLocation"] = value; }
         }
     }
 }

@@ -10,6 +10,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.GUI.Properties;
 using NorleNo.Framework;
 using NorleNo.Framework.Properties;

@@ -455,12 +455,56 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The tree that shows the workspace.</summary>
         public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
 
+        public static readonly NorleNo.Framework.CyCommandID NewProjectId = NorleNo.Framework.CyCommandID.ObtainID("File", "New Project");
+        public static readonly NorleNo.Framework.CyCommandID OpenWkspId = NorleNo.Framework.CyCommandID.ObtainID("File", "Open Workspace");
+        public static readonly NorleNo.Framework.CyCommandID ExampleDesignId = NorleNo.Framework.CyCommandID.ObtainID("File", "Example Project");
+
+        /// <summary>Opens a recently opened workspace; one that is no longer there is reported.</summary>
+        public void RaiseRecentPrjCmd(string fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                OpenItem(fileName);
+            }
+            else
+            {
+                CyApp.CurrentMsgMgr.WriteLine("The recent project {0} cannot be found.", fileName);
+            }
+        }
+
+        /// <summary>Whether the kit's workspace file is there to be opened.</summary>
+        public bool IsKitWorkspaceValid(string fileName)
+        {
+            return File.Exists(fileName);
+        }
+
+        public void OpenKitWorkspace(string fileName)
+        {
+            OpenItem(fileName);
+        }
+
+        /// <summary>Copies the kit workspace's folder into the folder and opens the copy.</summary>
+        public void CloneAndOpenKitWorkspace(string fileName, string toFolder)
+        {
+            string from = Path.GetDirectoryName(fileName);
+            string to = Path.Combine(toFolder, Path.GetFileName(from));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(to, file.Substring(from.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy, true);
+            }
+            OpenItem(Path.Combine(to, Path.GetFileName(fileName)));
+        }
+
         /// <summary>Opens a workspace file with its projects; one that can't be read is reported.</summary>
         public void OpenItem(string fileName)
         {
             CyRsltOrErr<LanlaToWrkspc> wrkspc = LanlaToWrkspc.Load(fileName, true);
             if (wrkspc.IsOk)
             {
+                LanlaToSettings settings = CyApp.AquireSettings<LanlaToSettings>();
+                settings.RecentPrjs = settings.RecentPrjs.WithFirst(fileName);
                 OpenWorkspace(wrkspc.Value);
             }
             else
