@@ -17,13 +17,29 @@ namespace NorleNo.Common.ProjMgmt
             set { this["NoKeilRegistrationDialog"] = value; }
         }
 
-        /// <summary>The workspaces opened last, the latest first.</summary>
+        /// <summary>The workspaces opened last, the latest first, one a line.</summary>
         [UserScopedSetting]
-        [SettingsSerializeAs(SettingsSerializeAs.Xml)]
+        [DefaultSettingValue("")]
+        public string RecentPrjFiles
+        {
+            get { return (string)this["RecentPrjFiles"]; }
+            set { this["RecentPrjFiles"] = value; }
+        }
+
+        /// <summary>The workspaces opened last, the latest first.</summary>
         public CyRecentList RecentPrjs
         {
-            get { return (CyRecentList)this["RecentPrjs"] ?? new CyRecentList(); }
-            set { this["RecentPrjs"] = value; }
+            get
+            {
+                CyRecentList list = new CyRecentList();
+                list.AddRange((RecentPrjFiles ?? string.Empty).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
+                return list;
+            }
+            set
+            {
+                RecentPrjFiles = string.Join("\n", value);
+                OnPropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("RecentPrjs"));
+            }
         }
     }
 
