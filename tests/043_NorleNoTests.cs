@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using NorleNo.Common.Base.Controls;
+using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt;
 using NorleNo.Framework;
 using Xunit;
 
@@ -75,6 +79,23 @@ namespace NorleNo.Tests
     {
         static readonly string PluginsFile = Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "..", "conf", "norleno.plugins");
 
+        static readonly Lazy<string> TestExe = new Lazy<string>(() =>
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "P043_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "norleno", "dtd"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(PluginsFile), "..", "dtd", "cylocalfilesettingsprovider.xsd"), Path.Combine(dir, "norleno", "dtd", "cylocalfilesettingsprovider.xsd"));
+            return Path.Combine(dir, "NorleNo.exe");
+        });
+
+        /// <summary>
+        /// A unit-test app is installed in "norleno" beside its program: a fresh one, with the settings
+        /// schema, so the test's settings stay there.
+        /// </summary>
+        internal static void InstallForTest()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", TestExe.Value);
+        }
+
         static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
         {
             ToolStripMenuItem item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
@@ -86,9 +107,10 @@ namespace NorleNo.Tests
         /// Starts the IDE's main window as an automation client (no registration prompt); the controller
         /// runs once the window is shown. The window closes after 30 s whatever the controller does.
         /// </summary>
-        static void RunIde(Action<NorleNoFramework> controller)
+        internal static void RunIde(Action<NorleNoFramework> controller)
         {
             bool ran = false;
+            InstallForTest();
             using (NorleNoApp app = NorleNoApp.CreateDynamicAttendedUnitTestApp(new[] { "-f", PluginsFile, "-nosplash" }))
             using (Timer watchdog = new Timer { Interval = 30000 })
             {
@@ -107,7 +129,7 @@ namespace NorleNo.Tests
             Assert.True(ran);
         }
 
-        static void ClickExit(NorleNoFramework framework)
+        internal static void ClickExit(NorleNoFramework framework)
         {
             Open(Open(framework.Form.MainMenuStrip.Items, "File").DropDownItems, "Exit").PerformClick();
         }
@@ -151,6 +173,7 @@ namespace NorleNo.Tests
             try
             {
                 NorleNoFramework framework;
+                InstallForTest();
                 using (NorleNoApp app = NorleNoApp.CreateUnitTestApp(file))
                 {
                     framework = (NorleNoFramework)app.pvt_Framework;
@@ -167,6 +190,7 @@ namespace NorleNo.Tests
         [Fact]
         public void The_perflog_switch_turns_on_the_IDEs_log_actions()
         {
+            InstallForTest();
             using (NorleNoApp app = NorleNoApp.CreateUnitTestApp(new[] { "-f", PluginsFile, "-nosplash", "-nographics", "-.perflog" }))
             {
                 Assert.True(app.LogPluginLoad);
@@ -210,6 +234,83 @@ namespace NorleNo.Tests
                 failing.BringToFront();
             });
             Assert.StartsWith("System.InvalidOperationException: the tool failed", shown);
+        }
+    }
+
+    /// <summary>The Start Page plug-in loaded from the plug-ins file, shown at the IDE's start.</summary>
+    [Collection("serial")]
+    public class P043_StartPageTests
+    {
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        /// <summary>Clicks the first row whose text (or tool tip) is the given one, where the table's hit test finds it.</summary>
+        static void ClickRow(CyTableViewBase table, string text)
+        {
+            for (int y = 0; y < table.ClientSize.Height; y += 2)
+            {
+                for (int x = 0; x < table.ClientSize.Width; x += 4)
+                {
+                    CyTableViewBase.CyHitTestInfo info = table.HitTest(new Point(x, y), CyTableViewBase.CyHitTestSource.Other);
+                    if (info.Type == CyTableViewBase.CyHitTestType.Contents && info.Row != null
+                        && (((CyTableViewTextCell)info.Row.Cells[0]).Text == text || info.Row.Cells[0].ToolTipText == text))
+                    {
+                        Control world = table.Controls.OfType<CyCustomScrollingUserControl>().Single();
+                        typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(world, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                        return;
+                    }
+                }
+            }
+            throw new InvalidOperationException("no row " + text);
+        }
+
+        [Fact]
+        public void Shows_the_recent_projects_and_links_and_hands_a_chosen_one_to_the_project_manager()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "P043_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string unreadable = Path.Combine(dir, "blinky.cywrk"), missing = Path.Combine(dir, "gone.cywrk");
+            File.WriteAllText(unreadable, "not a workspace");
+            List<string> rows = null, output = null;
+            string tab = null;
+            try
+            {
+                P043_IdeTests.RunIde(framework =>
+                {
+                    CyApp.AquireSettings<LanlaToSettings>().RecentPrjs = new CyRecentList { unreadable, missing };
+                    CyToolWindow page = framework.ToolWindows.Single(w => w.Text == "Start Page");
+                    TabControl tabs = (TabControl)page.Parent.Parent;
+                    tab = tabs.SelectedTab.Text;
+                    tabs.Height = 500;
+                    Application.DoEvents();
+                    CyTableViewBase table = All(page).OfType<CyTableViewBase>().Single();
+                    rows = table.Rows.Cast<CyTableViewRow>().SelectMany(r => new[] { r }.Concat(r.Rows.Cast<CyTableViewRow>()))
+                        .Select(r => ((CyTableViewTextCell)r.Cells[0]).Text).ToList();
+                    ClickRow(table, unreadable);
+                    ClickRow(table, missing);
+                    output = CyOutputPlugin.GetAppPlugin().OutputWindow.SelectedPane.Lines.ToList();
+                    framework.Form.BeginInvoke(new Action(() => P043_IdeTests.ClickExit(framework)));
+                });
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+            Assert.Equal("Start Page", tab);
+            Assert.Equal(new[] { "Learn", "Getting Acquainted", "Start", "Create New Project...", "Open Existing Project...", "Recent", "blinky.cywrk", "gone.cywrk" },
+                rows.Where(r => r.Length > 0 && !r.StartsWith("Find") && !r.Contains("Kit")));
+            Assert.Contains(output, l => l.Contains(unreadable) && l.Contains("could not be read"));
+            Assert.Contains("The recent project " + missing + " cannot be found.", output);
         }
     }
 }

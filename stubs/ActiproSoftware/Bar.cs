@@ -160,6 +160,8 @@ namespace ActiproSoftware.UIStudio.Bar
     {
         public BarPopupButtonLink(BarPopupButtonCommand command) : base(command)
         {
+            // A menu merged in opens the main menu's popup of the same command (View > Other Windows).
+            MergeAction = BarMergeAction.MergePopup;
             CommandLinks = new BarCommandLinkCollection();
         }
 

@@ -69,6 +69,24 @@ namespace NorleNo.Common.Base.Controls
             get { return Math.Min(0, (m_range.Height - ClientSize.Height) / 2); }
         }
 
+        /// <summary>
+        /// Under Mono, content 0 long on a client smaller than a scroll bar leaves that bar's range at
+        /// -1..-1, and the next layout then fails setting the hidden bar's value to 0: the range starts
+        /// at 0 again before the scroll bars are laid out.
+        /// </summary>
+        protected override void AdjustFormScrollbars(bool displayScrollbars)
+        {
+            foreach (ScrollProperties bar in new ScrollProperties[] { VerticalScroll, HorizontalScroll })
+            {
+                if (bar.Maximum < 0)
+                {
+                    bar.Maximum = 0;
+                    bar.Minimum = 0;
+                }
+            }
+            base.AdjustFormScrollbars(displayScrollbars);
+        }
+
         protected override void OnScroll(ScrollEventArgs se)
         {
             base.OnScroll(se);
