@@ -208,19 +208,6 @@ namespace NorleNo.Common.Debugger
         }
     }
 
-    /// <summary>Where a debugger window goes when it has no saved place: a dock area and how it joins it.</summary>
-    public class CyDefaultDockInfo
-    {
-        public CyDefaultDockInfo(string dock, DockOperationType operation)
-        {
-            Dock = dock;
-            Operation = operation;
-        }
-
-        public string Dock { get; private set; }
-        public DockOperationType Operation { get; private set; }
-    }
-
     /// <summary>A debugger tool window showing one view.</summary>
     public class CyDebugToolWindow<T> : CyToolWindow where T : Control
     {

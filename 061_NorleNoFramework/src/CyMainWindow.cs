@@ -479,7 +479,7 @@ namespace NorleNo.Framework
         }
     }
 
-    /// <summary>The state a tool window is first shown in.</summary>
+    /// <summary>Where a tool window goes when it has no saved place: its state, or a dock area and how it joins it.</summary>
     public class CyDefaultDockInfo
     {
         public CyDefaultDockInfo(ToolWindowState state)
@@ -487,7 +487,15 @@ namespace NorleNo.Framework
             State = state;
         }
 
+        public CyDefaultDockInfo(string dock, DockOperationType operation)
+        {
+            Dock = dock;
+            Operation = operation;
+        }
+
         public ToolWindowState State { get; private set; }
+        public string Dock { get; private set; }
+        public DockOperationType Operation { get; private set; }
     }
 
     /// <summary>The splash screen shown while the IDE loads its plug-ins, with the step being done.</summary>
