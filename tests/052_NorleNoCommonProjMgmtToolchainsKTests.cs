@@ -79,7 +79,7 @@ namespace NorleNo.Tests
                         try
                         {
                             string cmd = File.ReadAllText("/proc/" + p.Id + "/cmdline").Replace('\0', ' ');
-                            if (cmd.Contains("cykeillic.exe -isUser")) userId = p.Id;
+                            if (cmd.Contains(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cykeillic.exe -isUser"))) userId = p.Id;   // this run's, not another checkout's
                         }
                         catch (IOException) { }
                     }
