@@ -33,6 +33,9 @@ public class P038_BridgeControlPanelTests
         {
             form.Close();
             form.Dispose();
+            // The closed window leaves the process's port watcher: a later test's device would call it.
+            Port.DeviceAttached -= (DeviceChangedHandler)Delegate.CreateDelegate(typeof(DeviceChangedHandler), form, "OnProgrammerConnected");
+            Port.DeviceRemoved -= (DeviceChangedHandler)Delegate.CreateDelegate(typeof(DeviceChangedHandler), form, "OnProgrammerDisconnected");
             Pump();
             try { Directory.Delete(home, true); } catch (Exception) { }
         }
