@@ -9,7 +9,8 @@ namespace NorleNo.FeedbackPage
 {
     class CyNpsInfoSender
     {
-        const string Server_url = @"http://www.mynpssurvey.com/survey/index.php?";
+        /// <summary>The survey site, from the settings (by default the site itself).</summary>
+        static string Server_url { get { return CyApp.AquireSettings<Properties.CyFeedbackPageSettings>().SurveyUrl; } }
         const string Sid = @"31416";
 
         public Task<CyErr> SendRequest(IEnumerable<CyNpsInfo> toSend)
