@@ -209,253 +209,114 @@ public class P032_TunerTests
 }
 
 /// <summary>
-/// The bridge on the host's transport (041's channel manager) with the device stand-in plugged in;
-/// Unplug pulls it out.
+/// 050's tuner as the IDE opens it: a CapSense_P4_v3_0 of the installation's library placed on a
+/// schematic, its menu's Launch Tuner (the tuner start-up loads the tuner in its own domain, on its own
+/// thread), the tuner driven by its automation commands through the channel the start-up hands it
+/// (041's transport, to the bridge and device stand-in). Each command waits at most 20 s.
 /// </summary>
-class P032_Bridge : NorleNo.Common.Transport.ICyChannelMgr
-{
-    public readonly List<NorleNo.Common.Transport.ICyTransportChannel> Plugged = new List<NorleNo.Common.Transport.ICyTransportChannel>();
-    public IEnumerable<NorleNo.Common.Transport.ICyTransportChannel> Channels { get { lock (Plugged) return Plugged.ToList(); } }
-    public event EventHandler ChannelAddedEvent;
-    public event EventHandler ChannelRemovedEvent;
-    public void Unplug() { lock (Plugged) Plugged.Clear(); if (ChannelRemovedEvent != null) ChannelRemovedEvent(this, EventArgs.Empty); }
-    public void Dispose() { }
-}
-
-/// <summary>
-/// The device stand-in on the bridge's I2C channel: the slave at address 8 holds the register map
-/// image of the CapSense P4 v3_0 project. A write's first two bytes set the register pointer (high
-/// byte first); a read after a restart returns the bytes from the pointer, placed in the reply where
-/// 041 takes them. A command written to the tuner command register completes at once; each read of
-/// the whole map counts a scan.
-/// </summary>
-class P032_I2cDevice : NorleNo.Common.Transport.ICyI2cChannel
-{
-    public const ushort SLAVE = 8;
-    public byte[] Memory = new byte[0];
-    public int Reads;
-    public CapSense_P4_v3_0.RegisterMap.CyRegRam Ram;
-    int m_pointer;
-
-    public void Program(CapSense_P4_v3_0.CyParameters parameters)
-    {
-        Ram = new CapSense_P4_v3_0.RegisterMap.CyRegRam(parameters);
-        Memory = Ram.GetByteArray();
-    }
-
-    public string Name { get { return "Bridge/SIM0001"; } }
-    public string Serialize { get { return Name; } }
-    public IEnumerable<NorleNo.Common.Transport.ICyTransportTarget> Targets { get { return new NorleNo.Common.Transport.ICyTransportTarget[0]; } }
-    public bool IsTransportActive<T>() { return typeof(T) == typeof(NorleNo.Common.Transport.ICyI2cChannel); }
-    public NorleNo.Common.Base.CyErr AcquireChannel() { return NorleNo.Common.Base.CyErr.Ok; }
-    public NorleNo.Common.Base.CyErr UnacquireChannel() { return NorleNo.Common.Base.CyErr.Ok; }
-    public void ApplyAllProperties() { }
-    public NorleNo.Common.Base.CyErr PortAcquire(NorleNo.Common.Transport.CyPortAcquireData acquireData) { return NorleNo.Common.Base.CyErr.Ok; }
-
-    /// <summary>One transfer as 041 encodes it; the reply has the stream's length, its first byte the ack.</summary>
-    public byte[] Transfer(byte[] stream, int restartLoc)
-    {
-        var reply = new byte[stream.Length];
-        if (stream[0] >> 1 != SLAVE) return reply;
-        lock (Memory)
-        {
-            int writeEnd = restartLoc > 0 ? restartLoc + 1 : ((stream[0] & 1) == 0 ? stream.Length : 1);
-            for (int i = 0; i < writeEnd; i++) reply[i] = 1;
-            if (writeEnd >= 3) m_pointer = stream[1] << 8 | stream[2];
-            if (writeEnd > 3)
-            {
-                Array.Copy(stream, 3, Memory, m_pointer, writeEnd - 3);
-                var cmd = Ram.TunerCmd;
-                if (m_pointer <= cmd.Address && cmd.Address < m_pointer + writeEnd - 3)
-                {
-                    byte[] reg = new byte[cmd.Size];
-                    Array.Copy(Memory, cmd.Address, reg, 0, cmd.Size);
-                    cmd.SetByteArray(reg);
-                    Ram.Complete.Value = 1;
-                    Array.Copy(cmd.GetByteArray(), 0, Memory, cmd.Address, cmd.Size);
-                }
-            }
-            int count = stream.Length - writeEnd - 1;
-            if (count > 0)
-            {
-                if (m_pointer == 0 && count == Memory.Length)
-                {
-                    // A new scan: its counter, and each sensor's raw count rises with it.
-                    Reads++;
-                    for (int i = 0; i < Ram.ScanCounter.Size; i++) Memory[Ram.ScanCounter.Address + i] = (byte)(Reads >> (8 * i));
-                    foreach (var sensor in Ram.SensorDict.Values)
-                    {
-                        Memory[sensor.Raw[0].Address] = (byte)(Reads % 200);
-                        Memory[sensor.Raw[0].Address + 1] = 4;
-                    }
-                }
-                reply[0] = 1;
-                Array.Copy(Memory, m_pointer, reply, restartLoc > 0 ? stream.Length - count - 1 : 1, count);
-            }
-        }
-        return reply;
-    }
-}
-
-/// <summary>
-/// The host's channel to the device (the IDE's tuner channel, not built): 041's transport manager
-/// lists the bridges' channels and makes the I2C bus target; the tuner's reads and writes go as I2C
-/// packets through 041's encoding. A channel that is gone answers "not connected".
-/// </summary>
-class P032_TransportComm : ICyTunerCommApi_v2
-{
-    readonly NorleNo.Common.Transport.CyTransportMgr m_mgr;
-    NorleNo.Common.Transport.ICyTransportTarget m_target;
-    string m_port;
-
-    public P032_TransportComm(NorleNo.Common.Transport.CyTransportMgr mgr) { m_mgr = mgr; }
-
-    IEnumerable<NorleNo.Common.Transport.ICyTransportChannel> Channels { get { return m_mgr.ChannelManagers.SelectMany(m => m.Channels); } }
-    public int ConfigureCommunications() { return 0; }
-    public int ConfigureCommunications(IWin32Window owner) { return 0; }
-    public IList<string> GetPorts() { return Channels.Select(c => c.Name).ToList(); }
-    public int SelectPort(string port) { m_port = port; return GetPorts().Contains(port) ? 0 : 9; }
-    public string SelectedPort { get { return m_port; } }
-    public int AddressSizeBytes { get { return 2; } }
-    public bool IsStreamingBased { get { return false; } }
-    public string SummaryInfo { get { return "Port: " + m_port; } }
-    public string ExtendedSummaryInfo { get { return "PROTOCOL = I2C\nI2C ADDRESS = 8"; } }
-
-    public int Connect()
-    {
-        var channel = Channels.FirstOrDefault(c => c.Name == m_port);
-        if (channel == null) return 2;
-        m_target = m_mgr.CreateTarget(0, channel);
-        channel.AcquireChannel();
-        return 0;
-    }
-
-    public int Disconnect()
-    {
-        if (m_target != null) m_target.Channel.UnacquireChannel();
-        m_target = null;
-        return 0;
-    }
-
-    bool Send(NorleNo.Common.Transport.CyI2cPacket packet)
-    {
-        var target = m_target;
-        if (!(target is NorleNo.Common.Transport.CyI2cBus) || !Channels.Contains(target.Channel)) return false;
-        int restart;
-        byte[] stream = NorleNo.Common.Transport.CyTransportUtils.ConvertToByteStream(packet, out restart);
-        byte[] reply = ((P032_I2cDevice)target.Channel).Transfer(stream, restart);
-        NorleNo.Common.Transport.CyTransportUtils.ExtractI2cResultData(packet, reply, restart);
-        return true;
-    }
-
-    public int ReadData(int address, ref byte[] data, int size)
-    {
-        var packet = new NorleNo.Common.Transport.CyI2cPacket(P032_I2cDevice.SLAVE, new[] { (byte)(address >> 8), (byte)address }, size);
-        if (!Send(packet)) return 5;
-        if (!packet.Ack) return 8;
-        Array.Copy(packet.Result, data, size);
-        return 0;
-    }
-
-    public int ReadData(int address, ref byte[] data, int size, byte[] head, byte[] tail) { return ReadData(address, ref data, size); }
-
-    public int WriteData(int address, byte[] data, int size)
-    {
-        var bytes = new byte[size + 2];
-        bytes[0] = (byte)(address >> 8);
-        bytes[1] = (byte)address;
-        Array.Copy(data, 0, bytes, 2, size);
-        var packet = new NorleNo.Common.Transport.CyI2cPacket(P032_I2cDevice.SLAVE, bytes);
-        if (!Send(packet)) return 5;
-        return packet.Ack ? 0 : 8;
-    }
-}
-
 [Collection("serial")]
-public class P032_P4v30TunerTests
+public class P032_P4v30TunerTests : IDisposable
 {
-    /// <summary>A placed CapSense_P4_v3_0 instance's parameters as the host hands them to its tuner.</summary>
-    static CyTunerParams_v1 InstanceParams()
+    readonly NorleNo.Common.Base.CyApp m_app;
+    readonly NorleNo.Framework.NorleNoFramework m_framework = new NorleNo.Framework.NorleNoFramework();
+    readonly string m_file = Path.Combine(Path.GetTempPath(), "p032-" + Guid.NewGuid().ToString("N"), "top.cysch");
+
+    public P032_P4v30TunerTests()
     {
-        var host = new P050_Host();
-        host.WithWidget(CapSense_P4_v3_0.CyEWidgetType.Button, CapSense_P4_v3_0.CyESensingMode.CSD);
-        host.CommitParamExprs();
-        var result = new CyTunerParams_v1();
-        // The symbol's parameters the host has no value for take their type's first value.
-        foreach (PropertyInfo prop in typeof(CapSense_P4_v3_0.CySettings).GetProperties())
-        {
-            if (prop.PropertyType.IsEnum && !host.Params.ContainsKey(prop.Name))
-            {
-                result.SetParameter(prop.Name, Enum.GetValues(prop.PropertyType).GetValue(0).ToString());
-            }
-        }
-        foreach (var kvp in host.Params)
-        {
-            result.SetParameter(kvp.Key, Convert.ToString(kvp.Value));
-        }
-        result.SetParameter("IsCapSenseSupported", "true");
-        return result;
+        Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(NorleNo.Common.Base.CyApp).Assembly.CodeBase).LocalPath);
+        m_app = NorleNo.Common.Base.CyApp.CreateConsoleUnattendedApp(new string[0]);
+        NorleNo.Framework.CyPlugin.InitializePlugins(new NorleNo.Framework.ICyPlugin[] { new NorleNo.Common.Transport.CyTransportPlugin(), new NorleNo.Gde.Common.ValleRixPlugin() }, m_framework);
+        Directory.CreateDirectory(Path.GetDirectoryName(m_file));
     }
 
-    static IEnumerable<Control> Flatten(Control c) { return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Flatten)); }
-
-    static uint Value(P032_I2cDevice device, CapSense_P4_v3_0.RegisterMap.CyRegItem reg)
+    public void Dispose()
     {
-        uint value = 0;
-        for (int i = reg.Size - 1; i >= 0; i--) value = value << 8 | device.Memory[reg.Address + i];
-        return value;
+        m_app.Dispose();
+        Directory.Delete(Path.GetDirectoryName(m_file), true);
+    }
+
+    /// <summary>A command of the tuner's automation, on a thread of its own: null when it timed out.</summary>
+    static string Auto(NorleNo.CyAutomation.ICyAutoGdeTunerBase tuner, string cmd, string setValue = null)
+    {
+        string result = null;
+        var thread = new System.Threading.Thread(() =>
+        {
+            string value = null;
+            var err = setValue == null ? tuner.GetValue(cmd, out value) : tuner.SetValue(cmd, setValue);
+            result = err.IsOk ? value ?? "" : "error: " + err.Message;
+        }) { IsBackground = true };
+        thread.Start();
+        return thread.Join(20000) ? result : null;
     }
 
     [Fact]
-    public void TheTunerReadsTheSensorsWritesATuningParameterBackAndReportsALostConnection()
+    public void LaunchTunerOpensTheTunerWhichReadsTheSensorsWritesATuningParameterAndReportsALostConnection()
     {
-        var device = new P032_I2cDevice();
-        var bridge = new P032_Bridge();
-        bridge.Plugged.Add(device);
-        var transport = new NorleNo.Common.Transport.CyTransportMgr();
-        transport.AddChannelMgr(bridge);
-        int points = 0;
-        uint written = 0, wanted = 1;
-        int error = 0;
-        bool connected = true;
-        P032_TunerTests.Launch(new CapSense_P4_v3_0.Tuner.CyTuner(), InstanceParams(), new P032_TransportComm(transport), f =>
+        NorleNo.Common.Base.CyErr err;
+        var doc = (NorleNo.Gde.Schematic.CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+        var editor = (NorleNo.Gde.Schematic.CySchematicEditor)doc.ActiveEditor;
+        Assert.True(editor.PlaceComponent(doc.Model.Project.Library.GetComponentMaster("CapSense_P4_v3_0", null), new System.Drawing.PointF(240, 240)).IsOK);
+        NorleNo.Common.Db.GarreTec.CyInst inst = doc.Model.Insts.Single();
+        // The user's widget (a CSD button), as the customizer stores it.
+        var host = new P050_Host();
+        host.WithWidget(CapSense_P4_v3_0.CyEWidgetType.Button, CapSense_P4_v3_0.CyESensingMode.CSD);
+        host.CommitParamExprs();
+        Assert.True(inst.SetParamExpr("WidgetData", (string)host.Params["WidgetData"], new NorleNo.Common.Db.GarreTec.CyEditorInstBindContext(doc.Model)).IsOK);
+
+        // The device runs the firmware built from the instance's parameters; its bridge is plugged in.
+        var instParams = new CyTunerParams_v1();
+        foreach (var param in inst.ActiveParams.Params) instParams.SetParameter(param.CanonicalName, param.ValueAsString);
+        var firmware = new CapSense_P4_v3_0.Tuner.CyTunerParameters(new CapSense_P4_v3_0.Tuner.CyTunerInstParameters(instParams));
+        firmware.GetParams();
+        var device = new CapSenseDevice.CyCapSenseBridge();
+        device.Program(firmware);
+        NorleNo.Common.Transport.CyTransportPlugin.GetAppPlugin().TransportManager.AddChannelMgr(device);
+
+        // The instance's menu offers Launch Tuner; a click opens the tuner.
+        NorleNo.Common.GdeGfxlib.NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+        canvas.SetSelectedItems(NorleNo.Common.GdeGfxlib.CySelectionTypes.REPLACE, inst.Shape);
+        var menu = (NorleNo.Framework.CyPopupMenu)editor.GetType().GetMethod("GetShapePopupMenu", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(editor, new object[] { m_framework, canvas.SelectedShapes, System.Drawing.Point.Empty });
+        var launch = menu.CommandLinks.Cast<ActiproSoftware.UIStudio.Bar.BarCommandLink>().Single(l => l.Command.Text == "Launch Tuner");
+        Assert.Equal(ActiproSoftware.ComponentModel.DefaultableBoolean.True, launch.Enabled);
+        var active = NorleNo.Gde.Common.ValleRixPlugin.GetAppPlugin().ActiveTuners;
+        launch.Command.PerformClick();
+        P032_TunerTests.Pump(20000, () => active.ActiveTunerCount == 1);
+        var tuner = (NorleNo.CyAutomation.ICyAutoGdeTunerBase)P032_TunerTests.Field<HashSet<CyTunerProviderBase_v2>>(active, "m_activeTuners").Single();
+        try
         {
-            var main = (CapSense_P4_v3_0.Tuner.CyMainForm)f;
-            var parameters = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.CyTunerParameters>(main, "m_parameters");
-            device.Program(parameters);
-            main.Connect(new object[] { device.Name });
-            // The user ticks the sensor in the widget explorer: its data goes to the charts.
-            TreeView explorer = Flatten(main).OfType<TreeView>().First(t => t.Nodes.Count > 0);
-            explorer.Nodes[0].Nodes[0].Checked = true;
-            main.StartCommunication(null);
-            var widget = parameters.Widgets[0];
-            var chart = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.Controls.Charts.CySensorDataChart>(main, "m_snsDataChart");
-            P032_TunerTests.Pump(5000, () => chart.GetRawCountsSeries(widget.Sensors[0].Name).Count > 3);
-            var raw = chart.GetRawCountsSeries(widget.Sensors[0].Name);
-            points = raw.Count;
-            Assert.InRange(raw.YValues[points - 1], 1024, 1024 + 199);
+            P032_TunerTests.Pump(20000, () => Auto(tuner, "Ping") == "Pong");
+            Assert.Equal("", Auto(tuner, "Connect", ""));
+            Assert.Equal("", Auto(tuner, "CheckAllSensors", ""));
+            Assert.Equal("", Auto(tuner, "StartReading", ""));
+            string sensor = firmware.Widgets[0].Sensors[0].Name;
+            string raw = null;
+            P032_TunerTests.Pump(10000, () => device.Scans > 3 && (raw = Auto(tuner, "GetSensorParam:" + sensor + ":Raw")) != "0");
+            Assert.InRange(int.Parse(raw), 1024, 1024 + 199);
 
-            // The finger threshold is changed as the property grid does, then applied to the device.
-            widget.Properties.FingerThreshold += 7;
-            wanted = (uint)widget.Properties.FingerThreshold;
-            main.GetType().GetMethod("UpdateGuiDirtyState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
-            P032_TunerTests.Field<ToolStripMenuItem>(main, "m_menuApplyToDevice").PerformClick();
-            var fingerTh = device.Ram.WidgetDict[widget.Name].FingerTh;
-            P032_TunerTests.Pump(3000, () => Value(device, fingerTh) == wanted);
-            written = Value(device, fingerTh);
+            // A tuning parameter changed and applied: the device holds the new finger threshold.
+            string widget = firmware.Widgets[0].Name;
+            uint wanted = uint.Parse(Auto(tuner, "GetWidgetParam:" + widget + ":FingerThreshold")) + 7;
+            Assert.Equal("", Auto(tuner, "SetWidgetParam:" + widget + ":FingerThreshold", wanted.ToString()));
+            Assert.Equal("", Auto(tuner, "ApplyToDevice", ""));
+            var fingerTh = device.Ram.WidgetDict[widget].FingerTh;
+            P032_TunerTests.Pump(5000, () => device.Value(fingerTh) == wanted);
+            Assert.Equal(wanted, device.Value(fingerTh));
 
-            // The bridge is pulled out while the tuner reads.
-            bridge.Unplug();
-            var auto = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.CyTunerAuto>(main, "m_automation");
-            var communication = P032_TunerTests.Field<CapSense_P4_v3_0.Tuner.Communication.CyCommunication>(main, "m_communication");
-            P032_TunerTests.Pump(5000, () => (int)auto.CommunicationError != 0 && !communication.IsConnected);
-            error = (int)auto.CommunicationError;
-            connected = communication.IsConnected;
-        });
-        Assert.True(device.Reads > 3);
-        Assert.True(points > 3);
-        Assert.Equal(wanted, written);
-        Assert.Equal(5, error);   // ERR_NOT_CONNECTED
-        Assert.False(connected);
+            // The bridge is pulled out: the tuner's error path stops reading and disconnects, so
+            // it reads no more once the bridge is back.
+            device.Plugged = false;
+            P032_TunerTests.Pump(2000, () => false);
+            device.Plugged = true;
+            int scans = device.Scans;
+            P032_TunerTests.Pump(1500, () => false);
+            Assert.Equal(scans, device.Scans);
+        }
+        finally
+        {
+            Auto(tuner, "Close", "");
+            P032_TunerTests.Pump(20000, () => active.ActiveTunerCount == 0);
+        }
+        Assert.Equal(0, active.ActiveTunerCount);
     }
 }

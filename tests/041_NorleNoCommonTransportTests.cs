@@ -68,6 +68,7 @@ namespace NorleNo.Tests
             public string Name { get { return "jtag"; } }
             public string Serialize { get { return Name; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyI2cPacket> packets) { return CyErr.Ok; }
             public CyErr SwitchTo(byte index) { return CyErr.Ok; }
             public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }
             public IEnumerable<ICyTransportTarget> Targets { get { return Chain; } }
@@ -139,6 +140,7 @@ namespace NorleNo.Tests
             public bool RequiresCmsisDapWorkaround { get { return false; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CySwdPacket> packets) { return CyErr.Ok; }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyI2cPacket> packets) { return CyErr.Ok; }
             public CyErr SwitchTo(byte index) { return CyErr.Ok; }
             public CyErr SendSwjSequence() { return CyErr.Ok; }
             public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }

@@ -55,8 +55,10 @@ namespace NorleNo.Gde.Schematic
         public static readonly CyCommandID LaunchTunerId = CyCommandID.ObtainID("Schematic", "Launch Tuner");
         public static readonly CyCommandID ToggleInstEnabledStateId = CyCommandID.ObtainID("Schematic", "Toggle Instance Enabled State");
 
+        /// <summary>Makes the commands of the instance menu that the editor takes from the framework.</summary>
         public CySchematicEditorFactory(NorleNoFramework framework) : base(framework)
         {
+            CyButtonCommand.Obtain(framework, ToggleInstEnabledStateId, "Disable");
         }
 
         protected override string Mode { get { return "Schematic"; } }

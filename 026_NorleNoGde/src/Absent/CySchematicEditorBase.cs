@@ -1,6 +1,6 @@
 // Written from its callers (CySchematicEditor and the schematic document): the editor of a
 // schematic's sheet, over the GDE editor. It places library components (a drop, AddInst) and
-// opens a placed instance's customizer (a double-click, LaunchInstParamEditor).
+// opens a placed instance's customizer (a double-click, LaunchInstParamEditor) or its tuner (Launch Tuner).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -24,6 +24,7 @@ namespace NorleNo.Gde.Schematic
         {
             Project = project;
             parent.Model.EditInstParamDelegate = EditInstParams;
+            framework.RegisterCommandHandler(CySchematicEditorFactory.LaunchTunerId, this, LaunchTunerClicked);
             Canvas.AllowDrop = true;
             Canvas.DragEnter += delegate(object sender, DragEventArgs e)
             {
@@ -67,6 +68,26 @@ namespace NorleNo.Gde.Schematic
             inst.GetCustomizerProvider(BindContext, ref provider);
             CySchematicEditor.LaunchInstParamEditor(inst, true, provider.GetParamEditHook_v1(), Parent, BindContext, Framework);
             Canvas.Invalidate();
+        }
+
+        /// <summary>Launch Tuner acts on one selected instance (the menu enables it when the component has a tuner).</summary>
+        protected override bool IsValid(CyCommandID commandId)
+        {
+            if (commandId == CySchematicEditorFactory.LaunchTunerId)
+            {
+                return Canvas.SelectedShapesCount == 1 && Canvas.SelectedShapes[0] is CyInstShape;
+            }
+            return base.IsValid(commandId);
+        }
+
+        /// <summary>The instance menu's Launch Tuner: the selected instance's tuner opens, on its own thread.</summary>
+        private void LaunchTunerClicked(object sender, CyCommandClickedEventArgs e)
+        {
+            CyInstShape shape = Canvas.SelectedShapesCount == 1 ? Canvas.SelectedShapes[0] as CyInstShape : null;
+            if (shape != null)
+            {
+                NorleNo.Gde.Tuner.CyTunerStartup.StartTuner(shape.Instance);
+            }
         }
 
         /// <summary>A double-click on a placed instance opens its customizer.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using NorleNo.Common.DeviceDatabase;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Tuner;
 

@@ -5,6 +5,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Extensions.Tuner;
 using NorleNo.Framework;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Tuner
 {
@@ -182,13 +183,13 @@ namespace NorleNo.Gde.Tuner
                 NorleNo.Common.ProjMgmt.Library.CyComponentMaster cm = tunerInst.Host.ComponentManager.Library.GetComponentMaster(tunerInst.ComponentName, tunerInst.Host.ComponentSelector);
                 if (cm != null)
                 {
-                    string assemblyPath = cm.GetFileName(NorleNo.Common.ProjMgmt.Library.CyComponentRepTypeEnum.CYCOMP_REP_PLUGIN_TUNER);
+                    string assemblyPath = cm.GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.CYCOMP_REP_PLUGIN_TUNER);
                     if (assemblyPath != null && CyFile.Exists(assemblyPath, out err))
                     {
                         try
                         {
                             CyTunerParams_v1 parameters = new CyTunerParams_v1();
-                            foreach (CyParam param in tunerInst.Params)
+                            foreach (CyParam param in tunerInst.ActiveParams.Params)
                             {
                                 // Values travel to the tuner as strings keyed by canonical name;
                                 // CommitTunerParams converts them back against the master's
@@ -314,7 +315,7 @@ namespace NorleNo.Gde.Tuner
                 docMgr.OpenFile(editorPath, out err);
 				if (err.IsNotOk)
 				{
-                    NorleNo.Framework.fmk.ErrorOpeningFile(CyApp.CurrentMsgMgr, editorPath, err.Message);
+                    gde.ErrorOpeningFile(CyApp.CurrentMsgMgr, editorPath, err.Message);
 				}
                 docMgr.TryGetDocument(editorPath, out doc);
 			}

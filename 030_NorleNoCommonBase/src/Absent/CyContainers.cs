@@ -702,7 +702,8 @@ namespace NorleNo.Common.Base
 
 namespace NorleNo.CyAutomation
 {
-    /// <summary>Result of an automation call: success, or the failure's message.</summary>
+    /// <summary>Result of an automation call: success, or the failure's message (it crosses application domains by value).</summary>
+    [Serializable]
     public class CyAutoErr
     {
         public CyAutoErr(string message)
@@ -720,6 +721,12 @@ namespace NorleNo.CyAutomation
         public CyAutoErr(int code, string message) : this(message)
         {
             Code = code;
+        }
+
+        /// <summary>The failure an exception caused, with the format's message.</summary>
+        public CyAutoErr(Exception exception, string format, params object[] args) : this(format, args)
+        {
+            Exception = exception;
         }
 
         public CyAutoErr(int code, bool isException, Exception exception, string message) : this(code, message)

@@ -106,7 +106,11 @@ namespace NorleNo.Common.Transport
     public interface ICySwvChannel : ICyTransportChannel { }
     public interface ICyIsspChannel : ICyTransportChannel { }
     public interface ICySpiChannel : ICyTransportChannel { }
-    public interface ICyI2cChannel : ICyTransportChannel { }
+    public interface ICyI2cChannel : ICyTransportChannel
+    {
+        /// <summary>Runs the transfers in order (each as CyTransportUtils encodes it); each gets its Ack, and a read its Result.</summary>
+        CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyI2cPacket> packets);
+    }
 
     /// <summary>Owns the channels of one kind of hardware and reports them coming and going.</summary>
     public interface ICyChannelMgr : IDisposable

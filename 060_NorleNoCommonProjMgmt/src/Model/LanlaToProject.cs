@@ -195,6 +195,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         SYMBOL,
         VERILOG,
         REP_TUNER,
+        CYCOMP_REP_PLUGIN_TUNER = REP_TUNER,
     }
 
     /// <summary>The file kind of each representation.</summary>

@@ -505,7 +505,7 @@ namespace CapSense_P4_v3_0.Tuner
         {
             // In automation mode the form closes with Cancel, skipping the preference save and the
             // merge.
-            if (m_parameters.IsAutomationMode)
+            if (m_initialParameters.IsAutomationMode)
             {
                 DialogResult = DialogResult.Cancel;
                 return;
@@ -567,7 +567,7 @@ namespace CapSense_P4_v3_0.Tuner
             }
 
             // The handler is attached after the automatic connect attempt has been made.
-            m_parameters.AutoCmdSent += ProcessAutoCmd;
+            m_initialParameters.AutoCmdSent += ProcessAutoCmd;
             CyPerformance.ProcessPerformanceTest(m_parameters, this, m_preferences.View.LastConnectedPort);
         }
 
@@ -622,7 +622,7 @@ namespace CapSense_P4_v3_0.Tuner
                 m_automation.CommunicationError = e.ErrorCode;
 
                 string message = CyEnumUtils.GetCommErrorDescription(e.ErrorCode);
-                CyTunerGuiHelper.ShowErrorMessage(m_parameters.IsAutomationMode, message);
+                CyTunerGuiHelper.ShowErrorMessage(m_initialParameters.IsAutomationMode, message);
             }
         }
 

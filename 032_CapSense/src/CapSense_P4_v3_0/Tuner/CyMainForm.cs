@@ -457,7 +457,7 @@ namespace CapSense_P4_v3_0.Tuner
                     if (ret != CyECommError.SUCCESS)
                     {
                         string errorDescription = CyEnumUtils.GetCommErrorDescription(ret);
-                        CyTunerGuiHelper.ShowErrorMessage(m_parameters.IsAutomationMode, errorDescription);
+                        CyTunerGuiHelper.ShowErrorMessage(m_initialParameters.IsAutomationMode, errorDescription);
                     }
                     UpdateStatus(prevStatusText);
                 }
