@@ -183,7 +183,7 @@ namespace NorleNo.Gde.Tuner
                 NorleNo.Common.ProjMgmt.Library.CyComponentMaster cm = tunerInst.Host.ComponentManager.Library.GetComponentMaster(tunerInst.ComponentName, tunerInst.Host.ComponentSelector);
                 if (cm != null)
                 {
-                    string assemblyPath = cm.GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.CYCOMP_REP_PLUGIN_TUNER);
+                    string assemblyPath = cm.GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.REP_TUNER);
                     if (assemblyPath != null && CyFile.Exists(assemblyPath, out err))
                     {
                         try

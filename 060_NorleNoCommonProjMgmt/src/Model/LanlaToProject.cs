@@ -195,7 +195,6 @@ namespace NorleNo.Common.ProjMgmt.Model
         SYMBOL,
         VERILOG,
         REP_TUNER,
-        CYCOMP_REP_PLUGIN_TUNER = REP_TUNER,
     }
 
     /// <summary>The file kind of each representation.</summary>
