@@ -112,25 +112,27 @@ namespace NorleNo.Framework
 
         public event EventHandler Closed;
 
-        /// <summary>Shows the menu's enabled commands at the point of the control; a click runs its command.</summary>
+        /// <summary>
+        /// Shows the menu's commands at the point of the control, a disabled link's greyed; a click runs
+        /// its command. The menu is disposed once it has closed.
+        /// </summary>
         public void Show(Control control, Point location, bool raiseClosed)
         {
-            using (ContextMenuStrip strip = new ContextMenuStrip())
+            ContextMenuStrip strip = new ContextMenuStrip();
+            foreach (BarCommandLink link in CommandLinks)
             {
-                foreach (BarCommandLink link in CommandLinks)
-                {
-                    BarCommand command = link.Command;
-                    strip.Items.Add(new ToolStripMenuItem(command.Text, null, (s, e) => command.PerformClick()));
-                }
-                strip.Closed += (s, e) =>
-                {
-                    if (raiseClosed && Closed != null)
-                    {
-                        Closed(this, EventArgs.Empty);
-                    }
-                };
-                strip.Show(control, location);
+                BarCommand command = link.Command;
+                strip.Items.Add(new ToolStripMenuItem(link.Text, null, (s, e) => command.PerformClick()) { Enabled = link.Enabled != ActiproSoftware.ComponentModel.DefaultableBoolean.False });
             }
+            strip.Closed += (s, e) =>
+            {
+                if (raiseClosed && Closed != null)
+                {
+                    Closed(this, EventArgs.Empty);
+                }
+                control.BeginInvoke((MethodInvoker)strip.Dispose);
+            };
+            strip.Show(control, location);
         }
     }
 
