@@ -11,6 +11,7 @@ using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
 using NorleNo.Gde.Schematic;
+using NorleNo.Gde.Schematic.Symbolcatalog;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -268,51 +269,73 @@ namespace NorleNo.Tests
             Directory.Delete(Path.GetDirectoryName(m_file), true);
         }
 
-        [Fact]
-        public void APlacedComponentOpensItsCustomizerAndKeepsItsParametersThroughSaveAndReopen()
+        /// <summary>The component of the catalog's tree dragged onto the canvas at the world point.</summary>
+        private static CyInst DropFromCatalog(CySchematicDocument doc, string component, PointF world)
         {
-            CyErr err;
-            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
-            Assert.True(err.IsOK, err.Message);
-            var editor = (CySchematicEditor)doc.ActiveEditor;
-            CyComponentMaster lin = doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null);
-            Assert.True(editor.PlaceComponent(lin, new PointF(240, 240)).IsOK);
-            CyInst inst = doc.Model.Insts.Single();
-            Assert.Equal("LIN_1", inst.GetUserGivenName());
-
-            // A double-click on the instance opens the customizer with the component's pages.
+            var catalog = ValleRixPlugin.GetAppPlugin().ComponentCatalog;
+            var node = (CyComponentTreeNode)CyComponentCatalogControl.FindNode(component, catalog.FindFolderNode(new[] { "Default" }).Nodes,
+                CyComponentCatalogControl.IsComponentNode);
             NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
-            PointF inside = new PointF(inst.Shape.EditBounds.X + 60, inst.Shape.EditBounds.Y + 40);
-            using (P008_ParamEditTests.WhenShown(e =>
+            Point screen = canvas.PointToScreen(Point.Round(canvas.WorldToClient(world)));
+            var drop = new DragEventArgs(CyComponentCatalogControl.CreateDragData(node), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas, new object[] { drop });
+            return doc.Model.Insts.Single(i => i.ComponentName == component);
+        }
+
+        /// <summary>A double-click on the placed instance; the action runs on its customizer.</summary>
+        private static void DoubleClick(CySchematicDocument doc, CyInst inst, Action<CyTabbedParamEditor> whileShown)
+        {
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            PointF client = canvas.WorldToClient(new PointF(inst.Shape.EditBounds.X + 60, inst.Shape.EditBounds.Y + 40));
+            using (P008_ParamEditTests.WhenShown(whileShown))
             {
-                ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
-                P008_ParamEditTests.Click(e, "ok");
-            }))
-            {
-                PointF client = canvas.WorldToClient(inside);
                 typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas,
                     new object[] { new MouseEventArgs(MouseButtons.Left, 2, (int)client.X, (int)client.Y, 0) });
             }
             Assert.Null(P008_ParamEditTests.Left);
-            Assert.True(inst.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+        }
+
+        [Fact]
+        public void ComponentsDroppedFromTheCatalogOpenTheirCustomizersAndKeepTheirParametersThroughSaveAndReopen()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            Assert.True(err.IsOK, err.Message);
+            CyInst lin = DropFromCatalog(doc, "LIN_v5_0", new PointF(240, 240));
+            CyInst capSense = DropFromCatalog(doc, "CapSense_P4_v7_0", new PointF(480, 240));
+            Assert.Equal("LIN_1", lin.GetUserGivenName());
+
+            // A double-click on an instance opens its customizer with the component's pages.
+            DoubleClick(doc, lin, e =>
+            {
+                ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                P008_ParamEditTests.Click(e, "ok");
+            });
+            Assert.True(lin.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+            DoubleClick(doc, capSense, e =>
+            {
+                ((CheckBox)e.Controls.Find("m_chbSensorAutoResetEnable", true).Single()).Checked = true;
+                P008_ParamEditTests.Click(e, "ok");
+            });
+            Assert.True(capSense.ActiveParams["SensorAutoResetEnable"].ValueAsBool);
 
             doc.Save();
             m_framework.DocumentManager.CloseDocument(doc);
             Assert.True(m_framework.DocumentManager.OpenFile(m_file, out err), err.Message);
             ICyDocument reopened;
             Assert.True(m_framework.DocumentManager.TryGetDocument(m_file, out reopened));
-            CyInst again = ((CySchematicDocument)reopened).Model.Insts.Single();
-            Assert.Equal("LIN_1", again.GetUserGivenName());
-            Assert.Equal("LIN_v5_0", again.ComponentName);
-            Assert.True(again.ActiveParams["BusInactivityEnabled"].ValueAsBool);
-            Assert.Equal(19200, again.ActiveParams["BaudRate"].ValueAsInt);
+            List<CyInst> again = ((CySchematicDocument)reopened).Model.Insts.ToList();
+            Assert.Equal(new[] { "CapSense_1", "LIN_1" }, again.Select(i => i.GetUserGivenName()).OrderBy(n => n).ToArray());
+            CyInst linAgain = again.Single(i => i.ComponentName == "LIN_v5_0");
+            Assert.True(linAgain.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+            Assert.Equal(19200, linAgain.ActiveParams["BaudRate"].ValueAsInt);
+            Assert.True(again.Single(i => i.ComponentName == "CapSense_P4_v7_0").ActiveParams["SensorAutoResetEnable"].ValueAsBool);
         }
 
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]
         [InlineData("BLE_v3_64", "BLE_1")]
-        [InlineData("CapSense_P4_v7_0", "CapSense_1")]
         public void OtherComponentsOpenTheirCustomizersTheSameWay(string component, string name)
         {
             CyErr err;

@@ -122,6 +122,9 @@ namespace NorleNo.Gde.Common
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
         }
 
+        /// <summary>The tool window of the library's components, dragged from it onto a schematic.</summary>
+        public NorleNo.Gde.Schematic.Symbolcatalog.CyComponentCatalog ComponentCatalog { get; private set; }
+
         /// <summary>The factory of schematic documents.</summary>
         public NorleNo.Gde.Schematic.CySchematicEditorFactory SchematicFactory { get; private set; }
 
@@ -133,13 +136,18 @@ namespace NorleNo.Gde.Common
             }
         }
 
-        /// <summary>The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept).</summary>
+        /// <summary>
+        /// The schematic documents: File > New and File > Open make them through the factory (which finds this plug-in kept);
+        /// the component catalog, shown from the start.
+        /// </summary>
         public void PostPluginsLoadedInit()
         {
             if (m_framework != null)
             {
                 SchematicFactory = new NorleNo.Gde.Schematic.CySchematicEditorFactory(m_framework);
                 m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
+                ComponentCatalog = new NorleNo.Gde.Schematic.Symbolcatalog.CyComponentCatalog(m_framework,
+                    NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed);
             }
         }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
