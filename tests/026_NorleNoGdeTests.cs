@@ -332,6 +332,26 @@ namespace NorleNo.Tests
             Assert.True(again.Single(i => i.ComponentName == "CapSense_P4_v7_0").ActiveParams["SensorAutoResetEnable"].ValueAsBool);
         }
 
+        /// <summary>A placed instance's tooltip and its context menu's items come from its customizer.</summary>
+        [Fact]
+        public void APlacedInstancesToolTipAndContextMenuComeFromItsCustomizer()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            CyInst ble = DropFromCatalog(doc, "BLE_v3_64", new PointF(240, 240));
+            CyInst capSense = DropFromCatalog(doc, "CapSense_P4_v7_0", new PointF(480, 240));
+            ble.Shape.UpdateToolTipText();
+            Assert.StartsWith("BLE_1 (BLE_v3_64)", ble.Shape.ToolTipText);
+            Assert.True(ble.Shape.ToolTipText.Trim().Length > "BLE_1 (BLE_v3_64)".Length, ble.Shape.ToolTipText);
+
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            canvas.SetSelectedItems(CySelectionTypes.REPLACE, capSense.Shape);
+            var menu = (CyPopupMenu)typeof(CySchematicEditor).GetMethod("GetShapePopupMenu", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(doc.ActiveEditor, new object[] { m_framework, canvas.SelectedShapes, Point.Empty });
+            List<string> items = menu.CommandLinks.Cast<ActiproSoftware.UIStudio.Bar.BarCommandLink>().Select(l => l.Command.Text).ToList();
+            Assert.Equal(new[] { "Save reg map as xml menu item", "Save reg map as pdf menu item" }, items.Skip(items.Count - 2).ToArray());
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]

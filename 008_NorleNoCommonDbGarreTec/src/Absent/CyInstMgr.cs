@@ -16,7 +16,8 @@ namespace NorleNo.Common.Db.GarreTec
     /// (SetParamExpr) and commits them (CommitParamExprs) into the edit's own copy of the parameters,
     /// which the instance takes on Apply or OK (ApplyEdits); Cancel leaves the instance as it was.
     /// </summary>
-    public class CyInstMgr : IDisposable, ICyInstEdit_v1, ICyTerminalQuery_v1, ICyExpressMgr_v1
+    public class CyInstMgr : IDisposable, ICyInstEdit_v1, ICyTerminalQuery_v1, ICyExpressMgr_v1,
+        ICyDRCProviderArgs_v1, ICyContextMenuItemArgs_v1, ICyInstNameCustomizerArgs_v1
     {
         private CyInst m_inst;
         private readonly CyInstBindContext m_bindContext;
@@ -49,6 +50,22 @@ namespace NorleNo.Common.Db.GarreTec
         public ICyTerminalQuery_v1 GetTerminalQueryV1()
         {
             return this;
+        }
+
+        /// <summary>The instance's query, as the arguments of a customizer's DRCs, context-menu items and name prefix.</summary>
+        public ICyInstQuery_v1 InstQuery
+        {
+            get { return this; }
+        }
+
+        public ICyInstQuery_v1 InstQueryV1
+        {
+            get { return this; }
+        }
+
+        public ICyTerminalQuery_v1 TermQueryV1
+        {
+            get { return this; }
         }
 
         public void Dispose()
@@ -277,6 +294,65 @@ namespace NorleNo.Common.Db.GarreTec
             return null;
         }
         #endregion
+    }
+
+    /// <summary>What the instance's customizer adds to the schematic editor: the name prefix, the tooltip, context-menu items.</summary>
+    public partial class CyInst
+    {
+        private CyInstCustomizerProvider GetProvider(CyInstBindContext bindContext)
+        {
+            CyInstCustomizerProvider provider = new CyInstCustomizerProvider();
+            GetCustomizerProvider(bindContext, ref provider);
+            return provider;
+        }
+
+        /// <summary>The prefix the customizer gives the instance's name; null when it gives none.</summary>
+        public string GetDefaultInstNamePrefix(CyInstBindContext bindContext)
+        {
+            ICyInstNameCustomizer_v1 names = GetProvider(bindContext).GetInstNameCustomizer_v1();
+            string prefix = null;
+            if (names != null)
+            {
+                using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
+                {
+                    names.GetDefaultInstNamePrefix(mgr, out prefix);
+                }
+            }
+            return string.IsNullOrEmpty(prefix) ? null : prefix;
+        }
+
+        /// <summary>The tooltip over the instance: the customizer's, else the host's default.</summary>
+        public string GetToolTipText(CyInstBindContext bindContext)
+        {
+            ICyToolTipCustomize_v1 tip = GetProvider(bindContext).GetToolTipCustomize_v1();
+            using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
+            {
+                return tip == null ? mgr.DefaultToolTipText : tip.CustomizeToolTip(mgr, mgr);
+            }
+        }
+
+        /// <summary>The items the customizer adds to the instance's context menu.</summary>
+        public IEnumerable<CyContextMenuItem_v1> GetContextMenuItems(CyInstBindContext bindContext)
+        {
+            ICyContextMenuItemProvider_v1 menu = GetProvider(bindContext).GetContextMenuItemProvider_v1();
+            if (menu == null)
+            {
+                return new CyContextMenuItem_v1[0];
+            }
+            using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
+            {
+                return new List<CyContextMenuItem_v1>(menu.GetContextMenuItems(mgr));
+            }
+        }
+
+        /// <summary>A context-menu item of the customizer picked for the instance.</summary>
+        public CyErr ClickContextMenuItem(CyContextMenuItem_v1 item, CyInstBindContext bindContext)
+        {
+            using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
+            {
+                return CyCustHost.CreateCyErr(item.OnClicked(mgr));
+            }
+        }
     }
 
     /// <summary>

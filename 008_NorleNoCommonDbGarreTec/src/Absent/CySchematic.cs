@@ -641,7 +641,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("8E0B6A41-5C27-4F0D-9A3E-2D7C1B9F4E63")]
     [CySerializable(Version = 1)]
-    public class CyInstShape : CyGdeCompositeShape
+    public class CyInstShape : CyGdeCompositeShape, ICyGdeShapeWithToolTip
     {
         protected CyInstShape(CyArchiver ar) : base(ar)
         {
@@ -677,6 +677,16 @@ namespace NorleNo.Common.Db.GarreTec
         public CyInst Instance
         {
             get { return Tag as CyInst; }
+        }
+
+        /// <summary>The tooltip comes through the instance's customizer.</summary>
+        public void UpdateToolTipText()
+        {
+            CyInst inst = Instance;
+            if (inst != null && inst.Host != null)
+            {
+                ToolTipText = inst.GetToolTipText(new CyEditorInstBindContext(inst.Host));
+            }
         }
 
         /// <summary>The parts of the shape are drawn in black on white.</summary>
@@ -909,14 +919,18 @@ namespace NorleNo.Common.Db.GarreTec
 
         /// <summary>
         /// A new instance of the library component for the host: the symbol's parameters at their
-        /// defaults, evaluated, and the first free name the component gives (LIN_1, LIN_2, ...).
+        /// defaults, evaluated, and the first free name with the prefix its customizer gives, else the
+        /// component's (LIN_1, LIN_2, ...).
         /// </summary>
         public static CyInst Create(CyComponentMaster master, CySymbol symbol, ICyInstHost host, CyInstBindContext bindContext)
         {
+            // The customizer may give the names' prefix, from the new instance's parameters.
+            string prefix = Create(master, symbol, master.DefaultInstanceName, bindContext).GetDefaultInstNamePrefix(bindContext) ??
+                master.DefaultInstanceName;
             string name = null;
             for (int i = 1; name == null; i++)
             {
-                string candidate = master.DefaultInstanceName + "_" + i;
+                string candidate = prefix + "_" + i;
                 bool used = false;
                 foreach (CyInst other in host.Insts)
                 {
@@ -924,6 +938,11 @@ namespace NorleNo.Common.Db.GarreTec
                 }
                 name = used ? null : candidate;
             }
+            return Create(master, symbol, name, bindContext);
+        }
+
+        private static CyInst Create(CyComponentMaster master, CySymbol symbol, string name, CyInstBindContext bindContext)
+        {
             var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
             inst.JamUserGivenName(name);
             foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)

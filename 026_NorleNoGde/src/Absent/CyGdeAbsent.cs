@@ -57,6 +57,8 @@ namespace NorleNo.Gde.Schematic
 
         public CySchematicEditorFactory(NorleNoFramework framework) : base(framework)
         {
+            // The instance menu's Enable/Disable item takes its command from the framework.
+            CyButtonCommand.Obtain(framework, ToggleInstEnabledStateId, NorleNo.Gde.Common.Properties.ValleRixResource.DisableInstMenuText);
         }
 
         protected override string Mode { get { return "Schematic"; } }

@@ -1,9 +1,11 @@
 // Written from its callers (CySchematicEditor and the schematic document): the editor of a
 // schematic's sheet, over the GDE editor. It places library components (a drop, AddInst) and
-// opens a placed instance's customizer (a double-click, LaunchInstParamEditor).
+// opens a placed instance's customizer (a double-click, LaunchInstParamEditor); a selected instance's
+// context menu has its customizer's items.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using ActiproSoftware.UIStudio.Bar;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
@@ -67,6 +69,31 @@ namespace NorleNo.Gde.Schematic
             inst.GetCustomizerProvider(BindContext, ref provider);
             CySchematicEditor.LaunchInstParamEditor(inst, true, provider.GetParamEditHook_v1(), Parent, BindContext, Framework);
             Canvas.Invalidate();
+        }
+
+        /// <summary>The context menu of one selected instance ends with the items its customizer adds.</summary>
+        protected override void GetShapeEditorSpecifiedPopupMenu(ref CyPopupMenu popupMenu)
+        {
+            CyShape[] selected = Canvas.SelectedShapes;
+            CyInst inst = selected.Length == 1 && selected[0] is CyInstShape ? ((CyInstShape)selected[0]).Instance : null;
+            if (inst == null)
+            {
+                return;
+            }
+            foreach (NorleNo.Extensions.Gde.CyContextMenuItem_v1 item in inst.GetContextMenuItems(BindContext))
+            {
+                NorleNo.Extensions.Gde.CyContextMenuItem_v1 picked = item;
+                BarButtonCommand command = new BarButtonCommand("Schematic", item.Text, item.Text);
+                command.Click += delegate
+                {
+                    CyErr err = inst.ClickContextMenuItem(picked, BindContext);
+                    if (err.IsNotOk)
+                    {
+                        CyApp.CurrentMsgMgr.WriteLine(err.Message);
+                    }
+                };
+                popupMenu.CommandLinks.Add(command.CreateCommandLink());
+            }
         }
 
         /// <summary>A double-click on a placed instance opens its customizer.</summary>

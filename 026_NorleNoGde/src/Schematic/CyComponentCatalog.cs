@@ -3,7 +3,6 @@
 // lists the library's components in folders; a component dragged from it onto a schematic is placed there.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt.Library;
@@ -39,23 +38,6 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
         }
 
         public CyComponentMaster Master { get; private set; }
-
-        /// <summary>The name the library stores the component under (NAME_vMAJOR_MINOR).</summary>
-        public string StorageName
-        {
-            get { return Master.Name; }
-        }
-
-        /// <summary>The component's definition file.</summary>
-        public string CanonicalName
-        {
-            get { return Master.GetFileName(CyComponentRepTypeEnum.SYMBOL); }
-        }
-
-        public CyCompName GetComponentName()
-        {
-            return new CyCompName(Master.Name);
-        }
     }
 
     /// <summary>The tree of the catalog; a component is dragged from it as its library component.</summary>
@@ -149,11 +131,6 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
             return node is CyComponentTreeNode;
         }
 
-        /// <summary>The library holds no macros (groups of components placed together).</summary>
-        public static bool IsMacroNode(CyCatalogTreeNode node)
-        {
-            return false;
-        }
     }
 
     /// <summary>The component catalog: the tool window of the catalog's tree, shown from the IDE's start.</summary>
@@ -194,18 +171,6 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
                 nodes = folder.Nodes;
             }
             return folder as CyFolderTreeNode;
-        }
-
-        /// <summary>Opens the component's datasheet (NAME.pdf beside its definition).</summary>
-        public CyErr OpenDatasheet(CyComponentTreeNode node)
-        {
-            string path = Path.ChangeExtension(node.CanonicalName, ".pdf");
-            if (!File.Exists(path))
-            {
-                return new CyErr("No datasheet of '{0}' is installed.", node.StorageName);
-            }
-            Framework.DocumentManager.OpenDataSheet(new CyRsltOrErr<string>(path), null);
-            return CyErr.OK;
         }
     }
 }
