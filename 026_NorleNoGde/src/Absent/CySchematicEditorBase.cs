@@ -1,7 +1,7 @@
 // Written from its callers (CySchematicEditor and the schematic document): the editor of a
 // schematic's sheet, over the GDE editor. It places library components (a drop, AddInst) and
-// opens a placed instance's customizer (a double-click, LaunchInstParamEditor); a selected instance's
-// context menu has its customizer's items.
+// opens a placed instance's customizer (a double-click, LaunchInstParamEditor) or its tuner (Launch Tuner);
+// a selected instance's context menu has its customizer's items.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -26,6 +26,7 @@ namespace NorleNo.Gde.Schematic
         {
             Project = project;
             parent.Model.EditInstParamDelegate = EditInstParams;
+            framework.RegisterCommandHandler(CySchematicEditorFactory.LaunchTunerId, this, LaunchTunerClicked);
             Canvas.AllowDrop = true;
             Canvas.DragEnter += delegate(object sender, DragEventArgs e)
             {
@@ -93,6 +94,26 @@ namespace NorleNo.Gde.Schematic
                     }
                 };
                 popupMenu.CommandLinks.Add(command.CreateCommandLink());
+            }
+        }
+
+        /// <summary>Launch Tuner acts on one selected instance (the menu enables it when the component has a tuner).</summary>
+        protected override bool IsValid(CyCommandID commandId)
+        {
+            if (commandId == CySchematicEditorFactory.LaunchTunerId)
+            {
+                return Canvas.SelectedShapesCount == 1 && Canvas.SelectedShapes[0] is CyInstShape;
+            }
+            return base.IsValid(commandId);
+        }
+
+        /// <summary>The instance menu's Launch Tuner: the selected instance's tuner opens, on its own thread.</summary>
+        private void LaunchTunerClicked(object sender, CyCommandClickedEventArgs e)
+        {
+            CyInstShape shape = Canvas.SelectedShapesCount == 1 ? Canvas.SelectedShapes[0] as CyInstShape : null;
+            if (shape != null)
+            {
+                NorleNo.Gde.Tuner.CyTunerStartup.StartTuner(shape.Instance);
             }
         }
 
