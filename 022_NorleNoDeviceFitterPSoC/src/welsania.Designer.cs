@@ -13,14 +13,14 @@ namespace NorleNo.Device.FitterPSoC
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class welsania {
+    internal class cyp3fit {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal welsania() {
+        internal cyp3fit() {
         }
         
         /// <summary>
@@ -30,7 +30,7 @@ namespace NorleNo.Device.FitterPSoC
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("NorleNo.Device.FitterPSoC.welsania", typeof(welsania).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("NorleNo.Device.FitterPSoC.welsania", typeof(cyp3fit).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -61,11 +61,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 {
-    /// <summary>A clock of the design-wide clock model.</summary>
-    public class CyClockInfo
-    {
-    }
-
     /// <summary>The design-wide clocks; each family's model says which pads its external clocks take.</summary>
     public class CyClockModel<T> : ICyResourceModel where T : CyClockInfo
     {

@@ -270,7 +270,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                     // LAUNCHER_ONLY is 1, and components found in the schematic follow in walk
                     // order.
                     var i = 0;
-                    var comp_names = new List<string>() {welsania.SystemBootloaderIoCustom};
+                    var comp_names = new List<string>() {cyp3fit.SystemBootloaderIoCustom};
                     comp_names.Add("LAUNCHER_ONLY");
                     GetSchematicIOComps(schematic, bindContext, ref comp_names);
                     foreach (string comp_name in comp_names)
@@ -279,7 +279,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                         string compNameCustomizer = comp_name;
                         // The custom interface entry is renamed so its keys read
                         // CYDEV_BOOTLOADER_IO_COMP_CUSTOM_IO and CyBtldr_Custom_Interface.
-                        if (comp_name == welsania.SystemBootloaderIoCustom)
+                        if (comp_name == cyp3fit.SystemBootloaderIoCustom)
                         {
                             compNameCustomizer = "CUSTOM_IO";
                             compName = "Custom_Interface";
