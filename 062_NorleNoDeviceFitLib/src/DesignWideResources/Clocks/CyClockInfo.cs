@@ -3,34 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitLib.DesignWideResources
 {
-    /// <summary>One value of a design-wide resource's settings as the project's .cydwr file stores it (text).</summary>
-    public class CyResourceEntry
-    {
-        public CyResourceEntry(string value)
-        {
-            Value = value ?? string.Empty;
-        }
-
-        public string Value { get; private set; }
-
-        /// <summary>The value read as a string, enum, bool or number (invariant culture).</summary>
-        public T GetValueAs<T>()
-        {
-            Type t = typeof(T);
-            if (t == typeof(string)) return (T)(object)Value;
-            if (t.IsEnum) return (T)Enum.Parse(t, Value, true);
-            return (T)Convert.ChangeType(Value, t, CultureInfo.InvariantCulture);
-        }
-
-        public override string ToString()
-        {
-            return Value;
-        }
-    }
-
     /// <summary>The design-wide clocks of a design, as the fitter and the clock editor ask them.</summary>
     public interface ICyClockModel
     {
