@@ -14,6 +14,18 @@ namespace NorleNo.Common.Db.GarreTec
         AUTO,
         GLOBAL,
         UDB,
-        UNKNOWN
+        UNKNOWN,
+        MANUAL_HARD,
+        MANUAL_SOFT,
+        PRE_ASSIGNED,
+        ANALOG,
+        // Names other parts use for the same placements (one value for each meaning).
+        Auto = AUTO, auto = AUTO, Automatic = AUTO, AllocateRoute = AUTO, ANY_PLACEMENT = AUTO,
+        Device = GLOBAL, Chip = GLOBAL, FIXED = GLOBAL,
+        Digital = UDB, Interconnect = UDB,
+        none = UNKNOWN, UnPlaced = UNKNOWN, NotSelectable = UNKNOWN,
+        ManualHardRequirement = MANUAL_HARD, ManualSoftRequirement = MANUAL_SOFT,
+        PreAssigned = PRE_ASSIGNED, Placed = PRE_ASSIGNED,
+        Analog = ANALOG,
     }
 }
