@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace NorleNo.Common.Db.DeviceDb.Catalog
+{
+    /// <summary>One value of a design-wide resource's settings as the project's .cydwr file stores it (text).</summary>
+    public class CyResourceEntry
+    {
+        public CyResourceEntry(string value)
+        {
+            Value = value ?? string.Empty;
+        }
+
+        public string Value { get; private set; }
+
+        /// <summary>The value read as a string, enum, bool or number (invariant culture).</summary>
+        public T GetValueAs<T>()
+        {
+            Type t = typeof(T);
+            if (t == typeof(string)) return (T)(object)Value;
+            if (t.IsEnum) return (T)Enum.Parse(t, Value, true);
+            return (T)Convert.ChangeType(Value, t, CultureInfo.InvariantCulture);
+        }
+
+        public override string ToString()
+        {
+            return Value;
+        }
+    }
+
+    /// <summary>The kinds of design-wide resource models.</summary>
+    public enum CyResourceType
+    {
+        CY_RESOURCE_TYPE_SYSTEM,
+        CY_RESOURCE_TYPE_DCT_DCLK,
+        CY_RESOURCE_TYPE_IO,
+        CY_RESOURCE_TYPE_INTERRUPT,
+        CY_RESOURCE_TYPE_DMA,
+        CY_RESOURCE_TYPE_CHIP,
+        CY_RESOURCE_TYPE_EEPROM,
+        CY_RESOURCE_TYPE_FLASH_SECURITY,
+        CY_RESOURCE_TYPE_ANALOG,
+        CY_RESOURCE_TYPE_MFT,
+        CY_RESOURCE_TYPE_GLOBAL_SIGNALS,
+        CY_RESOURCE_TYPE_DIRECTIVES,
+        CY_RESOURCE_TYPE_DRC,
+        CY_RESOURCE_TYPE_DESIGN_WIDE_COMPONENTS,
+        // Names other parts use for the same types.
+        System = CY_RESOURCE_TYPE_SYSTEM, SYSTEM = System, SYSTEMS = System, CY_SYSTEM_RESOURCE_TYPE = System,
+        SystemResources = System, SystemModel = System, eSystem = System, cTypeSystem = System, SYSTEM_RESOURCES = System,
+        RES_TYPE_SYSTEMRES = System, ICYRESOURCEMODEL_TYPE_CYSYSTEMMODEL_CLASS = System, DWR_System = System,
+        CySystemResource = System, CyDWR_RESRCTYE_SYSTEM = System, CY_SYSTEM = System, CYRESOURCE_SYSTEM = System,
+        SimpleDevicePowerSettings = System, Miscellaneous = System, Bootloader = System, DEVICE_CONFIG = System,
+        DESIGN_WIDE_RESOURCES = System,
+        DesignWide = System, DeviceChoice = System, INST_NAME_SUPPORTED = System, S3Db = System,
+        Clock = CY_RESOURCE_TYPE_DCT_DCLK, CLOCK = Clock, Clocks = Clock, eClock = Clock, CyDWR_RESRCTYE_CLOCKS = Clock,
+        CY_CLOCKS = Clock, cTypeClocks = Clock, SystemClock = Clock, FastClock = Clock, ExternalClock = Clock,
+        Clocking = Clock, Clk = Clock,
+        Pins = CY_RESOURCE_TYPE_IO, Pin = Pins, PINS = Pins, PIN = Pins, PIN_E = Pins, Io = Pins, Port = Pins,
+        PinResource = Pins, PinModel = Pins, CyDWR_RESRCTYE_PIN = Pins, CY_PIN_RESOURCE_TYPE = Pins, CY_PINS = Pins,
+        SYSTEM_PINS = Pins, Package = Pins, PKG = Pins, MfgPkg = Pins, CmodPackageType = Pins,
+        Interrupt = CY_RESOURCE_TYPE_INTERRUPT, INTERRUPT = Interrupt, Interrupts = Interrupt, CyDWR_RESRCTYE_INTRPT = Interrupt,
+        DMA = CY_RESOURCE_TYPE_DMA, DMADepth = DMA,
+        Chip = CY_RESOURCE_TYPE_CHIP, CHIP = Chip, ChipResource = Chip, CyChipResource = Chip, DigitalResource = Chip,
+        UDBGroup = Chip,
+        EEPROM = CY_RESOURCE_TYPE_EEPROM, Eeprom = EEPROM,
+        FLASH_SECURITY = CY_RESOURCE_TYPE_FLASH_SECURITY,
+        AnalogDeviceEditor = CY_RESOURCE_TYPE_ANALOG, CapacitiveSenseCSD = AnalogDeviceEditor,
+        MFT = CY_RESOURCE_TYPE_MFT,
+        GLOBALSIGNALREF = CY_RESOURCE_TYPE_GLOBAL_SIGNALS, Bus = GLOBALSIGNALREF,
+        PlaceDir = CY_RESOURCE_TYPE_DIRECTIVES, ContinuousPlacementDirectives = PlaceDir,
+        DRC = CY_RESOURCE_TYPE_DRC,
+        DESIGN_WIDE_RESOURCE_COMPONENTS = CY_RESOURCE_TYPE_DESIGN_WIDE_COMPONENTS, DESIGNWIDE_COMPS = DESIGN_WIDE_RESOURCE_COMPONENTS,
+    }
+
+    /// <summary>A design-wide resource model (clocks, pins, system, ...).</summary>
+    public interface ICyResourceModel
+    {
+        CyResourceType ResourceType { get; }
+    }
+
+    /// <summary>The sections of the project's design-wide resources file a model stores its settings under.</summary>
+    public enum CyResourceDWRKey
+    {
+        DesignWideClocks,
+        UnifiedClocks,
+        ID_System_Clocks,
+        Rsrc_PSoC4_Clocks_Frequency,
+        DEVICE_10,
+        DEVICE_20,
+        DEVICE_CONFIG,
+        PinsData,
+        Priority,
+        DMA_PRIORITY_KEY,
+        UserEntries,
+        MFT,
+        AnalogComponentPlacement,
+        AnalogRoutingResults,
+        AnalogDeviceEditor,
+        AnalogDeviceEditor_BackwardsComp,
+        ROUTING_AND_PLACEMENT,
+        ORIGINAL_DWR,
+        INTERCONNECT_DWR,
+        MODIFIED_INTERCONNECT_DWR,
+    }
+
+    /// <summary>The device the project has selected.</summary>
+    public interface ICySelectedDeviceQuery
+    {
+        ICyDcDevice SelectedDevice { get; }
+    }
+
+    /// <summary>
+    /// The project's design-wide resources as its models see them: the other models, the selected device, the
+    /// owning project, the stored settings by section, and where a message about them points.
+    /// </summary>
+    public interface ICyResourceModelMgr : ICySelectedDeviceQuery
+    {
+        IList<ICyResourceModel> AllModels { get; }
+        T GetResourceModel<T>(CyResourceType type) where T : class;
+        T GetOwningProject<T>() where T : class;
+        string CanonicalName { get; }
+        int DataVersion { get; }
+        NorleNo.Common.Base.CyStsMsgMgr MsgMgr { get; }
+        bool TryGetAssociatedData(CyResourceDWRKey key, out NorleNo.Common.Base.CyDictionary<string, CyResourceEntry> data);
+        void BeginGroupingDataSets();
+        void EndGroupingDataSets();
+        void SetIsModifiedState(bool modified);
+        NorleNo.Common.Base.CyDocLoc CreateDocLoc(string resourceName, string resourceInfo, string name);
+        void GoToDocLocs(IEnumerable<NorleNo.Common.Base.CyDocLoc> locs);
+    }
+}
