@@ -1,8 +1,9 @@
-// Written from its callers (part 033): the design-wide resources plug-in and the bases of the
+// Written from its callers (parts 033 and 022): the design-wide resources plug-in and the bases of the
 // system, clock and pin models each device family derives its own from. Only the members the
 // callers use.
 using System.Collections.Generic;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Framework;
@@ -43,9 +44,19 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 {
     /// <summary>The system settings (debug port, voltages); each family's model says which pads they take.</summary>
-    public class CySystemModel : ICyResourceModel
+    public class CySystemModel : CyResourceModel
     {
-        public virtual CyResourceType ResourceType
+        public CySystemModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
+            : base(dwrMgr, framework)
+        {
+        }
+
+        protected CySystemModel(CySystemModel src)
+            : base(src)
+        {
+        }
+
+        public override CyResourceType ResourceType
         {
             get { return CyResourceType.CY_RESOURCE_TYPE_SYSTEM; }
         }
@@ -61,12 +72,131 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 {
-    /// <summary>The design-wide clocks; each family's model says which pads its external clocks take.</summary>
-    public class CyClockModel<T> : ICyResourceModel where T : CyClockInfo
+    /// <summary>
+    /// The design-wide clocks by ID; each family's model solves them and says which pads its external clocks
+    /// take.
+    /// </summary>
+    public abstract class CyClockModel<T> : CyResourceModel, ICyClockModel where T : CyClockInfo
     {
-        public virtual CyResourceType ResourceType
+        protected readonly Dictionary<string, T> m_clocks = new Dictionary<string, T>();
+
+        protected CyClockModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
+            : base(dwrMgr, framework)
+        {
+        }
+
+        /// <summary>The editor's copy: each clock copied for the editor.</summary>
+        protected CyClockModel(CyClockModel<T> src)
+            : base(src)
+        {
+            foreach (KeyValuePair<string, T> clk in src.m_clocks)
+            {
+                m_clocks.Add(clk.Key, (T)clk.Value.CloneForEditor());
+            }
+        }
+
+        public override CyResourceType ResourceType
         {
             get { return CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK; }
+        }
+
+        public abstract CyClockModel<T> CloneForEditor();
+
+        /// <summary>Solves every clock (the family's solver) and keeps the results in the clocks.</summary>
+        public abstract void SolveClocks();
+
+        /// <summary>Hands the solved clocks to those that show or use them (the family's model says which).</summary>
+        public virtual void PublishDwrClockInfo()
+        {
+        }
+
+        public IEnumerable<string> ClockIDs
+        {
+            get { return m_clocks.Keys; }
+        }
+
+        public bool IsKnownClockID(string clkID)
+        {
+            return clkID != null && m_clocks.ContainsKey(clkID);
+        }
+
+        /// <summary>The clock of the ID; null when the model has none.</summary>
+        public T pvt_GetClockById(string clkID)
+        {
+            T clk;
+            return clkID != null && m_clocks.TryGetValue(clkID, out clk) ? clk : null;
+        }
+
+        public ICyClockInfoQuery GetClockInfoQueryByID(string clkID)
+        {
+            return pvt_GetClockById(clkID);
+        }
+
+        public bool GetClockEnabled(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.Enabled;
+        }
+
+        public string GetClockDisplayName(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.DisplayName : string.Empty;
+        }
+
+        public string GetSourceClockId(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.SrcClkID : string.Empty;
+        }
+
+        public CyClockScope GetClockScope(string clkID)
+        {
+            return pvt_GetClockById(clkID).Scope;
+        }
+
+        /// <summary>The frequency the clock's solution gives; undefined while it is unsolved.</summary>
+        public CyFrequency GetClockActualFreq(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.ActualPeriod != 0 ? CyFrequency.PeriodToFreq(clk.ActualPeriod) : CyFrequency.UndefinedFreq;
+        }
+
+        /// <summary>The clock's error message; empty when it has none (the family's clocks keep their errors).</summary>
+        public virtual string GetErrorMsg(string clkID)
+        {
+            return string.Empty;
+        }
+
+        public virtual string GetWarningMsg(string clkID)
+        {
+            return string.Empty;
+        }
+
+        public bool ContainsError(string clkID)
+        {
+            return !string.IsNullOrEmpty(GetErrorMsg(clkID));
+        }
+
+        public CyErr GetClockError(string clkID)
+        {
+            string msg = GetErrorMsg(clkID);
+            return string.IsNullOrEmpty(msg) ? CyErr.Ok : new CyErr(msg);
+        }
+
+        /// <summary>The clock the fitter's dividers are fed from.</summary>
+        public abstract string DividerSourceClockId { get; }
+
+        /// <summary>The clock of the analog boost pump; none by default.</summary>
+        protected virtual string BoostClockId
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>Whether the analog pump clock starts on reset.</summary>
+        protected virtual bool VddaPumpClkStartOnReset
+        {
+            get { return true; }
         }
 
         /// <summary>Whether a clock (e.g. a crystal) takes the pad; the base model takes none.</summary>
@@ -75,15 +205,43 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             clkName = null;
             return false;
         }
+
+        /// <summary>Writes each clock (name, frequency, source) to the log.</summary>
+        protected virtual void LogClocks()
+        {
+            LogClocks(CyApp.CurrentMsgMgr);
+        }
+
+        protected void LogClocks(CyStsMsgMgr msgMgr)
+        {
+            if (msgMgr == null)
+            {
+                return;
+            }
+            foreach (T clk in m_clocks.Values)
+            {
+                msgMgr.WriteLine(clk.ToString());
+            }
+        }
     }
 }
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Pins
 {
     /// <summary>The design's pins as the design-wide resources editor shows them.</summary>
-    public class CyPinModel : ICyResourceModel
+    public class CyPinModel : CyResourceModel
     {
-        public virtual CyResourceType ResourceType
+        public CyPinModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
+            : base(dwrMgr, framework)
+        {
+        }
+
+        protected CyPinModel(CyPinModel src)
+            : base(src)
+        {
+        }
+
+        public override CyResourceType ResourceType
         {
             get { return CyResourceType.CY_RESOURCE_TYPE_IO; }
         }

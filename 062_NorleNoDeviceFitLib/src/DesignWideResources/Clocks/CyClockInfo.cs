@@ -467,6 +467,39 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         protected abstract void UpdateCalculatedAccuracy(ICyClockModel model);
         protected abstract void SetError(ICyClockModel model, string msg, CyClkSolutionParts partsToClear);
 
+        /// <summary>The copy the clock editor changes (the model keeps this clock until the editor's data is taken).</summary>
+        public abstract CyClockInfo CloneForEditor();
+
+        /// <summary>What the editor shows over the clock; none by default.</summary>
+        public virtual string GetToolTip()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>The parameters the clock gives the generated API (name to value); none by default.</summary>
+        public virtual Dictionary<string, string> GetAPIParamDict(ICyClockModel model)
+        {
+            return new Dictionary<string, string>();
+        }
+
+        /// <summary>The source's name as the model knows it now, else the name last stored.</summary>
+        public virtual string GetSrcDisplayName(ICyClockModel model)
+        {
+            ICyClockInfoQuery src = HasSrcClk ? model.GetClockInfoQueryByID(SrcClkID) : null;
+            return src != null ? src.DisplayName : SrcClkName;
+        }
+
+        /// <summary>Whether the solver computes the clock (a clock with a fixed frequency needs none).</summary>
+        public virtual bool RequiresSolving
+        {
+            get { return true; }
+        }
+
+        /// <summary>A fractional divider (divider + numerator / denominator), where the family's dividers have one.</summary>
+        public virtual bool FractDividerInUse { get { return false; } }
+        public virtual uint FractDividerNumerator { get { return 0; } }
+        public virtual uint FractDividerDenominator { get { return 0; } }
+
         /// <summary>Whether the editor's copy differs from this clock (the families compare what they store).</summary>
         public virtual bool DidDWREditorChange(CyClockInfo model)
         {

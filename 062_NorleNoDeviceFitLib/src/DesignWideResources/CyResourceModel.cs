@@ -1,0 +1,138 @@
+// Written from its callers (part 022): the base of every design-wide resource model (clocks, pins, system,
+// interrupts, DMA, chip, analog). Only the members the callers use.
+using System;
+using System.Collections.Generic;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Framework;
+
+namespace NorleNo.Device.FitLib.DesignWideResources
+{
+    /// <summary>
+    /// A design-wide resource model: the project's resources manager it belongs to, the messages it has for the
+    /// user (its notice set and its model-level errors), and its settings stored in the project's design-wide
+    /// resources file.
+    /// </summary>
+    public abstract class CyResourceModel : ICyResourceModel, IDisposable
+    {
+        private readonly ICyResourceModelMgr m_dwrMgr;
+        private readonly List<KeyValuePair<string, IEnumerable<CyDocLoc>>> m_modelErrors =
+            new List<KeyValuePair<string, IEnumerable<CyDocLoc>>>();
+
+        protected CyResourceModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
+        {
+            m_dwrMgr = dwrMgr;
+            Framework = framework;
+            NoticeSet = new CyStsMsgNoticeSet(dwrMgr != null ? dwrMgr.MsgMgr : CyApp.CurrentMsgMgr);
+        }
+
+        /// <summary>The editor's copy: the same manager, its own messages.</summary>
+        protected CyResourceModel(CyResourceModel src)
+            : this(src.m_dwrMgr, src.Framework)
+        {
+        }
+
+        public abstract CyResourceType ResourceType { get; }
+
+        /// <summary>The name the design-wide resources editor gives the resource (its tab).</summary>
+        public virtual string ResourceLocalizedName
+        {
+            get { return ResourceType.ToString(); }
+        }
+
+        public ICyResourceModelMgr DWRMgr
+        {
+            get { return m_dwrMgr; }
+        }
+
+        public ICySelectedDeviceQuery DeviceQuery
+        {
+            get { return m_dwrMgr; }
+        }
+
+        protected NorleNoFramework Framework { get; private set; }
+
+        /// <summary>The model's messages for the user, published when the model is checked.</summary>
+        public CyStsMsgNoticeSet NoticeSet { get; private set; }
+
+        public event EventHandler ModelChanged;
+
+        protected virtual void OnModelChanged(EventArgs e)
+        {
+            EventHandler handler = ModelChanged;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
+        }
+
+        /// <summary>The errors of the model as a whole (not of one of its items), each with where it shows.</summary>
+        public IList<KeyValuePair<string, IEnumerable<CyDocLoc>>> ModelLevelErrors
+        {
+            get { return m_modelErrors; }
+        }
+
+        protected void AddModelLevelError(string msg, IEnumerable<CyDocLoc> locs)
+        {
+            m_modelErrors.Add(new KeyValuePair<string, IEnumerable<CyDocLoc>>(msg, locs ?? new CyDocLoc[0]));
+        }
+
+        protected void ClearModelLevelErrors()
+        {
+            m_modelErrors.Clear();
+        }
+
+        /// <summary>The settings stored under the section; empty when the file has none.</summary>
+        protected CyDictionary<string, CyResourceEntry> GetStoredData(CyResourceDWRKey key)
+        {
+            CyDictionary<string, CyResourceEntry> data;
+            if (m_dwrMgr == null || !m_dwrMgr.TryGetAssociatedData(key, out data) || data == null)
+            {
+                data = new CyDictionary<string, CyResourceEntry>();
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Stores the model's settings under the section. The instance names map each instance GUID path of the
+        /// settings' keys to its name in the design (the file keeps the GUID paths).
+        /// </summary>
+        protected void SetDataInDWRMgr(CyResourceDWRKey key, CyDictionary<string, CyResourceEntry> data,
+            IDictionary<string, string> instGuidsToHierNames, bool markModified = true)
+        {
+            var mgr = m_dwrMgr as CyDWRMgr;
+            if (mgr != null)
+            {
+                bool wasModified = mgr.IsModified;
+                mgr.SetAssociatedData(key, data);
+                if (!markModified)
+                {
+                    mgr.SetIsModifiedState(wasModified);
+                }
+            }
+        }
+
+        /// <summary>The project the model's messages name; null when the model has no project.</summary>
+        public static Guid? GetProjectId(ICyResourceModelMgr dwrMgr)
+        {
+            LanlaToProject project = dwrMgr != null ? dwrMgr.GetOwningProject<LanlaToProject>() : null;
+            return project != null ? project.ProjectGuid : (Guid?)null;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                NoticeSet.Dispose();
+            }
+        }
+    }
+}
