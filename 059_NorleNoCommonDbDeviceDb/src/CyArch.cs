@@ -26,8 +26,11 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public abstract class CyLocation : CyArchBasic, IComparable<CyLocation>
     {
-        /// <summary>The names of a side (left, right) by index.</summary>
-        public static readonly string[] SIDE_TO_STRING = { "left", "right" };
+        /// <summary>The name of a side (0 left, 1 right).</summary>
+        public static string SIDE_TO_STRING(int side)
+        {
+            return side == 0 ? "left" : "right";
+        }
 
         protected CyLocation() { }
         protected CyLocation(CyArchiver ar) : base(ar) { }

@@ -172,6 +172,12 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             m_words[index] = value & Mask;
         }
 
+        /// <summary>A bit by its index across the section's words.</summary>
+        public bool GetBit(int bit)
+        {
+            return GetBit(bit / BitsPerWord, bit % BitsPerWord);
+        }
+
         public bool GetBit(int word, int bit)
         {
             CheckWord(word);

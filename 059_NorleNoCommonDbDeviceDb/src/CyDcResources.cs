@@ -130,4 +130,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         NorleNo.Common.Base.CyDocLoc CreateDocLoc(string resourceName, string resourceInfo, string name);
         void GoToDocLocs(IEnumerable<NorleNo.Common.Base.CyDocLoc> locs);
     }
+
+    /// <summary>The project's design-wide resources as their editors see them.</summary>
+    public interface ICyResourceEditorMgr : ICyResourceModelMgr
+    {
+    }
 }

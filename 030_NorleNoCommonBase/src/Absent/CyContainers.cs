@@ -67,6 +67,15 @@ namespace NorleNo.Common.Base
         public CyVector(int capacity) : base(capacity) { }
         public CyVector(IEnumerable<T> items) : base(items) { }
 
+        /// <summary>Grows the vector with default items, or cuts it, to the count.</summary>
+        public void SetSize(int count)
+        {
+            if (count < Count)
+                RemoveRange(count, Count - count);
+            while (Count < count)
+                Add(default(T));
+        }
+
         /// <summary>A copy of src whose items are copies too where they can copy themselves.</summary>
         public static CyVector<T> Clone(CyVector<T> src)
         {

@@ -12,7 +12,7 @@ namespace NorleNo.Common.ProjMgmt.DWR
     /// The design-wide resources of a project: one model of each resource type, the settings the project's
     /// design-wide resources file stores by section, the project that owns them and its selected device.
     /// </summary>
-    public class CyDWRMgr : ICyResourceModelMgr
+    public class CyDWRMgr : ICyResourceEditorMgr
     {
         private readonly List<ICyResourceModel> m_models = new List<ICyResourceModel>();
         private readonly Dictionary<CyResourceDWRKey, CyDictionary<string, CyResourceEntry>> m_data =

@@ -422,11 +422,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public double ActualPeriod { get { return m_actualPeriod; } }
         public CyClockWaveform Waveform { get { return m_waveform; } }
 
-        public abstract bool IsValidExistingLocalClkSrc { get; }
+        /// <summary>Whether the clock may be chosen as the source of a local or design-wide clock; by default not.</summary>
+        public virtual bool IsValidExistingLocalClkSrc { get { return false; } }
         public virtual bool IsValidExistingDesignWideClkSrc { get { return false; } }
         public virtual bool IsValidPhaseAlignClkSrc { get { return false; } }
-        public abstract bool IsValidNewDividedLocalClkSrc { get; }
-        public abstract bool IsValidNewDividedDesignWideClkSrc { get; }
+        public virtual bool IsValidNewDividedLocalClkSrc { get { return false; } }
+        public virtual bool IsValidNewDividedDesignWideClkSrc { get { return false; } }
 
         /// <summary>Sets the solution: the source the clock runs from, its divider, its period and waveform.</summary>
         protected void SetSolution(string srcClkID, string srcClkName, uint divider, double period, CyClockWaveform waveform)
