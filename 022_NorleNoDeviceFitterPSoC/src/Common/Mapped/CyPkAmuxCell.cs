@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Params;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Props;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

@@ -23,7 +23,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             EDGE = 0,
             LEVEL = 1,
             LEGACY = 2, // Equivalent to having an IRQ structure and asking for AUTODETECT
-            AUTODETECT = 3 // When they want autodetect, we said we could derive it.
+            AUTODETECT = 3, // When they want autodetect, we said we could derive it.
+            // Other names the mapper and the families use for the edge type (its edge detector).
+            RISING_EDGE = EDGE, EDGE_RISING = EDGE, DETECT = EDGE
 
         }
         public readonly int Priority;

@@ -5,8 +5,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Name;
-using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -27,6 +27,9 @@ namespace NorleNo.Device.FitterPSoC.P35.BitStreamVerifier
 		/// <summary>
 		/// No Clock.
 		/// </summary>
-		Invalid
+		Invalid,
+
+		// The comparator's and modulator's name for an analog global clock.
+		Acomp_A100 = Analog
 	}
 }

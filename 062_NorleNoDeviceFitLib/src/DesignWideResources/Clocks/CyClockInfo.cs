@@ -56,12 +56,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
     /// <summary>A clock's settings as they are when the design gives none (the clock's factory values).</summary>
     public class CyClockInfoDefaults
     {
-        public CyClockInfoDefaults(string name, string netlistName, bool enabled, CyClockScope scope, CyClockDeriveType deriveType,
-            uint divider, double desiredFreq, byte desiredUnit, string srcClkID, string srcClkName,
-            double plusTolerance, double minusTolerance, bool checkTolerance)
+        /// <summary>The clock's name and its name in the netlist (the names one caller gives them), its settings.</summary>
+        public CyClockInfoDefaults(string hobtoinstance, string formalInstanceName, bool enabled, CyClockScope scope,
+            CyClockDeriveType deriveType, uint divider, double desiredFreq, byte desiredUnit, string srcClkID, string srcClkName,
+            double plusTolerancePercent, double minusTolerancePercent, bool checkTolerance = false)
         {
-            Name = name;
-            NetlistName = netlistName;
+            Name = hobtoinstance;
+            NetlistName = formalInstanceName;
             Enabled = enabled;
             Scope = scope;
             DeriveType = deriveType;
@@ -70,8 +71,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             DesiredUnit = desiredUnit;
             SrcClkID = srcClkID;
             SrcClkName = srcClkName;
-            PlusTolerance = plusTolerance;
-            MinusTolerance = minusTolerance;
+            PlusTolerance = plusTolerancePercent;
+            MinusTolerance = minusTolerancePercent;
             CheckTolerance = checkTolerance;
         }
 
@@ -450,6 +451,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             {
                 m_waveform = CyClockWaveform.Undefined;
             }
+        }
+
+        protected void ClearSolution()
+        {
+            ClearSolution(AllSolutionParts);
         }
 
         public virtual void ResetSolution()
