@@ -1,14 +1,8 @@
 using System;
 using System.Xml.Serialization;
 
-using NorleNo.Controls.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Exceptions;
-using NorleNo.Common.Base.FitterMessage;
-using NorleNo.Common.Base.Locale;
-using NorleNo.Common.Domains;
-using NorleNo.Common.Locales;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

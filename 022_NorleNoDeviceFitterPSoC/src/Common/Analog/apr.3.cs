@@ -13,7 +13,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
     /// the lookup falls back to the English text passed in, and a translated message silently
     /// becomes English.
     /// </summary>
-    static class apr
+    static partial class apr
     {
 
 // [M0044]

@@ -2,11 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Device;
-using NorleNo.Common.Base.GateReport;
-using NorleNo.Common.Base.TermQuery;
-using NorleNo.Common.Device.Data;
-using NorleNo.Common.Region.Data;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using CyDialogResult = NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult;

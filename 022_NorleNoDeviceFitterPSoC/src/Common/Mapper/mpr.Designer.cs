@@ -2,7 +2,7 @@ using NorleNo.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {
-    public static class mpr
+    public static partial class mpr
     {
         internal static CyStsMsgDisp.CyDialogResult M0000
         (CyStsMsgMgr msgMgr, string msgAppName, string signame)
