@@ -44,6 +44,14 @@ namespace NorleNo.Common.Base {
             public const byte UNIT_MHZ = MHZ_UNIT;
         }
 
+        // The unit exponents under the other names the fitter's clock models use.
+        public const byte MHZ = MHZ_UNIT, UNIT_MHZ = MHZ_UNIT, UNIT_HZ = HZ_UNIT, DEFAULT_UNIT = MHZ_UNIT;
+        public static class Units { public const byte HZ = HZ_UNIT, KHZ = KHZ_UNIT, MHZ = MHZ_UNIT; }
+        public static class FreqUnit { public const byte Hz = HZ_UNIT, kHz = KHZ_UNIT, MHz = MHZ_UNIT; }
+        public static class BaseUnits { public const byte Hz = HZ_UNIT, kHz = KHZ_UNIT, MHz = MHZ_UNIT; }
+        public static class UnitType { public const byte HZ = HZ_UNIT, KILO_HZ = KHZ_UNIT, MEGA_HZ = MHZ_UNIT; }
+        public static class Cy_Unit { public const byte HZ = HZ_UNIT, KHZ = KHZ_UNIT, MEGA = MHZ_UNIT; }
+
         public const int UNIT_CONVERSION_FACTOR = 1000;
         public const int UNIT_DIFFERENCE = 3;
 
