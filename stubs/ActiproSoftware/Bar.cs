@@ -55,6 +55,9 @@ namespace ActiproSoftware.UIStudio.Bar
 
         public bool Enabled { get; set; } = true;
 
+        /// <summary>Data the code hands on with the command to its handler.</summary>
+        public object Tag { get; set; }
+
         /// <summary>A check command shows a pressed state.</summary>
         public bool Checked { get; set; }
 
@@ -157,6 +160,8 @@ namespace ActiproSoftware.UIStudio.Bar
     {
         public BarPopupButtonLink(BarPopupButtonCommand command) : base(command)
         {
+            // A menu merged in opens the main menu's popup of the same command (View > Other Windows).
+            MergeAction = BarMergeAction.MergePopup;
             CommandLinks = new BarCommandLinkCollection();
         }
 
