@@ -580,9 +580,7 @@ namespace NorleNo.Common.Base
 		UINT32,
 		STRING,         /* string-valued expression      */
 		INT64,           /* 64-bit integer*/
-		UINT64,          /* 64-bit unsigned integer*/
-		// Names other parts use for the same kinds.
-		Bool = BOOL, EXPR_BOOLEAN = BOOL, EXPR_FLOAT = FLOAT, Integer = INT,
+		UINT64           /* 64-bit unsigned integer*/
 	}
 
 	public enum CyExprStringType
