@@ -187,14 +187,13 @@ namespace NorleNo.Extensions.Gde
         /// <summary>
         /// Failures come back as an error instead of an exception. The cast is a plain unboxing or
         /// reference cast with no conversion, so an Int64 held in an object fails when read as
-        /// Int32; an enumeration of the component's own is read from the name its value holds.
+        /// Int32.
         /// </summary>
         public CyCustErr TryGetValueAs<T>(out T value)
         {
             try
             {
-                string name = m_valueObject as string;
-                value = typeof(T).IsEnum && name != null ? (T)Enum.Parse(typeof(T), name, true) : (T)m_valueObject;
+                value = (T)m_valueObject;
                 return CyCustErr.OK;
             }
             catch (Exception ex)
