@@ -69,6 +69,7 @@ namespace NorleNo.Tests
             public string Serialize { get { return Name; } }
             public double OperatingFrequency { get { return 1; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyI2cPacket> packets) { return CyErr.Ok; }
             public CyErr SwitchTo(byte index) { return CyErr.Ok; }
             public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }
             public IEnumerable<ICyTransportTarget> Targets { get { return Chain; } }
@@ -141,6 +142,7 @@ namespace NorleNo.Tests
             public bool RequiresCmsisDapWorkaround { get { return false; } }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CySwdPacket> packets) { return CyErr.Ok; }
             public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyJtagPacket> packets) { return CyErr.Ok; }
+            public CyErr SendPacket(ICyTransportTarget target, IEnumerable<CyI2cPacket> packets) { return CyErr.Ok; }
             public CyErr SwitchTo(byte index) { return CyErr.Ok; }
             public CyErr SendSwjSequence() { return CyErr.Ok; }
             public CyErr PortAcquire(CyPortAcquireData acquireData) { return CyErr.Ok; }

@@ -208,6 +208,7 @@ namespace NorleNo.Common.Debugger
         }
     }
 
+<<<<<<< HEAD
     /// <summary>The open project's data the debugger checks before a session: its design-wide resource models.</summary>
     public class BrileVikDebugData
     {
@@ -238,6 +239,8 @@ namespace NorleNo.Common.Debugger
         public DockOperationType Operation { get; private set; }
     }
 
+=======
+>>>>>>> main
     /// <summary>A debugger tool window showing one view.</summary>
     public class CyDebugToolWindow<T> : CyToolWindow where T : Control
     {

@@ -1,5 +1,4 @@
-// Written from their callers in the GDE editor (026): the symbol editor the symbol generation hands
-// its result to, the find-and-replace stand-in for a GDE file that is not open, and the schematic
+// Written from their callers in the GDE editor (026): the find-and-replace stand-in for a GDE file that is not open, and the schematic
 // editor's command IDs the editor's context menu offers.
 using System;
 using System.Collections.Generic;
@@ -28,18 +27,6 @@ namespace NorleNo.Gde.Common
     }
 }
 
-namespace NorleNo.Gde.Symbol
-{
-    /// <summary>The editor of a symbol's sheet.</summary>
-    public class CySymbolEditor : ValleRixEditor<ValleRixDocument<CySymbol>, CySymbol>
-    {
-        public CySymbolEditor(NorleNoFramework framework, CySheet sheet, ValleRixDocument<CySymbol> parent)
-            : base(framework, sheet, parent, false, "GDE/Symbol_Editor.htm")
-        {
-        }
-    }
-}
-
 namespace NorleNo.Gde.Schematic
 {
     /// <summary>
@@ -55,8 +42,10 @@ namespace NorleNo.Gde.Schematic
         public static readonly CyCommandID LaunchTunerId = CyCommandID.ObtainID("Schematic", "Launch Tuner");
         public static readonly CyCommandID ToggleInstEnabledStateId = CyCommandID.ObtainID("Schematic", "Toggle Instance Enabled State");
 
+        /// <summary>Makes the commands of the instance menu that the editor takes from the framework.</summary>
         public CySchematicEditorFactory(NorleNoFramework framework) : base(framework)
         {
+            CyButtonCommand.Obtain(framework, ToggleInstEnabledStateId, "Disable");
         }
 
         protected override string Mode { get { return "Schematic"; } }
@@ -102,7 +91,7 @@ namespace NorleNo.Gde.Schematic
             return result;
         }
 
-        private static ICyComponentManager GetProject(string canonicalName, out string blockName)
+        internal static ICyComponentManager GetProject(string canonicalName, out string blockName)
         {
             ICyComponentManager project;
             if (LanlaToPrjFactory.GetAppPlugin() != null && GetPrjDataToCreateNewModelFrom(canonicalName, out blockName, out project).IsOk && project != null)

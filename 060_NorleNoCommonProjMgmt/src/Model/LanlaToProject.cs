@@ -44,10 +44,15 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The expression types of the project's parameters.</summary>
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
 
-        /// <summary>The components the project places: the installation's library.</summary>
+        /// <summary>The components the project places: the installation's library and the components of the project's folder.</summary>
         public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
         {
-            get { return NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed; }
+            get
+            {
+                string dir = CanonicalName == null ? null : Path.GetDirectoryName(CanonicalName);
+                return string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
+                    : NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed.WithComponentsOf(dir);
+            }
         }
 
         /// <summary>The project's device selection.</summary>
@@ -455,12 +460,56 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The tree that shows the workspace.</summary>
         public CyWorkspaceExplorer ExplorerWindow { get; } = new CyWorkspaceExplorer();
 
+        public static readonly NorleNo.Framework.CyCommandID NewProjectId = NorleNo.Framework.CyCommandID.ObtainID("File", "New Project");
+        public static readonly NorleNo.Framework.CyCommandID OpenWkspId = NorleNo.Framework.CyCommandID.ObtainID("File", "Open Workspace");
+        public static readonly NorleNo.Framework.CyCommandID ExampleDesignId = NorleNo.Framework.CyCommandID.ObtainID("File", "Example Project");
+
+        /// <summary>Opens a recently opened workspace; one that is no longer there is reported.</summary>
+        public void RaiseRecentPrjCmd(string fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                OpenItem(fileName);
+            }
+            else
+            {
+                CyApp.CurrentMsgMgr.WriteLine("The recent project {0} cannot be found.", fileName);
+            }
+        }
+
+        /// <summary>Whether the kit's workspace file is there to be opened.</summary>
+        public bool IsKitWorkspaceValid(string fileName)
+        {
+            return File.Exists(fileName);
+        }
+
+        public void OpenKitWorkspace(string fileName)
+        {
+            OpenItem(fileName);
+        }
+
+        /// <summary>Copies the kit workspace's folder into the folder and opens the copy.</summary>
+        public void CloneAndOpenKitWorkspace(string fileName, string toFolder)
+        {
+            string from = Path.GetDirectoryName(fileName);
+            string to = Path.Combine(toFolder, Path.GetFileName(from));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(to, file.Substring(from.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy, true);
+            }
+            OpenItem(Path.Combine(to, Path.GetFileName(fileName)));
+        }
+
         /// <summary>Opens a workspace file with its projects; one that can't be read is reported.</summary>
         public void OpenItem(string fileName)
         {
             CyRsltOrErr<LanlaToWrkspc> wrkspc = LanlaToWrkspc.Load(fileName, true);
             if (wrkspc.IsOk)
             {
+                LanlaToSettings settings = CyApp.AquireSettings<LanlaToSettings>();
+                settings.RecentPrjs = settings.RecentPrjs.WithFirst(fileName);
                 OpenWorkspace(wrkspc.Value);
             }
             else
@@ -564,6 +613,10 @@ namespace NorleNo.Common.ProjMgmt.Model
         CySimpleEnumSet GetEnum(string name);
         /// <summary>The value of the enumeration item of that name, in whichever type holds it.</summary>
         bool GetEnumValue(string itemName, out int value);
+        /// <summary>Whether the design has an enumeration type of that name.</summary>
+        bool IsKnownEnum(string name);
+        /// <summary>The names of the design's enumeration types, but for those of the components named.</summary>
+        IEnumerable<string> GetTypeList(IList<string> excludedComponents);
     }
 
     /// <summary>The design's enumeration types, looked up by name and by item.</summary>
@@ -574,6 +627,16 @@ namespace NorleNo.Common.ProjMgmt.Model
         public CySimpleEnumSet GetEnum(string name)
         {
             return Enums.Find(e => e.Name == name);
+        }
+
+        public bool IsKnownEnum(string name)
+        {
+            return GetEnum(name) != null;
+        }
+
+        public IEnumerable<string> GetTypeList(IList<string> excludedComponents)
+        {
+            return Enums.Where(e => !excludedComponents.Contains(e.SymbolName)).Select(e => e.Name);
         }
 
         public bool GetEnumValue(string itemName, out int value)
