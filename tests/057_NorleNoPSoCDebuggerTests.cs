@@ -476,6 +476,8 @@ namespace NorleNo.Tests
     {
         class BlockingSystem : NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel
         {
+            public BlockingSystem() : base(null, null) { }
+
             public override CyErr GetDebugEnabled(out bool debugEnabled, out string settingName)
             {
                 debugEnabled = false;
@@ -484,10 +486,13 @@ namespace NorleNo.Tests
             }
         }
 
-        class Clocks : NorleNo.Common.ProjMgmt.DWR.ICyResourceModel, NorleNo.Device.FitLib.DesignWideResources.ICyClockModel
+        class Clocks : ICyResourceModel, NorleNo.Device.FitLib.DesignWideResources.ICyClockModel
         {
-            public NorleNo.Common.ProjMgmt.DWR.CyResourceType ResourceType { get { return NorleNo.Common.ProjMgmt.DWR.CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK; } }
+            public CyResourceType ResourceType { get { return CyResourceType.cTypeClocks; } }
             public CyFrequency GetClockActualFreq(string clockId) { return new CyFrequency(4, CyFrequency.MHZ_UNIT); }
+            public NorleNo.Device.FitLib.DesignWideResources.Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID) { return null; }
+            public bool GetClockEnabled(string clkID) { return true; }
+            public bool ContainsError(string clkID) { return false; }
         }
 
         [Fact]

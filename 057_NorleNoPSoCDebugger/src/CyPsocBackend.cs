@@ -3,7 +3,6 @@ using NorleNo.Common;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Debugger.Extensions.Debugger;
-using NorleNo.Common.ProjMgmt.DWR;
 
 namespace NorleNo.PSoC.Debugger
 {
@@ -40,13 +39,13 @@ namespace NorleNo.PSoC.Debugger
 
             // The as-cast yields null when the model is missing or of another type; the debug-port
             // check is then skipped.
-            NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel systemModel = debuggerData.GetResourceModel(CyResourceType.CY_RESOURCE_TYPE_SYSTEM) as NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel;
+            NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel systemModel = debuggerData.GetResourceModel(CyResourceType.cTypeSystem) as NorleNo.Device.FitLib.DesignWideResources.Systems.CySystemModel;
             if (systemModel != null)
             {
                 err = systemModel.GetDebugEnabled(out debugPortEnabled, out debugBlockedSetting);
             }
 
-            NorleNo.Device.FitLib.DesignWideResources.ICyClockModel clockModel = debuggerData.GetResourceModel(CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK) as NorleNo.Device.FitLib.DesignWideResources.ICyClockModel;
+            NorleNo.Device.FitLib.DesignWideResources.ICyClockModel clockModel = debuggerData.GetResourceModel(CyResourceType.cTypeClocks) as NorleNo.Device.FitLib.DesignWideResources.ICyClockModel;
             if (clockModel != null && clockId != null)
             {
                 NorleNo.Common.Base.CyFrequency busClockFreq = clockModel.GetClockActualFreq(clockId);

@@ -208,7 +208,6 @@ namespace NorleNo.Common.Debugger
         }
     }
 
-<<<<<<< HEAD
     /// <summary>The open project's data the debugger checks before a session: its design-wide resource models.</summary>
     public class BrileVikDebugData
     {
@@ -220,27 +219,12 @@ namespace NorleNo.Common.Debugger
         }
 
         /// <summary>The model of the type; null without a project or such a model.</summary>
-        public object GetResourceModel(NorleNo.Common.ProjMgmt.DWR.CyResourceType type)
+        public object GetResourceModel(NorleNo.Common.Db.DeviceDb.Catalog.CyResourceType type)
         {
             return m_dwrMgr == null ? null : m_dwrMgr.GetResourceModel<object>(type);
         }
     }
 
-    /// <summary>Where a debugger window goes when it has no saved place: a dock area and how it joins it.</summary>
-    public class CyDefaultDockInfo
-    {
-        public CyDefaultDockInfo(string dock, DockOperationType operation)
-        {
-            Dock = dock;
-            Operation = operation;
-        }
-
-        public string Dock { get; private set; }
-        public DockOperationType Operation { get; private set; }
-    }
-
-=======
->>>>>>> main
     /// <summary>A debugger tool window showing one view.</summary>
     public class CyDebugToolWindow<T> : CyToolWindow where T : Control
     {

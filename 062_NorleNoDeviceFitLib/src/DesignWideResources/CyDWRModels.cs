@@ -39,12 +39,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }
         public void Closed() { }
     }
-
-    /// <summary>A clock model as 057's debugger asks it: the actual frequency of a clock of the design.</summary>
-    public interface ICyClockModel
-    {
-        CyFrequency GetClockActualFreq(string clockId);
-    }
 }
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Systems

@@ -13,6 +13,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID);
         bool GetClockEnabled(string clkID);
         bool ContainsError(string clkID);
+        /// <summary>The frequency the clock runs at (057's bus clock check).</summary>
+        CyFrequency GetClockActualFreq(string clkID);
     }
 }
 
