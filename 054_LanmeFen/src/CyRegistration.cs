@@ -104,6 +104,11 @@ namespace LanmeFen
             ForceDisplayDialog(owner, productName, productVersion, productRegId, productInfo, (LevelInfo)null);
         }
 
+        public static void ForceDisplayDialog(IWin32Window owner, string productName, string productVersion, Guid productRegId, string productInfo, Icon icon)
+        {
+            ForceDisplayDialog(owner, productName, productVersion, productRegId, productInfo, null, icon);
+        }
+
         public static void ForceDisplayDialog(IWin32Window owner, string productName, string productVersion, Guid productRegId, string productInfo, LevelInfo levels)
         {
             ForceDisplayDialog(owner, productName, productVersion, productRegId, productInfo, levels, null);

@@ -12,5 +12,11 @@ namespace NorleNo.CyAutomation
     public class CyAutoHost
     {
         public bool AutomationActive { get; set; }
+
+        /// <summary>The automation error of a result: Ok for an Ok one, else its code, exception and message.</summary>
+        public static CyAutoErr CreateAutoErr(NorleNo.Common.Base.CyErr err)
+        {
+            return err == null || err.IsOk ? CyAutoErr.Ok : new CyAutoErr(err.ErrorId, err.HasWrappedException, err.WrappedException, err.Message ?? string.Empty);
+        }
     }
 }

@@ -157,12 +157,18 @@ namespace ActiproSoftware.UIStudio.Dock
         {
         }
 
+        /// <summary>Raised once the window is docked into a parent, after OnActivating.</summary>
+        protected virtual void OnActivated(TabbedMdiWindowEventArgs e)
+        {
+        }
+
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
             if (Parent != null)
             {
                 OnActivating(new TabbedMdiWindowEventArgs(this));
+                OnActivated(new TabbedMdiWindowEventArgs(this));
             }
         }
 
@@ -183,6 +189,7 @@ namespace ActiproSoftware.UIStudio.Dock
     public enum ToolWindowState
     {
         DockableInsideHost,
+        Docked = DockableInsideHost,
         Floating,
         AutoHide,
         TabbedDocument,

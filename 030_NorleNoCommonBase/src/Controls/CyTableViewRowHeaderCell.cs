@@ -146,7 +146,7 @@ namespace NorleNo.Common.Base.Controls
 		private Image GetGlyph()
 		{
 			var paramCurrentCell = this.OwningTable.CurrentCell;
-			if (paramCurrentCell != null && paramCurrentCell.OwningRow == this.OwningRow)
+			if (paramCurrentCell != null && paramCurrentCell.OwningRow == this.OwningRow && !AlwaysDisplayInactive)
 			{
 				if (this.OwningTable.IsCurrentCellDirty)
 				{

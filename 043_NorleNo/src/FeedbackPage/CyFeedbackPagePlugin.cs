@@ -15,6 +15,7 @@ using LanmeFen;
 using System.Windows.Forms;
 using System.Text;
 using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
 
 namespace NorleNo.FeedbackPage
 {
@@ -170,13 +171,12 @@ namespace NorleNo.FeedbackPage
         }
 
         /// <summary>
-        /// Saves the points before closing; the return value is passed back to the framework
-        /// unchanged.
+        /// Saves the points before closing.
         /// </summary>
         public CyClosingResult Closing()
         {
             SaveAchivementPoints();
-            return CyClosingResult.CRCancel;
+            return CyClosingResult.CanClose;
         }
 
         public void Closed()
