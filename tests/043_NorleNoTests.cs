@@ -96,7 +96,7 @@ namespace NorleNo.Tests
             Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", TestExe.Value);
         }
 
-        static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
+        internal static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
         {
             ToolStripMenuItem item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
             item.ShowDropDown();
@@ -311,6 +311,122 @@ namespace NorleNo.Tests
                 rows.Where(r => r.Length > 0 && !r.StartsWith("Find") && !r.Contains("Kit")));
             Assert.Contains(output, l => l.Contains(unreadable) && l.Contains("could not be read"));
             Assert.Contains("The recent project " + missing + " cannot be found.", output);
+        }
+    }
+    /// <summary>The Feedback page plug-in loaded from the plug-ins file: opened from its menu entry, a rating and a comment sent to the survey site's stand-in.</summary>
+    [Collection("serial")]
+    public class P043_FeedbackPageTests
+    {
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        /// <summary>Runs action, and meanwhile answers the registration dialog (an e-mail) if it comes up.</summary>
+        static void WithRegistration(Action action)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form dlg in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "CyUserRegistrationForm").ToList())
+                    {
+                        dlg.Controls.Find("m_emailTextBox", true).Single().Text = "user@example.com";
+                        ((Button)dlg.Controls.Find("m_registerButton", true).Single()).PerformClick();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>Clicks the component's score and types its comment, submits and waits (at most 30 s) for the page to come back.</summary>
+        static void RateAndSubmit(Control page, string comp, int score, string comment)
+        {
+            CyTableViewBase table = All(page).OfType<CyTableViewBase>().Single();
+            List<CyTableViewRow> rows = table.Rows.Cast<CyTableViewRow>().ToList();
+            int i = rows.FindIndex(r => ((CyTableViewTextCell)r.HeaderCell).Text == comp);
+            CyTableViewCell cell = rows[i].Cells.Cast<CyTableViewCell>().Single(c => c is CyTableViewRadioButtonCell && (int)((CyTableViewRadioButtonCell)c).Tag == score);
+            Rectangle r = cell.ClientBounds();
+            Control world = table.Controls.OfType<CyCustomScrollingUserControl>().Single();
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+            {
+                typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(world, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+            }
+            rows[i + 1].Cells[0].Value = comment;
+            Button submit = All(page).OfType<Button>().Single(b => b.Name == "m_submitBtn");
+            submit.PerformClick();
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (submit.Text != "Submit" && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void Opens_from_its_menu_sends_a_rating_and_comment_and_reports_a_site_that_is_down()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "P043_" + Guid.NewGuid().ToString("N"));
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            System.Diagnostics.Process site = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono",
+                "\"" + Path.Combine(Path.GetDirectoryName(typeof(NorleNoApp).Assembly.Location), "NpsSurveyService.exe") + "\" " + url + " \"" + dir + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            List<string> comps = Enumerable.Range(1, 12).Select(n => "Comp" + n + "_v1_0").ToList();
+            List<string> shown = null, left = null, output = null;
+            string kept = null, failed = null;
+            try
+            {
+                site.StandardOutput.ReadLine();
+                P043_IdeTests.RunIde(framework =>
+                {
+                    File.Delete(NorleNo.Device.FitLib.Models.CyFeedbackPageModel.FilePath);
+                    NorleNo.Device.FitLib.Models.CyFeedbackPageModel.AddUsages(comps.ToDictionary(c => c, c => ""));
+                    CyApp.AquireSettings<NorleNo.FeedbackPage.Properties.CyFeedbackPageSettings>().SurveyUrl = url;
+                    ToolStripMenuItem view = P043_IdeTests.Open(framework.Form.MainMenuStrip.Items, "View");
+                    WithRegistration(() => P043_IdeTests.Open(view.DropDownItems, "Other Windows").DropDownItems
+                        .OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == "Component Feedback").PerformClick());
+                    CyToolWindow page = framework.ToolWindows.Single(w => w.Text == "Feedback");
+                    Application.DoEvents();
+                    IEnumerable<string> names;
+                    Assert.True(framework.AutomationApp.ComponentNps.GetDisplayedCompNames(out names).IsOk);
+                    shown = names.ToList();
+                    RateAndSubmit(page, shown[0], 8, "works well");
+                    kept = File.ReadAllText(Path.Combine(dir, "survey.txt"));
+                    site.Kill();
+                    site.WaitForExit(10000);
+                    Assert.True(framework.AutomationApp.ComponentNps.GetDisplayedCompNames(out names).IsOk);
+                    failed = names.First();
+                    RateAndSubmit(page, failed, 3, "hard to set up");
+                    output = CyOutputPlugin.GetAppPlugin().OutputWindow.SelectedPane.Lines.ToList();
+                    left = NorleNo.Device.FitLib.Models.CyFeedbackPageModel.Create().ComopnentSurveyDataValues.Where(d => !d.IsSurveyed).Select(d => d.ComponentName).ToList();
+                    framework.Form.BeginInvoke(new Action(() => P043_IdeTests.ClickExit(framework)));
+                });
+            }
+            finally
+            {
+                if (!site.HasExited) site.Kill();
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Galdenia\Registration\" + CyApp.UserRegistrationID, false);
+            }
+            Assert.Equal(5, shown.Distinct().Intersect(comps).Count());
+            Assert.Contains("31416X1432X2890=" + shown[0], kept);
+            Assert.Contains("31416X1432X28911=8", kept);
+            Assert.Contains("31416X1432X2892=works well", kept);
+            Assert.DoesNotContain(failed, kept);
+            Assert.Contains(output, l => l.Contains("There was an error when sending your feedback"));
+            Assert.Equal(comps.Except(new[] { shown[0] }), left.OrderBy(n => int.Parse(n.Substring(4, n.IndexOf('_') - 4))));
         }
     }
 }

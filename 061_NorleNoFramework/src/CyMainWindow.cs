@@ -99,6 +99,8 @@ namespace NorleNo.Framework
             }
             BarPopupButtonLink view = AddPopup(first, ViewId, "&View");
             view.CommandLinks.AddRange(ViewToolbar.CommandLinks.ConvertAll(link => link.Command.CreateCommandLink()));
+            // View > Other Windows, where plug-ins add their windows' entries.
+            AddPopup(view.CommandLinks, MenuOtherWindowsId, "Oth&er Windows");
             MainMenu.CommandLinks.InsertRange(0, first);
 
             Form = new Form { Text = CyApp.GetCurrentApp() != null ? CyApp.GetCurrentApp().AppText : "NorleNo", Size = new Size(1024, 720) };

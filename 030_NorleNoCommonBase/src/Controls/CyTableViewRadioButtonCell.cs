@@ -5,8 +5,8 @@ using System.Windows.Forms.VisualStyles;
 namespace NorleNo.Common.Base.Controls
 {
     /// <summary>
-    /// A radio button in a cell; the radio cells of one row are one group: checking one clears the
-    /// others. A click checks it when it hits the button, or anywhere in the cell with RelaxedHitTest.
+    /// A radio button in a cell (its owner groups them: the table does not). A click checks it when
+    /// it hits the button, or anywhere in the cell with RelaxedHitTest.
     /// </summary>
     public class CyTableViewRadioButtonCell : CyTableViewCell
     {
@@ -17,21 +17,7 @@ namespace NorleNo.Common.Base.Controls
         public bool Checked
         {
             get { return Value is bool && (bool)Value; }
-            set
-            {
-                if (value && OwningRow != null)
-                {
-                    foreach (CyTableViewCell cell in OwningRow.Cells)
-                    {
-                        CyTableViewRadioButtonCell other = cell as CyTableViewRadioButtonCell;
-                        if (other != null && other != this && other.Checked)
-                        {
-                            other.Value = false;
-                        }
-                    }
-                }
-                Value = value;
-            }
+            set { Value = value; }
         }
 
         /// <summary>The button, centred in the cell's bounds.</summary>
