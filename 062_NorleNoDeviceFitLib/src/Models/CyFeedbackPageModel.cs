@@ -11,7 +11,7 @@ using NorleNo.CyAutomation;
 
 namespace NorleNo.Device.FitLib.Models
 {
-    /// <summary>A component's feedback record; two records of one component are equal.</summary>
+    /// <summary>A component's feedback record.</summary>
     public class CyFeedbackCompData
     {
         public CyFeedbackCompData(string componentName, string url)
@@ -33,17 +33,6 @@ namespace NorleNo.Device.FitLib.Models
         /// <summary>How many builds used the component.</summary>
         public uint Count { get; set; }
         public bool IsSurveyed { get; set; }
-
-        public override bool Equals(object obj)
-        {
-            CyFeedbackCompData other = obj as CyFeedbackCompData;
-            return other != null && other.ComponentName == ComponentName;
-        }
-
-        public override int GetHashCode()
-        {
-            return ComponentName.GetHashCode();
-        }
     }
 
     /// <summary>The feedback file: one record per component used, the survey category and when the page last opened by itself.</summary>
