@@ -11,6 +11,7 @@ using NorleNo.Common.GdeGfxlib;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
 using NorleNo.Gde.Schematic;
+using NorleNo.Gde.Schematic.Symbolcatalog;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -268,51 +269,93 @@ namespace NorleNo.Tests
             Directory.Delete(Path.GetDirectoryName(m_file), true);
         }
 
-        [Fact]
-        public void APlacedComponentOpensItsCustomizerAndKeepsItsParametersThroughSaveAndReopen()
+        /// <summary>The component of the catalog's tree dragged onto the canvas at the world point.</summary>
+        private static CyInst DropFromCatalog(CySchematicDocument doc, string component, PointF world)
         {
-            CyErr err;
-            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
-            Assert.True(err.IsOK, err.Message);
-            var editor = (CySchematicEditor)doc.ActiveEditor;
-            CyComponentMaster lin = doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null);
-            Assert.True(editor.PlaceComponent(lin, new PointF(240, 240)).IsOK);
-            CyInst inst = doc.Model.Insts.Single();
-            Assert.Equal("LIN_1", inst.GetUserGivenName());
-
-            // A double-click on the instance opens the customizer with the component's pages.
+            var catalog = ValleRixPlugin.GetAppPlugin().ComponentCatalog;
+            var node = (CyComponentTreeNode)CyComponentCatalogControl.FindNode(component, catalog.FindFolderNode(new[] { "Default" }).Nodes,
+                CyComponentCatalogControl.IsComponentNode);
             NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
-            PointF inside = new PointF(inst.Shape.EditBounds.X + 60, inst.Shape.EditBounds.Y + 40);
-            using (P008_ParamEditTests.WhenShown(e =>
+            Point screen = canvas.PointToScreen(Point.Round(canvas.WorldToClient(world)));
+            var drop = new DragEventArgs(CyComponentCatalogControl.CreateDragData(node), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas, new object[] { drop });
+            return doc.Model.Insts.Single(i => i.ComponentName == component);
+        }
+
+        /// <summary>A double-click on the placed instance; the action runs on its customizer.</summary>
+        private static void DoubleClick(CySchematicDocument doc, CyInst inst, Action<CyTabbedParamEditor> whileShown)
+        {
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            PointF client = canvas.WorldToClient(new PointF(inst.Shape.EditBounds.X + 60, inst.Shape.EditBounds.Y + 40));
+            using (P008_ParamEditTests.WhenShown(whileShown))
             {
-                ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
-                P008_ParamEditTests.Click(e, "ok");
-            }))
-            {
-                PointF client = canvas.WorldToClient(inside);
                 typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas,
                     new object[] { new MouseEventArgs(MouseButtons.Left, 2, (int)client.X, (int)client.Y, 0) });
             }
             Assert.Null(P008_ParamEditTests.Left);
-            Assert.True(inst.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+        }
+
+        [Fact]
+        public void ComponentsDroppedFromTheCatalogOpenTheirCustomizersAndKeepTheirParametersThroughSaveAndReopen()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            Assert.True(err.IsOK, err.Message);
+            CyInst lin = DropFromCatalog(doc, "LIN_v5_0", new PointF(240, 240));
+            CyInst capSense = DropFromCatalog(doc, "CapSense_P4_v7_0", new PointF(480, 240));
+            Assert.Equal("LIN_1", lin.GetUserGivenName());
+
+            // A double-click on an instance opens its customizer with the component's pages.
+            DoubleClick(doc, lin, e =>
+            {
+                ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
+                P008_ParamEditTests.Click(e, "ok");
+            });
+            Assert.True(lin.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+            DoubleClick(doc, capSense, e =>
+            {
+                ((CheckBox)e.Controls.Find("m_chbSensorAutoResetEnable", true).Single()).Checked = true;
+                P008_ParamEditTests.Click(e, "ok");
+            });
+            Assert.True(capSense.ActiveParams["SensorAutoResetEnable"].ValueAsBool);
 
             doc.Save();
             m_framework.DocumentManager.CloseDocument(doc);
             Assert.True(m_framework.DocumentManager.OpenFile(m_file, out err), err.Message);
             ICyDocument reopened;
             Assert.True(m_framework.DocumentManager.TryGetDocument(m_file, out reopened));
-            CyInst again = ((CySchematicDocument)reopened).Model.Insts.Single();
-            Assert.Equal("LIN_1", again.GetUserGivenName());
-            Assert.Equal("LIN_v5_0", again.ComponentName);
-            Assert.True(again.ActiveParams["BusInactivityEnabled"].ValueAsBool);
-            Assert.Equal(19200, again.ActiveParams["BaudRate"].ValueAsInt);
+            List<CyInst> again = ((CySchematicDocument)reopened).Model.Insts.ToList();
+            Assert.Equal(new[] { "CapSense_1", "LIN_1" }, again.Select(i => i.GetUserGivenName()).OrderBy(n => n).ToArray());
+            CyInst linAgain = again.Single(i => i.ComponentName == "LIN_v5_0");
+            Assert.True(linAgain.ActiveParams["BusInactivityEnabled"].ValueAsBool);
+            Assert.Equal(19200, linAgain.ActiveParams["BaudRate"].ValueAsInt);
+            Assert.True(again.Single(i => i.ComponentName == "CapSense_P4_v7_0").ActiveParams["SensorAutoResetEnable"].ValueAsBool);
+        }
+
+        /// <summary>A placed instance's tooltip and its context menu's items come from its customizer.</summary>
+        [Fact]
+        public void APlacedInstancesToolTipAndContextMenuComeFromItsCustomizer()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            CyInst ble = DropFromCatalog(doc, "BLE_v3_64", new PointF(240, 240));
+            CyInst capSense = DropFromCatalog(doc, "CapSense_P4_v7_0", new PointF(480, 240));
+            ble.Shape.UpdateToolTipText();
+            Assert.StartsWith("BLE_1 (BLE_v3_64)", ble.Shape.ToolTipText);
+            Assert.True(ble.Shape.ToolTipText.Trim().Length > "BLE_1 (BLE_v3_64)".Length, ble.Shape.ToolTipText);
+
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            canvas.SetSelectedItems(CySelectionTypes.REPLACE, capSense.Shape);
+            var menu = (CyPopupMenu)typeof(CySchematicEditor).GetMethod("GetShapePopupMenu", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(doc.ActiveEditor, new object[] { m_framework, canvas.SelectedShapes, Point.Empty });
+            List<string> items = menu.CommandLinks.Cast<ActiproSoftware.UIStudio.Bar.BarCommandLink>().Select(l => l.Command.Text).ToList();
+            Assert.Equal(new[] { "Save reg map as xml menu item", "Save reg map as pdf menu item" }, items.Skip(items.Count - 2).ToArray());
         }
 
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]
         [InlineData("BLE_v3_64", "BLE_1")]
-        [InlineData("CapSense_P4_v7_0", "CapSense_1")]
         public void OtherComponentsOpenTheirCustomizersTheSameWay(string component, string name)
         {
             CyErr err;
@@ -359,6 +402,116 @@ namespace NorleNo.Tests
             Assert.Equal(2, defs["Baud"].ValidatorCount);
             Assert.Equal("2 Validator", converter.ConvertTo(null, null, proxy, typeof(string)));
             Assert.False(converter.CanConvertFrom(null, typeof(string)));
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using System.IO;
+    using NorleNo.Common.Base.Controls;
+    using NorleNo.Common.ProjMgmt.Library;
+    using NorleNo.Gde.Symbol;
+
+    /// <summary>
+    /// A component's symbol as the IDE makes it: the symbol factory of the GDE plug-in makes the
+    /// document, the editor's Symbol Parameters command opens the parameter dialog, the user types a
+    /// new parameter into its table and saves; an instance of the component placed on a schematic
+    /// shows the parameter in its customizer.
+    /// </summary>
+    [Collection("serial")]
+    public class P026_SymbolTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly NorleNoFramework m_framework = new NorleNoFramework();
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p026-" + Guid.NewGuid().ToString("N"));
+
+        public P026_SymbolTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        private static Timer WhenShown<T>(Action<T> whileShown) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form != null && form.Visible)
+                {
+                    timer.Stop();
+                    whileShown(form);
+                    if (form.Visible)
+                    {
+                        form.Close();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>Types the text into the cell, as the user does: the cell becomes current, is edited and left.</summary>
+        private static void Type(CyParamDefTV tv, CyTableViewCell cell, string text)
+        {
+            tv.CurrentCell = cell;
+            Assert.True(tv.BeginEdit(true));
+            tv.EditingControl.EditingControl.Text = text;
+            Assert.True(tv.EndEdit());
+        }
+
+        [Fact]
+        public void AParameterAddedInTheSymbolsDialogShowsInThePlacedInstancesCustomizer()
+        {
+            string symFile = Path.Combine(m_dir, "Widget_v1_0.cysym");
+            CyErr err;
+            var doc = (CySymbolDocument)m_framework.DocumentManager.NewFile(symFile, out err);
+            Assert.True(err.IsOK, err.Message);
+            using (WhenShown<CySymParamDefEditUI>(dialog =>
+            {
+                CyParamDefTV formals = All(dialog).OfType<CyParamDefTV>().First();
+                Type(formals, formals.Rows[formals.Rows.Count - 1].Cells[0], "Gain");
+                // The new row is the last but the placeholder (after the symbol's built-in parameters).
+                Type(formals, formals.Rows[formals.Rows.Count - 2].Cells[2], "42");
+                ((Button)dialog.Controls.Find("m_cyOkButton", true).Single()).PerformClick();
+            }))
+            {
+                m_framework.GetCommand(CySymbolEditor.SymbolParamsId).PerformClick();
+            }
+            Assert.Equal("42", doc.Model.ParamDefSet["Gain"].DefaultExpr);
+            Assert.True(doc.IsModified);
+            doc.Save();
+
+            CyErr schErr;
+            var sch = (NorleNo.Gde.Schematic.CySchematicDocument)m_framework.DocumentManager.NewFile(Path.Combine(m_dir, "top.cysch"), out schErr);
+            var editor = (NorleNo.Gde.Schematic.CySchematicEditor)sch.ActiveEditor;
+            // The component drawn in the project's folder is one of the project's components.
+            Assert.True(editor.PlaceComponent(sch.Model.Project.Library.GetComponentMaster("Widget_v1_0", null), new PointF(240, 240)).IsOK);
+            List<string> shown = null;
+            using (P008_ParamEditTests.WhenShown(e =>
+            {
+                var grid = e.Controls.Find("params", true).OfType<DataGridView>().Single();
+                shown = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToList();
+                P008_ParamEditTests.Click(e, "cancel");
+            }))
+            {
+                editor.EditInstParams(sch.Model.Insts.Single());
+            }
+            Assert.Contains("Gain=42", shown);
         }
     }
 }

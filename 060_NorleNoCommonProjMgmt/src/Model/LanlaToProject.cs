@@ -44,10 +44,15 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The expression types of the project's parameters.</summary>
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
 
-        /// <summary>The components the project places: the installation's library.</summary>
+        /// <summary>The components the project places: the installation's library and the components of the project's folder.</summary>
         public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
         {
-            get { return NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed; }
+            get
+            {
+                string dir = CanonicalName == null ? null : Path.GetDirectoryName(CanonicalName);
+                return string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
+                    : NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed.WithComponentsOf(dir);
+            }
         }
 
         /// <summary>The project's device selection.</summary>
@@ -608,6 +613,10 @@ namespace NorleNo.Common.ProjMgmt.Model
         CySimpleEnumSet GetEnum(string name);
         /// <summary>The value of the enumeration item of that name, in whichever type holds it.</summary>
         bool GetEnumValue(string itemName, out int value);
+        /// <summary>Whether the design has an enumeration type of that name.</summary>
+        bool IsKnownEnum(string name);
+        /// <summary>The names of the design's enumeration types, but for those of the components named.</summary>
+        IEnumerable<string> GetTypeList(IList<string> excludedComponents);
     }
 
     /// <summary>The design's enumeration types, looked up by name and by item.</summary>
@@ -618,6 +627,16 @@ namespace NorleNo.Common.ProjMgmt.Model
         public CySimpleEnumSet GetEnum(string name)
         {
             return Enums.Find(e => e.Name == name);
+        }
+
+        public bool IsKnownEnum(string name)
+        {
+            return GetEnum(name) != null;
+        }
+
+        public IEnumerable<string> GetTypeList(IList<string> excludedComponents)
+        {
+            return Enums.Where(e => !excludedComponents.Contains(e.SymbolName)).Select(e => e.Name);
         }
 
         public bool GetEnumValue(string itemName, out int value)
