@@ -499,6 +499,7 @@ namespace NorleNo.Tests
         public void ABlockedDebugPortAndASlowBusClockStopTheSessionWithTheirMessages()
         {
             List<CyStsMsg> shown = new List<CyStsMsg>();
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
             using (NorleNoApp app = NorleNoApp.CreateConsoleUnattendedApp(new[] { "-f", P057_IdeDebugTests.PluginsFile, "-nosplash" }))
             {
                 app.MessageManager.SetMessageArbitrationHandlers(shown.Add, null);
