@@ -146,25 +146,8 @@ namespace NorleNo.Common.ProjMgmt.Customizer
 
 namespace NorleNo.CyAutomation
 {
-    /// <summary>What an export of a project to another IDE names: the IDE, the workspace, the project and its folder.</summary>
-    public class CyAutoPmIdeExportInfo
-    {
-        public CyAutoPmIdeExportInfo(string ide, string workspace, string project, string projectDir)
-        {
-            Ide = ide;
-            Workspace = workspace;
-            Project = project;
-            ProjectDir = projectDir;
-        }
-
-        public string Ide { get; private set; }
-        public string Workspace { get; private set; }
-        public string Project { get; private set; }
-        public string ProjectDir { get; private set; }
-    }
-
     /// <summary>A design project as automation sees it.</summary>
-    public class CyAutoPmDsnPrj
+    public partial class CyAutoPmDsnPrj
     {
         private static readonly string[] IDES = { "EWA", "Eclipse", "uVision" };
         private readonly LanlaToProject m_project;

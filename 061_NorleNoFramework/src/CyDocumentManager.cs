@@ -19,6 +19,11 @@ namespace NorleNo.Framework
 
         private readonly Dictionary<string, ICyDocument> m_docs = new Dictionary<string, ICyDocument>(StringComparer.OrdinalIgnoreCase);
 
+        public IEnumerable<ICyDocument> Documents
+        {
+            get { return new List<ICyDocument>(m_docs.Values); }
+        }
+
         public void AddDocument(ICyDocument doc)
         {
             m_docs[doc.CanonicalName] = doc;

@@ -317,6 +317,7 @@ namespace NorleNo.Framework
                 }
             }
             CyPlugin.InitializePlugins(m_plugins, this);
+            AutomationHost.Start(this, app.CommandLineArgs);
             BuildMenu();
             if (ConfigFilePluginsLoaded != null)
             {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -64,7 +66,7 @@ namespace NorleNo.Framework
     }
 
     /// <summary>The add-in manager plug-in; a program without add-ins has none to load.</summary>
-    public class CyAddinManager : ICyPlugin
+    public partial class CyAddinManager : ICyPlugin
     {
         private static readonly Guid m_guid = new Guid("{C3A1E0B2-54F7-4E2B-8D0C-6A9F1B2E3D47}");
 
@@ -95,7 +97,7 @@ namespace NorleNo.Framework
 
         public bool AreAddinsLoaded { get; private set; }
 
-        /// <summary>The kits the add-ins bring (no kit add-in is installed with this build).</summary>
+        /// <summary>The kits installed in the install folder's kits folder.</summary>
         public IEnumerable<CyKitInfo> Kits
         {
             get { return m_kits; }
@@ -106,10 +108,27 @@ namespace NorleNo.Framework
         {
             System.Threading.ThreadPool.QueueUserWorkItem(state =>
             {
-                m_kits = new List<CyKitInfo>();
+                m_kits = ReadKits();
                 AreAddinsLoaded = true;
                 AddinsRefreshed?.Invoke(this, EventArgs.Empty);
             });
+        }
+    }
+
+    public partial class CyAddinManager
+    {
+        /// <summary>The kits of &lt;install&gt;/kits: each folder is a kit of that name, its workspaces the .cywrk files in it.</summary>
+        public static List<CyKitInfo> ReadKits()
+        {
+            var kits = new List<CyKitInfo>();
+            string dir = Path.Combine(NorleNo.Common.Base.CyApp.GetCurrentApp().InstallLocation, "kits");
+            foreach (string kitDir in Directory.Exists(dir) ? Directory.GetDirectories(dir).OrderBy(d => d, StringComparer.Ordinal) : Enumerable.Empty<string>())
+            {
+                var kit = new CyKitInfo { DisplayName = Path.GetFileName(kitDir), Valid = true, DisplayOnStartPage = true };
+                kit.Workspaces.AddRange(Directory.GetFiles(kitDir, "*.cywrk", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal));
+                kits.Add(kit);
+            }
+            return kits;
         }
     }
 

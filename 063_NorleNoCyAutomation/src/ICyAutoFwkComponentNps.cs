@@ -44,5 +44,13 @@ namespace NorleNo.CyAutomation
         {
             ComponentNps = componentNps;
         }
+
+        /// <summary>The project manager's automation (registered by the project plug-in).</summary>
+        public ICyAutoPmApp ProjectManager { get; private set; }
+
+        public void RegisterProjectManager(ICyAutoPmApp projectManager)
+        {
+            ProjectManager = projectManager;
+        }
     }
 }

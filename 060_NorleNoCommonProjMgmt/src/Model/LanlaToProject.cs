@@ -552,7 +552,11 @@ namespace NorleNo.Common.ProjMgmt.Model
         }
 
         public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
-        public void Init(NorleNo.Framework.NorleNoFramework framework) { }
+        public void Init(NorleNo.Framework.NorleNoFramework framework)
+        {
+            framework.AutomationApp.RegisterProjectManager(new NorleNo.CyAutomation.CyAutoPmApp());
+        }
+
         public void PostPluginsLoadedInit() { }
         public NorleNo.Framework.CyClosingResult Closing() { return NorleNo.Framework.CyClosingResult.CanClose; }
         public void Closed() { }
