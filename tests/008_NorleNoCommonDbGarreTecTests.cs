@@ -237,7 +237,7 @@ namespace NorleNo.Tests
     {
         public ICyDcIpBlocks IpBlocks { get; set; }
         public ICyDcMarketingSeries MarketingSeries { get; set; }
-        public ICyDcDeviceParams DeviceParams { get { return null; } }
+        public CyDcDeviceParams DeviceParams { get { return null; } }
         public bool IsPSoC3 { get { return false; } }
         public bool IsPSoC5 { get { return false; } }
         public bool IsPSoC4() { return true; }

@@ -18,7 +18,7 @@ namespace NorleNo.Tests
     /// the serial block fm_mfs (instance 0 on port 0, instance 2 on port 1; sin/sot in port group 0, and
     /// P2[0] carrying instance 2's sot in port group 1), one plain pad P2[1], and two DMA channels.
     /// </summary>
-    class P033_Device : ICyDcDevice, ICyDcDeviceParams
+    class P033_Device : CyDcDeviceParams, ICyDcDevice
     {
         public static readonly CyPrimitiveBlockDef Mfs = new CyPrimitiveBlockDef("fm_mfs_v1_0", "MFS", new[]
         {
@@ -50,13 +50,12 @@ namespace NorleNo.Tests
             FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
         }
 
-        public CyDcFmData FmData { get; private set; }
-        public CyPrimitiveBlockDef GetBlock(string blockType)
+        public override CyPrimitiveBlockDef GetBlock(string blockType)
         {
             return new[] { Mfs, Gpio, Dma }.FirstOrDefault(b => b.Name.BaseName == blockType);
         }
         public CyPinPackage PinPackage { get; private set; }
-        public ICyDcDeviceParams DeviceParams { get { return this; } }
+        public CyDcDeviceParams DeviceParams { get { return this; } }
         public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
         public string Family { get { return "FM"; } }
         public string PartNumber { get { return "S6E1A11B0A"; } }
@@ -71,12 +70,6 @@ namespace NorleNo.Tests
         public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get { return null; } }
         public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
         public IList<CyDcProcessor> UsableProcessors { get { return null; } }
-        public uint FlashEccRatio { get { return 0; } }
-        public uint FlashRowSizeBytes { get { return 0; } }
-        public IDictionary<CyFlashProtectionLevel, string> FlashProtection { get { return null; } }
-        public CyGlobalSignals GlobalSignals { get { return CyGlobalSignals.CY_GLOBAL_SIG_NONE; } }
-        public CyRsltOrErr<CyHsiomPortSelectValues> TryGetFfbHsiomInfo(CyPad pad, CyFixedFunction ff) { return null; }
-        public IEnumerable<CyPair<CyHsiomPortSelectValues, string>> GetHsiomForPad(int padNum) { return null; }
     }
 
     /// <summary>The chip the fitter builds from the device: the blocks of each type and which are usable.</summary>

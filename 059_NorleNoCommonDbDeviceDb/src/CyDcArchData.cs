@@ -81,12 +81,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public CyTriggerGroup()
         {
-            Inputs = new List<Tuple<CyFixedFunction, TriggerType>>();
-            Outputs = new List<IList<Tuple<CyFixedFunction, TriggerType>>>();
+            Inputs = new Tuple<CyFixedFunction, TriggerType>[0];
+            Outputs = new Tuple<CyFixedFunction, TriggerType>[0][];
         }
 
-        public IList<Tuple<CyFixedFunction, TriggerType>> Inputs { get; private set; }
-        public IList<IList<Tuple<CyFixedFunction, TriggerType>>> Outputs { get; private set; }
+        public Tuple<CyFixedFunction, TriggerType>[] Inputs { get; set; }
+        public Tuple<CyFixedFunction, TriggerType>[][] Outputs { get; set; }
     }
 
     /// <summary>Where a peripheral clock goes: the block type, its index and the clock signal.</summary>

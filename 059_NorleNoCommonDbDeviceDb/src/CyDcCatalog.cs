@@ -182,7 +182,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public uint SiliconId { get; private set; }
         public string Name { get; private set; }
         public string Family { get; private set; }
-        public ICyDcDeviceParams DeviceParams { get { return null; } }
+        public CyDcDeviceParams DeviceParams { get { return null; } }
         public bool IsPSoC3 { get { return Family == "PSoC3"; } }
         public bool IsPSoC5 { get { return Family == "PSoC5"; } }
         public bool IsPSoC4() { return Family == "M0S8"; }

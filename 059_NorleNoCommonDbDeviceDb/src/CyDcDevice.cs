@@ -7,7 +7,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     /// <summary>A device of the catalog, handed in by the program that looked it up.</summary>
     public interface ICyDcDevice
     {
-        ICyDcDeviceParams DeviceParams { get; }
+        CyDcDeviceParams DeviceParams { get; }
         bool IsPSoC3 { get; }
         bool IsPSoC5 { get; }
         bool IsPSoC4();
@@ -136,6 +136,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return dev.IsPSoC3 || dev.IsPSoC5;
         }
 
+        /// <summary>The first PSoC 4 die.</summary>
+        public static bool IsPSoC4A(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4A"; }
+        /// <summary>A PSoC 4 with the IO subsystem block (the fourth generation).</summary>
+        public static bool IsPSoC4Gen4(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8ioss").HwCount != 0; }
+        /// <summary>A PSoC 4 without the peripheral block (its clocks live in SRSS).</summary>
+        public static bool IsPreHobto(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8peri").HwCount == 0; }
         public static bool IsPSoC3(ICyDcDevice dev) { return dev.IsPSoC3; }
         public static bool IsPSoC5(ICyDcDevice dev) { return dev.IsPSoC5; }
         public static bool IsM0S8(ICyDcDevice dev) { return dev.Family == "M0S8"; }

@@ -291,6 +291,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 (blockIndex < 0 || ff.BlockIndex == blockIndex);
         }
 
+        public bool IsSIO { get { return HasIoCapability(CyIOCapability.SIO); } }
+        public bool IsUSBIO { get { return HasIoCapability(CyIOCapability.USBIO); } }
+
         public bool HasIoCapability(CyIOCapability capability)
         {
             return (Capabilities & capability) == capability;
