@@ -19,6 +19,7 @@ namespace NorleNo.Common.ProjMgmt.Library
         public const string ComponentsDir = "components";
 
         private static CyLibrary s_installed;
+        private static string s_installedDir;
         private readonly List<CyComponentMaster> m_components = new List<CyComponentMaster>();
 
         /// <summary>The library of the components in the folder's definition files.</summary>
@@ -41,10 +42,19 @@ namespace NorleNo.Common.ProjMgmt.Library
             return library;
         }
 
-        /// <summary>The library of the installation (loaded once).</summary>
+        /// <summary>The library of the current application's installation (loaded once for each).</summary>
         public static CyLibrary Installed
         {
-            get { return s_installed ?? (s_installed = new CyLibrary(Path.Combine(CyApp.GetCurrentApp().InstallLocation, ComponentsDir))); }
+            get
+            {
+                string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, ComponentsDir);
+                if (s_installed == null || s_installedDir != dir)
+                {
+                    s_installed = new CyLibrary(dir);
+                    s_installedDir = dir;
+                }
+                return s_installed;
+            }
         }
 
         public IEnumerable<CyComponentMaster> Components
