@@ -189,6 +189,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyWire GetOwnedWireAt(int track, int segment) { return m_tracks[track][segment]; }
 
         internal void AddWire(CyWire wire) { m_tracks[wire.TrackIdx].Add(wire); }
+
+        /// <summary>Puts a wire (of this bus or another) on a track of this bus.</summary>
+        public void AddOwnedWire(CyWire wire, int track) { m_tracks[track].Add(wire); }
     }
 
     /// <summary>A wire: a segment of a bus track, from its start to its end; it carries the signal of

@@ -287,6 +287,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyConfigBitsSection GetSectionAt(int index) { return m_sections[index]; }
+        public CyConfigBitsSection this[int index] { get { return m_sections[index]; } }
 
         public CyConfigBitsSection GetSectionByName(string name)
         {

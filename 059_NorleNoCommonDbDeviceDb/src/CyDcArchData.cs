@@ -102,6 +102,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string BlockType { get; private set; }
         public int BlockIndex { get; private set; }
         public string SignalName { get; private set; }
+        /// <summary>The register that selects the clock's divider.</summary>
+        public string Register { get; set; }
     }
 
     /// <summary>A peripheral clock divider: the widths of its integer and fractional parts and its register.</summary>
@@ -162,6 +164,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         private readonly List<IList<CyFixedFunction>> m_rootConnections = new List<IList<CyFixedFunction>>();
 
         public DividerIPType DividerType { get; set; }
+        /// <summary>The clocks the design-for-test selects show.</summary>
+        public int[] DDFTIndexes { get; set; } = new int[0];
 
         /// <summary>The address of the clock distribution's registers.</summary>
         public long Address { get; set; }

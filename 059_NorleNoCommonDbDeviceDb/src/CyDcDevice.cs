@@ -95,8 +95,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CyDcCommonResourceCapsenseGesture,
         CyDcCommonResourceCapsenseCsa,
         CyDcCommonResourceCapsenseVidac,
+        // For 022's mapped cells and bitstreams.
+        BlockFrequency,
+        CsdSpCap1,
+        CshifoTrimUser3,
+        CshifoTrimUser4,
+        CsidacGain1,
+        DEV_CATEGORY_PSOC5_4_CSD_IND_SENSOR,
+        imo_freq_default,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
+        /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
+        flash_size = Flash,
     }
 
     public enum CyFlashProtectionLevel
@@ -109,7 +119,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The resources the catalog gives for a device: every one it names.</summary>
         public static IEnumerable<CyDevCatRsc> GetResources(this ICyDcDevice device)
         {
-            foreach (CyDevCatRsc rsc in System.Enum.GetValues(typeof(CyDevCatRsc)))
+            foreach (CyDevCatRsc rsc in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<CyDevCatRsc>(System.Enum.GetValues(typeof(CyDevCatRsc)))))
             {
                 if (rsc != CyDevCatRsc.CY_RSC_COUNT)
                 {
@@ -126,7 +136,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>True for the PSoC 3 and PSoC 5 architectures.</summary>
         /// <summary>Whether components generate driver-style APIs for the device's architecture.</summary>
-        public static bool UsesDriverStyleApis(ICyDcDevice dev)
+        public static bool UsesDriverStyleApis(this ICyDcDevice dev)
         {
             return dev.HardwareDie.HardwareArchitecture.UsesDriverStyleApis;
         }
@@ -136,12 +146,36 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return dev.IsPSoC3 || dev.IsPSoC5;
         }
 
+        /// <summary>Whether the catalog gives the device a value of the resource.</summary>
+        public static bool HasResource(this ICyDcDevice dev, CyDevCatRsc rsc) { return dev.GetResource(rsc) != null; }
+
+        /// <summary>A number parameter of die <paramref name="die"/> of an IP block; null when the block or parameter is absent.</summary>
+        public static int? GetIPBlockParamValueDie(this ICyDcIpBlocks blocks, string block, int die, string parameter)
+        {
+            ICyHardwareIPBlock info = blocks.GetIPBlockInfo(block);
+            int value;
+            return info != null && int.TryParse(info.GetParameterValueDie(die, parameter), out value) ? value : (int?)null;
+        }
+
+        public static int? GetIPBlockParamValue(this ICyDcIpBlocks blocks, string block, int die, string parameter)
+        {
+            return GetIPBlockParamValueDie(blocks, block, die, parameter);
+        }
+
+        /// <summary>A parameter of one die of the block (the catalog holds one die's values).</summary>
+        public static string GetParameterValueDie(this ICyHardwareIPBlock block, int die, string parameter)
+        {
+            return block.GetParameterValueDie(parameter);
+        }
+
         /// <summary>The first PSoC 4 die.</summary>
         public static bool IsPSoC4A(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4A"; }
         /// <summary>A PSoC 4 with the IO subsystem block (the fourth generation).</summary>
         public static bool IsPSoC4Gen4(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8ioss").HwCount != 0; }
         /// <summary>A PSoC 4 without the peripheral block (its clocks live in SRSS).</summary>
         public static bool IsPreHobto(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8peri").HwCount == 0; }
+        /// <summary>The first PSoC 4 die with the BLE radio.</summary>
+        public static bool IsPSoC4ABLE(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4ABLE"; }
         public static bool IsPSoC3(ICyDcDevice dev) { return dev.IsPSoC3; }
         public static bool IsPSoC5(ICyDcDevice dev) { return dev.IsPSoC5; }
         public static bool IsM0S8(ICyDcDevice dev) { return dev.Family == "M0S8"; }

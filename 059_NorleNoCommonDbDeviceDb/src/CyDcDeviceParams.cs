@@ -81,6 +81,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int UDBWoundStartRow { get; set; }
         public int UDBWoundStartColumn { get; set; }
         public int UdbDsiGridUdbChopStartColumn { get; set; }
+        /// <summary>Where the chop (the UDBs the device has) starts in the architecture's 8x8 UDB grid.</summary>
+        public int UDBChopStartRow { get; set; }
+        public int UDBChopStartColumn { get; set; }
         public int NumDSIColumns { get; set; }
         public int NumDSIRows { get; set; }
         public bool UsesTopDSIRow { get; set; }

@@ -230,6 +230,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string Signal { get { return SignalName; } }
         public int Wire { get { return Index; } }
 
+        /// <summary>The same function, where a block index or bit of -1 on either side matches any.</summary>
+        public bool EqualsIgnoringUnspecified(CyFixedFunction other)
+        {
+            return other != null && FfbType == other.FfbType && SignalName == other.SignalName &&
+                   (BlockIndex < 0 || other.BlockIndex < 0 || BlockIndex == other.BlockIndex) &&
+                   (Index < 0 || other.Index < 0 || Index == other.Index);
+        }
+
         public override string ToString()
         {
             return string.Format("{0}[{1}].{2}", FfbType, BlockIndex, SignalName);

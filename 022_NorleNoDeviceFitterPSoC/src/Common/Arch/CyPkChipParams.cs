@@ -56,7 +56,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             get
             {
                 int numPorts = 0;
-                ICyDcIPBlockInfo ipblocks = Device.IpBlocks;
+                ICyDcIpBlocks ipblocks = Device.IpBlocks;
 
                 ICyHardwareIPBlock ioss;
                 if (CyDcUtils.IsMxS40(this.Device))
@@ -95,7 +95,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             get
             {
                 int version = -1;
-                ICyDcIPBlockInfo ipblocks = Device.IpBlocks;
+                ICyDcIpBlocks ipblocks = Device.IpBlocks;
                 if (ipblocks.GetIPBlockInfo("m0s8ioss").HwCount != 0 || ipblocks.GetIPBlockInfo("mxs40ioss").HwCount != 0)
                 {
                     version = 3;
