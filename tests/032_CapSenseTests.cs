@@ -219,18 +219,29 @@ public class P032_P4v30TunerTests : IDisposable
 {
     readonly NorleNo.Common.Base.CyApp m_app;
     readonly NorleNo.Framework.NorleNoFramework m_framework = new NorleNo.Framework.NorleNoFramework();
+
+    /// <summary>The IDE's app with its main window and framework, as the IDE makes them: the tuner's commit goes there.</summary>
+    class IdeApp : NorleNo.Common.Base.CyApp
+    {
+        public IdeApp(NorleNo.Framework.NorleNoFramework framework) : base(new string[0], false, false, false, true, false, NorleNo.Common.Base.CyProductInfo.CreatePSoCCreatorInfo(), null)
+        {
+            AppForm = framework.Form;
+            NorleNo.Framework.NorleNoFramework.MainFramework = framework;
+        }
+    }
     readonly string m_file = Path.Combine(Path.GetTempPath(), "p032-" + Guid.NewGuid().ToString("N"), "top.cysch");
 
     public P032_P4v30TunerTests()
     {
         Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(NorleNo.Common.Base.CyApp).Assembly.CodeBase).LocalPath);
-        m_app = NorleNo.Common.Base.CyApp.CreateConsoleUnattendedApp(new string[0]);
+        m_app = new IdeApp(m_framework);
         NorleNo.Framework.CyPlugin.InitializePlugins(new NorleNo.Framework.ICyPlugin[] { new NorleNo.Common.Transport.CyTransportPlugin(), new NorleNo.Gde.Common.ValleRixPlugin() }, m_framework);
         Directory.CreateDirectory(Path.GetDirectoryName(m_file));
     }
 
     public void Dispose()
     {
+        NorleNo.Framework.NorleNoFramework.MainFramework = null;
         m_app.Dispose();
         Directory.Delete(Path.GetDirectoryName(m_file), true);
     }
@@ -318,5 +329,67 @@ public class P032_P4v30TunerTests : IDisposable
             P032_TunerTests.Pump(20000, () => active.ActiveTunerCount == 0);
         }
         Assert.Equal(0, active.ActiveTunerCount);
+        Assert.Equal("", inst.ActiveParams["TunerViewPreferences"].ValueAsString);
+
+        // Opened again and closed by the user (the window's close button): OK, and the instance
+        // takes the tuner's parameters, keeping its own.
+        string name = inst.GetUserGivenName(), widgets = inst.ActiveParams["WidgetData"].ValueAsString;
+        launch.Command.PerformClick();
+        P032_TunerTests.Pump(20000, () => active.ActiveTunerCount == 1 && X11.Close("CapSense Tuner"));
+        P032_TunerTests.Pump(20000, () => doc.Model.Insts.Single().ActiveParams["TunerViewPreferences"].ValueAsString != "");
+        // A tuner the close did not reach is closed here, so that no tuner thread outlives the test.
+        foreach (var left in P032_TunerTests.Field<HashSet<CyTunerProviderBase_v2>>(active, "m_activeTuners").ToList())
+            Auto((NorleNo.CyAutomation.ICyAutoGdeTunerBase)left, "Close", "");
+        inst = doc.Model.Insts.Single();
+        Assert.Contains("ViewPreferences", inst.ActiveParams["TunerViewPreferences"].ValueAsString);
+        Assert.Equal(name, inst.ActiveParams["INSTANCE_NAME"].ValueAsString);
+        Assert.Equal(widgets, inst.ActiveParams["WidgetData"].ValueAsString);
+        Assert.True(doc.Model.IsModified);
+    }
+
+    /// <summary>The X server's window manager part: a top-level window asked to close, as its close button does.</summary>
+    static class X11
+    {
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern int XQueryTree(IntPtr display, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern int XFetchName(IntPtr display, IntPtr w, out IntPtr name);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern int XFree(IntPtr data);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+        [System.Runtime.InteropServices.DllImport("libX11")] static extern int XSendEvent(IntPtr display, IntPtr w, bool propagate, IntPtr mask, IntPtr xevent);
+
+        /// <summary>Sends WM_DELETE_WINDOW to the top-level windows of that title; false when there is none.</summary>
+        public static bool Close(string title)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero), root, parent, children;
+            int count, sent = 0;
+            XQueryTree(display, XDefaultRootWindow(display), out root, out parent, out children, out count);
+            IntPtr xevent = System.Runtime.InteropServices.Marshal.AllocHGlobal(24 * 8);
+            for (int i = 0; i < count; i++)
+            {
+                IntPtr w = System.Runtime.InteropServices.Marshal.ReadIntPtr(children, i * IntPtr.Size), name;
+                if (XFetchName(display, w, out name) != 0 && name != IntPtr.Zero)
+                {
+                    bool match = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(name) == title;
+                    XFree(name);
+                    if (match)
+                    {
+                        // XClientMessageEvent: type, serial, send_event, display, window, message_type, format, data.
+                        for (int b = 0; b < 24 * 8; b++) System.Runtime.InteropServices.Marshal.WriteByte(xevent, b, 0);
+                        System.Runtime.InteropServices.Marshal.WriteInt32(xevent, 0, 33);
+                        System.Runtime.InteropServices.Marshal.WriteIntPtr(xevent, 32, w);
+                        System.Runtime.InteropServices.Marshal.WriteIntPtr(xevent, 40, XInternAtom(display, "WM_PROTOCOLS", false));
+                        System.Runtime.InteropServices.Marshal.WriteInt32(xevent, 48, 32);
+                        System.Runtime.InteropServices.Marshal.WriteIntPtr(xevent, 56, XInternAtom(display, "WM_DELETE_WINDOW", false));
+                        sent += XSendEvent(display, w, false, IntPtr.Zero, xevent) != 0 ? 1 : 0;
+                    }
+                }
+            }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(xevent);
+            if (children != IntPtr.Zero) XFree(children);
+            XCloseDisplay(display);
+            return sent > 0;
+        }
     }
 }

@@ -335,6 +335,14 @@ namespace NorleNo.Gde.Tuner
 						schematicDoc.UndoStack.PushModify(inst, schematicDoc.ActiveEditor.UndoHelper);
 						CyParamSet parms = new CyParamSet();
 						parms.Import(newParameters, inst.SharedMaster.ParamDefSet, inst.GetUserGivenName());
+						// The tuner hands back only the parameters it writes; the instance keeps the others.
+						foreach (CyParam param in inst.ActiveParams.Params)
+						{
+							if (parms[param.CanonicalName] == null)
+							{
+								param.DeepCopy(parms);
+							}
+						}
                         CyEditorInstBindContext context = new CyEditorInstBindContext(inst.Host);
                         inst.pvt_SetParams(parms, context, true);
 						// Recomputes derived state so dependents and connections reflect the new
