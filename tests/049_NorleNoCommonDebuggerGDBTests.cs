@@ -99,13 +99,13 @@ namespace NorleNo.Tests
             CyObjDumpParser parser = new CyObjDumpParser();
             Assert.Equal(0u, parser.RunObjDump("objdump", elf));
             Assert.Equal(GarbeRiaEncoding.LittleEndian, parser.Endian);
-            var items = parser.DisassemblyInfo.Items;
+            var items = parser.DisassemblyInfo.AllData;
             Assert.Contains(items, i => i is CyDisassemblySymbol && ((CyDisassemblySymbol)i).Name == "main" && i.Address == main);
             // The source lines objdump prints above main's code are tagged with main's first instruction.
             Assert.Contains(items, i => i is CyDisassemblySource && ((CyDisassemblySource)i).Line == "int main(void) { return counter; }" && i.Address == main);
             CyDisassemblyAssembly first = items.OfType<CyDisassemblyAssembly>().First(i => i.Address == main);
             Assert.NotEmpty(first.Bytes);
-            Assert.False(string.IsNullOrWhiteSpace(first.Instruction));
+            Assert.False(string.IsNullOrWhiteSpace(first.Instr));
 
             Assert.Equal(uint.MaxValue, parser.RunObjDump("objdump", Path.Combine(dir, "missing.elf")));
         }

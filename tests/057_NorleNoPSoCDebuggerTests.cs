@@ -520,3 +520,54 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// The PSoC 3 debugger's backend as the IDE's debugger plug-in makes it: a Keil (OMF-51) program goes
+    /// through the toolchain's omf2elf, readelf and objdump, then the stub and the toolchain's GDB, which no
+    /// machine here has (its failure ends the session); a file omf2elf refuses stops the session with its output.
+    /// </summary>
+    [Collection("serial")]
+    public class P057_Psoc3BackendTests : IDisposable
+    {
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "p057p3-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        static byte[] Record(int type, params byte[] body)
+        {
+            byte[] record = new byte[] { (byte)type, (byte)(body.Length + 1), 0 }.Concat(body).ToArray();
+            return record.Concat(new[] { (byte)-record.Sum(b => b) }).ToArray();
+        }
+
+        [Fact]
+        public void AnOmfProgramReachesTheToolchainsGdbAndARefusedFileStopsTheSession()
+        {
+            // Module "T": at 0 ljmp main, main (3) mov sp,#7 and sjmp $; public symbol main.
+            string omf = Path.Combine(dir, "t.omf"), bad = Path.Combine(dir, "bad.omf");
+            File.WriteAllBytes(omf, Record(0x02, 1, (byte)'T', 0xFD, 0)
+                .Concat(Record(0x06, 0, 0, 0, 0x02, 0x00, 0x03, 0x75, 0x81, 0x07, 0x80, 0xFE))
+                .Concat(Record(0x16, 0, 0, 3, 0, 0, 4, (byte)'m', (byte)'a', (byte)'i', (byte)'n'))
+                .Concat(Record(0x04, 1, (byte)'T', 0, 0, 0, 0)).ToArray());
+            File.WriteAllText(bad, "not a module");
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            using (NorleNoApp app = NorleNoApp.CreateConsoleUnattendedApp(new[] { "-f", P057_IdeDebugTests.PluginsFile, "-nosplash", CalleLorPlugin.ARG_DEBUGGING_ISS }))
+            {
+                CyDebugger debugger = CyDebuggerPlugin.GetAppPlugin().Debuggers.Single(d => d.GetType().Name == "CyPSoC3Debugger");
+                ICyDebuggerBackend backend = debugger.CreateBackend();
+
+                CyErr err = backend.StartSession(null, true, omf, new string[0]);
+                Assert.True(File.Exists(Path.ChangeExtension(omf, ".elf")));
+                Assert.Contains("c8051-elf-gdb.exe", err.Message);
+
+                err = backend.StartSession(null, true, bad, new string[0]);
+                Assert.Contains("not an OMF-51 module", err.Message);
+                Assert.False(File.Exists(Path.ChangeExtension(bad, ".elf")));
+            }
+        }
+    }
+}

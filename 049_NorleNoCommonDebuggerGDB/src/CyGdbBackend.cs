@@ -94,9 +94,43 @@ namespace NorleNo.Common.Debugger.GDB
         {
             get
             {
-                return m_disassembly.Items.OfType<CyDisassemblyAssembly>().FirstOrDefault(a => a.Address == address);
+                return m_disassembly.AllData.OfType<CyDisassemblyAssembly>().FirstOrDefault(a => a.Address == address);
             }
         }
+
+        /// <summary>True when an instruction of the program starts at the address.</summary>
+        public bool ContainsAddress(ulong address)
+        {
+            return this[address] != null;
+        }
+
+        /// <summary>
+        /// The instructions of the source line from the address on: up to the next line of the file
+        /// (the table's next higher address), or to the end of the program.
+        /// </summary>
+        public void GetAssembly(string file, int line, ulong address, out CyDisassemblyAssembly[] asm)
+        {
+            CyPair<ulong, int>[] rows;
+            ulong end = ulong.MaxValue;
+            if (file != null && SourceLines.TryGetValue(file, out rows))
+            {
+                end = rows.Select(r => r.First).Where(a => a > address).DefaultIfEmpty(ulong.MaxValue).Min();
+            }
+            asm = m_disassembly.AllData.OfType<CyDisassemblyAssembly>().Where(a => a.Address >= address && a.Address < end).ToArray();
+        }
+    }
+
+    /// <summary>A breakpoint at an address (Temporary: removed when it is hit).</summary>
+    public class CyAddressBreakpoint
+    {
+        public CyAddressBreakpoint(ulong address, bool temporary)
+        {
+            Address = address;
+            Temporary = temporary;
+        }
+
+        public ulong Address { get; private set; }
+        public bool Temporary { get; private set; }
     }
 
     /// <summary>
@@ -408,6 +442,16 @@ namespace NorleNo.Common.Debugger.GDB
             return m_interface.DeleteBreakpoint(number, NoReturnCallback, new CyCallbackAssoc<Ttag>(cb, tag));
         }
 
+        /// <summary>
+        /// A family's breakpoint for a step that its GDB can't end by itself (a return, a jump out of
+        /// the line): none by default.
+        /// </summary>
+        protected virtual CyErr CheckStepBreakpointNeeded(CyProgramCode programData, ulong parentAddr, CyReturnedBreakPoint stopLoc, out CyAddressBreakpoint bpt)
+        {
+            bpt = null;
+            return CyErr.Ok;
+        }
+
         #endregion
 
         #region Memory and registers
@@ -440,6 +484,28 @@ namespace NorleNo.Common.Debugger.GDB
             CyCallbackAssoc<CyReturnedVariableList, Ttag> assoc = new CyCallbackAssoc<CyReturnedVariableList, Ttag>(cb, tag);
             return m_interface.EvaluateExpression("$" + name + "=" + CyDebugUtil.CreateNumber(data), (err, client, value) =>
                 ReturnedDataResultCallback(err, client, err.IsOk ? new CyReturnedVariableList(new[] { name }) : null), assoc);
+        }
+
+        /// <summary>The variables (GDB's variable objects) whose values changed since the last update.</summary>
+        public CyErr VarUpdate<Ttag>(CyCommandComplete<CyReturnedVariableList, Ttag> cb, Ttag tag)
+        {
+            return m_interface.VarUpdate<CyCallbackAssoc<CyReturnedVariableList, Ttag>>(VarUpdateCallback, new CyCallbackAssoc<CyReturnedVariableList, Ttag>(cb, tag));
+        }
+
+        protected virtual void VarUpdateCallback<Ttag>(CyErr err, CyCallbackAssoc<CyReturnedVariableList, Ttag> client, CyReturnedVariableList data)
+        {
+            ReturnedDataResultCallback(err, client, data);
+        }
+
+        /// <summary>Whether the target's interrupts are enabled (a family's registers: not supported by default).</summary>
+        public virtual CyErr AreGlobalInterruptsEnabled<T>(CyCommandComplete<bool, T> cb, T tag)
+        {
+            return new CyErr("{0} can't read the global interrupt enable.", Name);
+        }
+
+        public virtual CyErr ToggleGlobalInterruptEnable<T>(bool enable, CyCommandComplete<T> cb, T tag)
+        {
+            return new CyErr("{0} can't change the global interrupt enable.", Name);
         }
 
         protected virtual void ReturnedRegistersCallback<Ttag>(CyErr err, CyCallbackAssoc<CyReturnedRegisters, Ttag> client, CyReturnedRegisters data)

@@ -24,6 +24,21 @@ namespace NorleNo.Common.Debugger.GDB
     SIZE,
     STRINGS,
     STRIP,
-    STUB
+    STUB,
+    // The names the PSoC 3 backend (057) uses.
+    Addf2Line = ADDR_2_LINE,
+    Ar = AR,
+    Cppfilt = CPP_FILT,
+    Gdb = GDB,
+    Nm = NM,
+    Objcopy = OBJ_COPY,
+    Objdump = OBJ_DUMP,
+    Ranlb = RAN_LIB,
+    Readelf = READ_ELF,
+    Run = RUN,
+    Size = SIZE,
+    Strings = STRINGS,
+    Strip = STRIP,
+    Stub = STUB
   }
 }

@@ -10,7 +10,7 @@ namespace NorleNo.Common.Debugger
     {
         private readonly List<CyDisassemblyData> m_items = new List<CyDisassemblyData>();
 
-        public IList<CyDisassemblyData> Items
+        public IList<CyDisassemblyData> AllData
         {
             get { return m_items.AsReadOnly(); }
         }
@@ -53,12 +53,12 @@ namespace NorleNo.Common.Debugger
     public class CyDisassemblyAssembly : CyDisassemblyData
     {
         public readonly byte[] Bytes;
-        public readonly string Instruction;
+        public readonly string Instr;
 
         public CyDisassemblyAssembly(ulong address, byte[] bytes, string instruction) : base(address)
         {
             Bytes = bytes;
-            Instruction = instruction;
+            Instr = instruction;
         }
     }
 

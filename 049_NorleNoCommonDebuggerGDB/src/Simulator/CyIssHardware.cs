@@ -32,6 +32,12 @@ namespace NorleNo.Common.Debugger.GDB.Simulator
         }
     }
 
+    /// <summary>The simulated part as the channel finds it, before a debugger refines it (it has no pipe to the stub).</summary>
+    public class CyIssTarget : CyUnsupportedSwdTarget
+    {
+        public CyIssTarget(CyIssChannel channel) : base(channel, "Simulated ARM Cortex-M0+", CyIssChannel.DPIDR) { }
+    }
+
     /// <summary>The simulator's SWD channel and the simulated part behind it.</summary>
     public class CyIssChannel : ICySwdChannel
     {
@@ -74,7 +80,7 @@ namespace NorleNo.Common.Debugger.GDB.Simulator
 
         public IEnumerable<ICyTransportTarget> Targets
         {
-            get { return new ICyTransportTarget[] { new CyUnsupportedSwdTarget(this, "Simulated ARM Cortex-M0+", DPIDR) }; }
+            get { return new ICyTransportTarget[] { new CyIssTarget(this) }; }
         }
 
         public bool IsTransportActive<T>() { return this is T; }

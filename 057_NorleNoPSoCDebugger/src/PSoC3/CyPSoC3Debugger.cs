@@ -17,6 +17,16 @@ namespace NorleNo.PSoC.Debugger.PSoC3
 
         public CyPSoC3Debugger(bool isGraphical) : base(isGraphical) { }
 
+        public override ICyDebuggerBackend CreateBackend()
+        {
+            return new CyPsoc3Backend();
+        }
+
+        public override ICyDebuggerFrontend CreateFrontend()
+        {
+            return new CyPsocFrontend();
+        }
+
         public override void TryRefineTargets(System.Collections.Generic.IList<ICyTransportTarget> targets)
         {
             // An empty list returns here, before targets[0] is read for the channel check.
