@@ -127,9 +127,9 @@ namespace NorleNo.Tests
             {
                 CyToolChain toolchain = new CyDp8051Pk51LatestPlugin().ToolChain;
                 string keilBin = Assert.Single(toolchain.GetToolBinDirs(CyToolChainTool.COMPILER));
-                // (CyExternalExecutables is read only here in the plug-in: its paths are fixed when the type loads)
-                string psoc3Bin = Path.Combine(app.InstallLocation, "import", "gnu", "c8051", "1.0", "bin");
-                Assert.Equal(new[] { keilBin, psoc3Bin }, toolchain.GetToolBinDirs(CyToolChainTool.ASSEMBLER));
+                // (CyExternalExecutables' paths are fixed when the type loads: under the install folder of the app then running)
+                string psoc3Bin = Path.Combine("import", "gnu", "c8051", "1.0", "bin");
+                Assert.Collection(toolchain.GetToolBinDirs(CyToolChainTool.ASSEMBLER), d => Assert.Equal(keilBin, d), d => Assert.EndsWith(psoc3Bin, d));
                 Assert.Equal(Path.Combine(app.InstallLocation, "import", "keil", "pk51", "9.51", "C51", "BIN"), keilBin.TrimEnd('/', '\\'));
             }
         }
