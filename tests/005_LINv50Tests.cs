@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Windows.Forms;
 using LIN_v5_0;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
@@ -13,152 +11,9 @@ using Xunit;
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// Plays the host's part for the LIN customizer: the instance's parameters with the types its
-    /// symbol gives them (edits are committed by converting the expression to that type), the
-    /// design's clocks and the device, and a tabbed editor that shows the pages and closes.
+    /// The jobs the IDE's host starts on the class marked [CyCompDevCustomizer], for a LIN_v5_0 placed
+    /// on a schematic (its parameter edit is 008's and 026's test): the instance's query is the host's.
     /// </summary>
-    public class P005_Host : ICyInstEdit_v1, ICyTerminalQuery_v1, IDralaLixQuery_v1, ICyDeviceQuery_v1,
-        ICyDRCProviderArgs_v1, ICyProvidedBundleArgs_v1, ICyTabbedParamEditor
-    {
-        public readonly Dictionary<string, object> Values = new Dictionary<string, object>
-        {
-            { "INSTANCE_NAME", "LIN_1" }, { "AutoErrorSignal", false }, { "Lin22", true }, { "Lin20", false },
-            { "Lin13", false }, { "SaeJ2602", false }, { "Iso17987", false }, { "BusInactivityEnabled", false },
-            { "BusInactivityThreshold", (ushort)4000 }, { "BreakThreshold", 11.0 }, { "MultipleInstSupport", false },
-            { "InterfaceNumber", (ushort)1 }, { "LINFileSource", (byte)0 }, { "LINFileVersionMaj", (byte)0 },
-            { "LINFileVersionMin", (byte)0 }, { "LINFileVersionSub", (byte)0 }, { "BaudRate", (ushort)19200 },
-            { "AutoBaudRateSync", false }, { "Frames", "" }, { "Signals", "" }, { "Transparency", (byte)0 },
-            { "TlEnabled", false }, { "TlInitialNad", (byte)1 }, { "TlBufLenTx", (ushort)8 }, { "TlBufLenRx", (ushort)8 },
-            { "TlBufLenMax", (ushort)8 }, { "TlApiFormat", false }, { "CsEnabled", false }, { "CsSupplierId", (ushort)0x7FFF },
-            { "CsFunctionId", (ushort)0xFFFF }, { "CsVariant", (byte)0 }, { "Services01", (byte)0 },
-        };
-        private readonly Dictionary<string, string> m_pending = new Dictionary<string, string>();
-        public uint ClockDivider = 100;
-        public readonly List<string> Pages = new List<string>();
-        public readonly List<ICyParamEditingControl> Controls = new List<ICyParamEditingControl>();
-        public Action<Form> WhileShown;
-
-        public string InstanceName { get { return (string)Values["INSTANCE_NAME"]; } }
-        public string ComponentName { get { return "LIN_v5_0"; } }
-        public string SymbolFileName { get { return "LIN_v5_0.cysym"; } }
-        public string DefaultToolTipText { get { return ""; } }
-        public string[] Cores { get { return new string[0]; } }
-        public bool ContainsParam(string paramName) { return Values.ContainsKey(paramName); }
-        public CyCompDevParam GetCommittedParam(string paramName)
-        {
-            object value;
-            if (!Values.TryGetValue(paramName, out value))
-                return null;
-            string text = Convert.ToString(value, CultureInfo.InvariantCulture);
-            return new CyCompDevParam(paramName, text, "", text, value.GetType().Name, text, "", "", "",
-                true, false, false, false, false, 0, value, new string[0]);
-        }
-        public IEnumerable<string> GetParamNames() { return Values.Keys; }
-        public ICyDeviceQuery_v1 DeviceQuery { get { return this; } }
-        public IDralaLixQuery_v1 DesignQuery { get { return this; } }
-        public ICyVoltageQuery_v1 VoltageQuery { get { return null; } }
-
-        public bool SetParamExpr(string paramName, string expr) { m_pending[paramName] = expr; return true; }
-        public bool CommitParamExprs()
-        {
-            foreach (KeyValuePair<string, string> edit in m_pending)
-                Values[edit.Key] = Convert.ChangeType(edit.Value, Values[edit.Key].GetType(), CultureInfo.InvariantCulture);
-            m_pending.Clear();
-            return true;
-        }
-        public ICyTabbedParamEditor CreateTabbedParamEditor() { return this; }
-        public DralaLixUpdated_v1 DesignUpdated;
-        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { DesignUpdated = callback; }
-        public string CreateDesignPersistantPath(string path) { return path; }
-
-        public List<CyClockData> GetClockData(string termName, int termIndex) { return new List<CyClockData> { new CyClockData(24, CyClockUnit.MHz) }; }
-        public List<CyClockData> GetClockData(string instPath, string termName, int termIndex) { return GetClockData(termName, termIndex); }
-        public CyClockData GetSourceClockData(CyClockData clock) { return null; }
-
-        public IEnumerable<string> ClockIDs { get { return new[] { "clk0", "clk1" }; } }
-        public string GetClockName(string clockId) { return clockId == "clk1" ? InstanceName + "_IntClk" : "BUS_CLK"; }
-        public void GetClockActualFreq(string clockId, out double frequency, out byte exponent) { frequency = 24; exponent = 6; }
-        public uint GetClockDivider(string clockId) { return clockId == "clk1" ? ClockDivider : 1; }
-        public double GetClockPlusAccuracyPercent(string clockId) { return 0; }
-
-        public bool SiliconRevisionAvailable { get { return false; } }
-        public int SiliconRevision { get { return 0; } }
-        public bool DeviceFamilyAvailable { get { return true; } }
-        public string DeviceFamily { get { return "PSoC4"; } }
-        public bool IsPSoC3 { get { return false; } }
-        public bool IsPSoC4 { get { return true; } }
-        public bool IsPSoC5 { get { return false; } }
-        public bool IsTSG4 { get { return false; } }
-        public bool PartNumberAvailable { get { return false; } }
-        public string PartNumber { get { return ""; } }
-        public string Architecture { get { return "PSoC4"; } }
-        public string ArchFamilyMember { get { return "PSoC4A"; } }
-        public bool JTagIDAvailable { get { return false; } }
-        public uint JTagID { get { return 0; } }
-        public int GetResourcePinCount(string resource, int blockIndex, string function) { return 0; }
-        public IEnumerable<Tuple<string, CyCompDevTermType>> GetPinFixedFunctionConnections(int port, int pin) { return new Tuple<string, CyCompDevTermType>[0]; }
-        public int GetFeatureVersion(string feature) { return 1; }
-        public int GetFeatureCount(string feature) { return 2; }
-        public int GetFeatureCountDie(string feature) { return 2; }
-        public int GetFeatureParameter(string feature, string parameter) { return 1; }
-        public ICyPSoC3DeviceInfoQuery_v1 PSoC3DeviceInfoQueryV1 { get { return null; } }
-        public ICyPSoC4DeviceInfoQuery_v1 PSoC4DeviceInfoQueryV1 { get { return null; } }
-        public ICyPSoC5DeviceInfoQuery_v1 PSoC5DeviceInfoQueryV1 { get { return null; } }
-
-        public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
-        public ICyTerminalQuery_v1 TermQueryV1 { get { return this; } }
-        public ICyInstQuery_v1 InstQuery_v1 { get { return this; } }
-        public ICyTerminalQuery_v1 TermQuery_v1 { get { return this; } }
-        public string BundleID { get; set; }
-
-        public bool UseBigEditor { get; set; }
-        public Func<CyCompDevParam, bool> ParamFilter { get; set; }
-        public void AddCustomPage(string title, ICyParamEditingControl control, CyParamExprDelegate paramChanged, params string[] paramNames)
-        {
-            Pages.Add(title);
-            Controls.Add(control);
-        }
-        public void AddDefaultPage(string title, params string[] paramNames) { Pages.Add(title); }
-        public void ShowCustomPage(string title) { }
-        public void HideCustomPage(string title) { }
-        public void AddControl(Control control) { }
-        public DialogResult ShowDialog()
-        {
-            using (Form form = new Form { Width = 900, Height = 700 })
-            {
-                TabControl tabs = new TabControl { Dock = DockStyle.Fill };
-                for (int i = 0; i < Controls.Count; i++)
-                {
-                    TabPage page = new TabPage(Pages[i]);
-                    page.Controls.Add(Controls[i].DisplayControl);
-                    tabs.TabPages.Add(page);
-                }
-                form.Controls.Add(tabs);
-                form.Shown += (s, e) =>
-                {
-                    foreach (TabPage page in tabs.TabPages)
-                    {
-                        tabs.SelectedTab = page;
-                        Application.DoEvents();
-                    }
-                    if (WhileShown != null)
-                        WhileShown(form);
-                    form.DialogResult = DialogResult.OK;
-                };
-                return form.ShowDialog();
-            }
-        }
-
-        public void SetFrames(params CyFrameInfo[] frames) { Values["Frames"] = CySerializeDeserializeObject.SerializeObject(frames, true); }
-        public void SetSignals(params CySignalInfo[] signals) { Values["Signals"] = CySerializeDeserializeObject.SerializeObject(signals, true); }
-
-        public static string DataFile(string name, [CallerFilePath] string here = "")
-        {
-            return Path.Combine(Path.GetDirectoryName(here), "data", "005_LINv50", name);
-        }
-    }
-
-    /// <summary>The jobs the host starts on the class marked [CyCompDevCustomizer].</summary>
     [Collection("serial")]
     public class P005_CustomizerTests
     {
@@ -168,92 +23,83 @@ namespace NorleNo.Tests
             return (CyCustomizer)Activator.CreateInstance(type);
         }
 
+        private static P026_Placed Lin(CyFrameInfo[] frames, params CySignalInfo[] signals)
+        {
+            P026_Placed lin = new P026_Placed("LIN_v5_0");
+            lin.Set("Frames", CySerializeDeserializeObject.SerializeObject(frames, true));
+            return lin.Set("Signals", CySerializeDeserializeObject.SerializeObject(signals, true));
+        }
+
+        /// <summary>The arguments of a property bundle (the design's bundle query is not in the build).</summary>
+        private class BundleArgs : ICyProvidedBundleArgs_v1
+        {
+            public ICyInstQuery_v1 InstQuery_v1 { get; set; }
+            public ICyTerminalQuery_v1 TermQuery_v1 { get; set; }
+            public string BundleID { get; set; }
+        }
+
         [Fact]
         public void CustomizeAPIsFillsTheMacrosFromFramesAndSignals()
         {
-            P005_Host host = new P005_Host();
-            host.SetFrames(new CyFrameInfo("Status", 0, 0x10, 2) { m_direction = CyFrameDirection.SUBSCRIBE });
-            host.SetSignals(new CySignalInfo("Speed", 16, CySignalType.SCALAR, 0x10, 0) { m_defaultValue = new[] { 0 } });
-            Dictionary<string, string> macros = new Dictionary<string, string>();
-            CyAPICustomizer api = new CyAPICustomizer("LIN.c", "LIN_1.c", "", macros, CyCustBuildTypeEnum.PROJ_SOURCE);
-
-            List<CyAPICustomizer> result = Customizer().CustomizeAPIs(host, host, new[] { api }).ToList();
-
-            Assert.Same(api, result.Single());
-            Assert.Contains("l_u16 l_u16_rd_Speed", api.MacroDictionary["l_u16_rd"]);
-            Assert.DoesNotContain("l_u16_wr_Speed", api.MacroDictionary["l_u16_wr"]);
-        }
-
-        [Fact]
-        public void EditParamsShowsTheTabsAndWritesAnEditBack()
-        {
-            P005_Host host = new P005_Host();
-            string divider = null, baudRate = null;
-            host.WhileShown = form =>
+            using (P026_Placed lin = Lin(new[] { new CyFrameInfo("Status", 0, 0x10, 2) { m_direction = CyFrameDirection.SUBSCRIBE } },
+                new CySignalInfo("Speed", 16, CySignalType.SCALAR, 0x10, 0) { m_defaultValue = new[] { 0 } }))
             {
-                ((CheckBox)form.Controls.Find("checkBoxBusInactivity", true).Single()).Checked = true;
-                host.DesignUpdated(host, host);
-                divider = form.Controls.Find("labelDividerField", true).Single().Text;
-                baudRate = form.Controls.Find("labelActualBaudRateField", true).Single().Text;
-            };
-            DialogResult result = ((ICyParamEditHook_v1)Customizer()).EditParams(host, host, null);
+                CyAPICustomizer api = new CyAPICustomizer("LIN.c", "LIN_1.c", "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE);
 
-            Assert.Equal(DialogResult.OK, result);
-            Assert.Equal("100", divider);
-            Assert.Equal("1500000", baudRate);
-            Assert.Equal(true, host.Values["BusInactivityEnabled"]);
-            Assert.Equal(new[] { "General", "Bit rate switching", "Frames", "Signals", "Transport layer", "Configuration services", "Built-in mode" }, host.Pages);
+                List<CyAPICustomizer> result = Customizer().CustomizeAPIs(lin.Mgr, lin.Mgr, new[] { api }).ToList();
+
+                Assert.Same(api, result.Single());
+                Assert.Contains("l_u16 l_u16_rd_Speed", api.MacroDictionary["l_u16_rd"]);
+                Assert.DoesNotContain("l_u16_wr_Speed", api.MacroDictionary["l_u16_wr"]);
+            }
         }
 
+        /// <summary>An unplaced response error signal; auto baud-rate sync on a clock whose divider is under 75 (a placed instance has no clock yet).</summary>
         [Fact]
         public void GetDRCsReportsAnUnplacedResponseErrorSignalAndASmallClockDivider()
         {
-            P005_Host host = new P005_Host();
-            host.Values["AutoErrorSignal"] = true;
-            host.Values["AutoBaudRateSync"] = true;
-            host.ClockDivider = 50;
+            using (P026_Placed lin = Lin(new[] { new CyFrameInfo("Status", 0, 0x10, 1) },
+                new CySignalInfo("RespErr", 1, CySignalType.SCALAR, 0, 0) { m_attribute = CySignalAttribute.RESPONSE_ERROR }))
+            {
+                lin.Set("AutoErrorSignal", "true");
+                Assert.Empty(Customizer().GetDRCs(lin.Mgr));
 
-            List<CyDRCInfo_v1> drcs = Customizer().GetDRCs(host).ToList();
+                lin.Set("Signals", CySerializeDeserializeObject.SerializeObject(new[] { new CySignalInfo("RespErr", 1, CySignalType.SCALAR, -1, 0)
+                    { m_attribute = CySignalAttribute.RESPONSE_ERROR } }, true));
+                lin.Set("AutoBaudRateSync", "true");
+                List<CyDRCInfo_v1> drcs = Customizer().GetDRCs(lin.Mgr).ToList();
 
-            Assert.Equal(2, drcs.Count);
-            Assert.All(drcs, drc => Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.Error, drc.Type));
-            Assert.Contains("Response_Error", drcs[0].Message);
-            Assert.Contains("75", drcs[1].Message);
-        }
-
-        [Fact]
-        public void GetDRCsAcceptsAPlacedResponseErrorSignalAndADividerOf75()
-        {
-            P005_Host host = new P005_Host();
-            host.Values["AutoErrorSignal"] = true;
-            host.Values["AutoBaudRateSync"] = true;
-            host.ClockDivider = 75;
-            host.SetFrames(new CyFrameInfo("Status", 0, 0x10, 1));
-            host.SetSignals(new CySignalInfo("RespErr", 1, CySignalType.SCALAR, 0, 0) { m_attribute = CySignalAttribute.RESPONSE_ERROR },
-                new CySignalInfo("Other", 8, CySignalType.SCALAR, -1, 0));
-
-            Assert.Empty(Customizer().GetDRCs(host));
-
-            host.SetSignals(new CySignalInfo("RespErr", 1, CySignalType.SCALAR, -1, 0) { m_attribute = CySignalAttribute.RESPONSE_ERROR });
-            Assert.Contains("RespErr", Customizer().GetDRCs(host).Single().Message);
+                Assert.Equal(2, drcs.Count);
+                Assert.All(drcs, drc => Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.Error, drc.Type));
+                Assert.Contains("RespErr", drcs[0].Message);
+                Assert.Contains("75", drcs[1].Message);
+            }
         }
 
         [Fact]
         public void PropertyBundleOfInterfaceOneHoldsTheDesignWideFiles()
         {
-            P005_Host host = new P005_Host();
-            host.Values["InterfaceNumber"] = (ushort)1;
-            host.BundleID = "LIN_IFC1";
+            using (P026_Placed lin = new P026_Placed("LIN_v5_0"))
+            {
+                var args = new BundleArgs { InstQuery_v1 = lin.Mgr, TermQuery_v1 = lin.Mgr, BundleID = "LIN_IFC1" };
+                Assert.Equal(new[] { "LIN_IFC1", "LIN" }, Customizer().GetProvidedBundleIDs(args).ToArray());
+                CyPropertyBundleData bundle = Customizer().GetPropertyBundle(args);
+                Assert.Contains("#include \"LIN_1.h\"", (string)bundle.Values["LIN_DWC_H"]);
+                Assert.Contains("LIN_DWC.h", (string)bundle.Values["LIN_DWC_C"]);
+                Assert.Equal((ushort)1, bundle.Values["ifcNumber"]);
 
-            Assert.Equal(new[] { "LIN_IFC1", "LIN" }, Customizer().GetProvidedBundleIDs(host).ToArray());
-            CyPropertyBundleData bundle = Customizer().GetPropertyBundle(host);
-            Assert.Contains("#include \"LIN_1.h\"", (string)bundle.Values["LIN_DWC_H"]);
-            Assert.Contains("LIN_DWC.h", (string)bundle.Values["LIN_DWC_C"]);
-            Assert.Equal((ushort)1, bundle.Values["ifcNumber"]);
+                lin.Set("InterfaceNumber", 2);
+                Assert.Equal(new[] { "LIN" }, Customizer().GetProvidedBundleIDs(args).ToArray());
+                Assert.False(Customizer().GetPropertyBundle(args).Values.ContainsKey("LIN_DWC_C"));
+            }
+        }
+    }
 
-            host.Values["InterfaceNumber"] = (ushort)2;
-            Assert.Equal(new[] { "LIN" }, Customizer().GetProvidedBundleIDs(host).ToArray());
-            Assert.False(Customizer().GetPropertyBundle(host).Values.ContainsKey("LIN_DWC_C"));
+    static class P005_Data
+    {
+        public static string File(string name, [CallerFilePath] string here = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(here), "data", "005_LINv50", name);
         }
     }
 
@@ -264,7 +110,7 @@ namespace NorleNo.Tests
         public void AnLdfFileIsParsedAndItsSlaveImported()
         {
             object parsed = new object();
-            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("lights.ldf")), GarlaBexFileType.LDF, ref parsed);
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Data.File("lights.ldf")), GarlaBexFileType.LDF, ref parsed);
 
             Assert.Empty(errors.Select(e => e.m_message));
             CyLdfLANInfo lan = (CyLdfLANInfo)parsed;
@@ -293,7 +139,7 @@ namespace NorleNo.Tests
         public void EverySectionOfALin21DescriptionIsRead()
         {
             object parsed = new object();
-            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("full.ldf")), GarlaBexFileType.LDF, ref parsed);
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Data.File("full.ldf")), GarlaBexFileType.LDF, ref parsed);
 
             Assert.Empty(errors.Select(e => e.m_message));
             CyLdfLANInfo lan = (CyLdfLANInfo)parsed;
@@ -309,7 +155,7 @@ namespace NorleNo.Tests
         public void AnNcfFileIsParsedAndItsNodeImported()
         {
             object parsed = new object();
-            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Data.File("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
 
             Assert.Empty(errors.Select(e => e.m_message));
             CyNcfNodeInfo node = ((CyNcfInfo)parsed).Nodes.Single();
@@ -328,7 +174,7 @@ namespace NorleNo.Tests
         public void EverySectionOfAnNcfIsRead()
         {
             object parsed = new object();
-            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("full.ncf")), GarlaBexFileType.NCF, ref parsed);
+            List<GarlaBexFileError> errors = new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Data.File("full.ncf")), GarlaBexFileType.NCF, ref parsed);
 
             Assert.Empty(errors.Select(e => e.m_message));
             CyNcfNodeInfo node = ((CyNcfInfo)parsed).Nodes.Single();
@@ -345,7 +191,7 @@ namespace NorleNo.Tests
         public void AnExportedNcfReadsBack()
         {
             object parsed = new object();
-            new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Host.DataFile("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
+            new GarlaBexFileParser().CheckSyntaxAndParse(File.ReadAllText(P005_Data.File("lsm.ncf")), GarlaBexFileType.NCF, ref parsed);
             string notes;
             GarlaBexProperties props = GarlaBexTypesConverter.ConvertFromNCFinfo(new GarlaBexProperties(), ((CyNcfInfo)parsed).Nodes[0], out notes);
             List<string> exportNotes;

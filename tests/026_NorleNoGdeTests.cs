@@ -515,3 +515,79 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using System.Globalization;
+    using System.IO;
+
+    /// <summary>
+    /// A component of the installation's library (components/) placed on a new schematic of the IDE's
+    /// document manager, as the component tests use it: the host's query and edit object for the
+    /// instance (008's CyInstMgr, also the arguments of DRCs and API customization) and its customizer
+    /// opened by the schematic editor.
+    /// </summary>
+    public sealed class P026_Placed : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p026-" + Guid.NewGuid().ToString("N"));
+        public readonly NorleNoFramework Framework = new NorleNoFramework();
+        public readonly CySchematicDocument Doc;
+        public readonly CySchematicEditor Editor;
+        public readonly CyInst Inst;
+        public readonly CyEditorInstBindContext Ctx;
+        public readonly CyInstMgr Mgr;
+
+        public P026_Placed(string component)
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, Framework);
+            Directory.CreateDirectory(m_dir);
+            CyErr err;
+            Doc = (CySchematicDocument)Framework.DocumentManager.NewFile(Path.Combine(m_dir, "top.cysch"), out err);
+            Editor = (CySchematicEditor)Doc.ActiveEditor;
+            Assert.True(Editor.PlaceComponent(Doc.Model.Project.Library.GetComponentMaster(component, null), new PointF(240, 240)).IsOK);
+            Inst = Doc.Model.Insts.Single();
+            Ctx = new CyEditorInstBindContext(Doc.Model);
+            Mgr = new CyInstMgr(Inst, Ctx);
+        }
+
+        /// <summary>Sets the parameter's expression on the instance (a value's invariant text).</summary>
+        public P026_Placed Set(string name, object value)
+        {
+            CyErr err = Inst.SetParamExpr(name, Convert.ToString(value, CultureInfo.InvariantCulture), Ctx);
+            Assert.True(err.IsOK, err.Message);
+            return this;
+        }
+
+        public string Param(string name)
+        {
+            return Convert.ToString(Inst.ActiveParams[name].ValueAsObject, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Opens the instance's customizer from the schematic editor; the action runs on it once shown.</summary>
+        public void Edit(Action<CyTabbedParamEditor> whileShown)
+        {
+            using (P008_ParamEditTests.WhenShown(whileShown))
+            {
+                Editor.EditInstParams(Inst);
+            }
+            Assert.Null(P008_ParamEditTests.Left);
+        }
+
+        /// <summary>The names of the editor's pages.</summary>
+        public static List<string> Pages(CyTabbedParamEditor editor)
+        {
+            return editor.Controls.Find("tabs", true).OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text).ToList();
+        }
+
+        public void Dispose()
+        {
+            Mgr.Dispose();
+            Doc.Dispose();
+            m_app.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+    }
+}
