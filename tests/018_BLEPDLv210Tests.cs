@@ -227,14 +227,17 @@ namespace NorleNo.Tests
     [Collection("serial")]
     public class P018_RuleTests
     {
+        /// <summary>An enumeration's member is read from its name or value; a value outside the enumeration reads as its first member.</summary>
         [Fact]
-        public void AnEnumParameterOutsideTheEnumReadsAsItsFirstMember()
+        public void AnEnumParameterReadsAsTheMemberNamedAndOutsideTheEnumAsItsFirstMember()
         {
             P018_Host host = new P018_Host();
             host.Values["Mode"] = (CyEOperationMode)7;
             host.Values["SharingMode"] = "ExportSharing";
 
             Assert.Equal(CyEOperationMode.Profile, CyParameters.GetValue<CyEOperationMode>(host, "Mode"));
+            Assert.Equal(CyESharingMode.ExportSharing, CyParameters.GetValue<CyESharingMode>(host, "SharingMode"));
+            host.Values["SharingMode"] = "7";
             Assert.Equal(CyESharingMode.NONE, CyParameters.GetValue<CyESharingMode>(host, "SharingMode"));
             Assert.Equal(0u, CyParameters.GetValue<uint>(host, "HalBaudRate"));
         }

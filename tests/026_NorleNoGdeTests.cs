@@ -352,6 +352,22 @@ namespace NorleNo.Tests
             Assert.Equal(new[] { "Save reg map as xml menu item", "Save reg map as pdf menu item" }, items.Skip(items.Count - 2).ToArray());
         }
 
+        /// <summary>A CapSense enumeration set through the edit object is read back as the member set.</summary>
+        [Fact]
+        public void AnEnumerationOfTheComponentIsReadBackAsSet()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            CyInst capSense = DropFromCatalog(doc, "CapSense_P4_v7_0", new PointF(480, 240));
+            using (var mgr = new CyInstMgr(capSense, new CyEditorInstBindContext(doc.Model)))
+            {
+                var parameters = new CapSense.CyInstParameters(mgr.GetInstEditV1());
+                Assert.Equal(CapSense.CyECsdTuningMode.Manual, parameters.GetValue<CapSense.CyECsdTuningMode>("CsdTuningMode"));
+                Assert.True(parameters.SetParamExpr("CsdTuningMode", CapSense.CyECsdTuningMode.SmartSenseAuto.ToString()) && parameters.CommitParamExprs());
+                Assert.Equal(CapSense.CyECsdTuningMode.SmartSenseAuto, parameters.GetValue<CapSense.CyECsdTuningMode>("CsdTuningMode"));
+            }
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]

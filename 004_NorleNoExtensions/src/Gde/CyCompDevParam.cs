@@ -187,13 +187,15 @@ namespace NorleNo.Extensions.Gde
         /// <summary>
         /// Failures come back as an error instead of an exception. The cast is a plain unboxing or
         /// reference cast with no conversion, so an Int64 held in an object fails when read as
-        /// Int32.
+        /// Int32; an enumeration is read as the member its value names or numbers.
         /// </summary>
         public CyCustErr TryGetValueAs<T>(out T value)
         {
             try
             {
-                value = (T)m_valueObject;
+                string name = m_valueObject as string;
+                value = !typeof(T).IsEnum || m_valueObject == null ? (T)m_valueObject :
+                    (T)(name != null ? Enum.Parse(typeof(T), name, true) : Enum.ToObject(typeof(T), m_valueObject));
                 return CyCustErr.OK;
             }
             catch (Exception ex)
