@@ -423,24 +423,45 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
     }
 
+    /// <summary>An object of the mapped design that a carrier carries: a component (cell) or a block.</summary>
+    [CySerializable]
+    public abstract class CyLogObject : CyArchBasic
+    {
+        private CyCarrier m_carrier;
+
+        protected CyLogObject() { }
+        protected CyLogObject(CyArchiver ar) : base(ar) { }
+
+        /// <summary>The carrier the object is placed on; setting it takes it off the old one.</summary>
+        public CyCarrier Carrier
+        {
+            get { return m_carrier; }
+            set
+            {
+                if (m_carrier != null && m_carrier.Carrying == this)
+                    m_carrier.SetCarrying(null);
+                m_carrier = value;
+                if (value != null)
+                    value.SetCarrying(this);
+            }
+        }
+
+        public virtual void PrintUser(TextWriter dst, CyPrintStyle style)
+        {
+            dst.WriteLine("{0}{1}", this, Carrier == null ? string.Empty : " @ " + Carrier.Name);
+        }
+    }
+
     /// <summary>A block of the mapped design that a carrier carries as a whole (not a netlist cell).</summary>
     [CySerializable]
-    public abstract class CyBlock : CyArchBasic
+    public abstract class CyBlock : CyLogObject
     {
         protected CyBlock(DralaLix design) { Design = design; }
         protected CyBlock(CyArchiver ar) : base(ar) { }
 
         public DralaLix Design { get; private set; }
-        public CyCarrier Carrier { get; private set; }
 
-        public void SetCarrier(CyCarrier carrier)
-        {
-            if (Carrier != null)
-                Carrier.SetCarrying(null);
-            Carrier = carrier;
-            if (carrier != null)
-                carrier.SetCarrying(this);
-        }
+        public void SetCarrier(CyCarrier carrier) { Carrier = carrier; }
     }
 
     /// <summary>A cell: a component of the mapped design, placed on the carrier that carries it.</summary>
@@ -469,7 +490,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public virtual void Print(TextWriter dst, CyPrintStyle style) { PrintUser(dst, style); }
 
-        public virtual void PrintUser(TextWriter dst, CyPrintStyle style)
+        public override void PrintUser(TextWriter dst, CyPrintStyle style)
         {
             dst.WriteLine("{0} ({1}){2}", Name, CompDef.Name, Carrier == null ? string.Empty : " @ " + Carrier.Name);
         }

@@ -263,14 +263,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// bus as wide as its fixed width or as its width parameter) and properties.
     /// </summary>
     [CySerializable]
-    public class CyComp : CyArchBasic
+    public class CyComp : CyLogObject
     {
         private readonly List<CyPort> m_ports = new List<CyPort>();
         private DralaLix m_design;
         private CyCompDef m_compDef;
         private CyName m_name;
         private CyPropSet m_propSet = new CyPropSet();
-        private CyCarrier m_carrier;
 
         public CyComp(DralaLix design, CyCompDef cDef, CyName name)
             : this(design, cDef, name, null)
@@ -307,20 +306,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyName Name { get { return m_name; } set { m_name = value; } }
-
-        /// <summary>The carrier the component (a cell) is placed on; setting it takes it off the old one.</summary>
-        public CyCarrier Carrier
-        {
-            get { return m_carrier; }
-            set
-            {
-                if (m_carrier != null && m_carrier.Carrying == this)
-                    m_carrier.SetCarrying(null);
-                m_carrier = value;
-                if (value != null)
-                    value.SetCarrying(this);
-            }
-        }
 
         public CyCompDef CompDef { get { return m_compDef; } }
         public DralaLix Design { get { return m_design; } }
