@@ -30,14 +30,6 @@ namespace NorleNo.Tests
             return lin.Set("Signals", CySerializeDeserializeObject.SerializeObject(signals, true));
         }
 
-        /// <summary>The arguments of a property bundle (the design's bundle query is not in the build).</summary>
-        private class BundleArgs : ICyProvidedBundleArgs_v1
-        {
-            public ICyInstQuery_v1 InstQuery_v1 { get; set; }
-            public ICyTerminalQuery_v1 TermQuery_v1 { get; set; }
-            public string BundleID { get; set; }
-        }
-
         [Fact]
         public void CustomizeAPIsFillsTheMacrosFromFramesAndSignals()
         {
@@ -81,7 +73,7 @@ namespace NorleNo.Tests
         {
             using (P026_Placed lin = new P026_Placed("LIN_v5_0"))
             {
-                var args = new BundleArgs { InstQuery_v1 = lin.Mgr, TermQuery_v1 = lin.Mgr, BundleID = "LIN_IFC1" };
+                var args = lin.Args("LIN_IFC1");
                 Assert.Equal(new[] { "LIN_IFC1", "LIN" }, Customizer().GetProvidedBundleIDs(args).ToArray());
                 CyPropertyBundleData bundle = Customizer().GetPropertyBundle(args);
                 Assert.Contains("#include \"LIN_1.h\"", (string)bundle.Values["LIN_DWC_H"]);

@@ -592,6 +592,24 @@ namespace NorleNo.Tests
             Assert.Null(P008_ParamEditTests.Left);
         }
 
+        /// <summary>The arguments a design's build hands a customizer (that build is not in the IDE's), over the instance's query.</summary>
+        public sealed class BuildArgs : NorleNo.Extensions.Gde.ICyAPICustomizeArgs_v2, NorleNo.Extensions.Gde.ICyLibraryCustomizeArgs_v1,
+            NorleNo.Extensions.Gde.ICyProvidedBundleArgs_v1
+        {
+            public BuildArgs(CyInstMgr mgr, string bundleId = null) { InstQuery = mgr; TermQuery = mgr; BundleID = bundleId; }
+            public NorleNo.Extensions.Gde.ICyInstQuery_v1 InstQuery { get; private set; }
+            public NorleNo.Extensions.Gde.ICyTerminalQuery_v1 TermQuery { get; private set; }
+            public NorleNo.Extensions.Gde.ICyAPIFitterQuery_v2 APIFitterQuery { get { return null; } }
+            public NorleNo.Extensions.Gde.ICyInstQuery_v1 InstQuery_v1 { get { return InstQuery; } }
+            public NorleNo.Extensions.Gde.ICyTerminalQuery_v1 TermQuery_v1 { get { return TermQuery; } }
+            public string BundleID { get; private set; }
+        }
+
+        public BuildArgs Args(string bundleId = null)
+        {
+            return new BuildArgs(Mgr, bundleId);
+        }
+
         /// <summary>The names of the editor's pages.</summary>
         public static List<string> Pages(CyTabbedParamEditor editor)
         {

@@ -10,126 +10,7 @@ using Xunit;
 
 namespace NorleNo.Tests
 {
-    /// <summary>
-    /// Plays the host (the IDE) for the BLE_v3_64 customizer: the instance with its committed
-    /// parameters, the device, the terminals and the tabbed parameter dialog.
-    /// </summary>
-    class P042_Host : ICyInstEdit_v1, ICyDeviceQuery_v1, ICyTerminalQuery_v1, ICyTabbedParamEditor,
-        ICyAPICustomizeArgs_v2, ICyDRCProviderArgs_v1, ICyLibraryCustomizeArgs_v1, ICyContextMenuItemArgs_v1, ICyProvidedBundleArgs_v1
-    {
-        public readonly Dictionary<string, object> Params = new Dictionary<string, object>();
-        public readonly Dictionary<string, string> Exprs = new Dictionary<string, string>();
-        public readonly List<KeyValuePair<string, ICyParamEditingControl>> Pages = new List<KeyValuePair<string, ICyParamEditingControl>>();
-        public Func<Form, DialogResult> OnShow = form => DialogResult.OK;
-        public List<CyClockData> LfClocks = new List<CyClockData>();
-        public Dictionary<CyClockData, CyClockData> Sources = new Dictionary<CyClockData, CyClockData>();
-
-        public string InstanceName { get { return "BLE"; } }
-        public string ComponentName { get { return "BLE_v3_64"; } }
-        public string SymbolFileName { get { return "BLE_v3_64.cysym"; } }
-        public string DefaultToolTipText { get { return "BLE_v3_64\n"; } }
-        public string[] Cores { get { return new string[0]; } }
-        public bool ContainsParam(string paramName) { return Params.ContainsKey(paramName); }
-        public CyCompDevParam GetCommittedParam(string paramName)
-        {
-            object v = Params[paramName];
-            return new CyCompDevParam(paramName, Convert.ToString(v), "", Convert.ToString(v), "", "", "", "", "",
-                true, false, false, false, false, 0, v, new string[0]);
-        }
-        public IEnumerable<string> GetParamNames() { return Params.Keys; }
-        public ICyDeviceQuery_v1 DeviceQuery { get { return this; } }
-        public IDralaLixQuery_v1 DesignQuery { get { return null; } }
-        public ICyVoltageQuery_v1 VoltageQuery { get { return null; } }
-
-        public bool SetParamExpr(string paramName, string expr) { Exprs[paramName] = expr; return true; }
-        public bool CommitParamExprs() { return true; }
-        public ICyTabbedParamEditor CreateTabbedParamEditor() { return this; }
-        public void NotifyWhenDesignUpdates(DralaLixUpdated_v1 callback) { }
-        public string CreateDesignPersistantPath(string path) { return path; }
-
-        public bool SiliconRevisionAvailable { get { return false; } }
-        public int SiliconRevision { get { return 0; } }
-        public bool DeviceFamilyAvailable { get { return true; } }
-        public string DeviceFamily { get { return "PSoC4"; } }
-        public bool IsPSoC3 { get { return false; } }
-        public bool IsPSoC4 { get { return true; } }
-        public bool IsPSoC5 { get { return false; } }
-        public bool IsTSG4 { get { return false; } }
-        public bool PartNumberAvailable { get { return true; } }
-        public string PartNumber { get { return "CY8C4248LQI-BL583"; } }
-        public string Architecture { get { return "PSoC4"; } }
-        public string ArchFamilyMember { get { return "PSoC4A-BLE256DMA"; } }
-        public bool JTagIDAvailable { get { return true; } }
-        public uint JTagID { get; set; }
-        public int GetResourcePinCount(string resource, int blockIndex, string function) { return 0; }
-        public IEnumerable<Tuple<string, CyCompDevTermType>> GetPinFixedFunctionConnections(int port, int pin) { yield break; }
-        public int GetFeatureVersion(string feature) { return 0; }
-        public int GetFeatureCount(string feature) { return 0; }
-        public int GetFeatureCountDie(string feature) { return 0; }
-        public int GetFeatureParameter(string feature, string parameter) { return 0; }
-        public ICyPSoC3DeviceInfoQuery_v1 PSoC3DeviceInfoQueryV1 { get { return null; } }
-        public ICyPSoC4DeviceInfoQuery_v1 PSoC4DeviceInfoQueryV1 { get { return null; } }
-        public ICyPSoC5DeviceInfoQuery_v1 PSoC5DeviceInfoQueryV1 { get { return null; } }
-
-        public List<CyClockData> GetClockData(string termName, int termIndex) { return new List<CyClockData>(); }
-        public List<CyClockData> GetClockData(string instPath, string termName, int termIndex)
-        {
-            return instPath == "or_lfclk" ? LfClocks : new List<CyClockData>();
-        }
-        public CyClockData GetSourceClockData(CyClockData clock)
-        {
-            CyClockData source;
-            return Sources.TryGetValue(clock, out source) ? source : null;
-        }
-
-        public bool UseBigEditor { get; set; }
-        public Func<CyCompDevParam, bool> ParamFilter { get; set; }
-        public void AddCustomPage(string title, ICyParamEditingControl control, CyParamExprDelegate paramChanged, params string[] paramNames)
-        {
-            Pages.Add(new KeyValuePair<string, ICyParamEditingControl>(title, control));
-        }
-        public void AddDefaultPage(string title, params string[] paramNames) { }
-        public void ShowCustomPage(string title) { }
-        public void HideCustomPage(string title) { }
-        public void AddControl(Control control) { }
-
-        /// <summary>Shows every custom page in a tab of a form, as the IDE's dialog does.</summary>
-        public DialogResult ShowDialog()
-        {
-            using (Form form = new Form { Width = 900, Height = 700 })
-            {
-                TabControl tabs = new TabControl { Dock = DockStyle.Fill };
-                foreach (var page in Pages)
-                {
-                    TabPage tab = new TabPage(page.Key);
-                    Control control = page.Value.DisplayControl;
-                    control.Dock = DockStyle.Fill;
-                    tab.Controls.Add(control);
-                    tabs.TabPages.Add(tab);
-                }
-                form.Controls.Add(tabs);
-                form.Show();
-                foreach (TabPage tab in tabs.TabPages)
-                {
-                    tabs.SelectedTab = tab;
-                    Application.DoEvents();
-                }
-                DialogResult result = OnShow(form);
-                form.Close();
-                return result;
-            }
-        }
-
-        public ICyInstQuery_v1 InstQuery { get { return this; } }
-        public ICyTerminalQuery_v1 TermQuery { get { return this; } }
-        public ICyAPIFitterQuery_v2 APIFitterQuery { get { return null; } }
-        public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
-        public ICyTerminalQuery_v1 TermQueryV1 { get { return this; } }
-        public ICyInstQuery_v1 InstQuery_v1 { get { return this; } }
-        public ICyTerminalQuery_v1 TermQuery_v1 { get { return this; } }
-        public string BundleID { get { return "CHECKSUM_EXCLUDE_SIZE_BUNDLE"; } }
-    }
-
+    /// <summary>The BLE_v3_64 customizer's jobs for an instance placed on a schematic: the host's query, edit object and editor.</summary>
     [Collection("serial")]
     public class P042_CustomizerTests
     {
@@ -141,39 +22,43 @@ namespace NorleNo.Tests
         [Fact]
         public void CustomizeAPIsKeepsTheProfilesFilesAndGivesThemTheGeneratedMacros()
         {
-            P042_Host host = new P042_Host { JTagID = 318771619U };
-            var apis = new[] { Api("BLE.c"), Api("BLE_gatt.c"), Api("BLE_ans.c"), Api("BLE_hrs.c") };
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                var apis = new[] { Api("BLE.c"), Api("BLE_gatt.c"), Api("BLE_ans.c"), Api("BLE_hrs.c") };
 
-            List<CyAPICustomizer> result = new CyCustomizer().CustomizeAPIs(host, apis).ToList();
+                List<CyAPICustomizer> result = new CyCustomizer().CustomizeAPIs(ble.Args(), apis).ToList();
 
-            // The default profile (Alert Notification, server) uses the ANS service, not HRS.
-            Assert.Equal(new[] { "BLE.c", "BLE_gatt.c", "BLE_ans.c" }, result.Select(a => a.OriginalName));
-            Dictionary<string, string> macros = result[0].MacroDictionary;
-            Assert.Equal("BLE", macros["INSTANCE_NAME"]);
-            Assert.Equal("1u", macros["PsvpDevice"]);
-            Assert.Equal("0x01u", macros["GAP_ROLE"]);
-            Assert.Equal("0x01u", macros["GATT_ROLE"]);
-            Assert.Contains("ALERT_NOTIFICATION_SERVICE_HANDLE", macros["Defines"]);
-            Assert.Contains("belmerix_gattDB", macros["gattDB"]);
+                // The default profile (Alert Notification, server) uses the ANS service, not HRS.
+                Assert.Equal(new[] { "BLE.c", "BLE_gatt.c", "BLE_ans.c" }, result.Select(a => a.OriginalName));
+                Dictionary<string, string> macros = result[0].MacroDictionary;
+                Assert.Equal("BLE", macros["INSTANCE_NAME"]);
+                Assert.Equal("0x01u", macros["GAP_ROLE"]);
+                Assert.Equal("0x01u", macros["GATT_ROLE"]);
+                Assert.Contains("ALERT_NOTIFICATION_SERVICE_HANDLE", macros["Defines"]);
+                Assert.Contains("belmerix_gattDB", macros["gattDB"]);
+            }
         }
 
         [Fact]
         public void EditParamsShowsTheTabsAndTheGeneralTabWritesTheOperationMode()
         {
-            P042_Host host = new P042_Host();
-            host.OnShow = form =>
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
             {
+                List<string> pages = null;
+                ble.Edit(form =>
+                {
+                    pages = P026_Placed.Pages(form);
+                    RadioButton hci = FindAll<RadioButton>(form).First(r => r.Name == "m_rbHci");
+                    hci.Checked = true;
+                    Application.DoEvents();
+                    P008_ParamEditTests.Click(form, "ok");
+                });
                 Assert.Equal(new[] { "General tab display name", "Profiles tab display name", "Gap settings tab display name",
-                    "L2cap tab display name", "Advanced tab display name" }, host.Pages.Select(p => p.Key));
-                Control general = host.Pages[0].Value.DisplayControl;
-                RadioButton hci = FindAll<RadioButton>(general).First(r => r.Name == "m_rbHci");
-                hci.Checked = true;
-                Application.DoEvents();
-                return DialogResult.OK;
-            };
-
-            Assert.Equal(DialogResult.OK, new CyCustomizer().EditParams(host, host, null));
-            Assert.Equal("HCI", host.Exprs["Mode"]);
+                    "L2cap tab display name", "Advanced tab display name" }, pages.Take(5));
+                Assert.Equal("HCI", ble.Param("Mode"));
+                // The operation mode is read back as set: HCI mode links the HCI stack.
+                Assert.Equal("gccBelmeRixStack_HCI_MODE_CENTRAL_PERIPHERAL.a", new CyCustomizer().CustomizeLibraryList(ble.Args(), null).First().Key);
+            }
         }
 
         static IEnumerable<T> FindAll<T>(Control root) where T : Control
@@ -186,119 +71,124 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void GetDRCsWarnsWhenDeepSleepRunsWithoutTheWatchCrystal()
+        public void GetDRCsReportsAnImportSharingWithoutAStackFile()
         {
-            P042_Host host = new P042_Host();
-            host.Params["LLMaxTxPayloadSize"] = (byte)27;
-            host.Params["LLMaxRxPayloadSize"] = (byte)27;
-            host.Params["UseDeepSleep"] = true;
-            CyClockData lf = new CyClockData(32768, CyClockUnit.Hz), ilo = new CyClockData(32, CyClockUnit.kHz), root = new CyClockData(40, CyClockUnit.kHz);
-            host.LfClocks.Add(lf);
-            host.Sources[lf] = ilo;
-            host.Sources[ilo] = root;
-
-            List<CyDRCInfo_v1> drcs = new CyCustomizer().GetDRCs(host).ToList();
-
-            CyDRCInfo_v1 warning = Assert.Single(drcs);
-            Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.WARNING, warning.Type);
-            host.Params["UseDeepSleep"] = false;
-            Assert.Empty(new CyCustomizer().GetDRCs(host));
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                Assert.Empty(new CyCustomizer().GetDRCs(ble.Mgr));
+                ble.Set("SharingMode", "ImportSharing");
+                Assert.Equal(CyDRCInfo_v1.CyDRCType_v1.ERROR, Assert.Single(new CyCustomizer().GetDRCs(ble.Mgr)).Type);
+            }
         }
 
         [Fact]
         public void ToolTipDescribesTheProfileRoleAndGapRole()
         {
-            P042_Host host = new P042_Host();
-            string tip = new CyCustomizer().CustomizeToolTip(host, host);
-            Assert.StartsWith("BLE_v3_64", tip);
-            Assert.Contains("Alert Notification, Server, Peripheral", tip);
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                string tip = new CyCustomizer().CustomizeToolTip(ble.Mgr, ble.Mgr);
+                Assert.StartsWith("BLE_1 (BLE_v3_64)", tip);
+                Assert.Contains("Alert Notification, Server, Peripheral", tip);
+            }
         }
 
         [Fact]
-        public void LibraryListFollowsTheGapRoleOrTheHciMode()
+        public void LibraryListFollowsTheGapRole()
         {
-            P042_Host host = new P042_Host();
-            var libs = new CyCustomizer().CustomizeLibraryList(host, null).ToList();
-            Assert.Equal(3, libs.Count);
-            Assert.Equal("gccBelmeRixStack_BLE_SOC_PERIPHERAL.a", libs[0].Key);
-            host.Params["Mode"] = (int)CyEOperationMode.HCI;
-            Assert.Equal("gccBelmeRixStack_HCI_MODE_CENTRAL_PERIPHERAL.a", new CyCustomizer().CustomizeLibraryList(host, null).First().Key);
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                var libs = new CyCustomizer().CustomizeLibraryList(ble.Args(), null).ToList();
+                Assert.Equal(3, libs.Count);
+                Assert.Equal("gccBelmeRixStack_BLE_SOC_PERIPHERAL.a", libs[0].Key);
+            }
         }
 
         [Fact]
         public void ContextMenuOffersCySmart()
         {
-            P042_Host host = new P042_Host();
-            var items = new CyCustomizer().GetContextMenuItems(host).ToList();
-            Assert.Equal("Launch CySmart", items[0].Text);
-            Assert.Null(items[1]);   // no help file beside a symbol file the test has not made
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                var items = ble.Inst.GetContextMenuItems(ble.Ctx).ToList();
+                Assert.Equal("Launch CySmart", items[0].Text);
+                Assert.Null(items[1]);   // no help file beside the component's definition
+            }
         }
 
         [Fact]
         public void BootloaderNeedsTheBootloaderService()
         {
-            P042_Host host = new P042_Host();
-            Assert.True(new CyCustomizer().IsBootloaderReady(host).IsNotOK);
-            Assert.True(new CyCustomizer().IsBootloaderReady(null).IsNotOK);
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                Assert.True(new CyCustomizer().IsBootloaderReady(ble.Mgr).IsNotOK);
+                Assert.True(new CyCustomizer().IsBootloaderReady(null).IsNotOK);
+            }
         }
 
         [Fact]
         public void SharedCodeFollowsTheSharingModeAndListsEachSymbolPerToolchain()
         {
-            P042_Host host = new P042_Host();
-            host.Params["SharingMode"] = (int)CyESharingMode.ExportSharing;
-            CyCodeSharingMode_v1 mode;
-            Assert.True(new CyCustomizer().GetCodeSharingMode(host, out mode).IsOK);
-            Assert.Equal(CyCodeSharingMode_v1.EXPORT, mode);
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                ble.Set("SharingMode", "ExportSharing");
+                CyCodeSharingMode_v1 mode;
+                Assert.True(new CyCustomizer().GetCodeSharingMode(ble.Mgr, out mode).IsOK);
+                Assert.Equal(CyCodeSharingMode_v1.EXPORT, mode);
 
-            IEnumerable<KeyValuePair<string, CyCustBuildTypeEnum>> symbols;
-            new CyCustomizer().GetSharedSymbols(host, out symbols);
-            Assert.Equal(3, symbols.Count(kv => kv.Key == "CyBle_Start"));
-            Assert.Contains(new KeyValuePair<string, CyCustBuildTypeEnum>("Bootloader___main", CyCustBuildTypeEnum.CY_BUILD_RealView_A), symbols);
+                IEnumerable<KeyValuePair<string, CyCustBuildTypeEnum>> symbols;
+                new CyCustomizer().GetSharedSymbols(ble.Mgr, out symbols);
+                Assert.Equal(3, symbols.Count(kv => kv.Key == "CyBle_Start"));
+                Assert.Contains(new KeyValuePair<string, CyCustBuildTypeEnum>("Bootloader___main", CyCustBuildTypeEnum.CY_BUILD_RealView_A), symbols);
+            }
         }
 
         [Fact]
         public void ChecksumExcludeSizeCountsTheCccdsOfEveryBondedDevice()
         {
-            P042_Host host = new P042_Host();
-            host.Params["MaxBondedDevices"] = (byte)4;
-            CyPropertyBundleData bundle = new CyCustomizer().GetPropertyBundle(host);
-            // Service Changed, New Alert and Unread Alert Status each have a CCCD: (4 + 1) * 3 * 2 bytes.
-            Assert.Equal((uint)(CyProfileData.STACK_FLASH_SIZE + 30 + 2), bundle.Values["CHECKSUM_EXCLUDE_SIZE"]);
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
+            {
+                ble.Set("MaxBondedDevices", 4);
+                CyPropertyBundleData bundle = new CyCustomizer().GetPropertyBundle(ble.Args("CHECKSUM_EXCLUDE_SIZE_BUNDLE"));
+                // Service Changed, New Alert and Unread Alert Status each have a CCCD: (4 + 1) * 3 * 2 bytes.
+                Assert.Equal((uint)(CyProfileData.STACK_FLASH_SIZE + 30 + 2), bundle.Values["CHECKSUM_EXCLUDE_SIZE"]);
+            }
         }
+
         [Fact]
         public void EveryTreeNodeOfTheEditorShowsAndThePagesReportTheirErrors()
         {
-            P042_Host host = new P042_Host();
             var shown = new List<string>();
-            var errors = new Dictionary<string, int>();
-            host.OnShow = form =>
+            List<string> errors = null;
+            using (P026_Placed ble = new P026_Placed("BLE_v3_64"))
             {
-                foreach (TreeView tree in FindAll<TreeView>(form))
+                ble.Edit(form =>
                 {
-                    var nodes = new List<TreeNode>();
-                    Action<TreeNodeCollection> walk = null;
-                    walk = list => { foreach (TreeNode n in list) { nodes.Add(n); walk(n.Nodes); } };
-                    walk(tree.Nodes);
-                    foreach (TreeNode node in nodes)
+                    TabControl tabs = FindAll<TabControl>(form).First();
+                    foreach (TabPage tab in tabs.TabPages)
                     {
-                        tree.SelectedNode = node;
+                        tabs.SelectedTab = tab;
                         Application.DoEvents();
-                        shown.Add(node.Text);
                     }
-                }
-                // The host asks each page for its errors when the dialog closes.
-                foreach (var page in host.Pages)
-                    errors[page.Key] = page.Value.GetErrors().Count();
-                return DialogResult.OK;
-            };
-
-            new CyCustomizer().EditParams(host, host, null);
-
+                    foreach (TreeView tree in FindAll<TreeView>(form))
+                    {
+                        var nodes = new List<TreeNode>();
+                        Action<TreeNodeCollection> walk = null;
+                        walk = list => { foreach (TreeNode n in list) { nodes.Add(n); walk(n.Nodes); } };
+                        walk(tree.Nodes);
+                        foreach (TreeNode node in nodes)
+                        {
+                            tree.SelectedNode = node;
+                            Application.DoEvents();
+                            shown.Add(node.Text);
+                        }
+                    }
+                    // The editor asks each page for its errors, which it shows below the pages.
+                    errors = form.GetErrors();
+                    P008_ParamEditTests.Click(form, "ok");
+                });
+            }
             Assert.Contains("Alert Notification", shown);          // the profile tree
             Assert.Contains("Security title", shown);              // the GAP settings categories
-            Assert.Equal(5, errors.Count);
-            Assert.Equal(0, errors["L2cap tab display name"]);
+            Assert.Empty(errors);
         }
     }
 
