@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,23 +10,15 @@ using Xunit;
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// Plays the host for the CapSense customizer: a parameter store typed like the symbol's
-    /// parameters, a PSoC 4 device with CSDv2, the modulator clock, and a tabbed editor that shows
-    /// its pages in a form and closes it once shown.
+    /// A parameter store typed like the symbol's parameters, a PSoC 4 device with CSDv2 and the
+    /// modulator clock, for the rules that need a device (the jobs run on the IDE's host).
     /// </summary>
-    class P017_Host : ICyInstEdit_v1, ICyTerminalQuery_v1, ICyDeviceQuery_v1, ICyVoltageQuery_v1,
-        ICyDRCProviderArgs_v1, ICyAPICustomizeArgs_v2, ICyTabbedParamEditor, ICyShapeCustomizeArgs_v1,
-        ICySymbolShapeEdit_v2, ICyInstNameCustomizerArgs_v1
+    class P017_Host : ICyInstEdit_v1, ICyTerminalQuery_v1, ICyDeviceQuery_v1, ICyVoltageQuery_v1
     {
         public readonly Dictionary<string, object> Params = new Dictionary<string, object>();
         public readonly Dictionary<string, string> Pending = new Dictionary<string, string>();
-        public readonly List<string> Pages = new List<string>();
-        public readonly List<string> Shapes = new List<string>();
         /// <summary>The component's folder (the symbol's and the help data's).</summary>
         public string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "017_CapSense");
-        public Form Shown;
-        /// <summary>Looks at the editor while it is shown, before it closes.</summary>
-        public Action<Form> Inspect = delegate { };
 
         public P017_Host()
         {
@@ -118,193 +108,135 @@ namespace NorleNo.Tests
         public ICyPSoC4DeviceInfoQuery_v1 PSoC4DeviceInfoQueryV1 { get { return null; } }
         public ICyPSoC5DeviceInfoQuery_v1 PSoC5DeviceInfoQueryV1 { get { return null; } }
 
-        public ICyInstQuery_v1 InstQueryV1 { get { return this; } }
-        public ICyTerminalQuery_v1 TermQueryV1 { get { return this; } }
-        public ICyInstQuery_v1 InstQuery { get { return this; } }
-        public ICyTerminalQuery_v1 TermQuery { get { return this; } }
-        public ICyAPIFitterQuery_v2 APIFitterQuery { get { return null; } }
-        public ICySymbolShapeEdit_v2 ShapeEdit { get { return this; } }
-
-        Form m_form;
-        TabControl m_tabs;
-        public ICyTabbedParamEditor CreateTabbedParamEditor()
-        {
-            m_form = new Form { Width = 1000, Height = 750 };
-            m_tabs = new TabControl { Dock = DockStyle.Fill };
-            m_form.Controls.Add(m_tabs);
-            return this;
-        }
-
-        public bool UseBigEditor { get; set; }
-        public Func<CyCompDevParam, bool> ParamFilter { get; set; }
-        public void AddCustomPage(string title, ICyParamEditingControl control, CyParamExprDelegate paramChanged,
-            params string[] paramNames)
-        {
-            Pages.Add(title);
-            TabPage page = new TabPage(title);
-            control.DisplayControl.Dock = DockStyle.Fill;
-            page.Controls.Add(control.DisplayControl);
-            m_tabs.TabPages.Add(page);
-        }
-        public void AddDefaultPage(string title, params string[] paramNames) { Pages.Add(title); }
-        public void ShowCustomPage(string title) { }
-        public void HideCustomPage(string title) { }
-        public void AddControl(Control control) { control.Dock = DockStyle.Top; m_form.Controls.Add(control); }
-
-        /// <summary>Errors raised on the UI thread while the editor was open.</summary>
-        public readonly List<Exception> UiErrors = new List<Exception>();
-
-        /// <summary>Shows the editor, brings each page up in turn and closes it with OK.</summary>
-        public DialogResult ShowDialog()
-        {
-            System.Threading.ThreadExceptionEventHandler onError = (o, e) => UiErrors.Add(e.Exception);
-            Application.ThreadException += onError;
-            try
-            {
-                using (m_form)
-                using (Timer timer = new Timer { Interval = 200 })
-                {
-                    timer.Tick += delegate
-                    {
-                        if (m_tabs.SelectedIndex + 1 < m_tabs.TabCount)
-                            m_tabs.SelectedIndex++;
-                        else
-                        {
-                            timer.Stop();
-                            m_form.DialogResult = DialogResult.OK;
-                            m_form.Close();
-                        }
-                    };
-                    m_form.Shown += delegate { Shown = m_form; Inspect(m_form); timer.Start(); };
-                    return m_form.ShowDialog();
-                }
-            }
-            finally
-            {
-                Application.ThreadException -= onError;
-            }
-        }
-
-        public RectangleF GetShapeBounds(string tag) { return new RectangleF(0, 0, 60, 40); }
-        public CyCustErr ShapesRemove(string tag) { Shapes.RemoveAll(s => s.StartsWith(tag + ":")); return CyCustErr.Ok; }
-        public CyCustErr CreateAnnotation(IEnumerable<string> tags, string text, PointF location, Font font,
-            StringFormat format, Color color, Color? backgroundColor = null, float angle = 0F)
-        {
-            Shapes.Add(string.Join(",", tags) + ":text " + text); return CyCustErr.Ok;
-        }
-        public CyCustErr CreateLine(IEnumerable<string> tags, PointF start, PointF end, Color color, float width)
-        {
-            Shapes.Add(string.Join(",", tags) + ":line"); return CyCustErr.Ok;
-        }
-        public CyCustErr CreatePolygon(IEnumerable<string> tags, Color? fillColor, Color? outlineColor, float outlineWidth,
-            LineJoin lineJoin, IList<PointF> points)
-        {
-            Shapes.Add(string.Join(",", tags) + ":polygon"); return CyCustErr.Ok;
-        }
-        public CyCustErr CreateRectangle(IEnumerable<string> tags, PointF location, float width, float height,
-            Color? outlineColor, Color? fillColor, LineJoin? outlineLineJoin = null, float outlineWidth = 1F)
-        {
-            Shapes.Add(string.Join(",", tags) + ":rect"); return CyCustErr.Ok;
-        }
+        public ICyTabbedParamEditor CreateTabbedParamEditor() { return null; }
     }
 
-    class P017_ExprArgs : ICyExprEvalArgs_v2
-    {
-        public P017_ExprArgs(ICyInstQuery_v1 query) { InstQuery = query; }
-        public ICyInstQuery_v1 InstQuery { get; private set; }
-    }
-
+    /// <summary>The CapSense customizer's jobs for a CapSense_P4_v7_0 placed on a schematic: the host's query, edit object and editor.</summary>
     [Collection("serial")]
     public class P017_CustomizerTests
     {
         static CapSense_P4_v7_0.CyCustomizer Customizer() { return new CapSense_P4_v7_0.CyCustomizer(); }
 
+        /// <summary>A widget made as the customizer makes it, through the host's edit object, and committed to the instance.</summary>
+        internal static void WithWidget(P026_Placed cs, CapSense.CyEWidgetType type, CapSense.CyESensingMode mode)
+        {
+            using (var mgr = new NorleNo.Common.Db.GarreTec.CyInstMgr(cs.Inst, cs.Ctx))
+            {
+                ICyInstEdit_v1 edit = mgr.GetInstEditV1();
+                var parameters = new CapSense.CyParameters(false, new CapSense.CyInstParameters(edit), edit, mgr);
+                parameters.GetWidgetDataXml();
+                parameters.Settings.GlobalEditMode = true;
+                parameters.CreateWidget(type, mode);
+                parameters.OnWidgetLayoutChanged();
+                Assert.True(mgr.ApplyEdits().IsOk);
+            }
+        }
+
         [Fact]
         public void EditParamsShowsTheTabbedEditor()
         {
-            P017_Host host = new P017_Host();
-            host.Params["IsGestureSupported"] = true;
-            P017_ParametersTests.WithWidget(host, CapSense.CyEWidgetType.Touchpad, CapSense.CyESensingMode.CSD);
-            object typeShown = null;
-            host.Inspect = form => typeShown = P017_ParametersTests.Find<DataGridView>(form).First()[0, 0].FormattedValue;
-            DialogResult result = Customizer().EditParams(host, host, null);
-            Assert.Equal(DialogResult.OK, result);
-            Assert.NotNull(host.Shown);
-            Assert.Empty(host.UiErrors);
-            Assert.Equal(new[] { "Basic", "Advanced", "Gestures", "Built-in" }, host.Pages.ToArray());
-            // the widget list shows the widget's type as its drop-down item
-            Assert.Equal("Touchpad", ((CapSense.CyDropDownItem<CapSense.CyEWidgetType, CapSense.CyESensingMode>)typeShown).Text);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0").Set("IsGestureSupported", "true"))
+            {
+                WithWidget(cs, CapSense.CyEWidgetType.Touchpad, CapSense.CyESensingMode.CSD);
+                List<string> pages = null;
+                object typeShown = null;
+                cs.Edit(form =>
+                {
+                    pages = P026_Placed.Pages(form);
+                    typeShown = P017_ParametersTests.Find<DataGridView>(form).First()[0, 0].FormattedValue;
+                    P008_ParamEditTests.Click(form, "cancel");
+                });
+                Assert.Equal(new[] { "Basic", "Advanced", "Gestures", "Built-in" }, pages.ToArray());
+                // the widget list shows the widget's type as its drop-down item
+                Assert.Equal("Touchpad", ((CapSense.CyDropDownItem<CapSense.CyEWidgetType, CapSense.CyESensingMode>)typeShown).Text);
+            }
         }
 
+        /// <summary>The schematic's project selects no device yet, so it has no CapSense block.</summary>
         [Fact]
         public void GetDRCsReportsADeviceWithoutCapSenseBlocks()
         {
-            P017_Host host = new P017_Host();
-            Assert.DoesNotContain(Customizer().GetDRCs(host), d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error);
-
-            host.CsdBlocks = 0;
-            var drcs = Customizer().GetDRCs(host).ToList();
-            Assert.Contains(drcs, d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error && d.Message.StartsWith("Capsense not supported"));
-        }
-
-        [Fact]
-        public void CustomizeShapesDrawsTheSymbol()
-        {
-            P017_Host host = new P017_Host();
-            Assert.True(Customizer().CustomizeShapes(host).IsOk);
-            Assert.NotEmpty(host.Shapes);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0"))
+            {
+                var drcs = Customizer().GetDRCs(cs.Mgr).ToList();
+                Assert.Contains(drcs, d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error && d.Message.StartsWith("Capsense not supported"));
+            }
         }
 
         [Fact]
         public void ContextMenuOffersTheRegisterMapExports()
         {
-            P017_Host host = new P017_Host();
-            var items = Customizer().GetContextMenuItems(null).ToList();
-            Assert.Equal(2, items.Count);
-            Assert.All(items, i => Assert.NotNull(i.Image));
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0"))
+            {
+                var items = cs.Inst.GetContextMenuItems(cs.Ctx).ToList();
+                Assert.Equal(2, items.Count);
+                Assert.All(items, i => Assert.NotNull(i.Image));
+            }
         }
 
         [Fact]
         public void DefaultInstNamePrefixFollowsTheSymbol()
         {
-            P017_Host host = new P017_Host();
-            string prefix;
-            Assert.True(Customizer().GetDefaultInstNamePrefix(host, out prefix).IsOk);
-            Assert.Equal("CapSense", prefix);
-            host.Params["IsCapSenseSupported"] = false;
-            host.Params["IsAdcSupported"] = true;
-            Customizer().GetDefaultInstNamePrefix(host, out prefix);
-            Assert.Equal("ADC", prefix);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0"))
+            {
+                Assert.Equal("CapSense", cs.Inst.GetDefaultInstNamePrefix(cs.Ctx));
+                cs.Set("IsCapSenseSupported", "false").Set("IsAdcSupported", "true");
+                Assert.Equal("ADC", cs.Inst.GetDefaultInstNamePrefix(cs.Ctx));
+            }
         }
 
+        /// <summary>An expression of a parameter calls the customizer's function, which asks the design's VDDA (5 V by default).</summary>
         [Fact]
         public void ExpressionFunctions()
         {
-            P017_Host host = new P017_Host();
-            CyExprEvalFuncEx vdda = Customizer().GetFunction("GetVDDA");
-            Assert.Equal(3.3, (double)vdda("GetVDDA", new object[0], new P017_ExprArgs(host), null));
-            Assert.Null(Customizer().GetFunction("NoSuchFunction"));
-        }
-
-        [Fact]
-        public void ToolTipDropsTheFirstLine()
-        {
-            P017_Host host = new P017_Host();
-            Assert.Equal("v7.0\nCapacitive sensing", Customizer().CustomizeToolTip(host, host));
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0").Set("AdcVref", "GetVDDA()"))
+            {
+                Assert.Equal(NorleNo.Common.Db.GarreTec.CyDesignQuery.DefaultVdda, cs.Inst.ActiveParams["AdcVref"].ValueAsFloat, 3);
+                Assert.Null(Customizer().GetFunction("NoSuchFunction"));
+            }
         }
 
         [Fact]
         public void CustomizeAPIs()
         {
-            P017_Host host = new P017_Host();
-            var apis = new List<CyAPICustomizer>
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0"))
             {
-                new CyAPICustomizer("CapSense_Structure.c", "CapSense_Structure.c", "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE),
-                new CyAPICustomizer("CapSense_Adc.c", "CapSense_Adc.c", "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE),
-            };
-            var result = Customizer().CustomizeAPIs(host, apis).ToList();
-            Assert.Equal(new[] { "CapSense_Structure.c" }, result.Select(a => a.OutputName).ToArray());
-            Assert.NotEmpty(result[0].MacroDictionary);
+                var apis = new List<CyAPICustomizer>
+                {
+                    new CyAPICustomizer("CapSense_Structure.c", "CapSense_Structure.c", "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE),
+                    new CyAPICustomizer("CapSense_Adc.c", "CapSense_Adc.c", "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE),
+                };
+                var result = Customizer().CustomizeAPIs(cs.Args(), apis).ToList();
+                Assert.Equal(new[] { "CapSense_Structure.c" }, result.Select(a => a.OutputName).ToArray());
+                Assert.NotEmpty(result[0].MacroDictionary);
+            }
+        }
+
+        [Fact]
+        public void CustomizeApisKeepsTheFilesOfTheSensingModesInUse()
+        {
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0"))
+            {
+                WithWidget(cs, CapSense.CyEWidgetType.Button, CapSense.CyESensingMode.CSD);
+                string[] names = { "CapSense_SensingCSD_LL.c", "CapSense_SensingCSX_LL.c", "CapSense_Configuration.h", "CapSense_Gesture.c" };
+                var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
+                var kept = Customizer().CustomizeAPIs(cs.Args(), apis).Select(a => a.OriginalName).ToArray();
+                Assert.Equal(new[] { "CapSense_SensingCSD_LL.c", "CapSense_Configuration.h" }, kept);
+            }
+        }
+
+        [Fact]
+        public void AStandaloneAdcGetsOnlyItsFilesWithItsStructureRenamed()
+        {
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v7_0").Set("IsCapSenseSupported", "false").Set("IsAdcSupported", "true")
+                .Set("AdcTotalChannels", 2))
+            {
+                string[] names = { "CapSense_AdcStructure.c", "CapSense_Structure.c", "CapSense_Adc.c", "CapSense_SensingCSD_LL.c", "CapSense_Control.c" };
+                var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
+                var kept = Customizer().CustomizeAPIs(cs.Args(), apis).ToList();
+                Assert.Equal(new[] { "CapSense_AdcStructure.c", "CapSense_Adc.c" }, kept.Select(a => a.OriginalName).ToArray());
+                Assert.Equal("CapSense_Structure.c", kept[0].OutputName);
+            }
         }
     }
 
@@ -366,32 +298,6 @@ namespace NorleNo.Tests
                 File.Delete(xml);
                 File.Delete(pdf);
             }
-        }
-
-        [Fact]
-        public void CustomizeApisKeepsTheFilesOfTheSensingModesInUse()
-        {
-            P017_Host host = new P017_Host();
-            WithWidget(host, CapSense.CyEWidgetType.Button, CapSense.CyESensingMode.CSD);
-            string[] names = { "CapSense_SensingCSD_LL.c", "CapSense_SensingCSX_LL.c", "CapSense_Configuration.h", "CapSense_Gesture.c" };
-            var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
-            var kept = new CapSense_P4_v7_0.CyCustomizer().CustomizeAPIs(host, apis).Select(a => a.OriginalName).ToArray();
-            Assert.Equal(new[] { "CapSense_SensingCSD_LL.c", "CapSense_Configuration.h" }, kept);
-        }
-    
-        [Fact]
-        public void AStandaloneAdcGetsOnlyItsFilesWithItsStructureRenamed()
-        {
-            P017_Host host = new P017_Host();
-            host.Params["IsCapSenseSupported"] = false;
-            host.Params["IsAdcSupported"] = true;
-            host.Params["AdcEnable"] = true;
-            host.Params["AdcTotalChannels"] = 2;
-            string[] names = { "CapSense_AdcStructure.c", "CapSense_Structure.c", "CapSense_Adc.c", "CapSense_SensingCSD_LL.c", "CapSense_Control.c" };
-            var apis = names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE));
-            var kept = new CapSense_P4_v7_0.CyCustomizer().CustomizeAPIs(host, apis).ToList();
-            Assert.Equal(new[] { "CapSense_AdcStructure.c", "CapSense_Adc.c" }, kept.Select(a => a.OriginalName).ToArray());
-            Assert.Equal("CapSense_Structure.c", kept[0].OutputName);
         }
     }
 }

@@ -258,10 +258,8 @@ public class P032_P4v30TunerTests : IDisposable
         Assert.True(editor.PlaceComponent(doc.Model.Project.Library.GetComponentMaster("CapSense_P4_v3_0", null), new System.Drawing.PointF(240, 240)).IsOK);
         NorleNo.Common.Db.GarreTec.CyInst inst = doc.Model.Insts.Single();
         // The user's widget (a CSD button), as the customizer stores it.
-        var host = new P050_Host();
-        host.WithWidget(CapSense_P4_v3_0.CyEWidgetType.Button, CapSense_P4_v3_0.CyESensingMode.CSD);
-        host.CommitParamExprs();
-        Assert.True(inst.SetParamExpr("WidgetData", (string)host.Params["WidgetData"], new NorleNo.Common.Db.GarreTec.CyEditorInstBindContext(doc.Model)).IsOK);
+        P050_CustomizerTests.WithWidget(inst, new NorleNo.Common.Db.GarreTec.CyEditorInstBindContext(doc.Model),
+            CapSense_P4_v3_0.CyEWidgetType.Button, CapSense_P4_v3_0.CyESensingMode.CSD);
 
         // The device runs the firmware built from the instance's parameters; its bridge is plugged in.
         var instParams = new CyTunerParams_v1();

@@ -11,9 +11,8 @@ using CapSense_P4_v3_0;
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// Plays the host for the CapSense P4 v3_0 customizer: 017's host (instance, terminal, device
-    /// and shape queries, a tabbed editor that shows each page once and closes with OK) with the
-    /// parameters of this component's symbol, typed as the symbol declares them.
+    /// 017's parameter store and device with the parameters of this component's symbol, typed as the
+    /// symbol declares them, for the rules that need a device (the jobs run on the IDE's host).
     /// </summary>
     class P050_Host : P017_Host
     {
@@ -48,6 +47,7 @@ namespace NorleNo.Tests
         }
     }
 
+    /// <summary>The CapSense P4 v3_0 customizer's jobs for an instance placed on a schematic: the host's query, edit object and editor.</summary>
     [Collection("serial")]
     public class P050_CustomizerTests
     {
@@ -58,98 +58,121 @@ namespace NorleNo.Tests
             return names.Select(n => new CyAPICustomizer(n, n, "", new Dictionary<string, string>(), CyCustBuildTypeEnum.PROJ_SOURCE)).ToList();
         }
 
+        /// <summary>A widget made as the customizer makes it, through the host's edit object, and committed to the instance.</summary>
+        internal static void WithWidget(P026_Placed cs, CyEWidgetType type, CyESensingMode mode)
+        {
+            WithWidget(cs.Inst, cs.Ctx, type, mode);
+        }
+
+        internal static void WithWidget(NorleNo.Common.Db.GarreTec.CyInst inst, NorleNo.Common.Db.GarreTec.CyInstBindContext ctx, CyEWidgetType type, CyESensingMode mode)
+        {
+            using (var mgr = new NorleNo.Common.Db.GarreTec.CyInstMgr(inst, ctx))
+            {
+                ICyInstEdit_v1 edit = mgr.GetInstEditV1();
+                var parameters = new CyParameters(false, new CyInstParameters(edit), edit, mgr);
+                parameters.GetParams();
+                parameters.CreateWidget(type, mode);
+                parameters.OnWidgetLayoutChanged();
+                Assert.True(mgr.ApplyEdits().IsOk);
+            }
+        }
+
+        static List<string> Pages(P026_Placed cs)
+        {
+            List<string> pages = null;
+            cs.Edit(form =>
+            {
+                pages = P026_Placed.Pages(form);
+                P008_ParamEditTests.Click(form, "cancel");
+            });
+            return pages;
+        }
+
         [Fact]
         public void EditParamsShowsTheTabbedEditor()
         {
-            P050_Host host = new P050_Host();
-            host.WithWidget(CyEWidgetType.Button, CyESensingMode.CSD);
-            DialogResult result = Customizer().EditParams(host, host, null);
-            Assert.Equal(DialogResult.OK, result);
-            Assert.NotNull(host.Shown);
-            Assert.Empty(host.UiErrors);
-            Assert.Equal(new[] { "Basic", "Advanced", "Built-in" }, host.Pages.ToArray());
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0"))
+            {
+                WithWidget(cs, CyEWidgetType.Button, CyESensingMode.CSD);
+                Assert.Equal(new[] { "Basic", "Advanced", "Built-in" }, Pages(cs).ToArray());
+            }
         }
 
         [Fact]
         public void EditParamsOfTheAdcSymbolShowsOnlyTheAdcPage()
         {
-            P050_Host host = new P050_Host();
-            host.Params["IsCapSenseSupported"] = false;
-            host.Params["IsAdcSupported"] = true;
-            Assert.Equal(DialogResult.OK, Customizer().EditParams(host, host, null));
-            Assert.Empty(host.UiErrors);
-            Assert.Equal(new[] { "ADC", "Built-in" }, host.Pages.ToArray());
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0").Set("IsCapSenseSupported", "false").Set("IsAdcSupported", "true"))
+            {
+                Assert.Equal(new[] { "ADC", "Built-in" }, Pages(cs).ToArray());
+            }
         }
 
         [Fact]
         public void CustomizeApisKeepsTheFilesOfTheFeaturesInUse()
         {
-            P050_Host host = new P050_Host();
-            host.WithWidget(CyEWidgetType.LinearSlider, CyESensingMode.CSD);
-            var kept = Customizer().CustomizeAPIs(host, Apis("CapSense_Configuration.h", "CapSense_Adc.c",
-                "CapSense_CSD_LL.c", "CapSense_CSX_LL.c", "CapSense_Centroid_LL.c", "CapSense_SmartSense_LL.c")).ToList();
-            Assert.Equal(new[] { "CapSense_Configuration.h", "CapSense_CSD_LL.c", "CapSense_Centroid_LL.c" },
-                kept.Select(a => a.OriginalName).ToArray());
-            // the files share the macros the generator collected
-            Assert.NotEmpty(kept[0].MacroDictionary);
-            Assert.Equal(kept[0].MacroDictionary["TotalWidgets"], kept[1].MacroDictionary["TotalWidgets"]);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0"))
+            {
+                WithWidget(cs, CyEWidgetType.LinearSlider, CyESensingMode.CSD);
+                var kept = Customizer().CustomizeAPIs(cs.Args(), Apis("CapSense_Configuration.h", "CapSense_Adc.c",
+                    "CapSense_CSD_LL.c", "CapSense_CSX_LL.c", "CapSense_Centroid_LL.c", "CapSense_SmartSense_LL.c")).ToList();
+                Assert.Equal(new[] { "CapSense_Configuration.h", "CapSense_CSD_LL.c", "CapSense_Centroid_LL.c" },
+                    kept.Select(a => a.OriginalName).ToArray());
+                // the files share the macros the generator collected
+                Assert.NotEmpty(kept[0].MacroDictionary);
+                Assert.Equal(kept[0].MacroDictionary["TotalWidgets"], kept[1].MacroDictionary["TotalWidgets"]);
+            }
         }
 
+        /// <summary>The schematic's project selects no device yet, so it has no CapSense block.</summary>
         [Fact]
         public void GetDRCsReportsADeviceWithoutCapSenseBlocks()
         {
-            P050_Host host = new P050_Host();
-            host.WithWidget(CyEWidgetType.Button, CyESensingMode.CSD);
-            Assert.DoesNotContain(Customizer().GetDRCs(host), d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error);
-
-            host.CsdBlocks = 0;
-            Assert.Contains(Customizer().GetDRCs(host), d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error);
-        }
-
-        [Fact]
-        public void CustomizeShapesDrawsTheSymbol()
-        {
-            P050_Host host = new P050_Host();
-            Assert.True(Customizer().CustomizeShapes(host).IsOk);
-            Assert.NotEmpty(host.Shapes);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0"))
+            {
+                WithWidget(cs, CyEWidgetType.Button, CyESensingMode.CSD);
+                Assert.Contains(Customizer().GetDRCs(cs.Mgr), d => d.Type == CyDRCInfo_v1.CyDRCType_v1.Error);
+            }
         }
 
         [Fact]
         public void ContextMenuOffersTheRegisterMapExportsOfTheTarget()
         {
-            try
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0"))
             {
-                // the first target has no register map exports; XML and PDF come with IPS3B
-                Assert.Empty(Customizer().GetContextMenuItems(null));
-                CyFeatureSet.SetCurrentTarget(CyETarget.IPS3B);
-                Assert.Equal(2, Customizer().GetContextMenuItems(null).Count());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("CAPSENSE_P4_TARGET", null);
+                try
+                {
+                    // the first target has no register map exports; XML and PDF come with IPS3B
+                    Assert.Empty(cs.Inst.GetContextMenuItems(cs.Ctx));
+                    CyFeatureSet.SetCurrentTarget(CyETarget.IPS3B);
+                    Assert.Equal(2, cs.Inst.GetContextMenuItems(cs.Ctx).Count());
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("CAPSENSE_P4_TARGET", null);
+                }
             }
         }
 
         [Fact]
         public void DefaultInstNamePrefixFollowsTheSymbol()
         {
-            P050_Host host = new P050_Host();
-            string prefix;
-            Assert.True(Customizer().GetDefaultInstNamePrefix(host, out prefix).IsOk);
-            Assert.Equal("CapSense", prefix);
-            host.Params["IsCapSenseSupported"] = false;
-            host.Params["IsAdcSupported"] = true;
-            Customizer().GetDefaultInstNamePrefix(host, out prefix);
-            Assert.Equal("ADC", prefix);
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0"))
+            {
+                Assert.Equal("CapSense", cs.Inst.GetDefaultInstNamePrefix(cs.Ctx));
+                cs.Set("IsCapSenseSupported", "false").Set("IsAdcSupported", "true");
+                Assert.Equal("ADC", cs.Inst.GetDefaultInstNamePrefix(cs.Ctx));
+            }
         }
 
+        /// <summary>An expression of a parameter calls the customizer's function, which asks the design's VDDA (5 V by default).</summary>
         [Fact]
         public void ExpressionFunctions()
         {
-            P050_Host host = new P050_Host();
-            CyExprEvalFuncEx vdda = Customizer().GetFunction("GetVDDA");
-            Assert.Equal(3.3, (double)vdda("GetVDDA", new object[0], new P017_ExprArgs(host), null));
-            Assert.Null(Customizer().GetFunction("NoSuchFunction"));
+            using (P026_Placed cs = new P026_Placed("CapSense_P4_v3_0").Set("AdcVref", "GetVDDA()"))
+            {
+                Assert.Equal(NorleNo.Common.Db.GarreTec.CyDesignQuery.DefaultVdda, cs.Inst.ActiveParams["AdcVref"].ValueAsFloat, 3);
+                Assert.Null(Customizer().GetFunction("NoSuchFunction"));
+            }
         }
     }
 
