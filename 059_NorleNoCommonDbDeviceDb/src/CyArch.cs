@@ -273,7 +273,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A box: an element with jacks (made when it is initialized) that may carry a cell.</summary>
     [CySerializable]
-    public abstract class CyBox : CyCarrier
+    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
         private readonly string m_boxName;
@@ -289,10 +289,26 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IList<CyJack> Jacks { get { return m_jacks.AsReadOnly(); } }
         public int JackCount { get { return m_jacks.Count; } }
+        public int OwnedJackCount { get { return m_jacks.Count; } }
+
+        /// <summary>The jacks from index start up to (not including) end that carry the signal.</summary>
+        public IList<CyJack> FindJacksBySignal(CySignal signal, int start, int end)
+        {
+            return m_jacks.Skip(start).Take(end - start).Where(j => j.Signal == signal).ToList();
+        }
+
+        /// <summary>The first of those jacks (a list of one, or none).</summary>
+        public IList<CyJack> FindFirstJackBySignal(CySignal signal, int start, int end)
+        {
+            return FindJacksBySignal(signal, start, end).Take(1).ToList();
+        }
 
         internal void AddJack(CyJack jack) { m_jacks.Add(jack); }
 
         public CyJack GetOwnedJackAt(int index) { return m_jacks[index]; }
+
+        public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         protected virtual void CreateJacks() { }
 
@@ -432,6 +448,24 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyLogObject() { }
         protected CyLogObject(CyArchiver ar) : base(ar) { }
 
+        public bool IsCell { get { return this is CyCell; } }
+
+        private CyBlock m_ownerBlock;
+
+        /// <summary>The block the object is in; setting it moves the object to the new block's contents.</summary>
+        public CyBlock Owner
+        {
+            get { return m_ownerBlock; }
+            set
+            {
+                if (m_ownerBlock != null)
+                    m_ownerBlock.Contents.Remove(this);
+                m_ownerBlock = value;
+                if (value != null)
+                    value.Contents.Add(this);
+            }
+        }
+
         /// <summary>The carrier the object is placed on; setting it takes it off the old one.</summary>
         public CyCarrier Carrier
         {
@@ -454,12 +488,21 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A block of the mapped design that a carrier carries as a whole (not a netlist cell).</summary>
     [CySerializable]
-    public abstract class CyBlock : CyLogObject
+    public abstract class CyBlock : CyLogObject, IEnumerable<CyLogObject>
     {
-        protected CyBlock(DralaLix design) { Design = design; }
+        protected DralaLix m_design;
+        protected CyLocation m_location;
+
+        protected CyBlock(DralaLix design) { m_design = design; }
         protected CyBlock(CyArchiver ar) : base(ar) { }
 
-        public DralaLix Design { get; private set; }
+        public DralaLix Design { get { return m_design; } }
+
+        /// <summary>The cells and blocks in the block (those whose Owner it is).</summary>
+        internal List<CyLogObject> Contents { get; } = new List<CyLogObject>();
+
+        public IEnumerator<CyLogObject> GetEnumerator() { return Contents.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         public void SetCarrier(CyCarrier carrier) { Carrier = carrier; }
     }

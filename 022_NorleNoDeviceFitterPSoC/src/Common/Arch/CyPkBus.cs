@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
@@ -64,6 +65,35 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         public BusType Type
         {
             get { return m_type; }
+        }
+
+        /// <summary>The wire of the track that spans the position; each wire that does (two where segments meet)
+        /// is added to <paramref name="intersecting"/>. Null when none does.</summary>
+        public CyWire GetIntersectWire(int track, int position, CyVector<CyWire> intersecting)
+        {
+            foreach (CyWire wire in GetTrackAt(track))
+            {
+                if (wire.Start <= position && position <= wire.End)
+                {
+                    intersecting.Add(wire);
+                }
+            }
+            return intersecting.Count > 0 ? intersecting[0] : null;
+        }
+
+        /// <summary>Checks that each track's segments follow on from one another over the bus's owned span.</summary>
+        public void AssertConsistent()
+        {
+            for (int track = 0; track < TrackCount; track++)
+            {
+                List<CyWire> wires = GetTrackAt(track);
+                for (int i = 1; i < wires.Count; i++)
+                {
+                    Trace.Assert(wires[i - 1].End == wires[i].Start, "Bus " + Name + " track " + track + " has a gap or overlap");
+                }
+                Trace.Assert(wires.Count == 0 || (wires[0].Start == OwnedTrackStart && wires[wires.Count - 1].End == OwnedTrackEnd),
+                             "Bus " + Name + " track " + track + " does not span the bus");
+            }
         }
 
         public void InitializeJumps()

@@ -22,6 +22,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         /// There are four input jacks, so every input index fits in 2 bits.
         /// </summary>
         internal const int IN_WIDTH = 4;
+        internal const int MAX_NUM_INPUTS = IN_WIDTH;
+        internal const int WIDTH = IN_WIDTH;
+        /// <summary>Clock selects past the global clocks 0-7: the external clock, the bus clock.</summary>
+        internal const int CSEL_EXTCK = 8;
+        internal const int CSEL_BUSCK = 9;
         protected const int FIRST_REGISTER = 24;
 
         protected const int REG_OFF_PLD0_RC  = 0;

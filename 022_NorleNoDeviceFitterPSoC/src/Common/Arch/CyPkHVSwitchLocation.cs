@@ -24,6 +24,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         /// <summary>
         /// Bit width of the field encoding the location.
         /// </summary>
+        /// <summary>The side of the left (top) switch of a channel crossing; the right one is side 2.</summary>
+        public const byte LEFT = 0;
+        public const byte RIGHT = 2;
         protected const int BitWidth = 2;
 
         /// <summary>

@@ -9,6 +9,10 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
 {
     internal class CyPkBVLab : CyPkBVChipResource
     {
+        /// <summary>The PLDs of a UDB (the LAB's logical block id).</summary>
+        public const int PLD0 = 0;
+        public const int PLD1 = 1;
+
         #region Construction
         public CyPkBVLab(CyPkBVChipResource owner, CyPkLabLocation location, string name, CyPkBVLog log)
             :
