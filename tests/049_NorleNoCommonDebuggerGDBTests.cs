@@ -227,6 +227,10 @@ namespace NorleNo.Tests
             byte[] written = { 0x78, 0x56, 0x34, 0x12, 0x9A, 0xBC };
             Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.WriteMemory(0x20000010, written, cb, 0)).Data);
             Assert.Equal(written, Data<CyReturnedMemory>(cb => gdb.ReadMemory(0x20000010, new byte[6], cb, 0)).Data);
+            // The stub's pipe commands (monitor rdmem/wrmem), as the PSoC 3 backend sends them for XDATA above 64 KB.
+            byte[] piped = { 0xA5, 0x5A, 0x01 };
+            Assert.Equal(piped, Data<CyReturnedMemory>(cb => gdb.MonitorCommand(new NorleNo.Common.Debugger.GDB.Stub.PipeInterface.CyPipeWriteMemoryCmd<int>(0x20000018, piped, (e, c, d) => cb(e, c, d), 0))).Data);
+            Assert.Equal(piped, Data<CyReturnedMemory>(cb => gdb.MonitorCommand(new NorleNo.Common.Debugger.GDB.Stub.PipeInterface.CyPipeReadMemoryCmd<int>(0x20000018, 3, (e, c, d) => cb(e, c, d), 0))).Data);
 
             CyReturnedBreakPoint bp = Data<CyReturnedBreakPoint>(cb => gdb.SetBreakpoint("tick", false, false, "counter > 100", 0, false, cb, 0));
             Assert.Equal(14, bp.LineNumber);

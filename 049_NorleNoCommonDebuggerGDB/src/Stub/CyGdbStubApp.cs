@@ -361,6 +361,10 @@ namespace NorleNo.Common.Debugger.GDB.Stub
             {
                 return "l";
             }
+            if (packet.StartsWith("qRcmd,"))
+            {
+                return Monitor(Encoding.ASCII.GetString(FromHex(packet.Substring(6))).Split(' '));
+            }
             if (packet.StartsWith("qXfer:features:read:target.xml:") && TargetXml() != null)
             {
                 string[] range = packet.Substring("qXfer:features:read:target.xml:".Length).Split(',');
@@ -374,6 +378,25 @@ namespace NorleNo.Common.Debugger.GDB.Stub
                 return (offset + part.Length < xml.Length ? "m" : "l") + part;
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// The pipe commands GDB passes on from "monitor" (CyPipeReadMemoryCmd/CyPipeWriteMemoryCmd), on the target's
+        /// hardware addresses: "rdmem 0xADDR SIZE" answers the bytes in hex, "wrmem 0xADDR HEX" answers OK, a failure
+        /// its message; the answer goes as GDB's console output (an O packet). Other commands are unsupported.
+        /// </summary>
+        private string Monitor(string[] words)
+        {
+            if (words.Length != 3 || (words[0] != "rdmem" && words[0] != "wrmem") || !words[1].StartsWith("0x"))
+            {
+                return string.Empty;
+            }
+            uint address = ParseHex(words[1].Substring(2));
+            byte[] buf = null;
+            CyErr err = words[0] == "rdmem" ? m_target.ReadMem(address, uint.Parse(words[2], CultureInfo.InvariantCulture), out buf)
+                : m_target.WriteMem(address, FromHex(words[2]));
+            SendPacket("O" + ToHex(Encoding.ASCII.GetBytes((err.IsNotOk ? err.Message : buf == null ? "OK" : ToHex(buf)) + "\n")));
+            return "OK";
         }
 
         /// <summary>The register layout of an ARM core (r0-r12, sp, lr, pc, xpsr), the order ReadAllRegisters gives.</summary>
