@@ -273,7 +273,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A box: an element with jacks (made when it is initialized) that may carry a cell.</summary>
     [CySerializable]
-    public abstract class CyBox : CyCarrier
+    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
         private readonly string m_boxName;
@@ -289,10 +289,26 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IList<CyJack> Jacks { get { return m_jacks.AsReadOnly(); } }
         public int JackCount { get { return m_jacks.Count; } }
+        public int OwnedJackCount { get { return m_jacks.Count; } }
+
+        /// <summary>The jacks from index start up to (not including) end that carry the signal.</summary>
+        public IList<CyJack> FindJacksBySignal(CySignal signal, int start, int end)
+        {
+            return m_jacks.Skip(start).Take(end - start).Where(j => j.Signal == signal).ToList();
+        }
+
+        /// <summary>The first of those jacks (a list of one, or none).</summary>
+        public IList<CyJack> FindFirstJackBySignal(CySignal signal, int start, int end)
+        {
+            return FindJacksBySignal(signal, start, end).Take(1).ToList();
+        }
 
         internal void AddJack(CyJack jack) { m_jacks.Add(jack); }
 
         public CyJack GetOwnedJackAt(int index) { return m_jacks[index]; }
+
+        public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         protected virtual void CreateJacks() { }
 
@@ -423,24 +439,72 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
     }
 
+    /// <summary>An object of the mapped design that a carrier carries: a component (cell) or a block.</summary>
+    [CySerializable]
+    public abstract class CyLogObject : CyArchBasic
+    {
+        private CyCarrier m_carrier;
+
+        protected CyLogObject() { }
+        protected CyLogObject(CyArchiver ar) : base(ar) { }
+
+        public bool IsCell { get { return this is CyCell; } }
+
+        private CyBlock m_ownerBlock;
+
+        /// <summary>The block the object is in; setting it moves the object to the new block's contents.</summary>
+        public CyBlock Owner
+        {
+            get { return m_ownerBlock; }
+            set
+            {
+                if (m_ownerBlock != null)
+                    m_ownerBlock.Contents.Remove(this);
+                m_ownerBlock = value;
+                if (value != null)
+                    value.Contents.Add(this);
+            }
+        }
+
+        /// <summary>The carrier the object is placed on; setting it takes it off the old one.</summary>
+        public CyCarrier Carrier
+        {
+            get { return m_carrier; }
+            set
+            {
+                if (m_carrier != null && m_carrier.Carrying == this)
+                    m_carrier.SetCarrying(null);
+                m_carrier = value;
+                if (value != null)
+                    value.SetCarrying(this);
+            }
+        }
+
+        public virtual void PrintUser(TextWriter dst, CyPrintStyle style)
+        {
+            dst.WriteLine("{0}{1}", this, Carrier == null ? string.Empty : " @ " + Carrier.Name);
+        }
+    }
+
     /// <summary>A block of the mapped design that a carrier carries as a whole (not a netlist cell).</summary>
     [CySerializable]
-    public abstract class CyBlock : CyArchBasic
+    public abstract class CyBlock : CyLogObject, IEnumerable<CyLogObject>
     {
-        protected CyBlock(DralaLix design) { Design = design; }
+        protected DralaLix m_design;
+        protected CyLocation m_location;
+
+        protected CyBlock(DralaLix design) { m_design = design; }
         protected CyBlock(CyArchiver ar) : base(ar) { }
 
-        public DralaLix Design { get; private set; }
-        public CyCarrier Carrier { get; private set; }
+        public DralaLix Design { get { return m_design; } }
 
-        public void SetCarrier(CyCarrier carrier)
-        {
-            if (Carrier != null)
-                Carrier.SetCarrying(null);
-            Carrier = carrier;
-            if (carrier != null)
-                carrier.SetCarrying(this);
-        }
+        /// <summary>The cells and blocks in the block (those whose Owner it is).</summary>
+        internal List<CyLogObject> Contents { get; } = new List<CyLogObject>();
+
+        public IEnumerator<CyLogObject> GetEnumerator() { return Contents.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public void SetCarrier(CyCarrier carrier) { Carrier = carrier; }
     }
 
     /// <summary>A cell: a component of the mapped design, placed on the carrier that carries it.</summary>
@@ -469,7 +533,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public virtual void Print(TextWriter dst, CyPrintStyle style) { PrintUser(dst, style); }
 
-        public virtual void PrintUser(TextWriter dst, CyPrintStyle style)
+        public override void PrintUser(TextWriter dst, CyPrintStyle style)
         {
             dst.WriteLine("{0} ({1}){2}", Name, CompDef.Name, Carrier == null ? string.Empty : " @ " + Carrier.Name);
         }
