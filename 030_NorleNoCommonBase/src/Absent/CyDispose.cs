@@ -1,7 +1,9 @@
-// Written from its callers (009's log, 022's router and pin placer): runs an action on a value when
-// it is disposed, once; a using block then undoes what it set up. It may be handed across
-// application domains (009's log ends the IDE's logging from the client's domain).
+// Written from its callers (009's log and program, 022's router and pin placer, 027): runs an action
+// on a value when it is disposed, once; a using block then undoes what it set up. It may be handed
+// across application domains (009's log ends the IDE's logging from the client's domain). Also the
+// path manager's temp folders, which such a using block deletes.
 using System;
+using System.IO;
 
 namespace NorleNo.Common.Base
 {
@@ -33,6 +35,18 @@ namespace NorleNo.Common.Base
             {
                 action(m_value);
             }
+        }
+    }
+
+    public static class CyPathMgrTempDirectory
+    {
+        /// <summary>Makes a new folder in the system's temp folder; disposing the result deletes it with its contents.</summary>
+        public static IDisposable CreateTempDirectory(this CyPathMgr pathMgr, out CyAbsPath temp)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            temp = CyAbsPath.Create(dir).Value;
+            return new CyDispose<string>(folder => Directory.Delete(folder, true), dir);
         }
     }
 }

@@ -211,15 +211,6 @@ namespace NorleNo.Common.Base
             return app.GetFromDataRepository<CyPathMgr>(APP_PLUGIN_GUID, () => new CyPathMgr());
         }
 
-        /// <summary>Makes a new folder in the system's temp folder; disposing the result deletes it with its contents.</summary>
-        public IDisposable CreateTempDirectory(out CyAbsPath temp)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            temp = CyAbsPath.Create(dir).Value;
-            return new CyDispose<string>(folder => Directory.Delete(folder, true), dir);
-        }
-
         public void SetMacro(string name, CySysPath value)
         {
             lock (m_macros)
