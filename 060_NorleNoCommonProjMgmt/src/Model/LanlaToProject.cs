@@ -554,7 +554,11 @@ namespace NorleNo.Common.ProjMgmt.Model
         public NorleNo.Framework.CyPluginInfo PluginInfo { get; private set; }
         public void Init(NorleNo.Framework.NorleNoFramework framework)
         {
-            framework.AutomationApp.RegisterProjectManager(new NorleNo.CyAutomation.CyAutoPmApp());
+            // Console tools start their plug-ins without a framework (no automation there).
+            if (framework != null)
+            {
+                framework.AutomationApp.RegisterProjectManager(new NorleNo.CyAutomation.CyAutoPmApp());
+            }
         }
 
         public void PostPluginsLoadedInit() { }
