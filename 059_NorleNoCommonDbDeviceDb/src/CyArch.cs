@@ -50,6 +50,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public override string ToString() { return LocationForName; }
     }
 
+    /// <summary>Whether the device has a carrier for use (a disabled one carries nothing).</summary>
+    public enum CyDisabled
+    {
+        ENABLED,
+        DISABLED,
+        Enabled = ENABLED,
+        Disabled = DISABLED,
+    }
+
     /// <summary>An element of the architecture: its owner, location, name and what it carries.</summary>
     [CySerializable]
     public abstract class CyCarrier : CyArchBasic
@@ -106,6 +115,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         internal void SetCarrying(CyArchBasic item) { m_carrying = item; }
 
         public virtual void Initialize() { }
+
+        private CyDisabled m_disabledState;
+        public bool IsDisabled { get { return m_disabledState == CyDisabled.DISABLED; } }
+        public void SetDisabledState(CyDisabled state) { m_disabledState = state; }
 
         public override string ToString() { return (string)Name; }
     }
