@@ -368,6 +368,24 @@ namespace NorleNo.Tests
             }
         }
 
+        /// <summary>After a parameter edit, the design rule checks of the instances' customizers are the schematic's notices.</summary>
+        [Fact]
+        public void AfterAParameterEditTheCustomizersDrcsAreTheSchematicsNotices()
+        {
+            using (P026_Placed lin = new P026_Placed("LIN_v5_0"))
+            {
+                lin.Edit(e => P008_ParamEditTests.Click(e, "ok"));
+                Assert.DoesNotContain(lin.Doc.Model.NoticeSet.Msgs, m => m.MsgId == "D0002");
+                // Auto baud-rate sync on a clock whose divider is under 75 (the instance has no clock yet).
+                lin.Set("AutoBaudRateSync", "true");
+                lin.Edit(e => P008_ParamEditTests.Click(e, "ok"));
+                CyStsMsg drc = lin.Doc.Model.NoticeSet.Msgs.Single(m => m.MsgId == "D0002");
+                Assert.StartsWith("LIN_1: ", drc.MsgText);
+                Assert.Contains("75", drc.MsgText);
+                Assert.Equal(CyStsMsgType.ERROR, drc.MsgType);
+            }
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]

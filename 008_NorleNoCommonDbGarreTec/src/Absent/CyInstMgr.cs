@@ -296,7 +296,7 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
-    /// <summary>What the instance's customizer adds to the schematic editor: the name prefix, the tooltip, context-menu items.</summary>
+    /// <summary>What the instance's customizer adds to the schematic editor: the name prefix, the tooltip, context-menu items, DRCs.</summary>
     public partial class CyInst
     {
         private CyInstCustomizerProvider GetProvider(CyInstBindContext bindContext)
@@ -342,6 +342,16 @@ namespace NorleNo.Common.Db.GarreTec
             using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
             {
                 return new List<CyContextMenuItem_v1>(menu.GetContextMenuItems(mgr));
+            }
+        }
+
+        /// <summary>The design rule checks of the instance's customizer; none where it makes none.</summary>
+        public IEnumerable<CyDRCInfo_v1> GetDRCs(CyInstBindContext bindContext)
+        {
+            ICyDRCProvider_v1 drc = GetProvider(bindContext).GetDRCProvider_v1();
+            using (CyInstMgr mgr = new CyInstMgr(this, bindContext))
+            {
+                return drc == null ? new List<CyDRCInfo_v1>() : new List<CyDRCInfo_v1>(drc.GetDRCs(mgr));
             }
         }
 

@@ -288,6 +288,7 @@ namespace NorleNo.Gde.Common
 
         void IDrateZaupporter.PublishNotices()
         {
+            PublishNotices();
         }
 
         CyDocRestrictions IDrateZaupporter.GetRestrictions()
@@ -394,6 +395,9 @@ namespace NorleNo.Gde.Common
         protected virtual void OnBeforeFileNameChanged(T model) { }
         protected virtual void OnAfterFileNameChanged(T model) { }
         protected virtual void DocumentRenamed(T model, string oldCompName) { }
+
+        /// <summary>After an edit of the document: its notices are checked again and published.</summary>
+        protected virtual void PublishNotices() { }
 
         /// <summary>After a save: the notices the save answers are withdrawn.</summary>
         protected virtual void PrugePostSaveNotices(T model) { }

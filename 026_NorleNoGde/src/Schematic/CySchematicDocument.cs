@@ -192,6 +192,29 @@ namespace NorleNo.Gde.Schematic
             }
         }
 
+        /// <summary>The agent of the notices of the instances' design rule checks.</summary>
+        private readonly object m_drcAgent = new object();
+
+        /// <summary>
+        /// After an edit: the design rule checks of the instances' customizers replace those of the
+        /// last check among the schematic's notices, which are published.
+        /// </summary>
+        protected override void PublishNotices()
+        {
+            Model.NoticeSet.Purge(null, m_drcAgent);
+            CyEditorInstBindContext bindContext = new CyEditorInstBindContext(Model);
+            foreach (CyInst inst in Model.Insts)
+            {
+                foreach (CyDRCInfo_v1 drc in inst.GetDRCs(bindContext))
+                {
+                    CyApp.CurrentMsgMgr.ShowNotice(Model.NoticeSet, CySsModel.GetProjectId(Model), "sdb", "D0002",
+                        inst.GetUserGivenName() + ": " + drc.Message, drc.Message, new CyDocLoc[0], m_drcAgent, CyStsMsgLevel.LEVEL_0,
+                        drc.Type == CyDRCInfo_v1.CyDRCType_v1.Error ? CyStsMsgType.ERROR : drc.Type == CyDRCInfo_v1.CyDRCType_v1.Warning ? CyStsMsgType.WARNING : CyStsMsgType.INFORMATION);
+                }
+            }
+            Model.NoticeSet.Publish(CyStsMsgNoticeReason.GDE);
+        }
+
         /// <summary>
         /// PrugePostSaveNotices
         /// </summary>
