@@ -10,6 +10,18 @@ namespace NorleNo.Common.Base
     /// </summary>
     public static class CyMath
     {
+        /// <summary>The decimal places that values shown to the user are rounded to.</summary>
+        public const int ROUNDING_PRECISION = 3;
+
+        /// <summary>
+        /// Math.Floor with control over decimal places
+        /// </summary>
+        public static double Floor(double d, int decimals)
+        {
+            double mult = Math.Pow(10, decimals);
+            return Math.Floor(d * mult) / mult;
+        }
+
         /// <summary>
         /// Math.Ceiling with control over decimal places
         /// </summary>

@@ -36,6 +36,57 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             get { return Period / (1.0 - MinusPercent / 100.0); }
         }
 
+        /// <summary>True when the period lies in the range.</summary>
+        public bool Contains(double period)
+        {
+            return period >= MinPeriod && period <= MaxPeriod;
+        }
+
+        /// <summary>The nominal period is shorter than the limit (the clock runs faster than it).</summary>
+        public bool IsFasterThanNominal(double period)
+        {
+            return Period < period;
+        }
+
+        /// <summary>The nominal period is longer than the limit.</summary>
+        public bool IsSlowerThanNominal(double period)
+        {
+            return Period > period;
+        }
+
+        /// <summary>Only the fast edge of the range (nominal plus PlusPercent) crosses the limit.</summary>
+        public bool IsFasterThanMin(double period)
+        {
+            return MinPeriod < period;
+        }
+
+        /// <summary>Only the slow edge of the range (nominal less MinusPercent) crosses the limit.</summary>
+        public bool IsSlowerThanMax(double period)
+        {
+            return MaxPeriod > period;
+        }
+
+        /// <summary>
+        /// Keeps the range's slowest and fastest periods and moves the nominal period so that the minus side
+        /// becomes <paramref name="minusPercent"/> (the plus side takes the rest).
+        /// </summary>
+        public void AdjustFromMinus(double minusPercent)
+        {
+            double minPeriod = MinPeriod;
+            Period = MaxPeriod * (1.0 - minusPercent / 100.0);
+            MinusPercent = minusPercent;
+            PlusPercent = (Period / minPeriod - 1.0) * 100.0;
+        }
+
+        /// <summary>As <see cref="AdjustFromMinus"/>, the plus side becoming <paramref name="plusPercent"/>.</summary>
+        public void AdjustFromPlus(double plusPercent)
+        {
+            double maxPeriod = MaxPeriod;
+            Period = MinPeriod * (1.0 + plusPercent / 100.0);
+            PlusPercent = plusPercent;
+            MinusPercent = (1.0 - Period / maxPeriod) * 100.0;
+        }
+
         /// <summary>True when every period of the other range lies in this one.</summary>
         public bool Contains(CyClkRange other)
         {
@@ -78,6 +129,44 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public static string RangeToString(CyClkRange min, CyClkRange max)
         {
             return string.Format("{0} - {1}", CyFrequency.PeriodToFreq(min.MaxPeriod), CyFrequency.PeriodToFreq(max.MinPeriod));
+        }
+
+        /// <summary>The nominal frequency and its accuracy: one figure when both sides are equal.</summary>
+        public string ToStringSimple()
+        {
+            if (MinusPercent == PlusPercent && MinusPercent != 0.0)
+            {
+                return string.Format("{0} \u00b1{1}%", CyFrequency.PeriodToFreq(Period), PlusPercent.ToString("0.###"));
+            }
+            return ToString();
+        }
+
+        /// <summary>The range as the clock messages give it (the frequency with its minus and plus percentages).</summary>
+        public string ToStringErrMsgFormat()
+        {
+            return ToStringSimpleErrorMsgFormat("0.###", "0.###");
+        }
+
+        /// <summary>The nominal frequency in <paramref name="freqFormat"/> and the percentages in <paramref name="percentFormat"/>.</summary>
+        public string ToStringSimpleErrorMsgFormat(string freqFormat, string percentFormat)
+        {
+            return string.Format("{0} (-{1}%, +{2}%)", FormatFreq(Period, freqFormat),
+                MinusPercent.ToString(percentFormat), PlusPercent.ToString(percentFormat));
+        }
+
+        /// <summary>The nominal frequency and the slowest to fastest frequency of the range.</summary>
+        public string ToStringFreqAndRangeOnly(string freqFormat, string rangeFormat)
+        {
+            return string.Format("{0} ({1} - {2})", FormatFreq(Period, freqFormat), FormatFreq(MaxPeriod, rangeFormat),
+                FormatFreq(MinPeriod, rangeFormat));
+        }
+
+        private static string FormatFreq(double period, string format)
+        {
+            CyFrequency freq = CyFrequency.PeriodToFreq(period);
+            string unit;
+            CyFrequency.TryConvertUnitToString(freq.Unit, out unit);
+            return freq.FreqValue.ToString(format) + " " + unit;
         }
 
         public override string ToString()
