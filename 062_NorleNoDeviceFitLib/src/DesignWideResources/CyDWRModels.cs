@@ -163,6 +163,51 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return pvt_GetClockById(clkID).Scope;
         }
 
+        /// <summary>The clock of the ID as the family's clock type; null when the model has none of that type.</summary>
+        public TInfo GetClockInfo<TInfo>(string clkID) where TInfo : class
+        {
+            return pvt_GetClockById(clkID) as TInfo;
+        }
+
+        public double GetClockPlusAccuracyPercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).PlusAccuracyPercent;
+        }
+
+        public double GetClockMinusAccuracyPercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).MinusAccuracyPercent;
+        }
+
+        /// <summary>The period of the clock's solution (femtoseconds); 0 while it is unsolved.</summary>
+        public double GetClockActualPeriod(string clkID)
+        {
+            return pvt_GetClockById(clkID).ActualPeriod;
+        }
+
+        /// <summary>The frequency the user asked for.</summary>
+        public CyFrequency GetClockDesiredFreq(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk.DesiredPeriod != 0 ? CyFrequency.PeriodToFreq(clk.DesiredPeriod) : CyFrequency.UndefinedFreq;
+        }
+
+        public uint GetClockDivider(string clkID)
+        {
+            return pvt_GetClockById(clkID).Divider;
+        }
+
+        public bool GetStartedOnReset(string clkID)
+        {
+            return pvt_GetClockById(clkID).StartOnReset;
+        }
+
+        /// <summary>A note on the clock that is neither an error nor a warning; none by default.</summary>
+        public virtual string GetInfoMsg(string clkID)
+        {
+            return string.Empty;
+        }
+
         /// <summary>The frequency the clock's solution gives; undefined while it is unsolved.</summary>
         public CyFrequency GetClockActualFreq(string clkID)
         {
@@ -190,6 +235,26 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         {
             string msg = GetErrorMsg(clkID);
             return string.IsNullOrEmpty(msg) ? CyErr.Ok : new CyErr(msg);
+        }
+
+        /// <summary>An error of one clock: a message of the model's whose agent is the clock's ID (shown on the clock).</summary>
+        public void AddClockLevelError(ICyClockInfoQuery clk, string msg)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.ERROR);
+        }
+
+        public void AddClockLevelWarning(ICyClockInfoQuery clk, string msg)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.WARNING);
+        }
+
+        private void AddClockLevelMsg(ICyClockInfoQuery clk, string msg, CyStsMsgType type)
+        {
+            var notice = new CyStsMsg("DWR", "Clock", msg, msg, string.Empty, CyStsMsgLevel.LEVEL_0, type, CyStsMsgResult.OK,
+                new[] { new CyDocLoc(null, "Clocks", clk.Id, clk.DisplayName) });
+            notice.Agent = clk.Id;
+            notice.ProjectID = GetProjectId(DWRMgr);
+            NoticeSet.Insert(notice);
         }
 
         /// <summary>The clock the fitter's dividers are fed from.</summary>

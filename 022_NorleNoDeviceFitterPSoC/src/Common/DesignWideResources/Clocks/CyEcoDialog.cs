@@ -3,26 +3,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
-using NorleNo.Common.Db.DeviceDb.Data;
-using NorleNo.Common.Resources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.HandleCore;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Base.Ext;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.DeviceDb.Device;
-using NorleNo.Common.Db.DeviceDb.Dfp;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DesignDb;
-using NorleNo.Common.Db.DesignDb.Instance;
-using NorleNo.Common.Db.DesignDb.Instance.Terminals;
-using NorleNo.Common.Db.DesignDb.Api;
-using NorleNo.Common.Db.DesignDb.Details;
-using NorleNo.Device.FitLib.Core;
-using NorleNo.Device.FitLib.Clocks;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
 {
