@@ -81,12 +81,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public CyTriggerGroup()
         {
-            Inputs = new List<Tuple<CyFixedFunction, TriggerType>>();
-            Outputs = new List<IList<Tuple<CyFixedFunction, TriggerType>>>();
+            Inputs = new Tuple<CyFixedFunction, TriggerType>[0];
+            Outputs = new Tuple<CyFixedFunction, TriggerType>[0][];
         }
 
-        public IList<Tuple<CyFixedFunction, TriggerType>> Inputs { get; private set; }
-        public IList<IList<Tuple<CyFixedFunction, TriggerType>>> Outputs { get; private set; }
+        public Tuple<CyFixedFunction, TriggerType>[] Inputs { get; set; }
+        public Tuple<CyFixedFunction, TriggerType>[][] Outputs { get; set; }
     }
 
     /// <summary>Where a peripheral clock goes: the block type, its index and the clock signal.</summary>
@@ -102,6 +102,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string BlockType { get; private set; }
         public int BlockIndex { get; private set; }
         public string SignalName { get; private set; }
+        /// <summary>The register that selects the clock's divider.</summary>
+        public string Register { get; set; }
     }
 
     /// <summary>A peripheral clock divider: the widths of its integer and fractional parts and its register.</summary>
@@ -162,6 +164,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         private readonly List<IList<CyFixedFunction>> m_rootConnections = new List<IList<CyFixedFunction>>();
 
         public DividerIPType DividerType { get; set; }
+        /// <summary>The clocks the design-for-test selects show.</summary>
+        public int[] DDFTIndexes { get; set; } = new int[0];
 
         /// <summary>The address of the clock distribution's registers.</summary>
         public long Address { get; set; }
