@@ -233,6 +233,8 @@ namespace NorleNo.Device.FitLib.Tools.Router
     {
         private readonly List<CySjNet> m_inputs = new List<CySjNet>();
         private readonly List<CySjNet> m_outputs = new List<CySjNet>();
+        private readonly List<string> m_inputNames = new List<string>();
+        private readonly List<string> m_outputNames = new List<string>();
 
         internal CySjPermute(CySjBlockType owner, string name, int size)
         {
@@ -248,8 +250,16 @@ namespace NorleNo.Device.FitLib.Tools.Router
         public IList<CySjNet> Outputs { get { return m_outputs.AsReadOnly(); } }
         public bool HasInputAndOutputConnections { get { return m_inputs.Count > 0 && m_outputs.Count > 0; } }
 
-        public void AddInput(CySjNet net) { m_inputs.Add(net); }
-        public void AddOutput(CySjNet net) { m_outputs.Add(net); }
+        public void AddInput(CySjNet net) { AddInput(null, net); }
+        public void AddOutput(CySjNet net) { AddOutput(null, net); }
+
+        /// <summary>The names the permute's pins are given (null for one given no name), in the order of the nets.</summary>
+        public IList<string> InputNames { get { return m_inputNames.AsReadOnly(); } }
+        public IList<string> OutputNames { get { return m_outputNames.AsReadOnly(); } }
+
+        /// <summary>A net that comes in on a pin of the given name.</summary>
+        public void AddInput(string name, CySjNet net) { m_inputs.Add(net); m_inputNames.Add(name); }
+        public void AddOutput(string name, CySjNet net) { m_outputs.Add(net); m_outputNames.Add(name); }
     }
 
     /// <summary>A switch the router used: from a port of an instance to a port of another (instance paths from the top).</summary>
