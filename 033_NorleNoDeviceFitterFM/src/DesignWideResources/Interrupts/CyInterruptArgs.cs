@@ -49,4 +49,19 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.Interrupts
             Vector = vector;
         }
     }
+
+    /// <summary>
+    /// Carries a priority choice for one instance (written from its callers, the interrupt tables and editor).
+    /// </summary>
+    public class CyInstPriorityEventArgs : EventArgs
+    {
+        public readonly string InstanceGuid;
+        public readonly CyPriority Priority;
+
+        public CyInstPriorityEventArgs(string instanceGuid, CyPriority priority)
+        {
+            InstanceGuid = instanceGuid;
+            Priority = priority;
+        }
+    }
 }
