@@ -117,17 +117,18 @@ namespace NorleNo.Common.Db.GarreTec
             get { return new string[0]; }
         }
 
+        /// <summary>A parameter of the instance, or its built-in name (INSTANCE_NAME).</summary>
         public bool ContainsParam(string paramName)
         {
-            return Params[paramName] != null;
+            return Params[paramName] != null || paramName == "INSTANCE_NAME";
         }
 
         public CyCompDevParam GetCommittedParam(string paramName)
         {
             CyParam param = Params[paramName];
-            if (param == null && paramName == "INSTANCE_NAME")
+            if (paramName == "INSTANCE_NAME")
             {
-                // The built-in parameter of every instance: its name.
+                // The built-in parameter of every instance: its name (a symbol's own evaluates to NAME_N).
                 string name = InstanceName;
                 return new CyCompDevParam(paramName, name, "string", name, "string", name, "", "", "", false, true, false, true, true, 0, name, null);
             }
@@ -169,7 +170,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>Sets the expression of a parameter of the instance; it counts once committed.</summary>
         public bool SetParamExpr(string paramName, string expr)
         {
-            if (!ContainsParam(paramName))
+            if (Params[paramName] == null)
             {
                 return false;
             }
