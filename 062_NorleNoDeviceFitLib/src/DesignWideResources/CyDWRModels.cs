@@ -113,6 +113,22 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         /// <summary>Solves every clock (the family's solver) and keeps the results in the clocks.</summary>
         public abstract void SolveClocks();
 
+        /// <summary>
+        /// Takes the clocks as the editor's copy has them (the user's changes): solved again, handed on to those that
+        /// show or store them, and announced.
+        /// </summary>
+        public void ImportFromEditor(CyClockModel<T> editor)
+        {
+            m_clocks.Clear();
+            foreach (KeyValuePair<string, T> clk in editor.m_clocks)
+            {
+                m_clocks.Add(clk.Key, (T)clk.Value.CloneForEditor());
+            }
+            SolveClocks();
+            PublishDwrClockInfo();
+            OnModelChanged(System.EventArgs.Empty);
+        }
+
         /// <summary>Hands the solved clocks to those that show or use them (the family's model says which).</summary>
         public virtual void PublishDwrClockInfo()
         {

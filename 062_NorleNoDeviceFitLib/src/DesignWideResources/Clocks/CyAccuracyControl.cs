@@ -30,13 +30,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             m_plusLabel.Text = "+";
             m_minusLabel.Text = "-";
             m_plusLabel.AutoSize = m_minusLabel.AutoSize = true;
-            m_plusLabel.SetBounds(6, 22, 14, 13);
-            m_plus.SetBounds(20, 19, 50, 20);
-            m_minusLabel.SetBounds(74, 22, 14, 13);
-            m_minus.SetBounds(88, 19, 50, 20);
+            m_plusLabel.SetBounds(4, 22, 14, 13);
+            m_plus.SetBounds(18, 19, 42, 20);
+            m_minusLabel.SetBounds(62, 22, 14, 13);
+            m_minus.SetBounds(76, 19, 42, 20);
             m_unit.DropDownStyle = ComboBoxStyle.DropDownList;
             m_unit.Items.AddRange(new object[] { CyUnit.Percent, CyUnit.PPM });
-            m_unit.SetBounds(142, 19, 70, 21);
+            m_unit.SetBounds(120, 19, 54, 21);
             m_groupBox.Dock = DockStyle.Fill;
             m_groupBox.Controls.AddRange(new Control[] { m_plusLabel, m_plus, m_minusLabel, m_minus, m_unit });
             Controls.Add(m_groupBox);

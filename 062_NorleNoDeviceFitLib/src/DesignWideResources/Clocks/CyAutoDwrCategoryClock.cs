@@ -1,0 +1,43 @@
+// Written from its callers (part 022's clock automation): the clock tab of the design-wide resources as the
+// automation interface hands it out. The families' categories add their clocks.
+using NorleNo.CyAutomation;
+using NorleNo.Framework;
+
+namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
+{
+    public abstract class CyAutoDwrCategoryClock : CyAutoBase, ICyAutoDwrCategory
+    {
+        private readonly ICyClockModel m_model;
+
+        protected CyAutoDwrCategoryClock(NorleNoFramework fwk, ICyClockModel model)
+        {
+            Framework = fwk;
+            m_model = model;
+        }
+
+        protected NorleNoFramework Framework { get; private set; }
+
+        /// <summary>The design's clock model the category edits.</summary>
+        protected ICyClockModel GetClockModel()
+        {
+            return m_model;
+        }
+
+        protected NorleNoFramework GetFramework()
+        {
+            return Framework;
+        }
+
+        /// <summary>The unit the clocks' accuracy data take.</summary>
+        protected static CyUnit ConvertAccuracyUnit(CyAutoDwrClockAccuracyUnit unit)
+        {
+            return unit == CyAutoDwrClockAccuracyUnit.PPM ? CyUnit.PPM : CyUnit.Percent;
+        }
+
+        /// <summary>The unit as the clocks store it (the power of ten of hertz).</summary>
+        protected static byte ConvertFreqUnit(CyAutoDwrClockFrequencyUnit unit)
+        {
+            return (byte)unit;
+        }
+    }
+}
