@@ -51,6 +51,7 @@ namespace NorleNo.Common.Base {
         public static class BaseUnits { public const byte Hz = HZ_UNIT, kHz = KHZ_UNIT, MHz = MHZ_UNIT; }
         public static class UnitType { public const byte HZ = HZ_UNIT, KILO_HZ = KHZ_UNIT, MEGA_HZ = MHZ_UNIT; }
         public static class Cy_Unit { public const byte HZ = HZ_UNIT, KHZ = KHZ_UNIT, MEGA = MHZ_UNIT; }
+        public static class CyFreqUnits { public const byte HZ = HZ_UNIT, KHZ = KHZ_UNIT, MHZ = MHZ_UNIT; }
 
         public const int UNIT_CONVERSION_FACTOR = 1000;
         public const int UNIT_DIFFERENCE = 3;
