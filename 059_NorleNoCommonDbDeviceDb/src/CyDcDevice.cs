@@ -103,6 +103,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CsidacGain1,
         DEV_CATEGORY_PSOC5_4_CSD_IND_SENSOR,
         imo_freq_default,
+        // For 033's FM clock model: the CAN count and the rated temperature range (degrees C).
+        CAN_Count,
+        FM_Temperature_Min,
+        FM_Temperature_Max,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>

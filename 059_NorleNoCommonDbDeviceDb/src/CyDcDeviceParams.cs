@@ -248,6 +248,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return Blocks.TryGetValue(blockType, out block) ? block : null;
         }
 
+        /// <summary>The primitive block of the full primitive name (e.g. fm_mfs_v1_0); null when the device has none.</summary>
+        public CyPrimitiveBlockDef GetPrimitive(string primitiveName)
+        {
+            return Blocks.Values.FirstOrDefault(b => b.Name.Name == primitiveName);
+        }
+
         public IDictionary<string, string> MpnParameterDefaults { get; set; }
 
         /// <summary>The default of a part-number parameter; null when the device names none.</summary>
