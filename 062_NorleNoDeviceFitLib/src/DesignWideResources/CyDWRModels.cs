@@ -110,8 +110,62 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 
         public abstract CyClockModel<T> CloneForEditor();
 
-        /// <summary>Solves every clock (the family's solver) and keeps the results in the clocks.</summary>
-        public abstract void SolveClocks();
+        /// <summary>
+        /// Solves every clock after the clock it runs from, so that each clock's solution (the family's solver:
+        /// divider, period, accuracy) starts from its source's. A clock whose source the model lacks, and the clocks
+        /// whose sources lead back to themselves, get an error instead of a solution.
+        /// </summary>
+        public virtual void SolveClocks()
+        {
+            var graph = new CyGraph<T, string>(true);
+            var nodes = new Dictionary<string, CyGraphNode<T, string>>();
+            foreach (T clk in m_clocks.Values)
+            {
+                nodes[clk.Id] = graph.AddNode(clk);
+            }
+            var unsolvable = new HashSet<string>();
+            foreach (T clk in m_clocks.Values)
+            {
+                CyGraphNode<T, string> src;
+                if (!clk.HasSrcClk)
+                {
+                    continue;
+                }
+                if (nodes.TryGetValue(clk.SrcClkID, out src))
+                {
+                    graph.AddEdge(src, nodes[clk.Id]);
+                }
+                else if (clk.Enabled)
+                {
+                    clk.SetSolveError(this, string.Format("The source clock '{0}' of '{1}' was not found.", clk.SrcClkName, clk.DisplayName));
+                    unsolvable.Add(clk.Id);
+                }
+            }
+
+            List<List<CyGraphNode<T, string>>> cycles;
+            LinkedList<CyGraphNode<T, string>> order = new CyGraphTopologicalSort<T, string>(graph).TopologicalSort(out cycles);
+            foreach (List<CyGraphNode<T, string>> cycle in cycles)
+            {
+                var names = new List<string>();
+                foreach (CyGraphNode<T, string> node in cycle)
+                {
+                    names.Add(node.Data.DisplayName);
+                }
+                names.Add(names[0]);
+                string msg = string.Format("The clocks depend on each other in a cycle [{0}].", string.Join(" => ", names.ToArray()));
+                foreach (CyGraphNode<T, string> node in cycle)
+                {
+                    node.Data.SetSolveError(this, msg);
+                }
+            }
+            foreach (CyGraphNode<T, string> node in order)
+            {
+                if (!unsolvable.Contains(node.Data.Id))
+                {
+                    node.Data.Solve(this);
+                }
+            }
+        }
 
         /// <summary>
         /// Takes the clocks as the editor's copy has them (the user's changes): solved again, handed on to those that

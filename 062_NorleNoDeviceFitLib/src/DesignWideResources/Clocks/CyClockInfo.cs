@@ -472,6 +472,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             UpdateCalculatedAccuracy(model);
         }
 
+        /// <summary>The model found the clock unsolvable (its source is missing, or on a cycle): the clock's error.</summary>
+        internal void SetSolveError(ICyClockModel model, string msg)
+        {
+            SetError(model, msg, AllSolutionParts);
+        }
+
         protected abstract void PerformSolve(ICyClockModel model);
         protected abstract void UpdateCalculatedAccuracy(ICyClockModel model);
         protected abstract void SetError(ICyClockModel model, string msg, CyClkSolutionParts partsToClear);
