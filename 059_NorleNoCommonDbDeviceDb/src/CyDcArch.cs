@@ -114,6 +114,37 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             uint count;
             return m_resourceCounts.TryGetValue(blockType, out count) ? count : 0;
         }
+
+        /// <summary>
+        /// The clocks' frequency ranges: space-separated entries "name,min,max" in Hz (CLKMO's
+        /// "CLKMO,voltage,min,max,min,max": below and from that VCC), CLKHC's "CLKHC,rows of six...,default".
+        /// </summary>
+        public string FmClockRange { get; set; }
+
+        /// <summary>The main PLL's input and output ranges per source: space-separated "source,inMin,inMax,outMin,outMax" (Hz).</summary>
+        public string FmMainPllInOutRange { get; set; }
+
+        /// <summary>Per interrupt mode, the interrupt requests in vector order (index = vector).</summary>
+        public IList<IList<string>> IrqModes { get; set; }
+
+        /// <summary>Per interrupt mode, the DMA requests in channel order.</summary>
+        public IList<IList<string>> DrqModes { get; set; }
+
+        /// <summary>The number of modes the interrupt and DMA request lines can be set to.</summary>
+        public int DrqIrqModeCount
+        {
+            get { return IrqModes != null ? IrqModes.Count : 0; }
+        }
+
+        public IList<string> GetIrqsForMode(int mode)
+        {
+            return IrqModes != null && mode >= 0 && mode < IrqModes.Count ? IrqModes[mode] : new List<string>();
+        }
+
+        public IList<string> GetDrqsForMode(int mode)
+        {
+            return DrqModes != null && mode >= 0 && mode < DrqModes.Count ? DrqModes[mode] : new List<string>();
+        }
     }
 
     /// <summary>Maps a fixed-function block type to the catalog resource that counts it.</summary>

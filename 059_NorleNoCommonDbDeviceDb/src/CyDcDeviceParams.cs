@@ -117,6 +117,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int NumDrqsPerController { get; set; }
         public int NumDrqRoutedTermin { get; set; }
         public string DmaPriorities { get; set; }
+        /// <summary>Each processor's interrupt priorities, as the catalog gives them ("minimum,maximum,default[,direction]").</summary>
+        public IDictionary<CyDcProcessor, string> InterruptPriorities { get; set; }
         public CyPClkDistribution ClockDistribution { get; set; }
         public IList<CyTriggerGroup> TriggerMap { get; set; }
         public CyGlobalSignals GlobalSignals { get; set; }
