@@ -309,4 +309,41 @@ namespace NorleNo.Tests
             Assert.False(top.Nets.ContainsKey("b"));
         }
     }
+
+    /// <summary>The device's architecture parameters: where a block's signal meets the DSI, and what a DSI place drives.</summary>
+    public class P022_DeviceParamsTests
+    {
+        [Fact]
+        public void ABlockSignalFindsItsDsiPlaceAndThePlaceTheTerminItDrives()
+        {
+            var p = new NorleNo.Common.Db.DeviceDb.Catalog.CyDcDeviceParams();
+            var top = new NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation(0, NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation.DSISide.TOP, 3);
+            var bottom = new NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation(1, NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation.DSISide.BOTTOM, 0);
+            p.DsiLocationMap[top] = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+            {
+                new System.Collections.Generic.KeyValuePair<string, string>("IO<2>", "in<0>"),
+                new System.Collections.Generic.KeyValuePair<string, string>("DMAC<0>", "termin<1>"),
+            };
+            p.DsiLocationMap[bottom] = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+            {
+                default(System.Collections.Generic.KeyValuePair<string, string>),
+                new System.Collections.Generic.KeyValuePair<string, string>("Interrupt<0>", "intr"),
+            };
+            p.TerminDSIMap.Add(bottom);
+            p.TerminDSIMap.Add(new NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation(0, NorleNo.Common.Db.DeviceDb.Catalog.CyDSILocation.DSISide.TOP, 3));
+
+            Assert.Same(top, p.LocationOnDSI("IO", 2, "in", 0));
+            Assert.Null(p.LocationOnDSI("IO", 1, "in", 0));
+            Assert.Same(bottom, p.LocationOnDSI("Interrupt", 0, "intr"));
+            Assert.Same(bottom, p.LocationOnDSI("Interrupt", "intr"));
+            // Blocks up to the highest index that meets the DSI; empty entries are skipped.
+            Assert.Equal(3, p.DSIBlockCount("IO"));
+            Assert.Equal(0, p.DSIBlockCount("UDB"));
+            // A place is found by its column, side and pin, not by the object.
+            Assert.Equal(1, p.LocateFFBinTermin(top));
+            Assert.Equal(-1, p.LocateFFBinDMA(top));
+            Assert.Same(bottom, p.TerminToDsiLocation(0));
+            Assert.Null(p.TerminToDsiLocation(2));
+        }
+    }
 }
