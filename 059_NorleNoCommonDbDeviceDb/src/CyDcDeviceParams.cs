@@ -117,6 +117,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int NumDrqsPerController { get; set; }
         public int NumDrqRoutedTermin { get; set; }
         public string DmaPriorities { get; set; }
+        /// <summary>Each processor's interrupt priorities, as the catalog gives them ("minimum,maximum,default[,direction]").</summary>
+        public IDictionary<CyDcProcessor, string> InterruptPriorities { get; set; }
         public CyPClkDistribution ClockDistribution { get; set; }
         public IList<CyTriggerGroup> TriggerMap { get; set; }
         public CyGlobalSignals GlobalSignals { get; set; }
@@ -246,6 +248,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             CyPrimitiveBlockDef block;
             return Blocks.TryGetValue(blockType, out block) ? block : null;
+        }
+
+        /// <summary>The primitive block of the full primitive name (e.g. fm_mfs_v1_0); null when the device has none.</summary>
+        public CyPrimitiveBlockDef GetPrimitive(string primitiveName)
+        {
+            return Blocks.Values.FirstOrDefault(b => b.Name.Name == primitiveName);
         }
 
         public IDictionary<string, string> MpnParameterDefaults { get; set; }
