@@ -53,6 +53,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         UNDEFINED = Undefined, Unknown = Undefined, Unspecified = Undefined, None = Undefined, NONE = Undefined,
         NOT_DETERMINED = Undefined, Invalid = Undefined, Default = Square,
         SquareWave = Square, WaveInfoSquare = Square, DUTY_50PERCENT = Square, IMO = Square,
+        SYMMETRIC = Square, FIFTY = Square, FIFTY_PERCENT = Square, FIFTY_PERCENT_DC = Square, PERIOD_50_DUTY_CLK = Square,
+        DIVIDED = Divided, DutyCycle = Undefined, CYCLE_ONLY = Undefined,
     }
 
     /// <summary>A clock's settings as they are when the design gives none (the clock's factory values).</summary>
@@ -525,6 +527,25 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         protected bool DRC_Enabled(ICyClockModel model)
         {
             return !Enabled;
+        }
+
+        /// <summary>
+        /// The clock's solved frequency and its accuracy, e.g. "24 MHz \u00b12%" (or "+1%/-2%" when the sides differ);
+        /// "? MHz" while it is unsolved.
+        /// </summary>
+        public static string GetFreqAccuracyStr(ICyClockInfoQuery clk, string freqFormat, string accuracyFormat)
+        {
+            if (clk == null || clk.ActualPeriod == 0)
+            {
+                return CyFrequency.UndefinedFreq.ToString();
+            }
+            CyFrequency freq = CyFrequency.PeriodToFreq(clk.ActualPeriod);
+            string unit;
+            CyFrequency.TryConvertUnitToString(freq.Unit, out unit);
+            string accuracy = clk.PlusAccuracyPercent == clk.MinusAccuracyPercent
+                ? "\u00b1" + clk.PlusAccuracyPercent.ToString(accuracyFormat) + "%"
+                : "+" + clk.PlusAccuracyPercent.ToString(accuracyFormat) + "%/-" + clk.MinusAccuracyPercent.ToString(accuracyFormat) + "%";
+            return string.Format("{0} {1} {2}", freq.FreqValue.ToString(freqFormat), unit, accuracy);
         }
 
         /// <summary>A clock runs as accurately as its source: the source's accuracy becomes the clock's.</summary>
