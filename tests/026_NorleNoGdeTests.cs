@@ -456,7 +456,7 @@ namespace NorleNo.Tests
             Directory.Delete(m_dir, true);
         }
 
-        private static Timer WhenShown<T>(Action<T> whileShown) where T : Form
+        internal static Timer WhenShown<T>(Action<T> whileShown) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
@@ -528,6 +528,85 @@ namespace NorleNo.Tests
                 editor.EditInstParams(sch.Model.Insts.Single());
             }
             Assert.Contains("Gain=42", shown);
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using System.IO;
+    using NorleNo.Common.Db.GarreTec.Udb;
+    using NorleNo.Gde.Udb;
+
+    /// <summary>
+    /// A UDB document as the IDE opens it (the GDE plug-in's UDB factory): a double-click on a
+    /// datapath opens its configuration; an initial value changed there is one undo step, and is
+    /// saved and read back when the document is opened again.
+    /// </summary>
+    [Collection("serial")]
+    public class P026_UdbTests : IDisposable
+    {
+        private readonly CyApp m_app;
+        private readonly NorleNoFramework m_framework = new NorleNoFramework();
+        private readonly string m_file = Path.Combine(Path.GetTempPath(), "p026-" + Guid.NewGuid().ToString("N"), "Counter.cyudb");
+
+        public P026_UdbTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, m_framework);
+            Directory.CreateDirectory(Path.GetDirectoryName(m_file));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+            Directory.Delete(Path.GetDirectoryName(m_file), true);
+        }
+
+        private CalroLiaDocument Open()
+        {
+            CyErr err;
+            Assert.True(m_framework.DocumentManager.OpenFile(m_file, out err), err.Message);
+            ICyDocument doc;
+            Assert.True(m_framework.DocumentManager.TryGetDocument(m_file, out doc));
+            return (CalroLiaDocument)doc;
+        }
+
+        [Fact]
+        public void ADatapathsInitialValueSetInItsConfigurationIsUndoneSavedAndReopened()
+        {
+            CyErr err;
+            var doc = (CalroLiaDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            Assert.True(err.IsOK, err.Message);
+            var dp = new CalroLiaDatapath(doc.Model, "dp", new CalroLiaDatapathShape(new PointF(60, 60)));
+            doc.Model.AddDatapath(dp);
+            doc.Save();
+            m_framework.DocumentManager.CloseDocument(doc);
+
+            doc = Open();
+            dp = doc.Model.Datapaths.Single();
+            Assert.Equal("8'h00", dp.Shape.Registers.GetText(0, 1));
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            PointF client = canvas.WorldToClient(new PointF(dp.Shape.EditBounds.X + 4, dp.Shape.EditBounds.Y + 4));
+            using (P026_SymbolTests.WhenShown<CalroLiaSettingsDialog>(dialog =>
+            {
+                ((CalroLiaDatapath)dialog.Grid.SelectedObject).A0InitValueExpr = "8'h2A";
+                dialog.AcceptButton.PerformClick();
+            }))
+            {
+                typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 2, (int)client.X, (int)client.Y, 0) });
+            }
+            Assert.Equal("8'h2A", doc.Model.Datapaths.Single().A0InitValueExpr);
+            Assert.Equal("8'h2A", doc.Model.Datapaths.Single().Shape.Registers.GetText(0, 1));
+            m_framework.GetCommand(CyCommandIDs.EditUndo).PerformClick();
+            Assert.Equal("8'h00", doc.Model.Datapaths.Single().A0InitValueExpr);
+            m_framework.GetCommand(CyCommandIDs.EditRedo).PerformClick();
+            doc.Save();
+            m_framework.DocumentManager.CloseDocument(doc);
+
+            Assert.Equal(42u, Open().Model.Datapaths.Single().A0InitValue.Value);
         }
     }
 }

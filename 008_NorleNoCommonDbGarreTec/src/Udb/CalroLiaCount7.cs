@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.CyDeviceDb;
-using NorleNo.Common.Db.CyDeviceDb.Udb;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.ProjMgmt.Library;

@@ -1,5 +1,4 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Udb;
 
 namespace NorleNo.Common.Db.GarreTec.Udb
 {

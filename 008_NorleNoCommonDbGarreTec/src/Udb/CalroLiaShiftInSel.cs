@@ -16,6 +16,7 @@ namespace NorleNo.Common.Db.GarreTec.Udb
         REGIS, 
         [CyEnumDisplayName("Routed shift-in")]
         ROUTE, 
-        CHAIN
+        CHAIN,
+        OP__0 = DEFSI
     }
 }

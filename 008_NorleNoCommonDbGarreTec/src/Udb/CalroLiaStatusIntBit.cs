@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
 
 namespace NorleNo.Common.Db.GarreTec.Udb
 {

@@ -4,10 +4,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
-using NorleNo.Common.Drc;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.ProjMgmt.Config;
 using NorleNo.Common.ProjMgmt.Library;
 
 namespace NorleNo.Common.Db.GarreTec.Udb

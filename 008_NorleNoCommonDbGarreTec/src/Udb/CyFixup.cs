@@ -8,5 +8,6 @@ namespace NorleNo.Common.Db.GarreTec.Udb
     {
         LoadingFresh, // From file or create new
         Paste,        // User cut or copied these items
+        Load = LoadingFresh,
     }
 }

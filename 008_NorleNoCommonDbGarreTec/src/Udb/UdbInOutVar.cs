@@ -2,7 +2,6 @@ using NorleNo.Common.Base;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using NorleNo.Common.ClfDev;
 
 namespace NorleNo.Common.Db.GarreTec.Udb
 {
@@ -12,6 +11,7 @@ namespace NorleNo.Common.Db.GarreTec.Udb
     public abstract class CalroLiaInOutVar<T>
         : CyUndoObjImpl,
         ICalroLiaNamedExpr,
+        ICalroLiaNamedEntity,
         ICalroLiaInOutVarUndoHelper
         where T : CalroLiaInOutVar<T>, ICyUndoObj
     {

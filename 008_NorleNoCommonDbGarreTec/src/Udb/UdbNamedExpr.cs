@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
-using NorleNo.Common.Udb;
 using System.Collections.Generic;
 
 namespace NorleNo.Common.Db.GarreTec.Udb {

@@ -131,6 +131,9 @@ namespace NorleNo.Gde.Common
         /// <summary>The factory of symbol documents.</summary>
         public NorleNo.Gde.Symbol.CySymbolEditorFactory SymbolFactory { get; private set; }
 
+        /// <summary>The factory of UDB documents.</summary>
+        public NorleNo.Gde.Udb.CalroLiaEditorFactory UdbFactory { get; private set; }
+
         private static void AddButtons(NorleNoFramework framework, CyToolBar toolbar, params CyCommandID[] ids)
         {
             foreach (CyCommandID id in ids)
@@ -140,7 +143,7 @@ namespace NorleNo.Gde.Common
         }
 
         /// <summary>
-        /// The schematic and symbol documents: File > New and File > Open make them through the factories (which find this plug-in kept);
+        /// The schematic, symbol and UDB documents: File > New and File > Open make them through the factories (which find this plug-in kept);
         /// the component catalog, shown from the start.
         /// </summary>
         public void PostPluginsLoadedInit()
@@ -151,6 +154,8 @@ namespace NorleNo.Gde.Common
                 m_framework.DocumentManager.RegisterEditorFactory(SchematicFactory);
                 SymbolFactory = new NorleNo.Gde.Symbol.CySymbolEditorFactory(m_framework);
                 m_framework.DocumentManager.RegisterEditorFactory(SymbolFactory);
+                UdbFactory = new NorleNo.Gde.Udb.CalroLiaEditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(UdbFactory);
                 ComponentCatalog = new NorleNo.Gde.Schematic.Symbolcatalog.CyComponentCatalog(m_framework,
                     NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed);
             }
