@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Diagnostics;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 
