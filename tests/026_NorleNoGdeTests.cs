@@ -368,6 +368,24 @@ namespace NorleNo.Tests
             }
         }
 
+        /// <summary>After a parameter edit, the design rule checks of the instances' customizers are the schematic's notices.</summary>
+        [Fact]
+        public void AfterAParameterEditTheCustomizersDrcsAreTheSchematicsNotices()
+        {
+            using (P026_Placed lin = new P026_Placed("LIN_v5_0"))
+            {
+                lin.Edit(e => P008_ParamEditTests.Click(e, "ok"));
+                Assert.DoesNotContain(lin.Doc.Model.NoticeSet.Msgs, m => m.MsgId == "D0002");
+                // Auto baud-rate sync on a clock whose divider is under 75 (the instance has no clock yet).
+                lin.Set("AutoBaudRateSync", "true");
+                lin.Edit(e => P008_ParamEditTests.Click(e, "ok"));
+                CyStsMsg drc = lin.Doc.Model.NoticeSet.Msgs.Single(m => m.MsgId == "D0002");
+                Assert.StartsWith("LIN_1: ", drc.MsgText);
+                Assert.Contains("75", drc.MsgText);
+                Assert.Equal(CyStsMsgType.ERROR, drc.MsgType);
+            }
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]
@@ -669,6 +687,24 @@ namespace NorleNo.Tests
                 Editor.EditInstParams(Inst);
             }
             Assert.Null(P008_ParamEditTests.Left);
+        }
+
+        /// <summary>The arguments a design's build hands a customizer (that build is not in the IDE's), over the instance's query.</summary>
+        public sealed class BuildArgs : NorleNo.Extensions.Gde.ICyAPICustomizeArgs_v2, NorleNo.Extensions.Gde.ICyLibraryCustomizeArgs_v1,
+            NorleNo.Extensions.Gde.ICyProvidedBundleArgs_v1
+        {
+            public BuildArgs(CyInstMgr mgr, string bundleId = null) { InstQuery = mgr; TermQuery = mgr; BundleID = bundleId; }
+            public NorleNo.Extensions.Gde.ICyInstQuery_v1 InstQuery { get; private set; }
+            public NorleNo.Extensions.Gde.ICyTerminalQuery_v1 TermQuery { get; private set; }
+            public NorleNo.Extensions.Gde.ICyAPIFitterQuery_v2 APIFitterQuery { get { return null; } }
+            public NorleNo.Extensions.Gde.ICyInstQuery_v1 InstQuery_v1 { get { return InstQuery; } }
+            public NorleNo.Extensions.Gde.ICyTerminalQuery_v1 TermQuery_v1 { get { return TermQuery; } }
+            public string BundleID { get; private set; }
+        }
+
+        public BuildArgs Args(string bundleId = null)
+        {
+            return new BuildArgs(Mgr, bundleId);
         }
 
         /// <summary>The names of the editor's pages.</summary>

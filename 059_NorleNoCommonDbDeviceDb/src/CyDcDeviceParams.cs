@@ -81,6 +81,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int UDBWoundStartRow { get; set; }
         public int UDBWoundStartColumn { get; set; }
         public int UdbDsiGridUdbChopStartColumn { get; set; }
+        /// <summary>Where the chop (the UDBs the device has) starts in the architecture's 8x8 UDB grid.</summary>
+        public int UDBChopStartRow { get; set; }
+        public int UDBChopStartColumn { get; set; }
         public int NumDSIColumns { get; set; }
         public int NumDSIRows { get; set; }
         public bool UsesTopDSIRow { get; set; }
@@ -114,6 +117,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int NumDrqsPerController { get; set; }
         public int NumDrqRoutedTermin { get; set; }
         public string DmaPriorities { get; set; }
+        /// <summary>Each processor's interrupt priorities, as the catalog gives them ("minimum,maximum,default[,direction]").</summary>
+        public IDictionary<CyDcProcessor, string> InterruptPriorities { get; set; }
         public CyPClkDistribution ClockDistribution { get; set; }
         public IList<CyTriggerGroup> TriggerMap { get; set; }
         public CyGlobalSignals GlobalSignals { get; set; }
@@ -243,6 +248,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             CyPrimitiveBlockDef block;
             return Blocks.TryGetValue(blockType, out block) ? block : null;
+        }
+
+        /// <summary>The primitive block of the full primitive name (e.g. fm_mfs_v1_0); null when the device has none.</summary>
+        public CyPrimitiveBlockDef GetPrimitive(string primitiveName)
+        {
+            return Blocks.Values.FirstOrDefault(b => b.Name.Name == primitiveName);
         }
 
         public IDictionary<string, string> MpnParameterDefaults { get; set; }

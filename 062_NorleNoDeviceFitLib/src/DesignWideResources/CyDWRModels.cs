@@ -110,8 +110,78 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 
         public abstract CyClockModel<T> CloneForEditor();
 
-        /// <summary>Solves every clock (the family's solver) and keeps the results in the clocks.</summary>
-        public abstract void SolveClocks();
+        /// <summary>
+        /// Solves every clock after the clock it runs from, so that each clock's solution (the family's solver:
+        /// divider, period, accuracy) starts from its source's. A clock whose source the model lacks, and the clocks
+        /// whose sources lead back to themselves, get an error instead of a solution.
+        /// </summary>
+        public virtual void SolveClocks()
+        {
+            var graph = new CyGraph<T, string>(true);
+            var nodes = new Dictionary<string, CyGraphNode<T, string>>();
+            foreach (T clk in m_clocks.Values)
+            {
+                nodes[clk.Id] = graph.AddNode(clk);
+            }
+            var unsolvable = new HashSet<string>();
+            foreach (T clk in m_clocks.Values)
+            {
+                CyGraphNode<T, string> src;
+                if (!clk.HasSrcClk)
+                {
+                    continue;
+                }
+                if (nodes.TryGetValue(clk.SrcClkID, out src))
+                {
+                    graph.AddEdge(src, nodes[clk.Id]);
+                }
+                else if (clk.Enabled)
+                {
+                    clk.SetSolveError(this, string.Format("The source clock '{0}' of '{1}' was not found.", clk.SrcClkName, clk.DisplayName));
+                    unsolvable.Add(clk.Id);
+                }
+            }
+
+            List<List<CyGraphNode<T, string>>> cycles;
+            LinkedList<CyGraphNode<T, string>> order = new CyGraphTopologicalSort<T, string>(graph).TopologicalSort(out cycles);
+            foreach (List<CyGraphNode<T, string>> cycle in cycles)
+            {
+                var names = new List<string>();
+                foreach (CyGraphNode<T, string> node in cycle)
+                {
+                    names.Add(node.Data.DisplayName);
+                }
+                names.Add(names[0]);
+                string msg = string.Format("The clocks depend on each other in a cycle [{0}].", string.Join(" => ", names.ToArray()));
+                foreach (CyGraphNode<T, string> node in cycle)
+                {
+                    node.Data.SetSolveError(this, msg);
+                }
+            }
+            foreach (CyGraphNode<T, string> node in order)
+            {
+                if (!unsolvable.Contains(node.Data.Id))
+                {
+                    node.Data.Solve(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes the clocks as the editor's copy has them (the user's changes): solved again, handed on to those that
+        /// show or store them, and announced.
+        /// </summary>
+        public void ImportFromEditor(CyClockModel<T> editor)
+        {
+            m_clocks.Clear();
+            foreach (KeyValuePair<string, T> clk in editor.m_clocks)
+            {
+                m_clocks.Add(clk.Key, (T)clk.Value.CloneForEditor());
+            }
+            SolveClocks();
+            PublishDwrClockInfo();
+            OnModelChanged(System.EventArgs.Empty);
+        }
 
         /// <summary>Hands the solved clocks to those that show or use them (the family's model says which).</summary>
         public virtual void PublishDwrClockInfo()
@@ -163,6 +233,51 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return pvt_GetClockById(clkID).Scope;
         }
 
+        /// <summary>The clock of the ID as the family's clock type; null when the model has none of that type.</summary>
+        public TInfo GetClockInfo<TInfo>(string clkID) where TInfo : class
+        {
+            return pvt_GetClockById(clkID) as TInfo;
+        }
+
+        public double GetClockPlusAccuracyPercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).PlusAccuracyPercent;
+        }
+
+        public double GetClockMinusAccuracyPercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).MinusAccuracyPercent;
+        }
+
+        /// <summary>The period of the clock's solution (femtoseconds); 0 while it is unsolved.</summary>
+        public double GetClockActualPeriod(string clkID)
+        {
+            return pvt_GetClockById(clkID).ActualPeriod;
+        }
+
+        /// <summary>The frequency the user asked for.</summary>
+        public CyFrequency GetClockDesiredFreq(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk.DesiredPeriod != 0 ? CyFrequency.PeriodToFreq(clk.DesiredPeriod) : CyFrequency.UndefinedFreq;
+        }
+
+        public uint GetClockDivider(string clkID)
+        {
+            return pvt_GetClockById(clkID).Divider;
+        }
+
+        public bool GetStartedOnReset(string clkID)
+        {
+            return pvt_GetClockById(clkID).StartOnReset;
+        }
+
+        /// <summary>A note on the clock that is neither an error nor a warning; none by default.</summary>
+        public virtual string GetInfoMsg(string clkID)
+        {
+            return string.Empty;
+        }
+
         /// <summary>The frequency the clock's solution gives; undefined while it is unsolved.</summary>
         public CyFrequency GetClockActualFreq(string clkID)
         {
@@ -190,6 +305,26 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         {
             string msg = GetErrorMsg(clkID);
             return string.IsNullOrEmpty(msg) ? CyErr.Ok : new CyErr(msg);
+        }
+
+        /// <summary>An error of one clock: a message of the model's whose agent is the clock's ID (shown on the clock).</summary>
+        public void AddClockLevelError(ICyClockInfoQuery clk, string msg)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.ERROR);
+        }
+
+        public void AddClockLevelWarning(ICyClockInfoQuery clk, string msg)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.WARNING);
+        }
+
+        private void AddClockLevelMsg(ICyClockInfoQuery clk, string msg, CyStsMsgType type)
+        {
+            var notice = new CyStsMsg("DWR", "Clock", msg, msg, string.Empty, CyStsMsgLevel.LEVEL_0, type, CyStsMsgResult.OK,
+                new[] { new CyDocLoc(null, "Clocks", clk.Id, clk.DisplayName) });
+            notice.Agent = clk.Id;
+            notice.ProjectID = GetProjectId(DWRMgr);
+            NoticeSet.Insert(notice);
         }
 
         /// <summary>The clock the fitter's dividers are fed from.</summary>
