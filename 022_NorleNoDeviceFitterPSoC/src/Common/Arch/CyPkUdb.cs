@@ -79,10 +79,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
 
         public int Bank { get { return m_bank; } }
         public int UdbNumber { get { return m_udbNumber; } }
-        /// <summary>The UDB pair (two rows of one column) the UDB is in, numbered across the columns.</summary>
-        public int PairNumber { get { return Location.RowId / 2 * CyPkChip.FindRoot(this).Params.UDBColumnsInChop + Location.ColId; } }
-        /// <summary>The UDB's place in its pair: 0 the upper, 1 the lower.</summary>
-        public int PairIndex { get { return Location.RowId % 2; } }
+        /// <summary>The UDB pair the UDB is in: UDBs 2n and 2n+1 of a bank (one above the other) make pair n.</summary>
+        public int PairNumber { get { return m_udbNumber / 2; } }
+        /// <summary>The UDB's place in its pair.</summary>
+        public int PairIndex { get { return m_udbNumber % 2; } }
 
         public string UdbUwrkDPBits { get { return m_udbUwrkDPBits; } }
         public string UdbUwrkStatCtlBits { get { return m_udbUwrkStatCtlBits; } }
