@@ -13,6 +13,7 @@ namespace NorleNo.Tests
     /// the clock it runs from and takes its accuracy; a missing source or a cycle of sources is the clocks' error. The
     /// families' clock models stand on 008's elaboration, not built yet: the clocks here divide their source.
     /// </summary>
+    [Collection("serial")]
     public class P062_ClockSolveTests
     {
         class Clock : CyClockInfo
