@@ -136,6 +136,8 @@ namespace BLE_PDL_v2_10.Profiles
             "org.bluetooth.service.generic_access",
             "org.bluetooth.service.generic_attribute",
             "org.bluetooth.service.custom",
+            "org.bluetooth.service.battery_service",
+            "org.bluetooth.service.human_interface_device",
             "org.bluetooth.characteristic.gap.device_name",
             "org.bluetooth.characteristic.gap.appearance",
             "org.bluetooth.characteristic.gap.peripheral_preferred_connection_parameters",
