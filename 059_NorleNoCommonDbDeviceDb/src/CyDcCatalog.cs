@@ -31,6 +31,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ARM_CM7,
         ARM_CM0P = CM0_PLUS,
         ARM_CM4 = CKT_CORTEX_M4,
+        PROCESSOR_CM0PLUS = CM0_PLUS, M0 = CM0_PLUS,
+        PROCESSOR_CM4 = CKT_CORTEX_M4,
     }
 
     public class CyDcProcessor

@@ -172,6 +172,26 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return block.GetParameterValueDie(parameter);
         }
 
+        /// <summary>A parameter of one die of the block as the device sets it.</summary>
+        public static string GetParameterValue(this ICyHardwareIPBlock block, int die, string parameter)
+        {
+            return block.GetParameterValue(parameter);
+        }
+
+        /// <summary>The processor's short name for messages and labels (CM0+, CM4); with <paramref name="identifier"/>, a form fit for C names (CM0P).</summary>
+        public static string ToShortString(this CyDcProcessorType type, bool identifier)
+        {
+            switch (type)
+            {
+                case CyDcProcessorType.CM0_PLUS: return identifier ? "CM0P" : "CM0+";
+                case CyDcProcessorType.CKT_CORTEX_M4: return "CM4";
+                case CyDcProcessorType.ARM_CM0: return "CM0";
+                case CyDcProcessorType.ARM_CM3: return "CM3";
+                case CyDcProcessorType.ARM_CM7: return "CM7";
+                default: return type.ToString();
+            }
+        }
+
         /// <summary>The first PSoC 4 die.</summary>
         public static bool IsPSoC4A(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4A"; }
         /// <summary>A PSoC 4 with the IO subsystem block (the fourth generation).</summary>

@@ -286,7 +286,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         }
 
         /// <summary>The clock's error message; empty when it has none (the family's clocks keep their errors).</summary>
-        public virtual string GetErrorMsg(string clkID)
+        public override string GetErrorMsg(string clkID)
         {
             return string.Empty;
         }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.ProjMgmt.Model;
@@ -112,6 +113,50 @@ namespace NorleNo.Device.FitLib.DesignWideResources
                     mgr.SetIsModifiedState(wasModified);
                 }
             }
+        }
+
+        /// <summary>The design's instances the model knows (by instance GUID path), in the design's order.</summary>
+        private readonly Dictionary<string, CyInst> m_instances = new Dictionary<string, CyInst>();
+
+        /// <summary>The instance GUID paths of the design's instances the model is about.</summary>
+        protected IEnumerable<string> InstIDs
+        {
+            get { return m_instances.Keys; }
+        }
+
+        /// <summary>The design's instance of the GUID path; null when the model does not know it.</summary>
+        protected CyInst GetInstance(string instId)
+        {
+            CyInst inst;
+            return instId != null && m_instances.TryGetValue(instId, out inst) ? inst : null;
+        }
+
+        /// <summary>Takes the instances the model is about (what the design's reload finds).</summary>
+        protected void SetKnownInstances(IEnumerable<KeyValuePair<string, CyInst>> instances)
+        {
+            m_instances.Clear();
+            foreach (KeyValuePair<string, CyInst> inst in instances)
+            {
+                m_instances[inst.Key] = inst.Value;
+            }
+        }
+
+        /// <summary>Checks the model's settings again: its messages and each item's error (none in the base).</summary>
+        protected virtual void UpdateErrors()
+        {
+        }
+
+        /// <summary>The error shown on one item of the model (a clock, an interrupt); empty when it has none.</summary>
+        public virtual string GetErrorMsg(string id)
+        {
+            return string.Empty;
+        }
+
+        /// <summary>The project the model's messages name; null when the model has no project.</summary>
+        public static Guid? GetProjectId(ICyResourceModel model)
+        {
+            var resModel = model as CyResourceModel;
+            return resModel != null ? GetProjectId(resModel.DWRMgr) : null;
         }
 
         /// <summary>The project the model's messages name; null when the model has no project.</summary>
