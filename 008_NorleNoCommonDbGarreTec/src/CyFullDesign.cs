@@ -163,11 +163,11 @@ namespace NorleNo.Common.Db.GarreTec
 
             foreach (CyInst inst in GetInstsForBundleID(bundleID))
             {
-                CyInstCustomizerProvider cust;
+                CyInstCustomizerProvider cust = default(CyInstCustomizerProvider);
 
                 // A customizer that fails to load is skipped without a message, so the bundle list
                 // just lacks that instance.
-                CyErr err = inst.GetCustomizerProvider(bindContext, out cust);
+                CyErr err = inst.GetCustomizerProvider(bindContext, ref cust);
 
                 if (err.IsOk)
                 {
@@ -212,9 +212,9 @@ namespace NorleNo.Common.Db.GarreTec
         /// <param name="bindContext">The bind context to use.</param>
         private void UpdateBundleIdCacheFor(CyInst inst, CyElabInstBindContext bindContext)
         {
-            CyInstCustomizerProvider cust;
+            CyInstCustomizerProvider cust = default(CyInstCustomizerProvider);
 
-            CyErr err = inst.GetCustomizerProvider(bindContext, out cust);
+            CyErr err = inst.GetCustomizerProvider(bindContext, ref cust);
 
             if (err.IsOk)
             {
@@ -826,9 +826,9 @@ namespace NorleNo.Common.Db.GarreTec
             bool found = false;
             data = null;
 
-            CyInstCustomizerProvider cust;
+            CyInstCustomizerProvider cust = default(CyInstCustomizerProvider);
 
-            CyErr err = inst.GetCustomizerProvider(context, out cust);
+            CyErr err = inst.GetCustomizerProvider(context, ref cust);
 
             if (err.IsOk)
             {
@@ -931,9 +931,9 @@ namespace NorleNo.Common.Db.GarreTec
             bootloadableInstName = null;
             bootloadableDocLoc = null;
 
-            CyInstCustomizerProvider cust;
+            CyInstCustomizerProvider cust = default(CyInstCustomizerProvider);
 
-            CyErr err = inst.GetCustomizerProvider(bindContext, out cust);
+            CyErr err = inst.GetCustomizerProvider(bindContext, ref cust);
 
             if (err.IsOk)
             {
@@ -983,6 +983,15 @@ namespace NorleNo.Common.Db.GarreTec
             }
 
             return found;
+        }
+
+        /// <summary>The bootloadable build data of the instance (null when it has none), with its name and place.</summary>
+        public static CyBootloadableBuildData GetBootloadableBuildDataFromInst(CyInst inst, CyInstBindContext bindContext, uint checksumExcludeSize,
+            ref string bootloadableInstName, ref CyDocLoc bootloadableDocLoc)
+        {
+            CyBootloadableBuildData data;
+            IsInstABootloadable(inst, bindContext, checksumExcludeSize, out data, out bootloadableInstName, out bootloadableDocLoc);
+            return data;
         }
 
         /// <summary>

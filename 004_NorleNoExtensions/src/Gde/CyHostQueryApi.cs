@@ -77,10 +77,12 @@ namespace NorleNo.Extensions.Gde
 
     public interface ICyBootloaderProvider_v1
     {
+        NorleNo.Extensions.Common.CyCustErr GetBootloaderData(CyLoaderLoadableArgs args, ref NorleNo.Extensions.Common.CyBootloaderData_v1 data);
     }
 
     public interface ICyBootloadableProvider_v1
     {
+        NorleNo.Extensions.Common.CyCustErr GetBootloadableData(CyLoaderLoadableArgs args, ref NorleNo.Extensions.Common.CyBootloadableData_v1 data);
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ namespace NorleNo.Common.Db.GarreTec
     }
 
     /// <summary>The schematics open in editors, by file name.</summary>
-    public class CyElabSchMgr
+    public partial class CyElabSchMgr
     {
         private readonly System.Collections.Generic.Dictionary<string, CySchematic> m_schematics =
             new System.Collections.Generic.Dictionary<string, CySchematic>(StringComparer.OrdinalIgnoreCase);

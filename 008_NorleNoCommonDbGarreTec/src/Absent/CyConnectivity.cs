@@ -113,6 +113,27 @@ namespace NorleNo.Common.Db.GarreTec
 
         public string Name { get; private set; }
 
+        public string FullNetName
+        {
+            get { return Name; }
+        }
+
+        /// <summary>The signal's type: that of the first connectable that has one, else digital.</summary>
+        public CyTermType Type
+        {
+            get
+            {
+                foreach (CySigSeg seg in m_sigSegs)
+                {
+                    foreach (ICyConnectable conn in seg.Connectables)
+                    {
+                        return conn.TermType;
+                    }
+                }
+                return CyTermType.DIGITAL;
+            }
+        }
+
         public IEnumerable<CySigSeg> SigSegs
         {
             get { return m_sigSegs; }
@@ -170,6 +191,12 @@ namespace NorleNo.Common.Db.GarreTec
         }
 
         public CySignal Signal { get; private set; }
+
+        /// <summary>The signal's name as a net name (a bus is Name[left:right]).</summary>
+        public GarreTecName FullName
+        {
+            get { return new GarreTecName(Signal.Name, GarreTecNameType.NETNAME); }
+        }
 
         public IEnumerable<ICyConnectable> Connectables
         {

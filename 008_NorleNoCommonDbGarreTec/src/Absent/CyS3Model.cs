@@ -636,6 +636,12 @@ namespace NorleNo.Common.Db.GarreTec
             return PostDeserializeFixup_DoWork(path, bindContext, schDocParams);
         }
 
+        /// <summary>After loading a model cut to the clipboard: bound to its file, with no project context.</summary>
+        public CyErr PostDeserializeFixupForCut(string path)
+        {
+            return PostDeserializeFixup(path, null, null);
+        }
+
         public virtual CyErr PostDeserializeFixup_DoWork(string path, CyInstBindContext bindContext, CyParamSet schDocParams)
         {
             return CyErr.OK;

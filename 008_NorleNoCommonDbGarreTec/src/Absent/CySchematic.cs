@@ -23,7 +23,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("C4E2A6B8-1D3F-4B5A-9E7C-3A2B4C6D8E95")]
     [CySerializable(Version = 1)]
-    public class CySchematic : CySsModel, ICyUndoHost<CySchematicTerminal>, ICyUndoHost<CySheetConn>,
+    public partial class CySchematic : CySsModel, ICyUndoHost<CySchematicTerminal>, ICyUndoHost<CySheetConn>,
         ICyUndoHost<CyWire>, ICyUndoHost<CyInst>, ICyInstHost, ICyParamsDocument
     {
         private CyParamSet m_params = new CyParamSet();
@@ -53,7 +53,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>Whether this is an elaborated copy (the inside of an instance).</summary>
         public bool IsElaborated
         {
-            get { return m_parentInst != null; }
+            get { return m_parentInst != null || m_isElabCopy; }
         }
 
         public ICyComponentManager ComponentManager

@@ -107,27 +107,13 @@ namespace NorleNo.Common.Db.GarreTec
         }
     }
 
-    /// <summary>
-    /// The loader of a model read as it is; a schematic is joined to the open project that holds
-    /// its file, and its instances to their library components' symbols (neither is stored).
-    /// </summary>
-    public class CyNormalSsModelLoader : ICySsModelLoader
+    public partial class CySchematic
     {
-        public CyNormalSsModelLoader(string canonicalFileName)
+        /// <summary>A schematic read from a file is joined to the open project that holds it, and its instances to their components' symbols.</summary>
+        public override CyErr PostDeserializeFixup_DoWork(string path, CyInstBindContext bindContext, CyParamSet schDocParams)
         {
-            CanonicalFileName = canonicalFileName;
-        }
-
-        public string CanonicalFileName { get; private set; }
-
-        public CyErr PerformFixup(CySsModel item)
-        {
-            CySchematic sch = item as CySchematic;
-            if (sch != null)
-            {
-                sch.BindToProject();
-            }
-            return CyErr.OK;
+            BindToProject();
+            return base.PostDeserializeFixup_DoWork(path, bindContext, schDocParams);
         }
     }
 
@@ -187,6 +173,10 @@ namespace NorleNo.Common.Db.GarreTec
         {
             get
             {
+                if (m_elaboration != null || (Host != null && Host.IsElaborated))
+                {
+                    return m_elaboration;
+                }
                 string hostFile = Host == null ? null : Host.FileName;
                 if (string.IsNullOrEmpty(hostFile) || GarreTecFactory.GetAppPlugin() == null)
                 {

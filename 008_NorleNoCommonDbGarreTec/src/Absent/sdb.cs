@@ -44,6 +44,35 @@ namespace NorleNo.Common.Db.GarreTec
             return Show(msgMgr, "M0005", "{0}", "A parameter's definition is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
         }
 
+        /// <summary>A design notice of the set (shown when the set is published).</summary>
+        private static void Notice(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs,
+            string id, string text, string desc, params object[] args)
+        {
+            set.MsgMgr.ShowNotice(set, projectId, MODULE, id, string.Format(text, args), desc, locs, agent, CyStsMsgLevel.LEVEL_0, CyStsMsgType.DesignError);
+        }
+
+        public static void UnableToFindComponent(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs,
+            string fileName, string compName)
+        {
+            Notice(set, projectId, agent, locs, "M0007", "{0}: unable to find the component '{1}'.", "The project's libraries hold no such component.", fileName, compName);
+        }
+
+        public static void UnableToFindImplementation(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs,
+            string fileName, string compName, string parentCompName)
+        {
+            Notice(set, projectId, agent, locs, "M0008", "{0}: unable to find an implementation of '{1}' used in '{2}'.", "The component has no schematic, Verilog or other implementation.", fileName, compName, parentCompName);
+        }
+
+        public static void DesignCycle(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs, string compName)
+        {
+            Notice(set, projectId, agent, locs, "M0009", "The component '{0}' is used inside its own implementation.", "A cycle was found in the design hierarchy.", compName);
+        }
+
+        public static void AnnotationComponentContainsImplementation(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs, string compName)
+        {
+            Notice(set, projectId, agent, locs, "M0010", "The annotation component '{0}' has an implementation.", "An annotation component must have none.", compName);
+        }
+
         public static CyStsMsgDisp.CyDialogResult InvalidParametersInDialog(CyStsMsgMgr msgMgr)
         {
             return Show(msgMgr, "M0006", "Some parameters are in error.", "Correct the parameters shown in error before closing the dialog with OK.", CyStsMsgType.ERROR, CyStsMsgResult.OK);

@@ -178,6 +178,28 @@ namespace NorleNo.Common.Base
         }
 
         private int m_suspendCount;
+
+        /// <summary>What a background job asks before each step: whether the design is being changed and it must stop.</summary>
+        public CyRfrHandShake HandShake
+        {
+            get { return new CyRfrHandShake(this); }
+        }
+
+        public class CyRfrHandShake
+        {
+            private readonly CyRfrMgr m_mgr;
+
+            internal CyRfrHandShake(CyRfrMgr mgr)
+            {
+                m_mgr = mgr;
+            }
+
+            /// <summary>Whether the tickets are held back: the design is in the middle of a change.</summary>
+            public bool IsSuspendRequired()
+            {
+                return m_mgr.m_suspendCount > 0;
+            }
+        }
         private readonly List<ICyRfrTkt> m_heldTickets = new List<ICyRfrTkt>();
 
         /// <summary>

@@ -544,6 +544,21 @@ namespace NorleNo.Common.Base
             }
         }
 
+        /// <summary>The count of the set's notices of that type.</summary>
+        public int CountType(CyStsMsgType type)
+        {
+            lock (m_msgs) { return m_msgs.FindAll(m => m.MsgType == type).Count; }
+        }
+
+        /// <summary>Adds the notices of another set (a copy keeps its model's notices).</summary>
+        public void InsertFrom(CyStsMsgNoticeSet other)
+        {
+            foreach (CyStsMsg msg in other.Msgs)
+            {
+                Insert(msg);
+            }
+        }
+
         public void PurgeAllExcept(object agent)
         {
             lock (m_msgs) { m_msgs.RemoveAll(m => !Equals(m.Agent, agent)); }

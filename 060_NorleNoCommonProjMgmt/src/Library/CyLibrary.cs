@@ -161,11 +161,43 @@ namespace NorleNo.Common.ProjMgmt.Library
                 m_files.ContainsKey(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.VERILOG);
         }
 
+        /// <summary>Whether the component has a file of that kind.</summary>
+        public bool HasRepresentation(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum type)
+        {
+            return m_files.ContainsKey(type);
+        }
+
         /// <summary>The component's file of that kind; null when it has none.</summary>
         public string GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum type)
         {
             string fileName;
             return m_files.TryGetValue(type, out fileName) ? fileName : null;
+        }
+    }
+
+    /// <summary>The documentation of a component: its datasheet, the PDF beside its definition.</summary>
+    public class CyCompDoc
+    {
+        private readonly NorleNo.Common.ProjMgmt.Model.CyCompName m_componentName;
+        private readonly DralaZaelector m_compSel;
+        private readonly NorleNo.Common.ProjMgmt.Model.ICyComponentManager m_project;
+
+        public CyCompDoc(NorleNo.Common.ProjMgmt.Model.CyCompName componentName, DralaZaelector compSel, NorleNo.Common.ProjMgmt.Model.ICyComponentManager project)
+        {
+            m_componentName = componentName;
+            m_compSel = compSel;
+            m_project = project;
+        }
+
+        public virtual string Path
+        {
+            get
+            {
+                CyComponentMaster master = m_project == null || m_project.Library == null ? null :
+                    m_project.Library.GetComponentMaster(m_componentName.Name, m_compSel);
+                string definition = master == null ? null : master.GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL);
+                return definition == null ? null : System.IO.Path.ChangeExtension(definition, ".pdf");
+            }
         }
     }
 

@@ -25,6 +25,12 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The project's ID, which its notices carry.</summary>
         public Guid ProjectGuid { get; } = Guid.NewGuid();
 
+        /// <summary>The project's ID under the name the elaboration and the fitters use.</summary>
+        public Guid ProjectID
+        {
+            get { return ProjectGuid; }
+        }
+
         LanlaToProject ICyComponentManager.Project
         {
             get { return this; }
@@ -199,7 +205,14 @@ namespace NorleNo.Common.ProjMgmt.Model
         TypeSchematic = SCHEMATIC,
         SYMBOL,
         VERILOG,
+        VERILOG_SOURCE = VERILOG,
         REP_TUNER,
+        VERILOG_PRECONFIG,
+        EDLIF_SOURCE,
+        EDLIF_PRECONFIG,
+        SCHEMATIC_PRECONFIG,
+        CHECK,
+        CONFIG,
     }
 
     /// <summary>The file kind of each representation.</summary>
@@ -714,8 +727,85 @@ namespace NorleNo.Common.ProjMgmt.Model
         }
     }
 
-    public class CyBootloaderBuildData { }
-    public class CyBootloadableBuildData { }
-    public class CyPropertyBundle { }
+    /// <summary>
+    /// What a design is built as, from the bootloader and bootloadable instances its elaboration
+    /// finds. Other parts name the same variations otherwise: those names stand beside them.
+    /// </summary>
+    public enum DralaLixProjectVariation
+    {
+        NONE,
+        STANDARD = NONE, NORMAL = NONE, SingleApp = NONE, StandardExe = NONE, Application = NONE,
+        BOOTLOADERAPP,
+        Bootloader = BOOTLOADERAPP, BootLoader = BOOTLOADERAPP, BOOTLOADER = BOOTLOADERAPP, BootloaderExe = BOOTLOADERAPP,
+        BOOTLOADER_ARM = BOOTLOADERAPP, Bootloader_Traditional_Apps = BOOTLOADERAPP, BootloaderHost = BOOTLOADERAPP,
+        BOOTLOADABLEAPP,
+        BootloadableApp = BOOTLOADABLEAPP, BootLoadable = BOOTLOADABLEAPP, LOADABLE = BOOTLOADABLEAPP, LoadableExe = BOOTLOADABLEAPP,
+        BOOTLOADABLE_ARM = BOOTLOADABLEAPP, BootloadableAppVariation = BOOTLOADABLEAPP,
+        BOOTLOADABLE,
+        Both = BOOTLOADABLE, LoadableAndBootloaderExe = BOOTLOADABLE, BootloadableApp_Traditional_Bootloader = BOOTLOADABLE,
+        Bootloadable_Traditional_Bootloader_Traditional_Apps = BOOTLOADABLE,
+        BOOTLOADERDYNAMICAPP,
+        MultAppBootloader = BOOTLOADERDYNAMICAPP, MULTI_APP_BOOTLOADER = BOOTLOADERDYNAMICAPP, MultiAppBootloaderExe = BOOTLOADERDYNAMICAPP,
+        MULTI_APP = BOOTLOADERDYNAMICAPP, MULTI_AP = BOOTLOADERDYNAMICAPP,
+        BOOTLOADER_MULTIAPP_LAUNCHER,
+        Launcher = BOOTLOADER_MULTIAPP_LAUNCHER, LAUNCHER = BOOTLOADER_MULTIAPP_LAUNCHER, LauncherExe = BOOTLOADER_MULTIAPP_LAUNCHER,
+        MULTI_APP_LAUNCHER = BOOTLOADER_MULTIAPP_LAUNCHER,
+        MULTI_AP_C2,
+        PSOC_1P8_MULTI_AP,
+        PSOC_1P8_MULTI_AP_C2,
+        CUSTOM_DWR,
+        CortexMotor,
+    }
+
+    /// <summary>The settings of the design's bootloader instance, as the elaboration found them.</summary>
+    public class CyBootloaderBuildData
+    {
+        public CyBootloaderBuildData(ushort version, byte communicationChecksum, string componentName, string communicationComponent,
+            bool isMultiApp, bool isLauncher, bool hasCopierFunctionAvailable)
+        {
+            Version = version;
+            CommunicationChecksum = communicationChecksum;
+            ComponentName = componentName;
+            CommunicationComponent = communicationComponent;
+            IsMultiApp = isMultiApp;
+            IsLauncher = isLauncher;
+            HasCopierFunctionAvailable = hasCopierFunctionAvailable;
+        }
+
+        public ushort Version { get; private set; }
+        public byte CommunicationChecksum { get; private set; }
+        /// <summary>The hierarchical name of the bootloader instance.</summary>
+        public string ComponentName { get; private set; }
+        public string CommunicationComponent { get; private set; }
+        public bool IsMultiApp { get; private set; }
+        public bool IsLauncher { get; private set; }
+        public bool HasCopierFunctionAvailable { get; private set; }
+    }
+
+    /// <summary>The settings of the design's bootloadable instance, as the elaboration found them.</summary>
+    public class CyBootloadableBuildData
+    {
+        public CyBootloadableBuildData(string bootloaderHexFilePath, string bootloaderElfFilePath, bool useDefaultStartAddress,
+            ulong customStartAddress, ushort id, ushort version, uint customID, uint checksumExcludeSize)
+        {
+            BootloaderHexFilePath = bootloaderHexFilePath;
+            BootloaderElfFilePath = bootloaderElfFilePath;
+            UseDefaultStartAddress = useDefaultStartAddress;
+            CustomStartAddress = customStartAddress;
+            ID = id;
+            Version = version;
+            CustomID = customID;
+            ChecksumExcludeSize = checksumExcludeSize;
+        }
+
+        public string BootloaderHexFilePath { get; private set; }
+        public string BootloaderElfFilePath { get; private set; }
+        public bool UseDefaultStartAddress { get; private set; }
+        public ulong CustomStartAddress { get; private set; }
+        public ushort ID { get; private set; }
+        public ushort Version { get; private set; }
+        public uint CustomID { get; private set; }
+        public uint ChecksumExcludeSize { get; private set; }
+    }
 
 }
