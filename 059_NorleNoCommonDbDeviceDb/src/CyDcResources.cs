@@ -135,4 +135,25 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     public interface ICyResourceEditorMgr : ICyResourceModelMgr
     {
     }
+    /// <summary>The names the resource meter shows for the device's blocks (one per kind of block).</summary>
+    public static class CyDcResourceDisplayNames
+    {
+        public const string NAME_CAN = "CAN";
+        public const string NAME_CAPSENSE = "CapSense";
+        public const string NAME_COMPARATOR = "Comparators";
+        public const string NAME_DAC = "DAC";
+        public const string NAME_DFB = "DFB";
+        public const string NAME_DMA_CHANNELS = "DMA Channels";
+        public const string NAME_EMIF = "EMIF";
+        public const string NAME_I2C = "I2C";
+        public const string NAME_INDSENSE = "Inductive Sensing";
+        public const string NAME_IO = "IO";
+        public const string NAME_LPCOMP = "LP Comparators";
+        public const string NAME_LPF = "LPF";
+        public const string NAME_OPAMP = "Opamps";
+        public const string NAME_OPAMP_COMPARATOR = "Opamp/Comparators";
+        public const string NAME_SC_CT_BLOCK = "SC/CT Blocks";
+        public const string NAME_TCPWM = "TCPWM";
+        public const string NAME_USB = "USB";
+    }
 }

@@ -4,6 +4,7 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
 using NorleNo.Device.FitLib.Models;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
