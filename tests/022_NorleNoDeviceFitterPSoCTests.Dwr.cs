@@ -1,7 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.Db.GarreTec;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources;
+using NorleNo.Framework;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -51,6 +62,146 @@ namespace NorleNo.Tests
             err = Solve(new CyFrequency(8, CyFrequency.MHZ_UNIT), 33, narrow, out data);
             Assert.False(err.IsOk);
             Assert.Contains("is too small to be measured", err.Message);
+        }
+    }
+
+    /// <summary>
+    /// An MxS40 device as the device catalog hands it to the design-wide resources: a CM0+ (priorities 0-3) and a
+    /// CM4 (0-7), and the CPU subsystem's interrupt counts (8 of the CM0+'s vectors wake it from deep sleep).
+    /// </summary>
+    class P022_MxS40Device : CyDcDeviceParams, ICyDcDevice, ICyDcHardwareDie, ICyDcIpBlocks, ICyHardwareIPBlock
+    {
+        static readonly Dictionary<string, string> Cpuss = new Dictionary<string, string>
+        {
+            { "IRQ_NR", "168" }, { "DPSLP_IRQ_NR", "41" }, { "CM0_DPSLP_IRQ_NR", "8" }, { "CM4_LVL_WIDTH", "3" },
+        };
+
+        public P022_MxS40Device(params CyDcProcessorType[] usable)
+        {
+            AllProcessors = new List<CyDcProcessor> { new CyDcProcessor(CyDcProcessorType.CM0_PLUS), new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) };
+            UsableProcessors = AllProcessors.Where(p => usable.Contains(p.Type)).ToList();
+            InterruptPriorities = new Dictionary<CyDcProcessor, string> { { AllProcessors[0], "0,3,3" }, { AllProcessors[1], "0,7,7" } };
+        }
+
+        public IList<CyDcProcessor> AllProcessors { get; private set; }
+        public IList<CyDcProcessor> UsableProcessors { get; private set; }
+        public CyDcDeviceParams DeviceParams { get { return this; } }
+        public ICyDcHardwareDie HardwareDie { get { return this; } }
+        public ICyDcIpBlocks IpBlocks { get { return this; } }
+        public ICyHardwareIPBlock GetIPBlockInfo(string feature) { return this; }
+        public string GetParameterValue(string parameter) { return Cpuss[parameter]; }
+        public string GetParameterValueDie(string parameter) { return Cpuss[parameter]; }
+        public int Version { get { return 1; } }
+        public int DeviceCount { get { return 1; } }
+        public int HwCount { get { return 1; } }
+        public string Name { get { return "PSoC6A"; } }
+        public ICyDcHardwareArchitecture HardwareArchitecture { get { return null; } }
+        public string ArchMemberName { get { return Name; } }
+        public CyDcSiliconRev GetReverseSiliconRevMapping(int value) { return CyDcSiliconRev.Unknown; }
+        public IEnumerable<ICyDcDevice> GetDevices() { return new ICyDcDevice[] { this }; }
+        public CyDcProcessorType ProcessorType { get { return CyDcProcessorType.CKT_CORTEX_M4; } }
+        public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
+        public string Family { get { return "MXS40"; } }
+        public string PartNumber { get { return "CY8C6347BZI-BLD53"; } }
+        public bool IsPSoC3 { get { return false; } }
+        public bool IsPSoC5 { get { return false; } }
+        public bool IsPSoC4() { return false; }
+        public ICyDcMarketingSeries MarketingSeries { get { return null; } }
+        public CyPinPackage PinPackage { get { return null; } }
+        public uint GetSiliconID() { return 0; }
+        public int GetSiliconRevMapping() { return -1; }
+        public CyBlockRegMap RegisterMap { get { return null; } }
+        public CyDcSiliconRev Revision { get { return CyDcSiliconRev.Production; } }
+    }
+
+    /// <summary>
+    /// The MxS40 interrupt model as the design-wide resources run it: a design of the test's own (a project whose
+    /// folder holds the interrupt component's definition, a top schematic with interrupts) elaborated, the model
+    /// reloaded from it, then the user's choices checked.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_InterruptTests : IDisposable
+    {
+        readonly CyApp m_app;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022intr");
+        readonly LanlaToProjectPSoCExe m_project;
+        readonly CySchematic m_top;
+
+        public P022_InterruptTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
+            if (Directory.Exists(m_dir))
+            {
+                Directory.Delete(m_dir, true);
+            }
+            Directory.CreateDirectory(m_dir);
+            File.WriteAllText(Path.Combine(m_dir, "cy_mxs40_isr_v1_0.cycomp"),
+                "<component name='cy_mxs40_isr_v1_0'><file type='VERILOG_SOURCE' name='cy_mxs40_isr_v1_0.v'/>" +
+                "<terminal name='int_signal' direction='input'/></component>");
+            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
+            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        /// <summary>The model of a design with <paramref name="count"/> interrupts on a device with the usable processors.</summary>
+        CyMxS40InterruptModel Model(int count, out string[] ids, params CyDcProcessorType[] usable)
+        {
+            CyComponentMaster master = m_project.Library.GetComponentMaster("cy_mxs40_isr_v1_0", null);
+            for (int i = 0; i < count; i++)
+            {
+                m_top.InsertInst(CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, new CyEditorInstBindContext(m_top)));
+            }
+            var design = new CyFullDesign();
+            CyErr err = design.ElaborateForUnitTest(m_top);
+            Assert.True(err.IsOk, err.Message);
+
+            var mgr = new CyDWRMgr();
+            mgr.UpdateSelectedDevice(new P022_MxS40Device(usable));
+            var model = new CyMxS40InterruptModel(mgr, null);
+            model.ReloadDesign(design);
+            ids = design.FindAllElabInsts().Select(inst => model.GetGUIDByHierName(inst.HierName)).ToArray();
+            Assert.DoesNotContain(null, ids);
+            return model;
+        }
+
+        [Fact]
+        public void OnACm0pAloneEachInterruptTakesTheFirstFreeVectorPastTheDeepSleepVectors()
+        {
+            CyMxS40InterruptModel model = Model(2, out string[] ids, CyDcProcessorType.CM0_PLUS);
+            var cm0p = new CyDcProcessor(CyDcProcessorType.CM0_PLUS);
+            var data = model.GetInterruptData();
+            // Vectors 3-7 wake the CM0+ from deep sleep; the first others are 8 and 9.
+            Assert.True(model.GetInterruptData(data, cm0p, ids[0]).Assigned);
+            Assert.Equal(new[] { 8, 9 }, ids.Select(id => model.GetInterruptData(data, cm0p, id).Vector).OrderBy(v => v));
+            // Used: the 2 and the vectors the user may not choose (0-2, 30, 31), of 32.
+            Assert.Equal(Tuple.Create(7, 32), model.GetNumVectorsAndUsed(cm0p));
+            Assert.Equal(string.Empty, model.GetErrorMsg(ids[0]));
+        }
+
+        [Fact]
+        public void OnACm4AndACm0pTheCm4TakesTheInterruptsAtItsLowestPriority()
+        {
+            CyMxS40InterruptModel model = Model(1, out string[] ids, CyDcProcessorType.CM0_PLUS, CyDcProcessorType.CKT_CORTEX_M4);
+            var data = model.GetInterruptData();
+            CyInterruptData cm4 = model.GetInterruptData(data, new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4), ids[0]);
+            Assert.True(cm4.Assigned);
+            Assert.Equal(7, cm4.Priority.Priority);   // 2^3 - 1: three priority bits
+            Assert.False(model.GetInterruptData(data, new CyDcProcessor(CyDcProcessorType.CM0_PLUS), ids[0]).Assigned);
+        }
+
+        [Fact]
+        public void PriorityZeroOnTheCm0pIsReportedAsReservedForSystemCalls()
+        {
+            CyMxS40InterruptModel model = Model(1, out string[] ids, CyDcProcessorType.CM0_PLUS);
+            model.SetPriority(new CyDcProcessor(CyDcProcessorType.CM0_PLUS), ids[0], new CyPriority(0, false));
+            Assert.Contains("Priority 0 of CM0+ core is reserved for SystemCall.", model.GetErrorMsg(ids[0]));
+            Assert.Contains(model.NoticeSet.Msgs, m => m.MsgSummary.Contains("reserved for SystemCall"));
         }
     }
 }

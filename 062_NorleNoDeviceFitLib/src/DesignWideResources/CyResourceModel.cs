@@ -2,6 +2,7 @@
 // interrupts, DMA, chip, analog). Only the members the callers use.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -139,6 +140,33 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             {
                 m_instances[inst.Key] = inst.Value;
             }
+        }
+
+        /// <summary>
+        /// Takes the design as elaborated again: the model reads what it is about from it (ReloadDesignInfo), then
+        /// checks its settings (UpdateErrors).
+        /// </summary>
+        public void ReloadDesign(CyFullDesign design)
+        {
+            ReloadDesignInfo(design);
+            UpdateErrors();
+        }
+
+        /// <summary>Reads what the model is about from the elaborated design; nothing in the base.</summary>
+        protected virtual void ReloadDesignInfo(CyFullDesign design)
+        {
+        }
+
+        /// <summary>The design's instances that the predicate takes, in the design's order; none without a design.</summary>
+        public static List<CyInst> GetAllInstancesOfComp(CyFullDesign design, Predicate<CyInst> isOfComp)
+        {
+            return design == null ? new List<CyInst>() : design.FindAllElabInsts().Where(inst => isOfComp(inst)).ToList();
+        }
+
+        /// <summary>The model knows the design's instances the predicate takes (by instance GUID path).</summary>
+        protected void UpdateKnownInstances(CyFullDesign design, Predicate<CyInst> isKnown)
+        {
+            SetKnownInstances(GetAllInstancesOfComp(design, isKnown).Select(inst => new KeyValuePair<string, CyInst>(inst.InstGuidPath, inst)));
         }
 
         /// <summary>Checks the model's settings again: its messages and each item's error (none in the base).</summary>

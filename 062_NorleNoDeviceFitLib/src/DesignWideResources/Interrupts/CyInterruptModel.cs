@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Framework;
@@ -86,6 +87,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Interrupts
         public virtual bool DoesFitterPlaceVector(CyDcProcessor processor)
         {
             return true;
+        }
+
+        /// <summary>The model is about the design's interrupt instances (PSoC 3/4/5 and MxS40 interrupt components).</summary>
+        protected override void ReloadDesignInfo(CyFullDesign design)
+        {
+            UpdateKnownInstances(design, inst => inst.ComponentName.StartsWith("cy_isr_v", StringComparison.Ordinal)
+                || inst.ComponentName.StartsWith("cy_mxs40_isr_v", StringComparison.Ordinal));
         }
 
         public string GetGUIDByHierName(string hierName)
