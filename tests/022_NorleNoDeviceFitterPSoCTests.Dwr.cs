@@ -11,6 +11,7 @@ using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources;
 using NorleNo.Framework;
 using Xunit;
@@ -202,6 +203,73 @@ namespace NorleNo.Tests
             model.SetPriority(new CyDcProcessor(CyDcProcessorType.CM0_PLUS), ids[0], new CyPriority(0, false));
             Assert.Contains("Priority 0 of CM0+ core is reserved for SystemCall.", model.GetErrorMsg(ids[0]));
             Assert.Contains(model.NoticeSet.Msgs, m => m.MsgSummary.Contains("reserved for SystemCall"));
+        }
+    }
+
+    /// <summary>
+    /// The PSoC 3/5 voltage references as the design-wide resources check them: a design of vref instances
+    /// elaborated and flattened, the model reloaded from it.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_VRefTests : IDisposable
+    {
+        const string Vdda = "1285E699-D5F8-4949-8B44-A4CC98CBA2DD", Vddd = "5499430B-31B8-44f1-80BA-E089CFA660C7";
+        readonly CyApp m_app;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022vref");
+        readonly LanlaToProjectPSoCExe m_project;
+        readonly CySchematic m_top;
+
+        public P022_VRefTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
+            if (Directory.Exists(m_dir))
+            {
+                Directory.Delete(m_dir, true);
+            }
+            Directory.CreateDirectory(m_dir);
+            File.WriteAllText(Path.Combine(m_dir, "cy_vref_v1_0.cycomp"),
+                "<component name='cy_vref_v1_0'><file type='VERILOG_SOURCE' name='cy_vref_v1_0.v'/>" +
+                "<param name='guid' type='string' value=''/><terminal name='vout' direction='output' type='analog'/></component>");
+            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
+            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        /// <summary>The notices the P35 model posts for the design with references selecting the IDs added.</summary>
+        IEnumerable<string> Check(params string[] ids)
+        {
+            CyComponentMaster master = m_project.Library.GetComponentMaster("cy_vref_v1_0", null);
+            foreach (string id in ids)
+            {
+                CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, new CyEditorInstBindContext(m_top));
+                m_top.InsertInst(inst);
+                Assert.True(inst.SetParamExpr("guid", id).IsOk);
+                Assert.True(inst.pvt_CompletedParamEdits(true).IsOk);
+            }
+            var design = new CyFullDesign();
+            CyErr err = design.ElaborateForUnitTest(m_top);
+            Assert.True(err.IsOk, err.Message);
+
+            var mgr = new CyDWRMgr();
+            var model = (CyResourceModel)Activator.CreateInstance(Type.GetType(
+                "NorleNo.Device.FitterPSoC.P35.DesignWideResources.GlobalSignals.CyP35VRefModel, NorleNo.Device.FitterPSoC", true), mgr, null);
+            model.ReloadDesign(design);
+            Assert.Equal(m_top.Insts.Count(), ((CyPkVRefModel)model).VRefs.Count());
+            return model.NoticeSet.Msgs.Select(m => m.MsgSummary).ToList();
+        }
+
+        [Fact]
+        public void VddaAndVdddAsReferencesTogetherAreReportedOneUsedTwiceIsNot()
+        {
+            Assert.Contains(Check(Vdda, Vddd), m => m.Contains("Only one of the Vrefs \"Vdda\", \"Vddd\" or \"Vbat\""));
+            m_top.RemoveInst(m_top.Insts.Last());
+            Assert.Empty(Check(Vdda));   // Vdda twice
         }
     }
 }

@@ -17,5 +17,6 @@ namespace NorleNo.Common.Db.GarreTec
         UNDEFINED,    // Schematic Province
         ANNOTATION,   // Both Schematic and System Province
         cyDigital = DIGITAL,
+        eANALOG = ANALOG, eDIGITAL = DIGITAL, eANNOTATION = ANNOTATION,
     }
 }

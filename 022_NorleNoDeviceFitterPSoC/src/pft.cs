@@ -952,7 +952,7 @@ namespace NorleNo.Device.FitterPSoC {
 
 		/// <summary>Only one of family is used at the same time.</summary>
 		/// <seealso cref="OveruseVref"/>
-		internal static NorleNo.Common.Base.CyStsMsg OveruseVref(NorleNo.Common.Base.CyStsMsgNoticeSet set, Nullable<Guid> projectID, object agent, System.Collections.Generic.IEnumerable<NorleNo.Common.Base.CyDocLoc> locs)
+		internal static NorleNo.Common.Base.CyStsMsg OveruseVref(NorleNo.Common.Base.CyStsMsgNoticeSet set, Nullable<Guid> projectID, object agent, System.Collections.Generic.IEnumerable<NorleNo.Common.Base.CyDocLoc> locs = null)
 		{
 			return M0063(set, projectID, agent, locs);
 		}

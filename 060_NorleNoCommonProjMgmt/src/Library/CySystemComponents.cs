@@ -12,6 +12,35 @@ namespace NorleNo.Common.ProjMgmt.Library
             Count7,
             ControlReg,
             StatusReg,
+            // The PSoC 3/5 analog blocks a voltage reference may drive (022's VRef model).
+            eABUF,
+            eCOMP,
+            eDSM,
+            eSCBLOCK,
+            ePSOC_CONFIGURATION,
+            ePIN,
+            eCAPSENSE_BUF,
+            eSAR,
+        }
+
+        /// <summary>The system components by their component's name without its version.</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, Set> s_byName = new System.Collections.Generic.Dictionary<string, Set>
+        {
+            { "cy_psoc3_abuf", Set.eABUF },
+            { "cy_psoc3_ctcomp", Set.eCOMP },
+            { "cy_psoc3_ds_mod", Set.eDSM },
+            { "cy_psoc3_scblock", Set.eSCBLOCK },
+            { "cy_psoc3_pins", Set.ePIN },
+            { "cy_psoc3_csabuf", Set.eCAPSENSE_BUF },
+            { "cy_psoc3_sar", Set.eSAR },
+            { "cy_psoc5_sar", Set.eSAR },
+        };
+
+        /// <summary>The system component the component (name_vM_N) is; false for one that is none.</summary>
+        public static bool TryGetSystemComponentType(string componentName, out Set set)
+        {
+            int version = componentName == null ? -1 : componentName.LastIndexOf("_v", System.StringComparison.Ordinal);
+            return s_byName.TryGetValue(version > 0 ? componentName.Substring(0, version) : componentName ?? string.Empty, out set);
         }
 
         /// <summary>The component type of the system component's latest version: its name, the library holding no other.</summary>

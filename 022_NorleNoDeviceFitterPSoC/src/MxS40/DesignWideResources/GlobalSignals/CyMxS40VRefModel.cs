@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.ObjectModel;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.GlobalSignals;
