@@ -1,0 +1,121 @@
+// Written from its callers (absent from the first commit): runs synthesis (the warp program in the
+// install's warp/bin folder) on the design's Verilog file. Synthesis writes the design's netlist
+// (<design>.vh2) to the working folder and its dependencies to cywarpdeps.mak there
+// ("target: file file ..." lines); its output goes to the report.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Model;
+
+namespace NorleNo.Device.FitLib.Tools
+{
+    /// <summary>What a synthesis run is given.</summary>
+    public class CyWarpOptions
+    {
+        public CyWarpOptions(string verilogFile, string[] warpArguments, string workingDir, CyReportFile rptFile,
+            bool clearReportFile, LanlaToProjectPSoCExe topProject, ICyDcDevice device, CyStsMsgMgr msgMgr)
+        {
+            VerilogFile = verilogFile;
+            WarpArguments = warpArguments;
+            WorkingDir = workingDir;
+            ReportFile = rptFile;
+            ClearReportFile = clearReportFile;
+            TopProject = topProject;
+            Device = device;
+            MsgMgr = msgMgr;
+        }
+
+        public string VerilogFile { get; private set; }
+        public string[] WarpArguments { get; private set; }
+        public string WorkingDir { get; private set; }
+        public CyReportFile ReportFile { get; private set; }
+        public bool ClearReportFile { get; private set; }
+        public LanlaToProjectPSoCExe TopProject { get; private set; }
+        public ICyDcDevice Device { get; private set; }
+        public CyStsMsgMgr MsgMgr { get; private set; }
+    }
+
+    /// <summary>What a synthesis run made: the files the design depends on and the files it left to delete.</summary>
+    public class CyWarpResults
+    {
+        public CyWarpResults(IEnumerable<string> generatedDependencies, IEnumerable<string> tempFiles)
+        {
+            GeneratedDependencies = generatedDependencies.ToList();
+            TempFiles = tempFiles.ToList();
+        }
+
+        public IList<string> GeneratedDependencies { get; private set; }
+        public IList<string> TempFiles { get; private set; }
+    }
+
+    public static class CyWarpRunner
+    {
+        public const string DEPS_FILE = "cywarpdeps.mak";
+
+        /// <summary>The synthesis folder of the install.</summary>
+        public static string WarpDir
+        {
+            get { return Path.Combine(CyApp.GetCurrentApp().InstallLocation, "warp"); }
+        }
+
+        /// <summary>Runs synthesis in the working folder; a failed run is the error (its exit code).</summary>
+        public static Tuple<CyWarpResults, CyErr> InvokeWarp(CyWarpOptions options)
+        {
+            string exe = Path.Combine(Path.Combine(WarpDir, "bin"), "warp.exe");
+            TextWriter rpt = options.ReportFile.ReportFileStream;
+            CyErr err = CyErr.Ok;
+            try
+            {
+                using (Process proc = new Process())
+                {
+                    proc.StartInfo.FileName = exe;
+                    proc.StartInfo.Arguments = string.Join(" ", options.WarpArguments.Select(Quote));
+                    proc.StartInfo.WorkingDirectory = options.WorkingDir;
+                    proc.StartInfo.UseShellExecute = false;
+                    proc.StartInfo.RedirectStandardOutput = true;
+                    proc.StartInfo.RedirectStandardError = true;
+                    rpt.WriteLine("\"{0}\" {1}", exe, proc.StartInfo.Arguments);
+                    object gate = new object();
+                    DataReceivedEventHandler copy = (s, e) => { if (e.Data != null) lock (gate) rpt.WriteLine(e.Data); };
+                    proc.OutputDataReceived += copy;
+                    proc.ErrorDataReceived += copy;
+                    proc.Start();
+                    proc.BeginOutputReadLine();
+                    proc.BeginErrorReadLine();
+                    proc.WaitForExit();
+                    if (proc.ExitCode != 0)
+                        err = new CyErr(proc.ExitCode, "Synthesis of '{0}' failed ({1}).", options.VerilogFile, proc.ExitCode);
+                }
+            }
+            catch (Exception e)
+            {
+                err = new CyErr(e, "Unable to run '{0}': {1}", exe, e.Message);
+            }
+            if (err.IsNotOk && options.MsgMgr != null)
+                options.MsgMgr.WriteLine(err.Message);
+            return Tuple.Create(new CyWarpResults(ReadDependencies(Path.Combine(options.WorkingDir ?? string.Empty, DEPS_FILE)),
+                new string[0]), err);
+        }
+
+        private static string Quote(string arg)
+        {
+            return arg.Length == 0 || arg.Any(char.IsWhiteSpace) ? "\"" + arg + "\"" : arg;
+        }
+
+        /// <summary>The files after the colons of a makefile's rules ("\" at an end of line goes on); none without the file.</summary>
+        public static IEnumerable<string> ReadDependencies(string depsFile)
+        {
+            if (!File.Exists(depsFile))
+                return new string[0];
+            string text = File.ReadAllText(depsFile).Replace("\\\r\n", " ").Replace("\\\n", " ");
+            return text.Split('\n').Where(l => l.Contains(':'))
+                .SelectMany(l => l.Substring(l.IndexOf(':') + 1)
+                    .Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+                .Distinct().ToList();
+        }
+    }
+}
