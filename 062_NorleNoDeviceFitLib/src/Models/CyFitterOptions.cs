@@ -88,6 +88,7 @@ namespace NorleNo.Device.FitLib.Models
         /// <summary>Opens the project and takes its device and file names; false (reported) when that fails.</summary>
         public bool ProcessProject()
         {
+            m_messageManager = m_messageManager ?? CyApp.CurrentMsgMgr;
             if (TopProject == null)
             {
                 LanlaToPrjFactory factory = LanlaToPrjFactory.GetAppPlugin() ?? new LanlaToPrjFactory();
@@ -126,7 +127,6 @@ namespace NorleNo.Device.FitLib.Models
         protected virtual void InitDefaults()
         {
             WorkingDir = Environment.CurrentDirectory;
-            m_messageManager = CyApp.CurrentMsgMgr;
         }
 
         protected virtual void PopulateArgs(TextWriter output)
