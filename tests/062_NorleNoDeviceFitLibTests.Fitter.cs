@@ -164,4 +164,40 @@ namespace NorleNo.Tests
             Assert.Contains("Unclosed", CySjRouterOutput.ParseOutputFile(file, out output).Message);
         }
     }
+
+    /// <summary>The mapper's logic minimization (059's CyEspressoInterface over the espresso program in warp/bin).</summary>
+    public class P062_EspressoTests
+    {
+        [Fact]
+        public void AnEquationComesBackMinimizedOrComplemented()
+        {
+            var a = new CySignal("a", CySignalType.DIGITAL, 1);
+            var b = new CySignal("b", CySignalType.DIGITAL, 2);
+            var c = new CySignal("c", CySignalType.DIGITAL, 3);
+            var mgr = new CyEqnMgr();
+            CyEqn f = mgr.Create();
+            foreach (var lits in new[] { new[] { a, b }, new[] { a, b, c }, new[] { a, c } })
+            {
+                CyPterm t = mgr.PtermMgr.Create();
+                t.Insert(lits[0], CyPolarity.POSITIVE);
+                t.Insert(lits[1], lits[1] == b ? CyPolarity.NEGATIVE : CyPolarity.POSITIVE);
+                if (lits.Length > 2) t.Insert(lits[2], CyPolarity.NEGATIVE);
+                f.Insert(t.Freeze());
+            }
+            var espresso = new CyEspressoInterface(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "warp", "bin"));
+            espresso.StartConnection();
+            CyEqn min = espresso.OptimizeEqn(f);      // a b' + a b' c' + a c = a b' + a c
+            CyEqn inv = espresso.InvertEqn(f);        // a' + b c'
+            espresso.EndConnection();
+            Assert.Equal(new[] { "a+,b-", "a+,c+" }, min.Pterms.Select(Lits).OrderBy(x => x));
+            Assert.Equal(new[] { "a-", "b+,c-" }, inv.Pterms.Select(Lits).OrderBy(x => x));
+            Assert.True(espresso.OptimizeEqn(mgr.One).IsOne);
+        }
+
+        static string Lits(CyPterm t)
+        {
+            return string.Join(",", t.Signals.OrderBy(s => (string)s.Name)
+                .Select(s => (string)s.Name + (t.GetPolarity(s) == CyPolarity.NEGATIVE ? "-" : "+")));
+        }
+    }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Device.FitLib.Tools;
 
 #endregion
 

@@ -9,6 +9,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -8,6 +8,7 @@ using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.P35.Mapped;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer

@@ -9,6 +9,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

@@ -1,3 +1,5 @@
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
+
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {
     using NorleNo.Common.Base;

@@ -22,6 +22,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Fitxml;
+using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

@@ -16,6 +16,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Fitter.Router.Peripheral;
 using NorleNo.Device.FitLib.Common;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 #endregion
 
 namespace NorleNo.Device.FitterPSoC.Common.Router

@@ -7,6 +7,7 @@ using System.Text;
 using System.Collections.Generic;
 
 using System.IO;
+using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 #endregion
 

@@ -361,7 +361,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             {
                 members[i] = portDef.Name + '_' + i;
             }
-            lib.WriteMembers(members);
+            lib.Members(members);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.Text;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
+using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 #endregion Using Directives
 

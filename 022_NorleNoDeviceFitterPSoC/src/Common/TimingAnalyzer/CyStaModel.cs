@@ -10,6 +10,7 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Placer;
+using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 #endregion
 

@@ -10,6 +10,7 @@ using NorleNo.Common.Base;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitterPSoC.Common.Utils;
 using System.Collections.Generic;
+using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 #endregion
 

@@ -6,6 +6,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Analog
 {

@@ -4,6 +4,7 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
+using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.TimingAnalyzer
 {

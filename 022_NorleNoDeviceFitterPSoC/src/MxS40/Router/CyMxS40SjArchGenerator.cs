@@ -13,6 +13,7 @@ using System.Diagnostics.CodeAnalysis;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.MxS40.Arch;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Verilog;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Router
 {

@@ -10,6 +10,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Interchange;
 using NorleNo.Device.FitterPSoC.Common.Intf;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 {

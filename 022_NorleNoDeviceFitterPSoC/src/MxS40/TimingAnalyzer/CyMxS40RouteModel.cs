@@ -13,6 +13,7 @@ using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Verilog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.MxS40.Arch;
 using System;
+using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 {

@@ -11,6 +11,7 @@ using NorleNo.Device.FitterPSoC.Common.Anno;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.P35.Arch;
 using NorleNo.Device.FitterPSoC.Common.Analog;
+using NorleNo.Device.FitterPSoC.Common.Arch;
 using analogCommon = NorleNo.Device.FitterPSoC.Common.Analog;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog

@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
-namespace NorleNo.Device.FitterPrivoNo.Common.TimingAnalyzer
+namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
     /// <summary>
     /// Fans every report call out to a text formatter and an XML formatter, so both outputs receive
@@ -25,7 +25,7 @@ namespace NorleNo.Device.FitterPrivoNo.Common.TimingAnalyzer
         /// Output, Indent and TableType for the combined writer.
         /// </summary>
         public static CyStaReportFormatterMulti Create(TextWriter textStream, TextWriter xmlStream,
-            Device.FitterPrivoNo.Common.Arch.CyPkDB db, CyStaCondition condition)
+            Device.FitterPSoC.Common.Arch.CyPkDB db, CyStaCondition condition)
         {
             CyStaReportFormatterMulti result = 
                 new CyStaReportFormatterMulti(textStream, xmlStream);

@@ -2,11 +2,12 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
-using NorleNo.Device.FitterPrivoNo.Common.Arch;
+using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Device.FitLib.Tools;
 
-namespace NorleNo.Device.FitterPrivoNo.Common.TimingAnalyzer
+namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
     /// <summary>
     /// Writes the plain-text report: a header at construction time, then bookmarked sections

@@ -3,10 +3,10 @@ using System.IO;
 using System.Xml;
 using System.Collections.Generic;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Device.FitterPrivoNo.Common.Arch;
+using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
-namespace NorleNo.Device.FitterPrivoNo.Common.TimingAnalyzer
+namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
     /// <summary>
     /// Writes the XML report; the root element, Condition element and sections stay open until
