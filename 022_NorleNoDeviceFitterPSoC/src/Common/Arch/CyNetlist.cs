@@ -8,8 +8,6 @@ using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Part;
-using NorleNo.Common.Db.DeviceDb.Descriptors;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

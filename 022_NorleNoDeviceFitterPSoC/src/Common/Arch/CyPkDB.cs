@@ -9,7 +9,6 @@ using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitLib.Shared;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch
 {

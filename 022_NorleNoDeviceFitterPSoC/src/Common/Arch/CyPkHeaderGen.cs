@@ -6,20 +6,12 @@ using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Extensions.Common;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.BMDev;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Device;
-using NorleNo.Common.Db.DeviceDb.Hardware;
-using NorleNo.Common.Db.DeviceDb.Models;
-using NorleNo.Common.Db.DeviceDb.Route;
-using NorleNo.Common.Db.DeviceDb.Route.AnalogRouting;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Models;
-using NorleNo.Device.FitLib.FilesParser;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitLib.PinoutImport;
 using System.Linq;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Rules;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

@@ -10,7 +10,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using NorleNo.Common.Db.DeviceDb.Arch.EnumeratedTypes;
 
 namespace NorleNo.Device.FitterPSoC.Common.BitStream
 {

@@ -1,6 +1,5 @@
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Db.DeviceDb.Src;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier

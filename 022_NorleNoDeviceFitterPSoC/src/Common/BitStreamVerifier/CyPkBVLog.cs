@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Db.DeviceDb.Arch;
 

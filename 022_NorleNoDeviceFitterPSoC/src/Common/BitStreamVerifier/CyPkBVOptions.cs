@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using NorleNo.Common.Design;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.Tools;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Arch.CNF;
-using NorleNo.Common.Db.DeviceDb.Arch.Db;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitLib.Db.Impl;
 using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

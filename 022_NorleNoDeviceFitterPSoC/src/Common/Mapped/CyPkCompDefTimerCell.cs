@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.CyDatabase;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Placer;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using NorleNo.Common.Design;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db;

@@ -5,9 +5,6 @@ using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Constraints;
-using NorleNo.Common.Db.DeviceDb.Props;
-using NorleNo.Common.Db.DeviceDb.Resources;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapped

@@ -7,14 +7,12 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.BlockDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 
 using NorleNo.Device.FitterPSoC.Common.Arch; // CyPkChipParams
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
-using NorleNo.Device.FitLib.DieModel;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;

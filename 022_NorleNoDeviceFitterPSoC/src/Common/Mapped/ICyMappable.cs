@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Dfp;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitterPSoC.Common.Analog;

@@ -10,7 +10,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitLib.Tools.CMarch.templateParser;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;

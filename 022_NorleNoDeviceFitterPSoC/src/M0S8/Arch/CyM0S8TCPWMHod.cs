@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using NorleNo.Extensions.NorleNoPlugin;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Base;

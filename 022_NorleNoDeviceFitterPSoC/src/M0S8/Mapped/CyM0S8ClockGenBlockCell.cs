@@ -9,7 +9,6 @@ using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.M0S8.Chip;
 using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped

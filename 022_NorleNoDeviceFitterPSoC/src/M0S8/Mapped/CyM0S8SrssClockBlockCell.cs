@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
@@ -19,7 +18,6 @@ using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.Unity.TracingInfo;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {
@@ -406,7 +404,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
             // Reports only the first clock in the chain and that clock's own divider count, not
             // the total for the chain.
             if (!bankSucceed)
-                Mapper.mpr.OutOfClockDividers(CyFitter.DsFitMsgMgr, CyApp.GetCurrentApp().ExecutableName,
+                mpr.OutOfClockDividers(CyFitter.DsFitMsgMgr, CyApp.GetCurrentApp().ExecutableName,
                     clkChain[0].ClockInfo.Info.DisplayName, ((ICyHobtoClockInfoQuery) clkChain[0].ClockInfo.Info).NumDividersUsed);
 
             return bankSucceed;
@@ -575,7 +573,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
                 if (clkIdx == -1)
                 {
                     CyPClkDistribution distrib = ((CyM0S8Chip)Design.Chip).Params.ClockDistribution;
-                    Mapper.mpr.OutOfGlobalClocks(msgMgr, exeName, info.ClockInfo.Info.DisplayName,
+                    mpr.OutOfGlobalClocks(msgMgr, exeName, info.ClockInfo.Info.DisplayName,
                         distrib.UDBClockCount, "Digital");
                 }
                 else
@@ -591,7 +589,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
                 if (clkIdx == -1)
                 {
                     CyPClkDistribution distrib = ((CyM0S8Chip)Design.Chip).Params.ClockDistribution;
-                    Mapper.mpr.OutOfGlobalClocks(msgMgr, exeName, info.ClockInfo.Info.DisplayName,
+                    mpr.OutOfGlobalClocks(msgMgr, exeName, info.ClockInfo.Info.DisplayName,
                         distrib.UABClockCount, "Analog");
                     // After this point, nothing else in this method runs.
                     return;

@@ -12,7 +12,6 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
-using NorleNo.Extensions.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

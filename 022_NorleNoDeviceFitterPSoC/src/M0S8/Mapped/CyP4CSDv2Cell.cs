@@ -2,7 +2,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.DB;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using System;
 using System.Collections.Generic;

@@ -333,9 +333,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped {
     using System.Collections.Generic;
     using System.Runtime.InteropServices;
     using NorleNo.Common.Base;
-    using NorleNo.Common.Db.DeviceDb.View;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Db.DeviceDb.Datum;
     using NorleNo.Device.FitterPSoC.Common.Analog;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;

@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitLib.Place;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.BitStream;

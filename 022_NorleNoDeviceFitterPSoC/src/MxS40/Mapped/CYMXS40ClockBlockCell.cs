@@ -430,7 +430,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
             foreach (var cycle in cycles)
             {
                 string cycleString = String.Join(", ", cycle.Select(x=> x.Data.Info.NetlistName).ToArray());
-                Mapper.mpr.CircularClockAlignment(CyFitter.DsFitMsgMgr, CyApp.Current.ExecutableName, cycleString);               
+                Common.Mapper.mpr.CircularClockAlignment(CyFitter.DsFitMsgMgr, CyApp.Current.ExecutableName, cycleString);               
             }
             
             return topSortedList.Select(x => x.Data).ToList();

@@ -5,7 +5,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Name;
 using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped

@@ -24,8 +24,6 @@ using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 
-using NorleNo.Common.Db.DeviceDb.Arch.BrsImpl;
-using NorleNo.Device.FitterPSoC.Common.Mapper.Maps;
 
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
