@@ -213,19 +213,6 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         }
 
         /// <summary>
-        /// Writes 1 at bitIdx when the pattern marks the crossing of horizontal jack nsideIdx and
-        /// vertical jack msideIdx, and 0 otherwise. The counter is incremented only for used
-        /// crossings.
-        /// </summary>
-        private void GenBit(CyConfigBitsSection sec, int nsideIdx, int msideIdx, int bitIdx)
-        {
-            bool bit = SwitchPattern.IsMarked(nsideIdx, msideIdx);
-            sec.SetWord(bitIdx, (uint)(bit ? 1 : 0));
-            if (bit)
-                ++SwitchUseCount;
-        }
-
-        /// <summary>
         /// Returns null for an index outside the horizontal channel. The offset is half the
         /// vertical track count, because that many vertical jacks come first in the owned jack
         /// list.
@@ -259,14 +246,35 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             CyConfigBits bits = new CyConfigBits();
             CyConfigBitsSection sec = new CyConfigBitsSection(Name, null, CyDevSection.DS_SWITCH_BOX,
                 ConfigBitsWordSize.COMMON, 128, this);
+            // Reset here so the count reflects only this generation pass.
+            SwitchUseCount = EncodeSwitchPattern(SwitchPattern, Reversed, sec);
+            bits.Append(sec);
+
+            return bits;
+        }
+
+        /// <summary>
+        /// Writes one word per crossing of the pattern (1 where it is marked) in the fixed order of
+        /// the HVA layout, or of the HVB layout when reversed, and returns the number of marked
+        /// crossings. The bitstream verifier reads the crossings back in the same order.
+        /// </summary>
+        internal static int EncodeSwitchPattern(CySwitchPattern pattern, bool reversed, CyConfigBitsSection sec)
+        {
             int idx = 0; //idx of the next word to be written
-            // Reset here so the count reflects only this generation pass, because GenBit only ever
-            // increments it.
-            SwitchUseCount = 0;
+            int used = 0;
+            // Writes 1 at bitIdx when the pattern marks the crossing of horizontal jack nsideIdx and
+            // vertical jack msideIdx, and 0 otherwise; only used crossings are counted.
+            void GenBit(CyConfigBitsSection s, int nsideIdx, int msideIdx, int bitIdx)
+            {
+                bool bit = pattern.IsMarked(nsideIdx, msideIdx);
+                s.SetWord(bitIdx, (uint)(bit ? 1 : 0));
+                if (bit)
+                    ++used;
+            }
             // Each GenBit call writes one word and advances idx, so word order in the section is
             // fixed by call order. Each branch makes 128 calls, matching the section size of 128.
             // Reordering, adding or removing a call shifts every later word.
-            if (!Reversed)
+            if (!reversed)
             {
                 GenBit(sec, 23, 2, idx++);GenBit(sec, 18, 6, idx++);GenBit(sec, 17, 0, idx++);GenBit(sec, 12, 4, idx++);GenBit(sec, 10, 6, idx++);
                 GenBit(sec, 6, 2, idx++);GenBit(sec, 4, 4, idx++);GenBit(sec, 0, 0, idx++);GenBit(sec, 47, 4, idx++);GenBit(sec, 45, 0, idx++);
@@ -324,9 +332,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 GenBit(sec, 94, 15, idx++);GenBit(sec, 91, 11, idx++);GenBit(sec, 89, 9, idx++);GenBit(sec, 85, 13, idx++);GenBit(sec, 83, 11, idx++);
                 GenBit(sec, 79, 15, idx++);GenBit(sec, 77, 13, idx++);GenBit(sec, 75, 9, idx++);
             }
-            bits.Append(sec);
-
-            return bits;
+            return used;
         }
 
         #region ADJ_LIST

@@ -322,7 +322,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             return -1;
         }
 
-        private void GetBlockBitstream(int i, int j, CyConfigBitsSection sec, ref int pos)
+        private static void GetBlockBitstream(CySwitchPattern pattern, int i, int j, CyConfigBitsSection sec, ref int pos)
         {
             // Each M-side group spans 16 jacks and each N-side group spans 24. For example, i=2
             // and j=1 give mside 32 and nside 24.
@@ -331,30 +331,30 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             // The connections probed here pick one of four fixed bit layouts for this 24x16 group.
             // Connected at both +0 and +1 gives rotated, +0 only gives normal, +14 gives flip-x,
             // and anything else, including no connection at all, gives flip-y.
-            if (SwitchPattern.IsConnection(nsideJack, msideJack))
+            if (pattern.IsConnection(nsideJack, msideJack))
             {
-                if (SwitchPattern.IsConnection(nsideJack, msideJack + 1))
+                if (pattern.IsConnection(nsideJack, msideJack + 1))
                 {
-                    this.rotatedBS(msideJack, nsideJack, sec, pos);
+                    rotatedBS(pattern, msideJack, nsideJack, sec, pos);
                 }
                 else
                 {
-                    this.normalBS(msideJack, nsideJack, sec, pos);
+                    normalBS(pattern, msideJack, nsideJack, sec, pos);
                 }
             }
-            else if (SwitchPattern.IsConnection(nsideJack, msideJack + 14))
+            else if (pattern.IsConnection(nsideJack, msideJack + 14))
             {
-                this.flipxBS(msideJack, nsideJack, sec, pos);
+                flipxBS(pattern, msideJack, nsideJack, sec, pos);
             }
             else
             {
-                this.flipyBS(msideJack, nsideJack, sec, pos);
+                flipyBS(pattern, msideJack, nsideJack, sec, pos);
             }
             // Need to incr position count every iter.
             pos = pos + 1;
         }
 
-        private void normalBS(int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
+        private static void normalBS(CySwitchPattern pattern, int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
         {
             int[,] dataPos = new int[,]{{0, 0}, //(0,0)
 				                        {4, 0}, //(4,0)
@@ -371,11 +371,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 int rowStart = numBlocks * 6;
                 int colStart = numBlocks * 2;
                 int bitStart = numBlocks * 2;
-                this.FillInBlock(msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
+                FillInBlock(pattern, msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
             }
         }
 
-        private void FillInBlock(int msideJack, int nsideJack, CyConfigBitsSection sec, int pos, int[,] bytePos, int rowStart, int colStart, int bitStart)
+        private static void FillInBlock(CySwitchPattern pattern, int msideJack, int nsideJack, CyConfigBitsSection sec, int pos, int[,] bytePos, int rowStart, int colStart, int bitStart)
         {
             // bytePos has 8 pairs, so i runs 0..7. row = i/2 gives byte offsets pos+0, +4, +8 and
             // +12, and col = i%2 gives bit bitStart or bitStart+1. With pos in base..base+3, the
@@ -386,11 +386,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 int col = (i % 2);
                 // With bitStart at 0, 2, 4 or 6 and col at 0 or 1, bits stay within 0..7, which
                 // matches the 8-bit word size of the section.
-                sec.SetBit(pos + (row * 4), bitStart + col, SwitchPattern.IsMarked(nsideJack + rowStart + bytePos[i, 0], msideJack + colStart + bytePos[i, 1]));
+                sec.SetBit(pos + (row * 4), bitStart + col, pattern.IsMarked(nsideJack + rowStart + bytePos[i, 0], msideJack + colStart + bytePos[i, 1]));
             }
         }
 
-        private void flipyBS(int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
+        private static void flipyBS(CySwitchPattern pattern, int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
         {
             int[,] dataPos = new int[,]{{3, 6}, //(3,6)
 				                        {5, 6}, //(5,6)
@@ -407,11 +407,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 // 15 becomes 15 - 6 = 9.
                 int colStart = numBlocks * -2;
                 int bitStart = numBlocks * 2;
-                this.FillInBlock(msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
+                FillInBlock(pattern, msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
             }
         }
 
-        private void flipxBS(int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
+        private static void flipxBS(CySwitchPattern pattern, int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
         {
             int[,] dataPos = new int[,]{{1, 6}, //(1,6)
 				                        {5, 6}, //(5,6)
@@ -426,11 +426,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 int rowStart = numBlocks * 6;
                 int colStart = numBlocks * -2;
                 int bitStart = numBlocks * 2;
-                this.FillInBlock(msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
+                FillInBlock(pattern, msideJack, nsideJack, sec, pos, dataPos, rowStart, colStart, bitStart);
             }
         }
 
-        private void rotatedBS(int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
+        private static void rotatedBS(CySwitchPattern pattern, int msideJack, int nsideJack, CyConfigBitsSection sec, int pos)
         {
             int[,] dataPos3349 = new int[,]{{0, 0}, //(0,0)
 				                            {2, 0}, //(2,0)
@@ -445,7 +445,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 int rowStart = numBlocks * 6;
                 int colStart = numBlocks * 2;
                 int bitStart = numBlocks * 2;
-                this.FillInBlock(msideJack, nsideJack, sec, pos, dataPos3349, rowStart, colStart, bitStart);
+                FillInBlock(pattern, msideJack, nsideJack, sec, pos, dataPos3349, rowStart, colStart, bitStart);
             }
         }
 
@@ -458,6 +458,17 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             CyConfigBitsSection sect = new CyConfigBitsSection(GetBitstreamName(), blockElement,
                 CyDevSection.HIERARCHICAL_SECTION, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.BIT_8,
                 128, this);
+            EncodeSwitchPattern(SwitchPattern, sect);
+            data.Append(sect);
+            return (data);
+        }
+
+        /// <summary>
+        /// Writes the crossings the pattern marks into a 128-byte section, in the layout the
+        /// bitstream verifier reads back.
+        /// </summary>
+        internal static void EncodeSwitchPattern(CySwitchPattern pattern, CyConfigBitsSection sect)
+        {
             for (int msideaddr = 0; msideaddr < MAX_COLS; msideaddr++)
             {
                 // Each M-side address owns a 16-byte stride. For example, msideaddr 3 starts at
@@ -465,11 +476,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 int pos = msideaddr * 16;
                 for (int nsideaddr = 0; nsideaddr < 4; nsideaddr++)
                 {
-                    this.GetBlockBitstream(msideaddr, nsideaddr, sect, ref pos);
+                    GetBlockBitstream(pattern, msideaddr, nsideaddr, sect, ref pos);
                 }
             }
-            data.Append(sect);
-            return (data);
         }
     }
 }
