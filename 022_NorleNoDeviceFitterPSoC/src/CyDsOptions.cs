@@ -6,22 +6,12 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using CyControls;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Attributes;
-using NorleNo.Common.Base.Boot;
-using NorleNo.Common.Base.File;
-using NorleNo.Common.Base.FitMsg;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.Cfg.Cfg4;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Device.FitLib.Base;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.HexGenerator;
-using NorleNo.SDK.IntelHex;
-using NorleNo.SDK.IntelHex.CyHdlImage;
 #endregion
 
 namespace NorleNo.Device.FitterPSoC
