@@ -116,7 +116,7 @@ namespace NorleNo.Device.FitLib.Models
         {
             SelectedDevice = TopProject.SelectedDevice;
             PdlPath = TopProject.PdlPath;
-            string name = TopProject.DisplayName;
+            string name = Path.GetFileNameWithoutExtension(TopProject.CanonicalName);
             VerilogFile = CyOptions.GetPath(WorkingDir, name + ".v");
             ReportFile = CyOptions.GetPath(WorkingDir, name + ".rpt");
             FitterDataFile = CyOptions.GetPath(WorkingDir, name + ".cyfit");
