@@ -489,6 +489,7 @@ namespace NorleNo.Tests
         class Clocks : ICyResourceModel, NorleNo.Device.FitLib.DesignWideResources.ICyClockModel
         {
             public CyResourceType ResourceType { get { return CyResourceType.cTypeClocks; } }
+            public NorleNo.CyAutomation.ICyAutoDwrCategory CreateAutoModel() { return null; }
             public CyFrequency GetClockActualFreq(string clockId) { return new CyFrequency(4, CyFrequency.MHZ_UNIT); }
             public NorleNo.Device.FitLib.DesignWideResources.Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID) { return null; }
             public bool GetClockEnabled(string clkID) { return true; }

@@ -1006,7 +1006,7 @@ namespace NorleNo.Gde
         /// This is a readable alias that forwards to M0122. The name does not change the message,
         /// which is still shown under ID "M0122".
         /// </summary>
-        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotContinueInCut (global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
+        public static global::NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult CannotContinueInCut (this global::NorleNo.Common.Base.CyStsMsgMgr msgMgr, string errMsg)
         {
             return M0122 (msgMgr, errMsg);
         }

@@ -78,6 +78,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     public interface ICyResourceModel
     {
         CyResourceType ResourceType { get; }
+
+        /// <summary>The model's automation category; null when scripts cannot drive it.</summary>
+        NorleNo.CyAutomation.ICyAutoDwrCategory CreateAutoModel();
     }
 
     /// <summary>The sections of the project's design-wide resources file a model stores its settings under.</summary>

@@ -134,6 +134,25 @@ namespace NorleNo.Framework
             return doc;
         }
 
+        /// <summary>What the document's editor may change: nothing of a read-only file.</summary>
+        public CyDocRestrictions GetRestrictions(ICyDocument doc, bool clearCache)
+        {
+            string file = doc.CanonicalName;
+            return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file) &&
+                (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.ReadOnly) != 0
+                ? CyDocRestrictions.IsReadOnly : CyDocRestrictions.CY_RESTRICT_NONE;
+        }
+
+        /// <summary>Saves the document under the name it gives for a save as; a document that gives none is not saved.</summary>
+        public void SaveAs(ICyDocument doc)
+        {
+            NorleNo.CyAutomation.CyAutoFwkSaveAsInfo info = doc.GetSaveAsInfo();
+            if (info != null)
+            {
+                doc.SaveAs(info);
+            }
+        }
+
         /// <summary>Closes the document: it leaves the open documents.</summary>
         public void CloseDocument(ICyDocument doc)
         {

@@ -20,6 +20,9 @@ namespace NorleNo.Framework
         public static readonly CyCommandID EditPaste = CyCommandID.ObtainID("Edit", "Paste");
         public static readonly CyCommandID EditDelete = CyCommandID.ObtainID("Edit", "Delete");
         public static readonly CyCommandID EditSelectAll = CyCommandID.ObtainID("Edit", "Select All");
+        public static readonly CyCommandID FilePrint = CyCommandID.ObtainID("File", "Print");
+        public static readonly CyCommandID FilePrintPreview = CyCommandID.ObtainID("File", "Print Preview");
+        public static readonly CyCommandID PrintPageSetup = CyCommandID.ObtainID("File", "Page Setup");
     }
 
     /// <summary>What the View menu's zoom commands act on: the active editor's canvas.</summary>

@@ -121,6 +121,8 @@ namespace NorleNo.Framework
             m_menuStrip = new MenuStrip();
             // The document area fills what the bars and tool windows leave.
             m_documentTabs = new TabControl { Dock = DockStyle.Fill, BackColor = SystemColors.AppWorkspace };
+            m_documentTabs.SelectedIndexChanged += (sender, e) => SelectedDocumentChanged?.Invoke(this,
+                new CyDocumentChangedEventArgs(m_documentTabs.SelectedTab == null ? null : m_documentTabs.SelectedTab.Tag as ICyDocument));
             Form.Controls.AddRange(new Control[] { m_documentTabs,
                 splitter, m_toolWindowTabs, status, toolStrip, m_menuStrip });
             Form.MainMenuStrip = m_menuStrip;
@@ -134,6 +136,9 @@ namespace NorleNo.Framework
         public static readonly CyCommandID FileSaveId = CyCommandID.ObtainID("File", "Save");
 
         private TabControl m_documentTabs;
+
+        /// <summary>Another document was brought to the front of the document area.</summary>
+        public event EventHandler<CyDocumentChangedEventArgs> SelectedDocumentChanged;
         private CyErr m_fileErr;
 
         /// <summary>Asks for a file of the kinds the registered editor factories handle, then makes or opens it; a failure is reported.</summary>

@@ -118,6 +118,12 @@ namespace ActiproSoftware.UIStudio.Bar
         public System.Windows.Forms.Keys Key { get; private set; }
     }
 
+    /// <summary>A panel of a status bar: its text.</summary>
+    public class StatusBarPanel
+    {
+        public string Text { get; set; }
+    }
+
     public abstract class BarCommandLink
     {
         protected BarCommandLink(BarCommand command)

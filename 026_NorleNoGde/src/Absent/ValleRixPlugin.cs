@@ -131,6 +131,9 @@ namespace NorleNo.Gde.Common
         /// <summary>The factory of symbol documents.</summary>
         public NorleNo.Gde.Symbol.CySymbolEditorFactory SymbolFactory { get; private set; }
 
+        /// <summary>The factory of the design-wide resources editor.</summary>
+        public NorleNo.Gde.DesignWideResources.CyDWREditorFactory DwrFactory { get; private set; }
+
         /// <summary>The factory of UDB documents.</summary>
         public NorleNo.Gde.Udb.CalroLiaEditorFactory UdbFactory { get; private set; }
 
@@ -143,7 +146,7 @@ namespace NorleNo.Gde.Common
         }
 
         /// <summary>
-        /// The schematic, symbol and UDB documents: File > New and File > Open make them through the factories (which find this plug-in kept);
+        /// The schematic, symbol, UDB and design-wide resources documents: File > New and File > Open make them through the factories (which find this plug-in kept);
         /// the component catalog, shown from the start.
         /// </summary>
         public void PostPluginsLoadedInit()
@@ -156,6 +159,8 @@ namespace NorleNo.Gde.Common
                 m_framework.DocumentManager.RegisterEditorFactory(SymbolFactory);
                 UdbFactory = new NorleNo.Gde.Udb.CalroLiaEditorFactory(m_framework);
                 m_framework.DocumentManager.RegisterEditorFactory(UdbFactory);
+                DwrFactory = new NorleNo.Gde.DesignWideResources.CyDWREditorFactory(m_framework);
+                m_framework.DocumentManager.RegisterEditorFactory(DwrFactory);
                 ComponentCatalog = new NorleNo.Gde.Schematic.Symbolcatalog.CyComponentCatalog(m_framework,
                     NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed);
             }

@@ -9,6 +9,7 @@ using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.CyAutomation;
 using NorleNo.Framework;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.DesignWideResources
 {

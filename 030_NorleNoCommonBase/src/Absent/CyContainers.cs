@@ -875,6 +875,7 @@ namespace NorleNo.CyAutomation
         public string CanonicalName { get; set; }
         public string NewName { get; set; }
         public string Folder { get; set; }
+        public string FileName { get; set; }
     }
 
     /// <summary>An automation proxy of an open document.</summary>

@@ -36,6 +36,17 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 
         public abstract CyResourceType ResourceType { get; }
 
+        NorleNo.CyAutomation.ICyAutoDwrCategory ICyResourceModel.CreateAutoModel()
+        {
+            return CreateAutoModel();
+        }
+
+        /// <summary>The model's automation category (the design-wide resources document hands it to scripts); none here.</summary>
+        protected virtual NorleNo.CyAutomation.ICyAutoDwrCategory CreateAutoModel()
+        {
+            return null;
+        }
+
         /// <summary>The name the design-wide resources editor gives the resource (its tab).</summary>
         public virtual string ResourceLocalizedName
         {
