@@ -257,8 +257,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
             var cellDef = this.DB.MappedDesign.CompDefMacroCell;
             var staCellDef = this.Design.CompDefMgr.GetCompDef(cellDef.Name);
 
-            staCellDef.Attributes.Add("chain_lsb", CyVh2Gen.FormatString(cellDef.Cin.Name));
-            staCellDef.Attributes.Add("chain_msb", CyVh2Gen.FormatString(cellDef.Cout.Name));
+            staCellDef.Attributes.Add("chain_lsb", CyPkVh2Gen.FormatString(cellDef.Cin.Name));
+            staCellDef.Attributes.Add("chain_msb", CyPkVh2Gen.FormatString(cellDef.Cout.Name));
         }
 
         private void AddDatapathChainAttributes()
@@ -284,8 +284,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                     msbLsbChains.Add(chain.Key);
                 }
 
-                staCellDef.Attributes.Add("chain_lsb", CyVh2Gen.FormatString(String.Join(",", lsbMsbChains.ToArray())));
-                staCellDef.Attributes.Add("chain_msb", CyVh2Gen.FormatString(String.Join(",", msbLsbChains.ToArray())));
+                staCellDef.Attributes.Add("chain_lsb", CyPkVh2Gen.FormatString(String.Join(",", lsbMsbChains.ToArray())));
+                staCellDef.Attributes.Add("chain_msb", CyPkVh2Gen.FormatString(String.Join(",", msbLsbChains.ToArray())));
             }
         }
 
@@ -442,7 +442,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         signal.Source != null)
                     {
                         writer.WriteLine("set_false_path -from [get_pins {{{0}/{1}}}]",
-                            CyVh2Gen.EscapeIdentifier(signal.Source.Comp.Name), signal.Source.Name);
+                            CyPkVh2Gen.EscapeIdentifier(signal.Source.Comp.Name), signal.Source.Name);
                     }
                 }
                 writer.WriteLine();
@@ -598,7 +598,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                 if (string.IsNullOrEmpty(clockTag) || port.Signal.NumTargets > 0)
                 {
                     var portName = GetPortName(clockName, port);
-                    writer.Write(" [get_pins {{{0}/{1}}}]", CyVh2Gen.EscapeIdentifier(port.Comp.Name), portName);
+                    writer.Write(" [get_pins {{{0}/{1}}}]", CyPkVh2Gen.EscapeIdentifier(port.Comp.Name), portName);
                 }
             }
             writer.WriteLine("]");
@@ -617,7 +617,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
         private void CreateDaltedorClocks(TextWriter writer, CyPkDB db, CyStaModel staModel, CyStaDesign design)
         {
             var clkCell = db.MappedDesign.ClkCell;
-            var clkCellName = CyVh2Gen.EscapeIdentifier(clkCell.Name);
+            var clkCellName = CyPkVh2Gen.EscapeIdentifier(clkCell.Name);
             var clockModel = db.DWRMgr.GetResourceModel<ICyClockModel>(CyResourceType.Clock);
 
             IDictionary<string, CyStaSjDaltedorClock> clocks;
@@ -783,7 +783,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                 clkName, clkCellName, clkCellPort, genClkSpec);
             writer.Write(" [list");
             foreach (var targetPort in ports)
-                writer.Write(" [get_pins {{{0}/{1}}}]", CyVh2Gen.EscapeIdentifier(targetPort.Comp.Name), targetPort.Name);
+                writer.Write(" [get_pins {{{0}/{1}}}]", CyPkVh2Gen.EscapeIdentifier(targetPort.Comp.Name), targetPort.Name);
             writer.WriteLine("]");
         }
 

@@ -283,7 +283,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                                     }
 
                                     sjPcfGen.WriteLocation(pkMC.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                        tw, CyVh2Gen.EscapeIdentifier(pkMC.Name), pkMC.CompDef.Name,
+                                        tw, CyPkVh2Gen.EscapeIdentifier(pkMC.Name), pkMC.CompDef.Name,
                                         mcLoc, null, null, pkMC);
                                 }
                             }
@@ -296,7 +296,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                     {
                         var dp = plcUDB.DP.Data.AsDP.DP;
                         sjPcfGen.WriteLocation(dp.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                            tw, CyVh2Gen.EscapeIdentifier(dp.Name), dp.CompDef.Name,
+                            tw, CyPkVh2Gen.EscapeIdentifier(dp.Name), dp.CompDef.Name,
                             udb.Dp.Location, null, null, null);
                     }
 
@@ -308,7 +308,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         // cell, and the write needs whichever one is present.
                         CyPkCell stat = statusBlock.IsStatusI ? (CyPkCell)statusBlock.AsStatusI.SCI : (CyPkCell)statusBlock.AsStatus.SC;
                         sjPcfGen.WriteLocation(stat.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                            tw, CyVh2Gen.EscapeIdentifier(stat.Name), stat.CompDef.Name,
+                            tw, CyPkVh2Gen.EscapeIdentifier(stat.Name), stat.CompDef.Name,
                             udb.Status.Location, null, null, null);
                     }
 
@@ -321,7 +321,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         // wrap when cast to byte.
                         CyPkSyncLocation loc = new CyPkSyncLocation(udb.Location, (byte)(plcSync.Location.SyncSlot - 10));
                         sjPcfGen.WriteLocation(plcSync.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                            tw, CyVh2Gen.EscapeIdentifier(plcSync.Cell.Name), plcSync.Cell.CompDef.Name,
+                            tw, CyPkVh2Gen.EscapeIdentifier(plcSync.Cell.Name), plcSync.Cell.CompDef.Name,
                             loc);
                     }
 
@@ -332,14 +332,14 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         {
                             CyPkCount7Cell c7 = plcUDB.Ctrl.Data.AsCtrl.C7;
                             sjPcfGen.WriteLocation(c7.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                tw, CyVh2Gen.EscapeIdentifier(c7.Name), c7.CompDef.Name,
+                                tw, CyPkVh2Gen.EscapeIdentifier(c7.Name), c7.CompDef.Name,
                                 udb.Control.Location);
                         }
                         else
                         {
                             var cc = plcUDB.Ctrl.Data.AsCtrl.CC;
                             sjPcfGen.WriteLocation(cc.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                tw, CyVh2Gen.EscapeIdentifier(cc.Name), cc.CompDef.Name,
+                                tw, CyPkVh2Gen.EscapeIdentifier(cc.Name), cc.CompDef.Name,
                                 udb.Control.Location);
                         }
                     }
@@ -358,7 +358,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         {
                             var plcIntCell = plcPort.InterruptPort;
                             sjPcfGen.WriteLocation(plcIntCell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                tw, CyVh2Gen.EscapeIdentifier(plcIntCell.Name), plcIntCell.CompDef.Name, _icell.Location);
+                                tw, CyPkVh2Gen.EscapeIdentifier(plcIntCell.Name), plcIntCell.CompDef.Name, _icell.Location);
                         }
                     }
                     foreach (var io in plcPort.IOs.Where(i => i != null))
@@ -367,7 +367,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         CyPkIOCell ioCell = plcIO.IO;
                         CyPkIOBox pkIO = port.GetIo(plcIO.Location.IoId);
                         sjPcfGen.WriteLocation(ioCell.IsFixed ? CySjPcfCommand.LOC_F_PORT : CySjPcfCommand.LOC_PORT,
-                            tw, CyVh2Gen.EscapeIdentifier(ioCell.Name), ioCell.CompDef.Name, pkIO.Location);
+                            tw, CyPkVh2Gen.EscapeIdentifier(ioCell.Name), ioCell.CompDef.Name, pkIO.Location);
                     }
                 }
 
@@ -382,7 +382,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         var pkIRQ = hod.GetInterruptBox(plcIntr.Location.IntrId);
 
                         sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                            tw, CyVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
+                            tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                             pkIRQ.Location);
                     }
                 }
@@ -400,7 +400,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                             var pkdrq = hod.GetDrqBox(plcdrq.Location.DrqId);
 
                             sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                tw, CyVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
+                                tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                                 pkdrq.Location);
                         }
                     }
@@ -422,7 +422,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                                 if (ffbSta == null || !ffbSta.IsIgnoredComp(cell.CompDef.Name))
                                 {
                                     sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
-                                        tw, CyVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
+                                        tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                                         pkblk.Location);
                                 }
                             }

@@ -17,6 +17,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Fitter.Router.Peripheral;
 using NorleNo.Device.FitLib.Common;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
+using NorleNo.Device.FitterPSoC.Common.Placer;
 #endregion
 
 namespace NorleNo.Device.FitterPSoC.Common.Router
@@ -84,7 +85,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
                             continue;
                         }
 
-                        String verilogCompName = CyVh2Gen.EscapeIdentifier(comp.Name);
+                        String verilogCompName = CyPkVh2Gen.EscapeIdentifier(comp.Name);
                         String compDefName = comp.CompDef.Name;
 
                         CyPkCell pkCell = comp as CyPkCell;

@@ -78,7 +78,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
                 // Net names may come back escaped as in the netlist. The raw name is tried first
                 // and the unescaped name second, and either lookup can still give null.
                 CySignal sig = m_db.MappedDesign.SigMgr.Locate(routedNet.Name) ??
-                               m_db.MappedDesign.SigMgr.Locate(CyVh2Gen.TryUnescape(routedNet.Name));
+                               m_db.MappedDesign.SigMgr.Locate(CyPkVh2Gen.TryUnescape(routedNet.Name));
                 if (sig == null)
                 {
                     CySjRoutedTerminal driver = routedNet.Driver;

@@ -7,6 +7,7 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.Common.Placer;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
@@ -459,19 +460,19 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             {
                 parameters.Add(new KeyValuePair<string, string>(
                     "eqn_main", 
-                    CyVh2Gen.FormatString(FormatEqn(mc, compDef.Main, main, pol))));
+                    CyPkVh2Gen.FormatString(FormatEqn(mc, compDef.Main, main, pol))));
             }
             if (mc.Cpt0 != null) 
             {
                 parameters.Add(new KeyValuePair<string, string>(
                     "eqn_cpt0", 
-                    CyVh2Gen.FormatString(FormatEqn(mc, compDef.Cpt0, mc.Cpt0, pol))));
+                    CyPkVh2Gen.FormatString(FormatEqn(mc, compDef.Cpt0, mc.Cpt0, pol))));
             }
             if (mc.Cpt1 != null)
             {
                 parameters.Add(new KeyValuePair<string, string>(
                     "eqn_cpt1",
-                    CyVh2Gen.FormatString(FormatEqn(mc, compDef.Cpt1, mc.Cpt1, pol))));
+                    CyPkVh2Gen.FormatString(FormatEqn(mc, compDef.Cpt1, mc.Cpt1, pol))));
             }
 
             parameters.Add(new KeyValuePair<string, string>("regmode", (int)mc.RegMode + ""));

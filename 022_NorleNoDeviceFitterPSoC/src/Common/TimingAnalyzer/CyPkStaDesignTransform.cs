@@ -11,6 +11,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.P35.Mapped;
 using NorleNo.Common.Base;
+using NorleNo.Device.FitterPSoC.Common.Placer;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
@@ -202,18 +203,18 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 CySignal clk = content.GetClock(out clkPolarity);
                 if (clk != null)
                 {
-                    comp.Generics.Add("clk_inv", CyVh2Gen.FormatLit(clkPolarity != CyPolarity.Normal));
+                    comp.Generics.Add("clk_inv", CyPkVh2Gen.FormatLit(clkPolarity != CyPolarity.Normal));
                 }
 
                 CySignal clkEn = content.ClkEnable;
                 CyPolarity clkEnPolarity = content.ClkEnablePolarity;
                 if(clkEn != null)
                 {
-                    comp.Generics.Add("clken_inv", CyVh2Gen.FormatLit(clkEnPolarity != CyPolarity.Normal));
+                    comp.Generics.Add("clken_inv", CyPkVh2Gen.FormatLit(clkEnPolarity != CyPolarity.Normal));
                 }
                 // clken_mode is always set for UDB content, even with no enable signal, in which
                 // case GetEnableVal gives 1.
-                comp.Generics.Add("clken_mode", CyVh2Gen.FormatInt(GetEnableVal(clkEn, content.EnableMode)));
+                comp.Generics.Add("clken_mode", CyPkVh2Gen.FormatInt(GetEnableVal(clkEn, content.EnableMode)));
             }
             
             ICyPkResetableCell resetContent = comp.MappedComp as ICyPkResetableCell;
@@ -227,7 +228,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 CySignal reset = resetContent.GetReset(out resetPolarity);
                 if( reset != null)
                 {
-                    comp.Generics.Add("reset_inv", CyVh2Gen.FormatLit(resetPolarity != CyPolarity.Normal));
+                    comp.Generics.Add("reset_inv", CyPkVh2Gen.FormatLit(resetPolarity != CyPolarity.Normal));
                 }
             }
             else if ( mcContent != null )
@@ -236,7 +237,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 CyEqn reset = mcContent.GetReset(out resetPolarity);
                 if ( reset != null )
                 {
-                    comp.Generics.Add("reset_inv", CyVh2Gen.FormatLit(resetPolarity != CyPolarity.Normal));
+                    comp.Generics.Add("reset_inv", CyPkVh2Gen.FormatLit(resetPolarity != CyPolarity.Normal));
                 }
             }
         }
@@ -252,7 +253,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             // One "_ff" output is added for the bus clock, and one per bit for the analog,
             // analog-digital and digital clocks, so FFB-only clock outputs exist for
             // RedirectFFBClock to use.
-            compDef.AddPortDef(clockBlock.ClkBusGlb.Name + "_ff", CyDirection.Output, CyVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(clockBlock.ClkBusGlb.Name + "_ff", CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
             
             // The analog-digital outputs are sized by the AclkGlb width; for example a width of 4
             // gives aclk_ff_0..3 and matching clk_a_dig ports.
@@ -261,17 +262,17 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 compDef.AddPortDef(string.Format(
                     "{0}_ff_{1}",
                     clockBlock.AclkGlb.Name,
-                    i), CyDirection.Output, CyVh2Gen.c_std_ulogic);
+                    i), CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
                 compDef.AddPortDef(string.Format(
                     "{0}_ff_{1}",
-                    clockBlock.ClkADigGlb.Name, i), CyDirection.Output, CyVh2Gen.c_std_ulogic);
+                    clockBlock.ClkADigGlb.Name, i), CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
             }
 
             for (int i = 0; i < clockBlock.DclkGlb.FixedWidth; ++i)
             {
                 compDef.AddPortDef(string.Format(
                     "{0}_ff_{1}",
-                   clockBlock.DclkGlb.Name, i), CyDirection.Output, CyVh2Gen.c_std_ulogic);
+                   clockBlock.DclkGlb.Name, i), CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
             }
 
         }
@@ -378,19 +379,19 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                     }
                     clockStr.Append(c.Name);
                 }
-                cd.Attributes.Add("udb_clk", CyVh2Gen.FormatString(clockStr.ToString()));
+                cd.Attributes.Add("udb_clk", CyPkVh2Gen.FormatString(clockStr.ToString()));
             }
             if (clkEn != null)
             {
-                cd.Attributes.Add("udb_clken", CyVh2Gen.FormatString(clkEn.Name));
+                cd.Attributes.Add("udb_clken", CyPkVh2Gen.FormatString(clkEn.Name));
             }
             if (reset != null)
             {
-                cd.Attributes.Add("udb_reset", CyVh2Gen.FormatString(reset.Name));
+                cd.Attributes.Add("udb_reset", CyPkVh2Gen.FormatString(reset.Name));
             }
             if (preset != null)
             {
-                cd.Attributes.Add("udb_preset", CyVh2Gen.FormatString(preset.Name));
+                cd.Attributes.Add("udb_preset", CyPkVh2Gen.FormatString(preset.Name));
             }
         }
         #endregion
@@ -419,7 +420,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                                         cd.GetPortDef(mc.AP.Name + "_0"));
             // The chain attribute names carry-in first and carry-out second, comma-separated, for
             // example "cin,cout" when those are the port names.
-            cd.Attributes.Add("udb_chain", CyVh2Gen.FormatString(mc.Cin.Name + "," + mc.Cout.Name));
+            cd.Attributes.Add("udb_chain", CyPkVh2Gen.FormatString(mc.Cin.Name + "," + mc.Cout.Name));
         }
         
         private CyErr TransformMacrocell(CyStaComp staComp)
@@ -453,9 +454,9 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         private static void AddUdbClockPorts(CyStaCompDef compDef)
         {
-            compDef.AddPortDef(CyPkZCell.TermClockN, CyDirection.Input, CyVh2Gen.c_std_ulogic);
-            compDef.AddPortDef(CyPkZCell.TermExtClk, CyDirection.Input, CyVh2Gen.c_std_ulogic);
-            compDef.AddPortDef(CyPkZCell.TermExtClkN, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkZCell.TermClockN, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkZCell.TermExtClk, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkZCell.TermExtClkN, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
         }
 
         #endregion
@@ -515,7 +516,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         private void TransformCompDefControl(CyStaCompDef compDef)
         {
-            compDef.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
 
             CyPkCompDefControlCell cd = this.MappedDesign.CompDefControlCell;
             AddUdbSpecialPortAttributes(compDef, compDef.GetPortDef(cd.Clock.Name),
@@ -581,11 +582,11 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
             foreach(KeyValuePair<string, string> ports in CyPkStaDpNames.GetChainPorts())
             {
-                cd.AddPortDef(ports.Key, CyDirection.Input, CyVh2Gen.c_std_ulogic);
-                cd.AddPortDef(ports.Value, CyDirection.Output, CyVh2Gen.c_std_ulogic);
+                cd.AddPortDef(ports.Key, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
+                cd.AddPortDef(ports.Value, CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
             }
 
-            cd.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            cd.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
 
             AddUdbSpecialPortAttributes(cd, cd.GetPortDef(dp.Clock.Name),
                                         cd.GetPortDef(dp.ClkEnable.Name),
@@ -596,7 +597,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 chain.Add(ports.Key);
                 chain.Add(ports.Value);
             }
-            cd.Attributes.Add("udb_chain", CyVh2Gen.FormatString(string.Join(",", chain.ToArray())));
+            cd.Attributes.Add("udb_chain", CyPkVh2Gen.FormatString(string.Join(",", chain.ToArray())));
         }
 
         private void CreateDpEdges(CyStaGraph graph, CyStaComp comp)
@@ -636,8 +637,8 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             CyPkCompDefDatapathCell cd = (CyPkCompDefDatapathCell)staComp.MappedComp.CompDef;
             CyPkDatapathCell mc = (CyPkDatapathCell)staComp.MappedComp;
 
-            staComp.Generics.Add("uses_p_in", CyVh2Gen.FormatLit(mc.UsesParallelIn));
-            staComp.Generics.Add("uses_p_out", CyVh2Gen.FormatLit(mc.UsesParallelOut));
+            staComp.Generics.Add("uses_p_in", CyPkVh2Gen.FormatLit(mc.UsesParallelIn));
+            staComp.Generics.Add("uses_p_out", CyPkVh2Gen.FormatLit(mc.UsesParallelOut));
 
             CyStaPort busClock = staComp.GetOrCreatePort(CyPkStaDpNames.BusClk, CyDirection.Input);
             CyStaSignal sig = this.Design.SigMgr.GetSignal(this.GetUdbClkBusName());
@@ -800,41 +801,41 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 }
             }
 
-            comp.Generics.Add("in_clk_inv", CyVh2Gen.FormatInt((port.IsInClockInverted ? 1 : 0)));
+            comp.Generics.Add("in_clk_inv", CyPkVh2Gen.FormatInt((port.IsInClockInverted ? 1 : 0)));
             // An enable that is missing or normal gives 0; only a present inverted enable gives 1.
             // Resets below follow the same rule.
             comp.Generics.Add("in_clken_inv",
-                CyVh2Gen.FormatInt(
+                CyPkVh2Gen.FormatInt(
                     (port.InClkEnable == null ||
                     port.InClkEnablePolarity == CyPolarity.Normal ?
                         0 : 1)));
-            comp.Generics.Add("in_clken_mode", CyVh2Gen.FormatInt(
+            comp.Generics.Add("in_clken_mode", CyPkVh2Gen.FormatInt(
                 GetEnableVal(port.InClkEnable, port.InEnableMode)));
 
             {
                 CyPolarity polarity;
                 CySignal sig = port.GetInReset(out polarity);
                 comp.Generics.Add("in_rst_inv",
-                                    CyVh2Gen.FormatInt(
+                                    CyPkVh2Gen.FormatInt(
                                     (sig == null ||
                                     polarity == CyPolarity.Normal ?
                                         0 : 1) ));
             }
 
-            comp.Generics.Add("out_clk_inv", CyVh2Gen.FormatInt((port.IsOutClockInverted ? 1 : 0)));
+            comp.Generics.Add("out_clk_inv", CyPkVh2Gen.FormatInt((port.IsOutClockInverted ? 1 : 0)));
             comp.Generics.Add("out_clken_inv",
-                CyVh2Gen.FormatInt(
+                CyPkVh2Gen.FormatInt(
                     (port.OutClkEnable == null ||
                     port.OutClkEnablePolarity == CyPolarity.Normal ?
                         0 : 1)));
-            comp.Generics.Add("out_clken_mode", CyVh2Gen.FormatInt(
+            comp.Generics.Add("out_clken_mode", CyPkVh2Gen.FormatInt(
                 GetEnableVal(port.OutClkEnable, port.OutEnableMode)));
 
             {
                 CyPolarity polarity;
                 CySignal sig = port.GetOutReset(out polarity);
                 comp.Generics.Add("out_rst_inv",
-                                    CyVh2Gen.FormatInt(
+                                    CyPkVh2Gen.FormatInt(
                                     (sig == null ||
                                     polarity == CyPolarity.Normal ?
                                         0 : 1) ));
@@ -942,15 +943,15 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 }
             }
 
-            cd.AddPortDef(IO_OE_REG, CyDirection.Output, CyVh2Gen.c_std_ulogic);
-            cd.AddPortDef(IO_OE_INTERNAL, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            cd.AddPortDef(IO_OE_REG, CyDirection.Output, CyPkVh2Gen.c_std_ulogic);
+            cd.AddPortDef(IO_OE_INTERNAL, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
 
             CyPkCompDefLogicalPort logcd = MappedDesign.CompDefLogicalPortCell;
             foreach (CyPortDef portDef in logcd.PortDefs)
             {
                 if( portDef.Direction == CyDirection.Input && portDef != logcd.Precharge)
                 {
-                    cd.AddPortDef(portDef.Name, portDef.Direction, CyVh2Gen.c_std_ulogic);
+                    cd.AddPortDef(portDef.Name, portDef.Direction, CyPkVh2Gen.c_std_ulogic);
                 }
             }
         }
@@ -1102,23 +1103,23 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
                 // A private oe_reg to oe_internal signal models the synchronised OE register
                 // inside the pin.
-                CyStaSignal tSig = this.Design.SigMgr.Create(CyVh2Gen.AppendIdentifier(io.Name, "__oe_internal"));
+                CyStaSignal tSig = this.Design.SigMgr.Create(CyPkVh2Gen.AppendIdentifier(io.Name, "__oe_internal"));
                 tSig.Source = oeRegPort;
                 tSig.AddTarget(oeMockPort);
             }
 
 
-            staComp.Generics.Add("in_sync_mode", CyVh2Gen.FormatInt(GetInSyncModeRegVal(io)));
-            staComp.Generics.Add("out_sync_mode", CyVh2Gen.FormatInt(GetOutSyncModeRegVal(io)));
-            staComp.Generics.Add("oe_sync_mode", CyVh2Gen.FormatInt(GetOeSyncModeRegVal(io)));
+            staComp.Generics.Add("in_sync_mode", CyPkVh2Gen.FormatInt(GetInSyncModeRegVal(io)));
+            staComp.Generics.Add("out_sync_mode", CyPkVh2Gen.FormatInt(GetOutSyncModeRegVal(io)));
+            staComp.Generics.Add("oe_sync_mode", CyPkVh2Gen.FormatInt(GetOeSyncModeRegVal(io)));
 
             if (io.LogicalPort != null)
             {
                 CyPkLogicalPort lp = io.LogicalPort;
                 staComp.Generics["logicalport"] =
-                    CyVh2Gen.FormatString(CyVh2Gen.EscapeIdentifier(lp.Name));
+                    CyPkVh2Gen.FormatString(CyPkVh2Gen.EscapeIdentifier(lp.Name));
                 int pinIndex = lp.PinIdx(io);
-                staComp.Generics["logicalport_pin_id"] = CyVh2Gen.FormatInt(pinIndex);
+                staComp.Generics["logicalport_pin_id"] = CyPkVh2Gen.FormatInt(pinIndex);
                 // A pin flagged as a PA output, or used as any of the logical port's PA clock,
                 // enable or reset pins, is marked is_pa_output.
                 if (io.IsPaOutputPin
@@ -1129,13 +1130,13 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                     || lp.PaOutClkEn == pinIndex
                     || lp.PaOutReset == pinIndex)
                 {
-                    staComp.Generics["is_pa_output"] = CyVh2Gen.FormatInt(1);
+                    staComp.Generics["is_pa_output"] = CyPkVh2Gen.FormatInt(1);
                 }
             }
 
             // The 64 passed as width gives one bit per capability flag, so the generic is always a
             // 64-character bit string whatever the enum value.
-            staComp.Generics["io_capabilities"] = CyVh2Gen.FormatBitString((ulong)io.RequiredCapabilities, 64);
+            staComp.Generics["io_capabilities"] = CyPkVh2Gen.FormatBitString((ulong)io.RequiredCapabilities, 64);
             
             return CyErr.Ok;
         }
@@ -1187,7 +1188,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         #region busclk
         private static void AddBusClkPort(CyStaCompDef compDef)
         {
-            compDef.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkStaDpNames.BusClk, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
         }
 
         private void AddBusClkTerm(CyStaComp comp)
@@ -1201,7 +1202,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         private void TransformDrq(CyStaCompDef compDef)
         {
-            compDef.AddPortDef(CyPkZCell.TermClock, CyDirection.Input, CyVh2Gen.c_std_ulogic);
+            compDef.AddPortDef(CyPkZCell.TermClock, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);
         }
 
         #endregion
@@ -1209,7 +1210,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         #region Irq
         private void TransformInt(CyStaCompDef compDef)
         {
-            compDef.AddPortDef(CyPkZCell.TermClock, CyDirection.Input, CyVh2Gen.c_std_ulogic);      
+            compDef.AddPortDef(CyPkZCell.TermClock, CyDirection.Input, CyPkVh2Gen.c_std_ulogic);      
         }
         #endregion
 

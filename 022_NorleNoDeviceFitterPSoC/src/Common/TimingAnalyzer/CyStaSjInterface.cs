@@ -776,7 +776,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             TextWriter writer,
             bool enableComponentAttr)
         {
-            ICyVh2Gen vh2 = new CyVh2Gen(writer);
+            ICyPkVh2Gen vh2 = new CyPkVh2Gen(writer);
 
             // emit descriptive header information
             vh2.WriteComment("Project:   {0}", project);
@@ -805,15 +805,15 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
 
             // declare the "top" component -- the design, with just its ports
-            List<CyVh2Port> ports = new List<CyVh2Port>();
+            List<CyPkVh2Port> ports = new List<CyPkVh2Port>();
             foreach(KeyValuePair<CyStaSignal, CyDirection> portPair in GetTopPorts(design))
             {
-                ports.Add(new CyVh2Port(
-                    CyVh2Gen.EscapeIdentifier(portPair.Key.Name),
+                ports.Add(new CyPkVh2Port(
+                    CyPkVh2Gen.EscapeIdentifier(portPair.Key.Name),
                     portPair.Value,
                     "std_ulogic"));
             }
-            string topComponent = CyVh2Gen.EscapeIdentifier(designName);
+            string topComponent = CyPkVh2Gen.EscapeIdentifier(designName);
             vh2.BeginEntity(topComponent, ports);
             // emit architecture file attributes
             foreach(KeyValuePair<string, string> attrPair in design.Attributes)
@@ -829,7 +829,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             // declare signals
             foreach(CyStaSignal signal in design.SigMgr)
             {
-                string signalName = CyVh2Gen.EscapeIdentifier(signal.Name);
+                string signalName = CyPkVh2Gen.EscapeIdentifier(signal.Name);
 
                 CySignal mappedSignal = signal.MappedSignal;
 
@@ -873,8 +873,8 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                             vh2.WriteAttribute(
                                 signalName,
                                 "SIGNAL",
-                                CyVh2Gen.EscapeIdentifier(prop.Name),
-                                CyVh2Gen.FormatLit(value));
+                                CyPkVh2Gen.EscapeIdentifier(prop.Name),
+                                CyPkVh2Gen.FormatLit(value));
                         }
 
                         if (mappedSignal.IsGlobalClock || mappedSignal.IsGlobalControl)
@@ -908,7 +908,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             // declare explicit components
             foreach(CyStaComp staComp in design.CompMgr)
             {
-                string compName = CyVh2Gen.EscapeIdentifier(staComp.Name);
+                string compName = CyPkVh2Gen.EscapeIdentifier(staComp.Name);
 
                 // Attribute for a non-uniform-name component would be emitted as a LABEL attribute
                 // because the VH2 API does not allow us to override the component name on an instance
@@ -922,7 +922,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                     // Old attribute name, emit for compatibility.
                     vh2.WriteAttribute(compName, "LABEL",
                                        "lib_model",
-                                       CyVh2Gen.FormatString(staComp.LibCellName));
+                                       CyPkVh2Gen.FormatString(staComp.LibCellName));
                 }
 
                 CyPkDB db = null;
@@ -935,7 +935,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 string short_location = CyPkSta.ShortLocation(staComp.Location, db);
                 if (!string.IsNullOrEmpty(short_location))
                 {
-                    vh2.WriteAttribute(compName, "LABEL", "Location", CyVh2Gen.FormatString(short_location));
+                    vh2.WriteAttribute(compName, "LABEL", "Location", CyPkVh2Gen.FormatString(short_location));
                 }
             }
 
@@ -953,7 +953,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
                 foreach(CyStaPort port in staComp.Ports.Values)
                 {
-                    string portName = CyVh2Gen.EscapeIdentifier(port.Name);
+                    string portName = CyPkVh2Gen.EscapeIdentifier(port.Name);
                     string signalName;
                     if(port.Signal == null)
                     {
@@ -971,20 +971,20 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                         // above.
                         if(signalHasSource || !signalIsConstant)
                         {
-                            signalName = CyVh2Gen.EscapeIdentifier(port.Signal.Name);
+                            signalName = CyPkVh2Gen.EscapeIdentifier(port.Signal.Name);
                         }
                         else
                         {
                             // leave a non-connected constant out completely (converted to bit)
-                            signalName = CyVh2Gen.FormatBit(mappedSignal.IsOne);
+                            signalName = CyPkVh2Gen.FormatBit(mappedSignal.IsOne);
                         }
                     }
                     portMap.Add(new KeyValuePair<string, string>(portName, signalName));
                 }
 
                 vh2.WriteInstance(
-                    CyVh2Gen.EscapeIdentifier(staComp.Name),
-                    CyVh2Gen.EscapeIdentifier(staComp.CompDefName),
+                    CyPkVh2Gen.EscapeIdentifier(staComp.Name),
+                    CyPkVh2Gen.EscapeIdentifier(staComp.CompDefName),
                     staComp.Generics,
                     portMap);
 
@@ -997,7 +997,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         private static void GenerateVh2Components(
             CyStaDesign design,
-            ICyVh2Gen vh2,
+            ICyPkVh2Gen vh2,
             bool enableComponentAttr)
         {
             // The values are ignored. Only the distinct CompDefName keys are used, sorted below so
@@ -1014,18 +1014,18 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             List<string> compNames = new List<string>(compDefs.Keys);
             compNames.Sort();
 
-            List<CyVh2Port> compPorts = new List<CyVh2Port>();
+            List<CyPkVh2Port> compPorts = new List<CyPkVh2Port>();
             foreach(string compName in compNames)
             {
                 // This assumes every CompDefName used by an instance has a definition. A null
                 // result throws on staCompDef.Name.
                 CyStaCompDef staCompDef = design.CompDefMgr.GetCompDef(compName);
-                string compEscName = CyVh2Gen.EscapeIdentifier(staCompDef.Name);
+                string compEscName = CyPkVh2Gen.EscapeIdentifier(staCompDef.Name);
 
                 compPorts.Clear();
                 foreach(CyStaPortDef portDef in staCompDef.PortDefs)
                 {
-                    string portEscName = CyVh2Gen.EscapeIdentifier(portDef.Name);
+                    string portEscName = CyPkVh2Gen.EscapeIdentifier(portDef.Name);
 
                     // The FM master doesn't like "input" as port name, but can
                     // handle "pin_input" as port name.
@@ -1034,7 +1034,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                         portEscName = "pin_input";
                     }
 
-                    compPorts.Add(new CyVh2Port(
+                    compPorts.Add(new CyPkVh2Port(
                         portEscName,
                         portDef.Direction,
                         portDef.Type));
@@ -1204,7 +1204,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                                 // unconnected pad_out port on an iocell throws here. The same
                                 // applies to pad_in below.
                                 String escapedSourceName = CySdfGenerator.EscapeSdfName(
-                                      CyVh2Gen.EscapeIdentifier(outPort.Signal.Name));
+                                      CyPkVh2Gen.EscapeIdentifier(outPort.Signal.Name));
                                 String escapedSinkName = CySdfGenerator.EscapeSdfName(FullPortName(outPort));
 
                                 delays.Add(new String[] { escapedSinkName, escapedSourceName,
@@ -1215,7 +1215,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                             if (inPort != null)
                             {
                                 String escapedTargetName = CySdfGenerator.EscapeSdfName(
-                                       CyVh2Gen.EscapeIdentifier(inPort.Signal.Name));
+                                       CyPkVh2Gen.EscapeIdentifier(inPort.Signal.Name));
                                 String escapedSourceName = CySdfGenerator.EscapeSdfName(FullPortName(inPort));
 
                                 delays.Add(new String[] { escapedTargetName, escapedSourceName,
@@ -1252,12 +1252,12 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         private static string FullPortName(CyStaPort port)
         {
-            string portId = CyVh2Gen.EscapeIdentifier(port.Name);
+            string portId = CyPkVh2Gen.EscapeIdentifier(port.Name);
             // Top-level ports have no component and use the bare escaped port name. Component
             // ports become "comp.port", matching the SDF DIVIDER.
             if (port.Comp != null)
             {
-                string compId = CyVh2Gen.EscapeIdentifier(port.Comp.Name);
+                string compId = CyPkVh2Gen.EscapeIdentifier(port.Comp.Name);
                 return compId + "." + portId;
             }
             else
