@@ -386,6 +386,81 @@ namespace NorleNo.Tests
             }
         }
 
+        /// <summary>
+        /// The wire tool (W) draws a wire from a LIN's tx terminal to a DFB's in_1; the DFB dragged away
+        /// with rubber-banding keeps the wire joined to both terminals; Undo takes the move and its new
+        /// wire back.
+        /// </summary>
+        [Fact]
+        public void AWireDrawnBetweenTwoTerminalsStaysJoinedWhenAnInstanceIsMoved()
+        {
+            CyErr err;
+            CySchematicDocument doc = (CySchematicDocument)m_framework.DocumentManager.NewFile(m_file, out err);
+            var editor = (CySchematicEditor)doc.ActiveEditor;
+            NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
+            Form form = new Form { Size = new Size(900, 700) };
+            try
+            {
+                canvas.Dock = DockStyle.Fill;
+                form.Controls.Add(doc.ActiveEditor.DisplayControl);
+                form.Show();
+                Application.DoEvents();
+                Action<string, PointF, MouseButtons> mouse = (kind, world, button) =>
+                {
+                    PointF client = canvas.WorldToClient(world);
+                    typeof(Control).GetMethod("OnMouse" + kind, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas,
+                        new object[] { new MouseEventArgs(button, 1, (int)Math.Round(client.X), (int)Math.Round(client.Y), 0) });
+                };
+                var library = doc.Model.Project.Library;
+                Assert.True(editor.PlaceComponent(library.GetComponentMaster("LIN_v5_0", null), new PointF(120, 120)).IsOK);
+                Assert.True(editor.PlaceComponent(library.GetComponentMaster("DFB_v1_30", null), new PointF(360, 240)).IsOK);
+                CyInst lin = doc.Model.Insts.Single(i => i.ComponentName == "LIN_v5_0");
+                CyInst dfb = doc.Model.Insts.Single(i => i.ComponentName == "DFB_v1_30");
+                Func<CyInst, string, CyTermShape> term = (inst, name) => inst.Shape.TermShapes.Single(t => t.Annotation.EditText == name);
+                Assert.Equal(new[] { "rx", "tx", "inactive" }, lin.Terminals.Select(t => t.CanonicalName).ToArray());
+                PointF tx = term(lin, "tx").ContactPoint, in1 = term(dfb, "in_1").ContactPoint;
+
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas, new object[] { new KeyEventArgs(Keys.W) });
+                foreach (PointF pt in new[] { tx, in1 })
+                {
+                    mouse("Move", pt, MouseButtons.None);
+                    mouse("Down", pt, MouseButtons.Left);
+                    mouse("Up", pt, MouseButtons.Left);
+                }
+                mouse("Down", in1, MouseButtons.Right);
+                Func<PointF[]> ends = () => doc.Model.Wires.SelectMany(w => new[] { w.WireShape.Point1, w.WireShape.Point2 }).ToArray();
+                Assert.Equal(2, doc.Model.Wires.Count());
+                Assert.True(term(lin, "tx").IsConnected && term(dfb, "in_1").IsConnected && !term(dfb, "clock").IsConnected);
+
+                // The DFB dragged by its box, 60 right and 36 down: the wire is routed again to in_1's new place.
+                canvas.SetSelectedItems(CySelectionTypes.REPLACE, dfb.Shape);
+                PointF grip = new PointF(dfb.Shape.Location.X + 60, dfb.Shape.Location.Y + 6);
+                mouse("Move", grip, MouseButtons.None);
+                mouse("Down", grip, MouseButtons.Left);
+                mouse("Move", new PointF(grip.X + 30, grip.Y + 18), MouseButtons.Left);
+                mouse("Move", new PointF(grip.X + 60, grip.Y + 36), MouseButtons.Left);
+                mouse("Up", new PointF(grip.X + 60, grip.Y + 36), MouseButtons.Left);
+                PointF moved = term(dfb, "in_1").ContactPoint;
+                Assert.Equal(new PointF(in1.X + 60, in1.Y + 36), moved);
+                Assert.Contains(tx, ends());
+                Assert.Contains(moved, ends());
+                Assert.DoesNotContain(in1, ends());
+                // One chain: every point but the two terminals is where two segments meet.
+                Assert.All(ends().Where(p => p != tx && p != moved), p => Assert.Equal(2, ends().Count(q => q == p)));
+                Assert.True(term(dfb, "in_1").IsConnected);
+
+                m_framework.GetCommand(CyCommandIDs.EditUndo).PerformClick();
+                Assert.Equal(in1, term(doc.Model.Insts.Single(i => i.ComponentName == "DFB_v1_30"), "in_1").ContactPoint);
+                Assert.Contains(in1, ends());
+                Assert.Equal(2, doc.Model.Wires.Count());
+            }
+            finally
+            {
+                form.Dispose();
+                doc.Dispose();
+            }
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]

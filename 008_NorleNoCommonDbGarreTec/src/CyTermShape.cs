@@ -140,6 +140,10 @@ namespace NorleNo.Common.Db.GarreTec
             m_matrix = new CyMatrix(src.m_matrix);
             m_termDir = src.m_termDir;
             m_termType = src.m_termType;
+            // The contact point and box follow the copied matrix (they are not cloned fields).
+            m_contactPoint = src.m_contactPoint;
+            m_priorContactPoint = src.m_contactPoint;
+            m_box = src.m_box;
         }
 
         void peon_ShapeChanged(object sender, EventArgs e)

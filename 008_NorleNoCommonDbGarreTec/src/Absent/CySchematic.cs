@@ -604,6 +604,8 @@ namespace NorleNo.Common.Db.GarreTec
                     {
                         other.Neighbors.Add(candidate);
                     }
+                    // What a candidate now meets (a terminal a new wire ends on) is connected too.
+                    other.Connectable.IsConnected = true;
                 }
             }
             foreach (ICyConnectable candidate in m_mergeCandidates)
@@ -624,15 +626,20 @@ namespace NorleNo.Common.Db.GarreTec
             {
                 return false;
             }
-            PointF[] ends = { b.Point1, b.Point2 };
-            foreach (PointF p in ends)
+            foreach (PointF p in Ends(b))
             {
-                if (p == a.Point1 || p == a.Point2)
+                if (Array.IndexOf(Ends(a), p) >= 0)
                 {
                     return true;
                 }
             }
             return false;
+        }
+
+        /// <summary>The end points of a connectable: a point (a terminal) has only its first.</summary>
+        private static PointF[] Ends(ICyConnectable c)
+        {
+            return c.ConnType == CyConnType.POINT ? new[] { c.Point1 } : new[] { c.Point1, c.Point2 };
         }
         #endregion
     }
@@ -655,22 +662,62 @@ namespace NorleNo.Common.Db.GarreTec
         {
         }
 
-        [CyClonerV2]
+        // The copy constructor copies the sub-shapes; the composite's load fix-up would empty them.
+        [CyClonerV2(CallFixup = false)]
         private CyInstShape Cloner(ICyCloneHelper helper)
         {
             return new CyInstShape(this, helper);
         }
 
-        /// <summary>The shape of a new instance: a box that holds the instance's and the component's names.</summary>
-        public static CyInstShape Create(string instName, string compName)
+        /// <summary>
+        /// The shape of a new instance: a box that holds the instance's and the component's names,
+        /// with the component's terminals below them, inputs on the left edge and outputs on the
+        /// right, their contact points on the 6-unit grid.
+        /// </summary>
+        public static CyInstShape Create(string instName, string compName, IEnumerable<CyComponentTerminal> terminals = null)
         {
             Font font = new Font(FontFamily.GenericSansSerif, 10);
-            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, 48));
+            var parts = new List<NorleNo.Common.GdeGfxlib.CyShape>();
+            float left = 48, right = 48;
+            foreach (CyComponentTerminal t in terminals ?? new CyComponentTerminal[0])
+            {
+                CyTermDir dir = string.Equals(t.Direction, "output", StringComparison.OrdinalIgnoreCase) ? CyTermDir.OUTPUT :
+                    string.Equals(t.Direction, "inout", StringComparison.OrdinalIgnoreCase) ? CyTermDir.INOUT : CyTermDir.INPUT;
+                CyTermType type = string.Equals(t.Type, "analog", StringComparison.OrdinalIgnoreCase) ? CyTermType.ANALOG : CyTermType.DIGITAL;
+                NorleNo.Common.GdeGfxlib.CyStyle labelStyle;
+                CyAttachedAnnotation label = CyTermShape.CreateAnnotation(t.Name, out labelStyle);
+                label.JamEditText(t.Name);
+                float y = dir == CyTermDir.OUTPUT ? (right += 12) : (left += 12);
+                parts.Add(new CySymbolTermShape(dir, type, label, dir == CyTermDir.OUTPUT ? 126 : -6, y, true));
+            }
+            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, Math.Max(left, right) + 12));
             var name = new CyAnnotation(instName, new PointF(6, 6), font, new StringFormat());
             var comp = new CyAnnotation(compName, new PointF(6, 26), font, new StringFormat());
-            var shape = new CyInstShape(new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
+            parts.InsertRange(0, new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
+            var shape = new CyInstShape(parts.ToArray());
             SetupStyles(shape);
             return shape;
+        }
+
+        /// <summary>An instance is placed by its box (on the grid, as its terminals are), not by its labels.</summary>
+        public override PointF Location
+        {
+            get { return Shapes.Length > 0 ? Shapes[0].Location : base.Location; }
+        }
+
+        /// <summary>The shapes of the instance's terminals.</summary>
+        public IEnumerable<CyTermShape> TermShapes
+        {
+            get
+            {
+                foreach (NorleNo.Common.GdeGfxlib.CyShape part in Shapes)
+                {
+                    if (part is CyTermShape)
+                    {
+                        yield return (CyTermShape)part;
+                    }
+                }
+            }
         }
 
         /// <summary>The instance the shape draws.</summary>
@@ -699,6 +746,15 @@ namespace NorleNo.Common.Db.GarreTec
             foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
             {
                 var s = part is CyAnnotation ? text : style;
+                if (part is CyTermShape)
+                {
+                    ((CyTermShape)part).SetupStyles();
+                    if (((CyTermShape)part).Annotation != null)
+                    {
+                        ((CyTermShape)part).Annotation.SetAllStyles(text, text, text, text, text, false);
+                    }
+                    continue;
+                }
                 part.SetAllStyles(s, s, s, s, s, false);
             }
         }
@@ -742,6 +798,27 @@ namespace NorleNo.Common.Db.GarreTec
         public override ICyUndoObj CopyForUndo()
         {
             return new CyInst(this);
+        }
+
+        // An instance is undone as an instance of its schematic, which keeps its list of instances.
+        public override ICyUndoObj UndoInsert(ICyUndoHost host)
+        {
+            return ((ICyUndoHost<CyInst>)host).UndoInsert(this);
+        }
+
+        public override ICyUndoObj UndoRemove(ICyUndoHost host)
+        {
+            return ((ICyUndoHost<CyInst>)host).UndoRemove(this);
+        }
+
+        public override ICyUndoObj UndoModify(ICyUndoHost host)
+        {
+            return ((ICyUndoHost<CyInst>)host).UndoModify(this);
+        }
+
+        public override void RemoveFromHost(ICyUndoHost host)
+        {
+            ((CySchematic)host).RemoveInst(this);
         }
 
         public string ComponentName
@@ -963,7 +1040,7 @@ namespace NorleNo.Common.Db.GarreTec
 
         private static CyInst Create(CyComponentMaster master, CySymbol symbol, string name, CyInstBindContext bindContext)
         {
-            var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
+            var inst = new CyInst(CyInstShape.Create(name, master.Name, master.Terminals), master.Name) { SharedMaster = symbol };
             inst.JamUserGivenName(name);
             foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)
             {
@@ -986,6 +1063,37 @@ namespace NorleNo.Common.Db.GarreTec
         public IEnumerable<CyInstTerminal> Terminals
         {
             get { return m_terminals ?? (m_terminals = new List<CyInstTerminal>()); }
+        }
+
+        /// <summary>
+        /// In its schematic, the instance has a terminal for each terminal shape of its shape (its
+        /// own carton on the instance's sheet), which joins the schematic's connectivity.
+        /// </summary>
+        public override void AcceptOwner()
+        {
+            m_terminals = new List<CyInstTerminal>();
+            CyInstShape shape = GdeShape as CyInstShape;
+            foreach (CyTermShape termShape in shape == null ? new CyTermShape[0] : shape.TermShapes)
+            {
+                var carton = new CyCarton(termShape, this, this) { SsModel = SsModel, SheetIndex = SheetIndex, ShapeName = ShapeName, Layer = Layer };
+                string termName = termShape.Annotation == null ? "Terminal_" + m_terminals.Count : termShape.Annotation.EditText;
+                CyRsltOrErr<CyInstTerminal> term = CyInstTerminal.Create(this, null, termName, termShape, termShape.Direction, termShape.TermType, null, carton);
+                if (term.IsOk)
+                {
+                    m_terminals.Add(term.Value);
+                    term.Value.AcceptOwner();
+                }
+            }
+        }
+
+        /// <summary>Out of its schematic, the instance's terminals leave its connectivity.</summary>
+        public override void RejectOwner()
+        {
+            foreach (CyInstTerminal term in Terminals)
+            {
+                term.RejectOwner();
+            }
+            m_terminals = new List<CyInstTerminal>();
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ using NorleNo.Gde.Common;
 
 namespace NorleNo.Gde.Schematic
 {
-    public class CySchematicEditor<TDoc, TModel> : ValleRixEditor<TDoc, TModel>
+    public partial class CySchematicEditor<TDoc, TModel> : ValleRixEditor<TDoc, TModel>
         where TDoc : ValleRixDocument<TModel>
         where TModel : CySchematic
     {

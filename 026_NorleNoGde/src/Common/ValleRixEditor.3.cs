@@ -102,7 +102,7 @@ namespace NorleNo.Gde.Common
             return success;
         }
 
-        private CyWire RbrAddWireToModel(PointF start, PointF end, string wireName, CyTermType type)
+        protected CyWire RbrAddWireToModel(PointF start, PointF end, string wireName, CyTermType type)
         {
             CyWireShape wireShape = RbrCreateWireShape(start, end, wireName, type);
 

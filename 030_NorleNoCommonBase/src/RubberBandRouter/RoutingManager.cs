@@ -137,7 +137,7 @@ namespace NorleNo.Common.Base
             WireName = wireName;
         }
 
-        public KeyValuePair<CyVertex, CyVertex> StartEnd { get; private set; }
+        public virtual KeyValuePair<CyVertex, CyVertex> StartEnd { get; private set; }
         public string WireName { get; private set; }
     }
 
