@@ -44,6 +44,11 @@ namespace NorleNo.Common.Db.GarreTec
             return Show(msgMgr, "M0005", "{0}", "A parameter's definition is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
         }
 
+        public static CyStsMsgDisp.CyDialogResult ConfirmDeleteRow(CyStsMsgMgr msgMgr)
+        {
+            return Show(msgMgr, "M0007", "Delete the selected rows?", "The rows are taken out of the table.", CyStsMsgType.WARNING, CyStsMsgResult.OK_CANCEL);
+        }
+
         public static CyStsMsgDisp.CyDialogResult InvalidParametersInDialog(CyStsMsgMgr msgMgr)
         {
             return Show(msgMgr, "M0006", "Some parameters are in error.", "Correct the parameters shown in error before closing the dialog with OK.", CyStsMsgType.ERROR, CyStsMsgResult.OK);

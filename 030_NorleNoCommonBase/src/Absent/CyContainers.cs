@@ -418,6 +418,17 @@ namespace NorleNo.Common.Base
             m_props.Add(prop);
         }
 
+        /// <summary>A copy of the bag, each property with its own value: editing one bag leaves the other as it is.</summary>
+        public CyPropBag Clone()
+        {
+            CyPropBag copy = new CyPropBag(LocalizedName);
+            foreach (CyPropDescriptor prop in m_props)
+            {
+                copy.AddProp(prop.CopyProp());
+            }
+            return copy;
+        }
+
         /// <summary>The property of that (case-insensitive) name, or null.</summary>
         public CyPropDescriptor Find(string name)
         {
@@ -469,6 +480,12 @@ namespace NorleNo.Common.Base
         private readonly CyPropValidator m_validator;
         private readonly CySerializationMode m_serialMode;
         private bool m_readOnly;
+
+        /// <summary>A copy of the property and its value.</summary>
+        internal CyPropDescriptor CopyProp()
+        {
+            return (CyPropDescriptor)MemberwiseClone();
+        }
 
         public CyPropDescriptor(string name, Type type) : base(name, null)
         {

@@ -85,10 +85,16 @@ namespace NorleNo.Common.Base.Controls
         }
     }
 
+    /// <summary>A change of a table view's selection of items of type T.</summary>
+    public class CyTableViewSelectionEventArgs<T> : EventArgs
+    {
+    }
+
     /// <summary>The row of the current cell is the selection.</summary>
     public class CyTableViewRowSelector : CyTableViewSelector
     {
-        public CyTableViewRow SelectedItem { get; private set; }
+        /// <summary>The selected row; a dialog sets it to select a row it added.</summary>
+        public CyTableViewRow SelectedItem { get; set; }
 
         internal override bool IsSelected(CyTableViewElement element)
         {
