@@ -389,7 +389,7 @@ namespace NorleNo.Tests
         /// <summary>
         /// The wire tool (W) draws a wire from a LIN's tx terminal to a DFB's in_1; the DFB dragged away
         /// with rubber-banding keeps the wire joined to both terminals; Undo takes the move and its new
-        /// wire back.
+        /// wire back; saved and reopened, the wire is joined again.
         /// </summary>
         [Fact]
         public void AWireDrawnBetweenTwoTerminalsStaysJoinedWhenAnInstanceIsMoved()
@@ -399,6 +399,7 @@ namespace NorleNo.Tests
             var editor = (CySchematicEditor)doc.ActiveEditor;
             NorleNoCanvas canvas = doc.Model.SheetMgr[0].Canvas;
             Form form = new Form { Size = new Size(900, 700) };
+            bool closed = false;
             try
             {
                 canvas.Dock = DockStyle.Fill;
@@ -453,11 +454,26 @@ namespace NorleNo.Tests
                 Assert.Equal(in1, term(doc.Model.Insts.Single(i => i.ComponentName == "DFB_v1_30"), "in_1").ContactPoint);
                 Assert.Contains(in1, ends());
                 Assert.Equal(2, doc.Model.Wires.Count());
+
+                // Saved and reopened, the wire is joined to the terminals again.
+                doc.Save();
+                m_framework.DocumentManager.CloseDocument(doc);
+                closed = true;
+                Assert.True(m_framework.DocumentManager.OpenFile(m_file, out err), err.Message);
+                ICyDocument reopened;
+                Assert.True(m_framework.DocumentManager.TryGetDocument(m_file, out reopened));
+                CySchematic again = ((CySchematicDocument)reopened).Model;
+                Assert.Equal(2, again.Wires.Count());
+                CyInst dfbAgain = again.Insts.Single(i => i.ComponentName == "DFB_v1_30");
+                Assert.True(term(dfbAgain, "in_1").IsConnected && !term(dfbAgain, "clock").IsConnected);
             }
             finally
             {
                 form.Dispose();
-                doc.Dispose();
+                if (!closed)
+                {
+                    doc.Dispose();
+                }
             }
         }
 

@@ -123,6 +123,15 @@ namespace NorleNo.Common.Db.GarreTec
         private void FixUpSchematic(CyInstanceDesc id, CyClassDesc cd)
         {
             InitConnectivity();
+            // The connections are not stored: the instances' terminals and the wires join again.
+            foreach (CyCarton carton in new List<CyCarton>(Cartons))
+            {
+                if (carton is CyInst || carton is CyWire)
+                {
+                    ((CyCrate)carton).AcceptOwner();
+                }
+            }
+            MakeConnUpToDate();
         }
 
         private void InitConnectivity()
