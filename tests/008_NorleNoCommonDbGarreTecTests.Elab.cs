@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
@@ -33,9 +34,11 @@ namespace NorleNo.Tests
             }
             Directory.CreateDirectory(m_dir);
             File.WriteAllText(Path.Combine(m_dir, "gen_v1_0.cycomp"),
-                "<component name='gen_v1_0' implementation='API'><terminal name='y' direction='output'/></component>");
+                "<component name='gen_v1_0' instanceName='gen'><file type='VERILOG' name='gen.v'/><terminal name='y' direction='output'/></component>");
             File.WriteAllText(Path.Combine(m_dir, "sink_v1_0.cycomp"),
-                "<component name='sink_v1_0' implementation='API'><terminal name='a' direction='input'/></component>");
+                "<component name='sink_v1_0' instanceName='sink'><file type='VERILOG' name='sink.v'/><terminal name='a' direction='input'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "pair_v1_0.cycomp"),
+                "<component name='pair_v1_0' instanceName='pair'><file type='SCHEMATIC' name='pair.cysch'/><terminal name='o' direction='output'/></component>");
             m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
             m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
         }
@@ -45,13 +48,74 @@ namespace NorleNo.Tests
             m_app.Dispose();
         }
 
-        private CyInst Place(string compName)
+        private CyInst Place(string compName, float x = 0, CySchematic sch = null)
         {
+            sch = sch ?? m_top;
             CyComponentMaster master = m_project.Library.GetComponentMaster(compName, null);
-            var ctx = new CyEditorInstBindContext(m_top);
-            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, ctx);
-            m_top.InsertInst(inst);
+            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), sch, new CyEditorInstBindContext(sch));
+            sch.InsertInst(inst);
+            inst.Shape.MoveBy(x, 0);
             return inst;
+        }
+
+        private static void Wire(CySchematic sch, float x1, float x2, string name = null)
+        {
+            var wire = new CyWireShape(new PointF(x1, 12), new PointF(x2, 12), null);
+            sch.InsertWire(new CyWire(wire));
+            if (name != null)
+            {
+                wire.SetUserName(name);
+            }
+        }
+
+        private CyFlatDesign ElaborateAndFlatten()
+        {
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            design.Flatten();
+            return design.FlatDesign;
+        }
+
+        /// <summary>A wire from one instance's output to another's input: two leaves and one net, named after the wire, that the output drives.</summary>
+        [Fact]
+        public void TwoInstancesJoinedByAWireAreOneNet()
+        {
+            Place("gen_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 120, 240, "clk");
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("clk", net.Name);
+            Assert.Equal(2, net.TerminalCount);
+            Assert.Same(flat.GetInstByName("gen_1").GetTerminalByName("y"), net.FindDriver());
+        }
+
+        /// <summary>
+        /// An instance of a component drawn as a schematic (open in an editor) is replaced by what
+        /// that schematic holds, named after the path; its terminal joins the net inside.
+        /// </summary>
+        [Fact]
+        public void AHierarchicalInstanceFlattensIntoItsSchematic()
+        {
+            var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
+            Place("gen_v1_0", 0, pair);
+            Wire(pair, 120, 180, "o");
+            CySchematicTerminal o;
+            Assert.True(CySchematicTerminal.Create(pair, "o", CyTermDir.OUTPUT, CyTermType.DIGITAL, out o).IsOk);
+            CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
+            Place("pair_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 120, 240);
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "pair_1_gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("pair_1_o", net.Name);
+            Assert.Same(flat.GetInstByName("pair_1_gen_1").GetTerminalByName("y"), net.FindDriver());
         }
 
         /// <summary>An instance of a component the project's libraries lack: a design notice, and the elaboration goes on.</summary>

@@ -70,6 +70,49 @@ namespace NorleNo.Common.Db.GarreTec
                 inst.HierName, inst.ComponentName, method, ex.Message);
         }
 
+        /// <summary>
+        /// The instance's terminals, one for each of its component's (inputs on the left of its
+        /// box, outputs on the right), drawn as parts of its shape.
+        /// </summary>
+        internal void CreateTerminals(NorleNo.Common.ProjMgmt.Library.CyComponentMaster master)
+        {
+            int left = 0, right = 0;
+            foreach (NorleNo.Common.ProjMgmt.Library.CyComponentTerminal t in master.Terminals)
+            {
+                CyTermDir dir = t.Direction == "output" ? CyTermDir.OUTPUT : t.Direction == "inout" ? CyTermDir.INOUT : CyTermDir.INPUT;
+                CyTermType type = t.Type == "analog" ? CyTermType.ANALOG : CyTermType.DIGITAL;
+                bool onRight = dir == CyTermDir.OUTPUT;
+                var shape = new CySymbolTermShape(dir, type, null, onRight ? 120 : 0, 12 * (1 + (onRight ? right++ : left++)), false);
+                CyRsltOrErr<CyInstTerminal> term = CyInstTerminal.Create(this, null, t.Name, shape, dir, type, null);
+                if (term.IsOk)
+                {
+                    m_terminals.Add(term.Value);
+                    Shape.Add(shape);
+                }
+            }
+        }
+
+        /// <summary>The instance's terminals join the schematic's connectivity with it.</summary>
+        public override void AcceptOwner()
+        {
+            base.AcceptOwner();
+            foreach (CyInstTerminal term in Terminals)
+            {
+                term.Carton.SsModel = SsModel;
+                term.Carton.SheetIndex = SheetIndex;
+                term.AcceptOwner();
+            }
+        }
+
+        public override void RejectOwner()
+        {
+            foreach (CyInstTerminal term in Terminals)
+            {
+                term.RejectOwner();
+            }
+            base.RejectOwner();
+        }
+
         /// <summary>A copy of the instance on the elaborated copy of its schematic (the terminals and parameters are the instance's).</summary>
         internal CyInst CopyForElaboration(CySchematic hostCopy)
         {
@@ -88,7 +131,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>
         /// The elaborated copy of the schematic: its instances (copies that the elaboration may
         /// name and link), its terminals, its notices, and the nets its wires, terminals and sheet
-        /// connectors make now (connected end points; wires and sheet connectors of one name join).
+        /// connectors make now (connected end points; wires, sheet connectors and schematic terminals of one name join).
         /// </summary>
         public CySchematic CopyForElaboration(out CyErr err)
         {
@@ -113,6 +156,17 @@ namespace NorleNo.Common.Db.GarreTec
 
         private List<CyElabNet> CreateElabNets()
         {
+            // Terminals that moved with their instance meet other end points now.
+            foreach (CyInst inst in m_insts)
+            {
+                foreach (CyInstTerminal term in inst.Terminals)
+                {
+                    if (term.TermShape != null && ((ICyConnectable)term.TermShape).pvt_ConnNode != null)
+                    {
+                        AddMergeCandidate(term.TermShape);
+                    }
+                }
+            }
             MakeConnUpToDate();
             var nets = new List<CyElabNet>();
             var byName = new Dictionary<string, CyElabNet>(StringComparer.OrdinalIgnoreCase);
@@ -132,7 +186,8 @@ namespace NorleNo.Common.Db.GarreTec
                 {
                     net.Terminals.Add(term);
                 }
-                string name = null;
+                // A schematic terminal names its net: wires of its name join it.
+                string name = term is CySchematicTerminal ? term.BaseName : null;
                 while (members.MoveNext())
                 {
                     ICyConnectable conn = members.Current;

@@ -965,6 +965,7 @@ namespace NorleNo.Common.Db.GarreTec
         {
             var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
             inst.JamUserGivenName(name);
+            inst.CreateTerminals(master);
             foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)
             {
                 CyParam.Create(inst.m_activeParams, def);
