@@ -130,5 +130,40 @@ namespace NorleNo.Tests
             Assert.True(err.IsOk);
             Assert.Contains(design.ElabRoot.NoticeSet.Msgs, m => m.MsgText.Contains("unable to find the component 'gen_v1_0'"));
         }
+    
+        /// <summary>What the IDE's elaborator gives its clients when a project changes: its top design (open in an editor) elaborated and flattened.</summary>
+        [Fact]
+        public void TheElaboratorRunsItsClientsWithTheNewResult()
+        {
+            Place("gen_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 120, 240);
+            m_project.SetTopComponentFile(CyComponentRepTypeEnum.SCHEMATIC, m_top.FileName);
+            CyBGElaborator elaborator = CyBGElaborator.GetAppPlugin();
+            elaborator.ElabSchMgr.RegisterSchematic(m_top.FileName, m_top);
+            var client = new Client();
+            elaborator.AddClient(client);
+
+            elaborator.SomethingChanged(m_project);
+
+            Assert.Same(m_project, client.Info.Project);
+            CyFlatDesign flat = client.Info.Design.FlatDesign;
+            Assert.Same(flat.GetInstByName("gen_1").GetTerminalByName("y"), flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal().FindDriver());
+        }
+
+        private class Client : ICyBGElabClient
+        {
+            public CyElabInfo Info;
+
+            public void Run(CyElabInfo eInfo)
+            {
+                Info = eInfo;
+            }
+
+            public bool UnhookOnWkspClose
+            {
+                get { return true; }
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ using NorleNo.Framework;
 
 namespace NorleNo.Common.Db.GarreTec
 {
-    public class CyBGElaborator : ICyPlugin
+    public partial class CyBGElaborator : ICyPlugin
     {
         private static readonly Guid m_guid = new Guid("{C4F82B17-6A3E-49D5-B1C8-9E2D7A4F0B53}");
 

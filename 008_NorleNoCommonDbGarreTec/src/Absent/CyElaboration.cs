@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Extensions.Gde;
 
 namespace NorleNo.Common.Db.GarreTec
@@ -77,17 +79,24 @@ namespace NorleNo.Common.Db.GarreTec
         internal void CreateTerminals(NorleNo.Common.ProjMgmt.Library.CyComponentMaster master)
         {
             int left = 0, right = 0;
+            // An instance read from a file has its terminals' shapes among its shape's parts.
+            List<CySymbolTermShape> drawn = Shape.Shapes.OfType<CySymbolTermShape>().ToList();
             foreach (NorleNo.Common.ProjMgmt.Library.CyComponentTerminal t in master.Terminals)
             {
                 CyTermDir dir = t.Direction == "output" ? CyTermDir.OUTPUT : t.Direction == "inout" ? CyTermDir.INOUT : CyTermDir.INPUT;
                 CyTermType type = t.Type == "analog" ? CyTermType.ANALOG : CyTermType.DIGITAL;
                 bool onRight = dir == CyTermDir.OUTPUT;
-                var shape = new CySymbolTermShape(dir, type, null, onRight ? 120 : 0, 12 * (1 + (onRight ? right++ : left++)), false);
+                int row = 1 + (onRight ? right++ : left++);
+                CySymbolTermShape shape = m_terminals.Count < drawn.Count ? drawn[m_terminals.Count] :
+                    new CySymbolTermShape(dir, type, null, onRight ? 120 : 0, 12 * row, false);
                 CyRsltOrErr<CyInstTerminal> term = CyInstTerminal.Create(this, null, t.Name, shape, dir, type, null);
+                if (term.IsOk && !drawn.Contains(shape))
+                {
+                    Shape.Add(shape);
+                }
                 if (term.IsOk)
                 {
                     m_terminals.Add(term.Value);
-                    Shape.Add(shape);
                 }
             }
         }
@@ -256,6 +265,11 @@ namespace NorleNo.Common.Db.GarreTec
                     return null;
                 }
                 source = loaded.Value;
+                if (source.Project == null)
+                {
+                    source.Project = topPrj;
+                    source.BindToProject();
+                }
             }
             CySchematic copy = source.CopyForElaboration(out err);
             foreach (CyInst child in copy.Insts)
@@ -292,6 +306,169 @@ namespace NorleNo.Common.Db.GarreTec
                 return default(T);
             }
             return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+        }
+    }
+
+    /// <summary>
+    /// The elaborator's results: each project's top design elaborated and flattened, made when
+    /// asked for and made again when something of the project changed; its clients are run with
+    /// each new result.
+    /// </summary>
+    public partial class CyBGElaborator
+    {
+        public delegate void CyNotifyWhenElabResultsReady(IEnumerable<CyElabInfo> elabInfo);
+
+        private readonly CyElabState m_state = new CyElabState();
+        private readonly CyStsMsgMgr m_msgMgr;
+        private readonly ICyDcDevice m_device;
+        private readonly List<CyNotifyWhenElabResultsReady> m_whenReady = new List<CyNotifyWhenElabResultsReady>();
+        private int m_changes;
+        private volatile bool m_elaborating;
+
+        public CyBGElaborator()
+        {
+        }
+
+        /// <summary>An elaborator of its own: its messages go to msgMgr, its components are resolved for the device.</summary>
+        public CyBGElaborator(CyStsMsgMgr msgMgr, ICyDcDevice device)
+        {
+            m_msgMgr = msgMgr;
+            m_device = device;
+        }
+
+        /// <summary>The project's top design elaborated and flattened; null (and the error) when it has none or it fails.</summary>
+        public CyFullDesign DoFullElaboration(LanlaToProjectPSoCExe prj, bool doChecks, ref CyErr err)
+        {
+            CySchematic root = ElabSchMgr.GetSchematic(prj, prj.GetBestFitFileForTopComponent(CyComponentRepTypeEnum.SCHEMATIC), null, new List<string>(), out err);
+            if (root == null)
+            {
+                return null;
+            }
+            var design = new CyFullDesign(m_msgMgr);
+            IEnumerable<CyStsMsgNoticeSet> sets;
+            err = design.Elaborate(m_device, root, out sets, this, ElabSchMgr, doChecks);
+            if (err.IsNotOk)
+            {
+                return null;
+            }
+            design.Flatten();
+            return design;
+        }
+
+        /// <summary>The last result of the project (made now when there is none).</summary>
+        public CyElabInfo GetElabResultsForProject(LanlaToProjectPSoCExe prj)
+        {
+            lock (m_state)
+            {
+                CyElabInfo info = m_state.ElabResults.FirstOrDefault(i => ReferenceEquals(i.Project, prj));
+                if (info == null && prj != null)
+                {
+                    CyErr err = CyErr.OK;
+                    CyFullDesign design = DoFullElaboration(prj, true, ref err);
+                    info = new CyElabInfo(prj, design, design == null ? null : design.ElabRoot.FileName, err, false);
+                    m_state.ElabResults.Add(info);
+                }
+                return info;
+            }
+        }
+
+        /// <summary>Something of the project changed: it is elaborated again, and the clients and those waiting are given the result.</summary>
+        public void SomethingChanged(LanlaToProjectPSoCExe prj)
+        {
+            CyElabInfo info;
+            List<ICyBGElabClient> clients;
+            List<CyNotifyWhenElabResultsReady> waiting;
+            lock (m_state)
+            {
+                m_changes++;
+                m_state.ElabResults.RemoveAll(i => ReferenceEquals(i.Project, prj));
+                m_elaborating = true;
+                try
+                {
+                    info = GetElabResultsForProject(prj);
+                }
+                finally
+                {
+                    m_elaborating = false;
+                }
+                clients = new List<ICyBGElabClient>(m_state.Clients);
+                waiting = new List<CyNotifyWhenElabResultsReady>(m_whenReady);
+                m_whenReady.Clear();
+            }
+            foreach (ICyBGElabClient client in clients)
+            {
+                client.Run(info);
+            }
+            foreach (CyNotifyWhenElabResultsReady callback in waiting)
+            {
+                callback(new[] { info });
+            }
+        }
+
+        /// <summary>The client is run with each new result; false: no result it waits for is being made (they are made when asked for).</summary>
+        public bool AddClient(ICyBGElabClient client)
+        {
+            lock (m_state)
+            {
+                m_state.Clients.Add(client);
+            }
+            return false;
+        }
+
+        public void RemoveClient(ICyBGElabClient client)
+        {
+            lock (m_state)
+            {
+                m_state.Clients.Remove(client);
+            }
+        }
+
+        /// <summary>The callback gets the results once (at once when there are some, else with the next).</summary>
+        public void NotifyWhenElabResultsReady(CyNotifyWhenElabResultsReady callback)
+        {
+            List<CyElabInfo> results;
+            lock (m_state)
+            {
+                results = new List<CyElabInfo>(m_state.ElabResults);
+                if (results.Count == 0)
+                {
+                    m_whenReady.Add(callback);
+                    return;
+                }
+            }
+            callback(results);
+        }
+
+        /// <summary>A token of the changes so far, for WaitForUpdate.</summary>
+        public object AcquireUpdateToken()
+        {
+            lock (m_state)
+            {
+                return m_changes;
+            }
+        }
+
+        /// <summary>Whether the results are still being made (a change is elaborated when it is told).</summary>
+        public bool WaitForUpdate(object token, int timeOutInMs)
+        {
+            return m_elaborating;
+        }
+
+        /// <summary>The components of the design's instances, at every level.</summary>
+        public static ISet<CyCompName> GetInstCompNamesInDesign(CyFullDesign design)
+        {
+            var names = new HashSet<CyCompName>();
+            if (design != null)
+            {
+                foreach (CyInst inst in design.FindAllElabInsts())
+                {
+                    if (!names.Any(n => n.CompareTo(new CyCompName(inst.ComponentName)) == 0))
+                    {
+                        names.Add(new CyCompName(inst.ComponentName));
+                    }
+                }
+            }
+            return names;
         }
     }
 }

@@ -283,6 +283,10 @@ namespace NorleNo.Common.Db.GarreTec
                 if (master != null)
                 {
                     inst.SharedMaster = CyInst.CreateSymbol(master, Project);
+                    if (!System.Linq.Enumerable.Any(inst.Terminals))
+                    {
+                        inst.CreateTerminals(master);
+                    }
                 }
             }
             return Project;
