@@ -60,7 +60,7 @@ namespace NorleNo.Tests
 
         private static void Wire(CySchematic sch, float x1, float x2, string name = null)
         {
-            var wire = new CyWireShape(new PointF(x1, 12), new PointF(x2, 12), null);
+            var wire = new CyWireShape(new PointF(x1, 60), new PointF(x2, 60), null);
             sch.InsertWire(new CyWire(wire));
             if (name != null)
             {
@@ -82,7 +82,7 @@ namespace NorleNo.Tests
         {
             Place("gen_v1_0");
             Place("sink_v1_0", 240);
-            Wire(m_top, 120, 240, "clk");
+            Wire(m_top, 126, 234, "clk");
 
             CyFlatDesign flat = ElaborateAndFlatten();
 
@@ -102,13 +102,13 @@ namespace NorleNo.Tests
         {
             var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
             Place("gen_v1_0", 0, pair);
-            Wire(pair, 120, 180, "o");
+            Wire(pair, 126, 180, "o");
             CySchematicTerminal o;
             Assert.True(CySchematicTerminal.Create(pair, "o", CyTermDir.OUTPUT, CyTermType.DIGITAL, out o).IsOk);
             CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
             Place("pair_v1_0");
             Place("sink_v1_0", 240);
-            Wire(m_top, 120, 240);
+            Wire(m_top, 126, 234);
 
             CyFlatDesign flat = ElaborateAndFlatten();
 
@@ -137,7 +137,7 @@ namespace NorleNo.Tests
         {
             Place("gen_v1_0");
             Place("sink_v1_0", 240);
-            Wire(m_top, 120, 240);
+            Wire(m_top, 126, 234);
             m_project.SetTopComponentFile(CyComponentRepTypeEnum.SCHEMATIC, m_top.FileName);
             CyBGElaborator elaborator = CyBGElaborator.GetAppPlugin();
             elaborator.ElabSchMgr.RegisterSchematic(m_top.FileName, m_top);

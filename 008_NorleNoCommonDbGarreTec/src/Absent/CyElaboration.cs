@@ -72,56 +72,6 @@ namespace NorleNo.Common.Db.GarreTec
                 inst.HierName, inst.ComponentName, method, ex.Message);
         }
 
-        /// <summary>
-        /// The instance's terminals, one for each of its component's (inputs on the left of its
-        /// box, outputs on the right), drawn as parts of its shape.
-        /// </summary>
-        internal void CreateTerminals(NorleNo.Common.ProjMgmt.Library.CyComponentMaster master)
-        {
-            int left = 0, right = 0;
-            // An instance read from a file has its terminals' shapes among its shape's parts.
-            List<CySymbolTermShape> drawn = Shape.Shapes.OfType<CySymbolTermShape>().ToList();
-            foreach (NorleNo.Common.ProjMgmt.Library.CyComponentTerminal t in master.Terminals)
-            {
-                CyTermDir dir = t.Direction == "output" ? CyTermDir.OUTPUT : t.Direction == "inout" ? CyTermDir.INOUT : CyTermDir.INPUT;
-                CyTermType type = t.Type == "analog" ? CyTermType.ANALOG : CyTermType.DIGITAL;
-                bool onRight = dir == CyTermDir.OUTPUT;
-                int row = 1 + (onRight ? right++ : left++);
-                CySymbolTermShape shape = m_terminals.Count < drawn.Count ? drawn[m_terminals.Count] :
-                    new CySymbolTermShape(dir, type, null, onRight ? 120 : 0, 12 * row, false);
-                CyRsltOrErr<CyInstTerminal> term = CyInstTerminal.Create(this, null, t.Name, shape, dir, type, null);
-                if (term.IsOk && !drawn.Contains(shape))
-                {
-                    Shape.Add(shape);
-                }
-                if (term.IsOk)
-                {
-                    m_terminals.Add(term.Value);
-                }
-            }
-        }
-
-        /// <summary>The instance's terminals join the schematic's connectivity with it.</summary>
-        public override void AcceptOwner()
-        {
-            base.AcceptOwner();
-            foreach (CyInstTerminal term in Terminals)
-            {
-                term.Carton.SsModel = SsModel;
-                term.Carton.SheetIndex = SheetIndex;
-                term.AcceptOwner();
-            }
-        }
-
-        public override void RejectOwner()
-        {
-            foreach (CyInstTerminal term in Terminals)
-            {
-                term.RejectOwner();
-            }
-            base.RejectOwner();
-        }
-
         /// <summary>A copy of the instance on the elaborated copy of its schematic (the terminals and parameters are the instance's).</summary>
         internal CyInst CopyForElaboration(CySchematic hostCopy)
         {

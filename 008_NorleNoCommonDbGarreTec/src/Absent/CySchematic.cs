@@ -283,10 +283,6 @@ namespace NorleNo.Common.Db.GarreTec
                 if (master != null)
                 {
                     inst.SharedMaster = CyInst.CreateSymbol(master, Project);
-                    if (!System.Linq.Enumerable.Any(inst.Terminals))
-                    {
-                        inst.CreateTerminals(master);
-                    }
                 }
             }
             return Project;
@@ -969,7 +965,6 @@ namespace NorleNo.Common.Db.GarreTec
         {
             var inst = new CyInst(CyInstShape.Create(name, master.Name), master.Name) { SharedMaster = symbol };
             inst.JamUserGivenName(name);
-            inst.CreateTerminals(master);
             foreach (CyParamDef def in symbol.ParamDefSet.ParamDefs)
             {
                 CyParam.Create(inst.m_activeParams, def);
