@@ -42,6 +42,36 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
+        /// <summary>The names the instance and those it is inside were given, outermost first.</summary>
+        public string[] InstNamePath
+        {
+            get
+            {
+                CyInst parent = Host == null ? null : Host.ParentInst;
+                var path = new List<string>(parent == null ? new string[0] : parent.InstNamePath);
+                path.Add(m_userGivenName.UserGivenName ?? GetUserGivenName());
+                return path.ToArray();
+            }
+        }
+
+        /// <summary>The instance's name in the design's netlist (its path, \A:B:C\).</summary>
+        public string NetlistName
+        {
+            get { return CyRTLUtils.CreateRTLName(InstNamePath); }
+        }
+
+        /// <summary>The top schematic of the elaborated design the instance is in.</summary>
+        public CySchematic TopElabHost
+        {
+            get { return Host == null || Host.ParentInst == null ? Host : Host.ParentInst.TopElabHost; }
+        }
+
+        /// <summary>The instance's parameter of that name; null when it has none.</summary>
+        public CyParam GetParamByName(string paramName)
+        {
+            return ActiveParams[paramName];
+        }
+
         public IEnumerable<CyParam> Params
         {
             get { return ActiveParams.Params; }
@@ -289,7 +319,13 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>The project's top design elaborated and flattened; null (and the error) when it has none or it fails.</summary>
         public CyFullDesign DoFullElaboration(LanlaToProjectPSoCExe prj, bool doChecks, ref CyErr err)
         {
-            CySchematic root = ElabSchMgr.GetSchematic(prj, prj.GetBestFitFileForTopComponent(CyComponentRepTypeEnum.SCHEMATIC), null, new List<string>(), out err);
+            return DoFullElaboration(prj, prj.GetBestFitFileForTopComponent(CyComponentRepTypeEnum.SCHEMATIC), doChecks, out err);
+        }
+
+        /// <summary>The design of the schematic file (open in an editor, or read) elaborated and flattened for the project.</summary>
+        public CyFullDesign DoFullElaboration(LanlaToProjectPSoCExe prj, string topFile, bool doChecks, out CyErr err)
+        {
+            CySchematic root = ElabSchMgr.GetSchematic(prj, topFile, null, new List<string>(), out err);
             if (root == null)
             {
                 return null;
