@@ -27,6 +27,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         /// <summary>Clock selects past the global clocks 0-7: the external clock, the bus clock.</summary>
         internal const int CSEL_EXTCK = 8;
         internal const int CSEL_BUSCK = 9;
+        // The enable modes as a clock/reset row writes them (EnableSetting in bits 2-3) and the
+        // bitstream verifier reads them back.
+        internal const byte ENMODE_CONSTZERO = (byte)EnableSetting.OFF;
+        internal const byte ENMODE_CONSTONE = (byte)EnableSetting.ON;
+        internal const byte ENMODE_SYNCHRONIZED = (byte)EnableSetting.POSEDGE;
         protected const int FIRST_REGISTER = 24;
 
         protected const int REG_OFF_PLD0_RC  = 0;

@@ -166,4 +166,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         #endregion
         
     }
+
+    /// <summary>The logic blocks (PLDs) of a UDB, as a LAB location numbers them.</summary>
+    static class CyPkLabType
+    {
+        public const byte PLD0 = 0;
+        public const byte PLD1 = 1;
+    }
 }

@@ -45,6 +45,18 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
         DontCare,
     }
 
+    /// <summary>
+    /// The inputs of an interrupt mux: the fixed-function block, the DMA request and the two UDB
+    /// terminal outputs (one of the InterruptNumMuxInputs select values each).
+    /// </summary>
+    enum CyPkIrqMuxInput
+    {
+        MUX_FFB = 0,
+        MUX_DMA = 1,
+        MUX_TERMOUT0 = 2,
+        MUX_TERMOUT1 = 3,
+    }
+
     enum CyPkBVHVType
     {
         A,

@@ -146,7 +146,7 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
                     var cell = m_ioport.GetIo(i).CarriedAsCell as CyPkIOCell;
                     // Any routed analog control forces the output enable off, overriding the
                     // register bit.
-                    if (cell != null && cell.HasRoutedAnalogControl != CyPkIOInAnalog.OFF)
+                    if (cell != null && cell.HasRoutedAnalogControl != CyPkIOCell.AnalogControl.NONE)
                         outpEn = false;
                 }
                                 

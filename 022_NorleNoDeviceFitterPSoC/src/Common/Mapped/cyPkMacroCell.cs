@@ -26,6 +26,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             COMB,
             DTYPE,
             TTYPE,
+            // No register: the macrocell passes its equation through, as COMB.
+            OFF = COMB,
         }
 
         [CyTypeMapper]

@@ -537,7 +537,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					ffBlockComp = ffOutPort.Comp as CyPkFFBCell;
 					if (ffBlockComp != null)
 						{
-						blockIndex = ffBlockComp.Location.BlkId;
+						blockIndex = ((CyPkFFBLocation)ffBlockComp.Location).BlkId;
 						}
 					}
 				if ((ffBlockComp) != null)
@@ -731,7 +731,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					ffBlockComp = port.Comp as CyPkFFBCell;
 					if (ffBlockComp != null)
 						{
-						blockIndex = ffBlockComp.Location.BlkId;
+						blockIndex = ((CyPkFFBLocation)ffBlockComp.Location).BlkId;
 						ffInPort = port;
 						break;
 						}

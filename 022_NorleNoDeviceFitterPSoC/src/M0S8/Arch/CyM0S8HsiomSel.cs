@@ -92,6 +92,11 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 		/// GPIO local routing
 		/// Routed to Mimic DeepSleep Logic to GPIO Mimic.
 		/// </summary>
-		DPSLP_3
+		DPSLP_3,
+
+		/// <summary>
+		/// Global signals drive both the output and its enable: the name the chip uses for DSI_DSI.
+		/// </summary>
+		DSI_OE = DSI_DSI
 	}
 }

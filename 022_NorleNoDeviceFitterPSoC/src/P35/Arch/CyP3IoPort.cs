@@ -353,7 +353,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 if (cell.Input != null || cell.HWOutVisible ||
                     cell.IsHwRoutedBidir)
                 {
-                    if (cell.HasRoutedAnalogControl == CyPkIOCell.RoutingOption.NO)
+                    if (cell.HasRoutedAnalogControl == CyPkIOCell.AnalogControl.NONE)
                     {
                         dsiPc.SetBit(4+bulkDrBit, portIdx, true);
                     }
@@ -370,7 +370,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 bool oeConstantMode = false;
                 // With routed analog control the OE is constant unless the pin is in a capsense
                 // port; GetOE is still called in that branch but its result is not used.
-                if (cell.HasRoutedAnalogControl != CyPkIOCell.RoutingOption.NO)
+                if (cell.HasRoutedAnalogControl != CyPkIOCell.AnalogControl.NONE)
                 {
                     if (!cell.InCapSensePort)
                     {
