@@ -417,6 +417,14 @@ namespace NorleNo.Common.Base
         {
             
         }
+
+        /// <summary>Marks a type that belongs to one architecture only (a name of CyArchTypes).</summary>
+        public CyTypeMapperAttribute(string archType)
+        {
+            ArchType = archType;
+        }
+
+        public string ArchType { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]

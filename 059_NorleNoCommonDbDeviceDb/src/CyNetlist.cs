@@ -275,4 +275,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public CyCompDef Locate(string rawName) { return Locate(new CyName(rawName)); }
     }
+
+    /// <summary>The architectures a type of the device database can be marked for (CyTypeMapper).</summary>
+    public static class CyArchTypes
+    {
+        public const string Device_M0S8 = "M0S8";
+    }
 }

@@ -77,6 +77,16 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             foreach (CyProp prop in m_props.Values)
                 dst.WriteLine("    {0}", prop);
         }
+
+        /// <summary>Writes the properties, one a line, at the style's indent.</summary>
+        public void PrintNested(System.IO.TextWriter dst, CyPrintStyle style)
+        {
+            foreach (CyProp prop in m_props.Values)
+            {
+                style.PrintIndent(dst);
+                dst.WriteLine(prop);
+            }
+        }
     }
 
     /// <summary>One bit of a port of a component, and the signal it is on.</summary>
@@ -314,6 +324,34 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public List<CyPort> Ports { get { return m_ports; } }
 
         public CyProp GetProp(CyName name) { return m_propSet.Locate(name); }
+
+        /// <summary>Whether the component has any property.</summary>
+        public bool IsPropSet { get { return m_propSet.Props.Any(); } }
+
+        public void DestroyProp(CyName name) { m_propSet.Destroy(name); }
+
+        /// <summary>
+        /// Makes the port the fan-in of the equation: one bit for each signal the equation names, in
+        /// that order (a port of implicit width); no equation leaves the port without bits.
+        /// </summary>
+        public void SetEqn(CyEqn eqn, CyPortDef def)
+        {
+            foreach (CyPort old in GetPorts(def).ToList())
+            {
+                old.Signal = null;
+                m_ports.Remove(old);
+            }
+            if (eqn == null)
+                return;
+            var signals = new List<CySignal>();
+            eqn.GatherSignals(signals);
+            for (int i = 0; i < signals.Count; i++)
+            {
+                var port = new CyPort(this, def, i);
+                m_ports.Add(port);
+                port.Signal = signals[i];
+            }
+        }
 
         /// <summary>The bits of a port: its fixed width, else its width parameter, else one.</summary>
         public int PortWidth(CyPortDef def)
