@@ -7,7 +7,7 @@ using NorleNo.Framework;
 
 namespace NorleNo.Common.Db.GarreTec
 {
-    public class CyBGElaborator : ICyPlugin
+    public partial class CyBGElaborator : ICyPlugin
     {
         private static readonly Guid m_guid = new Guid("{C4F82B17-6A3E-49D5-B1C8-9E2D7A4F0B53}");
 
@@ -38,7 +38,7 @@ namespace NorleNo.Common.Db.GarreTec
     }
 
     /// <summary>The schematics open in editors, by file name.</summary>
-    public class CyElabSchMgr
+    public partial class CyElabSchMgr
     {
         private readonly System.Collections.Generic.Dictionary<string, CySchematic> m_schematics =
             new System.Collections.Generic.Dictionary<string, CySchematic>(StringComparer.OrdinalIgnoreCase);
