@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Extensions.Gde;
 
 namespace NorleNo.Common.Db.GarreTec
@@ -38,6 +40,36 @@ namespace NorleNo.Common.Db.GarreTec
                 CyInst parent = Host == null ? null : Host.ParentInst;
                 return parent == null ? InstGuid : parent.InstGuidPath + "/" + InstGuid;
             }
+        }
+
+        /// <summary>The names the instance and those it is inside were given, outermost first.</summary>
+        public string[] InstNamePath
+        {
+            get
+            {
+                CyInst parent = Host == null ? null : Host.ParentInst;
+                var path = new List<string>(parent == null ? new string[0] : parent.InstNamePath);
+                path.Add(m_userGivenName.UserGivenName ?? GetUserGivenName());
+                return path.ToArray();
+            }
+        }
+
+        /// <summary>The instance's name in the design's netlist (its path, \A:B:C\).</summary>
+        public string NetlistName
+        {
+            get { return CyRTLUtils.CreateRTLName(InstNamePath); }
+        }
+
+        /// <summary>The top schematic of the elaborated design the instance is in.</summary>
+        public CySchematic TopElabHost
+        {
+            get { return Host == null || Host.ParentInst == null ? Host : Host.ParentInst.TopElabHost; }
+        }
+
+        /// <summary>The instance's parameter of that name; null when it has none.</summary>
+        public CyParam GetParamByName(string paramName)
+        {
+            return ActiveParams[paramName];
         }
 
         public IEnumerable<CyParam> Params
@@ -88,7 +120,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>
         /// The elaborated copy of the schematic: its instances (copies that the elaboration may
         /// name and link), its terminals, its notices, and the nets its wires, terminals and sheet
-        /// connectors make now (connected end points; wires and sheet connectors of one name join).
+        /// connectors make now (connected end points; wires, sheet connectors and schematic terminals of one name join).
         /// </summary>
         public CySchematic CopyForElaboration(out CyErr err)
         {
@@ -113,6 +145,17 @@ namespace NorleNo.Common.Db.GarreTec
 
         private List<CyElabNet> CreateElabNets()
         {
+            // Terminals that moved with their instance meet other end points now.
+            foreach (CyInst inst in m_insts)
+            {
+                foreach (CyInstTerminal term in inst.Terminals)
+                {
+                    if (term.TermShape != null && ((ICyConnectable)term.TermShape).pvt_ConnNode != null)
+                    {
+                        AddMergeCandidate(term.TermShape);
+                    }
+                }
+            }
             MakeConnUpToDate();
             var nets = new List<CyElabNet>();
             var byName = new Dictionary<string, CyElabNet>(StringComparer.OrdinalIgnoreCase);
@@ -132,7 +175,8 @@ namespace NorleNo.Common.Db.GarreTec
                 {
                     net.Terminals.Add(term);
                 }
-                string name = null;
+                // A schematic terminal names its net: wires of its name join it.
+                string name = term is CySchematicTerminal ? term.BaseName : null;
                 while (members.MoveNext())
                 {
                     ICyConnectable conn = members.Current;
@@ -201,6 +245,11 @@ namespace NorleNo.Common.Db.GarreTec
                     return null;
                 }
                 source = loaded.Value;
+                if (source.Project == null)
+                {
+                    source.Project = topPrj;
+                    source.BindToProject();
+                }
             }
             CySchematic copy = source.CopyForElaboration(out err);
             foreach (CyInst child in copy.Insts)
@@ -237,6 +286,175 @@ namespace NorleNo.Common.Db.GarreTec
                 return default(T);
             }
             return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+        }
+    }
+
+    /// <summary>
+    /// The elaborator's results: each project's top design elaborated and flattened, made when
+    /// asked for and made again when something of the project changed; its clients are run with
+    /// each new result.
+    /// </summary>
+    public partial class CyBGElaborator
+    {
+        public delegate void CyNotifyWhenElabResultsReady(IEnumerable<CyElabInfo> elabInfo);
+
+        private readonly CyElabState m_state = new CyElabState();
+        private readonly CyStsMsgMgr m_msgMgr;
+        private readonly ICyDcDevice m_device;
+        private readonly List<CyNotifyWhenElabResultsReady> m_whenReady = new List<CyNotifyWhenElabResultsReady>();
+        private int m_changes;
+        private volatile bool m_elaborating;
+
+        public CyBGElaborator()
+        {
+        }
+
+        /// <summary>An elaborator of its own: its messages go to msgMgr, its components are resolved for the device.</summary>
+        public CyBGElaborator(CyStsMsgMgr msgMgr, ICyDcDevice device)
+        {
+            m_msgMgr = msgMgr;
+            m_device = device;
+        }
+
+        /// <summary>The project's top design elaborated and flattened; null (and the error) when it has none or it fails.</summary>
+        public CyFullDesign DoFullElaboration(LanlaToProjectPSoCExe prj, bool doChecks, ref CyErr err)
+        {
+            return DoFullElaboration(prj, prj.GetBestFitFileForTopComponent(CyComponentRepTypeEnum.SCHEMATIC), doChecks, out err);
+        }
+
+        /// <summary>The design of the schematic file (open in an editor, or read) elaborated and flattened for the project.</summary>
+        public CyFullDesign DoFullElaboration(LanlaToProjectPSoCExe prj, string topFile, bool doChecks, out CyErr err)
+        {
+            CySchematic root = ElabSchMgr.GetSchematic(prj, topFile, null, new List<string>(), out err);
+            if (root == null)
+            {
+                return null;
+            }
+            var design = new CyFullDesign(m_msgMgr);
+            IEnumerable<CyStsMsgNoticeSet> sets;
+            err = design.Elaborate(m_device, root, out sets, this, ElabSchMgr, doChecks);
+            if (err.IsNotOk)
+            {
+                return null;
+            }
+            design.Flatten();
+            return design;
+        }
+
+        /// <summary>The last result of the project (made now when there is none).</summary>
+        public CyElabInfo GetElabResultsForProject(LanlaToProjectPSoCExe prj)
+        {
+            lock (m_state)
+            {
+                CyElabInfo info = m_state.ElabResults.FirstOrDefault(i => ReferenceEquals(i.Project, prj));
+                if (info == null && prj != null)
+                {
+                    CyErr err = CyErr.OK;
+                    CyFullDesign design = DoFullElaboration(prj, true, ref err);
+                    info = new CyElabInfo(prj, design, design == null ? null : design.ElabRoot.FileName, err, false);
+                    m_state.ElabResults.Add(info);
+                }
+                return info;
+            }
+        }
+
+        /// <summary>Something of the project changed: it is elaborated again, and the clients and those waiting are given the result.</summary>
+        public void SomethingChanged(LanlaToProjectPSoCExe prj)
+        {
+            CyElabInfo info;
+            List<ICyBGElabClient> clients;
+            List<CyNotifyWhenElabResultsReady> waiting;
+            lock (m_state)
+            {
+                m_changes++;
+                m_state.ElabResults.RemoveAll(i => ReferenceEquals(i.Project, prj));
+                m_elaborating = true;
+                try
+                {
+                    info = GetElabResultsForProject(prj);
+                }
+                finally
+                {
+                    m_elaborating = false;
+                }
+                clients = new List<ICyBGElabClient>(m_state.Clients);
+                waiting = new List<CyNotifyWhenElabResultsReady>(m_whenReady);
+                m_whenReady.Clear();
+            }
+            foreach (ICyBGElabClient client in clients)
+            {
+                client.Run(info);
+            }
+            foreach (CyNotifyWhenElabResultsReady callback in waiting)
+            {
+                callback(new[] { info });
+            }
+        }
+
+        /// <summary>The client is run with each new result; false: no result it waits for is being made (they are made when asked for).</summary>
+        public bool AddClient(ICyBGElabClient client)
+        {
+            lock (m_state)
+            {
+                m_state.Clients.Add(client);
+            }
+            return false;
+        }
+
+        public void RemoveClient(ICyBGElabClient client)
+        {
+            lock (m_state)
+            {
+                m_state.Clients.Remove(client);
+            }
+        }
+
+        /// <summary>The callback gets the results once (at once when there are some, else with the next).</summary>
+        public void NotifyWhenElabResultsReady(CyNotifyWhenElabResultsReady callback)
+        {
+            List<CyElabInfo> results;
+            lock (m_state)
+            {
+                results = new List<CyElabInfo>(m_state.ElabResults);
+                if (results.Count == 0)
+                {
+                    m_whenReady.Add(callback);
+                    return;
+                }
+            }
+            callback(results);
+        }
+
+        /// <summary>A token of the changes so far, for WaitForUpdate.</summary>
+        public object AcquireUpdateToken()
+        {
+            lock (m_state)
+            {
+                return m_changes;
+            }
+        }
+
+        /// <summary>Whether the results are still being made (a change is elaborated when it is told).</summary>
+        public bool WaitForUpdate(object token, int timeOutInMs)
+        {
+            return m_elaborating;
+        }
+
+        /// <summary>The components of the design's instances, at every level.</summary>
+        public static ISet<CyCompName> GetInstCompNamesInDesign(CyFullDesign design)
+        {
+            var names = new HashSet<CyCompName>();
+            if (design != null)
+            {
+                foreach (CyInst inst in design.FindAllElabInsts())
+                {
+                    if (!names.Any(n => n.CompareTo(new CyCompName(inst.ComponentName)) == 0))
+                    {
+                        names.Add(new CyCompName(inst.ComponentName));
+                    }
+                }
+            }
+            return names;
         }
     }
 }
