@@ -10,7 +10,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitLib.Tools.CMarch.templateParser;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;
@@ -538,7 +537,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					ffBlockComp = ffOutPort.Comp as CyPkFFBCell;
 					if (ffBlockComp != null)
 						{
-						blockIndex = ffBlockComp.Location.BlkId;
+						blockIndex = ((CyPkFFBLocation)ffBlockComp.Location).BlkId;
 						}
 					}
 				if ((ffBlockComp) != null)
@@ -732,7 +731,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					ffBlockComp = port.Comp as CyPkFFBCell;
 					if (ffBlockComp != null)
 						{
-						blockIndex = ffBlockComp.Location.BlkId;
+						blockIndex = ((CyPkFFBLocation)ffBlockComp.Location).BlkId;
 						ffInPort = port;
 						break;
 						}
