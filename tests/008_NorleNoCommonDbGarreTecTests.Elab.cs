@@ -89,6 +89,28 @@ namespace NorleNo.Tests
             Assert.Contains(design.ElabRoot.NoticeSet.Msgs, m => m.MsgText.Contains("unable to find the component 'gen_v1_0'"));
         }
     
+        /// <summary>The fitter's RTL name read back as the instances it comes from: their path, the cell past them, an index.</summary>
+        [Fact]
+        public void AnRtlNameIsReadBackAsItsInstancePath()
+        {
+            var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
+            Place("gen_v1_0", 0, pair);
+            CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
+            Place("pair_v1_0");
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            var db = new CyElabInfoDB(design);
+
+            int index;
+            var path = db.CreateElabPathInfo("\\pair_1:gen_1:cell(3)\\", true, out index);
+
+            Assert.Equal(new[] { "pair_1", "pair_1_gen_1" }, path.Select(p => p.InstPath));
+            Assert.Equal("gen_v1_0", path[1].BlockName);
+            Assert.Equal("cell", path[1].RtlNameSuffix);
+            Assert.Equal(3, index);
+            Assert.Equal("pair_1:gen_1", db.GetPartialRtlName(path[1].InstGuidPath));
+        }
+
         /// <summary>What the IDE's elaborator gives its clients when a project changes: its top design (open in an editor) elaborated and flattened.</summary>
         [Fact]
         public void TheElaboratorRunsItsClientsWithTheNewResult()
