@@ -76,6 +76,48 @@ namespace NorleNo.Tests
             return design.FlatDesign;
         }
 
+        /// <summary>A wire from one instance's output to another's input: two leaves and one net, named after the wire, that the output drives.</summary>
+        [Fact]
+        public void TwoInstancesJoinedByAWireAreOneNet()
+        {
+            Place("gen_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 126, 234, "clk");
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("clk", net.Name);
+            Assert.Equal(2, net.TerminalCount);
+            Assert.Same(flat.GetInstByName("gen_1").GetTerminalByName("y"), net.FindDriver());
+        }
+
+        /// <summary>
+        /// An instance of a component drawn as a schematic (open in an editor) is replaced by what
+        /// that schematic holds, named after the path; its terminal joins the net inside.
+        /// </summary>
+        [Fact]
+        public void AHierarchicalInstanceFlattensIntoItsSchematic()
+        {
+            var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
+            Place("gen_v1_0", 0, pair);
+            Wire(pair, 126, 180, "o");
+            CySchematicTerminal o;
+            Assert.True(CySchematicTerminal.Create(pair, "o", CyTermDir.OUTPUT, CyTermType.DIGITAL, out o).IsOk);
+            CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
+            Place("pair_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 126, 234);
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "pair_1_gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("pair_1_o", net.Name);
+            Assert.Same(flat.GetInstByName("pair_1_gen_1").GetTerminalByName("y"), net.FindDriver());
+        }
+
         /// <summary>An instance of a component the project's libraries lack: a design notice, and the elaboration goes on.</summary>
         [Fact]
         public void AnUnknownComponentIsANoticeOfItsSchematic()
