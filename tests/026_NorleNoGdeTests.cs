@@ -386,6 +386,26 @@ namespace NorleNo.Tests
             }
         }
 
+        /// <summary>A placed CapSense's symbol is drawn by its shape customizer, and drawn again in place after a parameter edit.</summary>
+        [Fact]
+        public void APlacedInstancesSymbolIsDrawnByItsShapeCustomizer()
+        {
+            using (P026_Placed capSense = new P026_Placed("CapSense_P4_v7_0"))
+            {
+                Func<string[]> texts = () => capSense.Inst.Shape.Shapes.OfType<CyAnnotation>().Select(a => a.EditText).ToArray();
+                Func<CyShape> header = () => capSense.Inst.Shape.Shapes.OfType<CyGdeRectangleShape>().First();
+                Assert.Equal(new[] { "CapSense_1", "CapSense" }, texts());
+                Assert.Equal(Color.Pink.ToArgb(), ((SolidBrush)header().StyleNormal.Fill).Color.ToArgb());
+                RectangleF placed = header().EditBounds;
+                Assert.True(placed.X > 200 && placed.Y > 200, placed.ToString());
+
+                capSense.Set("IsCapSenseSupported", "false").Set("IsAdcSupported", "true");
+                Assert.Equal(new[] { "CapSense_1", "ADC_CSD", "Vin", "ADC" }, texts());
+                Assert.Equal(Color.FromArgb(0xFF, 0xFF, 0x80).ToArgb(), ((SolidBrush)header().StyleNormal.Fill).Color.ToArgb());
+                Assert.Equal(placed, header().EditBounds);
+            }
+        }
+
         /// <summary>A DFB_v1_30 and a BLE_v3_64 placed the same way open their customizers with their own pages.</summary>
         [Theory]
         [InlineData("DFB_v1_30", "DFB_1")]

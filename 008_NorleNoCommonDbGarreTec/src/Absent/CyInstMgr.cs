@@ -17,7 +17,7 @@ namespace NorleNo.Common.Db.GarreTec
     /// which the instance takes on Apply or OK (ApplyEdits); Cancel leaves the instance as it was.
     /// </summary>
     public class CyInstMgr : IDisposable, ICyInstEdit_v1, ICyTerminalQuery_v1, ICyExpressMgr_v1,
-        ICyDRCProviderArgs_v1, ICyContextMenuItemArgs_v1, ICyInstNameCustomizerArgs_v1
+        ICyDRCProviderArgs_v1, ICyContextMenuItemArgs_v1, ICyInstNameCustomizerArgs_v1, ICyShapeCustomizeArgs_v1, ICyTerminalEdit_v1
     {
         private CyInst m_inst;
         private readonly CyInstBindContext m_bindContext;
@@ -67,6 +67,9 @@ namespace NorleNo.Common.Db.GarreTec
         {
             get { return this; }
         }
+
+        /// <summary>The symbol's shapes, as the arguments of a shape customizer.</summary>
+        public ICySymbolShapeEdit_v2 ShapeEdit { get; set; }
 
         public void Dispose()
         {

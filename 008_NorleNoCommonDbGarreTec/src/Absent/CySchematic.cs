@@ -637,12 +637,22 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
-    /// <summary>The shape that draws an instance of a component on a schematic: its box, its name and its component's.</summary>
+    /// <summary>
+    /// The shape that draws an instance of a component on a schematic: the plain symbol (its name
+    /// above a header with its component's name, over a body), or the shapes the component's
+    /// shape customizer made from it.
+    /// </summary>
     [CyTypeMapper]
     [Guid("8E0B6A41-5C27-4F0D-9A3E-2D7C1B9F4E63")]
     [CySerializable(Version = 1)]
     public class CyInstShape : CyGdeCompositeShape, ICyGdeShapeWithToolTip
     {
+        /// <summary>The tags a shape customizer finds the plain symbol's parts by (ICySymbolShapeEdit_v2).</summary>
+        public const string HeaderTag = "header", TitleTag = "title", BodyTag = "body";
+
+        /// <summary>Where the symbol's origin is on the sheet: it moves with the shape.</summary>
+        private PointF m_origin;
+
         protected CyInstShape(CyArchiver ar) : base(ar)
         {
         }
@@ -653,6 +663,7 @@ namespace NorleNo.Common.Db.GarreTec
 
         protected CyInstShape(CyInstShape src, ICyCloneHelper helper) : base(src, helper)
         {
+            m_origin = src.m_origin;
         }
 
         [CyClonerV2]
@@ -661,16 +672,35 @@ namespace NorleNo.Common.Db.GarreTec
             return new CyInstShape(this, helper);
         }
 
-        /// <summary>The shape of a new instance: a box that holds the instance's and the component's names.</summary>
+        /// <summary>The shape of a new instance: the plain symbol.</summary>
         public static CyInstShape Create(string instName, string compName)
         {
-            Font font = new Font(FontFamily.GenericSansSerif, 10);
-            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, 48));
-            var name = new CyAnnotation(instName, new PointF(6, 6), font, new StringFormat());
-            var comp = new CyAnnotation(compName, new PointF(6, 26), font, new StringFormat());
-            var shape = new CyInstShape(new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
-            SetupStyles(shape);
+            var shape = new CyInstShape(new NorleNo.Common.GdeGfxlib.CyShape[0]);
+            shape.ReplaceParts(new CySymbolShapeEdit(instName, compName).Parts);
             return shape;
+        }
+
+        /// <summary>The shape draws the parts, made at the origin, in place of its own.</summary>
+        public void ReplaceParts(IEnumerable<NorleNo.Common.GdeGfxlib.CyShape> parts)
+        {
+            NorleNo.Common.GdeGfxlib.CyShape[] old = Shapes;
+            Remove(old);
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in parts)
+            {
+                part.MoveBy(m_origin.X, m_origin.Y);
+                Add(part);
+            }
+            SetupStyles(this);
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in old)
+            {
+                part.Dispose();
+            }
+        }
+
+        public override void pvt_SingleMoveBy(float deltaX, float deltaY)
+        {
+            base.pvt_SingleMoveBy(deltaX, deltaY);
+            m_origin = new PointF(m_origin.X + deltaX, m_origin.Y + deltaY);
         }
 
         /// <summary>The instance the shape draws.</summary>
@@ -689,7 +719,7 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
-        /// <summary>The parts of the shape are drawn in black on white.</summary>
+        /// <summary>The parts of the plain symbol are drawn in black on white; those of a shape customizer keep their styles.</summary>
         public static void SetupStyles(CyInstShape shape)
         {
             var style = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
@@ -699,7 +729,10 @@ namespace NorleNo.Common.Db.GarreTec
             foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
             {
                 var s = part is CyAnnotation ? text : style;
-                part.SetAllStyles(s, s, s, s, s, false);
+                if (part.StyleNormal == null)
+                {
+                    part.SetAllStyles(s, s, s, s, s, false);
+                }
             }
         }
     }
@@ -970,6 +1003,7 @@ namespace NorleNo.Common.Db.GarreTec
                 CyParam.Create(inst.m_activeParams, def);
             }
             inst.EvaluateParams(inst.m_activeParams, bindContext);
+            inst.CustomizeShapes(bindContext);
             return inst;
         }
 
@@ -1042,6 +1076,7 @@ namespace NorleNo.Common.Db.GarreTec
             }
             m_activeParams = set;
             SetIsModified();
+            CustomizeShapes(bindContext);
             return CyErr.OK;
         }
 

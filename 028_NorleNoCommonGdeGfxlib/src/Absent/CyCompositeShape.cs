@@ -82,6 +82,21 @@ namespace NorleNo.Common.GdeGfxlib
             pvt_OnShapeChanged();
         }
 
+        /// <summary>Takes the sub-shapes out of the composite; they are not disposed.</summary>
+        public void Remove(params CyShape[] shapes)
+        {
+            foreach (CyShape shape in shapes)
+            {
+                if (m_shapes.Remove(shape))
+                {
+                    shape.Parent = null;
+                }
+            }
+            m_activeSubshape = null;
+            pvt_SetBoundsAndRefresh();
+            pvt_OnShapeChanged();
+        }
+
         public CyShape ActiveSubshape
         {
             get { return m_activeSubshape; }
