@@ -24,6 +24,7 @@ namespace NorleNo.Common.Db.GarreTec
         private CyParamSet m_edited;
         private readonly Dictionary<string, string> m_pending = new Dictionary<string, string>();
         private readonly List<DralaLixUpdated_v1> m_designUpdated = new List<DralaLixUpdated_v1>();
+        private CyTabbedParamEditor m_editor;
 
         public CyInstMgr(CyInst inst, CyInstBindContext bindContext)
         {
@@ -178,6 +179,10 @@ namespace NorleNo.Common.Db.GarreTec
                 return false;
             }
             m_pending[paramName] = expr;
+            if (m_editor != null)
+            {
+                m_editor.ParamDataChanged(true);
+            }
             return true;
         }
 
@@ -247,7 +252,7 @@ namespace NorleNo.Common.Db.GarreTec
         public ICyTabbedParamEditor CreateTabbedParamEditor()
         {
             GetInstEditV1();
-            CyTabbedParamEditor editor = new CyTabbedParamEditor(this);
+            CyTabbedParamEditor editor = m_editor = new CyTabbedParamEditor(this);
             editor.ApplyButtonPressedDelegate = delegate { editor.ShowApplyResult(ApplyEdits()); };
             return editor;
         }

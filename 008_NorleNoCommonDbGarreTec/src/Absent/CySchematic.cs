@@ -690,7 +690,6 @@ namespace NorleNo.Common.Db.GarreTec
                 part.MoveBy(m_origin.X, m_origin.Y);
                 Add(part);
             }
-            SetupStyles(this);
             foreach (NorleNo.Common.GdeGfxlib.CyShape part in old)
             {
                 part.Dispose();
@@ -719,20 +718,13 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
-        /// <summary>The parts of the plain symbol are drawn in black on white; those of a shape customizer keep their styles.</summary>
+        /// <summary>Each part draws in its own style (black on white for the plain symbol's) whatever the shape's state.</summary>
         public static void SetupStyles(CyInstShape shape)
         {
-            var style = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
-                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.White));
-            var text = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
-                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.Black));
             foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
             {
-                var s = part is CyAnnotation ? text : style;
-                if (part.StyleNormal == null)
-                {
-                    part.SetAllStyles(s, s, s, s, s, false);
-                }
+                var s = part.StyleNormal;
+                part.SetAllStyles(s, s, s, s, s, false);
             }
         }
     }

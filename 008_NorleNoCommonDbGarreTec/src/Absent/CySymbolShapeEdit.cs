@@ -24,10 +24,10 @@ namespace NorleNo.Common.Db.GarreTec
         public CySymbolShapeEdit(string instName, string compName)
         {
             Font font = new Font(FontFamily.GenericSansSerif, 10);
-            Add(new CyAnnotation(instName, new PointF(0, -18), font, new StringFormat()));
-            Add(new CyGdeRectangleShape(new RectangleF(0, 0, 120, 18)), CyInstShape.HeaderTag);
-            Add(new CyAnnotation(compName, new PointF(6, 1), font, new StringFormat()), CyInstShape.TitleTag);
-            Add(new CyGdeRectangleShape(new RectangleF(0, 18, 120, 36)), CyInstShape.BodyTag);
+            CreateAnnotation(new string[0], instName, new PointF(0, -18), font, new StringFormat(), Color.Black);
+            CreateRectangle(new[] { CyInstShape.HeaderTag }, new PointF(0, 0), 120, 18, Color.Black, Color.White);
+            CreateAnnotation(new[] { CyInstShape.TitleTag }, compName, new PointF(6, 1), font, new StringFormat(), Color.Black);
+            CreateRectangle(new[] { CyInstShape.BodyTag }, new PointF(0, 18), 120, 36, Color.Black, Color.White);
         }
 
         /// <summary>The parts, in the order they are drawn.</summary>
@@ -36,15 +36,10 @@ namespace NorleNo.Common.Db.GarreTec
             get { return m_parts.ConvertAll(p => p.Key); }
         }
 
-        private void Add(CyShape shape, params string[] tags)
-        {
-            m_parts.Add(new KeyValuePair<CyShape, string[]>(shape, tags));
-        }
-
         private CyCustErr Add(IEnumerable<string> tags, CyShape shape, CyStyle style)
         {
             shape.SetAllStyles(style, style, style, style, style, true);
-            Add(shape, new List<string>(tags ?? new string[0]).ToArray());
+            m_parts.Add(new KeyValuePair<CyShape, string[]>(shape, new List<string>(tags).ToArray()));
             return CyCustErr.Ok;
         }
 
