@@ -21,13 +21,13 @@ namespace NorleNo.Common.Db.GarreTec
     {
         private readonly List<KeyValuePair<CyShape, string[]>> m_parts = new List<KeyValuePair<CyShape, string[]>>();
 
-        public CySymbolShapeEdit(string instName, string compName)
+        public CySymbolShapeEdit(string instName, string compName, float height)
         {
             Font font = new Font(FontFamily.GenericSansSerif, 10);
             CreateAnnotation(new string[0], instName, new PointF(0, -18), font, new StringFormat(), Color.Black);
             CreateRectangle(new[] { CyInstShape.HeaderTag }, new PointF(0, 0), 120, 18, Color.Black, Color.White);
             CreateAnnotation(new[] { CyInstShape.TitleTag }, compName, new PointF(6, 1), font, new StringFormat(), Color.Black);
-            CreateRectangle(new[] { CyInstShape.BodyTag }, new PointF(0, 18), 120, 36, Color.Black, Color.White);
+            CreateRectangle(new[] { CyInstShape.BodyTag }, new PointF(0, 18), 120, height - 18, Color.Black, Color.White);
         }
 
         /// <summary>The parts, in the order they are drawn.</summary>
@@ -129,7 +129,7 @@ namespace NorleNo.Common.Db.GarreTec
             {
                 return;
             }
-            var edit = new CySymbolShapeEdit(GetUserGivenName(), ComponentName);
+            var edit = new CySymbolShapeEdit(GetUserGivenName(), ComponentName, Shape.BoxHeight);
             try
             {
                 CyCustErr err;
