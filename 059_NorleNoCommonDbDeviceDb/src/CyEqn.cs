@@ -28,6 +28,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         private readonly List<KeyValuePair<CySignal, CyPolarity>> m_literals = new List<KeyValuePair<CySignal, CyPolarity>>();
 
         internal CyPterm(CyPtermMgr mgr) { PtermMgr = mgr; }
+        internal CyPterm(CyPtermMgr mgr, CyPterm other) : this(mgr) { m_literals.AddRange(other.m_literals); }
         protected CyPterm(CyArchiver ar) { }
 
         public CyPtermMgr PtermMgr { get; private set; }
@@ -36,12 +37,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public int LiteralCount { get { return m_literals.Count; } }
         public IEnumerable<CySignal> Signals { get { return m_literals.Select(l => l.Key); } }
         public bool IsOne { get { return m_literals.Count == 0; } }
-        /// <summary>A term that holds a signal both as it is and inverted is always zero.</summary>
+        /// <summary>A term that holds a signal both as it is and inverted is always zero; a term read
+        /// back from a bitstream is marked so (and used or not) as its bits say.</summary>
         public bool IsZero
         {
-            get { return m_literals.Any(l => m_literals.Any(o => o.Key == l.Key && o.Value != l.Value)); }
+            get { return m_isZero ?? m_literals.Any(l => m_literals.Any(o => o.Key == l.Key && o.Value != l.Value)); }
+            set { m_isZero = value; }
         }
-        public bool IsUsed { get { return !IsZero; } }
+        public bool IsUsed { get { return m_isUsed ?? !IsZero; } set { m_isUsed = value; } }
+        private bool? m_isZero, m_isUsed;
 
         public bool Exists(CySignal sig) { return m_literals.Any(l => l.Key == sig); }
 
@@ -93,6 +97,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public CyPterm Create() { return new CyPterm(this); }
         public CyPterm Create(int maxVariables) { return new CyPterm(this); }
+
+        /// <summary>A new term with the literals of another (not its marks).</summary>
+        public CyPterm Create(CyPterm other) { return new CyPterm(this, other); }
 
         public CyPterm CreatePterm(CySignal sig) { return CreatePterm(sig, CyPolarity.POSITIVE); }
 

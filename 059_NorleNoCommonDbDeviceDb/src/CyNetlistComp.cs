@@ -433,6 +433,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyNameMgr NameMgr { get; private set; }
         public DralaLixRtl RtlDesign { get; set; }
         public DralaLixMapped MappedDesign { get; set; }
+        /// <summary>The fitter's command line, as the phases read their options from it.</summary>
+        public CyOptions Options { get; private set; }
+
+        public void Initialize(CyOptions options) { Options = options; }
     }
 
     /// <summary>
