@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
@@ -33,9 +34,11 @@ namespace NorleNo.Tests
             }
             Directory.CreateDirectory(m_dir);
             File.WriteAllText(Path.Combine(m_dir, "gen_v1_0.cycomp"),
-                "<component name='gen_v1_0' implementation='API'><terminal name='y' direction='output'/></component>");
+                "<component name='gen_v1_0' instanceName='gen'><file type='VERILOG' name='gen.v'/><terminal name='y' direction='output'/></component>");
             File.WriteAllText(Path.Combine(m_dir, "sink_v1_0.cycomp"),
-                "<component name='sink_v1_0' implementation='API'><terminal name='a' direction='input'/></component>");
+                "<component name='sink_v1_0' instanceName='sink'><file type='VERILOG' name='sink.v'/><terminal name='a' direction='input'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "pair_v1_0.cycomp"),
+                "<component name='pair_v1_0' instanceName='pair'><file type='SCHEMATIC' name='pair.cysch'/><terminal name='o' direction='output'/></component>");
             m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
             m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
         }
@@ -45,13 +48,32 @@ namespace NorleNo.Tests
             m_app.Dispose();
         }
 
-        private CyInst Place(string compName)
+        private CyInst Place(string compName, float x = 0, CySchematic sch = null)
         {
+            sch = sch ?? m_top;
             CyComponentMaster master = m_project.Library.GetComponentMaster(compName, null);
-            var ctx = new CyEditorInstBindContext(m_top);
-            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, ctx);
-            m_top.InsertInst(inst);
+            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), sch, new CyEditorInstBindContext(sch));
+            sch.InsertInst(inst);
+            inst.Shape.MoveBy(x, 0);
             return inst;
+        }
+
+        private static void Wire(CySchematic sch, float x1, float x2, string name = null)
+        {
+            var wire = new CyWireShape(new PointF(x1, 60), new PointF(x2, 60), null);
+            sch.InsertWire(new CyWire(wire));
+            if (name != null)
+            {
+                wire.SetUserName(name);
+            }
+        }
+
+        private CyFlatDesign ElaborateAndFlatten()
+        {
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            design.Flatten();
+            return design.FlatDesign;
         }
 
         /// <summary>An instance of a component the project's libraries lack: a design notice, and the elaboration goes on.</summary>
@@ -65,6 +87,39 @@ namespace NorleNo.Tests
 
             Assert.True(err.IsOk);
             Assert.Contains(design.ElabRoot.NoticeSet.Msgs, m => m.MsgText.Contains("unable to find the component 'gen_v1_0'"));
+        }
+    
+        /// <summary>What the IDE's elaborator gives its clients when a project changes: its top design (open in an editor) elaborated and flattened.</summary>
+        [Fact]
+        public void TheElaboratorRunsItsClientsWithTheNewResult()
+        {
+            Place("gen_v1_0");
+            Place("sink_v1_0", 240);
+            m_project.SetTopComponentFile(CyComponentRepTypeEnum.SCHEMATIC, m_top.FileName);
+            CyBGElaborator elaborator = CyBGElaborator.GetAppPlugin();
+            elaborator.ElabSchMgr.RegisterSchematic(m_top.FileName, m_top);
+            var client = new Client();
+            elaborator.AddClient(client);
+
+            elaborator.SomethingChanged(m_project);
+
+            Assert.Same(m_project, client.Info.Project);
+            Assert.Equal(new[] { "gen_1", "sink_1" }, client.Info.Design.FlatDesign.Insts.Select(i => i.Name).OrderBy(n => n));
+        }
+
+        private class Client : ICyBGElabClient
+        {
+            public CyElabInfo Info;
+
+            public void Run(CyElabInfo eInfo)
+            {
+                Info = eInfo;
+            }
+
+            public bool UnhookOnWkspClose
+            {
+                get { return true; }
+            }
         }
     }
 }
