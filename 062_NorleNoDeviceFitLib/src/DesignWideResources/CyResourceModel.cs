@@ -2,7 +2,9 @@
 // interrupts, DMA, chip, analog). Only the members the callers use.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.ProjMgmt.Model;
@@ -112,6 +114,77 @@ namespace NorleNo.Device.FitLib.DesignWideResources
                     mgr.SetIsModifiedState(wasModified);
                 }
             }
+        }
+
+        /// <summary>The design's instances the model knows (by instance GUID path), in the design's order.</summary>
+        private readonly Dictionary<string, CyInst> m_instances = new Dictionary<string, CyInst>();
+
+        /// <summary>The instance GUID paths of the design's instances the model is about.</summary>
+        protected IEnumerable<string> InstIDs
+        {
+            get { return m_instances.Keys; }
+        }
+
+        /// <summary>The design's instance of the GUID path; null when the model does not know it.</summary>
+        protected CyInst GetInstance(string instId)
+        {
+            CyInst inst;
+            return instId != null && m_instances.TryGetValue(instId, out inst) ? inst : null;
+        }
+
+        /// <summary>Takes the instances the model is about (what the design's reload finds).</summary>
+        protected void SetKnownInstances(IEnumerable<KeyValuePair<string, CyInst>> instances)
+        {
+            m_instances.Clear();
+            foreach (KeyValuePair<string, CyInst> inst in instances)
+            {
+                m_instances[inst.Key] = inst.Value;
+            }
+        }
+
+        /// <summary>
+        /// Takes the design as elaborated again: the model reads what it is about from it (ReloadDesignInfo), then
+        /// checks its settings (UpdateErrors).
+        /// </summary>
+        public void ReloadDesign(CyFullDesign design)
+        {
+            ReloadDesignInfo(design);
+            UpdateErrors();
+        }
+
+        /// <summary>Reads what the model is about from the elaborated design; nothing in the base.</summary>
+        protected virtual void ReloadDesignInfo(CyFullDesign design)
+        {
+        }
+
+        /// <summary>The design's instances that the predicate takes, in the design's order; none without a design.</summary>
+        public static List<CyInst> GetAllInstancesOfComp(CyFullDesign design, Predicate<CyInst> isOfComp)
+        {
+            return design == null ? new List<CyInst>() : design.FindAllElabInsts().Where(inst => isOfComp(inst)).ToList();
+        }
+
+        /// <summary>The model knows the design's instances the predicate takes (by instance GUID path).</summary>
+        protected void UpdateKnownInstances(CyFullDesign design, Predicate<CyInst> isKnown)
+        {
+            SetKnownInstances(GetAllInstancesOfComp(design, isKnown).Select(inst => new KeyValuePair<string, CyInst>(inst.InstGuidPath, inst)));
+        }
+
+        /// <summary>Checks the model's settings again: its messages and each item's error (none in the base).</summary>
+        protected virtual void UpdateErrors()
+        {
+        }
+
+        /// <summary>The error shown on one item of the model (a clock, an interrupt); empty when it has none.</summary>
+        public virtual string GetErrorMsg(string id)
+        {
+            return string.Empty;
+        }
+
+        /// <summary>The project the model's messages name; null when the model has no project.</summary>
+        public static Guid? GetProjectId(ICyResourceModel model)
+        {
+            var resModel = model as CyResourceModel;
+            return resModel != null ? GetProjectId(resModel.DWRMgr) : null;
         }
 
         /// <summary>The project the model's messages name; null when the model has no project.</summary>
