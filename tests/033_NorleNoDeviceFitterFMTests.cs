@@ -8,7 +8,10 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools.Placer;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
+using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -48,6 +51,9 @@ namespace NorleNo.Tests
                 new CyPin("6", new[] { Pad(2, 1) }),
             });
             FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
+            // Two interrupt modes: the request lines of each, and priorities 0 to 15 (default 15) on the CM4.
+            FmData.IrqModes = new List<IList<string>> { new[] { "CSV", "SWWDG" }, new[] { "CSV", "MFS0RX", "MFS0TX" } };
+            InterruptPriorities = new Dictionary<CyDcProcessor, string> { { UsableProcessors[0], "0,15,15" } };
         }
 
         public override CyPrimitiveBlockDef GetBlock(string blockType)
@@ -69,7 +75,7 @@ namespace NorleNo.Tests
         public int GetSiliconRevMapping() { return -1; }
         public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get { return null; } }
         public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
-        public IList<CyDcProcessor> UsableProcessors { get { return null; } }
+        public IList<CyDcProcessor> UsableProcessors { get; } = new[] { new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) };
     }
 
     /// <summary>The chip the fitter builds from the device: the blocks of each type and which are usable.</summary>
@@ -222,6 +228,42 @@ namespace NorleNo.Tests
             {
                 File.Delete(file);
             }
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM interrupt model: the user's priorities stored one an interrupt, checked when the design reloads.</summary>
+    [Collection("serial")]
+    public class P033_InterruptTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void APriorityOutsideTheDevicesRangeIsReportedOnItsInterrupt()
+        {
+            var device = new P033_Device();
+            var mgr = new CyDWRMgr();
+            mgr.UpdateSelectedDevice(device);
+            var model = new CyFmInterruptModel(mgr, null);
+            CyDcProcessor cm4 = device.UsableProcessors[0];
+            model.SetMode(1);
+            Assert.Equal("MFS0TX", model.GetInterruptDescription("2"));
+            model.SetPriority(cm4, "1", new CyPriority(16, false));
+            model.SetPriority(cm4, "2", new CyPriority(3, false));
+            Assert.Equal(16, model.GetInterruptData(cm4, "1").Priority.Priority);
+            Assert.True(model.GetInterruptData(cm4, "0").Priority.IsDefault);
+
+            model.ReloadDesign(null);
+            Assert.Equal("The priority 16 of interrupt '1' is outside the range 0-15.", model.GetErrorMsg("1"));
+            Assert.Equal(string.Empty, model.GetErrorMsg("2"));
+            Assert.Single(model.NoticeSet.Msgs);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
     /// user (its notice set and its model-level errors), and its settings stored in the project's design-wide
     /// resources file.
     /// </summary>
-    public abstract class CyResourceModel : ICyResourceModel, IDisposable
+    public abstract partial class CyResourceModel : ICyResourceModel, IDisposable
     {
         private readonly ICyResourceModelMgr m_dwrMgr;
         private readonly List<KeyValuePair<string, IEnumerable<CyDocLoc>>> m_modelErrors =

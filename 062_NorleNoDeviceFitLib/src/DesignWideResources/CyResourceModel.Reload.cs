@@ -1,0 +1,94 @@
+// Written from its callers (parts 022 and 033: the families' resource models override these): what a design-wide
+// resource model does when its device, its stored settings or an instance's GUID path change, and the priority check
+// of the models that store one priority an interrupt. Only the members the callers use.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.CyAutomation;
+using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
+
+namespace NorleNo.Device.FitLib.DesignWideResources
+{
+    /// <summary>What made a model read its stored settings again.</summary>
+    public enum CyDWRChangeType
+    {
+        DataChanged,
+        ChangeModel,
+        ModelLoad,
+        ModelModifyPre,
+        DWRDATA_CHANGED = DataChanged,
+    }
+
+    public abstract partial class CyResourceModel
+    {
+        /// <summary>The device changed: the model takes the device's defaults; nothing in the base.</summary>
+        protected virtual void InitializeDeviceInfo(ICyDcDevice device)
+        {
+        }
+
+        /// <summary>Whether a change of those resources (e.g. of the device) makes the model reload; none in the base.</summary>
+        protected virtual bool DoRequireReload(List<CyResourceType> resources)
+        {
+            return false;
+        }
+
+        /// <summary>Reads the model's stored settings again; nothing in the base.</summary>
+        protected virtual void ReloadDWRInfo(CyDWRChangeType changeType)
+        {
+        }
+
+        /// <summary>Writes what the model holds to the design-wide resources file; nothing in the base.</summary>
+        public virtual void SaveAllDataInDWRMgr()
+        {
+        }
+
+        /// <summary>An instance's GUID path changed (a copy in the workspace): whether the model's settings moved with it.</summary>
+        public virtual bool UpdateInstGuidKey(string oldInstGuidPath, string newInstGuidPath)
+        {
+            return false;
+        }
+
+        /// <summary>The model's tab as the automation interface hands it out; none in the base.</summary>
+        protected internal virtual ICyAutoDwrCategory CreateAutoModel()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Checks the priorities stored one an interrupt (each entry's value the priority) against the range the device
+        /// allows: each one outside gives a notice of the model and the error shown on that interrupt. Entries of
+        /// numbered interrupts and of the design's known instances are checked; the rest (e.g. a mode) are not.
+        /// </summary>
+        protected static void ExtractPriorityOutOfRangeRangeErrors(CyStsMsgNoticeSet noticeSet, CyPriorityInfo priorityInfo,
+            IEnumerable<string> instIds, CyDictionary<string, CyResourceEntry> userEntries, Func<string, CyInst> getInstance,
+            ICyResourceModel model, ICyResourceModelMgr dwrMgr, IDictionary<string, string> errorMap)
+        {
+            errorMap.Clear();
+            noticeSet.Purge();
+            var known = new HashSet<string>(instIds);
+            foreach (KeyValuePair<string, CyResourceEntry> entry in userEntries)
+            {
+                int number, priority;
+                if ((!known.Contains(entry.Key) && !int.TryParse(entry.Key, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+                    || !int.TryParse(entry.Value.GetValueAs<string>(), NumberStyles.Integer, CultureInfo.InvariantCulture, out priority)
+                    || (priority >= priorityInfo.Minimum && priority <= priorityInfo.Maximum))
+                {
+                    continue;
+                }
+                CyInst inst = getInstance(entry.Key);
+                string name = inst != null ? inst.HierName : entry.Key;
+                string msg = string.Format("The priority {0} of interrupt '{1}' is outside the range {2}-{3}.",
+                    priority, name, priorityInfo.Minimum, priorityInfo.Maximum);
+                var notice = new CyStsMsg("fit", "Priority", msg, msg, string.Empty, CyStsMsgLevel.LEVEL_0, CyStsMsgType.ERROR,
+                    CyStsMsgResult.OK, new[] { dwrMgr.CreateDocLoc(model.ResourceType.ToString(), entry.Key, name) });
+                notice.Agent = entry.Key;
+                notice.ProjectID = GetProjectId(dwrMgr);
+                noticeSet.Insert(notice);
+                errorMap[entry.Key] = msg;
+            }
+        }
+    }
+}
