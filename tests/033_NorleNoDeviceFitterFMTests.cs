@@ -12,6 +12,7 @@ using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
+using NorleNo.Device.FitterFM.DesignWideResources.Systems;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -54,6 +55,10 @@ namespace NorleNo.Tests
             // Two interrupt modes: the request lines of each, and priorities 0 to 15 (default 15) on the CM4.
             FmData.IrqModes = new List<IList<string>> { new[] { "CSV", "SWWDG" }, new[] { "CSV", "MFS0RX", "MFS0TX" } };
             InterruptPriorities = new Dictionary<CyDcProcessor, string> { { UsableProcessors[0], "0,15,15" } };
+            // CLKHC: any voltage and temperature, 1% either way trimmed (2% untrimmed), 4 MHz; CLKMO 4 to 48 MHz; the PLL from CLKMO
+            // takes 4 to 16 MHz and gives 75 to 150 MHz.
+            FmData.FmClockRange = "CLKHC,NA,NA,NA,NA,1,1,NA,NA,NA,NA,2,2,4000000 CLKMO,4000000,48000000";
+            FmData.FmMainPllInOutRange = "CLKMO,4000000,16000000,75000000,150000000";
         }
 
         public override CyPrimitiveBlockDef GetBlock(string blockType)
@@ -62,7 +67,10 @@ namespace NorleNo.Tests
         }
         public CyPinPackage PinPackage { get; private set; }
         public CyDcDeviceParams DeviceParams { get { return this; } }
-        public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
+        public CyDcResource GetResource(CyDevCatRsc rsc)
+        {
+            return rsc == CyDevCatRsc.FM_Temperature_Min ? new CyDcResource(-40) : rsc == CyDevCatRsc.FM_Temperature_Max ? new CyDcResource(105) : null;
+        }
         public string Family { get { return "FM"; } }
         public string PartNumber { get { return "S6E1A11B0A"; } }
         public bool IsPSoC3 { get { return false; } }
@@ -264,6 +272,54 @@ namespace NorleNo.Tests
             Assert.Equal("The priority 16 of interrupt '1' is outside the range 0-15.", model.GetErrorMsg("1"));
             Assert.Equal(string.Empty, model.GetErrorMsg("2"));
             Assert.Single(model.NoticeSet.Msgs);
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM clocks as the design-wide resources make them (the system model first) and solve them.</summary>
+    [Collection("serial")]
+    public class P033_ClockTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        /// <summary>The FM factory's system and clock models.</summary>
+        class Factory : CyResourceFactory
+        {
+            public Factory() : base(null) { }
+
+            protected override IEnumerable<CyResourceModel> ResourceModels(ICyResourceModelMgr dwrMgr)
+            {
+                return new CyResourceModel[] { new CyFmSystemModel(dwrMgr, null), new CyFmClockModel(dwrMgr, null) };
+            }
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void ThePllSolvesFromTheMainClockAndAnImpossibleManualSettingIsReported()
+        {
+            var mgr = new CyDWRMgr();
+            mgr.UpdateSelectedDevice(new P033_Device());
+            new Factory().CreateModels(mgr);
+            var clocks = mgr.GetResourceModel<CyFmClockModel>(CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK);
+            clocks.ConfigureCLKMO(true, new CyFrequency(8, CyFrequency.MHZ_UNIT), true, CyFMClockInfoCLKMO.CyOscStabilizationCycles.CYCLES_2_5, true);
+
+            // 80 MHz from 8 MHz: K 1, M times N 10.
+            clocks.ConfigureCLKPLL(true, CyFmClocks.ClockCLKMO, "CLKMO", new CyFrequency(80, CyFrequency.MHZ_UNIT), 0, 0, 0, false,
+                CyFMClockInfoCLKPLL.CyOscStabilizationCycles.CYCLES_2_9);
+            Assert.Equal(string.Empty, clocks.GetErrorMsg(CyFmClocks.ClockCLKPLL));
+            Assert.Equal(80e6, clocks.GetClockActualFreq(CyFmClocks.ClockCLKPLL).GetFrequencyIn(CyFrequency.HZ_UNIT), 3);
+            Assert.Contains(new KeyValuePair<string, string>("__CLKMO", "8000000ul"), clocks.GetHeaders());
+
+            // K 0 is no setting of the PLL: the solver's own message, on the PLL.
+            clocks.ConfigureCLKPLL(true, CyFmClocks.ClockCLKMO, "CLKMO", new CyFrequency(80, CyFrequency.MHZ_UNIT), 0, 5, 2, true,
+                CyFMClockInfoCLKPLL.CyOscStabilizationCycles.CYCLES_2_9);
+            Assert.Contains("K must be from 1 to", clocks.GetErrorMsg(CyFmClocks.ClockCLKPLL));
         }
     }
 }

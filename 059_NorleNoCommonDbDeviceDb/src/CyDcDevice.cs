@@ -75,6 +75,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public double DoubleValue { get; private set; }
         public int IntValue { get { return (int)DoubleValue; } }
+        public uint UintValue { get { return (uint)DoubleValue; } }
         public bool BoolValue { get { return DoubleValue != 0; } }
         public string StringValue { get; private set; }
         public IList<int> RemovedListValue { get; private set; }

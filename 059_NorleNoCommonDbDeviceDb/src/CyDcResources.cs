@@ -12,11 +12,27 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             Value = value ?? string.Empty;
         }
 
+        /// <summary>A value of another kind (e.g. a section of entries); its text is the value's.</summary>
+        public CyResourceEntry(object value)
+            : this(value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture))
+        {
+            m_object = value;
+        }
+
+        private readonly object m_object;
+
         public string Value { get; private set; }
 
-        /// <summary>The value read as a string, enum, bool or number (invariant culture).</summary>
+        /// <summary>Whether the entry holds a value of that kind (text is a string).</summary>
+        public bool IsType<T>()
+        {
+            return (m_object ?? Value) is T;
+        }
+
+        /// <summary>The value read as a string, enum, bool or number (invariant culture), or as the kind it holds.</summary>
         public T GetValueAs<T>()
         {
+            if (m_object is T) return (T)m_object;
             Type t = typeof(T);
             if (t == typeof(string)) return (T)(object)Value;
             if (t.IsEnum) return (T)Enum.Parse(t, Value, true);

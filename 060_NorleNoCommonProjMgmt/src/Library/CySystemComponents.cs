@@ -21,6 +21,8 @@ namespace NorleNo.Common.ProjMgmt.Library
             ePIN,
             eCAPSENSE_BUF,
             eSAR,
+            // The FM system component (033's clock model knows its instances).
+            Comp_System_FM_System,
         }
 
         /// <summary>The system components by their component's name without its version.</summary>
@@ -41,6 +43,13 @@ namespace NorleNo.Common.ProjMgmt.Library
         {
             int version = componentName == null ? -1 : componentName.LastIndexOf("_v", System.StringComparison.Ordinal);
             return s_byName.TryGetValue(version > 0 ? componentName.Substring(0, version) : componentName ?? string.Empty, out set);
+        }
+
+        /// <summary>Whether the component (name_vM_N) is one of the system components.</summary>
+        public static bool IsValidSystemComponent(string componentName, params Set[] components)
+        {
+            Set set;
+            return TryGetSystemComponentType(componentName, out set) && System.Array.IndexOf(components, set) >= 0;
         }
 
         /// <summary>The component type of the system component's latest version: its name, the library holding no other.</summary>

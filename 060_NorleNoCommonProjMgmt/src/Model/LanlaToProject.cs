@@ -36,10 +36,13 @@ namespace NorleNo.Common.ProjMgmt.Model
             get { return this; }
         }
 
-        LanlaToProject ILanlaToItem.Project
+        public LanlaToProject Project
         {
             get { return this; }
         }
+
+        /// <summary>The device the project is built for.</summary>
+        public ICyDcDevice SelectedDevice { get; set; }
 
         public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get; } =
             new NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap();
@@ -235,9 +238,6 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         /// <summary>The project's design-wide resources.</summary>
         public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
-
-        /// <summary>The device the project is built for.</summary>
-        public ICyDcDevice SelectedDevice { get; set; }
 
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 

@@ -44,7 +44,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 {
     /// <summary>The system settings (debug port, voltages); each family's model says which pads they take.</summary>
-    public class CySystemModel : CyResourceModel
+    public partial class CySystemModel : CyResourceModel
     {
         public CySystemModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
             : base(dwrMgr, framework)
@@ -84,7 +84,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
     /// The design-wide clocks by ID; each family's model solves them and says which pads its external clocks
     /// take.
     /// </summary>
-    public abstract class CyClockModel<T> : CyResourceModel, ICyClockModel where T : CyClockInfo
+    public abstract partial class CyClockModel<T> : CyResourceModel, ICyClockModel where T : CyClockInfo
     {
         protected readonly Dictionary<string, T> m_clocks = new Dictionary<string, T>();
 

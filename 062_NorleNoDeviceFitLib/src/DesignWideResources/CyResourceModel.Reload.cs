@@ -7,6 +7,7 @@ using System.Globalization;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.CyAutomation;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 
@@ -25,7 +26,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
     public abstract partial class CyResourceModel
     {
         /// <summary>The device changed: the model takes the device's defaults; nothing in the base.</summary>
-        protected virtual void InitializeDeviceInfo(ICyDcDevice device)
+        protected internal virtual void InitializeDeviceInfo(ICyDcDevice device)
         {
         }
 
@@ -49,6 +50,23 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         public virtual bool UpdateInstGuidKey(string oldInstGuidPath, string newInstGuidPath)
         {
             return false;
+        }
+
+        /// <summary>Checks the model's settings against the elaborated design (the family's rules); none in the base.</summary>
+        protected virtual void CheckDRCs(CyElabInfo info)
+        {
+        }
+
+        /// <summary>The macros the model gives the design's generated header (name, value); none in the base.</summary>
+        public virtual IList<KeyValuePair<string, string>> GetHeaders()
+        {
+            return new List<KeyValuePair<string, string>>();
+        }
+
+        /// <summary>The project whose design-wide resources the model belongs to; null outside a project.</summary>
+        protected LanlaToProjectPSoCExe OwningPrj
+        {
+            get { return DWRMgr != null ? DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>() : null; }
         }
 
         /// <summary>The model's tab as the automation interface hands it out; none in the base.</summary>

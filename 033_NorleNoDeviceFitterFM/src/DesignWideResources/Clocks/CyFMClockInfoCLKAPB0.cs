@@ -1,5 +1,6 @@
 #region
 
+using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;

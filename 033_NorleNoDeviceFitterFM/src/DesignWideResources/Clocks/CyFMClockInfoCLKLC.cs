@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Setup;
 #endregion
 
 namespace NorleNo.Device.FitterFM.DesignWideResources.Clocks

@@ -4,15 +4,12 @@ using System;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.CyContracts;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Clocks.Properties;
-using NorleNo.Device.FitLib.DesignWideResources.Setup;
 #endregion
 
 namespace NorleNo.Device.FitterFM.DesignWideResources.Clocks

@@ -3,7 +3,6 @@
 using System;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.CyContracts;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
@@ -13,8 +12,6 @@ using NorleNo.Common.Base.Controls;
 
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Setup;
-using NorleNo.Device.FitLib.UserControls;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Attributes;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib;

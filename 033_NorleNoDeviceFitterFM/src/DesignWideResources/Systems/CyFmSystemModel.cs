@@ -10,7 +10,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
 
-using NorleNo.Common.Documentation;
 using NorleNo.Common.ProjMgmt.Library;
 
 using NorleNo.Device.FitterFM;

@@ -53,7 +53,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         UNDEFINED = Undefined, Unknown = Undefined, Unspecified = Undefined, None = Undefined, NONE = Undefined,
         NOT_DETERMINED = Undefined, Invalid = Undefined, Default = Square,
         SquareWave = Square, WaveInfoSquare = Square, DUTY_50PERCENT = Square, IMO = Square,
-        SYMMETRIC = Square, FIFTY = Square, FIFTY_PERCENT = Square, FIFTY_PERCENT_DC = Square, PERIOD_50_DUTY_CLK = Square,
+        SYMMETRIC = Square, FiftyFifty = Square, DEFAULT = Square, FIFTY = Square, FIFTY_PERCENT = Square, FIFTY_PERCENT_DC = Square, PERIOD_50_DUTY_CLK = Square,
         DIVIDED = Divided, DutyCycle = Undefined, CYCLE_ONLY = Undefined,
     }
 
@@ -262,7 +262,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             ACCURACY = Accuracy, CALC_ACCURACY = Accuracy, UseTol = Accuracy, FreqError = Accuracy,
             Derived_FrequencyAccuracyPeriod = Frequency | Accuracy,
             ACCURACY_AND_REFERENCE_SOLUTION = Accuracy | SrcClk,
-            ALL = All, Everything = All, Full = All,
+            ALL = All, Everything = All, Full = All, Solution = All, Enabled = None,
             CYCLK_SOLUTIONPARTS_ALLBUT_ERROR = All & ~CYCLK_SOLUTIONPARTS_ERROR,
         }
 
@@ -402,6 +402,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public CyFrequency DesiredFrequency
         {
             get { return m_desiredFreq.Value == 0 ? CyFrequency.UndefinedFreq : new CyFrequency(m_desiredFreq.Value, m_desiredUnit.Value); }
+            set
+            {
+                bool undefined = value == null || value.Undefined;
+                m_desiredFreq.Value = undefined ? 0 : value.FreqValue;
+                m_desiredUnit.Value = undefined ? m_desiredUnit.Value : value.Unit;
+            }
         }
 
         /// <summary>The wanted period in femtoseconds, 0 when no frequency is wanted; set, it stores the frequency.</summary>
@@ -480,9 +486,20 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             SetError(model, msg, AllSolutionParts);
         }
 
+        /// <summary>Checks the clock's settings against the elaborated design (the family's rules); none by default.</summary>
+        public virtual void CheckDRCs(ICyClockModel model, CyElabInfo info)
+        {
+        }
+
         protected abstract void PerformSolve(ICyClockModel model);
         protected abstract void UpdateCalculatedAccuracy(ICyClockModel model);
         protected abstract void SetError(ICyClockModel model, string msg, CyClkSolutionParts partsToClear);
+
+        /// <summary>An error of a design rule: the clock keeps its solution.</summary>
+        protected void SetError(ICyClockModel model, string msg)
+        {
+            SetError(model, msg, CyClkSolutionParts.None);
+        }
 
         /// <summary>The copy the clock editor changes (the model keeps this clock until the editor's data is taken).</summary>
         public abstract CyClockInfo CloneForEditor();

@@ -3,6 +3,12 @@ using System;
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 {
+    /// <summary>The oscillators a clock may run from (the names the families use).</summary>
+    public enum CyClockSourceType : byte
+    {
+        SOURCE_IMO,
+    }
+
     /// <summary>The units the clock editors show values in (the names the families use).</summary>
     public enum CyUnit
     {
