@@ -11,6 +11,7 @@ using NorleNo.Device.FitterFM;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
+using NorleNo.Device.FitterFM.DesignWideResources.DMA;
 using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
 using NorleNo.Device.FitterFM.DesignWideResources.Systems;
 using Xunit;
@@ -54,6 +55,7 @@ namespace NorleNo.Tests
             FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
             // Two interrupt modes: the request lines of each, and priorities 0 to 15 (default 15) on the CM4.
             FmData.IrqModes = new List<IList<string>> { new[] { "CSV", "SWWDG" }, new[] { "CSV", "MFS0RX", "MFS0TX" } };
+            FmData.DrqModes = new List<IList<string>> { new[] { "ADC0" }, new[] { "MFS0RX", "MFS0TX" } };
             InterruptPriorities = new Dictionary<CyDcProcessor, string> { { UsableProcessors[0], "0,15,15" } };
             // CLKHC: any voltage and temperature, 1% either way trimmed (2% untrimmed), 4 MHz; CLKMO 4 to 48 MHz; the PLL from CLKMO
             // takes 4 to 16 MHz and gives 75 to 150 MHz.
@@ -242,6 +244,22 @@ namespace NorleNo.Tests
 
 namespace NorleNo.Tests
 {
+    /// <summary>A project's resource factory making the FM models given, in that order.</summary>
+    class P033_Factory : CyResourceFactory
+    {
+        readonly Func<ICyResourceModelMgr, CyResourceModel>[] m_models;
+
+        public P033_Factory(params Func<ICyResourceModelMgr, CyResourceModel>[] models) : base(null)
+        {
+            m_models = models;
+        }
+
+        protected override IEnumerable<CyResourceModel> ResourceModels(ICyResourceModelMgr dwrMgr)
+        {
+            return m_models.Select(make => make(dwrMgr)).ToList();
+        }
+    }
+
     /// <summary>The FM interrupt model: the user's priorities stored one an interrupt, checked when the design reloads.</summary>
     [Collection("serial")]
     public class P033_InterruptTests : IDisposable
@@ -259,10 +277,15 @@ namespace NorleNo.Tests
             var device = new P033_Device();
             var mgr = new CyDWRMgr();
             mgr.UpdateSelectedDevice(device);
-            var model = new CyFmInterruptModel(mgr, null);
+            new P033_Factory(m => new CyFmInterruptModel(m, null), m => new CyFmDmaModel(m, null)).CreateModels(mgr);
+            var model = mgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
+            var dma = mgr.GetResourceModel<CyFmDmaModel>(CyResourceType.DMA);
             CyDcProcessor cm4 = device.UsableProcessors[0];
+            Assert.Equal("ADC0", dma.GetDrqDescription("0"));
+            // The mode sets the interrupt and the DMA request lines.
             model.SetMode(1);
             Assert.Equal("MFS0TX", model.GetInterruptDescription("2"));
+            Assert.Equal("MFS0RX", dma.GetDrqDescription("0"));
             model.SetPriority(cm4, "1", new CyPriority(16, false));
             model.SetPriority(cm4, "2", new CyPriority(3, false));
             Assert.Equal(16, model.GetInterruptData(cm4, "1").Priority.Priority);
@@ -284,17 +307,6 @@ namespace NorleNo.Tests
     {
         readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
 
-        /// <summary>The FM factory's system and clock models.</summary>
-        class Factory : CyResourceFactory
-        {
-            public Factory() : base(null) { }
-
-            protected override IEnumerable<CyResourceModel> ResourceModels(ICyResourceModelMgr dwrMgr)
-            {
-                return new CyResourceModel[] { new CyFmSystemModel(dwrMgr, null), new CyFmClockModel(dwrMgr, null) };
-            }
-        }
-
         public void Dispose()
         {
             m_app.Dispose();
@@ -305,7 +317,7 @@ namespace NorleNo.Tests
         {
             var mgr = new CyDWRMgr();
             mgr.UpdateSelectedDevice(new P033_Device());
-            new Factory().CreateModels(mgr);
+            new P033_Factory(m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null)).CreateModels(mgr);
             var clocks = mgr.GetResourceModel<CyFmClockModel>(CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK);
             clocks.ConfigureCLKMO(true, new CyFrequency(8, CyFrequency.MHZ_UNIT), true, CyFMClockInfoCLKMO.CyOscStabilizationCycles.CYCLES_2_5, true);
 

@@ -69,6 +69,22 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             get { return DWRMgr != null ? DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>() : null; }
         }
 
+        /// <summary>The fitter wrote the project's fit file anew (its path); nothing in the base.</summary>
+        public virtual void FitterDataChanged(string fitterDBPath)
+        {
+        }
+
+        /// <summary>The hierarchical name of each design instance the model knows, by its GUID path.</summary>
+        protected Dictionary<string, string> GetAllInstGuidsToHierNames()
+        {
+            var names = new Dictionary<string, string>();
+            foreach (string instId in InstIDs)
+            {
+                names[instId] = GetInstance(instId).HierName;
+            }
+            return names;
+        }
+
         /// <summary>The model's tab as the automation interface hands it out; none in the base.</summary>
         protected internal virtual ICyAutoDwrCategory CreateAutoModel()
         {
