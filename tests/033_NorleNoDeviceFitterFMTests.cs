@@ -11,6 +11,7 @@ using NorleNo.Device.FitterFM;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
+using NorleNo.Device.FitterFM.DesignWideResources.Chip;
 using NorleNo.Device.FitterFM.DesignWideResources.DMA;
 using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
 using NorleNo.Device.FitterFM.DesignWideResources.Systems;
@@ -29,11 +30,11 @@ namespace NorleNo.Tests
         {
             new CyPrimitiveTerminalDef("sin", "SIN", CyDirection.CY_IN, 1, 0, false, true, false, false),
             new CyPrimitiveTerminalDef("sot", "SOT", CyDirection.CY_OUT, 1, 0, false, true, false, false),
-        }, true);
+        }, true) { DisplayName = "Serial", Category = "CommunicationIntfPeripheral" };
         public static readonly CyPrimitiveBlockDef Gpio = new CyPrimitiveBlockDef("fm_gpio_v1_0", "GPIO", new[]
         {
             new CyPrimitiveTerminalDef("io", "IO", CyDirection.CY_BIDIRECT, 1, 0, false, false, false, false),
-        }, false);
+        }, false) { DisplayName = "GPIO", Category = "IO" };
         public static readonly CyPrimitiveBlockDef Dma = new CyPrimitiveBlockDef("fm_dma_v1_0", "DMA", new CyPrimitiveTerminalDef[0], false);
 
         static CyPad Pad(int port, int pin, params CyFixedFunction[] ffs)
@@ -214,9 +215,17 @@ namespace NorleNo.Tests
         }
     }
 
-    /// <summary>The fit file's resource usage section the IDE reads back.</summary>
-    public class P033_FitFileTests
+    /// <summary>The fit file's resource usage section the IDE's chip model reads back for the resource meter.</summary>
+    [Collection("serial")]
+    public class P033_FitFileTests : IDisposable
     {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
         [Fact]
         public void ResourceUsageIsWrittenAndReadBack()
         {
@@ -233,6 +242,14 @@ namespace NorleNo.Tests
                 Assert.Equal(2u, read.Value["fm_gpio"]);
                 Assert.Equal(3u, read.Value["fm_mfs"]);
                 Assert.True(CyFmFitFile.ReadResourceUsage(file + ".none").IsNotOk);
+
+                // The resource meter: each block type the device counts and has a category for, used of available.
+                var mgr = new CyDWRMgr();
+                mgr.UpdateSelectedDevice(new P033_Device());
+                var chip = new CyFmChipModel(mgr);
+                chip.FitterDataChanged(file);
+                Assert.Equal(new[] { "GPIO 2/6", "Serial 3/4" },
+                    chip.CalculateHardwareResourceUsage().Usage.Select(u => u.Name + " " + u.Used + "/" + u.Available));
             }
             finally
             {

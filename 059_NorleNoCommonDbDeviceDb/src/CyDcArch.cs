@@ -92,6 +92,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public IList<CyPrimitiveTerminalDef> Terminals { get; private set; }
         /// <summary>Whether a block must reach a pad; else every counted instance is usable.</summary>
         public bool HasRequiredTerminal { get; private set; }
+        /// <summary>The block's name and its group (a CyUsedResourceCategory name) in the resource meter.</summary>
+        public string DisplayName { get; set; }
+        public string Category { get; set; }
     }
     /// <summary>The FM family's device data: the count of each block type (fm_gpio, fm_mfs, ...).</summary>
     public class CyDcFmData

@@ -239,6 +239,12 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The project's design-wide resources.</summary>
         public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
 
+        /// <summary>The fit file the fitter writes for the project: beside it, named after it.</summary>
+        public string GetFitterDBCanonicalName()
+        {
+            return Path.ChangeExtension(CanonicalName, ".cyfit");
+        }
+
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 
         public void SetTopComponentFile(CyComponentRepTypeEnum type, string path)

@@ -25,6 +25,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 
     public abstract partial class CyResourceModel
     {
+        /// <summary>A model with no framework (e.g. the chip model).</summary>
+        protected CyResourceModel(ICyResourceModelMgr dwrMgr)
+            : this(dwrMgr, null)
+        {
+        }
+
         /// <summary>The device changed: the model takes the device's defaults; nothing in the base.</summary>
         protected internal virtual void InitializeDeviceInfo(ICyDcDevice device)
         {

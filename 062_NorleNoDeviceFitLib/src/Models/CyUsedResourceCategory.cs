@@ -21,6 +21,8 @@ namespace NorleNo.Device.FitLib.Models
         CPU_ONLY,
         CUSTOMER_ONLY,
         INTERNAL,
+        /// <summary>Not shown in the resource meter.</summary>
+        Removed,
         DIGITAL = DigitalMacro,
         COMMUNICATION = CommunicationIntfPeripheral,
     }

@@ -1,0 +1,61 @@
+// Written from its callers (parts 022 and 033: the chip models and the resource report): the resource meter's
+// rows, each block type's use of what the device has. Only the members the callers use.
+using System.Collections.Generic;
+
+namespace NorleNo.Device.FitLib.Models
+{
+    /// <summary>How much a row's figure may be out of date when the design changed since the fitter ran.</summary>
+    public enum CyStaleFactor
+    {
+        None,
+        Normal,
+        Important,
+    }
+
+    /// <summary>One row of the resource meter: a kind of resource, how many the design uses of how many.</summary>
+    public class CyUsedResourceData
+    {
+        public CyUsedResourceData(string name, CyUsedResourceCategory category, int used, int available, CyStaleFactor stale)
+        {
+            Name = name;
+            Category = category;
+            Used = used;
+            Available = available;
+            Stale = stale;
+        }
+
+        /// <summary>A row given as the share used (0 to 1), e.g. of flash.</summary>
+        public CyUsedResourceData(string name, CyUsedResourceCategory category, double fractionUsed, CyStaleFactor stale)
+            : this(name, category, (int)System.Math.Round(fractionUsed * 100), 100, stale)
+        {
+        }
+
+        public string Name { get; private set; }
+        public CyUsedResourceCategory Category { get; private set; }
+        public int Used { get; private set; }
+        public int Available { get; private set; }
+        public CyStaleFactor Stale { get; private set; }
+    }
+
+    /// <summary>The rows of the resource meter, and whether they come from a mapped design.</summary>
+    public class CyHardwareResourceUsage
+    {
+        public CyHardwareResourceUsage(bool hasMappedData, List<CyUsedResourceData> usage)
+        {
+            HasMappedData = hasMappedData;
+            Usage = usage;
+        }
+
+        public bool HasMappedData { get; private set; }
+        public List<CyUsedResourceData> Usage { get; private set; }
+    }
+}
+
+namespace NorleNo.Device.FitLib.DesignWideResources
+{
+    /// <summary>The chip model: what the resource meter shows of the device's blocks.</summary>
+    public interface ICyChipModel
+    {
+        Models.CyHardwareResourceUsage CalculateHardwareResourceUsage();
+    }
+}
