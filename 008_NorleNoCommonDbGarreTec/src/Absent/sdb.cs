@@ -44,6 +44,11 @@ namespace NorleNo.Common.Db.GarreTec
             return Show(msgMgr, "M0005", "{0}", "A parameter's definition is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
         }
 
+        public static CyStsMsgDisp.CyDialogResult ConfirmDeleteRow(CyStsMsgMgr msgMgr)
+        {
+            return Show(msgMgr, "M0011", "Delete the selected rows?", "The rows are taken out of the table.", CyStsMsgType.WARNING, CyStsMsgResult.OK_CANCEL);
+        }
+
         /// <summary>A design notice of the set (shown when the set is published).</summary>
         private static void Notice(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs,
             string id, string text, string desc, params object[] args)
