@@ -261,19 +261,35 @@ namespace NorleNo.Tests
 
 namespace NorleNo.Tests
 {
-    /// <summary>A project's resource factory making the FM models given, in that order.</summary>
-    class P033_Factory : CyResourceFactory
+    /// <summary>The FM family's resource factory with the models given, in that order.</summary>
+    class P033_Factory : ICyResourceFactory
     {
         readonly Func<ICyResourceModelMgr, CyResourceModel>[] m_models;
 
-        public P033_Factory(params Func<ICyResourceModelMgr, CyResourceModel>[] models) : base(null)
+        P033_Factory(params Func<ICyResourceModelMgr, CyResourceModel>[] models)
         {
             m_models = models;
         }
 
-        protected override IEnumerable<CyResourceModel> ResourceModels(ICyResourceModelMgr dwrMgr)
+        public bool SupportsDevice(ICyDcDevice device) { return device is P033_Device; }
+        public IEnumerable<ICyResourceModel> CreateModels(ICyResourceModelMgr dwrMgr) { return m_models.Select(make => make(dwrMgr)).ToList(); }
+        public IEnumerable<Tuple<string, System.Drawing.Image, CyDwrEditorCreator>> GetEditorInfos(ICyDcDevice device) { yield break; }
+
+        /// <summary>The manager of a project whose device is the FM device: its models made, then each takes the device.</summary>
+        public static CyDWRMgr SelectDevice(P033_Device device, params Func<ICyResourceModelMgr, CyResourceModel>[] models)
         {
-            return m_models.Select(make => make(dwrMgr)).ToList();
+            var factory = new P033_Factory(models);
+            CyDWRMgr.ResourceFactories.Add(factory);
+            try
+            {
+                var mgr = new CyDWRMgr();
+                mgr.UpdateSelectedDevice(device);
+                return mgr;
+            }
+            finally
+            {
+                CyDWRMgr.ResourceFactories.Remove(factory);
+            }
         }
     }
 
@@ -292,9 +308,7 @@ namespace NorleNo.Tests
         public void APriorityOutsideTheDevicesRangeIsReportedOnItsInterrupt()
         {
             var device = new P033_Device();
-            var mgr = new CyDWRMgr();
-            mgr.UpdateSelectedDevice(device);
-            new P033_Factory(m => new CyFmInterruptModel(m, null), m => new CyFmDmaModel(m, null)).CreateModels(mgr);
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null), m => new CyFmDmaModel(m, null));
             var model = mgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
             var dma = mgr.GetResourceModel<CyFmDmaModel>(CyResourceType.DMA);
             CyDcProcessor cm4 = device.UsableProcessors[0];
@@ -332,9 +346,7 @@ namespace NorleNo.Tests
         [Fact]
         public void ThePllSolvesFromTheMainClockAndAnImpossibleManualSettingIsReported()
         {
-            var mgr = new CyDWRMgr();
-            mgr.UpdateSelectedDevice(new P033_Device());
-            new P033_Factory(m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null)).CreateModels(mgr);
+            CyDWRMgr mgr = P033_Factory.SelectDevice(new P033_Device(), m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null));
             var clocks = mgr.GetResourceModel<CyFmClockModel>(CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK);
             clocks.ConfigureCLKMO(true, new CyFrequency(8, CyFrequency.MHZ_UNIT), true, CyFMClockInfoCLKMO.CyOscStabilizationCycles.CYCLES_2_5, true);
 

@@ -18,12 +18,6 @@ namespace NorleNo.Common.Db.GarreTec
             get { return InstGuidPath; }
         }
 
-        /// <summary>The instance's name in the design's netlist: its hierarchical name.</summary>
-        public string NetlistName
-        {
-            get { return HierName; }
-        }
-
         [CyNonSerializable]
         private CySchematic m_elaboration;
 

@@ -8,21 +8,10 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.CyAutomation;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 
 namespace NorleNo.Device.FitLib.DesignWideResources
 {
-    /// <summary>What made a model read its stored settings again.</summary>
-    public enum CyDWRChangeType
-    {
-        DataChanged,
-        ChangeModel,
-        ModelLoad,
-        ModelModifyPre,
-        DWRDATA_CHANGED = DataChanged,
-    }
-
     public abstract partial class CyResourceModel
     {
         /// <summary>A model with no framework (e.g. the chip model).</summary>
@@ -31,8 +20,20 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         {
         }
 
+        /// <summary>
+        /// The project's device changed (its family's models were made and handed to the manager): a model of the
+        /// manager takes the device; an editor's copy does not.
+        /// </summary>
+        private void OnSelectedDeviceChanged(object sender, CyDeviceEventArgs e)
+        {
+            if (DWRMgr.AllModels.Contains(this))
+            {
+                InitializeDeviceInfo(e.Device);
+            }
+        }
+
         /// <summary>The device changed: the model takes the device's defaults; nothing in the base.</summary>
-        protected internal virtual void InitializeDeviceInfo(ICyDcDevice device)
+        protected virtual void InitializeDeviceInfo(ICyDcDevice device)
         {
         }
 
@@ -89,12 +90,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources
                 names[instId] = GetInstance(instId).HierName;
             }
             return names;
-        }
-
-        /// <summary>The model's tab as the automation interface hands it out; none in the base.</summary>
-        protected internal virtual ICyAutoDwrCategory CreateAutoModel()
-        {
-            return null;
         }
 
         /// <summary>

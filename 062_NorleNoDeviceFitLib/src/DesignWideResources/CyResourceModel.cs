@@ -28,6 +28,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             m_dwrMgr = dwrMgr;
             Framework = framework;
             NoticeSet = new CyStsMsgNoticeSet(dwrMgr != null ? dwrMgr.MsgMgr : CyApp.CurrentMsgMgr);
+            var mgr = dwrMgr as CyDWRMgr;
+            if (mgr != null)
+            {
+                mgr.SelectedDeviceChanged += OnSelectedDeviceChanged;
+            }
         }
 
         /// <summary>The editor's copy: the same manager, its own messages.</summary>
@@ -215,6 +220,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         {
             if (disposing)
             {
+                var mgr = m_dwrMgr as CyDWRMgr;
+                if (mgr != null)
+                {
+                    mgr.SelectedDeviceChanged -= OnSelectedDeviceChanged;
+                }
                 NoticeSet.Dispose();
             }
         }
