@@ -17,13 +17,14 @@ namespace NorleNo.Common.Db.GarreTec
     /// which the instance takes on Apply or OK (ApplyEdits); Cancel leaves the instance as it was.
     /// </summary>
     public class CyInstMgr : IDisposable, ICyInstEdit_v1, ICyTerminalQuery_v1, ICyExpressMgr_v1,
-        ICyDRCProviderArgs_v1, ICyContextMenuItemArgs_v1, ICyInstNameCustomizerArgs_v1
+        ICyDRCProviderArgs_v1, ICyContextMenuItemArgs_v1, ICyInstNameCustomizerArgs_v1, ICyShapeCustomizeArgs_v1, ICyTerminalEdit_v1
     {
         private CyInst m_inst;
         private readonly CyInstBindContext m_bindContext;
         private CyParamSet m_edited;
         private readonly Dictionary<string, string> m_pending = new Dictionary<string, string>();
         private readonly List<DralaLixUpdated_v1> m_designUpdated = new List<DralaLixUpdated_v1>();
+        private CyTabbedParamEditor m_editor;
 
         public CyInstMgr(CyInst inst, CyInstBindContext bindContext)
         {
@@ -67,6 +68,9 @@ namespace NorleNo.Common.Db.GarreTec
         {
             get { return this; }
         }
+
+        /// <summary>The symbol's shapes, as the arguments of a shape customizer.</summary>
+        public ICySymbolShapeEdit_v2 ShapeEdit { get; set; }
 
         public void Dispose()
         {
@@ -175,6 +179,10 @@ namespace NorleNo.Common.Db.GarreTec
                 return false;
             }
             m_pending[paramName] = expr;
+            if (m_editor != null)
+            {
+                m_editor.ParamDataChanged(true);
+            }
             return true;
         }
 
@@ -244,7 +252,7 @@ namespace NorleNo.Common.Db.GarreTec
         public ICyTabbedParamEditor CreateTabbedParamEditor()
         {
             GetInstEditV1();
-            CyTabbedParamEditor editor = new CyTabbedParamEditor(this);
+            CyTabbedParamEditor editor = m_editor = new CyTabbedParamEditor(this);
             editor.ApplyButtonPressedDelegate = delegate { editor.ShowApplyResult(ApplyEdits()); };
             return editor;
         }

@@ -653,12 +653,22 @@ namespace NorleNo.Common.Db.GarreTec
         #endregion
     }
 
-    /// <summary>The shape that draws an instance of a component on a schematic: its box, its name and its component's.</summary>
+    /// <summary>
+    /// The shape that draws an instance of a component on a schematic: the plain symbol (its name
+    /// above a header with its component's name, over a body), or the shapes the component's
+    /// shape customizer made from it.
+    /// </summary>
     [CyTypeMapper]
     [Guid("8E0B6A41-5C27-4F0D-9A3E-2D7C1B9F4E63")]
     [CySerializable(Version = 1)]
     public class CyInstShape : CyGdeCompositeShape, ICyGdeShapeWithToolTip
     {
+        /// <summary>The tags a shape customizer finds the plain symbol's parts by (ICySymbolShapeEdit_v2).</summary>
+        public const string HeaderTag = "header", TitleTag = "title", BodyTag = "body";
+
+        /// <summary>Where the symbol's origin is on the sheet: it moves with the shape.</summary>
+        private PointF m_origin;
+
         protected CyInstShape(CyArchiver ar) : base(ar)
         {
         }
@@ -669,6 +679,7 @@ namespace NorleNo.Common.Db.GarreTec
 
         protected CyInstShape(CyInstShape src, ICyCloneHelper helper) : base(src, helper)
         {
+            m_origin = src.m_origin;
         }
 
         // The copy constructor copies the sub-shapes; the composite's load fix-up would empty them.
@@ -679,13 +690,12 @@ namespace NorleNo.Common.Db.GarreTec
         }
 
         /// <summary>
-        /// The shape of a new instance: a box that holds the instance's and the component's names,
-        /// with the component's terminals below them, inputs on the left edge and outputs on the
-        /// right, their contact points on the 6-unit grid.
+        /// The shape of a new instance: the plain symbol, its box as high as its component's
+        /// terminals need, inputs on the left edge and outputs on the right, their contact points
+        /// on the 6-unit grid.
         /// </summary>
         public static CyInstShape Create(string instName, string compName, IEnumerable<CyComponentTerminal> terminals = null)
         {
-            Font font = new Font(FontFamily.GenericSansSerif, 10);
             var parts = new List<NorleNo.Common.GdeGfxlib.CyShape>();
             float left = 48, right = 48;
             foreach (CyComponentTerminal t in terminals ?? new CyComponentTerminal[0])
@@ -699,19 +709,68 @@ namespace NorleNo.Common.Db.GarreTec
                 float y = dir == CyTermDir.OUTPUT ? (right += 12) : (left += 12);
                 parts.Add(new CySymbolTermShape(dir, type, label, dir == CyTermDir.OUTPUT ? 126 : -6, y, true));
             }
-            var box = new CyGdeRectangleShape(new RectangleF(0, 0, 120, Math.Max(left, right) + 12));
-            var name = new CyAnnotation(instName, new PointF(6, 6), font, new StringFormat());
-            var comp = new CyAnnotation(compName, new PointF(6, 26), font, new StringFormat());
-            parts.InsertRange(0, new NorleNo.Common.GdeGfxlib.CyShape[] { box, name, comp });
             var shape = new CyInstShape(parts.ToArray());
-            SetupStyles(shape);
+            shape.ReplaceParts(new CySymbolShapeEdit(instName, compName, shape.BoxHeight).Parts);
             return shape;
         }
 
-        /// <summary>An instance is placed by its box (on the grid, as its terminals are), not by its labels.</summary>
+        /// <summary>The height of the plain symbol's box: room below the names for the terminals of the longer side.</summary>
+        public float BoxHeight
+        {
+            get
+            {
+                float left = 48, right = 48;
+                foreach (CyTermShape term in TermShapes)
+                {
+                    if (term.Direction == CyTermDir.OUTPUT)
+                    {
+                        right += 12;
+                    }
+                    else
+                    {
+                        left += 12;
+                    }
+                }
+                return Math.Max(left, right) + 12;
+            }
+        }
+
+        /// <summary>The shape draws the parts, made at the origin, in place of its own; its terminals stay, drawn last.</summary>
+        public void ReplaceParts(IEnumerable<NorleNo.Common.GdeGfxlib.CyShape> parts)
+        {
+            NorleNo.Common.GdeGfxlib.CyShape[] old = Shapes;
+            var terms = new List<NorleNo.Common.GdeGfxlib.CyShape>();
+            foreach (CyTermShape term in TermShapes)
+            {
+                terms.Add(term);
+            }
+            Remove(old);
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in parts)
+            {
+                part.MoveBy(m_origin.X, m_origin.Y);
+                Add(part);
+            }
+            Add(terms.ToArray());
+            SetupStyles(this);
+            foreach (NorleNo.Common.GdeGfxlib.CyShape part in old)
+            {
+                if (!terms.Contains(part))
+                {
+                    part.Dispose();
+                }
+            }
+        }
+
+        public override void pvt_SingleMoveBy(float deltaX, float deltaY)
+        {
+            base.pvt_SingleMoveBy(deltaX, deltaY);
+            m_origin = new PointF(m_origin.X + deltaX, m_origin.Y + deltaY);
+        }
+
+        /// <summary>An instance is placed by its symbol's origin, the box's corner (on the grid, as its terminals are), not by its labels.</summary>
         public override PointF Location
         {
-            get { return Shapes.Length > 0 ? Shapes[0].Location : base.Location; }
+            get { return m_origin; }
         }
 
         /// <summary>The shapes of the instance's terminals.</summary>
@@ -745,16 +804,13 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
-        /// <summary>The parts of the shape are drawn in black on white.</summary>
+        /// <summary>Each part draws in its own style (black on white for the plain symbol's) whatever the shape's state; the terminals in theirs.</summary>
         public static void SetupStyles(CyInstShape shape)
         {
-            var style = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
-                new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.White));
             var text = new NorleNo.Common.GdeGfxlib.CyStyle(new NorleNo.Common.GdeGfxlib.CyPen(Color.Black, 1f),
                 new NorleNo.Common.GdeGfxlib.CySolidBrush(Color.Black));
             foreach (NorleNo.Common.GdeGfxlib.CyShape part in shape.Shapes)
             {
-                var s = part is CyAnnotation ? text : style;
                 if (part is CyTermShape)
                 {
                     ((CyTermShape)part).SetupStyles();
@@ -764,6 +820,7 @@ namespace NorleNo.Common.Db.GarreTec
                     }
                     continue;
                 }
+                var s = part.StyleNormal;
                 part.SetAllStyles(s, s, s, s, s, false);
             }
         }
@@ -1056,6 +1113,7 @@ namespace NorleNo.Common.Db.GarreTec
                 CyParam.Create(inst.m_activeParams, def);
             }
             inst.EvaluateParams(inst.m_activeParams, bindContext);
+            inst.CustomizeShapes(bindContext);
             return inst;
         }
 
@@ -1159,6 +1217,7 @@ namespace NorleNo.Common.Db.GarreTec
             }
             m_activeParams = set;
             SetIsModified();
+            CustomizeShapes(bindContext);
             return CyErr.OK;
         }
 
