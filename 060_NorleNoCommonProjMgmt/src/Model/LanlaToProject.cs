@@ -36,10 +36,13 @@ namespace NorleNo.Common.ProjMgmt.Model
             get { return this; }
         }
 
-        LanlaToProject ILanlaToItem.Project
+        public LanlaToProject Project
         {
             get { return this; }
         }
+
+        /// <summary>The device the project is built for.</summary>
+        public ICyDcDevice SelectedDevice { get; set; }
 
         public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get; } =
             new NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap();
@@ -236,8 +239,11 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The project's design-wide resources.</summary>
         public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
 
-        /// <summary>The device the project is built for.</summary>
-        public ICyDcDevice SelectedDevice { get; set; }
+        /// <summary>The fit file the fitter writes for the project: beside it, named after it.</summary>
+        public string GetFitterDBCanonicalName()
+        {
+            return Path.ChangeExtension(CanonicalName, ".cyfit");
+        }
 
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 

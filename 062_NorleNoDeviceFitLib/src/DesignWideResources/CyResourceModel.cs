@@ -17,7 +17,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
     /// user (its notice set and its model-level errors), and its settings stored in the project's design-wide
     /// resources file.
     /// </summary>
-    public abstract class CyResourceModel : ICyResourceModel, IDisposable
+    public abstract partial class CyResourceModel : ICyResourceModel, IDisposable
     {
         private readonly ICyResourceModelMgr m_dwrMgr;
         private readonly List<KeyValuePair<string, IEnumerable<CyDocLoc>>> m_modelErrors =
@@ -28,6 +28,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             m_dwrMgr = dwrMgr;
             Framework = framework;
             NoticeSet = new CyStsMsgNoticeSet(dwrMgr != null ? dwrMgr.MsgMgr : CyApp.CurrentMsgMgr);
+            var mgr = dwrMgr as CyDWRMgr;
+            if (mgr != null)
+            {
+                mgr.SelectedDeviceChanged += OnSelectedDeviceChanged;
+            }
         }
 
         /// <summary>The editor's copy: the same manager, its own messages.</summary>
@@ -215,6 +220,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         {
             if (disposing)
             {
+                var mgr = m_dwrMgr as CyDWRMgr;
+                if (mgr != null)
+                {
+                    mgr.SelectedDeviceChanged -= OnSelectedDeviceChanged;
+                }
                 NoticeSet.Dispose();
             }
         }
