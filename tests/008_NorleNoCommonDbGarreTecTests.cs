@@ -108,6 +108,8 @@ namespace NorleNo.Tests
         public DralaZaelector GetSelector() { return new DralaZaelector(); }
         public DralaZaelector GetSelector(string fileName) { return GetSelector(); }
         public LanlaToProject Project { get { return null; } }
+        public string DisplayName { get { return "p008"; } }
+        public string VirtualName { get { return null; } }
         public NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get { return null; } }
         public IDralaLixTypeCache DesignTypeCache { get { return null; } }
         public bool BatchUpdateInProgress { get; set; }

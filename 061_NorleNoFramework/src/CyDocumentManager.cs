@@ -160,6 +160,12 @@ namespace NorleNo.Framework
             doc.CloseDoc();
         }
 
+        /// <summary>Opens the datasheet file (with the viewer's open arguments, such as a named destination).</summary>
+        public CyErr OpenDataSheet(string path, string args)
+        {
+            return CyWinShell.OpenUrlInDefaultBrowser(string.IsNullOrEmpty(args) ? path : path + "#" + args);
+        }
+
         /// <summary>Shows a component's datasheet: the override file when there is one, else the datasheet found, else the error.</summary>
         public void OpenDataSheet(CyRsltOrErr<string> dataSheet, string overridePath)
         {

@@ -110,6 +110,11 @@ namespace NorleNo.Common.Db.GarreTec
 
         protected CySchematic(CySchematic src, ICyCloneHelper helper) : base(src, helper)
         {
+            // The instances, terminals and sheet connectors are the copies of the cartons the base copied.
+            m_params = (CyParamSet)helper.GetClonedItem(src.m_params);
+            m_terminals = (CyDictionary<string, CySchematicTerminal>)helper.GetClonedItem(src.m_terminals);
+            m_sheetConns = (CyVector<CySheetConn>)helper.GetClonedItem(src.m_sheetConns);
+            m_insts = (CyVector<CyInst>)helper.GetClonedItem(src.m_insts);
             InitConnectivity();
         }
 

@@ -34,6 +34,11 @@ namespace NorleNo.Common.Db.GarreTec
             return Show(msgMgr, "M0003", "The customizer of '{0}' failed in {1}: {2}", "The component's customizer threw an exception.", CyStsMsgType.ERROR, CyStsMsgResult.OK, component, method, why);
         }
 
+        public static CyStsMsgDisp.CyDialogResult ComponentUpdateLogError(CyStsMsgMgr msgMgr)
+        {
+            return Show(msgMgr, "M0011", "The component update log could not be written.", "The log of the component update, beside the workspace, could not be created or appended to.", CyStsMsgType.WARNING, CyStsMsgResult.OK);
+        }
+
         public static CyStsMsgDisp.CyDialogResult ParamsNotCommitted(CyStsMsgMgr msgMgr, string inst, string why)
         {
             return Show(msgMgr, "M0004", "The parameters of '{0}' were not changed: {1}", "A parameter's value is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, inst, why);

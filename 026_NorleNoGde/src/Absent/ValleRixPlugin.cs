@@ -13,7 +13,7 @@ using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.Common
 {
-    public class ValleRixPlugin : ICyPlugin
+    public class ValleRixPlugin : ICyPlugin, ICyCommandTarget
     {
         private static readonly Guid m_guid = new Guid("{6E0B7A52-3C9D-4F1E-A8B4-2D5F9C71E036}");
 
@@ -54,6 +54,9 @@ namespace NorleNo.Gde.Common
         public static readonly CyCommandID FontLeftId = CyCommandID.ObtainID("GDE", "Align Text Left");
         public static readonly CyCommandID FontCenterId = CyCommandID.ObtainID("GDE", "Center Text");
         public static readonly CyCommandID FontRightId = CyCommandID.ObtainID("GDE", "Align Text Right");
+
+        public static readonly CyCommandID ProjectMenuId = CyCommandID.ObtainID("Project", "Project");
+        public static readonly CyCommandID UpdateComponentsId = CyCommandID.ObtainID("Project", "Update Components");
 
         private int m_nextEditorID;
         private NorleNoFramework m_framework;
@@ -120,6 +123,25 @@ namespace NorleNo.Gde.Common
             CyPopupButtonCommand.Obtain(framework, SelectMenuId, "Select");
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.PropertiesId, ValleRixResource.Properties);
             CyButtonCommand.Obtain(framework, ValleRixSheetEditor.ShapeId, ValleRixResource.Shape);
+
+            // Project > Update Components...: the component update tool over the open workspace's projects.
+            CyMenuBar menu = new CyMenuBar("GDE");
+            BarPopupButtonLink project = (BarPopupButtonLink)CyPopupButtonCommand.Obtain(framework, ProjectMenuId, "&Project").CreateCommandLink();
+            project.CommandLinks.Add(CyButtonCommand.Obtain(framework, UpdateComponentsId, "&Update Components...").CreateCommandLink());
+            menu.CommandLinks.Add(project);
+            framework.RequestMenuMerge(menu);
+            framework.RegisterCommandHandler(UpdateComponentsId, this, (sender, e) =>
+                NorleNo.Gde.ComponentUpdateTool.CyComponentUpdateTool.LaunchComponentUpdateTool(framework, CallaLio.GetAppPlugin().CurrentWrkspc.AllProjects));
+        }
+
+        void ICyCommandTarget.Execute(EventHandler<CyCommandClickedEventArgs> handler, object sender, CyCommandClickedEventArgs e)
+        {
+            handler(sender, e);
+        }
+
+        bool ICyCommandTarget.IsValid(CyCommandID commandId)
+        {
+            return commandId == UpdateComponentsId && CallaLio.GetAppPlugin().CurrentWrkspc != null;
         }
 
         /// <summary>The tool window of the library's components, dragged from it onto a schematic.</summary>

@@ -10,13 +10,13 @@ using System.Threading;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt;
-using NorleNo.Common.ProjMgmt.CallaLio;
 using NorleNo.Common.ProjMgmt.GUI;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.GarreTec.Udb;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
+using NorleNo.Gde.Common.Properties;
 using NorleNo.Gde.Udb;
 using NorleNo.Gde.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -659,7 +659,7 @@ namespace NorleNo.Gde.ComponentUpdateTool
                 {
                     // On creation failure the stream may be null. The using block tolerates that,
                     // and err is returned before any write.
-                    stream = CyFile.Create(logPath, FileMode.Append, FileAccess.Write, ref err);
+                    stream = CyFile.Create(logPath, FileMode.Append, FileAccess.Write, out err);
                 }
 
                 using (stream)

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Gde.Common.Properties;
 
 namespace NorleNo.Gde.ComponentUpdateTool
 {

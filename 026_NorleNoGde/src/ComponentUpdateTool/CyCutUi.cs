@@ -14,6 +14,7 @@ using NorleNo.Common.Base.Dialogs;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Gde.Common.Properties;
 using NorleNo.Gde.ComponentUpdateTool;
 
 namespace NorleNo.Gde.ComponentUpdateTool
@@ -218,8 +219,8 @@ namespace NorleNo.Gde.ComponentUpdateTool
                     {
                         StringBuilder builder = new StringBuilder();
                         if (m_isInvalid.IsNotOk) { builder = builder.AppendLine(m_isInvalid.Message); }
-                        if (!String.IsNullOrEmpty(m_datasheetPath)) { builder = builder.Append(CyGdeResource.ShowDataSheet).Append(Text); }
-                        else { builder = builder.Append(CyGdeResource.NoDataSheet); }
+                        if (!String.IsNullOrEmpty(m_datasheetPath)) { builder = builder.Append(ValleRixResource.ShowDataSheet).Append(Text); }
+                        else { builder = builder.Append(ValleRixResource.NoDataSheet); }
                         return builder.ToString();
                     }
                     // The setter stores no text. A non-empty value marks the cell invalid with
@@ -317,7 +318,7 @@ namespace NorleNo.Gde.ComponentUpdateTool
             public CyCutDataEntryPage(CyCutData data)
                 : base(true, "Select components to update",
                     data.InputData.GetNewVersionsAvailable()
-                        ? CyGdeResource.CyCutUi_WelcomeMessage
+                        ? ValleRixResource.CyCutUi_WelcomeMessage
                         : "Select the components to change the version of and which version to change them to.")
             {
                 HelpButtonVisible = false;
@@ -330,27 +331,27 @@ namespace NorleNo.Gde.ComponentUpdateTool
 
                 // Black is made transparent for the first four bitmaps and magenta for the last
                 // two. The IMG_INDEX fields keep whatever index AddImage returns.
-                Bitmap bmpNew = CyGdeResource.Project;
+                Bitmap bmpNew = ValleRixResource.Project;
                 bmpNew.MakeTransparent(Color.Black);
                 IMG_INDEX_PRJ = images.AddImage(bmpNew);
 
-                bmpNew = CyGdeResource.Schematic;
+                bmpNew = ValleRixResource.Schematic;
                 bmpNew.MakeTransparent(Color.Black);
                 IMG_INDEX_DOC = images.AddImage(bmpNew);
 
-                bmpNew = CyGdeResource.Component;
+                bmpNew = ValleRixResource.Component;
                 bmpNew.MakeTransparent(Color.Black);
                 IMG_INDEX_COMPONENT = images.AddImage(bmpNew);
 
-                bmpNew = CyGdeResource.Instance;
+                bmpNew = ValleRixResource.Instance;
                 bmpNew.MakeTransparent(Color.Black);
                 IMG_INDEX_INSTANCE = images.AddImage(bmpNew);
 
-                bmpNew = CyGdeResource.data_sheet;
+                bmpNew = ValleRixResource.data_sheet;
                 bmpNew.MakeTransparent(System.Drawing.Color.Magenta);
                 IMG_INDEX_DATA_SHEET = images.AddImage(bmpNew);
 
-                bmpNew = CyGdeResource.DisabledImage;
+                bmpNew = ValleRixResource.DisabledImage;
                 bmpNew.MakeTransparent(Color.Magenta);
                 IMG_INDEX_INVALID_DWCOMP = images.AddImage(bmpNew);
 
@@ -378,14 +379,14 @@ namespace NorleNo.Gde.ComponentUpdateTool
                 colName.SizeMode = CyTableViewSizeMode.Fill;
                 colName.Readonly = true;
                 colName.SortAutomatically = false;
-                colName.HeaderCell.Text = CyGdeResource.Name;
+                colName.HeaderCell.Text = ValleRixResource.Name;
                 m_table.Columns.Add(colName);
 
                 CyTableViewColumn colAvailVersions = new CyTableViewColumn();
                 colAvailVersions.Name = COL_NAME_AVAIL_VERSIONS;
                 colAvailVersions.SizeMode = CyTableViewSizeMode.Auto;
                 colAvailVersions.SortAutomatically = false;
-                colAvailVersions.HeaderCell.Text = CyGdeResource.AvailableVersions;
+                colAvailVersions.HeaderCell.Text = ValleRixResource.AvailableVersions;
                 m_table.Columns.Add(colAvailVersions);
 
                 m_borderPanel.Controls.Add(m_table);
@@ -970,7 +971,7 @@ namespace NorleNo.Gde.ComponentUpdateTool
                 {
                     // With no versions the cell is a read-only text cell. GetNewVersion's combo
                     // cast then gives null, and the row adds no update.
-                    cell = new CyTableViewTextCell(false, CyGdeResource.CyCutUi_NA)
+                    cell = new CyTableViewTextCell(false, ValleRixResource.CyCutUi_NA)
                     {
                         Readonly = true
                     };

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Common.ProjMgmt.Support;
 
 namespace NorleNo.Gde.ComponentUpdateTool
 {

@@ -301,10 +301,55 @@ namespace NorleNo.Common.Base
         }
     }
 
-    /// <summary>Appends every message and write to a log file under the app's data folder.</summary>
-    public class CyStsMsgDispLogFile : CyStsMsgDisp
+    /// <summary>Text written through to a writer (a log's file); disposing it flushes the writer, which stays the caller's.</summary>
+    public class CyTextWriterHelper : IDisposable
+    {
+        private readonly TextWriter m_writer;
+
+        public CyTextWriterHelper(TextWriter writer)
+        {
+            m_writer = writer;
+        }
+
+        public void Write(string text)
+        {
+            m_writer.Write(text);
+        }
+
+        public void Flush()
+        {
+            m_writer.Flush();
+        }
+
+        public void Dispose()
+        {
+            Flush();
+        }
+    }
+
+    /// <summary>Appends every message and write to a log file under the app's data folder, or to the writer it is given.</summary>
+    public class CyStsMsgDispLogFile : CyStsMsgDisp, IDisposable
     {
         private readonly object m_lock = new object();
+        private readonly CyTextWriterHelper m_writer;
+
+        public CyStsMsgDispLogFile(CyTextWriterHelper writer)
+        {
+            m_writer = writer;
+        }
+
+        public void Write(string msg)
+        {
+            Write(msg, CyStsMsgLevel.LEVEL_0);
+        }
+
+        public void Dispose()
+        {
+            if (m_writer != null)
+            {
+                m_writer.Flush();
+            }
+        }
 
         public CyStsMsgDispLogFile()
         {
@@ -320,6 +365,11 @@ namespace NorleNo.Common.Base
         {
             lock (m_lock)
             {
+                if (m_writer != null)
+                {
+                    m_writer.Write(msg);
+                    return;
+                }
                 try
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(LogPath));

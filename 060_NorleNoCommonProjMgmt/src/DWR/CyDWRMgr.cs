@@ -16,7 +16,7 @@ namespace NorleNo.Common.ProjMgmt.DWR
     /// The design-wide resources of a project: one model of each resource type, the settings the project's
     /// design-wide resources file stores by section, the project that owns them and its selected device.
     /// </summary>
-    public class CyDWRMgr : ICyResourceEditorMgr, ICyUndoHost
+    public class CyDWRMgr : ICyResourceEditorMgr, ICyUndoHost, NorleNo.Common.ProjMgmt.Model.ICyComponentUpdateDocument
     {
         /// <summary>The device families' resource factories (each fitter registers its own).</summary>
         public static readonly List<ICyResourceFactory> ResourceFactories = new List<ICyResourceFactory>();
@@ -244,6 +244,19 @@ namespace NorleNo.Common.ProjMgmt.DWR
                     }
                 }
             }
+        }
+
+        /// <summary>The design-wide components are instances of the family's components model; a project without one has none to update.</summary>
+        public CyErr UpdateComponentVersions(IEnumerable<KeyValuePair<NorleNo.Common.ProjMgmt.Model.ICyCutInst, NorleNo.Common.ProjMgmt.Model.CyCompName>> updates,
+            NorleNoFramework fwk)
+        {
+            var comps = GetResourceModel<NorleNo.Common.ProjMgmt.Model.ICyComponentUpdateDocument>(CyResourceType.DESIGNWIDE_COMPS);
+            return comps == null ? CyErr.Ok : comps.UpdateComponentVersions(updates, fwk);
+        }
+
+        /// <summary>The manager stays the project's.</summary>
+        void IDisposable.Dispose()
+        {
         }
 
         /// <summary>The settings as they are now, for an undo step.</summary>

@@ -31,7 +31,7 @@ namespace NorleNo.Common.ProjMgmt.Model
                 }
             }
             err = CyErr.Ok;
-            if (project.DWRMgr == null || !CyPathUtil.ArePathsTheSame(project.DWRMgr.CanonicalName, canonicalName))
+            if (!CyPathUtil.ArePathsTheSame(project.DWRMgr.CanonicalName, canonicalName))
             {
                 project.DWRMgr = new CyDWRMgr { Owner = project };
                 err = project.DWRMgr.LoadModel(canonicalName);

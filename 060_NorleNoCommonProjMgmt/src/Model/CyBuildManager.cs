@@ -183,6 +183,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         Code,
         Typical,
         Complete,
+        /// <summary>The whole workspace with its projects.</summary>
+        ProjectWorkspace = Complete,
     }
 
     /// <summary>Archives a workspace or project: a copy of its files, or a zip of them, in the working folder.</summary>

@@ -233,8 +233,23 @@ namespace NorleNo.Common.ProjMgmt.Model
     /// <summary>A project that builds a PSoC executable: its top component's files.</summary>
     public partial class LanlaToProjectPSoCExe : LanlaToProject
     {
-        /// <summary>The project's design-wide resources.</summary>
-        public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr { get; set; }
+        private NorleNo.Common.ProjMgmt.DWR.CyDWRMgr m_dwrMgr;
+
+        /// <summary>The project's design-wide resources: those of its .cydwr file (beside its project file) unless others are set.</summary>
+        public NorleNo.Common.ProjMgmt.DWR.CyDWRMgr DWRMgr
+        {
+            get
+            {
+                if (m_dwrMgr == null)
+                {
+                    m_dwrMgr = new NorleNo.Common.ProjMgmt.DWR.CyDWRMgr { Owner = this };
+                    m_dwrMgr.LoadModel(Path.ChangeExtension(VirtualName, ".cydwr"));
+                    m_dwrMgr.UpdateSelectedDevice(SelectedDevice);
+                }
+                return m_dwrMgr;
+            }
+            set { m_dwrMgr = value; }
+        }
 
         /// <summary>The device the project is built for.</summary>
         public ICyDcDevice SelectedDevice { get; set; }
@@ -616,6 +631,9 @@ namespace NorleNo.Common.ProjMgmt.Model
     public interface ICyComponentManager
     {
         LanlaToProject Project { get; }
+        /// <summary>The project's name, and its file.</summary>
+        string DisplayName { get; }
+        string VirtualName { get; }
         NorleNo.Common.ProjMgmt.Library.ComponentState.DralaZatateMap ComponentStateMap { get; }
         IDralaLixTypeCache DesignTypeCache { get; }
         CyExprTypeMgr AggTypeMgr { get; }
