@@ -735,7 +735,7 @@ namespace NorleNo.Gde.ComponentUpdateTool
                             {
                                 dwCompRows[newCompName] = descendant;
                             }
-                            else if ((rowTag.CutDoc != null) &&
+                            else if ((rowTag.CutDoc != null) && (design != null) &&
                                      CyPathUtil.ArePathsTheSame(rowTag.CutDoc.CanonicalName, design.ElabRoot.FileName))
                             {
                                 // Records only non-design-wide instances from the document that is
