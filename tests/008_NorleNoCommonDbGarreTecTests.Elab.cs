@@ -76,6 +76,48 @@ namespace NorleNo.Tests
             return design.FlatDesign;
         }
 
+        /// <summary>A wire from one instance's output to another's input: two leaves and one net, named after the wire, that the output drives.</summary>
+        [Fact]
+        public void TwoInstancesJoinedByAWireAreOneNet()
+        {
+            Place("gen_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 126, 234, "clk");
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("clk", net.Name);
+            Assert.Equal(2, net.TerminalCount);
+            Assert.Same(flat.GetInstByName("gen_1").GetTerminalByName("y"), net.FindDriver());
+        }
+
+        /// <summary>
+        /// An instance of a component drawn as a schematic (open in an editor) is replaced by what
+        /// that schematic holds, named after the path; its terminal joins the net inside.
+        /// </summary>
+        [Fact]
+        public void AHierarchicalInstanceFlattensIntoItsSchematic()
+        {
+            var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
+            Place("gen_v1_0", 0, pair);
+            Wire(pair, 126, 180, "o");
+            CySchematicTerminal o;
+            Assert.True(CySchematicTerminal.Create(pair, "o", CyTermDir.OUTPUT, CyTermType.DIGITAL, out o).IsOk);
+            CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
+            Place("pair_v1_0");
+            Place("sink_v1_0", 240);
+            Wire(m_top, 126, 234);
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "pair_1_gen_1", "sink_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            CyFlatSignal net = flat.GetInstByName("sink_1").GetTerminalByName("a").GetSignal();
+            Assert.Equal("pair_1_o", net.Name);
+            Assert.Same(flat.GetInstByName("pair_1_gen_1").GetTerminalByName("y"), net.FindDriver());
+        }
+
         /// <summary>An instance of a component the project's libraries lack: a design notice, and the elaboration goes on.</summary>
         [Fact]
         public void AnUnknownComponentIsANoticeOfItsSchematic()
@@ -89,6 +131,28 @@ namespace NorleNo.Tests
             Assert.Contains(design.ElabRoot.NoticeSet.Msgs, m => m.MsgText.Contains("unable to find the component 'gen_v1_0'"));
         }
     
+        /// <summary>The fitter's RTL name read back as the instances it comes from: their path, the cell past them, an index.</summary>
+        [Fact]
+        public void AnRtlNameIsReadBackAsItsInstancePath()
+        {
+            var pair = new CySchematic("pair_v1_0", m_project, Path.Combine(m_dir, "pair.cysch"));
+            Place("gen_v1_0", 0, pair);
+            CyBGElaborator.GetAppPlugin().ElabSchMgr.RegisterSchematic(pair.FileName, pair);
+            Place("pair_v1_0");
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            var db = new CyElabInfoDB(design);
+
+            int index;
+            var path = db.CreateElabPathInfo("\\pair_1:gen_1:cell(3)\\", true, out index);
+
+            Assert.Equal(new[] { "pair_1", "pair_1_gen_1" }, path.Select(p => p.InstPath));
+            Assert.Equal("gen_v1_0", path[1].BlockName);
+            Assert.Equal("cell", path[1].RtlNameSuffix);
+            Assert.Equal(3, index);
+            Assert.Equal("pair_1:gen_1", db.GetPartialRtlName(path[1].InstGuidPath));
+        }
+
         /// <summary>What the IDE's elaborator gives its clients when a project changes: its top design (open in an editor) elaborated and flattened.</summary>
         [Fact]
         public void TheElaboratorRunsItsClientsWithTheNewResult()
