@@ -182,7 +182,8 @@ namespace NorleNo.Common.ProjMgmt.Model
     /// <summary>What the build does with a file of a project, from its extension.</summary>
     public partial class CyBuildType
     {
-        private static readonly string[] COMPILABLE = { ".c", ".cpp", ".cxx" };
+        // A property, not a field: the build types of the other files of this class are made before a field here would be.
+        private static string[] COMPILABLE { get { return new[] { ".c", ".cpp", ".cxx" }; } }
 
         public CyBuildType(string fileName)
         {
