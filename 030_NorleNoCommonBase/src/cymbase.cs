@@ -633,6 +633,17 @@ namespace NorleNo.Common.Base
 		ASMGNU,
 		ASMRV,
 		ASMIAR,
+		/// <summary>A C header of the peripheral driver library's own, included as a system header.</summary>
+		System,
+		C_FILE = C,
+		Keil = ASMKEIL,
+		KEIL_FILE = ASMKEIL,
+		Gnu = ASMGNU,
+		GNU_FILE = ASMGNU,
+		Rv = ASMRV,
+		RV_FILE = ASMRV,
+		Iar = ASMIAR,
+		IAR_FILE = ASMIAR,
 	}
 
 	public enum CyLogAction

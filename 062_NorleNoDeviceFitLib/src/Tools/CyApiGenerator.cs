@@ -381,6 +381,9 @@ namespace NorleNo.Device.FitLib.Tools
                 case CyIncludeFileType.ASMRV:
                     dst.WriteLine("    GET {0}", file);
                     break;
+                case CyIncludeFileType.System:
+                    dst.WriteLine("#include <{0}>", file);
+                    break;
                 default:
                     dst.WriteLine("#include \"{0}\"", file);
                     break;
