@@ -433,6 +433,22 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyNameMgr NameMgr { get; private set; }
         public DralaLixRtl RtlDesign { get; set; }
         public DralaLixMapped MappedDesign { get; set; }
+
+        /// <summary>The fitter's phases, in the order it runs them (022's -.fftstart=/-.fftstop= name them in lower case).</summary>
+        public enum PhaseType
+        {
+            ELABORATION,
+            MAP,
+            PLACE_ANALOG,
+            ROUTE_ANALOG,
+            GENERATE_ANALOG,
+            PLACE_DIGITAL,
+            ROUTE_DIGITAL,
+            BITSTREAM,
+            BITSTREAM_VERIFY,
+            ANALYSIS,
+            REPORT,
+        }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 
 namespace NorleNo.Extensions.Common
 {
@@ -87,5 +88,20 @@ namespace NorleNo.Extensions.Common
             this.m_macroDictionary = macroDictionary;
             this.m_buildType = buildType;
         }
+
+        /// <summary>A file the host generates itself (no template), written in the given encoding.</summary>
+        public CyAPICustomizer(
+            string originalName,
+            string outputName,
+            string originalContent,
+            Encoding encoding,
+            Dictionary<string, string> macroDictionary)
+            : this(originalName, outputName, originalContent, macroDictionary, CyCustBuildTypeEnum.PROJ_SOURCE)
+        {
+            Encoding = encoding;
+        }
+
+        /// <summary>The encoding the file is written in; null: UTF-8 without a byte-order mark.</summary>
+        public Encoding Encoding { get; private set; }
     }
 }

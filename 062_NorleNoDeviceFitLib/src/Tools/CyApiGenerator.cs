@@ -233,7 +233,7 @@ namespace NorleNo.Device.FitLib.Tools
                 }
                 try
                 {
-                    File.WriteAllText(api.OutputName, text);
+                    File.WriteAllText(api.OutputName, text, api.Encoding ?? new UTF8Encoding(false));
                 }
                 catch (Exception e)
                 {
