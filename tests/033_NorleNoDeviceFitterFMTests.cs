@@ -8,7 +8,13 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools.Placer;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
+using NorleNo.Device.FitterFM.DesignWideResources.Chip;
+using NorleNo.Device.FitterFM.DesignWideResources.DMA;
+using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
+using NorleNo.Device.FitterFM.DesignWideResources.Systems;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -24,11 +30,11 @@ namespace NorleNo.Tests
         {
             new CyPrimitiveTerminalDef("sin", "SIN", CyDirection.CY_IN, 1, 0, false, true, false, false),
             new CyPrimitiveTerminalDef("sot", "SOT", CyDirection.CY_OUT, 1, 0, false, true, false, false),
-        }, true);
+        }, true) { DisplayName = "Serial", Category = "CommunicationIntfPeripheral" };
         public static readonly CyPrimitiveBlockDef Gpio = new CyPrimitiveBlockDef("fm_gpio_v1_0", "GPIO", new[]
         {
             new CyPrimitiveTerminalDef("io", "IO", CyDirection.CY_BIDIRECT, 1, 0, false, false, false, false),
-        }, false);
+        }, false) { DisplayName = "GPIO", Category = "IO" };
         public static readonly CyPrimitiveBlockDef Dma = new CyPrimitiveBlockDef("fm_dma_v1_0", "DMA", new CyPrimitiveTerminalDef[0], false);
 
         static CyPad Pad(int port, int pin, params CyFixedFunction[] ffs)
@@ -48,6 +54,14 @@ namespace NorleNo.Tests
                 new CyPin("6", new[] { Pad(2, 1) }),
             });
             FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
+            // Two interrupt modes: the request lines of each, and priorities 0 to 15 (default 15) on the CM4.
+            FmData.IrqModes = new List<IList<string>> { new[] { "CSV", "SWWDG" }, new[] { "CSV", "MFS0RX", "MFS0TX" } };
+            FmData.DrqModes = new List<IList<string>> { new[] { "ADC0" }, new[] { "MFS0RX", "MFS0TX" } };
+            InterruptPriorities = new Dictionary<CyDcProcessor, string> { { UsableProcessors[0], "0,15,15" } };
+            // CLKHC: any voltage and temperature, 1% either way trimmed (2% untrimmed), 4 MHz; CLKMO 4 to 48 MHz; the PLL from CLKMO
+            // takes 4 to 16 MHz and gives 75 to 150 MHz.
+            FmData.FmClockRange = "CLKHC,NA,NA,NA,NA,1,1,NA,NA,NA,NA,2,2,4000000 CLKMO,4000000,48000000";
+            FmData.FmMainPllInOutRange = "CLKMO,4000000,16000000,75000000,150000000";
         }
 
         public override CyPrimitiveBlockDef GetBlock(string blockType)
@@ -56,7 +70,10 @@ namespace NorleNo.Tests
         }
         public CyPinPackage PinPackage { get; private set; }
         public CyDcDeviceParams DeviceParams { get { return this; } }
-        public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
+        public CyDcResource GetResource(CyDevCatRsc rsc)
+        {
+            return rsc == CyDevCatRsc.FM_Temperature_Min ? new CyDcResource(-40) : rsc == CyDevCatRsc.FM_Temperature_Max ? new CyDcResource(105) : null;
+        }
         public string Family { get { return "FM"; } }
         public string PartNumber { get { return "S6E1A11B0A"; } }
         public bool IsPSoC3 { get { return false; } }
@@ -69,7 +86,7 @@ namespace NorleNo.Tests
         public int GetSiliconRevMapping() { return -1; }
         public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get { return null; } }
         public CyDcSiliconRev Revision { get { return default(CyDcSiliconRev); } }
-        public IList<CyDcProcessor> UsableProcessors { get { return null; } }
+        public IList<CyDcProcessor> UsableProcessors { get; } = new[] { new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) };
     }
 
     /// <summary>The chip the fitter builds from the device: the blocks of each type and which are usable.</summary>
@@ -198,9 +215,17 @@ namespace NorleNo.Tests
         }
     }
 
-    /// <summary>The fit file's resource usage section the IDE reads back.</summary>
-    public class P033_FitFileTests
+    /// <summary>The fit file's resource usage section the IDE's chip model reads back for the resource meter.</summary>
+    [Collection("serial")]
+    public class P033_FitFileTests : IDisposable
     {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
         [Fact]
         public void ResourceUsageIsWrittenAndReadBack()
         {
@@ -217,11 +242,125 @@ namespace NorleNo.Tests
                 Assert.Equal(2u, read.Value["fm_gpio"]);
                 Assert.Equal(3u, read.Value["fm_mfs"]);
                 Assert.True(CyFmFitFile.ReadResourceUsage(file + ".none").IsNotOk);
+
+                // The resource meter: each block type the device counts and has a category for, used of available.
+                var mgr = new CyDWRMgr();
+                mgr.UpdateSelectedDevice(new P033_Device());
+                var chip = new CyFmChipModel(mgr);
+                chip.FitterDataChanged(file);
+                Assert.Equal(new[] { "GPIO 2/6", "Serial 3/4" },
+                    chip.CalculateHardwareResourceUsage().Usage.Select(u => u.Name + " " + u.Used + "/" + u.Available));
             }
             finally
             {
                 File.Delete(file);
             }
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM family's resource factory with the models given, in that order.</summary>
+    class P033_Factory : ICyResourceFactory
+    {
+        readonly Func<ICyResourceModelMgr, CyResourceModel>[] m_models;
+
+        P033_Factory(params Func<ICyResourceModelMgr, CyResourceModel>[] models)
+        {
+            m_models = models;
+        }
+
+        public bool SupportsDevice(ICyDcDevice device) { return device is P033_Device; }
+        public IEnumerable<ICyResourceModel> CreateModels(ICyResourceModelMgr dwrMgr) { return m_models.Select(make => make(dwrMgr)).ToList(); }
+        public IEnumerable<Tuple<string, System.Drawing.Image, CyDwrEditorCreator>> GetEditorInfos(ICyDcDevice device) { yield break; }
+
+        /// <summary>The manager of a project whose device is the FM device: its models made, then each takes the device.</summary>
+        public static CyDWRMgr SelectDevice(P033_Device device, params Func<ICyResourceModelMgr, CyResourceModel>[] models)
+        {
+            var factory = new P033_Factory(models);
+            CyDWRMgr.ResourceFactories.Add(factory);
+            try
+            {
+                var mgr = new CyDWRMgr();
+                mgr.UpdateSelectedDevice(device);
+                return mgr;
+            }
+            finally
+            {
+                CyDWRMgr.ResourceFactories.Remove(factory);
+            }
+        }
+    }
+
+    /// <summary>The FM interrupt model: the user's priorities stored one an interrupt, checked when the design reloads.</summary>
+    [Collection("serial")]
+    public class P033_InterruptTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void APriorityOutsideTheDevicesRangeIsReportedOnItsInterrupt()
+        {
+            var device = new P033_Device();
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null), m => new CyFmDmaModel(m, null));
+            var model = mgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
+            var dma = mgr.GetResourceModel<CyFmDmaModel>(CyResourceType.DMA);
+            CyDcProcessor cm4 = device.UsableProcessors[0];
+            Assert.Equal("ADC0", dma.GetDrqDescription("0"));
+            // The mode sets the interrupt and the DMA request lines.
+            model.SetMode(1);
+            Assert.Equal("MFS0TX", model.GetInterruptDescription("2"));
+            Assert.Equal("MFS0RX", dma.GetDrqDescription("0"));
+            model.SetPriority(cm4, "1", new CyPriority(16, false));
+            model.SetPriority(cm4, "2", new CyPriority(3, false));
+            Assert.Equal(16, model.GetInterruptData(cm4, "1").Priority.Priority);
+            Assert.True(model.GetInterruptData(cm4, "0").Priority.IsDefault);
+
+            model.ReloadDesign(null);
+            Assert.Equal("The priority 16 of interrupt '1' is outside the range 0-15.", model.GetErrorMsg("1"));
+            Assert.Equal(string.Empty, model.GetErrorMsg("2"));
+            Assert.Single(model.NoticeSet.Msgs);
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM clocks as the design-wide resources make them (the system model first) and solve them.</summary>
+    [Collection("serial")]
+    public class P033_ClockTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void ThePllSolvesFromTheMainClockAndAnImpossibleManualSettingIsReported()
+        {
+            CyDWRMgr mgr = P033_Factory.SelectDevice(new P033_Device(), m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null));
+            var clocks = mgr.GetResourceModel<CyFmClockModel>(CyResourceType.CY_RESOURCE_TYPE_DCT_DCLK);
+            clocks.ConfigureCLKMO(true, new CyFrequency(8, CyFrequency.MHZ_UNIT), true, CyFMClockInfoCLKMO.CyOscStabilizationCycles.CYCLES_2_5, true);
+
+            // 80 MHz from 8 MHz: K 1, M times N 10.
+            clocks.ConfigureCLKPLL(true, CyFmClocks.ClockCLKMO, "CLKMO", new CyFrequency(80, CyFrequency.MHZ_UNIT), 0, 0, 0, false,
+                CyFMClockInfoCLKPLL.CyOscStabilizationCycles.CYCLES_2_9);
+            Assert.Equal(string.Empty, clocks.GetErrorMsg(CyFmClocks.ClockCLKPLL));
+            Assert.Equal(80e6, clocks.GetClockActualFreq(CyFmClocks.ClockCLKPLL).GetFrequencyIn(CyFrequency.HZ_UNIT), 3);
+            Assert.Contains(new KeyValuePair<string, string>("__CLKMO", "8000000ul"), clocks.GetHeaders());
+
+            // K 0 is no setting of the PLL: the solver's own message, on the PLL.
+            clocks.ConfigureCLKPLL(true, CyFmClocks.ClockCLKMO, "CLKMO", new CyFrequency(80, CyFrequency.MHZ_UNIT), 0, 5, 2, true,
+                CyFMClockInfoCLKPLL.CyOscStabilizationCycles.CYCLES_2_9);
+            Assert.Contains("K must be from 1 to", clocks.GetErrorMsg(CyFmClocks.ClockCLKPLL));
         }
     }
 }

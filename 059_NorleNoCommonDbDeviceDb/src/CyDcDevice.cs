@@ -75,6 +75,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public double DoubleValue { get; private set; }
         public int IntValue { get { return (int)DoubleValue; } }
+        public uint UintValue { get { return (uint)DoubleValue; } }
         public bool BoolValue { get { return DoubleValue != 0; } }
         public string StringValue { get; private set; }
         public IList<int> RemovedListValue { get; private set; }
@@ -170,6 +171,26 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public static string GetParameterValueDie(this ICyHardwareIPBlock block, int die, string parameter)
         {
             return block.GetParameterValueDie(parameter);
+        }
+
+        /// <summary>A parameter of one die of the block as the device sets it.</summary>
+        public static string GetParameterValue(this ICyHardwareIPBlock block, int die, string parameter)
+        {
+            return block.GetParameterValue(parameter);
+        }
+
+        /// <summary>The processor's short name for messages and labels (CM0+, CM4); with <paramref name="identifier"/>, a form fit for C names (CM0P).</summary>
+        public static string ToShortString(this CyDcProcessorType type, bool identifier)
+        {
+            switch (type)
+            {
+                case CyDcProcessorType.CM0_PLUS: return identifier ? "CM0P" : "CM0+";
+                case CyDcProcessorType.CKT_CORTEX_M4: return "CM4";
+                case CyDcProcessorType.ARM_CM0: return "CM0";
+                case CyDcProcessorType.ARM_CM3: return "CM3";
+                case CyDcProcessorType.ARM_CM7: return "CM7";
+                default: return type.ToString();
+            }
         }
 
         /// <summary>The first PSoC 4 die.</summary>
