@@ -320,18 +320,34 @@ namespace NorleNo.Tests
         /// <summary>The errors an editor the action left open showed.</summary>
         internal static string Left;
 
+        /// <summary>The timer of <see cref="WhenShown"/>; disposed, it throws what the action threw (the editor is closed first, so no test hangs on it).</summary>
+        internal sealed class Shown : IDisposable
+        {
+            internal readonly Timer Timer = new Timer { Interval = 50 };
+            internal Exception Failure;
+
+            public void Dispose()
+            {
+                Timer.Dispose();
+                if (Failure != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Failure).Throw();
+            }
+        }
+
         /// <summary>The action runs on the parameter editor once it is shown (an editor it leaves open is closed).</summary>
-        internal static Timer WhenShown(Action<CyTabbedParamEditor> whileShown)
+        internal static Shown WhenShown(Action<CyTabbedParamEditor> whileShown)
         {
             Left = null;
-            Timer timer = new Timer { Interval = 50 };
+            Shown shown = new Shown();
+            Timer timer = shown.Timer;
             timer.Tick += delegate
             {
-                CyTabbedParamEditor editor = Application.OpenForms.OfType<CyTabbedParamEditor>().FirstOrDefault();
-                if (editor != null && editor.Visible)
+                CyTabbedParamEditor editor = Application.OpenForms.OfType<CyTabbedParamEditor>().FirstOrDefault(f => f.Visible);
+                if (editor != null)
                 {
                     timer.Stop();
-                    whileShown(editor);
+                    try { whileShown(editor); }
+                    catch (Exception ex) { shown.Failure = ex; }
                     if (editor.Visible && editor.DialogResult == DialogResult.None)
                     {
                         Left = editor.Controls.Find("errors", true).Single().Text;
@@ -340,7 +356,7 @@ namespace NorleNo.Tests
                 }
             };
             timer.Start();
-            return timer;
+            return shown;
         }
 
         /// <summary>Opens the instance's customizer; the action runs on the editor once it is shown.</summary>
