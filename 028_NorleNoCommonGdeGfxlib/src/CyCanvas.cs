@@ -1676,7 +1676,7 @@ namespace NorleNo.Common.GdeGfxlib
                             if (Cursor.Current != null)
                             {
                                 // Have tolltip pop up UNDER current cursor or it causes tooltip flash to occur due to bouncing under the mouse
-                                System.Drawing.Size s = Cursor.Current.Size;
+                                System.Drawing.Size s = SystemInformation.CursorSize; // .NET's Cursor.Size; Mono's stock cursors give 0x0
                                 pos.Y += s.Height;
                             }
                             manager.Text = m_activeShape.ToolTipText;
