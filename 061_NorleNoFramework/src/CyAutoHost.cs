@@ -17,6 +17,9 @@ namespace NorleNo.Framework
 
         public bool AutomationActive { get; set; }
 
+        /// <summary>The IDE as the automation plug-in drives it; null until a plug-in runs.</summary>
+        public ICyAutoApp AutomationApp { get; private set; }
+
         /// <summary>The automation error of a result: Ok for an Ok one, else its code, exception and message.</summary>
         public static CyAutoErr CreateAutoErr(CyErr err)
         {
@@ -40,6 +43,7 @@ namespace NorleNo.Framework
         {
             CyApp app = CyApp.GetCurrentApp();
             var autoApp = new CyAutoFwkApp(framework);
+            framework.AutomationHost.AutomationApp = autoApp;
             try
             {
                 int comma = automator.IndexOf(',');
@@ -189,6 +193,29 @@ namespace NorleNo.Framework
             }
 
             public ICyAutoFwkNoticeWindow NoticeWindow { get; set; }
+
+            public ICyAutoGdeMgr GdeManager
+            {
+                get { return m_framework.AutomationApp.GdeManager; }
+            }
+
+            public ICyAutoAppSettings ApplicationSettings
+            {
+                get { return m_framework.AutomationApp.ApplicationSettings; }
+            }
+
+            public CyAutoErr OpenDocument(string path, out ICyAutoFwkDoc doc)
+            {
+                doc = null;
+                CyErr err;
+                ICyDocument opened;
+                if (!m_framework.DocumentManager.OpenFile(path, out err) || !m_framework.DocumentManager.TryGetDocument(path, out opened))
+                {
+                    return CreateAutoErr(err.IsOk ? new CyErr("The document '{0}' could not be opened.", path) : err);
+                }
+                doc = opened.CreateAutomationProxy();
+                return doc == null ? new CyAutoErr("The document '{0}' has no automation.", path) : CyAutoErr.Ok;
+            }
 
             /// <summary>Saves the open documents and what the plug-ins registered to save (the open workspace).</summary>
             public CyAutoErr SaveAll()

@@ -75,6 +75,9 @@ namespace NorleNo.CyAutomation
         ICyAutoPmApp ProjectManager { get; }
         ICyAutoFwkDocMgr DocumentManager { get; }
         ICyAutoFwkNoticeWindow NoticeWindow { get; }
+        /// <summary>The GDE: its component catalog and the wait for elaboration.</summary>
+        ICyAutoGdeMgr GdeManager { get; }
+        ICyAutoAppSettings ApplicationSettings { get; }
         /// <summary>Writes the text to the IDE's output.</summary>
         void Log(string text);
         /// <summary>Closes the IDE.</summary>
@@ -84,6 +87,8 @@ namespace NorleNo.CyAutomation
     public interface ICyAutoFwkDocMgr
     {
         CyAutoErr SaveAll();
+        /// <summary>Opens the file in its editor (or finds it open) and gives its automation proxy.</summary>
+        CyAutoErr OpenDocument(string path, out ICyAutoFwkDoc doc);
     }
 
     public enum CyAutoFwkNoticeType

@@ -52,5 +52,16 @@ namespace NorleNo.CyAutomation
         {
             ProjectManager = projectManager;
         }
+
+        /// <summary>The GDE's automation (registered by the GDE plug-in).</summary>
+        public ICyAutoGdeMgr GdeManager { get; private set; }
+
+        public void RegisterGdeMgr(ICyAutoGdeMgr gdeMgr)
+        {
+            GdeManager = gdeMgr;
+        }
+
+        /// <summary>The settings the plug-ins register (a CyAutoAppSettings).</summary>
+        public ICyAutoAppSettings ApplicationSettings { get; } = new CyAutoAppSettings();
     }
 }
