@@ -1069,7 +1069,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 										 // current values with the enabled flag cleared.
 										 if (arg.Enabled)
 										 {
-                                             cl.ConfigureWDT(idArg.Id, true, arg.Mode, arg.DividerIdx);
+                                             cl.ConfigureWDT(idArg.Id, true, (CyM0S8ClockInfoWDT.WDTMode)arg.Mode, arg.DividerIdx);
 										 }
 										 else
 										 {

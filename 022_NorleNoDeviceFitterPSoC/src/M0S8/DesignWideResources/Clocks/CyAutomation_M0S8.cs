@@ -103,7 +103,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 
                 // The operation mode is returned directly in the automation enum type, with no
                 // mapping step.
-                return info.OperationMode;
+                return (NorleNo.CyAutomation.CyAutoDwrClockM0S8TimerInfo.WdtMode)info.OperationMode;
             }); }
         }
         /// <summary>

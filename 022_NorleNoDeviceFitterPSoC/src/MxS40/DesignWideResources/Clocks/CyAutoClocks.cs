@@ -560,7 +560,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 return this.SafeCallCustom(delegate()
                 {
                     CyMxS40ClockInfoPLL pllInfo = this.GetClockInfoPll();
-                    return pllInfo.Optimization;
+                    return (CyAutoPLLSolverOptimization)pllInfo.Optimization;
                 });
             }
         }

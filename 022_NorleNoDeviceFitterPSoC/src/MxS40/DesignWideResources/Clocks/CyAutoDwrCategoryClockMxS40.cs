@@ -788,7 +788,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                     // keeps it as it was. This is read from the live model and not from the editor
                     // clone.
                     ICyAutoDwrClockMxS40Pll pll = Pll(arg.Index);
-                    editor.ConfigurePLL(arg.Index, CyFrequency.CreateMHz(arg.FrequencyInMHz), arg.FeedbackDiv, arg.ReferenceDiv, arg.OutputDiv, arg.LowFrequency, pll.Optimization, arg.DividersSet, arg.Enabled);
+                    editor.ConfigurePLL(arg.Index, CyFrequency.CreateMHz(arg.FrequencyInMHz), arg.FeedbackDiv, arg.ReferenceDiv, arg.OutputDiv, arg.LowFrequency, (CyMxS40ClockInfoPLL.CyPLLSolverOptimization)pll.Optimization, arg.DividersSet, arg.Enabled);
 
                     clockModel.ImportFromEditor(editor);
                     return CyAutoErr.Ok;
