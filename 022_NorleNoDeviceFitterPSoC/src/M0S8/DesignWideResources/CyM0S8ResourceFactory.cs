@@ -5,12 +5,10 @@ using System.Drawing;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.DesignWideResources.Components;
 using NorleNo.Device.FitLib.DesignWideResources.DMA;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
-using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 
 using NorleNo.Framework;

@@ -2,24 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Utils;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Import;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Framework;
-using NorleNo.Tools.HelpSystem;
-using NorleNo.Framework.CrossCutting;
 
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Directives;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
-using NorleNo.Device.FitLib.DesignWideResources.Components;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Systems;
@@ -28,9 +23,7 @@ using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Pins;
-using NorleNo.Device.FitLib.DesignWideResources.DRC;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.DMA;
-using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources

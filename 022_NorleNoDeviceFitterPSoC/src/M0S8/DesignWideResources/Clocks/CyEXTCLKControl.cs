@@ -7,10 +7,8 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.UI.Controls;
 using NorleNo.Framework;
 using System.Collections.Generic;
-using cyp3fit = NorleNo.Device.FitterPSoC.Common.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {

@@ -10,7 +10,6 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Framework;
-using NorleNo.Device.FitLib.DesignWideResources.Clocks.FitterViews.UseAndGenerateViews;
 using NorleNo.Device.FitLib;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks

@@ -5,7 +5,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using cyp3fit = NorleNo.Device.FitterPSoC.Common.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {

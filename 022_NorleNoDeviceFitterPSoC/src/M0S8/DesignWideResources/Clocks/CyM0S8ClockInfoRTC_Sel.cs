@@ -4,7 +4,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Clocks.FitterViews.UseAndGenerateViews;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {

@@ -6,7 +6,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using cyp3fit = NorleNo.Device.FitterPSoC.RW.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {

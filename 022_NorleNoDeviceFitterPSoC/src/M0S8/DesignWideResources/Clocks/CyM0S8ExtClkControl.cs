@@ -1,7 +1,6 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using System.CodeDom.Compiler;
-using NorleNo.Device.FitLib.Data;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;

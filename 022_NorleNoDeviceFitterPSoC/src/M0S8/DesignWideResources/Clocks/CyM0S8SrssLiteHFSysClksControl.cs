@@ -7,7 +7,6 @@ using System.Drawing;
 using System.ComponentModel;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Utils;
 using NorleNo.Common.Base;
 
 #endregion

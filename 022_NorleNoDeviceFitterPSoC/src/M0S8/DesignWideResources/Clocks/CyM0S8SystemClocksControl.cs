@@ -4,13 +4,7 @@ using System.Windows.Forms;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Design;
-using NorleNo.Common.InternalResources.Images;
-using NorleNo.Common.Base.CyAssert;
 
-using cydevfitterpsoc4dll;
-using cydevicedb;
-using cydevicedb.fit;
 
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitLib.DesignWideResources.Components;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.M0S8.Properties;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Base;
 

@@ -8,7 +8,6 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitLib.DesignWideResources.Components;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 {

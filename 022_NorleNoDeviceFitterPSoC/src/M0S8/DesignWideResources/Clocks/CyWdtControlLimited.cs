@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using Convert=System.Convert;
-using NorleNo.Device.FitterPSoC.M0S8.Properties;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks

@@ -1,6 +1,5 @@
 using System;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.CyRCGraph;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using System.IO;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.GarreTec;
-using LanmeFen.Controls.CyDiagram.CyDiagramLayout.CyLayoutGraph;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Model;

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Extensions;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt;
-using NorleNo.Common.ProjMgmt.Contracts;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 using NorleNo.Framework;
-using cyp3fit = NorleNo.Device.FitLib.CyStringResources.Localization.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Systems
 {

@@ -4,18 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.Design;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using System.Collections;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitterPSoC.MxS40.Design;
 using NorleNo.CyAutomation;
-using NorleNo.Device.FitLib.Design;
-using NorleNo.Device.FitLib.DesignWideResources.Common;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
-using NorleNo.Device.FitLib.DesignWideResources.Pins.Configuration;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins.Configuration;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks

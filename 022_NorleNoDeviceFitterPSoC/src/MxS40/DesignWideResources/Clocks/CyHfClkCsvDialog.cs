@@ -8,7 +8,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Clocks.CyCSV;
 
 using NorleNo.Extensions.Common;
 

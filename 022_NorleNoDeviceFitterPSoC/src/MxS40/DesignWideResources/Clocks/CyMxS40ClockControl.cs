@@ -6,7 +6,6 @@ using System.Drawing;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Controls.Forms;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib;

@@ -14,7 +14,6 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 
-using cyp3fit = NorleNo.Device.FitterPSoC.MxS40.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 {

@@ -1,9 +1,6 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Cdt.Model;
-using NorleNo.Common.Cmd.Model;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Common.Region.Model;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
@@ -62,6 +59,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         /// saved designs.
         /// </summary>
         public const string GUID = "ADA77A51-2EDA-49E0-9358-E7A5F2860024";
+        public const string ID = GUID; // the name the model gives it
         #endregion
 
         #region Constants

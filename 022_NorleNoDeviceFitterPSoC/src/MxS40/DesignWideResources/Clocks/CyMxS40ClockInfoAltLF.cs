@@ -3,7 +3,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.ParamExpression;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 {
@@ -16,6 +15,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "63BF4BA1-4624-4B9D-AEA0-72DC726D25DD";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "AltLF";
 
         #endregion
@@ -48,7 +48,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         /// </summary>
         public override string GetToolTip()
         {
-            return string.Format(CyParamExprStrings.MxS40ClockToolTipAltLF, AltClockInfo.SourceName);
+            return string.Format(cyp3fit.MxS40ClockToolTipAltLF, AltClockInfo.SourceName);
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
@@ -47,6 +48,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         public const string GUID = "43B2A111-B593-448F-A298-491D36F976AF";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_AltSysTick";
         private const string NETLIST_NAME = "AltSysTickClk";
     }

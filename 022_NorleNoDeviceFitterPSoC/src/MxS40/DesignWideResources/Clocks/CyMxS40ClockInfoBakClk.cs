@@ -13,6 +13,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
     {
         #region Constants
         public const string GUID = "9409D4F0-F30E-4F72-8632-37B364B69CCA";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Bak";
         private const string NETLIST_NAME = "BakClk";
 
@@ -55,7 +56,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             if (SrcClkID != CyMxS40ClockInfoWCO.GUID
                 && SrcClkID != CyMxS40ClockInfoLFCLK.GUID)
             {
-                model.AddClockLevelError(this, CyParamExprStrings.DWR_Error_ReferenceIllegal);
+                model.AddClockLevelError(this, cyp3fit.DWR_Error_ReferenceIllegal);
                 ClearSolution(CyClkSolutionParts.ActualFreq | CyClkSolutionParts.Waveform);
                 return true;
             }
@@ -74,7 +75,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 ICyClockInfoQuery clkLF = model.GetClockInfoQueryByID(CyMxS40ClockInfoLFCLK.GUID);
                 if (clkLF.SrcClkID == CyMxS40ClockInfoWCO.GUID)
                 {
-                    model.AddClockLevelWarning(this, CyParamExprStrings.DWR_Warning_WCONeedsDirectlySelectedForBakClk);
+                    model.AddClockLevelWarning(this, cyp3fit.DWR_Warning_WCONeedsDirectlySelectedForBakClk);
                     return true;
                 }
             }
@@ -92,7 +93,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Tooltip
         public override string GetToolTip()
         {
-            return CyParamExprStrings.MxS40ClockToolTipBakClk;
+            return cyp3fit.MxS40ClockToolTipBakClk;
         }
         #endregion
 

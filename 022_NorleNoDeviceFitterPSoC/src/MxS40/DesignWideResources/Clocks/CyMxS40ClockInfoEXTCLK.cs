@@ -15,6 +15,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
     internal class CyMxS40ClockInfoEXTCLK : CyMxS40ClockInfo
     {
         public const string GUID = "82BF9508-65AC-4E3C-A121-369F517EB9A1";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "ExtClk";
 
         public const string CLK_KEY_PORT_NUMBER = "port_number";

@@ -92,6 +92,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 
         #region Public data
         public const string GUID = "343F3593-1AA2-4B14-BFF9-C9A56BDE27C9";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "FLL";
         #endregion
 

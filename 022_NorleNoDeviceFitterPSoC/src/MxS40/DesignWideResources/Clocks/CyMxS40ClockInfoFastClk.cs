@@ -17,6 +17,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "6EACA723-B6E0-41AC-AE21-41E3ED0E6CA7";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Fast";
         private const string NETLIST_NAME = "FastClk";
         public const uint MIN_DIV = 1;

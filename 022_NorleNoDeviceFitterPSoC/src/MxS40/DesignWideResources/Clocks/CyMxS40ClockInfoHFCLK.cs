@@ -23,6 +23,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 		#region Constants
 		public const int MAX_HF_CLOCKS = 16;
 		public const int DEFAULT_HF_CLK_IDX = 0;
+		public const int INDEX_HFCLK = DEFAULT_HF_CLK_IDX; // the root the fast and peripheral clocks divide
 
 		private const string ROOT_PATH_NAME = "Path {0}";
 

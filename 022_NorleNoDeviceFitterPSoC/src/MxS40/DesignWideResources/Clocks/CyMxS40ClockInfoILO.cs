@@ -19,6 +19,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "86410BAB-C607-4C16-A245-8987C7D5B200";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "ILO";
 
         private static readonly CyClockInfoDefaults DEFAULTS = new CyClockInfoDefaults(

@@ -18,6 +18,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
     internal class CyMxS40ClockInfoIMO : CyMxS40ClockInfo
     {
         public const string GUID = "0A08FE05-F885-497B-A02E-BF29CD90D1E9";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "IMO";
 
         /// <summary>

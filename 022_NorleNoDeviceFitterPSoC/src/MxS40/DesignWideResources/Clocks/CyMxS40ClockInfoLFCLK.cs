@@ -13,6 +13,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "1BBDCBF8-BEDC-475F-91D6-B7000D3ACFC0";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_LF";
         private const string NETLIST_NAME = "LFClk";
         public const uint MIN_DIV = 1;
@@ -72,7 +73,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 && SrcClkID != CyMxS40ClockInfoWCO.GUID
                 && SrcClkID != CyMxS40ClockInfoAltLF.GUID)
             {
-                model.AddClockLevelError(this, CyParamExprStrings.DWR_Error_ReferenceIllegal);
+                model.AddClockLevelError(this, cyp3fit.DWR_Error_ReferenceIllegal);
                 ClearSolution(CyClkSolutionParts.ActualFreq | CyClkSolutionParts.Waveform);
                 return true;
             }
@@ -85,7 +86,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Tooltip
         public override string GetToolTip()
         {
-            return CyParamExprStrings.MxS40ClockToolTipLFClk;
+            return cyp3fit.MxS40ClockToolTipLFClk;
         }
         #endregion
     }

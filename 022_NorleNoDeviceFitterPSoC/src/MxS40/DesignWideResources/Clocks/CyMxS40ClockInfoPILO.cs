@@ -17,6 +17,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
     {
         #region Constants
         public const string GUID = "5B1637F6-006C-4FD5-94A0-99A2269F6E18";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "PILO";
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                     string.Format("the FLL or {0}", rootName):
                     string.Format("PLL{0} or {1}", idx - 1, rootName);
 
-            return string.Format(CyParamExprStrings.MxS40ClockToolTipPathMux, rootName);
+            return string.Format(cyp3fit.MxS40ClockToolTipPathMux, rootName);
         }
 
         #endregion

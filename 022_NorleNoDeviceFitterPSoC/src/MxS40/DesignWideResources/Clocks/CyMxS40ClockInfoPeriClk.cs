@@ -17,6 +17,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "2FB4EC85-8328-4C5A-9ED9-8B63060178EB";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Peri";
         private const string NETLIST_NAME = "PeriClk";
         public const uint MIN_DIV = 1;

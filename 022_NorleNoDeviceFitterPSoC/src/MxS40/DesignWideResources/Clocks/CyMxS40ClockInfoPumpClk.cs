@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
@@ -403,6 +404,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         public const string GUID = "14CA2D02-47B3-450D-8582-9F89752FD19F";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Pump";
         private const string NETLIST_NAME = "PumpClk";
 

@@ -16,6 +16,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "BAE5EB24-1ECF-44AC-90E5-F6AE7E694F04";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Slow";
         private const string NETLIST_NAME = "SlowClk";
         public const uint MIN_DIV = 1;

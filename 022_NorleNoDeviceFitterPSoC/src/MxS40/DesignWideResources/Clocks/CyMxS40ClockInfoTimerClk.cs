@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing.Design;
 
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
@@ -212,6 +213,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         public const string GUID = "C6FE41CF-98FF-4698-8F2D-2E52D350A99C";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Timer";
         private const string NETLIST_NAME = "TimerClk";
 

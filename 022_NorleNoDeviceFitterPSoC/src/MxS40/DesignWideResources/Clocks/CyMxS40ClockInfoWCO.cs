@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 
@@ -17,6 +18,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region Constants
 
         public const string GUID = "3A033BA1-EB59-48AA-A483-E956063B58F7";
+        public const string ID = GUID; // the name the model gives it
         internal const string NAME = "WCO";
 
         private const string CLK_KEY_ACCURACY_DISP_UNIT = "accuracy_display_unit";
@@ -222,7 +224,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         protected override void CheckDRCs(CyHobtoClockModel model, CyElabInfo info)
         {
             if (DRC_IsSupervisorValid(model)) return;
-            if (Enabled) model.AddClockLevelInfo(this, CyParamExprStrings.DWR_Info_WcoSlowStartupInfo);
+            if (Enabled) model.AddClockLevelInfo(this, cyp3fit.DWR_Info_WcoSlowStartupInfo);
         }
 
         /// <summary>
@@ -236,7 +238,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             string supID = CyMxS40ClockCSV.WCOSupervisorIDMap[CsvConfigProp.Supervisor];
             if (!model.IsKnownClockID(supID) || !model.GetClockInfoQueryByID(supID).Enabled)
             {
-                model.AddClockLevelError(this, string.Format(CyParamExprStrings.DWR_Error_ClkSupervisorNotValid,
+                model.AddClockLevelError(this, string.Format(cyp3fit.DWR_Error_ClkSupervisorNotValid,
                     CyMxS40ClockCSV.GetString(CsvConfigProp.Supervisor), DisplayName));
                 return true;
             }
@@ -338,7 +340,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 
         public override string GetToolTip()
         {
-            return CyParamExprStrings.MxS40ClockToolTipWCO;
+            return cyp3fit.MxS40ClockToolTipWCO;
         }
 
         #endregion

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Base.WinForms;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.MxS40.Models;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using System.Drawing;
 

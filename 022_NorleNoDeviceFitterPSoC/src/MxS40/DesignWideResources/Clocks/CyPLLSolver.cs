@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using NorleNo.Device.FitLib.Core.Device.Database;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 

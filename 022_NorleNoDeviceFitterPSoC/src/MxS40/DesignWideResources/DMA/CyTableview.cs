@@ -2,24 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using NorleNo.Common.Base.Controls;
-using cydeviceapicommon;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Overlays;
-using NorleNo.Common.Base.Platform;
-using NorleNo.Common.Base.Utils;
 using NorleNo.Common.Db;
-using NorleNo.Common.Db.Compiler;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Import;
-using NorleNo.Common.Db.DevProp;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.InformationPlane;
-using NorleNo.Common.Utilities;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.DesignWideResources.Components;
-using NorleNo.Device.FitLib.DesignWideResources.Directives;
-using NorleNo.Device.FitLib.DesignWideResources.DRC;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.DesignWideResources.DMA;
@@ -34,13 +22,9 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer;
 using NorleNo.Device.FitLib;
 using NorleNo.Framework;
 using cyfitlib=NorleNo.Device.FitLib.cyfitlib;
-using NorleNo.Common.Base.CrossCutting;
-using NorleNo.Device.FitLib.Data;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
-using NorleNo.Common.Base.PlugIn;
  
  
-using NorleNo.Common.Db.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.DMA
 {

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.ObjectModel;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Framework;
 using System.Text.RegularExpressions;
-using Logos.Utility;
 using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Diagnostics;

@@ -7,8 +7,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
-using NorleNo.Device.FitterPSoC.Common.SmartIo;
-using cyp3fit = cyp3fitlib.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Systems
 {

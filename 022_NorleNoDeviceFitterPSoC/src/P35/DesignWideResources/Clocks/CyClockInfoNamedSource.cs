@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.CySemantic;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;

@@ -6,11 +6,9 @@ using System.Collections.Generic;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.Routes;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.ControllerDb.ClockModels;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 {

@@ -4,11 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.Queries;
-using NorleNo.Common.Db.S3Db;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.P35.Extensions;
-using NorleNo.Common.Validation;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 {

@@ -5,11 +5,8 @@ using System.Diagnostics;
 using System.IO;
 
 using NorleNo.Toolkit;
-using NorleNo.Toolkit.LocDoc;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.ProjMgmtBase;
-using NorleNo.Common.Db.ProjMgmtBase.Library;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -24,7 +21,6 @@ using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 
-using PSoCEditorExtensions.P35;
 
 using NorleNo.CyAutomation;
 using NorleNo.Framework;

@@ -7,9 +7,7 @@ using System.Drawing;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Common.Base.Enums;
 using NorleNo.Device;
-using NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.Parts;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 {

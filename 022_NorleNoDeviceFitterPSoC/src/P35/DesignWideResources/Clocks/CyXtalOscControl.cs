@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics.CodeAnalysis;
-using NorleNo.Toolkit.ProjectBuilder;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;

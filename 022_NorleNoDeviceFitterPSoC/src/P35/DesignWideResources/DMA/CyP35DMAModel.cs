@@ -4,7 +4,6 @@ using NorleNo.Device.FitLib.DesignWideResources.DMA;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Framework;
-using NorleNo.Common.Base.Interfaces;
 using NorleNo.Common.ProjMgmt.DWR;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.DMA

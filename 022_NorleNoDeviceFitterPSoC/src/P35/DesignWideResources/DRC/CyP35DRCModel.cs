@@ -4,18 +4,11 @@ using NorleNo.Extensions.Gde;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Design.Interfaces;
-using NorleNo.Common.Framework;
-using NorleNo.Common.Framework.Extension.DRC;
-using NorleNo.Common.Framework.Signals;
-using NorleNo.Common.Framework.Signals.Util;
-using NorleNo.Common.Parameters;
 using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC;
-using NorleNo.Common.Framework.Interfaces;
 using NorleNo.Framework;
 using NorleNo.Common.ProjMgmt.DWR;
 

@@ -20,10 +20,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.P35.DesignWideResources.DRC;
 using NorleNo.Framework;
-using NorleNo.Framework.UMS;
 
-using cyp3fit = NorleNo.Device.FitterPSoC.P35.CyResources;
-using pft = NorleNo.Device.FitterPSoC.P35.CyResources.CyP35ToolResources;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
 {
