@@ -4,10 +4,8 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.DeviceDb.Data;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using static NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.CyClockInfo2;
 using static NorleNo.Device.FitLib.DesignWideResources.Clocks.CyClockInfo;
 using System;
 

@@ -5,10 +5,8 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.DeviceDb.Data;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using static NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.CyClockInfo2;
 using static NorleNo.Device.FitLib.DesignWideResources.Clocks.CyClockInfo;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
