@@ -21,19 +21,19 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         private static CyClockInfoDefaults GetDefaults(string name, string netlistName, string srcGuid, string srcName)
         {
             return new CyClockInfoDefaults(
-                name: name,
-                netlistName: netlistName,
-                enabled: true,
-                scope: CyClockScope.Global,
-                baseNameConfig: CyClockDeriveType.SameAsClockName,
-                clockIndex: 0,
-                desiredPeriod: 100,
-                desiredDutyCycle: 6,
-                srcGuid: srcGuid,
-                srcName: srcName,
-                minusAccuracyPercent: 0,
-                plusAccuracyPercent: 0,
-                usingHfclk: false);
+                name,
+                netlistName,
+                true,
+                CyClockScope.Global,
+                CyClockDeriveType.SameAsClockName,
+                0,
+                100,
+                6,
+                srcGuid,
+                srcName,
+                0,
+                0,
+                false);
         }
 
         #endregion

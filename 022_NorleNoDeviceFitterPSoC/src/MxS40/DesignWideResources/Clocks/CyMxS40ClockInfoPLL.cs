@@ -439,17 +439,17 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             var src = GetDefaultSrcClk(idx);
             var defs = new CyClockInfoDefaults(GetName(idx),
                                    GetName(idx),
-                                   enabled: false,
-                                   scope: CyClockScope.LOCAL,
-                                   deriveType: CyClockDeriveType.INTERNAL,
-                                   period: 0U,
-                                   desiredFreq: CyFLLPLLSolverHelper.GetDefaultDesiredFrequencyMHz(model),
-                                   prec: 6,
-                                   srcClkID: src.Item1,
-                                   srcClkName: src.Item2,
-                                   accPPM: 0,
-                                   accP: 0,
-                                   manual: false);
+                                   false,
+                                   CyClockScope.LOCAL,
+                                   CyClockDeriveType.INTERNAL,
+                                   0U,
+                                   CyFLLPLLSolverHelper.GetDefaultDesiredFrequencyMHz(model),
+                                   6,
+                                   src.Item1,
+                                   src.Item2,
+                                   0,
+                                   0,
+                                   false);
             return defs;
         }
 

@@ -26,19 +26,19 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         #region DEFAULTS
 
         private static readonly CyClockInfoDefaults DEFAULTS = new CyClockInfoDefaults(
-            name: NAME,
-            netlistName: NAME,
-            enabled: false,
-            scope: CyClockScope.Global,
-            baseNameConfig: CyClockDeriveType.SameAsClockName,
-            clockIndex: 0,
-            desiredPeriod: 32768,
-            desiredDutyCycle: 0,
-            srcGuid: "",
-            srcName: "",
-            minusAccuracyPercent: 0,
-            plusAccuracyPercent: 0,
-            usingHfclk: false);
+            NAME,
+            NAME,
+            false,
+            CyClockScope.Global,
+            CyClockDeriveType.SameAsClockName,
+            0,
+            32768,
+            0,
+            "",
+            "",
+            0,
+            0,
+            false);
 
         #endregion
 
