@@ -235,10 +235,10 @@ namespace NorleNo.Tests
         [Fact]
         public void ValuesSpreadOverTheWordsOfASectionLowBytesFirst()
         {
-            var reg = new NorleNo.Common.Base.CyRegister("CYREG", "PRT1_DR", 0x40005110, 8);
+            var reg = new NorleNo.Common.Base.CyRegister("", "PRT1_DR", 0x40005110, 8);
             var sec = new NorleNo.Common.Db.DeviceDb.Arch.CyConfigBitsSection("IOPINS0_1", reg, 4u,
                 NorleNo.Common.Db.DeviceDb.Arch.CyDevSection.DEV_REG, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.Byte, 8);
-            Assert.Equal(0x40005114u, sec.AddressWithOffset);
+            Assert.Equal("CYREG_PRT1_DR + 0x4u", sec.AddressWithOffset);
             Assert.Equal(-1, sec.NextNonZeroWord(0));
 
             sec.SetWords(2, 0x12345678, NorleNo.Common.Db.DeviceDb.Arch.ConfigBitsWordSize.DWord);

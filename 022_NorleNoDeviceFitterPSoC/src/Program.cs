@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitLib.Tools.CyFitter;
+using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC
 {

@@ -75,6 +75,12 @@ namespace NorleNo.Common.Base
             return new CyRsltOrErr<T>(new CyErr(string.Format(format, args)));
         }
 
+        /// <summary>Lifts f to results: a value is mapped by f, an error is passed on.</summary>
+        public static Func<CyRsltOrErr<T>, CyRsltOrErr<U>> Fmap<U>(Func<T, U> f)
+        {
+            return r => r.IsOk ? new CyRsltOrErr<U>(f(r.Value)) : new CyRsltOrErr<U>(r.Error);
+        }
+
         #endregion
 
         #region Object overrides

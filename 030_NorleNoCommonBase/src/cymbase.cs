@@ -739,6 +739,19 @@ namespace NorleNo.Common.Base
 		ExpectAtLeastOne,
 	}
 
+	/// <summary>A message a run allows or expects (see CyStsMsgMgr.MessageArbitration).</summary>
+	public class CyMessageArbitrationArg
+	{
+		public CyMessageArbitrationArg(CyMessageArbitrationOption option, string messageId)
+		{
+			Option = option;
+			MessageID = messageId;
+		}
+
+		public CyMessageArbitrationOption Option { get; private set; }
+		public string MessageID { get; private set; }
+	}
+
 	[Flags]
 	public enum CyMoveFlags : uint
 	{
@@ -761,6 +774,7 @@ namespace NorleNo.Common.Base
 		BOTTOMLINE,
 		SUMMARIES,
 		DETAILS,
+		DETAIL = DETAILS,
 		EVERYTHING,
 		MORETHANTHAT,
 		DEVICEVIEWERSTYLE

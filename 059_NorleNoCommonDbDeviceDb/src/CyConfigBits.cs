@@ -145,8 +145,16 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public int NumWords { get { return m_words.Length; } }
         public int BytesPerWord { get { return Math.Max(1, (int)WordSize); } }
         public int BitsPerWord { get { return 8 * BytesPerWord; } }
-        /// <summary>The address of the first word: the start element's address plus the offset.</summary>
-        public uint AddressWithOffset { get { return (StartElement == null ? 0 : StartElement.Address) + Offset; } }
+        /// <summary>The address of the first word as the generated code names it: the start element's
+        /// define, plus the offset when there is one.</summary>
+        public string AddressWithOffset
+        {
+            get
+            {
+                string define = StartElement == null ? "0" : StartElement.DefineAddress;
+                return Offset == 0 ? define : string.Format("{0} + 0x{1:X}u", define, Offset);
+            }
+        }
 
         private ulong Mask { get { return BitsPerWord >= 64 ? ulong.MaxValue : (1UL << BitsPerWord) - 1; } }
 

@@ -260,6 +260,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int Number { get; private set; }
         public bool IsIoPinPad { get; private set; }
         public CyIOCapability Capabilities { get; private set; }
+        public CyIOCapability IOCapabilities { get { return Capabilities; } }
 
         public IList<CyFixedFunction> FixedFunctions
         {
@@ -289,6 +290,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyFixedFunction GetFFBFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1)
         {
             return m_fixedFunctions.Find(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex));
+        }
+
+        /// <summary>The pad's first fixed function of the block type whose signal starts with the name given.</summary>
+        public CyFixedFunction GetFFBFromPad(string ffbType, string signalPrefix)
+        {
+            return GetFFBFromPad(ffbType, signalPrefix, true);
+        }
+
+        /// <summary>The pad's first fixed function of the block type, whatever its signal.</summary>
+        public CyFixedFunction GetFFBFromPad(string ffbType)
+        {
+            return GetFFBFromPad(ffbType, string.Empty, true);
         }
 
         private static bool Matches(CyFixedFunction ff, string ffbType, string signalName, bool signalIsPrefix, int blockIndex)
@@ -345,6 +358,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public List<CyPin> Pins { get; private set; }
+
+        /// <summary>The pins the pad is bonded to.</summary>
+        public IList<CyPin> GetPins(CyPad pad)
+        {
+            return Pins.FindAll(p => p.Pads.Contains(pad));
+        }
 
         public IEnumerable<CyPad> BondedPads
         {

@@ -103,6 +103,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public static implicit operator CyName(string name) { return name == null ? null : new CyName(name); }
 
         public string Value { get { return m_name; } }
+        public bool StartsWith(string value) { return m_name.StartsWith(value, StringComparison.Ordinal); }
+        public bool EndsWith(string value) { return m_name.EndsWith(value, StringComparison.Ordinal); }
+        public string Replace(string oldValue, string newValue) { return m_name.Replace(oldValue, newValue); }
 
         public int CompareTo(CyName other) { return string.CompareOrdinal(m_name, other == null ? null : other.m_name); }
         public bool Equals(CyName other) { return !ReferenceEquals(other, null) && other.m_name == m_name; }
@@ -144,6 +147,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyName GetUniqueName(CyName name) { return GetUniqueName((string)name); }
+        /// <summary>A unique name of the text and the suffix.</summary>
+        public CyName GetUniqueName(string name, string suffix) { return GetUniqueName(name + suffix); }
+        /// <summary>A unique name for a signal or cell that has none of its own.</summary>
+        public CyName GetUniqueName() { return GetUniqueName("Net"); }
     }
 
     /// <summary>A port of a component definition: its name, direction, kind and width.</summary>
@@ -176,6 +183,12 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public PortDefClockFlags ClockFlags { get; set; }
 
         public bool IsBus { get { return Width > 0 || WidthName != null; } }
+        public bool IsWide { get { return IsBus; } }
+        public bool IsFixedWidth { get { return WidthName == null && Width >= 0; } }
+        /// <summary>The bits of a port of fixed width (1 for a single-bit port).</summary>
+        public int FixedWidth { get { return Width > 0 ? Width : 1; } }
+        public bool IsClockPort { get { return (ClockFlags & PortDefClockFlags.Clock) != 0; } }
+        public bool IsAnalogClockPort { get { return (ClockFlags & PortDefClockFlags.Analog) != 0; } }
 
         public override string ToString() { return Name; }
     }

@@ -29,6 +29,7 @@ namespace NorleNo.Common.Base
         public string ShortDefineAddress { get { return DefineAddress; } }
         /// <summary>The element's name in the names of its generated defines.</summary>
         public string AddressName { get { return FullName; } }
+        public string AddressShortName { get { return FullName; } }
 
         /// <summary>The element of this name inside this one (none in a register or memory).</summary>
         public virtual CyBlockElement GetElementByFullName(string fullName) { return null; }
@@ -86,6 +87,11 @@ namespace NorleNo.Common.Base
             return (byte)SetField((uint)registerValue, field, (uint)fieldValue);
         }
 
+        public uint SetField(uint registerValue, CyRegField field, int fieldValue)
+        {
+            return SetField(registerValue, field, (uint)fieldValue);
+        }
+
         public override void Visit(ICyBlockRegMapVisitor visitor)
         {
             visitor.Visit(this);
@@ -123,6 +129,15 @@ namespace NorleNo.Common.Base
         public IEnumerable<CyRegFieldValue> RegFieldValues
         {
             get { return m_values; }
+        }
+
+        /// <summary>The field's bits after reset, high bit first ("" when the map gives none).</summary>
+        public string ResetValue { get; set; } = string.Empty;
+
+        /// <summary>The field's value of this name; null when it has none.</summary>
+        public CyRegFieldValue GetRegFieldValue(string name)
+        {
+            return m_values.Find(v => v.Name == name);
         }
 
         public int RegFieldValueCount
@@ -214,6 +229,32 @@ namespace NorleNo.Common.Base
             get { return m_elements.OfType<CyRegister>(); }
         }
 
+        public IEnumerable<CyMemory> Memories
+        {
+            get { return m_elements.OfType<CyMemory>(); }
+        }
+
+        public CyMemory GetMemoryByName(string name)
+        {
+            return GetElementByName(name) as CyMemory;
+        }
+
+        /// <summary>The element that starts at the address, in this block or its sub-blocks; with
+        /// stopAtBlock a block that starts there is taken before its first element.</summary>
+        public CyBlockElement GetElementByAddress(uint address, bool stopAtBlock)
+        {
+            if (stopAtBlock && Address == address)
+            {
+                return this;
+            }
+            CyBlockElement found = m_elements.Find(e => e.Address == address);
+            for (int i = 0; found == null && i < m_blocks.Count; i++)
+            {
+                found = m_blocks[i].GetElementByAddress(address, stopAtBlock);
+            }
+            return found;
+        }
+
         public CyBlockElement GetElementByName(string name)
         {
             return m_elements.Find(e => e.Name == name);
@@ -281,6 +322,20 @@ namespace NorleNo.Common.Base
         public CyBlockElement GetElementByDefineAddress(string define)
         {
             return define != null && define.StartsWith("CYREG_") ? GetElementByFullName(define.Substring(6)) : null;
+        }
+
+        /// <summary>The element that starts at the address (see CyBlockInst.GetElementByAddress).</summary>
+        public CyBlockElement GetElementByAddress(uint address, bool stopAtBlock)
+        {
+            foreach (CyBlockInst block in m_blocks)
+            {
+                CyBlockElement found = block.GetElementByAddress(address, stopAtBlock);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         public CyBlockElement GetElementByFullName(string fullName)

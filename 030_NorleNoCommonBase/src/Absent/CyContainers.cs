@@ -133,6 +133,17 @@ namespace NorleNo.Common.Base
         public CySet() { }
         public CySet(IEnumerable<T> items) : base(items) { }
         public CySet(IEqualityComparer<T> comparer) : base(comparer) { }
+
+        /// <summary>The item at this place in the set's order (its items sorted).</summary>
+        public T this[int index]
+        {
+            get { return this.OrderBy(x => x, Comparer<T>.Default).ElementAt(index); }
+        }
+
+        public void RemoveAt(int index)
+        {
+            Remove(this[index]);
+        }
     }
 
     public static class CyDictionaryExtensions

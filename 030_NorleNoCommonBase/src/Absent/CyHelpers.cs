@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 namespace NorleNo.Common.Base
 {
     /// <summary>A fixed-size set of bits addressed by index.</summary>
-    public class CyBitSet
+    public class CyBitSet : IEnumerable<int>
     {
         private readonly BitArray m_bits;
 
@@ -27,6 +27,38 @@ namespace NorleNo.Common.Base
         {
             get { return m_bits[index]; }
             set { m_bits[index] = value; }
+        }
+
+        public void Clear()
+        {
+            m_bits.SetAll(false);
+        }
+
+        /// <summary>Sets the bit, growing the set when the index is past its end.</summary>
+        public void SetAt(int index)
+        {
+            if (index >= m_bits.Length)
+            {
+                m_bits.Length = index + 1;
+            }
+            m_bits[index] = true;
+        }
+
+        /// <summary>The indexes of the set bits, lowest first.</summary>
+        public IEnumerator<int> GetEnumerator()
+        {
+            for (int i = 0; i < m_bits.Length; i++)
+            {
+                if (m_bits[i])
+                {
+                    yield return i;
+                }
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -28,6 +28,12 @@ namespace NorleNo.Common.Base
             get { return (uint)Data.Length; }
         }
 
+        /// <summary>A record fits one line: at most 255 bytes, not past the end of its 64K segment.</summary>
+        public bool IsValid
+        {
+            get { return Data.Length <= 255 && (Address & 0xFFFFu) + (uint)Data.Length <= 0x10000u; }
+        }
+
         /// <summary>":LLAAAATT<data>CC" with the two's complement checksum.</summary>
         public override string ToString()
         {
@@ -321,7 +327,7 @@ namespace NorleNo.Common.Base
         /// address record comes first wherever the upper 16 bits differ from those of prevBase or of
         /// the record before. Other records are dropped.
         /// </summary>
-        public CyErr SortRealign(int alignBits, byte pad, uint prevBase, bool padAll, uint sectionStart, uint sectionSize)
+        public CyErr SortRealign(int alignBits, byte pad, uint prevBase, bool padAll = false, uint sectionStart = 0, uint sectionSize = 0)
         {
             uint block = 1u << alignBits;
             SortedDictionary<uint, byte[]> blocks = new SortedDictionary<uint, byte[]>();

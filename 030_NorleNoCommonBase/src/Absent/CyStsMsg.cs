@@ -302,7 +302,7 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>Text written through to a writer (a log's file); disposing it flushes the writer, which stays the caller's.</summary>
-    public class CyTextWriterHelper : IDisposable
+    public class CyTextWriterHelper : TextWriter
     {
         private readonly TextWriter m_writer;
 
@@ -311,17 +311,27 @@ namespace NorleNo.Common.Base
             m_writer = writer;
         }
 
-        public void Write(string text)
+        public override Encoding Encoding
+        {
+            get { return m_writer.Encoding; }
+        }
+
+        public override void Write(char value)
+        {
+            m_writer.Write(value);
+        }
+
+        public override void Write(string text)
         {
             m_writer.Write(text);
         }
 
-        public void Flush()
+        public override void Flush()
         {
             m_writer.Flush();
         }
 
-        public void Dispose()
+        protected override void Dispose(bool disposing)
         {
             Flush();
         }

@@ -201,6 +201,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             get { return (CyPkIntrHodLocation)m_location; }
         }
 
+        internal new CyPkChip Chip
+        {
+            get { return (CyPkChip)base.Chip; }
+        }
+
         protected override void CreateBoxes()
         {
             m_irqMuxes = new CyVector<CyMuxBox>();

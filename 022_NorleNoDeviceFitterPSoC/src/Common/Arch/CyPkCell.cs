@@ -21,6 +21,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         protected CyPkCell(CyArchiver ar) : base(ar)
         {
         }
+        internal new CyPkChip Chip
+        {
+            get { return (CyPkChip)base.Chip; }
+        }
         internal new CyPkLocation Location
         {
             get

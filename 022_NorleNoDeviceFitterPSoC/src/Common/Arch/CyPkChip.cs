@@ -9,6 +9,8 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.GarreTec;
+using CyBox = NorleNo.Common.Db.DeviceDb.Arch.CyBox;
+using CyWire = NorleNo.Common.Db.DeviceDb.Arch.CyWire;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.Common.Arch;
 using NorleNo.Device.FitLib.DesignWideResources;

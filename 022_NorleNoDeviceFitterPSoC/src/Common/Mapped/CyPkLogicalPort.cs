@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using NorleNo.Device.FitLib.Tools.CyFitter;
+using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.Common.Arch;

@@ -10,6 +10,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
 
 	using NorleNo.Common.Base;
 	using NorleNo.Common.Db.GarreTec;
+	using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 	using NorleNo.Common.Db.DeviceDb.Arch;
 	using NorleNo.Common.Db.DeviceDb.Catalog;
 	using NorleNo.Common.ProjMgmt.DWR;
