@@ -108,10 +108,15 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CAN_Count,
         FM_Temperature_Min,
         FM_Temperature_Max,
+        // For 008's system resource link: SRAM and EEPROM sizes in kilobytes, the number of GPIOs.
+        RamSize,
+        EepromSize,
+        GpioCount,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
         flash_size = Flash,
+        FlashSize = Flash,
     }
 
     public enum CyFlashProtectionLevel
@@ -177,6 +182,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public static string GetParameterValue(this ICyHardwareIPBlock block, int die, string parameter)
         {
             return block.GetParameterValue(parameter);
+        }
+
+        /// <summary>The processor's name as a design shows its CPU (ARM Cortex-M0+, 8051).</summary>
+        public static string GetProcessorName(CyDcProcessorType type)
+        {
+            switch (type)
+            {
+                case CyDcProcessorType.CY8051: return "8051";
+                case CyDcProcessorType.M8C:
+                case CyDcProcessorType.M8C3K: return "M8C";
+                default: return "ARM Cortex-" + ToShortString(type, false).Replace("CM", "M");
+            }
         }
 
         /// <summary>The processor's short name for messages and labels (CM0+, CM4); with <paramref name="identifier"/>, a form fit for C names (CM0P).</summary>
