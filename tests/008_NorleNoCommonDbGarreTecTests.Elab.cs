@@ -118,6 +118,32 @@ namespace NorleNo.Tests
             Assert.Same(flat.GetInstByName("pair_1_gen_1").GetTerminalByName("y"), net.FindDriver());
         }
 
+        /// <summary>
+        /// A component whose implementation is the API its customizer generates (as the installed
+        /// components are) is a leaf of the flat design; one with no implementation at all is refused.
+        /// </summary>
+        [Fact]
+        public void AnApiImplementationIsALeafAndNoImplementationIsAnError()
+        {
+            File.WriteAllText(Path.Combine(m_dir, "api_v1_0.cycomp"),
+                "<component name='api_v1_0' instanceName='api' implementation='API'><terminal name='a' direction='input'/></component>");
+            Place("gen_v1_0");
+            Place("api_v1_0", 240);
+            Wire(m_top, 126, 234);
+
+            CyFlatDesign flat = ElaborateAndFlatten();
+
+            Assert.Equal(new[] { "api_1", "gen_1" }, flat.Insts.Select(i => i.Name).OrderBy(n => n));
+            Assert.Same(flat.GetInstByName("gen_1").GetTerminalByName("y"),
+                flat.GetInstByName("api_1").GetTerminalByName("a").GetSignal().FindDriver());
+
+            File.WriteAllText(Path.Combine(m_dir, "none_v1_0.cycomp"), "<component name='none_v1_0' instanceName='none'/>");
+            Place("none_v1_0", 480);
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsNotOk);
+            Assert.Contains(design.ElabRoot.NoticeSet.Msgs, m => m.MsgText.Contains("unable to find an implementation of 'none_v1_0'"));
+        }
+
         /// <summary>An instance of a component the project's libraries lack: a design notice, and the elaboration goes on.</summary>
         [Fact]
         public void AnUnknownComponentIsANoticeOfItsSchematic()

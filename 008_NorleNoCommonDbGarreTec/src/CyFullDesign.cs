@@ -595,8 +595,9 @@ namespace NorleNo.Common.Db.GarreTec
                             {
                                 doRecurse = false;
                             }
-                            else if (comp.HasRepresentation(CyComponentRepTypeEnum.CHECK))
+                            else if (comp.HasRepresentation(CyComponentRepTypeEnum.CHECK) || comp.HasImplementationRep())
                             {
+                                // The API a component's customizer generates is an implementation too (gde M0022).
                                 doRecurse = false;
                             }
                             else

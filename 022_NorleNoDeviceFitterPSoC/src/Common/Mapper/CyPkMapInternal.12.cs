@@ -8,6 +8,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

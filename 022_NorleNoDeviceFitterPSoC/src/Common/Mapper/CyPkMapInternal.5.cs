@@ -22,6 +22,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Schema;
 
 using NorleNo.Drc.AnalogFitterDrc;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -9,6 +9,7 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -19,6 +19,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 #endregion using
 

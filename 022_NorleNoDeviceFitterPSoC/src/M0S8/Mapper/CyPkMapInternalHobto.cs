@@ -25,6 +25,7 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Nodes;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
     abstract class CyPkMapInternalHobto : CyPkMapInternal {

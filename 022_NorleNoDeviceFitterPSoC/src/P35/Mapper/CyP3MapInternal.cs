@@ -34,6 +34,7 @@ using NorleNo.Device.FitLib.Messaging;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Placer.Analog;
 using CyExtensions.Utils.Text;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.P35.Mapper
 {
