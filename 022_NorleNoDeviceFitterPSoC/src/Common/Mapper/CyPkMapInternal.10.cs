@@ -5,16 +5,11 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.PrjMgmt;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.DesignWideResources.Dma;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
-using NorleNo.Device.FitLib.Rpa;
-using NorleNo.Device.FitLib.Sch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Uid;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -2,7 +2,6 @@ using System;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.DataPath;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 

@@ -8,14 +8,8 @@ using NorleNo.Common.Db.DeviceDb;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorleNo.Common.Db.DeviceDb.Analyzer;
-using NorleNo.Device.FitLib.Types;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitterPSoC.Common.Arch.Exception;
-using NorleNo.Device.FitterPSoC.Tools;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Device;
-using NorleNo.Common.Db.DeviceDb.Arch.Exception;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

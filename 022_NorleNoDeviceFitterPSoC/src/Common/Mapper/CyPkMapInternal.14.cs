@@ -6,11 +6,8 @@ using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Interfaces;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.Term;
-using NorleNo.Device.FitLib.FittingSupport;
 using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

@@ -9,23 +9,11 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 // rtl
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.Diagnostics;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitterPSoC.Common.Fitter;
-using NorleNo.Device.FitterPSoC.Common.Db;
-using NorleNo.Device.FitterPSoC.Common.Db.Protocol;
-using NorleNo.Device.FitterPSoC.Common.PhyDB;
-using NorleNo.Device.FitterPSoC.Common.Tools;
-using NorleNo.Device.FitterPSoC.Common.Mapped.Placement;
-using NorleNo.Device.FitterPSoC.Common.Mapped.Placement.PrSar;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.M0S8.Mapped.Placement;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
-using NorleNo.Device.FitterPSoC.M0S8.Mapped.Placement.PrP4Sar;
-using NorleNo.Device.FitterPSoC.M0S8.Mapped.Placement.PrP4Temp;
-using NorleNo.Device.FitterPSoC.M0S8.PRoute.RouteMain;
 using CyFitter = NorleNo.Device.FitLib.Tools.CyFitter;
 using IOCAPS = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.Components;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.ErrorMessages;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.Interfaces;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

@@ -3,20 +3,12 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.File;
-using NorleNo.Common.Db.CyDbHelper;
-using NorleNo.Common.ProjProp.Section;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.NetlistDb;
-using NorleNo.Common.Db.NetlistDb.Arch;
-using NorleNo.Common.Cache;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Views;
-using NorleNo.Device.FitterPSoC.P3.Common.Arch;
 using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

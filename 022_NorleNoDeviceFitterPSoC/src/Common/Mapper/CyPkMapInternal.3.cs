@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using NorleNo.Common.Base;
-using NorleNo.Common.Dictionaries;   //"LanlaTo"
 using NorleNo.Common.Db.DeviceDb.Arch; //"LanmeFen"
-using NorleNo.Common.Db.Design;        //"LanlaTo"
-using NorleNo.Common.Db.Objects;       //"LanmeFen"
-using NorleNo.Common.Db.Specification; //"LanlaTo"
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitLib.Tools;  //"sellania"
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using NorleNo.Common.File;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.VarServerPSoC;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Attributes;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Common.Base;
@@ -13,11 +10,8 @@ using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Sch;
-using NorleNo.Common.Errors;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.Db.DeviceDb.BlockBinding;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -3,25 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitLib.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.DesignWideResources.DMAs;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Db;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.PackageData;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.Error;
-using NorleNo.Device.FitterPSoC.Common.InstanceModels;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Mapper.caps;
 
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Schema;
 
-using NorleNo.Drc.AnalogFitterDrc;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

@@ -5,7 +5,6 @@ using NorleNo.Common.Tools;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Attribute;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.DesignWideResources;
@@ -13,12 +12,8 @@ using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
 
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Schematic;
-using NorleNo.Device.FitterPSoC.Common.Schematic.Layout;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
-using NorleNo.Device.Util.CyStopWatch;
 
-using mpr = NorleNo.Device.FitLib.FITTERMESSAGEPROVIDER;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

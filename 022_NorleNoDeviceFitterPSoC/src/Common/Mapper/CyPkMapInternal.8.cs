@@ -5,12 +5,10 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Project;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 
 using NorleNo.Device.FitLib.Tools;
 using System.IO;
-using NorleNo.Common.ErrorRpt.Interfaces;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.MathUtils;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;

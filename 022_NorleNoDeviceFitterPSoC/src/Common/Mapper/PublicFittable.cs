@@ -1,9 +1,7 @@
 using System;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Route;
 using System.Diagnostics.CodeAnalysis;
-using NorleNo.Device.Fitter;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 
 namespace NorleNo.Device.FitterPSoC.Common.Mapper

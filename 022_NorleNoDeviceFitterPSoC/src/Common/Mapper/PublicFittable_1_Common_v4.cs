@@ -4,8 +4,6 @@ using System.Linq;
 
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.Fitter;
-using NorleNo.Device.Fitter.Apr;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 
 

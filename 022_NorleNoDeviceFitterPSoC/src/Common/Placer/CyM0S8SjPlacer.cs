@@ -7,7 +7,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
-using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Core;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

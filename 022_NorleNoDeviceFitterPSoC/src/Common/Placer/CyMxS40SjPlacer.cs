@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
-using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Core;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

@@ -1,5 +1,4 @@
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Db;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;

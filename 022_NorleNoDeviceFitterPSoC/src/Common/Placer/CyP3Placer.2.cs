@@ -1,11 +1,8 @@
 using System;
 
-using NorleNo.Api.Device.FitLib.Algo;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitLib.Algo;
-using NorleNo.Device.FitLib.Placer;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

@@ -1,7 +1,6 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitLib.Fitter;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using System;
 using System.Collections.Generic;

@@ -4,36 +4,19 @@ using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Devices;
-using NorleNo.Common.Devices.Arch;
-using NorleNo.Device.FitLib.Informer;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.Hardware;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Mapped.Overlay;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.MxS40;
 using NorleNo.Device.FitterPSoC.MxS40.Arch;
 using NorleNo.Device.FitterPSoC.P35.Arch;
-using NorleNo.Device.FitterPSoC.Udbs;
-using NorleNo.Device.FitterPSoC.UI;
 using plm = NorleNoeviceFitter.Resources.NorleNo_DeviceFitter;
-using NorleNo.Device.FitterPSoC.Common.Placer.DataRouter;
-using NorleNo.Device.FitterPSoC.Common.Placer.IORouter;
-using NorleNo.Device.FitterPSoC.Common.Placer.IRQRouter;
-using NorleNo.Common.Base.Debug;
 using System.IO;
 using NorleNo.Common.Base.Xml;
-using NorleNo.Device.FitterPSoC.UiCommon.YieldOptimization;
 using System.Diagnostics.CodeAnalysis;
-using NorleNo.Device.FitterPSoC.Common.Utils;
-using NorleNo.Common.Base.Product;
-using NorleNo.Device.FitterPSoC.Common.Placer.Descriptors;
-using NorleNo.Device.FitterPSoC.Common.Placer.P3HighRouter;
-using NorleNo.Device.FitterPSoC.Common.Placer.Test;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

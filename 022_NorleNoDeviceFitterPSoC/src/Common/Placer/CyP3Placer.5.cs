@@ -3,19 +3,8 @@ using System.Collections.Generic;
 
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Hw;
-using NorleNo.Common.Region;
-using NorleNo.Device.FitLib.Route;
-using NorleNo.Device.FitLib.Netlist;
-using NorleNo.Device.Tools.Logger;
-using NorleNo.Device.FitLib.Extractor;
-using NorleNo.Device.FitterPSoC.Common.MappedSet;
-using NorleNo.Device.FixedLogic;
-using NorleNo.Device.FitterPSoC.Common.Metrics;
-using NorleNo.Device.FitLib.Api;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;
-using NorleNo.Device.FitterPSoC.Common.Netlist;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

@@ -3,18 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.DeviceData;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.PhysModel;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Common.Placer.SearchLib;
 
 using plc = NorleNo.Device.FitterPSoC.Common.Placer;
-using plm = NorleNo.Device.FitterPSoC.Common.Placer.Messages;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

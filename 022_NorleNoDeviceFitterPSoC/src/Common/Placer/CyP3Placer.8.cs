@@ -2,36 +2,16 @@ using System;
 
 
 using System.Windows.Forms;
-using NorleNo.Common.Application;
 using NorleNo.Common.Base;
-using NorleNo.Common.SelectionListUtils;
-using NorleNo.Common.Settings;
-using NorleNo.Common.Resources;
-using NorleNo.Common.ExternalFactories;
-using NorleNo.Common.CyLibrary;
-using NorleNo.Common.CyComponent;
-using NorleNo.Common.IImportExport;
 using NorleNo.Common.Utils;
-using NorleNo.Common.RenderSymbol;
 
-using NorleNo.Common.ExceptionExtensions.Exceptions;
-using NorleNo.Common.ExceptionExtensions;
-using NorleNo.Common.Interfaces;
 
-using NorleNo.Common.Db.LibraryDb;
 using NorleNo.Common.Db.DeviceDb;
-using NorleNo.Common.Db.TestDb;
-using NorleNo.Common.Db.DeviceDb.DeviceResource;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.ExternalDb;
 
-using NorleNo.Common.AutomationApi.Base;
 
-using NorleNo.Device.PSoCCommon.AutomationBase;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.ClkEditorDeviceLib;
 using NorleNo.Device.FitterPSoC.Common;
-using NorleNo.Device.FitterPSoC.Common.NLV;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitterPSoC.P35.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;

@@ -5,7 +5,6 @@ using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Arch.Db;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitLib.Tools;
 

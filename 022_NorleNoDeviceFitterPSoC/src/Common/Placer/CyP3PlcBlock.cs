@@ -6,7 +6,6 @@ using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Nets;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

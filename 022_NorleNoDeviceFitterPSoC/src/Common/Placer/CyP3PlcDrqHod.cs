@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
-using PartitionOrder = NorleNo.Common.Base.CyEnums.PartitionOrder;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

@@ -3,7 +3,6 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
     using System.IO;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Arch;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Device.FitterPSoC.Common.Arch;
     using NorleNo.Device.FitterPSoC.Common.Mapped;
 

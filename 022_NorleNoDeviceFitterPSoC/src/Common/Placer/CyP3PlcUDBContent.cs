@@ -4,8 +4,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Routing;
-using NorleNo.Device.FitterPSoC.Common.Routing.Base;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

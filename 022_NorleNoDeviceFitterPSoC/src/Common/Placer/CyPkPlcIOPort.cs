@@ -15,7 +15,6 @@ using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.Base.CyMessages;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

@@ -9,7 +9,6 @@ using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools.CyFitter;
-using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Core;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
@@ -21,7 +20,6 @@ using NorleNo.Device.FitterPSoC.P35.Mapped;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.DeviceDb.Fitxml;
 using NorleNo.Device.FitLib.Tools;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer

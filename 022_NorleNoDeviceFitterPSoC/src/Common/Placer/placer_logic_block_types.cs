@@ -3,25 +3,14 @@ using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
 using NorleNo.Common.Base;
-using NorleNo.Common.Infrastructure;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
-using NorleNo.Device.FitterPSoC.Common.HierarchicalWrapper;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Placer;
-using NorleNo.Device.FitterPSoC.Dsfit.Clb.MacroPlacer;
-using NorleNo.Device.FitterPSoC.Dsfit.CtCell;
-using NorleNo.Device.FitterPSoC.Dsfit.DigCell;
-using NorleNo.Device.FitterPSoC.Dsfit.Fitter;
-using NorleNo.Device.FitterPSoC.Dsfit.IOCell;
-using NorleNo.Device.FitterPSoC.Dsfit.MacroPlacer;
-using NorleNo.Device.FitterPSoC.Dsfit.PicUData;
-using NorleNo.Device.FitterPSoC.Dsfit.UM;
-using NorleNo.Device.FitterPSoC.Dsfit.XlsUData;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.Resources.PkChipData;
+using CyP3PlcMsg = NorleNo.Device.FitterPSoC.Common.Placer.plm;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {

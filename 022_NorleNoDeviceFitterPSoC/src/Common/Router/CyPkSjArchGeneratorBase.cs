@@ -5,8 +5,6 @@ using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
-using NorleNo.Device.FitterPSoC.Common.Utils;
-using NorleNo.Common.Db.Common;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 

@@ -14,8 +14,6 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Fitter.Router.Peripheral;
-using NorleNo.Device.FitLib.Common;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Placer;
 #endregion

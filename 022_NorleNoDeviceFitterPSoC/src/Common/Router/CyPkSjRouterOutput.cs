@@ -12,9 +12,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
 using NorleNo.Device.FitterPSoC.Common.Placer;
-using NorleNo.Device.FitterPSoC.Common.Db;
-using NorleNo.Common.Base.StringProcessing;
-using NorleNo.Device.FitterPSoC.Common.Base;
 
 #endregion
 

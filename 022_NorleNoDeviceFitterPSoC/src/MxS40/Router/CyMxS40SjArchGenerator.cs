@@ -8,11 +8,9 @@ using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Common.Base.Extensions;
 using System.Diagnostics.CodeAnalysis;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.MxS40.Arch;
-using NorleNo.Device.FitLib.Tools.TimingAnalyzer.Verilog;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Router
