@@ -714,7 +714,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
         /// <typeparam name="T">The component type.</typeparam>
         /// <param name="comp">The component to iterate through.</param>
         /// <param name="exGClocks">True to ignore global clocks, false to include them.</param>
-        private void AddSignalsForComp<T> (T comp, bool exGClocks) where T : CyComp
+        private void AddSignalsForComp<T> (T comp, bool exGClocks = true) where T : CyComp
         {
             CySet<CySignal> signals = new CySet<CySignal>();
             comp.GatherDigitalSignals (signals, exGClocks);
