@@ -9,22 +9,20 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitLib.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Placer;
-using NorleNo.Device.FitNames;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Nodes;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
     abstract class CyPkMapInternalHobto : CyPkMapInternal {

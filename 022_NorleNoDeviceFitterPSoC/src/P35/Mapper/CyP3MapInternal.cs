@@ -20,9 +20,7 @@ using NorleNo.Common.ProjMgmt.Toolchains;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Interface;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Scripts.PSoC3;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using IoCap = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 using CyArch = NorleNo.Device.FitterPSoC.P35.Arch;
@@ -30,10 +28,9 @@ using CyMapped = NorleNo.Device.FitterPSoC.Common.Mapped;
 using CyApp = NorleNo.Common.Base.CyApp;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.Messaging;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Common.Placer.Analog;
 using CyExtensions.Utils.Text;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.P35.Mapper
 {
