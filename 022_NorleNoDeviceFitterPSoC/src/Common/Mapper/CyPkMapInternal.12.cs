@@ -109,7 +109,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 {
                     if (rtlPort.PortDef == CompDefP3StatusRtl.m_clock)
                     {
-                        CySignal mclk = CyPkMapInternal.CloneInpSigFromRtl(sig, sm);
+                        CySignal mclk = CloneInpSigFromRtl(sig, sm);
                         // The clock is kept only when the RTL signal has a driver or is an
                         // external pin; an undriven clock net leaves the cell without a clock.
                         if (mclk != null && (sig.Source != null || sig.IsExternalPin))
@@ -123,14 +123,14 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         // stays unused.
                         if (!sig.IsZero)
                         {
-                            CyPkMapInternal.CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusCell.Reset, sm);
+                            CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusCell.Reset, sm);
                         }
                     }
                     else
                     {
                         // Every input port that is neither clock nor reset is treated as a status
                         // bit.
-                        CyPkMapInternal.CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusCell.Status, sm);
+                        CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusCell.Status, sm);
                     }
                 }
             }
@@ -181,7 +181,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                     {
                         if (rtlPort.PortDef == CompDefP3StatusIRtl.m_clock)
                         {
-                            CySignal mclk = CyPkMapInternal.CloneInpSigFromRtl(sig, sm);
+                            CySignal mclk = CloneInpSigFromRtl(sig, sm);
                             if (mclk != null && (sig.Source != null || sig.IsExternalPin))
                             {
                                 mappedComp.SetClock(mclk);
@@ -191,12 +191,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         {
                             if (!sig.IsZero)
                             {
-                                CyPkMapInternal.CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusICell.Reset, sm);
+                                CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusICell.Reset, sm);
                             }
                         }
                         else
                         {
-                            CyPkMapInternal.CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusICell.Status, sm);
+                            CloneInpSigFromRtlPort(rtlPort, mappedComp, CompDefStatusICell.Status, sm);
                         }
                     }
                 }
@@ -210,7 +210,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         // external pin or a clock driver); otherwise it is left unconnected.
                         if (internalSig.NumTargets > 0 || internalSig.IsExternalPin || internalSig.IsClockDriver)
                         {
-                            CySignal sig = CyPkMapInternal.CloneInpSigFromRtl(internalSig, sm);
+                            CySignal sig = CloneInpSigFromRtl(internalSig, sm);
                             mappedComp.SetSignal(sig, CompDefStatusICell.Interrupt);
                         }
                     }

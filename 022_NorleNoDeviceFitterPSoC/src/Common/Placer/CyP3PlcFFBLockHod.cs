@@ -8,7 +8,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Placer.CyP3PlcAnneal;
+using static NorleNo.Device.FitterPSoC.Common.Placer.CyP3PlcAnneal;
 
 #endregion
 

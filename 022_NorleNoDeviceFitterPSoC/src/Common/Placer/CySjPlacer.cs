@@ -8,7 +8,7 @@ using System.Text;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitLib.Tools.CyFitter;
+using static NorleNo.Device.FitLib.Tools.CyFitter;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
