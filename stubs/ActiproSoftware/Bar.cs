@@ -155,6 +155,23 @@ namespace ActiproSoftware.UIStudio.Bar
         public event System.Windows.Forms.MouseEventHandler DoubleClick;
         public DefaultableBoolean Enabled { get; set; }
         public BarMergeAction MergeAction { get; set; }
+        public BarCommandLinkDisplayStyle DisplayStyle { get; set; }
+    }
+
+    /// <summary>What a link shows of its command.</summary>
+    public enum BarCommandLinkDisplayStyle
+    {
+        Default,
+        TextOnly,
+        ImageOnly,
+        ImageAndText,
+    }
+
+    /// <summary>Whether a combo box command takes typed text or only its items.</summary>
+    public enum BarComboBoxCommandStyle
+    {
+        DropDown,
+        DropDownList,
     }
 
     public class BarButtonLink : BarCommandLink

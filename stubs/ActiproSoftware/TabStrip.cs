@@ -10,6 +10,7 @@ namespace ActiproSoftware.UIStudio.TabStrip
         None,
         Gradient,
         DropDownMenu,
+        ScrollButtons,
     }
 
     public enum TabStripTabAlignment
@@ -121,6 +122,9 @@ namespace ActiproSoftware.UIStudio.TabStrip
         public TabStripTabOverflowStyle TabOverflowStyle { get; set; }
 
         public TabStripRenderer Renderer { get; set; }
+
+        /// <summary>Whether a strip of one page shows its tab (the stand-in always shows the tabs).</summary>
+        public bool SingleTabVisible { get; set; }
 
         /// <summary>Whether a page must validate before another is selected.</summary>
         public bool PageValidationEnabled { get; set; }
