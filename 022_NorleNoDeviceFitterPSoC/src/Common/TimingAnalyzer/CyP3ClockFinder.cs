@@ -4,6 +4,7 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using ICyStaClockFinder = NorleNo.Device.FitterPSoC.Common.TimingAnalyzer.ICyPkClockFinder;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {

@@ -21,7 +21,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 	/// <summary>
 	/// Handles all the settings for the timing analyzer, calls the STA main entry point.
 	/// </summary>
-	internal class CyPkSta
+	internal partial class CyPkSta
 	{
 		/// <summary>
 		/// 

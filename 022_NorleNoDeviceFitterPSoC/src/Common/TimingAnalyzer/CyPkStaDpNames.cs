@@ -39,6 +39,12 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public const string SIL = "sil";
         public const string CMSBO = "cmsbo";
         public const string CMSBI = "cmsbi";
+        /// <summary>The bus clock port the timing models give datapath and status/control cells.</summary>
+        public const string BusClk = "busclk";
+        // The names the design transform uses for the same ports.
+        public const string Ce0 = CE0, Ce0I = CE0I, Cl0 = CL0, Cl0I = CL0I, Ff0 = FF0, Ff0I = FF0I;
+        public const string Ce1 = CE1, Ce1I = CE1I, Cl1 = CL1, Cl1I = CL1I, Ff1 = FF1, Ff1I = FF1I;
+        public const string CoMsb = CO_MSB, Ci = CI, SolMsb = SOL_MSB, Sir = SIR, Cfbo = CFBO, Cfbi = CFBI, Sor = SOR, Sil = SIL, Cmsbo = CMSBO, Cmsbi = CMSBI;
 
         #region Getting Chains
         /// <summary>

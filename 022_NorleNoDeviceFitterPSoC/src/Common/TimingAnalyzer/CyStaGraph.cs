@@ -139,8 +139,8 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             string extension,
             CyGraphNode<CyStaNode, CyStaEdge> clockNode,
             bool isClockInverted,
-            double setup,
-            double hold)
+            double setup = 0.0,
+            double hold = 0.0)
         {
             CyStaNode snode = CyStaNode.CreateRegNode(comp, port, extension, clockNode, isClockInverted, setup, hold);
             CyGraphNode<CyStaNode, CyStaEdge> gnode = m_graph.AddNode(snode);

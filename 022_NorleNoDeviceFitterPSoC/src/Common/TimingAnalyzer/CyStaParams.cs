@@ -44,6 +44,20 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         SEPARATOR = 12,
         CHAIN_IN = 13,
         CHAIN_OUT = 14,
+        // The names the device models give the same kinds (one value, two names).
+        Input = PI, Pi = PI, Driver = PI, Source = PI,
+        Output = PO, Po = PO, Load = PO, Target = PO, PadDst = PO, Interrupt = PO,
+        Reg = REGD, RegD = REGD, RegisterInput = REGD,
+        RegO = REGQ, RegQ = REGQ, RegisterOutput = REGQ, RegisteredDriver = REGQ, Register = REGQ,
+        Clock = CLK, ClockPin = CLK, ClockLoad = CLK, RegClock = CLK,
+        Reset = CTL, ResetInput = CTL,
+        TurnOn = OE_TURNON, ToeTurnOn = OE_TURNON,
+        TurnOff = OE_TURNOFF, ToeTurnOff = OE_TURNOFF,
+        ClockSource = GCLK, ClockPort = GCLK,
+        MsbInput = CHAIN_IN, MCCin = CHAIN_IN,
+        MsbOutput = CHAIN_OUT, MCCout = CHAIN_OUT,
+        /// <summary>An IO pad, kept in the output-enable subgraph.</summary>
+        IoPad = 15,
     }
 
     /// <summary>
@@ -56,6 +70,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         HOLD = 2,
         SKEW = 3,
         ASYNC = 4,
+        None = NONE, Setup = SETUP, Hold = HOLD, ClockSkew = SKEW, Async = ASYNC,
     }
 
     /// <summary>

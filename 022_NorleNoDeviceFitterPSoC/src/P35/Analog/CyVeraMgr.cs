@@ -24,6 +24,7 @@ using NorleNo.Common.Db.DeviceDb.Parasitics;
 using NorleNo.Common.Db.ProjectModelCommon.Db;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Analog;
+using CyVeraMsg = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog
