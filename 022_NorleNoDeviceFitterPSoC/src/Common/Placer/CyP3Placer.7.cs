@@ -3,18 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.DeviceData;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.PhysModel;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Common.Placer.SearchLib;
 
 using plc = NorleNo.Device.FitterPSoC.Common.Placer;
-using plm = NorleNo.Device.FitterPSoC.Common.Placer.Messages;
 
 namespace NorleNo.Device.FitterPSoC.Common.Placer
 {
@@ -718,7 +714,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
         /// <typeparam name="T">The component type.</typeparam>
         /// <param name="comp">The component to iterate through.</param>
         /// <param name="exGClocks">True to ignore global clocks, false to include them.</param>
-        private void AddSignalsForComp<T> (T comp, bool exGClocks) where T : CyComp
+        private void AddSignalsForComp<T> (T comp, bool exGClocks = true) where T : CyComp
         {
             CySet<CySignal> signals = new CySet<CySignal>();
             comp.GatherDigitalSignals (signals, exGClocks);
