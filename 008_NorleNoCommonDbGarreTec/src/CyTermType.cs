@@ -18,5 +18,7 @@ namespace NorleNo.Common.Db.GarreTec
         ANNOTATION,   // Both Schematic and System Province
         cyDigital = DIGITAL,
         eANALOG = ANALOG, eDIGITAL = DIGITAL, eANNOTATION = ANNOTATION,
+        // The analog routing graph's names for a physical (analog) terminal of an architecture schematic.
+        CyTerminal = ANALOG, Regular = ANALOG,
     }
 }

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
-using NorleNo.Common.Api;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using CyCompiler.Shared;
-using ICY.Arch;
-using NorleNo.Device.FitterPSoC.Common.Db;
-using NorleNo.Device.FitterPSoC.Common.PrjData;
 using System.Diagnostics;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog

@@ -9,19 +9,12 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Xml;
 using NorleNo.Common.Base;
-using NorleNo.Common.Device;
 #if MEASURE_TOP_LOAD_TIME
 using NorleNo.Common.Debug;
 #endif
-using NorleNo.Common.Data;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Extensions.Cmd;
-using NorleNo.Extensions.Cmd.Arch.Filters;
-using NorleNo.Extensions.Cmd.ImportExport;
-using NorleNo.Extensions.Cmd.Schematic;
-using FitterCodeLib.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {
@@ -586,6 +579,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
 
         private string m_name;
         public HashSet<string> Capabilities { get; private set;}
+
+        /// <summary>The capabilities a switch is built with from the architecture schematic (by name).</summary>
+        public enum Control
+        {
+            DeepSleep,
+        }
 
         public CyAnalogGraphSwitch(string name, string wire1, string wire2, HashSet<string> capabilities, bool isVirtual)
         {

@@ -12,7 +12,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitLib.Tools.CyFitter;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 

@@ -67,7 +67,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
             // Only subclasses that override Port can set it; the factory methods depend on this
             // when they choose a subclass.
-            protected set
+            protected internal set
             {
                 throw new NotSupportedException();
             }

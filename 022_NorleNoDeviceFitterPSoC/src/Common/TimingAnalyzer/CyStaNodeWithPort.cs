@@ -10,7 +10,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public override CyStaPort Port
         {
             get;
-            protected set;
+            protected internal set;
         }
         #endregion
         #endregion

@@ -19,22 +19,6 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
     }
 
     /// <summary>
-    /// Specifies the different ways that a specific string can be aligned within a cell of a table.
-    /// </summary>
-    internal enum CyTableTextAlignType
-    {
-        /// <summary>
-        /// The text will be aligned to the 'left' of the cell it is contained in.
-        /// </summary>
-        LEFT = 0,
-        
-        /// <summary>
-        /// The text will be aligned to the 'right' of the cell it is contained in.
-        /// </summary>
-        RIGHT
-    }
-
-    /// <summary>
     /// An instance of this class represents a single column of a table.
     /// </summary>
     internal class CyTableColumn
@@ -92,8 +76,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         /// </summary>
         public CyTableTextWrapType WrapHeader
         {
-            // Both wrap types default to NO_WRAP and Align defaults to LEFT, because those enum
-            // values are 0.
+            // Both wrap types default to NO_WRAP and Align to NONE, because those enum values are 0.
             get;
             set;
         }

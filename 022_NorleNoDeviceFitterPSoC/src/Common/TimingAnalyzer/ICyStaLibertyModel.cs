@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitterPSoC.Common.Utils;
 using System.Collections.Generic;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 

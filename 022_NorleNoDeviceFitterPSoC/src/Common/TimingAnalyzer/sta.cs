@@ -27,10 +27,22 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             return Show(msgMgr, id, CyStsMsgType.WARNING, CyStsMsgFormat.APPLICATION, appName, summaryFormat, desc, args);
         }
 
-        /// <summary>An internal problem of the analysis; the analysis goes on.</summary>
-        internal static CyDialogResult InternalWarning(CyStsMsgMgr msgMgr, string msgAppName, string message)
+        /// <summary>An internal problem of the analysis; the analysis goes on (the models also call it on their message manager).</summary>
+        internal static CyDialogResult InternalWarning(this CyStsMsgMgr msgMgr, string msgAppName, string message)
         {
             return Warn(msgMgr, "M0001", msgAppName, "Timing analysis: {0}", "The timing analyzer met an unexpected condition; the timing report may be incomplete.", message);
+        }
+
+        /// <summary>An internal error of the analysis, such as a signal whose port the analyzer cannot find.</summary>
+        internal static CyDialogResult InternalError(this CyStsMsgMgr msgMgr, string msgAppName, string message)
+        {
+            return Show(msgMgr, "M0018", CyStsMsgType.ERROR, CyStsMsgFormat.APPLICATION, msgAppName, "Timing analysis internal error: {0}", "The timing analyzer met an inconsistent design; the timing report is not complete.", message);
+        }
+
+        /// <summary>A status register bit is registered but its clock input is not connected.</summary>
+        internal static CyDialogResult UnconnectedClock(this CyStsMsgMgr msgMgr, string msgAppName, string port, string clock)
+        {
+            return Warn(msgMgr, "M0019", msgAppName, "\"{0}\": the clock input \"{1}\" is not connected.", "A registered status bit needs a clock; without one, its timing is taken from the unconnected clock's node.", port, clock);
         }
 
         /// <summary>A delay in the timing parameter file that cannot be used.</summary>
