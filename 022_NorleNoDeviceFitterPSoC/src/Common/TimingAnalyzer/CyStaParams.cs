@@ -109,5 +109,6 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         LEFT = 1,
         CENTER = 2,
         RIGHT = 3,
+        Right = RIGHT,
     }
 }
