@@ -762,7 +762,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         STANDARD = NONE, NORMAL = NONE, SingleApp = NONE, StandardExe = NONE, Application = NONE,
         BOOTLOADERAPP,
         Bootloader = BOOTLOADERAPP, BootLoader = BOOTLOADERAPP, BOOTLOADER = BOOTLOADERAPP, BootloaderExe = BOOTLOADERAPP,
-        BOOTLOADER_ARM = BOOTLOADERAPP, Bootloader_Traditional_Apps = BOOTLOADERAPP, BootloaderHost = BOOTLOADERAPP,
+        Bootloader_Traditional_Apps = BOOTLOADERAPP, BootloaderHost = BOOTLOADERAPP,
         BOOTLOADABLEAPP,
         BootloadableApp = BOOTLOADABLEAPP, BootLoadable = BOOTLOADABLEAPP, LOADABLE = BOOTLOADABLEAPP, LoadableExe = BOOTLOADABLEAPP,
         BOOTLOADABLE_ARM = BOOTLOADABLEAPP, BootloadableAppVariation = BOOTLOADABLEAPP,
@@ -780,6 +780,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         PSOC_1P8_MULTI_AP_C2,
         CUSTOM_DWR,
         CortexMotor,
+        /// <summary>A bootloader of an ARM device, which the design rules tell from the others.</summary>
+        BOOTLOADER_ARM,
     }
 
     /// <summary>The settings of the design's bootloader instance, as the elaboration found them.</summary>
@@ -808,7 +810,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>The settings of the design's bootloadable instance, as the elaboration found them.</summary>
-    public class CyBootloadableBuildData
+    public partial class CyBootloadableBuildData
     {
         public CyBootloadableBuildData(string bootloaderHexFilePath, string bootloaderElfFilePath, bool useDefaultStartAddress,
             ulong customStartAddress, ushort id, ushort version, uint customID, uint checksumExcludeSize)

@@ -6,9 +6,9 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.DRC;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
+using CyDRCNotices = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
 {
@@ -60,8 +60,8 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
                     }
                     else
                     {
-                        CyInstCustomizerProvider customizerPrv;
-                        CyErr err = inst.GetCustomizerProvider(bindContext, out customizerPrv);
+                        CyInstCustomizerProvider customizerPrv = default(CyInstCustomizerProvider);
+                        CyErr err = inst.GetCustomizerProvider(bindContext, ref customizerPrv);
                         // An instance whose customizer provider fails to load is skipped silently
                         // instead of being reported.
                         if (err.IsOk && customizerPrv.HasCustomizer)
@@ -204,11 +204,11 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
         {
             bool valid = true;
             
-            CyInstCustomizerProvider customizerPrv;
+            CyInstCustomizerProvider customizerPrv = default(CyInstCustomizerProvider);
             var bindContext = new CyElabInstBindContext(proj);
             // The returned error is ignored; this inst was already accepted as bootloadable during
             // collection, which required a provider with a customizer.
-            loadableInst.GetCustomizerProvider(bindContext, out customizerPrv);
+            loadableInst.GetCustomizerProvider(bindContext, ref customizerPrv);
 
             ICyBootloadableProvider_v1 bootloadablePrv = customizerPrv.GetBootloadableProvider_v1();
             CyBootloadableData_v1 bootloadableData = null;
@@ -220,7 +220,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
                 CyCustErr err;
                 try
                 {
-                    err = bootloadablePrv.GetBootloadableData(args, out bootloadableData);
+                    err = bootloadablePrv.GetBootloadableData(args, ref bootloadableData);
                 }
                 catch (Exception ex)
                 {

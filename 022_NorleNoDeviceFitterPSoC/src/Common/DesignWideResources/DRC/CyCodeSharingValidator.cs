@@ -7,6 +7,7 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.DRC;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
+using CyDRCNotices = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
 {
@@ -54,8 +55,8 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DRC
                     // the recursion returns at once for a null child schematic.
                     PopulateSharingComponents(inst.ChildSchematic, bindContext);
 
-                    CyInstCustomizerProvider customizerPrv;
-                    CyErr err = inst.GetCustomizerProvider(bindContext, out customizerPrv);
+                    CyInstCustomizerProvider customizerPrv = default(CyInstCustomizerProvider);
+                    CyErr err = inst.GetCustomizerProvider(bindContext, ref customizerPrv);
                     if (err.IsOk && customizerPrv.HasCustomizer)
                     {
                         var shareProvider = customizerPrv.GetSharedCodeCustomize_v1();

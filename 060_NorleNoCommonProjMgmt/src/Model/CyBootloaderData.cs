@@ -1,0 +1,121 @@
+// Written from its callers (part 022: the fitter, the design-wide resources' system model and design rule checks):
+// what a bootloadable project learns of the bootloader it builds on, read from the bootloader's build output (its
+// hex file: the image, its device metadata and the bootloader's own data at the end of the image), the project's
+// debug target and the lowest start of a bootloadable. Only the members the callers use.
+using System;
+using System.IO;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+
+namespace NorleNo.Common.ProjMgmt.Model
+{
+    /// <summary>
+    /// The bootloader a bootloadable builds on, as its build left it: the hex file (image, device, EEPROM, the
+    /// bootloader's data) beside its ELF file. Invalid, with the reason, when the files cannot be read.
+    /// </summary>
+    public class CyBootloaderData
+    {
+        /// <param name="anchorDir">The folder relative paths start from (the bootloadable project's).</param>
+        public CyBootloaderData(string anchorDir, string hexFile, string elfFile)
+        {
+            AnchorDir = anchorDir;
+            HexFile = Resolve(anchorDir, hexFile);
+            ElfFile = Resolve(anchorDir, elfFile);
+            InvalidMsg = string.Empty;
+            ApplicationImages = 1;
+
+            CyPsocHexFile hex = null;
+            CyErr err = string.IsNullOrEmpty(HexFile) || !File.Exists(HexFile)
+                ? new CyErr("The bootloader hex file '{0}' does not exist.", hexFile)
+                : string.IsNullOrEmpty(ElfFile) || !File.Exists(ElfFile)
+                    ? new CyErr("The bootloader elf file '{0}' does not exist.", elfFile)
+                    : CyPsocHexFile.Read(HexFile, out hex);
+            if (err.IsOk)
+            {
+                byte[] meta = hex.MetaData;
+                byte[] program = hex.ProgramData;
+                if (meta.Length < CyPsocHexFile.CyPSoCHexMetaData.META_SIZE)
+                {
+                    err = new CyErr("The bootloader hex file '{0}' holds no device metadata.", HexFile);
+                }
+                else if (program.Length < CyPsocHexFile.BootloaderMetaData.ACD_META_DATA_LEN)
+                {
+                    err = new CyErr("The bootloader hex file '{0}' holds no bootloader image.", HexFile);
+                }
+                else
+                {
+                    var device = new CyPsocHexFile.CyPSoCHexMetaData(meta);
+                    SelectedDeviceID = device.SiliconID;
+                    SelectedDeviceRev = device.SiliconRev;
+                    Size = (uint)program.Length;
+                    HasEeprom = hex.EepromData.Length > 0;
+                    ushort version;
+                    byte apps, checksum;
+                    bool checksumEcc, isCopier, isLauncher;
+                    CyPsocHexFile.BootloaderMetaData.ExtractBtldrData(hex, true, out version, out apps, out checksum,
+                        out checksumEcc, out isCopier, out isLauncher);
+                    ApplicationImages = apps;
+                    CopierEnabled = isCopier;
+                }
+            }
+            IsValid = err.IsOk;
+            if (!IsValid)
+            {
+                InvalidMsg = err.Message;
+            }
+        }
+
+        private static string Resolve(string anchorDir, string path)
+        {
+            return string.IsNullOrEmpty(path) || Path.IsPathRooted(path) || string.IsNullOrEmpty(anchorDir)
+                ? path : Path.GetFullPath(Path.Combine(anchorDir, path));
+        }
+
+        public string AnchorDir { get; private set; }
+        public string HexFile { get; private set; }
+        public string ElfFile { get; private set; }
+        public bool IsValid { get; private set; }
+        /// <summary>Why the bootloader could not be read; empty when it was.</summary>
+        public string InvalidMsg { get; private set; }
+        /// <summary>The silicon ID of the device the bootloader was built for.</summary>
+        public uint SelectedDeviceID { get; private set; }
+        public int SelectedDeviceRev { get; private set; }
+        /// <summary>The bytes of flash the bootloader's image takes.</summary>
+        public uint Size { get; private set; }
+        /// <summary>The applications the bootloader holds (1, or 2 for a multi-application bootloader).</summary>
+        public byte ApplicationImages { get; private set; }
+        public bool CopierEnabled { get; private set; }
+        public bool HasEeprom { get; private set; }
+    }
+
+    public partial class CyBootloadableBuildData
+    {
+        /// <summary>The bootloader this bootloadable names, its paths taken from the project's folder.</summary>
+        public CyBootloaderData GetBootloaderData(string anchorDir)
+        {
+            return new CyBootloaderData(anchorDir, BootloaderHexFilePath, BootloaderElfFilePath);
+        }
+    }
+
+    public partial class LanlaToProject
+    {
+        /// <summary>The project the messages about it name.</summary>
+        public static Guid? GetProjectId(LanlaToProject project)
+        {
+            return project != null ? project.ProjectGuid : (Guid?)null;
+        }
+    }
+
+    public partial class LanlaToProjectPSoCExe
+    {
+        /// <summary>What the debugger loads (the project's build setting): the application, else the bootloader's.</summary>
+        public string DebugTargetString { get; set; } = "Application Code and Data";
+
+        /// <summary>The lowest start of a bootloadable after a bootloader of that size: the next flash row.</summary>
+        public static uint GetMinBootloadableStart(ICyDcDevice device, uint bootloaderSize)
+        {
+            uint row = device != null && device.DeviceParams.FlashRowSizeBytes != 0 ? device.DeviceParams.FlashRowSizeBytes : 1;
+            return (bootloaderSize + row - 1) / row * row;
+        }
+    }
+}
