@@ -4,18 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.Design;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using System.Collections;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitterPSoC.MxS40.Design;
 using NorleNo.CyAutomation;
-using NorleNo.Device.FitLib.Design;
-using NorleNo.Device.FitLib.DesignWideResources.Common;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
-using NorleNo.Device.FitLib.DesignWideResources.Pins.Configuration;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins.Configuration;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
@@ -788,7 +782,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                     // keeps it as it was. This is read from the live model and not from the editor
                     // clone.
                     ICyAutoDwrClockMxS40Pll pll = Pll(arg.Index);
-                    editor.ConfigurePLL(arg.Index, CyFrequency.CreateMHz(arg.FrequencyInMHz), arg.FeedbackDiv, arg.ReferenceDiv, arg.OutputDiv, arg.LowFrequency, pll.Optimization, arg.DividersSet, arg.Enabled);
+                    editor.ConfigurePLL(arg.Index, CyFrequency.CreateMHz(arg.FrequencyInMHz), arg.FeedbackDiv, arg.ReferenceDiv, arg.OutputDiv, arg.LowFrequency, (CyMxS40ClockInfoPLL.CyPLLSolverOptimization)pll.Optimization, arg.DividersSet, arg.Enabled);
 
                     clockModel.ImportFromEditor(editor);
                     return CyAutoErr.Ok;

@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.DeviceDb.Data;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
-using static NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.CyClockInfo2;
 using static NorleNo.Device.FitLib.DesignWideResources.Clocks.CyClockInfo;
 using System;
 
@@ -403,6 +402,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         public const string GUID = "14CA2D02-47B3-450D-8582-9F89752FD19F";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_Pump";
         private const string NETLIST_NAME = "PumpClk";
 
