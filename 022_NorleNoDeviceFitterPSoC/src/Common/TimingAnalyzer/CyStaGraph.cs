@@ -8,7 +8,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.ResourceDb;
 using NorleNo.Device.FitterPSoC.Reports.STA_Verilog_Xlator_Lib;
 using NorleNo.Common;
 
@@ -139,8 +138,8 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             string extension,
             CyGraphNode<CyStaNode, CyStaEdge> clockNode,
             bool isClockInverted,
-            double setup,
-            double hold)
+            double setup = 0.0,
+            double hold = 0.0)
         {
             CyStaNode snode = CyStaNode.CreateRegNode(comp, port, extension, clockNode, isClockInverted, setup, hold);
             CyGraphNode<CyStaNode, CyStaEdge> gnode = m_graph.AddNode(snode);
