@@ -20,6 +20,30 @@ namespace NorleNo.Common.Base
     {
         private readonly Dictionary<T, int> m_counts = new Dictionary<T, int>();
 
+        public CyBag() { }
+
+        /// <summary>A copy of the bag.</summary>
+        public CyBag(CyBag<T> other)
+        {
+            m_counts = new Dictionary<T, int>(other.m_counts);
+        }
+
+        /// <summary>Adds every item of the other bag, with its repeats.</summary>
+        public void Add(CyBag<T> other)
+        {
+            foreach (KeyValuePair<T, int> item in other.m_counts)
+                for (int i = 0; i < item.Value; i++)
+                    Add(item.Key);
+        }
+
+        /// <summary>Takes out every item of the other bag, with its repeats.</summary>
+        public void Remove(CyBag<T> other)
+        {
+            foreach (KeyValuePair<T, int> item in other.m_counts)
+                for (int i = 0; i < item.Value; i++)
+                    Remove(item.Key);
+        }
+
         public void Add(T item)
         {
             int n;
@@ -66,6 +90,23 @@ namespace NorleNo.Common.Base
         public IEnumerable<T> NonNull { get { return this.Where(x => x != null); } }
         public CyVector(int capacity) : base(capacity) { }
         public CyVector(IEnumerable<T> items) : base(items) { }
+
+        /// <summary>The index of the last item (-1 when empty).</summary>
+        public int MaxIndex { get { return Count - 1; } }
+
+        public void SwapAt(int i, int j)
+        {
+            T item = this[i];
+            this[i] = this[j];
+            this[j] = item;
+        }
+
+        /// <summary>Shuffles the items in place, each order equally likely for the random numbers given.</summary>
+        public void Permute(ICyRandom random)
+        {
+            for (int i = Count - 1; i > 0; i--)
+                SwapAt(i, random.Next(i + 1));
+        }
 
         /// <summary>Grows the vector with default items, or cuts it, to the count.</summary>
         public void SetSize(int count)
@@ -159,6 +200,35 @@ namespace NorleNo.Common.Base
             }
             list.Add(value);
         }
+
+        /// <summary>The value under key, made by create (and kept) when there is none.</summary>
+        public static TVal GetOrCreateEntry<TKey, TVal>(this IDictionary<TKey, TVal> dict, TKey key, Func<TVal> create)
+        {
+            TVal value;
+            if (!dict.TryGetValue(key, out value))
+            {
+                value = create();
+                dict[key] = value;
+            }
+            return value;
+        }
+
+        public static TVal GetOrCreateEntry<TKey, TVal>(this IDictionary<TKey, TVal> dict, TKey key) where TVal : new()
+        {
+            return dict.GetOrCreateEntry(key, () => new TVal());
+        }
+
+        /// <summary>Adds value to the vector kept under key, making the vector on first use.</summary>
+        public static void AddToList<TKey, TVal>(this IDictionary<TKey, CyVector<TVal>> dict, TKey key, TVal value)
+        {
+            CyVector<TVal> list;
+            if (!dict.TryGetValue(key, out list))
+            {
+                list = new CyVector<TVal>();
+                dict[key] = list;
+            }
+            list.Add(value);
+        }
     }
 
     /// <summary>Value comparison of two object graphs, remembering the pairs already compared.</summary>
@@ -204,18 +274,22 @@ namespace NorleNo.Common.Base
 
         public E Data { get; set; }
         public List<CyHGraphNode<N, E>> Nodes { get; private set; }
+        /// <summary>The edge's number in its graph.</summary>
+        public int Id { get; internal set; }
+        /// <summary>How much cutting the edge costs (0 counts as 1 for the partitioners).</summary>
+        public int Weight { get; set; }
     }
 
     public class CyHyperGraph<N, E>
     {
         public CyHyperGraph()
         {
-            Nodes = new List<CyHGraphNode<N, E>>();
-            Edges = new List<CyHGraphEdge<N, E>>();
+            Nodes = new CyVector<CyHGraphNode<N, E>>();
+            Edges = new CyVector<CyHGraphEdge<N, E>>();
         }
 
-        public List<CyHGraphNode<N, E>> Nodes { get; private set; }
-        public List<CyHGraphEdge<N, E>> Edges { get; private set; }
+        public CyVector<CyHGraphNode<N, E>> Nodes { get; private set; }
+        public CyVector<CyHGraphEdge<N, E>> Edges { get; private set; }
 
         public CyHGraphNode<N, E> AddNode(N data)
         {
@@ -226,7 +300,7 @@ namespace NorleNo.Common.Base
 
         public CyHGraphEdge<N, E> AddEdge(E data, params CyHGraphNode<N, E>[] nodes)
         {
-            CyHGraphEdge<N, E> edge = new CyHGraphEdge<N, E>(data);
+            CyHGraphEdge<N, E> edge = new CyHGraphEdge<N, E>(data) { Id = Edges.Count };
             foreach (CyHGraphNode<N, E> node in nodes)
             {
                 edge.Nodes.Add(node);
@@ -234,6 +308,12 @@ namespace NorleNo.Common.Base
             }
             Edges.Add(edge);
             return edge;
+        }
+
+        /// <summary>An edge joining the nodes whose numbers are set in the bit set.</summary>
+        public CyHGraphEdge<N, E> AddEdge(E data, CyBitSet nodeIds)
+        {
+            return AddEdge(data, nodeIds.Select(id => Nodes[id]).ToArray());
         }
     }
 

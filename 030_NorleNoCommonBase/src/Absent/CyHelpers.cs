@@ -18,6 +18,18 @@ namespace NorleNo.Common.Base
             m_bits = new BitArray(size);
         }
 
+        /// <summary>A set of count bits, each set when value is not 0 (capacity is only a hint).</summary>
+        public CyBitSet(int capacity, int count, int value)
+        {
+            m_bits = new BitArray(count, value != 0);
+        }
+
+        /// <summary>A copy of the set.</summary>
+        public CyBitSet(CyBitSet other)
+        {
+            m_bits = new BitArray(other.m_bits);
+        }
+
         public int Count
         {
             get { return m_bits.Length; }
@@ -44,6 +56,54 @@ namespace NorleNo.Common.Base
             m_bits[index] = true;
         }
 
+        public void SetAt(int index, bool value)
+        {
+            if (value)
+                SetAt(index);
+            else if (index < m_bits.Length)
+                m_bits[index] = false;
+        }
+
+        /// <summary>The bit (false past the end of the set).</summary>
+        public bool GetAt(int index)
+        {
+            return index < m_bits.Length && m_bits[index];
+        }
+
+        /// <summary>Sets every bit that is set in other (growing to its length).</summary>
+        public void Or(CyBitSet other)
+        {
+            foreach (int index in other)
+                SetAt(index);
+        }
+
+        /// <summary>Keeps only the bits that are set in other too.</summary>
+        public void And(CyBitSet other)
+        {
+            for (int i = 0; i < m_bits.Length; i++)
+                m_bits[i] = m_bits[i] && other.GetAt(i);
+        }
+
+        /// <summary>How many bits are set in this set or in other.</summary>
+        public int UnionWeight(CyBitSet other)
+        {
+            int weight = 0;
+            for (int i = 0; i < Math.Max(m_bits.Length, other.Count); i++)
+                if (GetAt(i) || other.GetAt(i))
+                    weight++;
+            return weight;
+        }
+
+        /// <summary>How many bits are set in both sets.</summary>
+        public int IntersectionWeight(CyBitSet other)
+        {
+            int weight = 0;
+            foreach (int index in this)
+                if (other.GetAt(index))
+                    weight++;
+            return weight;
+        }
+
         /// <summary>The indexes of the set bits, lowest first.</summary>
         public IEnumerator<int> GetEnumerator()
         {
@@ -60,6 +120,51 @@ namespace NorleNo.Common.Base
         {
             return GetEnumerator();
         }
+    }
+
+    /// <summary>
+    /// Numbers the items given to it 0, 1, 2, ... in the order they are added (an item added again keeps its
+    /// number); MaxId is the count, so a bit set of that size holds every number.
+    /// </summary>
+    public class CyIdMap<T>
+    {
+        private readonly Dictionary<T, int> m_ids = new Dictionary<T, int>();
+        private readonly List<T> m_keys = new List<T>();
+
+        /// <summary>The item's number, numbering it when it has none.</summary>
+        public int Add(T key)
+        {
+            int id;
+            if (!m_ids.TryGetValue(key, out id))
+            {
+                id = m_keys.Count;
+                m_ids[key] = id;
+                m_keys.Add(key);
+            }
+            return id;
+        }
+
+        public int this[T key] { get { return m_ids[key]; } }
+        public T GetKeyById(int id) { return m_keys[id]; }
+        public bool ContainsKey(T key) { return m_ids.ContainsKey(key); }
+        public IEnumerable<T> Keys { get { return m_keys; } }
+        public int MaxId { get { return m_keys.Count; } }
+    }
+
+    /// <summary>The random numbers of a seed: the same seed gives the same numbers.</summary>
+    public class CyRandom : ICyRandom
+    {
+        private readonly Random m_random;
+
+        public CyRandom(uint seed)
+        {
+            m_random = new Random(unchecked((int)seed));
+        }
+
+        public int Next() { return m_random.Next(); }
+        public int Next(int max) { return m_random.Next(max); }
+        public int Next(int min, int max) { return m_random.Next(min, max); }
+        public double NextDouble() { return m_random.NextDouble(); }
     }
 
     /// <summary>
