@@ -19,6 +19,7 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.Arch

@@ -366,7 +366,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
 
         #region ICyPkCellDevViewerHelper Members
 
-        NorleNo.Common.Db.DeviceDb.Arch.CyName NorleNo.Device.FitterPSoC.Common.Arch.ICyPkCellDevViewerHelper.Name
+        NorleNo.Common.Db.DeviceDb.Arch.CyName NorleNo.Device.FitterPSoC.Common.Mapped.ICyPkCellDevViewerHelper.Name
         {
             get { return this.Name; }
         }

@@ -18,6 +18,7 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Router;
@@ -265,7 +266,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 							string portName = carrying == null ? pad.Name : carrying.Name.Value;
 
 							var app = CyApp.Current;
-							this.pft.InternalError(CyFitter.DsFitMsgMgr, app.ExecutableName, string.Format(
+							pft.InternalError(CyFitter.DsFitMsgMgr, app.ExecutableName, string.Format(
 								"Unable to configure HSIOM for pin: {0}. {1}", portName,
 								selectVal.Error.Message));
 							}

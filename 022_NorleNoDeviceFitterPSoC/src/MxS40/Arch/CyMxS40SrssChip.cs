@@ -18,6 +18,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
 	using NorleNo.Device.FitterPSoC.Common.Arch;
 	using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 	using NorleNo.Device.FitterPSoC.Common.Mapped;
+	using NorleNo.Device.FitterPSoC.Common.Router;
 	using NorleNo.Device.FitterPSoC.M0S8.Arch;
 	using NorleNo.Device.FitterPSoC.MxS40;
 	using NorleNo.Device.FitterPSoC.MxS40.Router;

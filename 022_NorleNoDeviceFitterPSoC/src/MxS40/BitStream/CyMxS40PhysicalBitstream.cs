@@ -76,28 +76,28 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
             /* Query clocks */
             CyMxS40ClockModel clockModel = (CyMxS40ClockModel) (m_db.DWRMgr.GetResourceModel<CyMxS40ClockModel>(CyResourceType.Clock));
 
-            var clkEco = (CyMxS40ClockInfoECO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoECO.Id);
-            var clkAltHF = (CyMxS40ClockInfoAltHF) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltHF.Id);
+            var clkEco = (CyMxS40ClockInfoECO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoECO.GUID);
+            var clkAltHF = (CyMxS40ClockInfoAltHF) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltHF.GUID);
             var clkDigSig = CyMxS40ClockInfoDigSig.GUIDS.Select(clockModel.GetClockInfoQueryByID).Cast<CyMxS40ClockInfoDigSig>().ToList();
-            var clkEXT = (CyMxS40ClockInfoEXTCLK) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoEXTCLK.Id);
-            var clkIMO = (CyMxS40ClockInfoIMO) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoIMO.Id);
-            var clkILO = (CyMxS40ClockInfoILO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoILO.Id);
-            var clkPilo = (CyMxS40ClockInfoPILO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPILO.Id);
-            var clkWCO = (CyMxS40ClockInfoWCO) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoWCO.Id);
-            var clkAltLF = (CyMxS40ClockInfoAltLF) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltLF.Id);
-            var clkFLL = (CyMxS40ClockInfoFLL) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoFLL.Id);
+            var clkEXT = (CyMxS40ClockInfoEXTCLK) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoEXTCLK.GUID);
+            var clkIMO = (CyMxS40ClockInfoIMO) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoIMO.GUID);
+            var clkILO = (CyMxS40ClockInfoILO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoILO.GUID);
+            var clkPilo = (CyMxS40ClockInfoPILO)clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPILO.GUID);
+            var clkWCO = (CyMxS40ClockInfoWCO) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoWCO.GUID);
+            var clkAltLF = (CyMxS40ClockInfoAltLF) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltLF.GUID);
+            var clkFLL = (CyMxS40ClockInfoFLL) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoFLL.GUID);
             var clkMux = CyMxS40ClockInfoPathMux.GUIDS.Select(clockModel.GetClockInfoQueryByID).Cast<CyMxS40ClockInfoPathMux>().ToList();
             var clkPLL = CyMxS40ClockInfoPLL.GUIDS.Select(clockModel.GetClockInfoQueryByID).Cast<CyMxS40ClockInfoPLL>().ToList();
             var clkHF = CyMxS40ClockInfoHFCLK.GUIDS.Select(clockModel.GetClockInfoQueryByID).Cast<CyMxS40ClockInfoHFCLK>().ToList();
 
-            var clkFast = (CyMxS40ClockInfoFastClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoFastClk.Id);
-            var clkPeri = (CyMxS40ClockInfoPeriClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPeriClk.Id);
-            var clkSlow = (CyMxS40ClockInfoSlowClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoSlowClk.Id);
-            var clkLF = (CyMxS40ClockInfoLFCLK) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoLFCLK.Id);
-            var clkTimer = (CyMxS40ClockInfoTimerClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoTimerClk.Id);
-            var clkPump = (CyMxS40ClockInfoPumpClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPumpClk.Id);
-            var clkSysTick = (CyMxS40ClockInfoAltSysTickClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltSysTickClk.Id);
-            var clkBak = (CyMxS40ClockInfoBakClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoBakClk.Id);
+            var clkFast = (CyMxS40ClockInfoFastClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoFastClk.GUID);
+            var clkPeri = (CyMxS40ClockInfoPeriClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPeriClk.GUID);
+            var clkSlow = (CyMxS40ClockInfoSlowClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoSlowClk.GUID);
+            var clkLF = (CyMxS40ClockInfoLFCLK) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoLFCLK.GUID);
+            var clkTimer = (CyMxS40ClockInfoTimerClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoTimerClk.GUID);
+            var clkPump = (CyMxS40ClockInfoPumpClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoPumpClk.GUID);
+            var clkSysTick = (CyMxS40ClockInfoAltSysTickClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoAltSysTickClk.GUID);
+            var clkBak = (CyMxS40ClockInfoBakClk) clockModel.GetClockInfoQueryByID(CyMxS40ClockInfoBakClk.GUID);
 
             // The C local "status" is declared only when some emitted code assigns it. An unused
             // variable would draw a compiler warning, and a missing one would fail to compile. The
@@ -266,7 +266,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
                 sb.AppendLine("\t/* Configure HFCLK0 to temporarily run from IMO to initialize other clocks */");
                 // The enable call uses initHf0PathIndex as its clock index, while the source call
                 // uses 0.
-                sb.Append(GenerateClockMuxConfig(initHf0PathIndex, CyMxS40ClockInfoIMO.Id)).AppendFormat("\tCy_SysClk_ClkHfSetSource({0}u, {1});", 0, GetHfclkInputPathName(initHf0PathIndex))
+                sb.Append(GenerateClockMuxConfig(initHf0PathIndex, CyMxS40ClockInfoIMO.GUID)).AppendFormat("\tCy_SysClk_ClkHfSetSource({0}u, {1});", 0, GetHfclkInputPathName(initHf0PathIndex))
                     .AppendLine()
                     .AppendFormat("\tCy_SysClk_ClkHfEnable({0}u);", initHf0PathIndex)
                     .AppendLine();
@@ -734,21 +734,21 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         {
             switch (srcClkId)
             {
-                case CyMxS40ClockInfoIMO.Id:
+                case CyMxS40ClockInfoIMO.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_IMO";
-                case CyMxS40ClockInfoEXTCLK.Id:
+                case CyMxS40ClockInfoEXTCLK.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_EXT";
-                case CyMxS40ClockInfoECO.Id:
+                case CyMxS40ClockInfoECO.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_ECO";
-                case CyMxS40ClockInfoAltHF.Id:
+                case CyMxS40ClockInfoAltHF.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_ALTHF";
-                case CyMxS40ClockInfoWCO.Id:
+                case CyMxS40ClockInfoWCO.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_WCO";
-                case CyMxS40ClockInfoILO.Id:
+                case CyMxS40ClockInfoILO.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_ILO";
-                case CyMxS40ClockInfoAltLF.Id:
+                case CyMxS40ClockInfoAltLF.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_ALTLF";
-                case CyMxS40ClockInfoPILO.Id:
+                case CyMxS40ClockInfoPILO.GUID:
                     return "CY_SYSCLK_CLKPATH_IN_PILO";
                 default:
                     // A digital signal source is encoded as the DSI base plus its index in the
@@ -770,7 +770,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         private static int GetHfClkInputIndex(String srcClkId)
         {
             int path;
-            if (srcClkId == CyMxS40ClockInfoFLL.Id)
+            if (srcClkId == CyMxS40ClockInfoFLL.GUID)
             {
                 path = 0;
             }
@@ -839,10 +839,10 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         {
             switch (srcClkId)
             {
-                case CyMxS40ClockInfoILO.Id:  return "CY_SYSCLK_CLKLF_IN_ILO";
-                case CyMxS40ClockInfoWCO.Id:  return "CY_SYSCLK_CLKLF_IN_WCO";
-                case CyMxS40ClockInfoAltLF.Id:return "CY_SYSCLK_CLKLF_IN_ALTLF";
-                case CyMxS40ClockInfoPILO.Id: return "CY_SYSCLK_CLKLF_IN_PILO";
+                case CyMxS40ClockInfoILO.GUID:  return "CY_SYSCLK_CLKLF_IN_ILO";
+                case CyMxS40ClockInfoWCO.GUID:  return "CY_SYSCLK_CLKLF_IN_WCO";
+                case CyMxS40ClockInfoAltLF.GUID:return "CY_SYSCLK_CLKLF_IN_ALTLF";
+                case CyMxS40ClockInfoPILO.GUID: return "CY_SYSCLK_CLKLF_IN_PILO";
                 default:                      return "CY_SYSCLK_CLKLF_IN_ILO";
             }
         }
@@ -851,8 +851,8 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         {
             switch (srcClkId)
             {
-                case CyMxS40ClockInfoWCO.Id:      return "CY_SYSCLK_BAK_IN_WCO";
-                case CyMxS40ClockInfoLFCLK.Id:    return "CY_SYSCLK_BAK_IN_CLKLF";
+                case CyMxS40ClockInfoWCO.GUID:      return "CY_SYSCLK_BAK_IN_WCO";
+                case CyMxS40ClockInfoLFCLK.GUID:    return "CY_SYSCLK_BAK_IN_CLKLF";
                 default:                          return "CY_SYSCLK_BAK_IN_WCO";
             }
         }
@@ -861,10 +861,10 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         {
             switch (srcClkId)
             {
-                case CyMxS40ClockInfoLFCLK.Id:    return "CY_SYSTICK_CLOCK_SOURCE_CLK_LF";
-                case CyMxS40ClockInfoIMO.Id:      return "CY_SYSTICK_CLOCK_SOURCE_CLK_IMO";
-                case CyMxS40ClockInfoECO.Id:      return "CY_SYSTICK_CLOCK_SOURCE_CLK_ECO";
-                case CyMxS40ClockInfoTimerClk.Id: return "CY_SYSTICK_CLOCK_SOURCE_CLK_TIMER";
+                case CyMxS40ClockInfoLFCLK.GUID:    return "CY_SYSTICK_CLOCK_SOURCE_CLK_LF";
+                case CyMxS40ClockInfoIMO.GUID:      return "CY_SYSTICK_CLOCK_SOURCE_CLK_IMO";
+                case CyMxS40ClockInfoECO.GUID:      return "CY_SYSTICK_CLOCK_SOURCE_CLK_ECO";
+                case CyMxS40ClockInfoTimerClk.GUID: return "CY_SYSTICK_CLOCK_SOURCE_CLK_TIMER";
                 default:                          return "CY_SYSTICK_CLOCK_SOURCE_CLK_CPU";
             }
         }
@@ -902,7 +902,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
         /// </summary>
         private static String GetTimerClkInput(String srcClkId, uint hfClkDiv)
         {
-            if (CyMxS40ClockInfoIMO.Id == srcClkId)
+            if (CyMxS40ClockInfoIMO.GUID == srcClkId)
             {
                 return "CY_SYSCLK_CLKTIMER_IN_IMO";
             }

@@ -7,6 +7,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitterPSoC.Common.Router;
 using DsFitStrings = NorleNo.Components.DeviceFitter.Strings;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.Tools.Router;
