@@ -36,6 +36,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyLocation(CyArchiver ar) : base(ar) { }
 
         public abstract long GetLocationAsLong();
+        public void Print(TextWriter dst) { dst.Write(ToString()); }
         public virtual string LocationForName { get { return string.Empty; } }
         public virtual string LocationForCtl { get { return LocationForName; } }
 
@@ -210,7 +211,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// <summary>A wire: a segment of a bus track, from its start to its end; it carries the signal of
     /// the jack that drives it.</summary>
     [CySerializable]
-    public class CyWire : CyArchBasic
+    public class CyWire : CyArchBasic, IEnumerable<CyJack>
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
 
@@ -236,6 +237,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyJack Source { get { return m_jacks.FirstOrDefault(j => j.Direction == CyDirection.OUTPUT); } }
 
         internal void Connect(CyJack jack) { m_jacks.Add(jack); }
+
+        /// <summary>The jacks on the wire.</summary>
+        public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         /// <summary>Takes a jack off the wire.</summary>
         public void RemoveJack(CyJack jack)
@@ -269,6 +274,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public string Name { get { return Owner.Name + "." + NameTag; } }
         public CyWire Wire { get; private set; }
         public CySignal Signal { get; set; }
+        public bool IsInput { get { return Direction == CyDirection.INPUT; } }
 
         /// <summary>Connects the jack to a wire; a jack connects to one wire.</summary>
         public void ConnectToWire(CyWire wire)
@@ -387,6 +393,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>Closes the switch between N-side jack n and M-side jack m.</summary>
         public virtual void Mark(int n, int m) { SwitchPattern.Mark(n, m); }
 
+        public virtual void Print(TextWriter dst, CyPrintStyle style) { Print(dst); }
+
         public virtual void Print(TextWriter dst)
         {
             CySwitchPattern pattern = SwitchPattern;
@@ -433,6 +441,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                 m_pattern.Unmark(n, output);
             base.Mark(input, output);
         }
+
+        /// <summary>Selects an input for the first output.</summary>
+        public void Mark(int input) { Mark(input, 0); }
 
         /// <summary>The input selected for the first output (-1 when none is).</summary>
         public int GetValue()

@@ -25,7 +25,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A part of the device's configuration (the device section a configuration section is of).</summary>
     [CySerializable]
-    public class CyDevSection
+    public class CyDevSection : IComparable<CyDevSection>
     {
         /// <summary>The kind of device section a register of the register map gives.</summary>
         public enum SectionType
@@ -58,6 +58,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public override string ToString() { return Name; }
+
+        /// <summary>Sections order by name.</summary>
+        public int CompareTo(CyDevSection other) { return other == null ? 1 : string.CompareOrdinal(Name, other.Name); }
 
         public static readonly CyDevSection ALWAYS_TRUE = Get("ALWAYS_TRUE"), ANAIF = Get("ANAIF"), CLK = Get("CLK"),
             CLKDIST = Get("CLKDIST"), COMPDEF = Get("COMPDEF"), CONFIG = Get("CONFIG"), Clocks = Get("Clocks"),

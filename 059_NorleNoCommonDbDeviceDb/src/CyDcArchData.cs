@@ -18,7 +18,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             BOTTOM,
             LEFT,
             RIGHT,
-            DSI_BOTTOM = BOTTOM, CyDSI_Left = LEFT, Right = RIGHT,
+            DSI_BOTTOM = BOTTOM, BOT = BOTTOM, CyDSI_Left = LEFT, Right = RIGHT,
         }
 
         public CyDSILocation(int column, DSISide side, int pin)

@@ -29,7 +29,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ARM_CM0,
         ARM_CM3,
         ARM_CM7,
-        ARM_CM0P = CM0_PLUS,
+        /// <summary>Code for every processor of a device (its shared sources).</summary>
+        Software,
+        ARM_CM0P = CM0_PLUS, CyM0 = ARM_CM0,
         ARM_CM4 = CKT_CORTEX_M4,
         PROCESSOR_CM0PLUS = CM0_PLUS, M0 = CM0_PLUS,
         PROCESSOR_CM4 = CKT_CORTEX_M4,
@@ -43,6 +45,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public CyDcProcessorType Type { get; private set; }
+        /// <summary>The processor's name in stored settings and generated names (CM0P, CM4).</summary>
+        public string GetSerializationName() { return Type.ToShortString(true); }
+        public string DisplayName { get { return Type.ToShortString(false); } }
 
         public static CyDcProcessor GetGenericProcessorForType(CyDcProcessorType type)
         {

@@ -220,7 +220,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public static bool IsPSoC4ABLE(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4ABLE"; }
         public static bool IsPSoC3(ICyDcDevice dev) { return dev.IsPSoC3; }
         public static bool IsPSoC5(ICyDcDevice dev) { return dev.IsPSoC5; }
-        public static bool IsM0S8(ICyDcDevice dev) { return dev.Family == "M0S8"; }
+        public static bool IsM0S8(this ICyDcDevice dev) { return dev.Family == "M0S8"; }
         public static bool IsFM(ICyDcDevice dev) { return dev.Family == "FM"; }
         public static bool IsMxS40(this ICyDcDevice dev) { return dev.Family == "MXS40"; }
         /// <summary>A pre-silicon (PSVP) build of a device; the catalog file lists none.</summary>

@@ -238,9 +238,22 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                    (Index < 0 || other.Index < 0 || Index == other.Index);
         }
 
+        /// <summary>A one-bit signal (no bit index).</summary>
+        public bool IsSingleWire { get { return Index < 0; } }
+
         public override string ToString()
         {
             return string.Format("{0}[{1}].{2}", FfbType, BlockIndex, SignalName);
+        }
+
+        /// <summary>The function ToString gives ("type[index].signal"); a signal's bit may follow in brackets.</summary>
+        public static CyFixedFunction Parse(string text)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(text, @"^(\w+)\[(\d+)\]\.(\w+)(?:\[(\d+)\])?$");
+            if (!m.Success)
+                throw new FormatException(string.Format("'{0}' is no fixed function (type[index].signal).", text));
+            return new CyFixedFunction(m.Groups[1].Value, int.Parse(m.Groups[2].Value), m.Groups[3].Value,
+                m.Groups[4].Success ? int.Parse(m.Groups[4].Value) : -1);
         }
     }
 

@@ -49,6 +49,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public bool Exists(CySignal sig) { return m_literals.Any(l => l.Key == sig); }
 
+        /// <summary>Whether the term holds the signal; its polarity is then set.</summary>
+        public bool Exists(CySignal sig, ref CyPolarity pol)
+        {
+            if (!Exists(sig))
+                return false;
+            pol = GetPolarity(sig);
+            return true;
+        }
+
         public CyPolarity GetPolarity(CySignal sig) { return m_literals.First(l => l.Key == sig).Value; }
 
         public void Insert(CySignal sig, CyPolarity pol)
@@ -156,6 +165,16 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                     signals.Add(sig);
         }
 
+        /// <summary>The equation's signals; routeableOnly leaves out the global digital clocks (they reach
+        /// a cell on their own lines), skipConstants the constant signals.</summary>
+        public void GatherSignals(ICollection<CySignal> signals, bool routeableOnly, bool skipConstants)
+        {
+            foreach (CySignal sig in m_pterms.SelectMany(p => p.Signals))
+                if (!(routeableOnly && sig.IsGlobalClock && !sig.IsAnalogClock) && !(skipConstants && sig.IsConstant) &&
+                    !signals.Contains(sig))
+                    signals.Add(sig);
+        }
+
         public void ReplaceSignal(CySignal from, CySignal to)
         {
             for (int i = 0; i < m_pterms.Count; i++)
@@ -170,7 +189,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public void Print(TextWriter dst) { dst.Write(ToString()); }
         public void PrintUser(TextWriter dst) { dst.Write(ToString()); }
-        public string Display() { return ToString(); }
+        /// <summary>The equation on a line of its own, at the style's indent.</summary>
+        public void Print(TextWriter dst, CyPrintStyle style) { style.PrintIndent(dst); dst.WriteLine(ToString()); }
+        public void PrintUser(TextWriter dst, CyPrintStyle style) { Print(dst, style); }
+        public string Display { get { return ToString(); } }
 
         public override string ToString()
         {

@@ -260,7 +260,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>The component definitions of a design, by raw name.</summary>
     [CySerializable]
-    public class CyCompDefMgr
+    public class CyCompDefMgr : IEnumerable<CyCompDef>
     {
         private readonly Dictionary<CyName, CyCompDef> m_defs = new Dictionary<CyName, CyCompDef>();
 
@@ -287,6 +287,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyCompDef Locate(string rawName) { return Locate(new CyName(rawName)); }
+
+        public IEnumerator<CyCompDef> GetEnumerator() { return m_defs.Values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     /// <summary>The architectures a type of the device database can be marked for (CyTypeMapper).</summary>

@@ -70,6 +70,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public bool Destroy(CyName name) { return m_props.Remove(name); }
+        public bool Destroy(CyProp prop) { return Destroy(prop.Name); }
 
         /// <summary>Writes the properties, one a line, indented.</summary>
         public void PrintNested(System.IO.TextWriter dst)
@@ -136,7 +137,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// <summary>A signal: one port drives it (its source) and it reaches its target ports; a
     /// constant signal has no driver but its value.</summary>
     [CySerializable]
-    public class CySignal
+    public class CySignal : IComparable<CySignal>
     {
         private readonly List<CyPort> m_targets = new List<CyPort>();
         private CyPort m_source;
@@ -157,6 +158,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CySignalType SignalType { get; private set; }
         public CyPropSet PropSet { get; private set; }
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
+        /// <summary>Signals order by id.</summary>
+        public int CompareTo(CySignal other) { return other == null ? 1 : Id.CompareTo(other.Id); }
 
         /// <summary>The port that drives the signal (null when none does).</summary>
         public CyPort Source { get { return m_source; } }
@@ -167,9 +170,12 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public bool IsConstant { get { return m_constantValue >= 0; } }
         public bool IsZero { get { return m_constantValue == 0; } }
         public bool IsOne { get { return m_constantValue == 1; } }
-        public int ConstantValue { get { return m_constantValue; } }
+        /// <summary>The value of a constant signal: true for 1.</summary>
+        public bool ConstantValue { get { return m_constantValue == 1; } }
 
         /// <summary>Makes the signal the constant 0 or 1; a constant has no driving port.</summary>
+        public void MakeConstant(bool value) { MakeConstant(value ? 1 : 0); }
+
         public void MakeConstant(int value)
         {
             if (value != 0 && value != 1)
@@ -191,7 +197,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void MakeAnalogGlobalClock(int clockId) { IsAnalogClock = true; ClockId = clockId; }
         public void ResetDigitalGlobalClockId() { IsGlobalClock = false; IsFFGlobalClock = false; ClockId = -1; }
         public void ResetFFGlobalClockId() { ResetDigitalGlobalClockId(); }
+        /// <summary>A global clock whose number is given later.</summary>
+        public void MakeGlobalClock() { IsGlobalClock = true; }
+        /// <summary>Moves the global clock to another number.</summary>
+        public void ResetDigitalGlobalClockId(int clockId) { ClockId = clockId; }
+        public void ResetFFGlobalClockId(int clockId) { ClockId = clockId; }
         public void MakeExternalPin() { IsExternalPin = true; }
+        /// <summary>A signal of a pin of the chip, driven in the direction given.</summary>
+        public void MakeExternalPin(CyDirection direction) { IsExternalPin = true; PinDirection = direction; }
+        public CyDirection PinDirection { get; private set; }
 
         internal void Attach(CyPort port)
         {
@@ -273,7 +287,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// bus as wide as its fixed width or as its width parameter) and properties.
     /// </summary>
     [CySerializable]
-    public class CyComp : CyLogObject
+    public class CyComp : CyLogObject, IEnumerable<CyPort>
     {
         private readonly List<CyPort> m_ports = new List<CyPort>();
         private DralaLix m_design;
@@ -374,6 +388,50 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IEnumerable<CyPort> GetPorts(CyPortDef def) { return m_ports.Where(p => p.PortDef == def); }
 
+        public int GetPortWidth(CyPortDef def) { return PortWidth(def); }
+
+        /// <summary>The ports, one bit a line at the style's indent, with their signals.</summary>
+        protected void PrintPorts(System.IO.TextWriter dst, CyPrintStyle style)
+        {
+            foreach (CyPort p in m_ports)
+            {
+                style.PrintIndent(dst);
+                dst.WriteLine("{0}[{1}] = {2}", p.PortDef.Name, p.Offset, p.Signal == null ? "(none)" : (string)p.Signal.Name);
+            }
+        }
+
+        /// <summary>The component's properties (its generics), one a line.</summary>
+        protected void PrintGenerics(System.IO.TextWriter dst, CyPrintStyle style) { m_propSet.PrintNested(dst, style); }
+
+        /// <summary>The definition's port of this name; null when it has none.</summary>
+        public CyPortDef GetPortDef(string name) { return m_compDef.GetPortDef(name); }
+
+        /// <summary>The first bit of the port of this name; null when there is none.</summary>
+        public CyPort GetPort(CyName name)
+        {
+            CyPortDef def = GetPortDef(name);
+            return def == null ? null : GetPort(def);
+        }
+
+        /// <summary>The signal on the first bit of the port of this name; null when there is none.</summary>
+        public CySignal GetSignal(string name)
+        {
+            CyPortDef def = GetPortDef(name);
+            return def == null ? null : GetSignal(def);
+        }
+
+        /// <summary>Adds a bit of the port (a negative offset: the bit after the port's last) on the signal.</summary>
+        public CyPort AddPort(CySignal sig, CyPortDef def, int offset = 0)
+        {
+            var port = new CyPort(this, def, offset < 0 ? GetPorts(def).Count() : offset);
+            m_ports.Add(port);
+            port.Signal = sig;
+            return port;
+        }
+
+        public IEnumerator<CyPort> GetEnumerator() { return m_ports.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
         public CySignal GetSignal(CyPortDef def) { return GetSignal(def, 0); }
 
         public CySignal GetSignal(CyPortDef def, int offset)
@@ -397,7 +455,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>The components of a design, by name.</summary>
     [CySerializable]
-    public class CyCompMgr
+    public class CyCompMgr : IEnumerable<CyComp>
     {
         private readonly Dictionary<CyName, CyComp> m_comps = new Dictionary<CyName, CyComp>();
 
@@ -421,6 +479,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             CyComp comp;
             return m_comps.TryGetValue(name, out comp) ? comp : null;
         }
+
+        public IEnumerator<CyComp> GetEnumerator() { return m_comps.Values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     /// <summary>The database of one fitter run: the RTL design it reads and the design mapped from it.</summary>
