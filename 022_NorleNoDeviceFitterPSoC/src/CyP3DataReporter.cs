@@ -408,7 +408,9 @@ namespace NorleNo.Device.FitterPSoC
             CY_PLACER,
             SJ_PLACER,
             SJ_PLACER_WITH_CY_PACKER,
-            CY_PLACER_FALLBACK
+            CY_PLACER_FALLBACK,
+            CY_PLACER_EXTERNAL,
+            CY_PLACER_NONE
         }
 
         public void RecordUsedPlacer(CyPlacerAlgorithm placer)
@@ -614,7 +616,7 @@ namespace NorleNo.Device.FitterPSoC
                     for (int ioId = 0; ioId < chip.Params.NumIoBoxesPerPort; ioId++)
                     {
                         CyPkIOBox io = port.GetIo(ioId);
-                        if (io.Burned == false && io.IsCarryingCell)
+                        if (io.Burned == CyPkIOBox.BurnReason.NotBurned && io.IsCarryingCell)
                         {
                             CyPkIOCell cell = io.Carrying as CyPkIOCell;
                             if (cell.IsInputUsed && cell.IsOutputUsed)

@@ -5,18 +5,9 @@ using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common;
-using NorleNo.Device.FitterPSoC.Common.Ties;
-using NorleNo.Device.FitterPSoC.Common.Route;
-using NorleNo.Device.FitterPSoC.Common.TermSharing;
-using NorleNo.Device.FitterPSoC.Common.Clocks;
-using NorleNo.Device.FitterPSoC.Common.Seq;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Device.FitterPSoC.Common.Control;
-using NorleNo.Device.FitterPSoC.Common.Config;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.UDB;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.Base.Utils;
  
 namespace NorleNo.Device.FitterPSoC
 {

@@ -398,7 +398,7 @@ namespace NorleNo.Device.FitterPSoC {
 		/// </summary>
 		/// <param name="filename">Control file name.</param>
 		/// <param name="reason">Why can't we open it?</param>
-		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult UnableToOpenControlFile(NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgAppName, string filename, string reason)
+		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult UnableToOpenControlFile(this NorleNo.Common.Base.CyStsMsgMgr msgMgr, string msgAppName, string filename, string reason)
 		{
 			return M0017(msgMgr, msgAppName, filename, reason);
 		}
@@ -1028,7 +1028,7 @@ namespace NorleNo.Device.FitterPSoC {
 		/// </summary>
 		/// <param name="name">Port group name.</param>
 		/// <param name="error">Error message describing the problem.</param>
-		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InvalidPortGroupName(NorleNo.Common.Base.CyStsMsgMgr msgMgr, string name, string error)
+		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult InvalidPortGroupName(this NorleNo.Common.Base.CyStsMsgMgr msgMgr, string name, string error)
 		{
 			return M0066(msgMgr, name, error);
 		}

@@ -523,6 +523,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public abstract class DralaLix
     {
+        /// <summary>Brings back after loading what is not saved (the families' mapped designs rebuild their chip).</summary>
+        public virtual CyErr PostDeserializationFixup() { return CyErr.Ok; }
+
         private CyDB m_db;
 
         protected DralaLix(CyDB db, int startingSigId)
@@ -566,8 +569,5 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     {
         public DralaLixMapped(CyDB db, int startingSigId) : base(db, startingSigId) { }
         protected DralaLixMapped(CyArchiver ar) : base(ar) { }
-
-        /// <summary>Brings back after loading what is not saved (the families' designs rebuild their chip).</summary>
-        public virtual void PostDeserializationFixup() { }
     }
 }

@@ -131,6 +131,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public string ReportFileName { get { return FileName(".rpt"); } }
         public string FitterDataFileName { get { return FileName(".cyfit"); } }
+        /// <summary>The synthesized netlist the fitter reads: the .vh2 source given, else the design's.</summary>
+        public string Vh2FileName { get { return m_sourceFiles.FirstOrDefault(f => f.EndsWith(".vh2")) ?? FileName(".vh2"); } }
         public string ControlFileName { get { return FileName(".ctl"); } }
         public string AnalogngspiceFileName { get { return FileName("_ngspice.cir"); } }
         public string AnalogLTspiceFileName { get { return FileName("_ltspice.cir"); } }

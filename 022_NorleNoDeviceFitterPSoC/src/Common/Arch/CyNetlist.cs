@@ -505,7 +505,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         [CyTypeMapper]
         public enum BurnReason
         {
-            NotBurned = 0,
+            NotBurned = 0, None = NotBurned,
             AnalogAbuf,
             MhzXtalEnabled,
             KhzXtalEnabled,
@@ -519,7 +519,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             AnalogLockedRoute,
             ExtWakeup,
             SmartIoRouting,
-            ExtAref
+            ExtAref,
+            NOT_AVAILABLE
         }
 
         private BurnReason m_burned;
@@ -551,7 +552,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             "Analog locked route",
             "External wakeup",
             "Smart IO routing",
-            "External aref"
+            "External aref",
+            "Not available"
         };
 
         /// <summary>

@@ -250,7 +250,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
 		/// <summary>
 		/// Named entry point that only forwards to M0117.
 		/// </summary>
-		internal static CyStsMsgDisp.CyDialogResult InvalidAttribute(CyStsMsgMgr msgMgr, String msgAppName, String attrName, String compName, String attrValue) {
+		internal static CyStsMsgDisp.CyDialogResult InvalidAttribute(this CyStsMsgMgr msgMgr, String msgAppName, String attrName, String compName, String attrValue) {
 			return M0117(msgMgr, msgAppName, attrName, compName, attrValue);
 		}
 		
