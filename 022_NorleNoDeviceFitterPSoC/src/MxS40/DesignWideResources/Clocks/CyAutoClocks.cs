@@ -1,28 +1,10 @@
 using System.Linq;
 using System.Security.AccessControl;
 using System.Xml.Serialization;
-using cydeviceapi;
-using cydeviceapicommon;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Undo;
-using NorleNo.Common.Base.Utils;
-using NorleNo.Common.Base.Notification;
-using NorleNo.Common.Base.Overlays;
-using NorleNo.Common.Base.Platform;
-using NorleNo.Common.Base.PlugIn;
-using NorleNo.Common.Base.SourceFiles;
-using NorleNo.Common.Base.Source;
-using NorleNo.Common.Base.Types.Compiler;
-using NorleNo.Common.Base.Templates;
-using NorleNo.Common.Base.ImportExport;
 using NorleNo.Common.Db;
 using NorleNo.CyAutomation;
-using NorleNo.Framework.Hierarchy;
 using NorleNo.Framework;
-using NorleNo.Tools.HelpSystem;
-using NorleNo.Framework.CrossCutting;
-using NorleNo.Framework.Commands;
-using NorleNo.Framework.Notations;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
@@ -560,7 +542,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 return this.SafeCallCustom(delegate()
                 {
                     CyMxS40ClockInfoPLL pllInfo = this.GetClockInfoPll();
-                    return pllInfo.Optimization;
+                    return (CyAutoPLLSolverOptimization)pllInfo.Optimization;
                 });
             }
         }

@@ -1,9 +1,9 @@
 using System.Diagnostics;
 
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.DeviceDb.Data;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using static NorleNo.Device.FitLib.DesignWideResources.Clocks.CyClockInfo;
@@ -47,6 +47,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         public const string GUID = "43B2A111-B593-448F-A298-491D36F976AF";
+        public const string ID = GUID; // the name the model gives it
         public const string NAME = "Clk_AltSysTick";
         private const string NETLIST_NAME = "AltSysTickClk";
     }
