@@ -20,6 +20,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public static bool IsNegativePol(CyPolarity polarity) { return polarity == CyPolarity.NEGATIVE; }
         public static bool IsPositivePol(CyPolarity polarity) { return polarity == CyPolarity.POSITIVE; }
+        /// <summary>The other polarity (negative for any but negative, as the mapper's own helper has it).</summary>
+        public static CyPolarity InvertPolarity(CyPolarity polarity) { return polarity == CyPolarity.NEGATIVE ? CyPolarity.POSITIVE : CyPolarity.NEGATIVE; }
     }
 
     /// <summary>Where a carrier is on the chip; the families' locations order and name themselves.</summary>
@@ -58,6 +60,35 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         DISABLED,
         Enabled = ENABLED,
         Disabled = DISABLED,
+    }
+
+    /// <summary>Numbers the carrier types (a placed block's key starts with its carrier type's number).</summary>
+    public static class CyCarrierTypeHash
+    {
+        private static readonly Dictionary<Type, ushort> s_hashes = new Dictionary<Type, ushort>();
+
+        /// <summary>What callers lock while they fill the table.</summary>
+        public static readonly object Lock = new object();
+
+        /// <summary>Gives the carrier type the next number (1, 2, ...), unless it has one.</summary>
+        public static void AddType(Type type)
+        {
+            lock (Lock)
+            {
+                if (!s_hashes.ContainsKey(type))
+                    s_hashes[type] = checked((ushort)(s_hashes.Count + 1));
+            }
+        }
+
+        /// <summary>The number of the carrier type (numbered now if it has none yet).</summary>
+        public static ushort GetHash(Type type)
+        {
+            lock (Lock)
+            {
+                AddType(type);
+                return s_hashes[type];
+            }
+        }
     }
 
     /// <summary>An element of the architecture: its owner, location, name and what it carries.</summary>
@@ -275,6 +306,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyWire Wire { get; private set; }
         public CySignal Signal { get; set; }
         public bool IsInput { get { return Direction == CyDirection.INPUT; } }
+        public void SetSignal(CySignal signal) { Signal = signal; }
 
         /// <summary>Connects the jack to a wire; a jack connects to one wire.</summary>
         public void ConnectToWire(CyWire wire)

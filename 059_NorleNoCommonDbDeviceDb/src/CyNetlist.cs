@@ -15,6 +15,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     {
         DIGITAL,
         ANALOG,
+        /// <summary>Not known yet (a signal made before what it joins is).</summary>
+        Undefined,
         Digital = DIGITAL, DIGITAL_SIGNAL = DIGITAL, eDIGITAL = DIGITAL, CY_DIGITAL = DIGITAL,
         CY_SIGNAL_TYPE_DIGITAL = DIGITAL, DIGITAL_UDB = DIGITAL, Signal = DIGITAL, SIGNAL = DIGITAL,
         Routable = DIGITAL, ROUTING = DIGITAL, ROUTED = DIGITAL, Wire = DIGITAL, BIT = DIGITAL,

@@ -72,6 +72,14 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public bool Destroy(CyName name) { return m_props.Remove(name); }
         public bool Destroy(CyProp prop) { return Destroy(prop.Name); }
 
+        /// <summary>Takes in the other set's properties; one that stands keeps its value unless replace.</summary>
+        public void Merge(CyPropSet other, bool replace)
+        {
+            foreach (CyProp prop in other.Props.ToList())
+                if (replace || Locate(prop.Name) == null)
+                    Insert(prop.Name, prop.Value);
+        }
+
         /// <summary>Writes the properties, one a line, indented.</summary>
         public void PrintNested(System.IO.TextWriter dst)
         {
@@ -139,7 +147,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public class CySignal : IComparable<CySignal>
     {
-        private readonly List<CyPort> m_targets = new List<CyPort>();
+        private readonly CyVector<CyPort> m_targets = new CyVector<CyPort>();
         private CyPort m_source;
         private int m_constantValue = -1;
 
@@ -158,12 +166,18 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CySignalType SignalType { get; private set; }
         public CyPropSet PropSet { get; private set; }
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
+        public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
+
+        /// <summary>Takes in the properties of the signal or component the signal stands for (see CyPropSet.Merge).</summary>
+        public void MergePropSet(CySignal other, bool replace = true) { PropSet.Merge(other.PropSet, replace); }
+        public void MergePropSet(CyComp other, bool replace = true) { PropSet.Merge(other.PropSet, replace); }
+
         /// <summary>Signals order by id.</summary>
         public int CompareTo(CySignal other) { return other == null ? 1 : Id.CompareTo(other.Id); }
 
         /// <summary>The port that drives the signal (null when none does).</summary>
         public CyPort Source { get { return m_source; } }
-        public List<CyPort> Targets { get { return m_targets; } }
+        public CyVector<CyPort> Targets { get { return m_targets; } }
         public int NumTargets { get { return m_targets.Count; } }
         public CyPort GetTarget(int index) { return m_targets[index]; }
 
@@ -237,7 +251,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>The signals of a design, numbered from the design's first signal id.</summary>
     [CySerializable]
-    public class CySigMgr
+    public class CySigMgr : IEnumerable<CySignal>
     {
         private readonly Dictionary<CyName, CySignal> m_signals = new Dictionary<CyName, CySignal>();
         private int m_nextId;
@@ -258,6 +272,26 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CySignal Create(string name, CySignalType type) { return Create(new CyName(name), type); }
+
+        /// <summary>
+        /// This design's signal standing for a signal of another design: the one of its name, else a new one
+        /// of its name and type with its properties.
+        /// </summary>
+        public CySignal Clone(CySignal sig)
+        {
+            CySignal clone = Find(sig.Name);
+            if (clone == null)
+            {
+                clone = Create(sig.Name, sig.SignalType);
+                clone.MergePropSet(sig);
+            }
+            return clone;
+        }
+
+        public CySignal Locate(CyName name) { return Find(name); }
+
+        public IEnumerator<CySignal> GetEnumerator() { return m_signals.Values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         public CySignal Find(CyName name)
         {
@@ -343,6 +377,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public bool IsPropSet { get { return m_propSet.Props.Any(); } }
 
         public void DestroyProp(CyName name) { m_propSet.Destroy(name); }
+
+        /// <summary>Takes in the properties of the component or signal it is made from (see CyPropSet.Merge).</summary>
+        public void MergePropSet(CyComp other, bool replace = true) { m_propSet.Merge(other.PropSet, replace); }
+        public void MergePropSet(CySignal other, bool replace = true) { m_propSet.Merge(other.PropSet, replace); }
 
         /// <summary>
         /// Makes the port the fan-in of the equation: one bit for each signal the equation names, in
