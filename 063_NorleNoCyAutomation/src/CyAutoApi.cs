@@ -113,6 +113,7 @@ namespace NorleNo.CyAutomation
     public interface ICyAutoPmApp
     {
         ICyAutoPmKitBrowser KitBrowser { get; }
+        ICyAutoPmExPrjBrowser ExampleProjectBrowser { get; }
         ICyAutoPmWks CurrentWks { get; }
         CyAutoErr StartBuildWks();
         CyAutoErr WaitForBuild();

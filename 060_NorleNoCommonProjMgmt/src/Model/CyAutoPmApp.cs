@@ -12,7 +12,7 @@ using NorleNo.Framework;
 
 namespace NorleNo.CyAutomation
 {
-    public class CyAutoPmApp : ICyAutoPmApp, ICyAutoPmKitBrowser
+    public class CyAutoPmApp : ICyAutoPmApp, ICyAutoPmKitBrowser, ICyAutoPmExPrjBrowser
     {
         private CyBuildStatus m_buildStatus = CyBuildStatus.Success;
 
@@ -24,6 +24,18 @@ namespace NorleNo.CyAutomation
         public ICyAutoPmKitBrowser KitBrowser
         {
             get { return this; }
+        }
+
+        public ICyAutoPmExPrjBrowser ExampleProjectBrowser
+        {
+            get { return this; }
+        }
+
+        /// <summary>The example projects the project manager's Find Example Project lists for those names.</summary>
+        public CyAutoErr FilterComponentBasedExamplePrjs(IEnumerable<string> nameVariations, out string[] result)
+        {
+            result = PM.FindExampleProjects(nameVariations).ToArray();
+            return CyAutoErr.Ok;
         }
 
         /// <summary>The kits the add-in manager finds.</summary>

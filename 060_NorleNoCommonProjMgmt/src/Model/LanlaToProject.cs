@@ -485,11 +485,17 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
         public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
         {
-            string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "examples");
-            List<string> found = !Directory.Exists(dir) ? new List<string>() : Directory.GetDirectories(dir).Select(Path.GetFileName)
-                .Where(n => keywords.Any(k => n.IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            List<string> found = FindExampleProjects(keywords);
             System.Windows.Forms.MessageBox.Show(found.Count == 0 ? "No example project uses this component." : string.Join(Environment.NewLine, found),
                 "Find Example Project");
+        }
+
+        /// <summary>The installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
+        public List<string> FindExampleProjects(IEnumerable<string> keywords)
+        {
+            string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "examples");
+            return !Directory.Exists(dir) ? new List<string>() : Directory.GetDirectories(dir).Select(Path.GetFileName)
+                .Where(n => keywords.Any(k => n.IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
         }
 
         /// <summary>The tree that shows the workspace.</summary>
