@@ -15,6 +15,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     {
         DIGITAL,
         ANALOG,
+        /// <summary>Not known yet (a signal made before what it joins is).</summary>
+        Undefined,
         Digital = DIGITAL, DIGITAL_SIGNAL = DIGITAL, eDIGITAL = DIGITAL, CY_DIGITAL = DIGITAL,
         CY_SIGNAL_TYPE_DIGITAL = DIGITAL, DIGITAL_UDB = DIGITAL, Signal = DIGITAL, SIGNAL = DIGITAL,
         Routable = DIGITAL, ROUTING = DIGITAL, ROUTED = DIGITAL, Wire = DIGITAL, BIT = DIGITAL,
@@ -260,7 +262,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>The component definitions of a design, by raw name.</summary>
     [CySerializable]
-    public class CyCompDefMgr
+    public class CyCompDefMgr : IEnumerable<CyCompDef>
     {
         private readonly Dictionary<CyName, CyCompDef> m_defs = new Dictionary<CyName, CyCompDef>();
 
@@ -287,6 +289,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyCompDef Locate(string rawName) { return Locate(new CyName(rawName)); }
+
+        public IEnumerator<CyCompDef> GetEnumerator() { return m_defs.Values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     /// <summary>The architectures a type of the device database can be marked for (CyTypeMapper).</summary>

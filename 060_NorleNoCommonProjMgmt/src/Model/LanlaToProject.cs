@@ -485,11 +485,17 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
         public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
         {
-            string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "examples");
-            List<string> found = !Directory.Exists(dir) ? new List<string>() : Directory.GetDirectories(dir).Select(Path.GetFileName)
-                .Where(n => keywords.Any(k => n.IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            List<string> found = FindExampleProjects(keywords);
             System.Windows.Forms.MessageBox.Show(found.Count == 0 ? "No example project uses this component." : string.Join(Environment.NewLine, found),
                 "Find Example Project");
+        }
+
+        /// <summary>The installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
+        public List<string> FindExampleProjects(IEnumerable<string> keywords)
+        {
+            string dir = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "examples");
+            return !Directory.Exists(dir) ? new List<string>() : Directory.GetDirectories(dir).Select(Path.GetFileName)
+                .Where(n => keywords.Any(k => n.IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
         }
 
         /// <summary>The tree that shows the workspace.</summary>
@@ -762,7 +768,7 @@ namespace NorleNo.Common.ProjMgmt.Model
         STANDARD = NONE, NORMAL = NONE, SingleApp = NONE, StandardExe = NONE, Application = NONE,
         BOOTLOADERAPP,
         Bootloader = BOOTLOADERAPP, BootLoader = BOOTLOADERAPP, BOOTLOADER = BOOTLOADERAPP, BootloaderExe = BOOTLOADERAPP,
-        BOOTLOADER_ARM = BOOTLOADERAPP, Bootloader_Traditional_Apps = BOOTLOADERAPP, BootloaderHost = BOOTLOADERAPP,
+        Bootloader_Traditional_Apps = BOOTLOADERAPP, BootloaderHost = BOOTLOADERAPP,
         BOOTLOADABLEAPP,
         BootloadableApp = BOOTLOADABLEAPP, BootLoadable = BOOTLOADABLEAPP, LOADABLE = BOOTLOADABLEAPP, LoadableExe = BOOTLOADABLEAPP,
         BOOTLOADABLE_ARM = BOOTLOADABLEAPP, BootloadableAppVariation = BOOTLOADABLEAPP,
@@ -780,6 +786,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         PSOC_1P8_MULTI_AP_C2,
         CUSTOM_DWR,
         CortexMotor,
+        /// <summary>A bootloader of an ARM device, which the design rules tell from the others.</summary>
+        BOOTLOADER_ARM,
     }
 
     /// <summary>The settings of the design's bootloader instance, as the elaboration found them.</summary>
@@ -808,7 +816,7 @@ namespace NorleNo.Common.ProjMgmt.Model
     }
 
     /// <summary>The settings of the design's bootloadable instance, as the elaboration found them.</summary>
-    public class CyBootloadableBuildData
+    public partial class CyBootloadableBuildData
     {
         public CyBootloadableBuildData(string bootloaderHexFilePath, string bootloaderElfFilePath, bool useDefaultStartAddress,
             ulong customStartAddress, ushort id, ushort version, uint customID, uint checksumExcludeSize)
