@@ -312,15 +312,18 @@ namespace NorleNo.Tests
                 P008_ParamEditTests.Click(e, "ok");
             });
             Assert.True(lin.ActiveParams["BusInactivityEnabled"].ValueAsBool);
-            // An out-of-range value: the component's error shows and nothing is committed.
+            // Reopened, the editor shows the value; an out-of-range value: the component's error shows and nothing is committed.
             string errors = null;
+            bool shown = false;
             DoubleClick(doc, lin, e =>
             {
+                shown = ((CheckBox)e.Controls.Find("checkBoxBusInactivity", true).Single()).Checked;
                 e.Controls.Find("comboBoxBaudRateSelection", true).Single().Text = "30000";
                 P008_ParamEditTests.Click(e, "ok");
                 errors = e.Controls.Find("errors", true).Single().Text;
                 P008_ParamEditTests.Click(e, "cancel");
             });
+            Assert.True(shown);
             Assert.Contains("The baud rate 30000 is above 20000 bps", errors);
             Assert.Equal(19200, lin.ActiveParams["BaudRate"].ValueAsInt);
             DoubleClick(doc, capSense, e =>
