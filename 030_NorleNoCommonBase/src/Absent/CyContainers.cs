@@ -248,8 +248,13 @@ namespace NorleNo.Common.Base
         }
     }
 
+    /// <summary>A node or an edge of a graph (a route holds both).</summary>
+    public abstract class CyGraphComponent
+    {
+    }
+
     /// <summary>A node of a hyper-graph: its id (0..n-1) and the hyper-edges it is on.</summary>
-    public class CyHGraphNode<N, E>
+    public class CyHGraphNode<N, E> : CyGraphComponent
     {
         internal CyHGraphNode(int id, N data)
         {
@@ -264,7 +269,7 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>A hyper-edge: joins any number of nodes.</summary>
-    public class CyHGraphEdge<N, E>
+    public class CyHGraphEdge<N, E> : CyGraphComponent
     {
         internal CyHGraphEdge(E data)
         {

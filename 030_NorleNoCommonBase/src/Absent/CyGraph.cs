@@ -18,8 +18,8 @@ namespace NorleNo.Common.Base
 
         public int Id { get; private set; }
         public N Data { get; set; }
-        public IList<CyGraphEdge<N, E>> InEdges { get; private set; }
-        public IList<CyGraphEdge<N, E>> OutEdges { get; private set; }
+        public List<CyGraphEdge<N, E>> InEdges { get; private set; }
+        public List<CyGraphEdge<N, E>> OutEdges { get; private set; }
 
         public override string ToString()
         {

@@ -41,7 +41,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             // turns it into an error.
             if (CyDcUtils.IsPSoC3( device ) || CyDcUtils.IsPSoC5( device ))
             {
-                return new NorleNo.Device.FitterPSoC.P35.TimingAnalyzer.CyP3StaParamFactory( device );
+                return new NorleNo.Device.FitterPSoC.P35.TimingAnalyzer.CyP3StaParamFactory();
             }
             if (CyDcUtils.IsPSoC4(device))
             {

@@ -15,7 +15,7 @@ using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 {
-    public interface ICyStaLibertyModel
+    internal interface ICyStaLibertyModel
     {
         void GenerateCell(CyStaComp comp);
     }
