@@ -185,9 +185,29 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     }
 
     /// <summary>The chip: the top of the architecture, made for a design and a device.</summary>
+    /// <summary>An element whose jacks are taken by their index (boxes, and hods that own jacks).</summary>
+    public interface ICyJackOwner
+    {
+        int OwnedJackCount { get; }
+        CyJack GetOwnedJackAt(int index);
+    }
+
+    /// <summary>What a chip keeps when its mapped design is saved, beyond the design (the families add to
+    /// it); restored onto the chip rebuilt on loading.</summary>
+    [CySerializable]
+    public class CyChipSerData
+    {
+        public CyChipSerData(CyChip chip) { }
+        protected CyChipSerData(CyArchiver ar) { }
+
+        public virtual void RestoreSerializationInfo(CyChip chip) { }
+    }
+
     [CySerializable]
     public abstract class CyChip : CyHod
     {
+        public virtual CyChipSerData SerializationData() { return new CyChipSerData(this); }
+
         private DralaLix m_design;
 
         protected CyChip(DralaLix design, CyLocation loc, ICyDcDevice devNode)
@@ -324,7 +344,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A box: an element with jacks (made when it is initialized) that may carry a cell.</summary>
     [CySerializable]
-    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>
+    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>, ICyJackOwner
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
         private readonly string m_boxName;
@@ -357,6 +377,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         internal void AddJack(CyJack jack) { m_jacks.Add(jack); }
 
         public CyJack GetOwnedJackAt(int index) { return m_jacks[index]; }
+        public CySignal GetOwnedJackSignal(int index) { return m_jacks[index].Signal; }
 
         public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }

@@ -25,6 +25,12 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The project's ID, which its notices carry.</summary>
         public Guid ProjectGuid { get; } = Guid.NewGuid();
 
+        /// <summary>The folder of the project file.</summary>
+        public CyAbsPath DirectoryName
+        {
+            get { return CyAbsPath.Convert(Path.GetDirectoryName(CanonicalName)).Value; }
+        }
+
         /// <summary>The project's ID under the name the elaboration and the fitters use.</summary>
         public Guid ProjectID
         {
