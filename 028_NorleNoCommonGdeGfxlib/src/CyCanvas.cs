@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -2203,6 +2204,25 @@ namespace NorleNo.Common.GdeGfxlib
 
                         }
                     }
+                }
+            }
+            return metafile;
+        }
+
+        /// <summary>A metafile of the shapes alone (no canvas), framed by their display bounds, on the device of g.</summary>
+        public static Metafile GenerateMetafile(Graphics g, System.Drawing.Color backColor, IEnumerable<CyShape> shapes)
+        {
+            Rectangle frame = CyGfxMethods.ExpandForRefresh(CyShape.UnionMaxDisplayBounds(shapes));
+            IntPtr hDC = g.GetHdc();
+            Metafile metafile = new Metafile(hDC, frame, MetafileFrameUnit.Pixel);
+            g.ReleaseHdc();
+            using (Graphics graphics = Graphics.FromImage(metafile))
+            {
+                CyBasic.MakeHighQualityForPrinting(graphics);
+                graphics.Clear(backColor);
+                foreach (CyShape shape in shapes.Where(s => s.Visible))
+                {
+                    shape.DrawTo(graphics, CyGfxMethods.ExpandForRefresh(shape.MaxDisplayBounds));
                 }
             }
             return metafile;

@@ -32,6 +32,14 @@ namespace NorleNo.Common.GdeGfxlib
             }
         }
 
+        /// <summary>What stands for a symbol that can't be drawn: a red box with the message.</summary>
+        public static CyShape GetErrorSymbolShape(string message)
+        {
+            var box = new CyRectangleShape(0, 0, 120, 40) { StyleNormal = new CyStyle(new CyPen(Color.Red, 1f), null) };
+            var text = new CyTextShape(message ?? string.Empty, new RectangleF(4, 4, 112, 32), 8f, FontFamily.GenericSansSerif, FontStyle.Regular, new StringFormat());
+            return new CyCompositeShape(box, text);
+        }
+
         public static PointF ApplyTransform(Matrix m, PointF pt)
         {
             PointF[] pts = { pt };
