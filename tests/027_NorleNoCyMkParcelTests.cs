@@ -1,0 +1,112 @@
+// 027 (the parcel maker) stays out of the build until 022's SellaNia is in it; these test the
+// rules its jobs rest on, through the types as its CyProgram calls them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using ICSharpCode.SharpZipLib.Zip;
+using NorleNo.Common.Base;
+using NorleNo.Framework;
+using Xunit;
+
+namespace NorleNo.Tests
+{
+    [Collection("serial")]
+    public class P027_ParcelTests : IDisposable
+    {
+        private static readonly XNamespace Ns = "http://galdenia.com/xsd/cywcd_v1";
+        private readonly string m_dir;
+        private readonly CyApp m_app;
+
+        public P027_ParcelTests()
+        {
+            m_dir = Path.Combine(Path.GetTempPath(), "p027-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dir);
+            m_app = CyApp.CreateConsoleUnattendedApp(new[] { "-.appdatapath", Path.Combine(m_dir, "appdata") });
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        /// <summary>A parcel as 027's CreateParcel makes it (the zipped staging folder, holding name/name.cymanifest), and its top manifest entry.</summary>
+        private XElement MakeParcel(string name, XElement content)
+        {
+            string staging = Path.Combine(m_dir, "staging-" + name);
+            Directory.CreateDirectory(Path.Combine(staging, name, "files"));
+            File.WriteAllText(Path.Combine(staging, name, "files", "readme.txt"), name);
+            var manifest = new XElement(Ns + "parcel", new XAttribute("name", name), content);
+            manifest.Save(Path.Combine(staging, name, name + ".cymanifest"));
+            string file = Path.Combine(m_dir, "server", name + ".cyparcel");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            new FastZip { CreateEmptyDirectories = true }.CreateZip(file, staging, true, null);
+            var entry = new XElement(manifest);
+            entry.Add(new XAttribute("url", name + ".cyparcel"));
+            return entry;
+        }
+
+        private static XElement Component(string name, params string[] uses)
+        {
+            return new XElement(Ns + "components", new XElement(Ns + "component", new XAttribute("name", name), new XAttribute("version", "1.0"),
+                new XElement(Ns + "requirements", uses.Select(u => new XElement(Ns + "usesComponent", new XAttribute("name", u), new XAttribute("version", "1.0"))))));
+        }
+
+        // -.list and -install <name>: the top manifest read, a parcel's download list with the parcels that bring the components it uses, the download, and the install.
+        [Fact]
+        public void RemoteParcelListedFetchedWithItsDependencyAndInstalled()
+        {
+            var entries = new[]
+            {
+                MakeParcel("Filter_v1_0", Component("Filter_v1_0", "Counter_v1_0", "cy_pins_v1_0")),
+                MakeParcel("Counter_v1_0", Component("Counter_v1_0")),
+                MakeParcel("devices_1_0_1", new XElement(Ns + "devices", new XAttribute("datetime", "2026-12-01 10:00:00"), new XAttribute("path", "devices_1_0_1"))),
+            };
+            string top = Path.Combine(m_dir, "server", "top.cymanifest");
+            new XElement(Ns + "manifest", entries).Save(top);
+
+            CyWcdMgr mgr = CyAddinManager.GetAppPlugin() == null ? CyWcdMgr.GetAppPlugin() : CyAddinManager.GetAppPlugin().WebContentMgr;
+            mgr.ConfigureAndEnable(new CyWcdSettings { OverrideTopManifestUrl = new Uri(top) });
+            var done = new Semaphore(0, 1);
+            mgr.ManifestCheckComplete += (sender, args) => done.Release();
+            mgr.BeginManifestUpdate();
+            Assert.True(done.WaitOne(30000));
+
+            Assert.Equal(new[] { "Filter_v1_0", "Counter_v1_0", "devices_1_0_1" }, mgr.ParcelCollection.Parcels.Select(p => p.Name));
+            Assert.Equal("Counter_v1_0", mgr.ParcelCollection.GetParcelByName("counter_v1_0").Components.Single().Name);
+            Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), mgr.ParcelCollection.GetParcelByName("devices_1_0_1").Devices.Single().GenDateTime);
+            Assert.True(mgr.GetParcelDownloadUrls("Nothing").IsNotOk);
+
+            // cy_pins comes with the tool: no parcel brings it.
+            CyRsltOrErr<IEnumerable<Uri>> urls = mgr.GetParcelDownloadUrls("Filter_v1_0");
+            Assert.Equal(new[] { "Filter_v1_0.cyparcel", "Counter_v1_0.cyparcel" }, urls.Value.Select(u => Path.GetFileName(u.LocalPath)));
+
+            CyAbsPath tmp = CyAbsPath.Convert(Path.Combine(m_dir, "download")).Value;
+            Directory.CreateDirectory(tmp.ToString());
+            var fetched = new List<CySysPath>();
+            CyErr downloadErr = null;
+            var cd = new CyDownloader(tmp, urls.Value);
+            cd.FileDone += (sender, args) => { if (args.Error == null) lock (fetched) fetched.Add(tmp.Append(Path.GetFileName(args.Url.AbsolutePath)).Value); };
+            cd.AllFilesDone += (sender, args) => { downloadErr = args.Error; done.Release(); };
+            cd.StartDownload();
+            Assert.True(done.WaitOne(30000));
+            Assert.True(downloadErr.IsOk);
+
+            ICollection<CyWcdParcel> installed;
+            Assert.True(mgr.InstallParcels(fetched, out installed).IsOk);
+            tmp.Delete();
+            Assert.Equal(new[] { "Filter_v1_0", "Counter_v1_0" }, installed.Select(p => p.Name));
+            Assert.Equal("Counter_v1_0", File.ReadAllText(Path.Combine(CyWcdMgr.ParcelsFolder, "Counter_v1_0", "files", "readme.txt")));
+            Assert.True(File.Exists(Path.Combine(CyWcdMgr.ParcelsFolder, "Filter_v1_0", "Filter_v1_0.cymanifest")));
+
+            // A file that is no parcel is refused.
+            string bad = Path.Combine(m_dir, "bad.cyparcel");
+            File.WriteAllText(bad, "not a zip");
+            Assert.True(mgr.InstallParcels(new[] { CySysPath.Convert(bad).Value }, out installed).IsNotOk);
+            Assert.Empty(installed);
+        }
+    }
+}
