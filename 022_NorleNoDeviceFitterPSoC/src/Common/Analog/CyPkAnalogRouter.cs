@@ -12,6 +12,8 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
+using MsgMgr = NorleNo.Device.FitterPSoC.Common.Analog.apr;
+using MapperMsgMgr = NorleNo.Device.FitterPSoC.Common.Mapper.mpr;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

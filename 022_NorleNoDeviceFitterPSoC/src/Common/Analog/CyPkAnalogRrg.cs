@@ -11,6 +11,7 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using CyAnalogMsgs = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

@@ -156,5 +156,18 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 		FF1_TO_OUT,
 		FF1_TO_OUTREGD,
 		RESET_REGQ,
+		// The names the newer models read from the timing parameter file.
+		ALUSRC_CO,
+		ALUSRC_CO_MSB,
+		CI_CO,
+		CI_CO_MSB,
+		FUNCOUT_SOL,
+		FUNCOUT_SOR,
+		SOL_SO,
+		SOL_SO_TO_OUT,
+		SOR_SO,
+		SOR_SO_TO_OUT,
+		SRCA_CFB_2,
+		SRCA_CMSB_2,
 	}
 }

@@ -20,6 +20,11 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 		recovery,
 		removal,
 		seloutA_selinB,
-		seloutU0_selinU1
+		seloutU0_selinU1,
+		// The names the newer models read from the timing parameter file.
+		cpt_selout_EVEN,
+		cpt_selout_PMOD,
+		logsidemux_narrow,
+		logsidemux_wide,
 	}
 }

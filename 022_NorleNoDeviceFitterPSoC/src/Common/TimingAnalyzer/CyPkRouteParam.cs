@@ -24,6 +24,13 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         VS_Buffer_Delay,
         HC_Switch_Delay,
         HV_Switch_Delay,
-        IntDrq
+        IntDrq,
+        // The names the newer models read from the timing parameter file.
+        Horz_Route_Load_From_Buf,
+        Horz_Route_Load_From_Mux,
+        VC_Route_Load_From_Buf,
+        VC_Route_Load_From_Mux,
+        Vert_Route_Load_From_Buf,
+        Vert_Route_Load_From_Mux,
     }
 }

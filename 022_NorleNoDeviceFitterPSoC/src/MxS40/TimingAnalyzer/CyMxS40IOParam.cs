@@ -98,6 +98,11 @@ namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 		s40iolib_gpio_ovt_d_out_en_pad_disable_drivesel3_fall,
 
 		s40iolib_gpio_ovt_d_out_en_pad_disable_slow_rise,
-		s40iolib_gpio_ovt_d_out_en_pad_disable_slow_fall
+		s40iolib_gpio_ovt_d_out_en_pad_disable_slow_fall,
+		// The names the newer models read from the timing parameter file.
+		s40iolib_gpio_traditional_pad_rise,
+		s40iolib_gpio_traditional_pad_fall,
+		s40iolib_gpio_vtrip_ctl_pad_rise,
+		s40iolib_gpio_vtrip_ctl_pad_fall,
 	}
 }
