@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NorleNo.Hardware.Base;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;

@@ -10,7 +10,6 @@ using System.Globalization;
 using System.Xml;
 using NorleNo.Common.Base;
 #if MEASURE_TOP_LOAD_TIME
-using NorleNo.Common.Debug;
 #endif
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.DWR;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.Tools.Placer;
 using NorleNo.Device.FitterPSoC.Common.Arch;

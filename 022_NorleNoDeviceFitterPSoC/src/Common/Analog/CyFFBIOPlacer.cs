@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitLib.Ir;
 using NorleNo.Device.FitLib.Tools.Placer;
-using NorleNo.Device.FitLib.Policy;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.Utilities.ModifiableExtensions;
 using System.Xml.Schema;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog

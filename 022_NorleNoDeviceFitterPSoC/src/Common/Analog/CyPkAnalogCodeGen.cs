@@ -2,11 +2,8 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Constants;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitLib.FitMsg;
-using NorleNo.Device.FitLib.Routing.Analog;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

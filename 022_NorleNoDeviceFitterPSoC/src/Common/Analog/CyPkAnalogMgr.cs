@@ -1,33 +1,21 @@
 using System.Collections.Generic;
 using System;
-using NorleNo.Extensions.TransferObject;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Interfaces;
-using Galdenia.Utils;
-using CyGDE;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitLib.CodePrototype;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
-using NorleNo.Device.FitLib.DesignWideResources.Clocking;
-using NorleNo.Device.FitLib.DesignWideResources.Plls;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
-using NorleNo.Device.FitLib.CodePrototype.Writer.C;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.ProjMgmt.Model;
 using System.Xml.XPath;
-using Galdenia.RuntimeLib.Xml;
-using NorleNo.Device.FitterPSoC.Common.Mapped.ArchDB;
-using NorleNo.Device.FitLib.CodePrototype.Writer.Form4;
 using System.IO;
 using System.Linq;
-using NorleNo.Device.FitLib.DesignWideResources.Stc;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

@@ -5,7 +5,6 @@ using System.Diagnostics.Contracts;
 
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Configurations;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
 using System.Linq;

@@ -1,7 +1,5 @@
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Toolkit.Providers.Internal;
-using ICySD.Analog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog

@@ -7,7 +7,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitLib.Algorithms.Graph;
 using NorleNo.Device.FitLib.Tools.Placer;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog {

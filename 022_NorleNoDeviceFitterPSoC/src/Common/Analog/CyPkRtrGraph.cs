@@ -9,7 +9,6 @@ using CmpMap = System.Collections.Generic.Dictionary<string, System.Collections.
 
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Elements;
 using System.ComponentModel;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog

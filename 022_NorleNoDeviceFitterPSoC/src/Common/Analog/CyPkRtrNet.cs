@@ -8,10 +8,7 @@ using System.IO;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.AdvTraveller;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
-using NorleNo.Device.FitterPSoC.Common.FitterCore.Analog;
-using NorleNo.Device.FitterPSoC.Common.FitterCore.Analog.DataModel;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

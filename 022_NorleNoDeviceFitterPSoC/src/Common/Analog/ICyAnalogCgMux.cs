@@ -1,6 +1,5 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog

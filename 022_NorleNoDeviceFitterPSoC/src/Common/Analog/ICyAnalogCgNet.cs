@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using System.CodeDom.Compiler;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Analog;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

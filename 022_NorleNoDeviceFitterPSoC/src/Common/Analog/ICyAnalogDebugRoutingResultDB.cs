@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Device;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Framework;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NorleNo.Common.Db.UpgradeDb;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Base;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.UpgradeDb;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

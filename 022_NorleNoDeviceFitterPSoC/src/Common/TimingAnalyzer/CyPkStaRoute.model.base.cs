@@ -5,16 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Diagnostics.Contracts;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.Contracts;
 
-using NorleNo.Device.FitLib.Base;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Qdb;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer

@@ -5,9 +5,7 @@ using System.IO;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.Constants;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.MxS40.Constants;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer

@@ -8,7 +8,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Reports.STA_Verilog_Xlator_Lib;
 using NorleNo.Common;
 
 namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitLib.ResourceLib.Common;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
 

@@ -16,7 +16,6 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 
 using NorleNo.Device.FitterPSoC.M0S8.Analog;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
-using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Analog;
 using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Pins;
 
 

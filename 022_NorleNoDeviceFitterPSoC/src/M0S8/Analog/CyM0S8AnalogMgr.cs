@@ -12,16 +12,13 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
-using NorleNo.Device.FitLib.OutputFile;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.Tools;
 
-using NorleNo.Common.Domain.CyInstProps;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitLib.Verilog;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Analog
 {

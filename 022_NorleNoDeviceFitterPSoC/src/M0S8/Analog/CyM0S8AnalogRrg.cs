@@ -9,20 +9,15 @@ using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.Xml;
 
 using NorleNo.Device.FitLib;
-using NorleNo.Device.FitLib.Design;
 using NorleNo.Device.FitLib.Tools;
 
-using NorleNo.Device.FitterPSoC.Common.Vm;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterPSoC.Common.Dat;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Mapped.DesignWideResources;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Analog

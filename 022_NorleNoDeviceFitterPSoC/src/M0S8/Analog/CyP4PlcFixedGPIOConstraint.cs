@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 
 using NorleNo.Common.Base; 
-using NorleNo.Common.Db.Exceptions;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 using NorleNo.Device.FitLib.Tools;
 
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Db;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Placer;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Exceptions;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 

@@ -5,7 +5,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterCommon.Arch;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

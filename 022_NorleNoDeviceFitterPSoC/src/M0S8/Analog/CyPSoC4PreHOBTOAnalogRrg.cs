@@ -1,6 +1,5 @@
 using System;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterCommon.Arch;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;

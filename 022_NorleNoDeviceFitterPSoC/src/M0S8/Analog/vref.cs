@@ -7,7 +7,6 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Route;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapped;

@@ -8,7 +8,6 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Mapped.Pins;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Device.FitterPSoC.M0S8.Analog;
 

@@ -7,10 +7,7 @@ using System.Text;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Catalog.Attributes;
-using NorleNo.Device.FitLib.AnalogGlobalRouter;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.MappedDesign;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.Common.Arch;
@@ -19,7 +16,6 @@ using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.MxS40.Mapped;
 using NorleNo.Device.FitterPSoC.MxS40.Router;
 using System.Diagnostics;
-using NorleNo.Device.FitLib.Arch.Routing;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 {

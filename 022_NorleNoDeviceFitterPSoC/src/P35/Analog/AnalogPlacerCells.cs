@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using NorleNo.Common.Base;
 using NorleNo.Device;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Debug;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.FitterPSoC.Common.Utils;
 using NorleNo.Device.FitterPSoC.P35.Arch;
 using NorleNo.Device.FitLib.Tools;
 

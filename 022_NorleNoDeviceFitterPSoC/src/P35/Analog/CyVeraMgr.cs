@@ -12,16 +12,13 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
 using NorleNo.Common.Tracing;
 using NorleNo.Common.Diagnostics;
-using NorleNo.Common.Db.ProjectModelCommon.Extenders;
 using System.Linq;
 
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitterPSoC.P35.Analog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Arch.Base;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
-using NorleNo.Common.Db.ProjectModelCommon.Db;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using CyVeraMsg = NorleNo.Device.FitterPSoC.Common.Analog.apr;

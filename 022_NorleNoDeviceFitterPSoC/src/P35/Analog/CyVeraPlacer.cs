@@ -1,7 +1,6 @@
 #region Using directives
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.Allocation;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
 
@@ -13,11 +12,8 @@ using System.Text;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Data;
 using NorleNo.Device.FitterPSoC.P35.Arch;
-using NorleNo.Device.FitterPSoC.Common.Utilities;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitLib.Utilities;
 
 #endregion Using directives
 

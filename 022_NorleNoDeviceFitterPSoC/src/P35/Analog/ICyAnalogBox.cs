@@ -1,6 +1,5 @@
 using System;
 
-using NorleNo.Device.FitterPSoC.Common.Panther.GraphStructs;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 

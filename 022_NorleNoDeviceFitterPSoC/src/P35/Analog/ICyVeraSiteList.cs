@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using NorleNo.Device.FitterPSoC.Common.Panther.Routers;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog

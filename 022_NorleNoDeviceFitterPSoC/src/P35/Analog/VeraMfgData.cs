@@ -6,20 +6,13 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
 	using System.Diagnostics;
 
 	using NorleNo.Common.Base;
-	using NorleNo.Common.Struct;
-	using NorleNo.Common.Db.UDB;
 	using NorleNo.Common.Db.DeviceDb;
 	using NorleNo.Common.Db.DeviceDb.Arch;
 	using NorleNo.Device.FitLib.Tools;
-	using NorleNo.Common.Base.ItemInfo;
-	using NorleNo.Common.Properties;
 	using NorleNo.Device.FitterPSoC.Common.Analog;
 	using NorleNo.Device.FitterPSoC.P35.Arch;
-	using NorleNo.Device.FitterPSoC.Common.PcPkg;
-	using NorleNo.Device.FitLib.Struct;
 	using NorleNo.Device.FitterPSoC.Common.Mapped;
 
-	using NorleNo.Device.FitterPSoC.P35.Utils;
 
 #pragma warning disable 1591
 

@@ -1,12 +1,8 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.PngWorkspace;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Device.DeviceFile;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterPSoC.Common.Analog.Router;
-using NorleNo.Device.FitterPSoC.Common.Analog.Simulator;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Analog.Experimental
 {

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Collections;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.ClassGenerator;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Arch;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
