@@ -107,6 +107,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog {
     #region AMux
     abstract class CyPkPlcConstraint {
         protected readonly CyPkAnalogMgr tr;
+        /// <summary>The manager under the name the newer constraints use.</summary>
+        protected CyPkAnalogMgr fc { get { return tr; } }
         protected readonly CyPkAnalogPlacer m_placer;
         protected static readonly CyErr ERROR_MESSAGE_ALREADY_GENERATED = new CyErr("");
         public abstract IEnumerable<string> ApplicableCompDefs { get; }

@@ -665,6 +665,40 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             Include = 0,
             Exclude = 1,
         }
+
+        /// <summary>
+        /// The items one hop from the node: the hyper-edges on it and the other nodes on those
+        /// edges (and the node itself with ZeroHop.Include), those of type T the filter accepts.
+        /// </summary>
+        public CySet<T> FindOneHopElements<T>(CyHGraphNode<CyVeraNodeData, CyVeraEdgeData> node, ZeroHop zeroHop, Predicate<T> filter)
+            where T : class
+        {
+            CySet<T> found = new CySet<T>();
+            Action<object> take = item =>
+            {
+                T t = item as T;
+                if (t != null && filter(t))
+                {
+                    found.Add(t);
+                }
+            };
+            if (zeroHop == ZeroHop.Include)
+            {
+                take(node);
+            }
+            foreach (CyHGraphEdge<CyVeraNodeData, CyVeraEdgeData> edge in node.Edges)
+            {
+                take(edge);
+                foreach (CyHGraphNode<CyVeraNodeData, CyVeraEdgeData> other in edge.Nodes)
+                {
+                    if (other != node)
+                    {
+                        take(other);
+                    }
+                }
+            }
+            return found;
+        }
     }
 
     #region helper classes

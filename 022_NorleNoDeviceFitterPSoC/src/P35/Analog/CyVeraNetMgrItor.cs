@@ -25,6 +25,13 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
         public const int MOST = (MUXGUTS | SUPER);
         public const int ALL = (SIGNAL | MUXGUTS | SUPER);
 
+        /// <summary>The modes under the names the net manager gives them.</summary>
+        public static class Type
+        {
+            public const int SIGNAL = CyVeraNetMgrItor.SIGNAL, MUXGUTS = CyVeraNetMgrItor.MUXGUTS, STATIC = CyVeraNetMgrItor.STATIC,
+                MOST = CyVeraNetMgrItor.MOST, ALL = CyVeraNetMgrItor.ALL;
+        }
+
         private CyVeraNetMgr m_netmgr;
         private int m_mode;
 

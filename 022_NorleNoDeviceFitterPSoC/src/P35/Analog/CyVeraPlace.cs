@@ -275,5 +275,11 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
 		/// Refl out router transft boxes.
 		/// </summary>
 		ZZZ = 53,
+
+		/// <summary>
+		/// The location manager's names for the first left and right abus halves.
+		/// </summary>
+		ABUSL0 = abusL0,
+		ABUSR0 = abusR0,
 	}
 }
