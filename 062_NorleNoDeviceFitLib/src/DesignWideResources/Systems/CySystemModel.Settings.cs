@@ -7,13 +7,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 {
-    /// <summary>The debug port settings (the names the families use).</summary>
-    public enum CyDebugDPS
-    {
-        DPSSWD,
-        DPSOff,
-    }
-
     /// <summary>What a system setting's message is about, so that it shows on that setting.</summary>
     public enum CySystemModelDocLocIssue
     {
@@ -27,41 +20,49 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
         VOLTAGE_INFOS_ISSUE,
     }
 
-    /// <summary>One system setting: its official name and its value (text).</summary>
-    public class CySystemDataInfo
-    {
-        public CySystemDataInfo(string officialName, string value)
-        {
-            OfficialName = officialName;
-            Value = value;
-        }
-
-        public string OfficialName { get; private set; }
-        public string Value { get; private set; }
-    }
-
     public partial class CySystemModel
     {
         /// <summary>The official name of the debug port setting.</summary>
         public const string DebugSelectInfo = "CYDEV_DEBUGGING_DPS";
 
-        /// <summary>The setting as the user stored it, else the family's default for the device.</summary>
-        public CySystemDataInfo GetSystemData(string officialName)
+        /// <summary>
+        /// The debug port settings, by the names the families use (one value for each choice): serial wire debug, with
+        /// the serial wire viewer, 4- and 5-wire JTAG, both SWD and JTAG, or off.
+        /// </summary>
+        public enum CyDebugDPS
         {
-            CyResourceEntry entry;
-            if (GetStoredData(CyResourceDWRKey.DEVICE_CONFIG).TryGetValue(officialName, out entry))
-            {
-                return new CySystemDataInfo(officialName, entry.Value);
-            }
-            return new CySystemDataInfo(officialName, GetDefaultValue(officialName, DWRMgr != null ? DWRMgr.SelectedDevice : null));
+            DPS_5_WIRE_JTAG,
+            DPS_JTAG_5WIRE = DPS_5_WIRE_JTAG, JTAG_5_WIRE = DPS_5_WIRE_JTAG,
+            DPS_4_WIRE_JTAG,
+            DPS_JTAG_4WIRE = DPS_4_WIRE_JTAG, JTAG_4_WIRE = DPS_4_WIRE_JTAG,
+            DPS_SWD,
+            DPSSWD = DPS_SWD, SWD = DPS_SWD, CY_DBG_DPS_ALLOW_DEBUG = DPS_SWD, DS_OK = DPS_SWD,
+            DPS_DISABLED,
+            DPSOff = DPS_DISABLED, DISABLED = DPS_DISABLED, CY_DBG_DPS_DISABLED = DPS_DISABLED,
+            DPS_SWD_SWV,
+            SWD_SWV = DPS_SWD_SWV,
+            DPS_SWDAndJTAGEx,
         }
 
-        /// <summary>The debug port setting; its official name.</summary>
+        /// <summary>
+        /// The setting of that official name (the family added it for the device), its value as stored; null when the
+        /// family has no such setting.
+        /// </summary>
+        public CySystemDataInfo GetSystemData(string officialName)
+        {
+            CySystemDataInfo info;
+            return TryGetDataInfo(officialName, out info) ? info : null;
+        }
+
+        /// <summary>The debug port setting (its stored choice); off when there is none; its official name.</summary>
         protected CyDebugDPS GetDebugSelectValue(out string settingName)
         {
             settingName = DebugSelectInfo;
+            CySystemDataInfo info = GetSystemData(DebugSelectInfo);
+            var choices = info as CySystemDataInfoEnum;
+            string key = choices != null ? choices.pvt_GetKeyFromValue(info.Value) : info != null ? info.Value : null;
             CyDebugDPS dps;
-            return System.Enum.TryParse(GetSystemData(DebugSelectInfo).Value, true, out dps) ? dps : CyDebugDPS.DPSOff;
+            return key != null && System.Enum.TryParse(key, true, out dps) ? dps : CyDebugDPS.DPS_DISABLED;
         }
 
         /// <summary>The family's default value of the setting for the device; none in the base.</summary>
@@ -88,11 +89,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 
         /// <summary>The family's configuration settings of the device; none in the base.</summary>
         protected virtual void AddConfigInfos(ICyDcDevice device)
-        {
-        }
-
-        /// <summary>The family's voltage settings of the device; none in the base.</summary>
-        protected virtual void AddVoltageInfos(ICyDcDevice device)
         {
         }
 
