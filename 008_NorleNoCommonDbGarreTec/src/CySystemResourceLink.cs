@@ -118,7 +118,7 @@ namespace NorleNo.Common.Db.GarreTec
 
        public static string GetSramResourceStringFcn(ICyDcDevice dev)
        {
-           var rsrcRamSize = dev.GetResource(CyDevCatRscs.RamSize);
+           var rsrcRamSize = dev.GetResource(CyDevCatRsc.RamSize);
            // Missing resource gives an empty string rather than an error, e.g. RamSize 32 gives
            // "32 kB".
            return rsrcRamSize != null ? rsrcRamSize.IntValue + " kB" : string.Empty;
@@ -126,7 +126,7 @@ namespace NorleNo.Common.Db.GarreTec
 
        public static string GetFlashResourceStringFcn(ICyDcDevice dev)
        {
-           var rsrcFlashSize = dev.GetResource(CyDevCatRscs.FlashSize);
+           var rsrcFlashSize = dev.GetResource(CyDevCatRsc.FlashSize);
            return rsrcFlashSize != null ? rsrcFlashSize.IntValue + " kB" : string.Empty;
        }
 
@@ -137,7 +137,7 @@ namespace NorleNo.Common.Db.GarreTec
 
        public static string GetPinResourceStringFcn(ICyDcDevice dev)
        {
-           var rsrcIo = dev.GetResource(CyDevCatRscs.GpioCount);
+           var rsrcIo = dev.GetResource(CyDevCatRsc.GpioCount);
            return rsrcIo != null ? rsrcIo.IntValue + " I/Os" : string.Empty;
        }
 
@@ -148,7 +148,7 @@ namespace NorleNo.Common.Db.GarreTec
 
        public static string GetEepromResourceStringFcn(ICyDcDevice dev)
        {
-           var rsrcEeprom = dev.GetResource(CyDevCatRscs.EepromSize);
+           var rsrcEeprom = dev.GetResource(CyDevCatRsc.EepromSize);
            if (rsrcEeprom != null)
            {
                // Integer is widened to float before formatting, so 2 prints as "2 kB".

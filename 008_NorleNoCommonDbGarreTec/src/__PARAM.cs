@@ -842,10 +842,21 @@ namespace NorleNo.Common.Db.GarreTec
 		}
 	}
 	
-	public class CyParamSet
+	public class CyParamSet : IEnumerable<CyParam>
 	{
 		
 		private CySortedDictionary<string, CyParam> m_map;
+
+		// The params in name order (as Params gives them)
+		public IEnumerator<CyParam> GetEnumerator()
+		{
+			return Params.GetEnumerator();
+		}
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
 		
 		public CyParamSet()
 		{

@@ -72,9 +72,15 @@ namespace NorleNo.Common.Db.GarreTec
             return ActiveParams[paramName];
         }
 
-        public IEnumerable<CyParam> Params
+        public CyParamSet Params
         {
-            get { return ActiveParams.Params; }
+            get { return ActiveParams; }
+        }
+
+        /// <summary>The instance's tooltip, through its customizer; empty when it is on no schematic.</summary>
+        public string ToolTipText
+        {
+            get { return Host == null ? string.Empty : GetToolTipText(new CyEditorInstBindContext(Host)); }
         }
 
         /// <summary>Whether the instance is bound to its component's symbol.</summary>

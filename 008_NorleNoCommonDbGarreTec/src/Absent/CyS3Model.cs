@@ -813,6 +813,29 @@ namespace NorleNo.Common.Db.GarreTec
             ZoomScale = "1";
         }
 
+        /// <summary>A sheet being read back by the archiver.</summary>
+        protected CySheet(CyArchiver ar)
+        {
+        }
+
+        /// <summary>A sheet of the manager's model, at the zoom given (its number is its place, given when it is inserted).</summary>
+        protected CySheet(CySheetMgr mgr, string name, int number, string zoomScale) : this(name)
+        {
+            SheetMgr = mgr;
+            ZoomScale = zoomScale;
+        }
+
+        /// <summary>Whether the user may delete the sheet (a kind of sheet a model needs says no).</summary>
+        public virtual bool SupportsBeingDeleted
+        {
+            get { return true; }
+        }
+
+        public virtual bool SupportsBeingRenamed
+        {
+            get { return true; }
+        }
+
         public string Name { get; set; }
 
         public static readonly NorleNo.Framework.CyUniqueID AddPageImageId = new NorleNo.Framework.CyUniqueID("CySheet", new Guid("{3F6A1C2B-8D4E-4B7A-9E21-5C0D7F8A6B13}"), "Add page image");

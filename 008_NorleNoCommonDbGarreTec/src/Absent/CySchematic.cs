@@ -799,6 +799,12 @@ namespace NorleNo.Common.Db.GarreTec
             get { return Tag as CyInst; }
         }
 
+        /// <summary>The state the instance shows: Disabled on a disabled sheet, else none.</summary>
+        public string StateText
+        {
+            get { return Instance != null && CyInst.ShouldRenderDisabled(Instance) ? "Disabled" : string.Empty; }
+        }
+
         /// <summary>The tooltip comes through the instance's customizer.</summary>
         public void UpdateToolTipText()
         {

@@ -204,6 +204,28 @@ namespace NorleNo.Common.Db.GarreTec
             get { return m_items; }
         }
 
+        /// <summary>The items as automation gives them.</summary>
+        public List<NorleNo.CyAutomation.CyAutoGdeCustomContextMenuInfo> Convert()
+        {
+            var infos = new List<NorleNo.CyAutomation.CyAutoGdeCustomContextMenuInfo>();
+            foreach (CySymContextMenuItem item in m_items)
+            {
+                infos.Add(new NorleNo.CyAutomation.CyAutoGdeCustomContextMenuInfo(item.Text));
+            }
+            return infos;
+        }
+
+        /// <summary>The items automation gives.</summary>
+        public static IEnumerable<CySymContextMenuItem> Convert(IEnumerable<NorleNo.CyAutomation.CyAutoGdeCustomContextMenuInfo> infos)
+        {
+            var items = new List<CySymContextMenuItem>();
+            foreach (NorleNo.CyAutomation.CyAutoGdeCustomContextMenuInfo info in infos)
+            {
+                items.Add(new CySymContextMenuItem(info.Text));
+            }
+            return items;
+        }
+
         public bool Equals(CySymContextMenuItems other)
         {
             return other != null && m_items.Equals(other.m_items);

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Filenames;
-using NorleNo.Common.Udb;
 
 namespace NorleNo.Common.Db.GarreTec.Udb
 {

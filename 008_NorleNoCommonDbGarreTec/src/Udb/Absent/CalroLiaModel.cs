@@ -23,13 +23,6 @@ namespace NorleNo.Common.Db.GarreTec
 
 namespace NorleNo.Common.Db.GarreTec.Udb
 {
-    /// <summary>The names that are taken among a model's HDL names.</summary>
-    public interface ICyHdlNameProvider
-    {
-        /// <summary>An error when the name (compared without case) is in use.</summary>
-        CyErr IsInUseHdlName(string canonicalBaseName);
-    }
-
     /// <summary>The text an enumeration's member shows.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class CyEnumDisplayNameAttribute : Attribute
