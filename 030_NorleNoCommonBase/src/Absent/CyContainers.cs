@@ -961,6 +961,12 @@ namespace NorleNo.CyAutomation
         public static readonly CyAutoErr Ok = new CyAutoErr(null);
         public static readonly CyAutoErr OK = Ok;
 
+        /// <summary>The automation error of a CyErr's parts: Ok for its Ok id (0), else its id, exception and message.</summary>
+        public static CyAutoErr CreateFromCyErr(int errorId, System.Diagnostics.StackTrace stackTrace, Exception wrappedException, string message)
+        {
+            return errorId == 0 ? Ok : new CyAutoErr(errorId, wrappedException != null, wrappedException, message ?? string.Empty);
+        }
+
         public int Code { get; private set; }
         public Exception Exception { get; private set; }
 
