@@ -35,7 +35,11 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>A frozen term is complete and may be shared by equations.</summary>
         public bool IsFrozen { get; private set; }
         public int LiteralCount { get { return m_literals.Count; } }
-        public IEnumerable<CySignal> Signals { get { return m_literals.Select(l => l.Key); } }
+        public IList<CySignal> Signals { get { return m_literals.Select(l => l.Key).ToList(); } }
+        /// <summary>For each signal, in the order of Signals: true when it is used as it is (not inverted).</summary>
+        public CyVector<bool> OnBits { get { return new CyVector<bool>(m_literals.Select(l => l.Value != CyPolarity.NEGATIVE)); } }
+        /// <summary>The place of the signal in Signals (-1 when the term does not hold it).</summary>
+        public int IndexOf(CySignal sig) { return m_literals.FindIndex(l => l.Key == sig); }
         public bool IsOne { get { return m_literals.Count == 0; } }
         /// <summary>A term that holds a signal both as it is and inverted is always zero; a term read
         /// back from a bitstream is marked so (and used or not) as its bits say.</summary>
@@ -182,6 +186,12 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                     m_pterms[i] = m_pterms[i].Replace(from, to);
         }
 
+        /// <summary>Whether two equations are equal (two missing ones are).</summary>
+        public static bool IsEqual(CyEqn a, CyEqn b)
+        {
+            return a == null ? b == null : b != null && a.IsEqual(b);
+        }
+
         public bool IsEqual(CyEqn other)
         {
             return other.PtermCount == PtermCount && m_pterms.All(p => other.m_pterms.Any(o => o.IsEqual(p)));
@@ -243,5 +253,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void Destroy(CyEqn eqn) { }
         public void CleanUp() { }
         public void CleanUpIfNeeded() { }
+    }
+
+    /// <summary>The single-signal test of an equation for callers that take the polarity out.</summary>
+    public static class CyEqnExtensions
+    {
+        public static CySignal IsWire(this CyEqn eqn, out CyPolarity pol)
+        {
+            pol = CyPolarity.POSITIVE;
+            return eqn.IsWire(ref pol);
+        }
     }
 }

@@ -117,6 +117,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The bit of the port (0 for a single-bit port).</summary>
         public int Offset { get; private set; }
         public CyDirection Direction { get { return PortDef.Direction; } }
+        public CySignalType SignalType { get { return PortDef.SignalType; } }
         public string Name
         {
             get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
@@ -519,6 +520,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public IEnumerator<CyComp> GetEnumerator() { return m_comps.Values.GetEnumerator(); }
+
+        /// <summary>How many components of the definition (by its name) the design has.</summary>
+        public int GetCompTallyFor(string compDefName) { return m_comps.Values.Count(c => (string)c.CompDef.Name == compDefName); }
+        public int GetCompTallyFor(CyCompDef compDef) { return m_comps.Values.Count(c => c.CompDef == compDef); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
