@@ -20,6 +20,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public static bool IsNegativePol(CyPolarity polarity) { return polarity == CyPolarity.NEGATIVE; }
         public static bool IsPositivePol(CyPolarity polarity) { return polarity == CyPolarity.POSITIVE; }
+        /// <summary>The other polarity (negative for any but negative, as the mapper's own helper has it).</summary>
+        public static CyPolarity InvertPolarity(CyPolarity polarity) { return polarity == CyPolarity.NEGATIVE ? CyPolarity.POSITIVE : CyPolarity.NEGATIVE; }
     }
 
     /// <summary>Where a carrier is on the chip; the families' locations order and name themselves.</summary>
@@ -36,6 +38,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyLocation(CyArchiver ar) : base(ar) { }
 
         public abstract long GetLocationAsLong();
+        public void Print(TextWriter dst) { dst.Write(ToString()); }
         public virtual string LocationForName { get { return string.Empty; } }
         public virtual string LocationForCtl { get { return LocationForName; } }
 
@@ -57,6 +60,35 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         DISABLED,
         Enabled = ENABLED,
         Disabled = DISABLED,
+    }
+
+    /// <summary>Numbers the carrier types (a placed block's key starts with its carrier type's number).</summary>
+    public static class CyCarrierTypeHash
+    {
+        private static readonly Dictionary<Type, ushort> s_hashes = new Dictionary<Type, ushort>();
+
+        /// <summary>What callers lock while they fill the table.</summary>
+        public static readonly object Lock = new object();
+
+        /// <summary>Gives the carrier type the next number (1, 2, ...), unless it has one.</summary>
+        public static void AddType(Type type)
+        {
+            lock (Lock)
+            {
+                if (!s_hashes.ContainsKey(type))
+                    s_hashes[type] = checked((ushort)(s_hashes.Count + 1));
+            }
+        }
+
+        /// <summary>The number of the carrier type (numbered now if it has none yet).</summary>
+        public static ushort GetHash(Type type)
+        {
+            lock (Lock)
+            {
+                AddType(type);
+                return s_hashes[type];
+            }
+        }
     }
 
     /// <summary>An element of the architecture: its owner, location, name and what it carries.</summary>
@@ -153,9 +185,29 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     }
 
     /// <summary>The chip: the top of the architecture, made for a design and a device.</summary>
+    /// <summary>An element whose jacks are taken by their index (boxes, and hods that own jacks).</summary>
+    public interface ICyJackOwner
+    {
+        int OwnedJackCount { get; }
+        CyJack GetOwnedJackAt(int index);
+    }
+
+    /// <summary>What a chip keeps when its mapped design is saved, beyond the design (the families add to
+    /// it); restored onto the chip rebuilt on loading.</summary>
+    [CySerializable]
+    public class CyChipSerData
+    {
+        public CyChipSerData(CyChip chip) { }
+        protected CyChipSerData(CyArchiver ar) { }
+
+        public virtual void RestoreSerializationInfo(CyChip chip) { }
+    }
+
     [CySerializable]
     public abstract class CyChip : CyHod
     {
+        public virtual CyChipSerData SerializationData() { return new CyChipSerData(this); }
+
         private DralaLix m_design;
 
         protected CyChip(DralaLix design, CyLocation loc, ICyDcDevice devNode)
@@ -210,7 +262,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// <summary>A wire: a segment of a bus track, from its start to its end; it carries the signal of
     /// the jack that drives it.</summary>
     [CySerializable]
-    public class CyWire : CyArchBasic
+    public class CyWire : CyArchBasic, IEnumerable<CyJack>
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
 
@@ -236,6 +288,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyJack Source { get { return m_jacks.FirstOrDefault(j => j.Direction == CyDirection.OUTPUT); } }
 
         internal void Connect(CyJack jack) { m_jacks.Add(jack); }
+
+        /// <summary>The jacks on the wire.</summary>
+        public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         /// <summary>Takes a jack off the wire.</summary>
         public void RemoveJack(CyJack jack)
@@ -269,6 +325,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public string Name { get { return Owner.Name + "." + NameTag; } }
         public CyWire Wire { get; private set; }
         public CySignal Signal { get; set; }
+        public bool IsInput { get { return Direction == CyDirection.INPUT; } }
+        public void SetSignal(CySignal signal) { Signal = signal; }
 
         /// <summary>Connects the jack to a wire; a jack connects to one wire.</summary>
         public void ConnectToWire(CyWire wire)
@@ -286,7 +344,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A box: an element with jacks (made when it is initialized) that may carry a cell.</summary>
     [CySerializable]
-    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>
+    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>, ICyJackOwner
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
         private readonly string m_boxName;
@@ -319,6 +377,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         internal void AddJack(CyJack jack) { m_jacks.Add(jack); }
 
         public CyJack GetOwnedJackAt(int index) { return m_jacks[index]; }
+        public CySignal GetOwnedJackSignal(int index) { return m_jacks[index].Signal; }
 
         public IEnumerator<CyJack> GetEnumerator() { return m_jacks.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -387,6 +446,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>Closes the switch between N-side jack n and M-side jack m.</summary>
         public virtual void Mark(int n, int m) { SwitchPattern.Mark(n, m); }
 
+        public virtual void Print(TextWriter dst, CyPrintStyle style) { Print(dst); }
+
         public virtual void Print(TextWriter dst)
         {
             CySwitchPattern pattern = SwitchPattern;
@@ -433,6 +494,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                 m_pattern.Unmark(n, output);
             base.Mark(input, output);
         }
+
+        /// <summary>Selects an input for the first output.</summary>
+        public void Mark(int input) { Mark(input, 0); }
 
         /// <summary>The input selected for the first output (-1 when none is).</summary>
         public int GetValue()

@@ -35,7 +35,11 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>A frozen term is complete and may be shared by equations.</summary>
         public bool IsFrozen { get; private set; }
         public int LiteralCount { get { return m_literals.Count; } }
-        public IEnumerable<CySignal> Signals { get { return m_literals.Select(l => l.Key); } }
+        public IList<CySignal> Signals { get { return m_literals.Select(l => l.Key).ToList(); } }
+        /// <summary>For each signal, in the order of Signals: true when it is used as it is (not inverted).</summary>
+        public CyVector<bool> OnBits { get { return new CyVector<bool>(m_literals.Select(l => l.Value != CyPolarity.NEGATIVE)); } }
+        /// <summary>The place of the signal in Signals (-1 when the term does not hold it).</summary>
+        public int IndexOf(CySignal sig) { return m_literals.FindIndex(l => l.Key == sig); }
         public bool IsOne { get { return m_literals.Count == 0; } }
         /// <summary>A term that holds a signal both as it is and inverted is always zero; a term read
         /// back from a bitstream is marked so (and used or not) as its bits say.</summary>
@@ -48,6 +52,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         private bool? m_isZero, m_isUsed;
 
         public bool Exists(CySignal sig) { return m_literals.Any(l => l.Key == sig); }
+
+        /// <summary>Whether the term holds the signal; its polarity is then set.</summary>
+        public bool Exists(CySignal sig, ref CyPolarity pol)
+        {
+            if (!Exists(sig))
+                return false;
+            pol = GetPolarity(sig);
+            return true;
+        }
 
         public CyPolarity GetPolarity(CySignal sig) { return m_literals.First(l => l.Key == sig).Value; }
 
@@ -156,11 +169,27 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                     signals.Add(sig);
         }
 
+        /// <summary>The equation's signals; routeableOnly leaves out the global digital clocks (they reach
+        /// a cell on their own lines), skipConstants the constant signals.</summary>
+        public void GatherSignals(ICollection<CySignal> signals, bool routeableOnly, bool skipConstants)
+        {
+            foreach (CySignal sig in m_pterms.SelectMany(p => p.Signals))
+                if (!(routeableOnly && sig.IsGlobalClock && !sig.IsAnalogClock) && !(skipConstants && sig.IsConstant) &&
+                    !signals.Contains(sig))
+                    signals.Add(sig);
+        }
+
         public void ReplaceSignal(CySignal from, CySignal to)
         {
             for (int i = 0; i < m_pterms.Count; i++)
                 if (m_pterms[i].Exists(from))
                     m_pterms[i] = m_pterms[i].Replace(from, to);
+        }
+
+        /// <summary>Whether two equations are equal (two missing ones are).</summary>
+        public static bool IsEqual(CyEqn a, CyEqn b)
+        {
+            return a == null ? b == null : b != null && a.IsEqual(b);
         }
 
         public bool IsEqual(CyEqn other)
@@ -170,7 +199,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public void Print(TextWriter dst) { dst.Write(ToString()); }
         public void PrintUser(TextWriter dst) { dst.Write(ToString()); }
-        public string Display() { return ToString(); }
+        /// <summary>The equation on a line of its own, at the style's indent.</summary>
+        public void Print(TextWriter dst, CyPrintStyle style) { style.PrintIndent(dst); dst.WriteLine(ToString()); }
+        public void PrintUser(TextWriter dst, CyPrintStyle style) { Print(dst, style); }
+        public string Display { get { return ToString(); } }
 
         public override string ToString()
         {
@@ -221,5 +253,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void Destroy(CyEqn eqn) { }
         public void CleanUp() { }
         public void CleanUpIfNeeded() { }
+    }
+
+    /// <summary>The single-signal test of an equation for callers that take the polarity out.</summary>
+    public static class CyEqnExtensions
+    {
+        public static CySignal IsWire(this CyEqn eqn, out CyPolarity pol)
+        {
+            pol = CyPolarity.POSITIVE;
+            return eqn.IsWire(ref pol);
+        }
     }
 }
