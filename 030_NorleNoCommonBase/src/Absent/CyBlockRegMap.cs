@@ -10,6 +10,7 @@ namespace NorleNo.Common.Base
         protected CyBlockElement(string prefix, string name, uint address, uint size, string desc, bool generateInclude)
         {
             Name = name;
+            BaseName = prefix;
             FullName = string.IsNullOrEmpty(prefix) ? name : prefix + "_" + name;
             Address = address;
             Size = size;
@@ -18,6 +19,8 @@ namespace NorleNo.Common.Base
         }
 
         public string Name { get; private set; }
+        /// <summary>The block the element is in (its name's prefix): the structure a register is written through.</summary>
+        public string BaseName { get; private set; }
         public string FullName { get; private set; }
         public uint Address { get; private set; }
         public uint Size { get; private set; }

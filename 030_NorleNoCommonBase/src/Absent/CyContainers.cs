@@ -175,6 +175,11 @@ namespace NorleNo.Common.Base
         public CySet(IEnumerable<T> items) : base(items) { }
         public CySet(IEqualityComparer<T> comparer) : base(comparer) { }
 
+        public void AddRange(IEnumerable<T> items)
+        {
+            UnionWith(items);
+        }
+
         /// <summary>The item at this place in the set's order (its items sorted).</summary>
         public T this[int index]
         {
