@@ -2,6 +2,7 @@
 // editor's command IDs the editor's context menu offers.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
@@ -103,26 +104,18 @@ namespace NorleNo.Gde.Schematic
         }
     }
 
-    /// <summary>The automation proxy of an open schematic.</summary>
-    public class CyAutoGdeSchematicDoc : CyAutoBase, ICyAutoFwkDoc
+    /// <summary>The automation proxy of an open schematic: its sheets (each an ICyAutoGdeSchematicSheet).</summary>
+    public class CyAutoGdeSchematicDoc : CyAutoGdeDoc<CySchematic>
     {
-        private readonly CySchematicDocument m_doc;
-
-        public CyAutoGdeSchematicDoc(NorleNoFramework framework, CySchematicDocument doc)
+        public CyAutoGdeSchematicDoc(NorleNoFramework framework, CySchematicDocument doc) : base(framework, doc)
         {
-            m_doc = doc;
-        }
-
-        public string CanonicalName
-        {
-            get { return SafeCallCustom(() => m_doc.CanonicalName); }
         }
     }
 
-    /// <summary>The automation proxy of a schematic's sheet.</summary>
-    public class CyAutoGdeSchematicSheet : CyAutoBase, ICyAutoGdeSheet
+    /// <summary>The automation proxy of a schematic's sheet: the instances placed on it.</summary>
+    public class CyAutoGdeSchematicSheet : CyAutoFwkBase, ICyAutoGdeSchematicSheet
     {
-        public CyAutoGdeSchematicSheet(NorleNoFramework framework, CySheet sheet, CySchematicEditor editor)
+        public CyAutoGdeSchematicSheet(NorleNoFramework framework, CySheet sheet, CySchematicEditor editor) : base(framework)
         {
             Sheet = sheet;
             Editor = editor;
@@ -130,5 +123,14 @@ namespace NorleNo.Gde.Schematic
 
         public CySheet Sheet { get; private set; }
         public CySchematicEditor Editor { get; private set; }
+
+        public IEnumerable<ICyAutoGdeInst> Instances
+        {
+            get
+            {
+                return SafeCallCustom(() => Editor.Schematic.Insts.Where(i => i.Carton != null && i.Carton.Sheet == Sheet)
+                    .Select(i => (ICyAutoGdeInst)new CyAutoGdeInst(i, GetFramework())).ToList());
+            }
+        }
     }
 }

@@ -21,6 +21,12 @@ namespace NorleNo.Gde.Schematic
         where TDoc : ValleRixDocument<TModel>
         where TModel : CySchematic
     {
+        /// <summary>The schematic the editor shows (its sheet's automation lists its instances).</summary>
+        internal TModel Schematic
+        {
+            get { return Model; }
+        }
+
         public CySchematicEditor(LanlaToProject project, NorleNoFramework framework, CySheet sheet, TDoc parent, bool isReadOnly)
             : base(framework, sheet, parent, isReadOnly, "GDE/Schematic_Editor.htm")
         {

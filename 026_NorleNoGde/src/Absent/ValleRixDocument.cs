@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using NorleNo.Common.Base;
+using NorleNo.Common.Base.Containers;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.CyAutomation;
@@ -198,6 +199,20 @@ namespace NorleNo.Gde.Common
                 UndoStack.PushModify(Model.DocProps, m_activeEditor.UndoHelper);
                 Model.DocProps.Import(docProps);
             }
+        }
+
+        /// <summary>Sets a symbol's parameter definitions and enumeration types, as one undo step.</summary>
+        public void UpdateParamDefsAndUndoStack(CyParamDefSet paramDefs, CyUndoVector<CySimpleEnumSet> types)
+        {
+            var symbol = (CySymbol)(object)Model;
+            using (ValleRixSessionScope.Create(UndoStack, m_activeEditor.UndoHelper))
+            {
+                UndoStack.PushModify(symbol.ParamDefSet, m_activeEditor.UndoHelper);
+                UndoStack.PushModify(symbol.UndoTypes, m_activeEditor.UndoHelper);
+                symbol.ParamDefSet = paramDefs;
+                symbol.UndoTypes = types;
+            }
+            Model.SetIsModifiedState(true);
         }
 
         /// <summary>Prints the shapes of a page, scaled to fit the printed page.</summary>
@@ -406,6 +421,19 @@ namespace NorleNo.Gde.Common
         protected virtual CySpecialTabLocation SpecialTabLocation { get { return CySpecialTabLocation.None; } }
         protected virtual string GetAddSheetDisplayName() { return "Page"; }
         protected virtual ICyAutoGdeSheet CreateAutomationSheetProxy(NorleNoFramework fwk, CySheet sheet, IValleRixSheetEditor editor) { return null; }
+
+        /// <summary>The automation proxies of the sheets, in sheet order (a kind of document without them gives none).</summary>
+        internal IEnumerable<ICyAutoGdeSheet> CreateAutomationSheetProxies(NorleNoFramework fwk)
+        {
+            foreach (KeyValuePair<CySheet, IValleRixSheetEditor> pair in m_editors)
+            {
+                ICyAutoGdeSheet proxy = CreateAutomationSheetProxy(fwk, pair.Key, pair.Value);
+                if (proxy != null)
+                {
+                    yield return proxy;
+                }
+            }
+        }
         protected virtual void OnSheetRenamed(CySheet sheet) { }
         protected virtual void OnSheetsReordered() { }
         protected virtual void OnActiveSheetChanged(IValleRixSheetEditor prevEditor, IValleRixSheetEditor editor) { }

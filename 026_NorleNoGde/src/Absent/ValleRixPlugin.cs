@@ -185,6 +185,8 @@ namespace NorleNo.Gde.Common
                 m_framework.DocumentManager.RegisterEditorFactory(DwrFactory);
                 ComponentCatalog = new NorleNo.Gde.Schematic.Symbolcatalog.CyComponentCatalog(m_framework,
                     NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed);
+                // Automation reaches the catalog and the elaborator's wait through the GDE manager.
+                m_framework.AutomationApp.RegisterGdeMgr(new NorleNo.Gde.Common.CyAutoGdeMgr(m_framework, ComponentCatalog));
             }
         }
         public CyClosingResult Closing() { return CyClosingResult.CanClose; }

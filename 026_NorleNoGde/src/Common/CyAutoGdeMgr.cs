@@ -8,6 +8,7 @@ using NorleNo.Extensions.Common;
 using NorleNo.Framework;
 using NorleNo.Gde.Common.BgUpdater.Tuner;
 using NorleNo.Gde.Schematic;
+using NorleNo.Gde.Schematic.Symbolcatalog;
 
 namespace NorleNo.Gde.Common
 {

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using NorleNo.CyVib;
-
 using NorleNo.Common.Base;
-using NorleNo.Gde.Appearance.Symbol;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Gde.Schematic.Symbolcatalog;
-using NorleNo.Framework.Core.Env;
-using NorleNo.Cys3Lib.Interface;
 using NorleNo.Framework;
 using NorleNo.CyAutomation;
 

@@ -38,6 +38,23 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
         }
 
         public CyComponentMaster Master { get; private set; }
+
+        /// <summary>The component's name in the library (NAME_vMAJOR_MINOR).</summary>
+        public string StorageName
+        {
+            get { return Master.Name; }
+        }
+
+        /// <summary>The component's definition file.</summary>
+        public string CanonicalName
+        {
+            get { return Master.GetFileName(CyComponentRepTypeEnum.SYMBOL); }
+        }
+
+        public CyCompName GetComponentName()
+        {
+            return new CyCompName(Master.Name);
+        }
     }
 
     /// <summary>The tree of the catalog; a component is dragged from it as its library component.</summary>
@@ -45,9 +62,13 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
     {
         private readonly TreeView m_tree = new TreeView { Dock = DockStyle.Fill, Name = "tree" };
 
+        /// <summary>The top of the catalog, the folder that holds its folders.</summary>
+        public CyFolderTreeNode Root { get; } = new CyFolderTreeNode("Components");
+
         public CyComponentCatalogControl()
         {
             Controls.Add(m_tree);
+            m_tree.Nodes.Add(Root);
             m_tree.ItemDrag += delegate(object sender, ItemDragEventArgs e)
             {
                 CyComponentTreeNode node = e.Item as CyComponentTreeNode;
@@ -60,7 +81,7 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
 
         public TreeNodeCollection Nodes
         {
-            get { return m_tree.Nodes; }
+            get { return Root.Nodes; }
         }
 
         /// <summary>What a component node carries in a drag: its library component.</summary>
@@ -73,11 +94,11 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
         public void Fill(CyLibrary library)
         {
             m_tree.BeginUpdate();
-            m_tree.Nodes.Clear();
+            Root.Nodes.Clear();
             foreach (CyComponentMaster master in library.Components)
             {
                 string[] path = GetDefaultCatalogPlacement(new CyCompName(master.Name).BaseName, GetDisplayVersion(master)).Split('/');
-                TreeNodeCollection nodes = m_tree.Nodes;
+                TreeNodeCollection nodes = Root.Nodes;
                 for (int i = 0; i < path.Length - 1; i++)
                 {
                     CyCatalogTreeNode folder = FindNode(path[i], nodes, IsFolderNode);
@@ -131,6 +152,12 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
             return node is CyComponentTreeNode;
         }
 
+        /// <summary>Whether the node is a macro (a group of components placed at once): the library's definitions hold none.</summary>
+        public static bool IsMacroNode(CyCatalogTreeNode node)
+        {
+            return false;
+        }
+
     }
 
     /// <summary>The component catalog: the tool window of the catalog's tree, shown from the IDE's start.</summary>
@@ -156,11 +183,11 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
             Control.Fill(m_library);
         }
 
-        /// <summary>The folder at the path from the top; null when there is none.</summary>
+        /// <summary>The folder at the path from the top (the top for an empty path); null when there is none.</summary>
         public CyFolderTreeNode FindFolderNode(IList<string> folderPath)
         {
             TreeNodeCollection nodes = Control.Nodes;
-            CyCatalogTreeNode folder = null;
+            CyCatalogTreeNode folder = Control.Root;
             foreach (string name in folderPath)
             {
                 folder = CyComponentCatalogControl.FindNode(name, nodes, CyComponentCatalogControl.IsFolderNode);
@@ -171,6 +198,29 @@ namespace NorleNo.Gde.Schematic.Symbolcatalog
                 nodes = folder.Nodes;
             }
             return folder as CyFolderTreeNode;
+        }
+
+        /// <summary>The component's datasheet (the PDF beside its definition); an error when it has none.</summary>
+        public CyErr OpenDatasheet(CyComponentTreeNode node)
+        {
+            string path = System.IO.Path.ChangeExtension(node.CanonicalName, ".pdf");
+            if (!System.IO.File.Exists(path))
+            {
+                return new CyErr("The component {0} has no datasheet.", node.StorageName);
+            }
+            return CyWinShell.OpenUrlInDefaultBrowser(path);
+        }
+
+        /// <summary>The component's web page: the library knows no address but its datasheet's, which it shows.</summary>
+        public void OpenUrl(CyComponentTreeNode node)
+        {
+            NorleNo.Gde.Schematic.CySchematicEditor.OpenWebpage(System.IO.Path.ChangeExtension(node.CanonicalName, ".pdf"));
+        }
+
+        /// <summary>The names under which example projects may name the component (as the schematic's Find Example Project gives them).</summary>
+        public static IEnumerable<string> CreateNameVariationsForExamplePrjDialog(CyComponentTreeNode node)
+        {
+            return node.GetComponentName().CreateKeywordList();
         }
     }
 }

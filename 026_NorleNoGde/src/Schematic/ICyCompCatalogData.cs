@@ -1,11 +1,3 @@
-using NorleNo.Common.ComponentCatalog.Model;
-using NorleNo.Common.Db.ComponentCatalog.Model;
-using NorleNo.Common.Db.RestClient.ComponentCatalog;
-using NorleNo.Common.Db.RestClient.ComponentCatalog.ApiResponse;
-using NorleNo.Common.Db.RestClient.Model;
-using NorleNo.Common.Db.S3Client.Model;
-using NorleNo.Common.Db.S3Db.Model;
-using NorleNo.Common.DesignDb.Model;
 using NorleNo.Framework;
 
 namespace NorleNo.Gde.Schematic
@@ -20,6 +12,6 @@ namespace NorleNo.Gde.Schematic
         /// <summary>
         /// Returns the catalog client; callers get it here rather than building one.
         /// </summary>
-        Common.Db.GarreTec.ICyComponentCatalogClient GetComponentCatalogClient();
+        global::NorleNo.Common.Db.GarreTec.ICyComponentCatalogClient GetComponentCatalogClient();
     }
 }

@@ -6,9 +6,7 @@ using System.Text;
 using NorleNo.Common;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Containers;
-using NorleNo.Common.Base.Events;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Dsx.Param;
 using NorleNo.CyAutomation;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
@@ -33,7 +31,7 @@ namespace NorleNo.Gde.Symbol
             {
                 return SafeCallCustom(() =>
                 {
-                    CyGdeDocument<CySymbol> gdeDoc = GetGdeDocument();
+                    ValleRixDocument<CySymbol> gdeDoc = GetGdeDocument();
                     CySymbol symbol = gdeDoc.Model;
                     return symbol.Types.Count();
                 });
@@ -174,7 +172,7 @@ namespace NorleNo.Gde.Symbol
             {
                 return SafeCallCustom(() =>
                 {
-                    CyGdeDocument<CySymbol> gdeDoc = GetGdeDocument();
+                    ValleRixDocument<CySymbol> gdeDoc = GetGdeDocument();
                     CySymbol symbol = gdeDoc.Model;
                     int count = 0;
                     // Formal and local parameter definitions share one set and are told apart only
@@ -250,7 +248,7 @@ namespace NorleNo.Gde.Symbol
             {
                 return SafeCallCustom(() =>
                 {
-                    CyGdeDocument<CySymbol> gdeDoc = GetGdeDocument();
+                    ValleRixDocument<CySymbol> gdeDoc = GetGdeDocument();
                     CySymbol symbol = gdeDoc.Model;
                     int count = 0;
                     foreach(var index in symbol.ParamDefSet.ParamDefs)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
+using NorleNo.CyAutomation;
 using NorleNo.Framework;
 using NorleNo.Gde.Common;
 using NorleNo.Gde.Schematic;
@@ -23,6 +24,15 @@ namespace NorleNo.Gde.Symbol
         }
 
         /// <summary>The parameter that sets the terminal's mode.</summary>
+        /// <summary>Whether the text is a terminal's default Verilog value: empty, a number, or a sized or based constant (1'b0, 4'hF); else why not.</summary>
+        public static bool TerminalDefVerilogValueValidator(string value, out string message)
+        {
+            bool ok = string.IsNullOrEmpty(value) || System.Text.RegularExpressions.Regex.IsMatch(value.Trim(),
+                "^([0-9]+|[0-9]*'[sS]?([bB][01xXzZ_]+|[oO][0-7xXzZ_]+|[dD][0-9_]+|[hH][0-9a-fA-FxXzZ_]+))$");
+            message = ok ? null : string.Format("'{0}' is not a Verilog constant (e.g. 1'b0).", value);
+            return ok;
+        }
+
         public static string GetTermModeParamName(CySymbolTerminal term)
         {
             return "TermMode_" + term.BaseName;
@@ -78,6 +88,11 @@ namespace NorleNo.Gde.Symbol
         protected override void DestroySheetEditor(IValleRixSheetEditor editor)
         {
             editor.Dispose();
+        }
+
+        protected override ICyAutoFwkDoc CreateAutomationProxy()
+        {
+            return new CyAutoGdeSymbolDoc(Framework, this);
         }
     }
 

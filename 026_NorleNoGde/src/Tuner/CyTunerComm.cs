@@ -192,7 +192,7 @@ namespace NorleNo.Gde.Common
 namespace NorleNo.Gde.Schematic
 {
     /// <summary>A tuner a script started: the tuner (its automation commands), its channel and its thread.</summary>
-    public class CyAutoGdeTunerWrapper
+    public class CyAutoGdeTunerWrapper : NorleNo.CyAutomation.ICyAutoGdeTuner
     {
         public CyAutoGdeTunerWrapper(CyTunerProviderBase_v2 tuner, NorleNo.Gde.Tuner.CyTunerComm comm, Thread thread)
         {
@@ -204,5 +204,33 @@ namespace NorleNo.Gde.Schematic
         public CyTunerProviderBase_v2 Tuner { get; private set; }
         public NorleNo.Gde.Tuner.CyTunerComm Comm { get; private set; }
         public Thread Thread { get; private set; }
+
+        private NorleNo.CyAutomation.ICyAutoGdeTunerBase Automation
+        {
+            get
+            {
+                var automation = Tuner as NorleNo.CyAutomation.ICyAutoGdeTunerBase;
+                if (automation == null)
+                {
+                    throw new NorleNo.CyAutomation.CyAutoException("The tuner takes no automation commands.", null);
+                }
+                return automation;
+            }
+        }
+
+        public NorleNo.CyAutomation.CyAutoErr GetValue(string cmdLine, out string value)
+        {
+            return Automation.GetValue(cmdLine, out value);
+        }
+
+        public NorleNo.CyAutomation.CyAutoErr SetValue(string cmdLine, string value)
+        {
+            return Automation.SetValue(cmdLine, value);
+        }
+
+        public NorleNo.CyAutomation.CyAutoErr Close()
+        {
+            return Automation.Close();
+        }
     }
 }

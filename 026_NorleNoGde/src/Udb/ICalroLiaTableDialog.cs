@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.Diagnostics;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.GarreTec.Udb;
 using NorleNo.Common.ProjMgmt.Model;

@@ -1,11 +1,7 @@
 using System.Windows.Forms;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.Drawing;
-using NorleNo.Common.Base.Support;
-using NorleNo.Common.Base.UndoRedo;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.GarreTec.Udb;
-using NorleNo.Common.Db.GarreTec.Udb.Address;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.UI;
 using NorleNo.Extensions.Gde;
