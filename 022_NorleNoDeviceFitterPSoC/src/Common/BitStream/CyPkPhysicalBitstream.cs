@@ -121,7 +121,7 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStream
 
         public virtual string FitterCfgFunctionAttributes { get { return string.Empty; } }
 
-        protected internal virtual string Write8MethodInvoke
+        protected virtual string Write8MethodInvoke
         {
             get
             {
@@ -129,7 +129,7 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStream
             }
         }
 
-        protected internal virtual string Write8MethodFreeFormInvoke
+        protected virtual string Write8MethodFreeFormInvoke
         {
             get
             {

@@ -66,7 +66,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public IEnumerable<string> UserCompNames
         {
             // The cell reports itself under its own name only.
-            get { return new[] { Name }; }
+            get { return new[] { (string)Name }; }
         }
 
         /// <summary>

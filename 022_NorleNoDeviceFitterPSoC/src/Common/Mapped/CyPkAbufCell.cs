@@ -156,7 +156,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         #region Name Mgmt: ICyPkAnalogRoutingInfo
         public IEnumerable<string> UserCompNames
         {
-            get { return new[] { Name }; }
+            get { return new[] { (string)Name }; }
         }
         #endregion
 

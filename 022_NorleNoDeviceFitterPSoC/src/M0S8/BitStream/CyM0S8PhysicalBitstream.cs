@@ -140,8 +140,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
         #endregion
 
         #region PkPhysicalBitstream Overrides
-        protected internal override string Write8MethodInvoke { get { return "\tCY_SET_REG8((void *)({0}), 0x{1:X2}u);" + Environment.NewLine; } }
-        protected internal override string Write8MethodFreeFormInvoke { get { return "\tCY_SET_REG8((void *)({0}), ({1}));" + Environment.NewLine; } }
+        protected override string Write8MethodInvoke { get { return "\tCY_SET_REG8((void *)({0}), 0x{1:X2}u);" + Environment.NewLine; } }
+        protected override string Write8MethodFreeFormInvoke { get { return "\tCY_SET_REG8((void *)({0}), ({1}));" + Environment.NewLine; } }
         protected override string Write16MethodInvoke { get { return "\tCY_SET_REG16((void *)({0}), 0x{1:X4}u);" + Environment.NewLine; } }
         protected override string Write32MethodInvoke { get { return "\tCY_SET_REG32((void *)({0}), 0x{1:X8}u);" + Environment.NewLine; } }
 

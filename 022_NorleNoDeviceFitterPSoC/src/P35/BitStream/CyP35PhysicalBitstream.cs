@@ -221,7 +221,7 @@ namespace NorleNo.Device.FitterPSoC.P35.BitStream
             // Addresses whose upper 16 bits are zero use the low-memory write helper, and all
             // others use the far write helper. The same split applies to every read and write
             // below.
-            string writeFn = ((cacheReg.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : CyPkPhysicalBitstream.Write8MethodFreeFormInvoke;
+            string writeFn = ((cacheReg.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : Write8MethodFreeFormInvoke;
             byte flashCycles = chip.ComputeFlashCycles(freq);
             // A write is emitted only when the cycle count differs from the previous setting.
             // Callers pass 0xFF at first so the first computed value is written.
@@ -269,7 +269,7 @@ namespace NorleNo.Device.FitterPSoC.P35.BitStream
                         if (null != bypass)
                         {
                             byte value = waitPipe.SetField(0, bypass, 1);
-                            string writeFn = ((waitPipe.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodInvoke : CyPkPhysicalBitstream.Write8MethodInvoke;
+                            string writeFn = ((waitPipe.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodInvoke : Write8MethodInvoke;
                             ret.AppendFormat(writeFn, waitPipe.ShortDefineAddress, value);
                         }
                     }
@@ -290,7 +290,7 @@ namespace NorleNo.Device.FitterPSoC.P35.BitStream
                             if (null != uscan)
                             {
                                 byte value = udbTest.SetField(0, uscan, 1);
-                                string writeFn = ((udbTest.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodInvoke : CyPkPhysicalBitstream.Write8MethodInvoke;
+                                string writeFn = ((udbTest.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodInvoke : Write8MethodInvoke;
                                 ret.AppendFormat(writeFn, udbTest.ShortDefineAddress, value);
                             }
                         }
@@ -960,7 +960,7 @@ static void ClockSetup(void)
 
                 // The ES2 silicon in order to set X32 from ILO had to use a different value of 0x3A for 
                 // MFG_TRIM.TR0 (0x5007) [4:0](used to be TR, X32.TR) when using ILO versus 0x38 when using XTAL.
-                string writeFn = ((x32Tr.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : CyPkPhysicalBitstream.Write8MethodFreeFormInvoke;
+                string writeFn = ((x32Tr.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : Write8MethodFreeFormInvoke;
                 // Writes the saved trim value back to X32 TR after the lock wait.
                 string code = string.Format(writeFn, x32Tr.ShortDefineAddress, "x32TrHold");
                 ret.Append(code);
@@ -1015,7 +1015,7 @@ static void ClockSetup(void)
                     int xProtMask = (1 << xprot.From);
                     ret.AppendLine("\t/* Enable XTAL Fault Recovery */");
                     string readReg = string.Format("{0}((void {3} *){1}) | 0x{2:X2}u", readFn, xmhzCSR.ShortDefineAddress, xProtMask, ((xmhzCSR.Address & ~0x0000FFFF) != 0) ? "CYFAR" : "CYXDATA");
-                    string writeFn = ((xmhzCSR.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : CyPkPhysicalBitstream.Write8MethodFreeFormInvoke;
+                    string writeFn = ((xmhzCSR.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : Write8MethodFreeFormInvoke;
                     string code = string.Format(writeFn, xmhzCSR.ShortDefineAddress, readReg);
                     ret.Append(code);
                 }
@@ -1088,7 +1088,7 @@ static void ClockSetup(void)
                     string readFn = ((regAddr & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Read8LowMethod : CyPkPhysicalBitstream.Read8HighMethod;
                     string shortAddr = ShortAddr(sec.Name);
                     string cond = string.Format("({0}((void {3} *){1}) | 0x{2:X2}u)", readFn, shortAddr, sec.GetWord(i), ((regAddr & ~0x0000FFFF) != 0) ? "CYFAR" : "CYXDATA");
-                    string writeFn = ((regAddr & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : CyPkPhysicalBitstream.Write8MethodFreeFormInvoke;
+                    string writeFn = ((regAddr & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : Write8MethodFreeFormInvoke;
                     ret.Append(string.Format(writeFn, shortAddr, cond));
                 }
             }
@@ -1155,7 +1155,7 @@ static void ClockSetup(void)
 
                 CyBlockInst mfgBlk = mfgCfg.GetBlockByName("IMO");
                 CyRegister tr1Reg = mfgBlk.GetRegisterByName("TR1");
-                string writeFn = ((tr1Reg.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : CyPkPhysicalBitstream.Write8MethodFreeFormInvoke;
+                string writeFn = ((tr1Reg.Address & ~0x0000FFFF) == 0) ? CyPkPhysicalBitstream.Write8LowMethodFreeFormInvoke : Write8MethodFreeFormInvoke;
                 imoTrWrite = string.Format(writeFn, tr1Reg.ShortDefineAddress, cond);
             }
             else
