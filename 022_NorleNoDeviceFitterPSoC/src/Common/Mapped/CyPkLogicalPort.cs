@@ -302,7 +302,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
         [CyTypeMapper]
         [Guid("69F91CC0-C3F4-4435-8ADC-040FDA8DB7C0")]
         public enum EMIFMode {
-            NOT_EMIF = 0x00,
+            NOT_EMIF = 0x00, NONE = NOT_EMIF,
             LSB_ADDR = 0x01,
             MID_ADDR = 0x02,
             MSB_ADDR = 0x03,

@@ -217,7 +217,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
                     uint vt = (uint)(cell.VTrip == CyPkIOCell.VTripSetting.AUTO ? 2 :
                         cell.VTrip == CyPkIOCell.VTripSetting.LVTTL ? 1 : 0);
 
-                    uint isIntrEdge = (uint)(cell.InterruptMode == CyPkIOCell.InterruptMode.NONE ? 0 : 1);
+                    uint isIntrEdge = (uint)(cell.InterruptMode == CyPkIOCell.InterruptModes.NONE ? 0 : 1);
 
                     // Only analog pins fixed by the user get their own pin init block; all other
                     // pins are covered by the port-wide structure below.

@@ -348,7 +348,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                     dsiPc.SetBit(2+bulkDrBit, portIdx, ((uint) cell.DriveMode & 0x04) == 4);
                 }
 
-                dsiPc.SetBit(3+bulkDrBit, portIdx, (cell.Slew == CyPkIOCell.SlewRates.SLOW) != false);
+                dsiPc.SetBit(3+bulkDrBit, portIdx, (cell.Slew == CyPkIOCell.SlewSetting.SLOW) != false);
 
                 if (cell.Input != null || cell.HWOutVisible ||
                     cell.IsHwRoutedBidir)
