@@ -286,7 +286,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         /// NaN delays are left out of the arc. A null timing sense leaves out that attribute.
         /// </summary>
         public static void GenTimingArc(ICyLibertyGenerator lib, string type, string relatedPins, 
-            double intrinsicRise, double intrinsicFall, string timingSense) 
+            double intrinsicRise, double intrinsicFall, string timingSense = null) 
         {
             lib.BeginGroup(TIMING, String.Empty);
             if (timingSense != null)
@@ -301,7 +301,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         }
 
         public static void GenTimingArc(ICyLibertyGenerator lib, string type, string relatedPins, 
-            CyStaDelay intrinsicRise, CyStaDelay intrinsicFall, string timingSense)
+            CyStaDelay intrinsicRise, CyStaDelay intrinsicFall, string timingSense = null)
         {
             // The early values are always written. A second arc with the late values is added only
             // when either edge differs between early and late.

@@ -112,7 +112,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             return Warn(msgMgr, "M0013", msgAppName, "Datapath \"{0}\": unsupported configuration: {1}", "The timing model does not cover this datapath configuration; the delays reported through it may be wrong.", datapath, reason);
         }
 
-        internal static CyDialogResult SignalNoSource(CyStsMsgMgr msgMgr, string msgAppName, string signal)
+        internal static CyDialogResult SignalNoSource(this CyStsMsgMgr msgMgr, string msgAppName, string signal)
         {
             return Warn(msgMgr, "M0014", msgAppName, "Signal \"{0}\" has no source.", "The signal is driven by nothing the timing analyzer knows, so no path starts at its driver.", signal);
         }
