@@ -249,6 +249,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public CyEqn CreateEqn(CySignal sig) { return CreateEqn(PtermMgr.CreatePterm(sig)); }
+        public CyEqn CreateEqn(CySignal sig, CyPolarity pol) { return CreateEqn(PtermMgr.CreatePterm(sig, pol)); }
 
         public void Destroy(CyEqn eqn) { }
         public void CleanUp() { }

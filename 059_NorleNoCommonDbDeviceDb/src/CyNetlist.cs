@@ -190,6 +190,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The bits of a port of fixed width (1 for a single-bit port).</summary>
         public int FixedWidth { get { return Width > 0 ? Width : 1; } }
         public bool IsClockPort { get { return (ClockFlags & PortDefClockFlags.Clock) != 0; } }
+        public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
+        public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
         public bool IsAnalogClockPort { get { return (ClockFlags & PortDefClockFlags.Analog) != 0; } }
 
         public override string ToString() { return Name; }

@@ -168,6 +168,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyPropSet PropSet { get; private set; }
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
         public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
+        public CyProp GetProp(CyName name) { return PropSet.Locate(name); }
 
         /// <summary>Takes in the properties of the signal or component the signal stands for (see CyPropSet.Merge).</summary>
         public void MergePropSet(CySignal other, bool replace = true) { PropSet.Merge(other.PropSet, replace); }
@@ -220,6 +221,19 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void MakeExternalPin() { IsExternalPin = true; }
         /// <summary>A signal of a pin of the chip, driven in the direction given.</summary>
         public void MakeExternalPin(CyDirection direction) { IsExternalPin = true; PinDirection = direction; }
+        public void UnMakeExternalPin() { IsExternalPin = false; }
+
+        /// <summary>Takes the other signal's clock and pin marks and its properties (see CyPropSet.Merge).</summary>
+        public void CloneAttributesMergeProps(CySignal other, bool replace)
+        {
+            IsGlobalClock = other.IsGlobalClock;
+            IsAnalogClock = other.IsAnalogClock;
+            IsFFGlobalClock = other.IsFFGlobalClock;
+            ClockId = other.ClockId;
+            IsExternalPin = other.IsExternalPin;
+            PinDirection = other.PinDirection;
+            MergePropSet(other, replace);
+        }
         public CyDirection PinDirection { get; private set; }
 
         internal void Attach(CyPort port)
@@ -480,6 +494,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public void SetSignal(CySignal sig, CyPortDef def) { SetSignal(sig, def, 0); }
+        /// <summary>Puts the signal on the first bit of the port of that name.</summary>
+        public void SetSignal(CySignal sig, string portDefName) { SetSignal(sig, GetPortDef(portDefName)); }
 
         public void SetSignal(CySignal sig, CyPortDef def, int offset)
         {
