@@ -83,6 +83,13 @@ namespace NorleNo.Common.Db.GarreTec
             Notice(set, projectId, agent, locs, "M0010", "The annotation component '{0}' has an implementation.", "An annotation component must have none.", compName);
         }
 
+        /// <summary>A design rule check could not read an instance's settings (its customizer's error).</summary>
+        public static void InstDRCError(CyStsMsgNoticeSet set, System.Guid? projectId, object agent, System.Collections.Generic.IEnumerable<CyDocLoc> locs,
+            string instName, string why)
+        {
+            Notice(set, projectId, agent, locs, "M0012", "The design rule check of '{0}' failed: {1}", "The instance's customizer could not give the settings the check reads.", instName, why);
+        }
+
         public static CyStsMsgDisp.CyDialogResult InvalidParametersInDialog(CyStsMsgMgr msgMgr)
         {
             return Show(msgMgr, "M0006", "Some parameters are in error.", "Correct the parameters shown in error before closing the dialog with OK.", CyStsMsgType.ERROR, CyStsMsgResult.OK);
