@@ -1,7 +1,6 @@
 #region using
 
 using System;
-using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -224,7 +223,7 @@ namespace NorleNo.Gde.Common
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                     popupMenu.CommandLinks.Add(propCmd.CreateCommandLink(true));
                 }
-                else if (!shape.GetType().GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICyGdeConfigableShape<>)))   // UDB shapes (configured by the UDB editor) will already have a format menu defined.
+                else if (!(shape is ICyGdeConfigableShape<NorleNo.Common.Db.GarreTec.Udb.ICalroLiaShapeEditor>))   // UDB shapes will already have a format menu defined.
                 {
                     popupMenu.CommandLinks.Add(formatCmd.CreateCommandLink(true));
                 }
