@@ -7,7 +7,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitLib.Algorithms.Graph;
 using NorleNo.Device.FitLib.Tools.Placer;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog {
@@ -108,6 +107,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog {
     #region AMux
     abstract class CyPkPlcConstraint {
         protected readonly CyPkAnalogMgr tr;
+        /// <summary>The manager under the name the newer constraints use.</summary>
+        protected CyPkAnalogMgr fc { get { return tr; } }
         protected readonly CyPkAnalogPlacer m_placer;
         protected static readonly CyErr ERROR_MESSAGE_ALREADY_GENERATED = new CyErr("");
         public abstract IEnumerable<string> ApplicableCompDefs { get; }
