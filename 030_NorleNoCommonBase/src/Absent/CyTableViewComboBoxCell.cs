@@ -10,7 +10,7 @@ namespace NorleNo.Common.Base.Controls
     /// <summary>How a combo box cell shows its value: with its drop-down button, as plain text, or as the item's text (its description and value).</summary>
     public enum CyTableViewComboBoxDisplayStyle
     {
-        ComboBox,
+        ComboBox, TextWithDropDownButton = ComboBox,
         TextBox,
         DescriptionAndValue,
     }

@@ -12,8 +12,6 @@ namespace NorleNo.Common.Base.Controls
     {
         public bool RelaxedHitTest { get; set; }
 
-        public object Tag { get; set; }
-
         public bool Checked
         {
             get { return Value is bool && (bool)Value; }
