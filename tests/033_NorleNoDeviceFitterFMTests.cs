@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools.Placer;
@@ -326,6 +327,29 @@ namespace NorleNo.Tests
             Assert.Equal("The priority 16 of interrupt '1' is outside the range 0-15.", model.GetErrorMsg("1"));
             Assert.Equal(string.Empty, model.GetErrorMsg("2"));
             Assert.Single(model.NoticeSet.Msgs);
+        }
+
+        [Fact]
+        public void APriorityChosenInTheEditorGoesToItsInterruptWhateverTheRowOrder()
+        {
+            var device = new P033_Device();
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null));
+            var model = mgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
+            CyDcProcessor cm4 = device.UsableProcessors[0];
+            using (var editor = (CyFmInterruptEditor)CyFmInterruptEditor.SetupInfo.Item3(mgr, new NorleNo.Framework.NorleNoFramework()))
+            {
+                // Smaller numbers are the more urgent: the rows are sorted by vector, highest first.
+                Assert.Equal(new[] { "1", "0" }, editor.DwrTv.Rows.Select(r => editor.DwrTv.GetAssociatedId(r)));
+                var cell = (CyTableViewComboBoxCell)editor.DwrTv.GetRow("0").Cells[CyOldInterruptTV.COL_NAME_PRIORITY];
+                Assert.Equal(16, cell.Items.Count);
+                cell.SelectedItem = cell.Items.Cast<CyPriority>().Single(p => p.Priority == 4);
+
+                Assert.Equal(4, model.GetInterruptData(cm4, "0").Priority.Priority);
+                Assert.True(model.GetInterruptData(cm4, "1").Priority.IsDefault);
+                CyDictionary<string, CyResourceEntry> stored;
+                Assert.True(mgr.TryGetAssociatedData(CyResourceDWRKey.UserEntries, out stored));
+                Assert.Equal("4", stored["0"].Value);
+            }
         }
     }
 }

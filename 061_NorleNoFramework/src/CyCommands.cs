@@ -138,6 +138,8 @@ namespace NorleNo.Framework
         public CyCommandID ID { get; private set; }
         public List<object> Items { get; private set; }
         public int SelectedIndex { get; set; }
+        /// <summary>Whether text may be typed, or only an item chosen.</summary>
+        public BarComboBoxCommandStyle Style { get; set; }
         /// <summary>The text in the box, chosen or typed.</summary>
         public string ControlValue { get; set; }
 
@@ -147,6 +149,28 @@ namespace NorleNo.Framework
             if (command == null)
             {
                 command = new CyComboBoxCommand(id, text);
+                framework.AddCommand(id, command);
+            }
+            return command;
+        }
+    }
+
+    /// <summary>A text on a tool bar (a caption before the command it names); clicking it does nothing.</summary>
+    public class CyLabelCommand : BarButtonCommand
+    {
+        private CyLabelCommand(CyCommandID id, string text) : base(id.Category, id.Name, text)
+        {
+            ID = id;
+        }
+
+        public CyCommandID ID { get; private set; }
+
+        public static CyLabelCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
+        {
+            CyLabelCommand command = framework.GetCommand(id) as CyLabelCommand;
+            if (command == null)
+            {
+                command = new CyLabelCommand(id, text);
                 framework.AddCommand(id, command);
             }
             return command;

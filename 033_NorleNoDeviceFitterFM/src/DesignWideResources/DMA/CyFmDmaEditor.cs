@@ -4,21 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.DialogControllers;
-using NorleNo.Common.Base.Forms;
-using NorleNo.Common.Design.PRoPFileFmt;
-using NorleNo.Common.ErrorService;
-using NorleNo.Common.ParamService;
-using NorleNo.Common.Resources.Dialogs;
-using NorleNo.Common.Resources.ExtensionMethods;
-using NorleNo.Common.Resources.Localization;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.FitterCore.CustomErrors;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Device.FitLib.Resources.Chip.ResourceModels;
 using NorleNo.Device.FitterFM.DesignWideResources.Chip;
-using NorleNo.Common.Resources.DataStructures;
-using NorleNo.Common.Db.PlacementDb;
 using NorleNo.Common.Base;
 
 #endregion

@@ -97,10 +97,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.Interrupts
                 if (priConv.CanConvertFrom(cell.Value.GetType()))
                 {
                     CyPriority priority = (CyPriority)priConv.ConvertFrom(cell.Value);
-                    // The event carries the row index as text instead of an instance id. Listeners
-                    // must map it back to a row, and the index follows the current sort order.
-                    int index = cell.OwningRow.Index;
-                    OnPriorityChanged(new CyInstPriorityEventArgs(index.ToString(), priority));
+                    // The event carries the row's interrupt id (the row index follows the sort order).
+                    OnPriorityChanged(new CyInstPriorityEventArgs(GetAssociatedId(cell.OwningRow), priority));
                 }
             }
         }

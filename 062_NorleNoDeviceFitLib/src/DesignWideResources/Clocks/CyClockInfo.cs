@@ -15,6 +15,10 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         bool ContainsError(string clkID);
         /// <summary>The frequency the clock runs at (057's bus clock check).</summary>
         CyFrequency GetClockActualFreq(string clkID);
+        /// <summary>The model's clocks (the clock editor's rows).</summary>
+        System.Collections.Generic.IEnumerable<string> ClockIDs { get; }
+        string GetClockDisplayName(string clkID);
+        bool GetStartedOnReset(string clkID);
     }
 }
 
