@@ -35,8 +35,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             }
             else
             {
-                src_clk_id = CyM0S8ClockInfoDirect_Sel.GUID;
-                src_clk_name = CyM0S8ClockInfoDirect_Sel.NAME;
+                src_clk_id = CyM0S8ClockInfoMux.DIRECT_SEL_GUID;
+                src_clk_name = CyM0S8ClockInfoMux.DIRECT_SEL_NAME;
             }
 
             return new CyClockInfoDefaults(NAME, NAME, 
@@ -50,8 +50,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             m_isSRSSLite = isSRSSLite;
             m_isAvailableAsRoutedClock = isAvailableAsRoutedClock;
-            m_srssSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_ID, CyM0S8ClockInfoDirect_Sel.GUID);
-            m_srssSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_NAME, CyM0S8ClockInfoDirect_Sel.NAME);
+            m_srssSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_ID, CyM0S8ClockInfoMux.DIRECT_SEL_GUID);
+            m_srssSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_NAME, CyM0S8ClockInfoMux.DIRECT_SEL_NAME);
             m_srssLiteSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_SRC_CLK_ID, CyM0S8ClockInfoIMO.GUID);
             m_srssLiteSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_SRC_CLK_NAME, CyM0S8ClockInfoIMO.NAME);
             m_srssLiteDivider = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_DIVIDER, defaultDivider.ToString());
@@ -63,8 +63,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             m_isSRSSLite = isSRSSLite;
             m_isAvailableAsRoutedClock = isAvailableAsRoutedClock;
 
-            m_srssSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_ID, CyM0S8ClockInfoDirect_Sel.GUID);
-            m_srssSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_NAME, CyM0S8ClockInfoDirect_Sel.NAME);
+            m_srssSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_ID, CyM0S8ClockInfoMux.DIRECT_SEL_GUID);
+            m_srssSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_SRC_CLK_NAME, CyM0S8ClockInfoMux.DIRECT_SEL_NAME);
             m_srssLiteSrcClkID = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_SRC_CLK_ID, CyM0S8ClockInfoIMO.GUID);
             m_srssLiteSrcClkName = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_SRC_CLK_NAME, CyM0S8ClockInfoIMO.NAME);
             m_srssLiteDivider = new CyClockInfoStringProperty(CLK_KEY_SRSS_LITE_DIVIDER, defaultDivider.ToString());
@@ -212,7 +212,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             }
             else
             {
-                if (SrcClkID != CyM0S8ClockInfoDirect_Sel.GUID && SrcClkID != "BA1FF31D-570B-4ee4-8086-5A1087FF2AD2" &&
+                if (SrcClkID != CyM0S8ClockInfoMux.DIRECT_SEL_GUID && SrcClkID != "BA1FF31D-570B-4ee4-8086-5A1087FF2AD2" &&
                     SrcClkID != "25052E45-97E1-4618-A621-47712D88CDFB" && 
                     SrcClkID != CyM0S8ClockInfoPLL1.GUID && SrcClkID != CyM0S8ClockInfoPLL0.GUID)
                 {
@@ -224,7 +224,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 {
                     model.AddClockLevelError(this, string.Format(cyp3fit.DWR_Error_ReferenceIllegalBecauseClkEnabled,
                                                                                                                 CyM0S8ClockInfoPLL1.NAME,
-                                                                                                                CyM0S8ClockInfoPLL1_Sel.NAME,
+                                                                                                                CyM0S8ClockInfoMux.PLL1_SEL_NAME,
                                                                                                                 NAME));
                     ClearSolution(CyClkSolutionParts.Input);
                     return true;
@@ -233,7 +233,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 {
                     model.AddClockLevelError(this, string.Format(cyp3fit.DWR_Error_ReferenceIllegalBecauseClkEnabled,
                                                                                                                 CyM0S8ClockInfoPLL0.NAME,
-                                                                                                                CyM0S8ClockInfoPLL0_Sel.NAME,
+                                                                                                                CyM0S8ClockInfoMux.PLL0_SEL_NAME,
                                                                                                                 NAME));
                     ClearSolution(CyClkSolutionParts.Input);
                     return true;
@@ -352,7 +352,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 {
                     //migrate stored SRSS-FULL to SRSSLite
                     if (storedSrcClkID == "BA1FF31D-570B-4ee4-8086-5A1087FF2AD2" ||
-                        storedSrcClkID == CyM0S8ClockInfoDirect_Sel.GUID ||
+                        storedSrcClkID == CyM0S8ClockInfoMux.DIRECT_SEL_GUID ||
                         storedSrcClkID == "E08F1AEE-48D4-466e-B1C4-06141E81C5F4")
                     {
                         if(config.ContainsKey(CLK_KEY_SRSS_LITE_SRC_CLK_ID))

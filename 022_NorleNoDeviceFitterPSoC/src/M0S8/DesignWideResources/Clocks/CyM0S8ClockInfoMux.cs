@@ -26,6 +26,12 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         public const string DPLL_SEL_GUID = "E08F1AEE-48D4-466e-B1C4-06141E81C5F4";
         internal const string DPLL_SEL_NAME = @"DPLL_Sel";
 
+        // The names the clock model gives the selects (each drives one DSI mux slot).
+        public const string DSI_MUX_DIRECT_SEL_GUID = DIRECT_SEL_GUID;
+        public const string DSI_MUX_PLL0_SEL_GUID = PLL0_SEL_GUID;
+        public const string DSI_MUX_PLL1_SEL_GUID = PLL1_SEL_GUID;
+        public const string DSI_MUX_DPLL_SEL_GUID = DPLL_SEL_GUID;
+
         private CyVector<string> m_validSrcIds = null;
 
         #region constructors
