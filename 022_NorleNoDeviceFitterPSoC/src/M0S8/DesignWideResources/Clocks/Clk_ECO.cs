@@ -208,7 +208,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             // with them.
             var eco = Model.GetClockInfo<CyM0S8ClockInfoBleECO>("AE29FF0C-09F4-4f1f-90F6-BE0C5AFEF171");
 
-            Frequency = new CyFrequency(eco.UndividedFrequencyMhz, (byte)CyFrequency.Unit.MHZ);
+            Frequency = new CyFrequency(eco.UndividedFrequencyMhz, (byte)CyFrequency.Units.MHZ);
             Divider = eco.Divider;
             CapacitanceTrimIn = eco.CapacitanceTrimIn;
             CapacitanceTrimOut = eco.CapacitanceTrimOut;
@@ -247,7 +247,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 dialog.Init(Frequency, Divider, AccuracyData, CapacitanceTrimIn, CapacitanceTrimOut);
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    Frequency = new CyFrequency(dialog.Frequency, (byte)CyFrequency.Unit.MHZ);
+                    Frequency = new CyFrequency(dialog.Frequency, (byte)CyFrequency.Units.MHZ);
                     Divider = dialog.Divider;
                     AccuracyData = dialog.AccuracyData;
                     CapacitanceTrimIn = dialog.CapacitanceTrimIn;
@@ -270,7 +270,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             var bleSmart2ECO = Model.GetClockInfo<CyM0S8ClockInfoBle2ECO>("AE29FF0C-09F4-4f1f-90F6-BE0C5AFEF171");
 
-            Frequency = new CyFrequency(bleSmart2ECO.UndividedFrequencyMhz, (byte)CyFrequency.Unit.MHZ);
+            Frequency = new CyFrequency(bleSmart2ECO.UndividedFrequencyMhz, (byte)CyFrequency.Units.MHZ);
             CapacitanceTrim = bleSmart2ECO.CapacitanceTrim;
             Divider = bleSmart2ECO.Divider;
 
@@ -301,7 +301,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 dialog.Init(Frequency, Divider, CapacitanceTrim);
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    Frequency = new CyFrequency(dialog.Frequency, (byte)CyFrequency.Unit.MHZ);
+                    Frequency = new CyFrequency(dialog.Frequency, (byte)CyFrequency.Units.MHZ);
                     Divider = dialog.Divider;
                     CapacitanceTrim = dialog.CapacitanceTrim;
 

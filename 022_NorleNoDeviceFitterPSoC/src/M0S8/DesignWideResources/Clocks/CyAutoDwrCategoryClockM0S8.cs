@@ -254,7 +254,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 			                       			var cl = (CyM0S8ClockModel)clockModel.CloneForEditor();
 
 											// The target frequency is always read as MHz.
-											var targetFrequency = new NorleNo.Common.Base.CyFrequency(arg.FrequencyInMHz, NorleNo.Common.Base.CyFrequency.Unit.MHZ);
+											var targetFrequency = new NorleNo.Common.Base.CyFrequency(arg.FrequencyInMHz, NorleNo.Common.Base.CyFrequency.Units.MHZ);
 
 			                       			var accuracy = CyAccuracyData.Create(arg.PlusAccuracy,
 			                       													arg.MinusAccuracy,
@@ -298,7 +298,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 			                       		    // The frequency is always read as MHz. TrimmedWith is
 			                       		    // converted to the model's enum by the IMO wrapper.
 			                       		    var freq = new NorleNo.Common.Base.CyFrequency(info.FrequencyInMHz,
-			                       		                                                      NorleNo.Common.Base.CyFrequency.Unit.MHZ);
+			                       		                                                      NorleNo.Common.Base.CyFrequency.Units.MHZ);
 											
 											cl.ConfigureIMO(freq, info.Enabled, CyAutoDwrClockM0S8Imo.Convert(info.TrimmedWith));
 			                       			

@@ -75,10 +75,10 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         private CyFrequency Frequency
         {
             get
-            { return new CyFrequency(((double)(int)m_freqNumericUpDown.Value), (byte)CyFrequency.Unit.MHZ); }
+            { return new CyFrequency(((double)(int)m_freqNumericUpDown.Value), (byte)CyFrequency.Units.MHZ); }
             set
             {
-                var frequencyMhz = value.GetFrequencyIn((byte)CyFrequency.Unit.MHZ);
+                var frequencyMhz = value.GetFrequencyIn((byte)CyFrequency.Units.MHZ);
                 // The spin box allows 0 to 100; a model value outside that range may be rejected
                 // by the control when assigned.
                 m_freqNumericUpDown.Value = (decimal)frequencyMhz;

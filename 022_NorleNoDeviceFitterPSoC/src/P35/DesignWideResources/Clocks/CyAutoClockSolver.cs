@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using NorleNo.Common.Db;
+using GarreTec = NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 
@@ -188,7 +189,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
             }
             else
             {
-                clock.SetError(global::cyp3fit.DWR_Error_CantFindSolution, 
+                clock.SetError(cyp3fit.DWR_Error_CantFindSolution, 
                                 CyClockInfo.CyClkSolutionParts.ReferenceClk);
             }
         }
@@ -482,7 +483,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 
             // Example: target 1 MHz from 24 MHz with divider 23 gives 1.0435 MHz, an error of
             // about 43478 Hz.
-            double hzErr = Math.Abs(targetFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Unit.HZ) - candidateFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Unit.HZ));
+            double hzErr = Math.Abs(targetFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Units.HZ) - candidateFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Units.HZ));
 
             return new CyClkSolutionInfo(clampedDivider, candidatePeriod, hzErr);
         }
@@ -525,7 +526,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 
             if (best == null)
             {
-                clock.SetError(global::cyp3fit.DWR_Error_CantFindSolution, CyClockInfo.CyClkSolutionParts.ReferenceClk);
+                clock.SetError(cyp3fit.DWR_Error_CantFindSolution, CyClockInfo.CyClkSolutionParts.ReferenceClk);
                 return;
             }
 
@@ -616,7 +617,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
             var legalDesiredFreq = NorleNo.Common.Base.CyFrequency.PeriodToFreq(legalDesiredPeriod);
 
             // Fails when the combined period converts to no positive frequency.
-            if (NorleNo.Common.Base.CyBasic.CompareDoubles(legalDesiredFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Unit.HZ), 0) <= 0)
+            if (NorleNo.Common.Base.CyBasic.CompareDoubles(legalDesiredFreq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.Units.HZ), 0) <= 0)
             {
                 period = 0;
                 return false;

@@ -50,7 +50,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 case CyClockInfoDWRVersion.v0:
                     {
                         ICyDcDevice d = model.DeviceQuery.SelectedDevice;
-                        if (d != null && d.IsPSoC5())
+                        if (d != null && d.IsPSoC5)
                         {
                             // reset IMO 72 MHz to 74 MHz
                             CyClockInfoEnumProperty<CyIMOOscillator> prop = new CyClockInfoEnumProperty<CyIMOOscillator>(CLK_KEY_IMO_OSCILLATOR, CyIMOOscillator.NOT_USED);
@@ -296,13 +296,13 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                         plusAccPercent = 7.0;
                         break;
                     case CyIMOOscillator.IMO_72MHZ:
-                        if (d.IsPSoC5())
+                        if (d.IsPSoC5)
                             plusAccPercent = 10.0;
                         else
                             plusAccPercent = 0.0;
                         break;
                     case CyIMOOscillator.IMO_74MHZ:
-                        if (d.IsPSoC5())
+                        if (d.IsPSoC5)
                             plusAccPercent = 7.0;
                         else
                             plusAccPercent = 0.0;
