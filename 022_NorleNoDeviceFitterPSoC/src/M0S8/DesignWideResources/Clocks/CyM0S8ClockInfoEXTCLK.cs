@@ -164,8 +164,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 }
             }
 
-            double maxPeriodNs = CyFrequency.FreqToPeriod(pllMax * maxAccuracyPercent, CyUnit.MHZ);
-            double minPeriodNs_Observed = CyFrequency.FreqToPeriod(minAccuracyPercent, CyUnit.MHZ);
+            double maxPeriodNs = CyFrequency.FreqToPeriod(pllMax * maxAccuracyPercent, CyFrequency.MHZ_UNIT);
+            double minPeriodNs_Observed = CyFrequency.FreqToPeriod(minAccuracyPercent, CyFrequency.MHZ_UNIT);
             // The range widens the desired period by the user's accuracy, so a tolerance can push
             // a frequency that is legal by itself out of range.
             var range = new CyClkRange(DesiredPeriod, MinusAccuracyPercent, PlusAccuracyPercent);
@@ -211,7 +211,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 
         public void Configure(CyFrequency freq, int portNumber, int portOffset, CyAccuracyData accuracy, bool enabled)
         {
-            DesiredPeriod = CyFrequency.FreqToPeriod(freq.GetFrequencyIn(CyUnit.TICKS), CyUnit.TICKS);
+            DesiredPeriod = CyFrequency.FreqToPeriod(freq.GetFrequencyIn(CyFrequency.HZ_UNIT), CyFrequency.HZ_UNIT);
             PortNumber = portNumber;
             PortOffset = portOffset;
             // Accuracy is set here directly, because the solve step never recalculates it for this

@@ -141,7 +141,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             var desiredFreq = CyFrequency.PeriodToFreq(DesiredPeriod);
             // truncate because this should look like an int.
-            var trunc = System.Math.Truncate(desiredFreq.GetFrequencyIn(CyUnit.MHZ) + 1.1920928955078125e-07);
+            var trunc = System.Math.Truncate(desiredFreq.GetFrequencyIn(CyFrequency.MHZ_UNIT) + 1.1920928955078125e-07);
 
             if (!ValidFrequenciesMhz.Contains((int)trunc))
             {
@@ -232,7 +232,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             var desiredFreq = CyFrequency.PeriodToFreq(DesiredPeriod);
             // truncate because this should look like an int.
-            var trunc = System.Math.Truncate(desiredFreq.GetFrequencyIn(CyUnit.MHZ) + 1.1920928955078125e-07);
+            var trunc = System.Math.Truncate(desiredFreq.GetFrequencyIn(CyFrequency.MHZ_UNIT) + 1.1920928955078125e-07);
 
             // USB trimming is allowed only at 24 or 48 MHz, truncated the same way as the
             // legal-frequency check.
@@ -295,7 +295,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
 
             if (TrimWith.WCO == trimmedWith)
             {
-                var f = freq.GetFrequencyIn(CyUnit.MHZ);
+                var f = freq.GetFrequencyIn(CyFrequency.MHZ_UNIT);
                 if (CyBasic.DoubleEquals(f, 3))
                 {
                     accuracy = 0.6;
@@ -337,7 +337,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             // Converts through ticks so the desired period uses the same unit as the rest of the
             // model.
-            DesiredPeriod = CyFrequency.FreqToPeriod(freq.GetFrequencyIn(CyUnit.TICKS), CyUnit.TICKS);
+            DesiredPeriod = CyFrequency.FreqToPeriod(freq.GetFrequencyIn(CyFrequency.HZ_UNIT), CyFrequency.HZ_UNIT);
             Enabled = enabled;
             TrimmedWith = trimmedWith;
         }

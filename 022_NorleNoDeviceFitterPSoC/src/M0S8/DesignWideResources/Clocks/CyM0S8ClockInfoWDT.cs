@@ -4,6 +4,7 @@ using System.Text;
 
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
@@ -35,6 +36,11 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         public const string GUID_WDT1 = "002F1065-3E80-4855-857A-F0028A50C622";
         public const string GUID_WDT2 = "6237B83A-0D23-454D-B9E0-FDDE55BDD181";
         public const string GUID_LITE = "0C5A9DA2-ABCF-49C5-BDF2-461FB7FBA6E1";
+        // The names the clock model gives them.
+        public const string WDTi_FULL_WDT0_ID = GUID_WDT0;
+        public const string WDTi_FULL_WDT1_ID = GUID_WDT1;
+        public const string WDTi_FULL_WDT2_ID = GUID_WDT2;
+        public const string LITE_WDT_FULL_ID = GUID_LITE;
         #endregion
 
         #region private const data
