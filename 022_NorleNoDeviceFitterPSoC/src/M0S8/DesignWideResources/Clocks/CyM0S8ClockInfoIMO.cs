@@ -17,6 +17,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
     class CyM0S8ClockInfoIMO : CyHobtoClockInfo
     {
         public const string GUID = "A8C3204D-9BE8-4092-97CC-B0B247063044"; // {A8C3204D-9BE8-4092-97CC-B0B247063044}
+        public const string GuidIMO = GUID; // the name the DPLL gives it
         internal const string NAME = "IMO";
         private const string CLK_KEY_TRIM_WCO = "trim_with_wco";
         private const string CLK_KEY_TRIM = "trim_with";

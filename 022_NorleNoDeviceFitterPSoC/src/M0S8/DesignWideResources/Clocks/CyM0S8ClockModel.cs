@@ -467,7 +467,7 @@ else
         protected override void InitializeDeviceInfo(ICyDcDevice device)
         {
             var imo_freqs = new List<int>();
-            var pkModel = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkChipModel>(CyResourceType.CyChipResource);
+            var pkModel = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkChipModel>(CyResourceType.CyChipResource);
             foreach (uint raw_freq in pkModel.DeviceParams.ImoFreqencies.Keys)
             {
                 // This is an unchecked uint-to-int cast. A key above int.MaxValue would wrap to a
@@ -809,7 +809,7 @@ else
 
             #region MUX
 
-            ICyDcIPBlockInfo catalog = DeviceQuery.SelectedDevice.IpBlocks;
+            ICyDcIpBlocks catalog = DeviceQuery.SelectedDevice.IpBlocks;
             bool hasMux = (catalog.GetIPBlockInfo(CyIPBlockNames.SRSS_ECOREV2).HwCount != 0 ||
                 catalog.GetIPBlockInfo(CyIPBlockNames.SRSS).HwCount != 0);
 
@@ -1063,7 +1063,7 @@ else
                 //System Clock is interrelated with Sleep config (REGULATOR_OFF vs. ULTRA-LOW  AND 32_LFCLK.
                 if (DWRMgr != null)
                 {
-                    var sysMdl = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyM0S8SystemModel>(CyResourceType.CySystemResource);
+                    var sysMdl = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyM0S8SystemModel>(CyResourceType.CySystemResource);
                     if (sysMdl != null)
                     {
                         m_isInternallyRegulated = sysMdl.IsInternallyRegulated;

@@ -161,7 +161,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         public CyMxS40ClockModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
             : base(dwrMgr, framework)
         {
-            ICyDcIPBlockInfo ipBlockInfo = DeviceQuery.SelectedDevice.IpBlocks;
+            ICyDcIpBlocks ipBlockInfo = DeviceQuery.SelectedDevice.IpBlocks;
             ICyHardwareIPBlock mxs40SrssIPBlock = ipBlockInfo.GetIPBlockInfo("mxs40srss");
             // HTLINREG_PRESENT equal to 0 sets ULPOrHT. The value must parse as an
             // invariant-culture integer or the constructor throws.
@@ -461,7 +461,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             // named, altClks is null and neither AltHF nor AltLF is created.
             IDictionary<CyMxS40ClockInfoAltClk.CyAltClockInfo.AltClk, CyMxS40ClockInfoAltClk.CyAltClockInfo> altClks = string.IsNullOrEmpty(DeviceQuery.SelectedDevice.DeviceParams.AltClockInfoDefFile) ? null : CyMxS40ClockInfoAltClk.CyAltClockInfo.Parse(DeviceQuery.SelectedDevice.DeviceParams.AltClockInfoDefFile);
 
-            ICyDcIPBlockInfo ipBlockInfo = DeviceQuery.SelectedDevice.IpBlocks;
+            ICyDcIpBlocks ipBlockInfo = DeviceQuery.SelectedDevice.IpBlocks;
             ICyHardwareIPBlock mxs40SrssIPBlock = ipBlockInfo.GetIPBlockInfo("mxs40srss");
 
             CyMxS40ClockInfoAltClk.CyAltClockInfo info_hf;

@@ -57,7 +57,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
             // The owning project must be cached before base.Initialize runs, because the base is
             // expected to call PutModelDataInEditor, which reaches OwningProj through the SourceId
             // setter.
-            m_proj = ((ICyResourceMgr)dwrMgr).GetOwningProject<LanlaToProjectPSoCExe>();
+            m_proj = ((ICyResourceModelMgr)dwrMgr).GetOwningProject<LanlaToProjectPSoCExe>();
             base.Initialize(modelClone, dwrMgr);
         }
 
