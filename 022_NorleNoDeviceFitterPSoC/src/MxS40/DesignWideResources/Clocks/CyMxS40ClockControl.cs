@@ -128,7 +128,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 {
                     config += CyMxS40ClockCSV.GetString(clockInfo.CsvConfigProp.Supervisor);
 
-                    if (clockInfo.CsvConfigProp.LossAction != CyMxS40ClockCSV.PathClockLossAction.None)
+                    if (clockInfo.CsvConfigProp.LossAction != CyMxS40ClockCSV.FaultAction.NONE)
                     {
                         config += " " + CyMxS40ClockCSV.GetString(clockInfo.CsvConfigProp.LossAction, false);
                     }

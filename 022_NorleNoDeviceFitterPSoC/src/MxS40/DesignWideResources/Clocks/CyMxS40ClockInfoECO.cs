@@ -27,6 +27,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         public const string GUID = "E7D3001A-7972-446E-BD84-625E3AAB61E9";
         public const string ID = GUID; // the name the model gives it
         protected internal const string NAME = "ECO";
+        internal const byte c_defaultFrequencyUnit = CyFrequency.MHZ_UNIT; // the ECO's frequency is given in MHz
         public const double MIN_FREQUENCY = 4.0;
         public const double MAX_FREQUENCY = 33.33;
 

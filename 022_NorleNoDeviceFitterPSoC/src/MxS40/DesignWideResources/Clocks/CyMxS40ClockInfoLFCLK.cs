@@ -1,6 +1,7 @@
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks

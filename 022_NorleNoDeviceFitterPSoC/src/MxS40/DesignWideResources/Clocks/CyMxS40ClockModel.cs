@@ -1012,13 +1012,13 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         }
 
         /// <summary>
-        /// Falls back to ULTRA_LOWPOWER for ULP-only parts and ULTRA_HIGHPOWER otherwise when there
+        /// Falls back to the 0.9V buck for ULP-only parts and the 1.1V LDO otherwise (the system model's defaults) when there
         /// is no resource manager. With a manager present, the system model's CYDEV_POWER_MODE
         /// selection always wins.
         /// </summary>
         internal CyMxS40SystemModel.CyPowerMode GetSystemPowerMode()
         {
-            CyMxS40SystemModel.CyPowerMode mode = IsUltraLowPowerOnlyPart ? CyMxS40SystemModel.CyPowerMode.ULTRA_LOWPOWER : CyMxS40SystemModel.CyPowerMode.ULTRA_HIGHPOWER;
+            CyMxS40SystemModel.CyPowerMode mode = IsUltraLowPowerOnlyPart ? CyMxS40SystemModel.CyPowerMode.SIMO_BUCK_0_9V : CyMxS40SystemModel.CyPowerMode.LDO_LINEAR_REG_1_1V;
             if (DWRMgr != null)
             {
                 var systemModel = DWRMgr.GetResourceModel<CyMxS40SystemModel>(CyResourceType.SystemClock);
