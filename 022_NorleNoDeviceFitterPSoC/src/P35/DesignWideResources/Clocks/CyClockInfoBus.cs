@@ -288,7 +288,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 NorleNo.Common.Base.CyFrequency freq =
                     NorleNo.Common.Base.CyFrequency.PeriodToFreq(ActualPeriod);
 
-                double hertz = freq.GetFrequencyIn((byte)Cydwr.Enu.TOpt_units.MHZ);
+                double hertz = freq.GetFrequencyIn(CyFrequency.MHZ_UNIT);
                 if (hertz < 24)
                 {
                     SetError(

@@ -25,7 +25,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 
         private const double DEFAULT_MINUS_TOLERANCE = 20.0;
         private const double DEFAULT_PLUS_TOLERANCE = 30.0;
-        private const byte DEFAULT_UNIT = (byte)Cydwr.Enu.TOpt_units.MHZ;
+        private const byte DEFAULT_UNIT = CyFrequency.MHZ_UNIT;
 
         private const uint DEFAULT_DIVIDER = 1;
         private const bool DEFAULT_DOUBLER = false;

@@ -65,7 +65,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
         {
             switch (dwrVersion)
             {
-                case CyP35ClockInfoDWRVersion.v0 :
+                case CyClockInfoDWRVersion.v0 :
                 {
                     CyResourceEntry entry;
                     if (clockConfig.TryGetValue("sourceClk_minus_acuracy_name", out entry))
