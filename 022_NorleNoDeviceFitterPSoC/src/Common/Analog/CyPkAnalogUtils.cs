@@ -6,6 +6,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;

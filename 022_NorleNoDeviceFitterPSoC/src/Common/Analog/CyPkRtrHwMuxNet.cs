@@ -4,6 +4,7 @@ using System.Diagnostics;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 

@@ -6,6 +6,7 @@ using System.IO;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
