@@ -494,6 +494,8 @@ namespace NorleNo.Tests
             public NorleNo.Device.FitLib.DesignWideResources.Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID) { return null; }
             public bool GetClockEnabled(string clkID) { return true; }
             public bool ContainsError(string clkID) { return false; }
+            public CyStsMsgNoticeSet NoticeSet { get { return null; } }
+            public ICyResourceModelMgr DWRMgr { get { return null; } }
             public IEnumerable<string> ClockIDs { get { yield break; } }
             public string GetClockDisplayName(string clkID) { return clkID; }
             public bool GetStartedOnReset(string clkID) { return true; }

@@ -4,6 +4,14 @@ using System.Collections.Generic;
 
 namespace NorleNo.Common.Db.DeviceDb.Catalog
 {
+    /// <summary>How two devices' resources match (the names the callers use; one value for each meaning).</summary>
+    public enum CyIdMatchType
+    {
+        EXACT,
+        CompatibleMatch = EXACT,
+        ERROR,
+    }
+
     /// <summary>A device of the catalog, handed in by the program that looked it up.</summary>
     public interface ICyDcDevice
     {
@@ -226,6 +234,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>A pre-silicon (PSVP) build of a device; the catalog file lists none.</summary>
         public static bool IsPSVP(this ICyDcDevice dev) { return dev.Family == "PSVP"; }
         public static string GetShortName(this CyDcProcessor processor) { return processor.Type == CyDcProcessorType.CM0_PLUS ? "CM0p" : "CM4"; }
+
+        /// <summary>
+        /// How the resources of another device (e.g. the one a bootloader was built for) match this one's: the same
+        /// silicon (ID) is an exact match, any other none.
+        /// </summary>
+        public static CyIdMatchType CheckResourceCompatability(this ICyDcDevice device, ICyDcDevice other)
+        {
+            return other != null && device.GetSiliconID() == other.GetSiliconID() ? CyIdMatchType.EXACT : CyIdMatchType.ERROR;
+        }
+
+        /// <summary>The catalog's device of the silicon ID at that revision (the catalog holds one revision of each).</summary>
+        public static ICyDcDevice GetDevice(this ICyDcCatalog catalog, uint siliconId, CyDcSiliconRev revision)
+        {
+            return catalog.GetDevice(siliconId);
+        }
 
         /// <summary>The device of a silicon id in a container that is the catalog; none in any other.</summary>
         public static ICyDcDevice GetDevice(this ICyDcContainer container, uint siliconId)

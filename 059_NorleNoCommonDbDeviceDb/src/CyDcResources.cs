@@ -97,6 +97,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>The model's automation category; null when scripts cannot drive it.</summary>
         NorleNo.CyAutomation.ICyAutoDwrCategory CreateAutoModel();
+
+        /// <summary>The model's messages for the user (a design rule check adds its notices here).</summary>
+        NorleNo.Common.Base.CyStsMsgNoticeSet NoticeSet { get; }
+
+        /// <summary>The project's design-wide resources the model belongs to.</summary>
+        ICyResourceModelMgr DWRMgr { get; }
     }
 
     /// <summary>The sections of the project's design-wide resources file a model stores its settings under.</summary>
