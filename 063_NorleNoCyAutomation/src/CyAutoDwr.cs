@@ -5,6 +5,8 @@ namespace NorleNo.CyAutomation
     /// <summary>A design-wide clock handed out by a clock category.</summary>
     public interface ICyAutoDwrClock
     {
+        string DisplayName { get; }
+        bool Enabled { get; }
     }
 
     /// <summary>A category (tab) of the design-wide resources.</summary>

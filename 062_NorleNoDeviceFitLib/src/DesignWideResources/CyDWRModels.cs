@@ -313,15 +313,44 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             AddClockLevelMsg(clk, msg, CyStsMsgType.ERROR);
         }
 
+        /// <summary>An error of one clock that also shows at the places given (e.g. the pins it takes).</summary>
+        public void AddClockLevelError(ICyClockInfoQuery clk, string msg, IEnumerable<CyDocLoc> docLocs)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.ERROR, docLocs);
+        }
+
         public void AddClockLevelWarning(ICyClockInfoQuery clk, string msg)
         {
             AddClockLevelMsg(clk, msg, CyStsMsgType.WARNING);
         }
 
+        public void AddClockLevelInfo(ICyClockInfoQuery clk, string msg)
+        {
+            AddClockLevelMsg(clk, msg, CyStsMsgType.INFORMATIONAL);
+        }
+
+        /// <summary>Where a message about the clock shows: its row in the clock tab.</summary>
+        public IEnumerable<CyDocLoc> CreateDocLoc(ICyClockInfoQuery clk)
+        {
+            return new[] { new CyDocLoc(null, "Clocks", clk.Id, clk.DisplayName) };
+        }
+
+        /// <summary>Where a message about the clock of that ID shows; none when the model lacks it.</summary>
+        public IEnumerable<CyDocLoc> CreateDocLoc(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? CreateDocLoc(clk) : new CyDocLoc[0];
+        }
+
         private void AddClockLevelMsg(ICyClockInfoQuery clk, string msg, CyStsMsgType type)
         {
+            AddClockLevelMsg(clk, msg, type, CreateDocLoc(clk));
+        }
+
+        private void AddClockLevelMsg(ICyClockInfoQuery clk, string msg, CyStsMsgType type, IEnumerable<CyDocLoc> docLocs)
+        {
             var notice = new CyStsMsg("DWR", "Clock", msg, msg, string.Empty, CyStsMsgLevel.LEVEL_0, type, CyStsMsgResult.OK,
-                new[] { new CyDocLoc(null, "Clocks", clk.Id, clk.DisplayName) });
+                docLocs);
             notice.Agent = clk.Id;
             notice.ProjectID = GetProjectId(DWRMgr);
             NoticeSet.Insert(notice);

@@ -28,6 +28,9 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return Framework;
         }
 
+        /// <summary>The family's system clock of that name (as the clock tab names it); an error for an unknown name.</summary>
+        public abstract CyAutoErr GetSystemClockByName(string clkName, out ICyAutoDwrClock clock);
+
         /// <summary>The unit the clocks' accuracy data take.</summary>
         protected static CyUnit ConvertAccuracyUnit(CyAutoDwrClockAccuracyUnit unit)
         {

@@ -29,6 +29,27 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             get { return m_clockId; }
         }
 
+        public string DisplayName
+        {
+            get { return SafeCallCustom(() => GetClockInfo().DisplayName); }
+        }
+
+        public bool Enabled
+        {
+            get { return SafeCallCustom(() => GetClockInfo().Enabled); }
+        }
+
+        /// <summary>The clock domain a script's domain names: digital or analog; none for both or neither.</summary>
+        public static NorleNo.Common.Db.GarreTec.CyClockDomains Convert(CyAutoDwrClockDomains domain)
+        {
+            switch (domain)
+            {
+                case CyAutoDwrClockDomains.Digital: return NorleNo.Common.Db.GarreTec.CyClockDomains.Digital;
+                case CyAutoDwrClockDomains.Analog: return NorleNo.Common.Db.GarreTec.CyClockDomains.Analog;
+                default: return NorleNo.Common.Db.GarreTec.CyClockDomains.Undefined;
+            }
+        }
+
         /// <summary>The clock as the model has it now; null when the model no longer has it.</summary>
         protected CyClockInfo GetClockInfo()
         {

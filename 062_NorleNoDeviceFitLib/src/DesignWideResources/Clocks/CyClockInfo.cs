@@ -36,6 +36,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         string SrcClkName { get; }
         bool HasSrcClk { get; }
         uint Divider { get; }
+        CyFrequency DesiredFrequency { get; }
         double DesiredPeriod { get; }
         double ActualPeriod { get; }
         double PlusAccuracyPercent { get; }
@@ -59,6 +60,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         SquareWave = Square, WaveInfoSquare = Square, DUTY_50PERCENT = Square, IMO = Square,
         SYMMETRIC = Square, FiftyFifty = Square, DEFAULT = Square, FIFTY = Square, FIFTY_PERCENT = Square, FIFTY_PERCENT_DC = Square, PERIOD_50_DUTY_CLK = Square,
         DIVIDED = Divided, DutyCycle = Undefined, CYCLE_ONLY = Undefined,
+        /// <summary>A continuous analog signal (no digital waveform).</summary>
+        ANALOG_CONT = Undefined,
     }
 
     /// <summary>A clock's settings as they are when the design gives none (the clock's factory values).</summary>
@@ -107,6 +110,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         void StoreValue(CyDictionary<string, CyResourceEntry> config);
         void InitValueFromStoredValue(CyDictionary<string, CyResourceEntry> config);
         bool ValuesEqual(ICyClockInfoProperty other);
+        /// <summary>Takes the value of another property of its kind, or a value (or its text); false when it can't.</summary>
+        bool TrySetValue(object value);
     }
 
     public abstract class CyClockInfoProperty<T> : ICyClockInfoProperty
@@ -155,6 +160,43 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
                 catch (ArgumentException) { }
                 catch (OverflowException) { }
             }
+        }
+
+        /// <summary>Reads the value under the key when the validator accepts it; else the value stays.</summary>
+        public void InitValueFromStoredValue(CyDictionary<string, CyResourceEntry> config, Func<T, bool> isValid)
+        {
+            CyResourceEntry entry;
+            if (config != null && config.TryGetValue(Key, out entry))
+            {
+                try
+                {
+                    T value = GetValueFromString(entry.Value);
+                    if (isValid(value)) Value = value;
+                }
+                catch (FormatException) { }
+                catch (ArgumentException) { }
+                catch (OverflowException) { }
+            }
+        }
+
+        public bool TrySetValue(object value)
+        {
+            var other = value as CyClockInfoProperty<T>;
+            try
+            {
+                if (other != null) Value = other.Value;
+                else if (value is T) Value = (T)value;
+                else if (value is string) Value = GetValueFromString((string)value);
+                else if (value != null && typeof(T).IsEnum) Value = (T)Enum.ToObject(typeof(T), value);
+                else Value = (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+                return true;
+            }
+            catch (FormatException) { }
+            catch (ArgumentException) { }
+            catch (OverflowException) { }
+            catch (InvalidCastException) { }
+            catch (NullReferenceException) { }
+            return false;
         }
 
         public bool ValuesEqual(ICyClockInfoProperty other)
@@ -272,6 +314,9 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 
         protected const CyClkSolutionParts AllSolutionParts = CyClkSolutionParts.All;
 
+        /// <summary>No clock (where a clock index is asked).</summary>
+        public const int INVALID_CLK_ID = 0;
+
         protected const string CLK_KEY_NAME = "name";
         protected const string CLK_KEY_NETLIST_NAME = "netlist_name";
         protected const string CLK_KEY_ENABLED = "enabled";
@@ -388,7 +433,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public bool Enabled { get { return m_enabled.Value; } set { m_enabled.Value = value; } }
         public CyClockScope Scope { get { return m_scope.Value; } set { m_scope.Value = value; } }
         public CyClockDeriveType DeriveType { get { return m_deriveType.Value; } set { m_deriveType.Value = value; } }
-        public uint Divider { get { return m_divider.Value; } set { m_divider.Value = value; } }
+        public virtual uint Divider { get { return m_divider.Value; } protected set { m_divider.Value = value; } }
         public string SrcClkID { get { return m_srcClkID.Value; } set { m_srcClkID.Value = value ?? string.Empty; } }
         public string SrcClkName { get { return m_srcClkName.Value; } set { m_srcClkName.Value = value ?? string.Empty; } }
         public bool HasSrcClk { get { return !string.IsNullOrEmpty(SrcClkID); } }
@@ -398,6 +443,9 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public double MinusTolerancePercent { get { return m_minusTolerancePercent.Value; } set { m_minusTolerancePercent.Value = value; } }
         public double PlusAccuracyPercent { get { return m_plusAccuracyPercent.Value; } set { m_plusAccuracyPercent.Value = value; } }
         public double MinusAccuracyPercent { get { return m_minusAccuracyPercent.Value; } set { m_minusAccuracyPercent.Value = value; } }
+
+        /// <summary>Whether the clock shows in the design-wide resources' clock tab; by default it does.</summary>
+        public virtual bool ShowInDWR { get { return true; } }
 
         /// <summary>Whether the solver keeps the clock within its tolerance; families whose clocks have none say no.</summary>
         public virtual bool UseTolerance { get { return true; } }
@@ -434,7 +482,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         }
 
         /// <summary>The period the solution gives, in femtoseconds; 0 while unsolved.</summary>
-        public double ActualPeriod { get { return m_actualPeriod; } }
+        public double ActualPeriod { get { return m_actualPeriod; } protected set { m_actualPeriod = value; } }
         public CyClockWaveform Waveform { get { return m_waveform; } }
 
         /// <summary>Whether the clock may be chosen as the source of a local or design-wide clock; by default not.</summary>
