@@ -165,5 +165,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             return rsc.IntValue;
         }
+
+        /// <summary>Whether the device removes the block of that position (the list resource names it).</summary>
+        public static bool IsResourceRemoved(CyDcResource rsc, int index)
+        {
+            return rsc != null && rsc.RemovedListValue != null && rsc.RemovedListValue.Contains(index);
+        }
     }
 }

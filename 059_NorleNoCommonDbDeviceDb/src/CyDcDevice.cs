@@ -90,6 +90,38 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>The name of the resource the value is of.</summary>
         public string DisplayName { get; set; }
+
+        /// <summary>Whether the resource's text names a value of the enum (e.g. a power mode).</summary>
+        public bool IsEnum<T>() where T : struct
+        {
+            T value;
+            return !string.IsNullOrEmpty(StringValue) && System.Enum.TryParse(StringValue, true, out value);
+        }
+
+        /// <summary>The enum value the resource's text names.</summary>
+        public T EnumValue<T>() where T : struct
+        {
+            return (T)System.Enum.Parse(typeof(T), StringValue, true);
+        }
+    }
+
+    /// <summary>The power modes a device's catalog gives (the names the families' models use).</summary>
+    public enum CyDcPowerMode
+    {
+        /// <summary>Ultra low power only.</summary>
+        ULTRA_LP,
+        ulp = ULTRA_LP,
+        /// <summary>A buck converter and an LDO.</summary>
+        buckAndLdo,
+        /// <summary>A 1.1 V core only.</summary>
+        core11V,
+    }
+
+    /// <summary>The USB a PSoC 3/5 device has.</summary>
+    public enum CyUsbSpeed
+    {
+        None,
+        FullSpeed,
     }
 
     /// <summary>Catalog resource names.</summary>
@@ -120,8 +152,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         RamSize,
         EepromSize,
         GpioCount,
+        // For 022's clock and system models: the USB block (a list of the removed ones) and its speed, the SRAM size,
+        // the CPU's maximum clock (MHz), the power modes (an enum's name), the PLL's maximum output (MHz).
+        USB,
+        UsbSpeed,
+        SRAM,
+        CPU_Clock,
+        PowerModeEnum,
+        PowerModesMapping,
+        MaxPLLFreqMHz,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
+        MAX_CPU_SPEED = CPU_Clock,
+        ProductMaxSpeedMHz = CPU_Clock,
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
         flash_size = Flash,
         FlashSize = Flash,
