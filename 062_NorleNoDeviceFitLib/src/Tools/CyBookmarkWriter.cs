@@ -39,10 +39,16 @@ namespace NorleNo.Device.FitLib.Tools
         /// <summary>Closes the innermost open section; nothing when none is open.</summary>
         public void WriteEnd()
         {
+            WriteEnd(null);
+        }
+
+        /// <summary>Closes the innermost open section, indented as the style says (as its start was).</summary>
+        public void WriteEnd(CyPrintStyle style)
+        {
             if (Depth == 0)
                 return;
             Depth--;
-            m_writer.WriteLine("</bookmark>");
+            m_writer.WriteLine("{0}</bookmark>", style == null ? string.Empty : new string(' ', style.Indent));
         }
     }
 }

@@ -201,8 +201,18 @@ namespace NorleNo.Device.FitLib.Tools.Router
         /// <summary>A port with a net of its name inside the block, the port's net.</summary>
         public CySjPort CreatePortAndNet(string name, CyDirection direction)
         {
-            CySjPort port = CreatePort(name, direction);
-            port.Net = CreateNet(name);
+            return AddNet(CreatePort(name, direction));
+        }
+
+        /// <summary>A port at a jack index of the block with a net of its name inside the block.</summary>
+        public CySjPort CreatePortAndNet(string name, CyDirection direction, int jackIdx)
+        {
+            return AddNet(CreatePort(name, direction, jackIdx));
+        }
+
+        private CySjPort AddNet(CySjPort port)
+        {
+            port.Net = CreateNet(port.Name);
             port.Net.Ports.Add(port);
             return port;
         }
