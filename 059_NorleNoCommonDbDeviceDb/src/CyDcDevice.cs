@@ -4,6 +4,14 @@ using System.Collections.Generic;
 
 namespace NorleNo.Common.Db.DeviceDb.Catalog
 {
+    /// <summary>How two devices' resources match (the names the callers use; one value for each meaning).</summary>
+    public enum CyIdMatchType
+    {
+        EXACT,
+        CompatibleMatch = EXACT,
+        ERROR,
+    }
+
     /// <summary>A device of the catalog, handed in by the program that looked it up.</summary>
     public interface ICyDcDevice
     {
@@ -82,6 +90,38 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>The name of the resource the value is of.</summary>
         public string DisplayName { get; set; }
+
+        /// <summary>Whether the resource's text names a value of the enum (e.g. a power mode).</summary>
+        public bool IsEnum<T>() where T : struct
+        {
+            T value;
+            return !string.IsNullOrEmpty(StringValue) && System.Enum.TryParse(StringValue, true, out value);
+        }
+
+        /// <summary>The enum value the resource's text names.</summary>
+        public T EnumValue<T>() where T : struct
+        {
+            return (T)System.Enum.Parse(typeof(T), StringValue, true);
+        }
+    }
+
+    /// <summary>The power modes a device's catalog gives (the names the families' models use).</summary>
+    public enum CyDcPowerMode
+    {
+        /// <summary>Ultra low power only.</summary>
+        ULTRA_LP,
+        ulp = ULTRA_LP,
+        /// <summary>A buck converter and an LDO.</summary>
+        buckAndLdo,
+        /// <summary>A 1.1 V core only.</summary>
+        core11V,
+    }
+
+    /// <summary>The USB a PSoC 3/5 device has.</summary>
+    public enum CyUsbSpeed
+    {
+        None,
+        FullSpeed,
     }
 
     /// <summary>Catalog resource names.</summary>
@@ -112,8 +152,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         RamSize,
         EepromSize,
         GpioCount,
+        // For 022's clock and system models: the USB block (a list of the removed ones) and its speed, the SRAM size,
+        // the CPU's maximum clock (MHz), the power modes (an enum's name), the PLL's maximum output (MHz).
+        USB,
+        UsbSpeed,
+        SRAM,
+        CPU_Clock,
+        PowerModeEnum,
+        PowerModesMapping,
+        MaxPLLFreqMHz,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
+        MAX_CPU_SPEED = CPU_Clock,
+        ProductMaxSpeedMHz = CPU_Clock,
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
         flash_size = Flash,
         FlashSize = Flash,
@@ -226,6 +277,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>A pre-silicon (PSVP) build of a device; the catalog file lists none.</summary>
         public static bool IsPSVP(this ICyDcDevice dev) { return dev.Family == "PSVP"; }
         public static string GetShortName(this CyDcProcessor processor) { return processor.Type == CyDcProcessorType.CM0_PLUS ? "CM0p" : "CM4"; }
+
+        /// <summary>
+        /// How the resources of another device (e.g. the one a bootloader was built for) match this one's: the same
+        /// silicon (ID) is an exact match, any other none.
+        /// </summary>
+        public static CyIdMatchType CheckResourceCompatability(this ICyDcDevice device, ICyDcDevice other)
+        {
+            return other != null && device.GetSiliconID() == other.GetSiliconID() ? CyIdMatchType.EXACT : CyIdMatchType.ERROR;
+        }
+
+        /// <summary>The catalog's device of the silicon ID at that revision (the catalog holds one revision of each).</summary>
+        public static ICyDcDevice GetDevice(this ICyDcCatalog catalog, uint siliconId, CyDcSiliconRev revision)
+        {
+            return catalog.GetDevice(siliconId);
+        }
 
         /// <summary>The device of a silicon id in a container that is the catalog; none in any other.</summary>
         public static ICyDcDevice GetDevice(this ICyDcContainer container, uint siliconId)
