@@ -283,6 +283,12 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>A wire kept for one use (the router leaves it to that use).</summary>
         public bool Dedicated { get; set; }
         public IList<CyJack> Jacks { get { return m_jacks.AsReadOnly(); } }
+        /// <summary>The bus the wire is a segment of.</summary>
+        public CyBus Owner { get { return Bus; } }
+        /// <summary>The wire's place among the segments of its track (0 first).</summary>
+        public int TrackOffset { get { return Bus.GetTrackAt(TrackIdx).IndexOf(this); } }
+        /// <summary>The bus, the track and the segment: bus[track][segment].</summary>
+        public string Name { get { return string.Format("{0}[{1}][{2}]", Bus.Name, TrackIdx, TrackOffset); } }
 
         /// <summary>The jack that drives the wire (an output jack connected to it), else null.</summary>
         public CyJack Source { get { return m_jacks.FirstOrDefault(j => j.Direction == CyDirection.OUTPUT); } }
@@ -326,6 +332,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyWire Wire { get; private set; }
         public CySignal Signal { get; set; }
         public bool IsInput { get { return Direction == CyDirection.INPUT; } }
+        public bool IsOutput { get { return Direction == CyDirection.OUTPUT; } }
         public void SetSignal(CySignal signal) { Signal = signal; }
 
         /// <summary>Connects the jack to a wire; a jack connects to one wire.</summary>

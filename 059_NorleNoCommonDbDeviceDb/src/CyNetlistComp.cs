@@ -141,6 +141,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public override string ToString() { return Comp.Name + "." + Name; }
+
+        /// <summary>The component's name and the port's: comp.port[bit].</summary>
+        public string QualifiedName { get { return ToString(); } }
     }
 
     /// <summary>A signal: one port drives it (its source) and it reaches its target ports; a
