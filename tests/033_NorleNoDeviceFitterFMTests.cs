@@ -351,6 +351,26 @@ namespace NorleNo.Tests
                 Assert.Equal("4", stored["0"].Value);
             }
         }
+
+        [Fact]
+        public void AChannelEnabledInTheDmaEditorIsThatRowsChannelWhateverTheSort()
+        {
+            var device = new P033_Device();
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null), m => new CyFmDmaModel(m, null));
+            mgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt).SetMode(1);
+            var dma = mgr.GetResourceModel<CyFmDmaModel>(CyResourceType.DMA);
+            using (var editor = (CyFmDmaEditor)CyFmDmaEditor.GetSetupInfo(device).Item3(mgr, new NorleNo.Framework.NorleNoFramework()))
+            {
+                CyFmDmaTV tv = editor.DwrTv;
+                Assert.Equal(new[] { "0", "1" }, tv.Rows.Select(r => tv.GetAssociatedId(r)));
+                tv.Sort(tv.Columns[CyFmDmaTV.COL_NAME_NAME], CyTableViewSortDirection.Descending);
+                Assert.Equal("MFS0TX", tv.Rows[0].Cells[CyFmDmaTV.COL_NAME_NAME].Value);
+                ((CyTableViewCheckBoxCell)tv.GetRow("1").Cells[CyFmDmaTV.COL_NAME_ENABLE]).Checked = true;
+
+                Assert.True(dma.GetEnabled("1"));
+                Assert.False(dma.GetEnabled("0"));
+            }
+        }
     }
 }
 

@@ -1732,6 +1732,7 @@ namespace NorleNo.Common.Base.Controls {
             }
             break;
           case CyScrollPosition.Top:
+          case CyScrollPosition.Middle:
             if ((clientBounds.Top + GetFrozenHeight()) > cellBounds.Top || cellBounds.Bottom > ScrollControlClientRectangle.Bottom) {
               ScrollToTop(cell);
             }

@@ -160,10 +160,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.DMA
                 if (e.Cell.ColumnIndex == enableColumn.Index)
                 {
                     var newValue = (bool)e.Cell.Value;
-                    // The row index, not the channel number cell, is sent as the id. The id
-                    // matches the channel only while the rows stay in creation order.
-                    var index = e.Cell.OwningRow.Index;
-                    OnEnableChanged(new CyValueEventArgs<Tuple<string, bool>>(Tuple.Create(index.ToString(), newValue)));
+                    // The row's channel id is sent (the row index follows the sort order).
+                    OnEnableChanged(new CyValueEventArgs<Tuple<string, bool>>(Tuple.Create(GetAssociatedId(e.Cell.OwningRow), newValue)));
                 }
             }
 
