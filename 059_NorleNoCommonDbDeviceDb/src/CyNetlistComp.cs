@@ -117,6 +117,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The bit of the port (0 for a single-bit port).</summary>
         public int Offset { get; private set; }
         public CyDirection Direction { get { return PortDef.Direction; } }
+        public CySignalType SignalType { get { return PortDef.SignalType; } }
         public string Name
         {
             get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
@@ -140,6 +141,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public override string ToString() { return Comp.Name + "." + Name; }
+
+        /// <summary>The component's name and the port's: comp.port[bit].</summary>
+        public string QualifiedName { get { return ToString(); } }
     }
 
     /// <summary>A signal: one port drives it (its source) and it reaches its target ports; a
@@ -167,6 +171,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyPropSet PropSet { get; private set; }
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
         public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
+        public CyProp GetProp(CyName name) { return PropSet.Locate(name); }
 
         /// <summary>Takes in the properties of the signal or component the signal stands for (see CyPropSet.Merge).</summary>
         public void MergePropSet(CySignal other, bool replace = true) { PropSet.Merge(other.PropSet, replace); }
@@ -219,6 +224,19 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void MakeExternalPin() { IsExternalPin = true; }
         /// <summary>A signal of a pin of the chip, driven in the direction given.</summary>
         public void MakeExternalPin(CyDirection direction) { IsExternalPin = true; PinDirection = direction; }
+        public void UnMakeExternalPin() { IsExternalPin = false; }
+
+        /// <summary>Takes the other signal's clock and pin marks and its properties (see CyPropSet.Merge).</summary>
+        public void CloneAttributesMergeProps(CySignal other, bool replace)
+        {
+            IsGlobalClock = other.IsGlobalClock;
+            IsAnalogClock = other.IsAnalogClock;
+            IsFFGlobalClock = other.IsFFGlobalClock;
+            ClockId = other.ClockId;
+            IsExternalPin = other.IsExternalPin;
+            PinDirection = other.PinDirection;
+            MergePropSet(other, replace);
+        }
         public CyDirection PinDirection { get; private set; }
 
         internal void Attach(CyPort port)
@@ -479,6 +497,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public void SetSignal(CySignal sig, CyPortDef def) { SetSignal(sig, def, 0); }
+        /// <summary>Puts the signal on the first bit of the port of that name.</summary>
+        public void SetSignal(CySignal sig, string portDefName) { SetSignal(sig, GetPortDef(portDefName)); }
 
         public void SetSignal(CySignal sig, CyPortDef def, int offset)
         {
@@ -519,6 +539,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public IEnumerator<CyComp> GetEnumerator() { return m_comps.Values.GetEnumerator(); }
+
+        /// <summary>How many components of the definition (by its name) the design has.</summary>
+        public int GetCompTallyFor(string compDefName) { return m_comps.Values.Count(c => (string)c.CompDef.Name == compDefName); }
+        public int GetCompTallyFor(CyCompDef compDef) { return m_comps.Values.Count(c => c.CompDef == compDef); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 

@@ -175,6 +175,11 @@ namespace NorleNo.Common.Base
         public CySet(IEnumerable<T> items) : base(items) { }
         public CySet(IEqualityComparer<T> comparer) : base(comparer) { }
 
+        public void AddRange(IEnumerable<T> items)
+        {
+            UnionWith(items);
+        }
+
         /// <summary>The item at this place in the set's order (its items sorted).</summary>
         public T this[int index]
         {
@@ -960,6 +965,12 @@ namespace NorleNo.CyAutomation
 
         public static readonly CyAutoErr Ok = new CyAutoErr(null);
         public static readonly CyAutoErr OK = Ok;
+
+        /// <summary>The automation error of a CyErr's parts: Ok for its Ok id (0), else its id, exception and message.</summary>
+        public static CyAutoErr CreateFromCyErr(int errorId, System.Diagnostics.StackTrace stackTrace, Exception wrappedException, string message)
+        {
+            return errorId == 0 ? Ok : new CyAutoErr(errorId, wrappedException != null, wrappedException, message ?? string.Empty);
+        }
 
         public int Code { get; private set; }
         public Exception Exception { get; private set; }
