@@ -80,6 +80,12 @@ namespace NorleNo.Common.Base {
             return this.AppendInternal<CyAbsPath>(extra);
         }
 
+        /// <summary>The same path with another extension (with its dot).</summary>
+        public CyRsltOrErr<CyAbsPath> ChangeExtension(string extension)
+        {
+            return Convert(System.IO.Path.ChangeExtension(ToString(), extension));
+        }
+
         public new CyAbsPath DirectoryName
         {
             get

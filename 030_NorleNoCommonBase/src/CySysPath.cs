@@ -110,6 +110,11 @@ namespace NorleNo.Common.Base {
             }
         }
 
+        /// <summary>The file name's extension with its dot (".cysym"); empty when it has none.</summary>
+        public string Extension {
+            get { return Path.GetExtension(ToString()); }
+        }
+
         public virtual CyRsltOrErr<CyAbsPath> GetAbsolutePath() {
             CyRsltOrErr<CyAbsPath> rslt;
             try {
@@ -260,6 +265,11 @@ namespace NorleNo.Common.Base {
             return err;
         }
         
+        /// <summary>Creates the directory, and its parents; an existing one is kept.</summary>
+        public CyErr CreateDirectory() {
+            return CreateDirectory(CyCreateFlags.Preserve);
+        }
+
         public CyErr CreateDirectory(CyCreateFlags flags) {
             CyErr err = CyErr.Ok;
             if ( (flags & CyCreateFlags.Replace) != 0 ) {

@@ -34,6 +34,12 @@ namespace NorleNo.Common.Base
             get { return m_build; }
         }
 
+        /// <summary>The third number (1.0.2 gives 2); 0 when there is none.</summary>
+        public int Patch
+        {
+            get { return m_build == DEFAULT_BUILD ? 0 : m_build; }
+        }
+
         public char Suffix
         {
             get { return m_suffix; }

@@ -211,6 +211,12 @@ namespace NorleNo.Common.Base
             return app.GetFromDataRepository<CyPathMgr>(APP_PLUGIN_GUID, () => new CyPathMgr());
         }
 
+        /// <summary>A new name in the system's temp folder; nothing is made there.</summary>
+        public CyAbsPath GetTempPath()
+        {
+            return CyAbsPath.Convert(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).Value;
+        }
+
         public void SetMacro(string name, CySysPath value)
         {
             lock (m_macros)
