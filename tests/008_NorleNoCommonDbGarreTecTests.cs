@@ -223,6 +223,8 @@ namespace NorleNo.Tests
         public string Name { get; set; }
         public ICyDcMarketingFamily MarketingFamily { get; set; }
         public ICyDcDevice DefaultDevice { get; set; }
+        public bool HasValidDevices { get { return DefaultDevice != null; } }
+        public bool SupportsComponentWhitelist { get { return false; } }
     }
 
     class P008_IpBlock : ICyHardwareIPBlock, ICyDcIpBlocks

@@ -90,6 +90,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The architectures (families) of the catalog's devices, with their dies.</summary>
         IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get; }
         IEnumerable<ICyDcDevice> GetDevices();
+        IEnumerable<ICyDcMarketingFamily> MarketingFamilies { get; }
+        /// <summary>The family of that name; null when the catalog has none (the name may be a series').</summary>
+        ICyDcMarketingFamily GetMarketingFamily(string name);
     }
 
     /// <summary>A family of the devices file, with the one series its devices are of (named as the family).</summary>
@@ -117,6 +120,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string Name { get { return MarketingFamily.Name; } }
         public ICyDcMarketingFamily MarketingFamily { get; private set; }
         public ICyDcDevice DefaultDevice { get; internal set; }
+        public bool HasValidDevices { get { return DefaultDevice != null; } }
+        /// <summary>The devices file lists no components for a device.</summary>
+        public bool SupportsComponentWhitelist { get { return false; } }
     }
 
     /// <summary>The dies of the catalog's devices of one family.</summary>
@@ -278,6 +284,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         private readonly List<CyDcMarketingFamily> m_families = new List<CyDcMarketingFamily>();
 
         public IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get { return m_architectures; } }
+
+        public IEnumerable<ICyDcMarketingFamily> MarketingFamilies { get { return m_families; } }
+
+        public ICyDcMarketingFamily GetMarketingFamily(string name)
+        {
+            return m_families.Find(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
 
         public IEnumerable<ICyDcDevice> GetDevices()
         {

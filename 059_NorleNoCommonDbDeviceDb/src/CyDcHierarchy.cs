@@ -25,6 +25,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcMarketingFamily MarketingFamily { get; }
         /// <summary>The device that stands for the series when no device is chosen.</summary>
         ICyDcDevice DefaultDevice { get; }
+        /// <summary>Whether the series has a device that can be chosen.</summary>
+        bool HasValidDevices { get; }
+        /// <summary>Whether the series' devices take only the components of a list.</summary>
+        bool SupportsComponentWhitelist { get; }
     }
 
     public interface ICyDcHardwareArchitecture : ICyDcContainer
@@ -461,6 +465,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             string devices = System.IO.Path.Combine(System.IO.Path.Combine(CyApp.GetCurrentApp().InstallLocation, "devices"), "devices.txt");
             DeviceCatalog = new CyDcCatalog(devices);
+        }
+
+        /// <summary>The folder of the device files: the install folder's devices folder.</summary>
+        public static CyRsltOrErr<CySysPath> GetDefaultDevicesPath()
+        {
+            return CySysPath.Convert(System.IO.Path.Combine(CyApp.GetCurrentApp().InstallLocation, "devices"));
         }
 
         public void PostPluginsLoadedInit() { }
