@@ -266,6 +266,10 @@ namespace NorleNo.Common.ProjMgmt.Library.ComponentState
         STATE_PROTOTYPE,
         STATE_OBSOLETE,
         STATE_INCOMPATIBLE,
+        // A rule the user sets: the component shown, hidden, or as its state gives.
+        On,
+        Off,
+        Default,
     }
 
     /// <summary>A component's state for the families it names (all families when it names none).</summary>

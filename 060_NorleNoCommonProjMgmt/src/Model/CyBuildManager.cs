@@ -225,6 +225,12 @@ namespace NorleNo.Common.ProjMgmt.Common
 {
     public static class LanlaToArchivingCommon
     {
+        /// <summary>Extracts the zip archive into the folder (made when missing), keeping its folders.</summary>
+        public static void ExtractZipFile(string zipFile, string dir)
+        {
+            new FastZip { CreateEmptyDirectories = true }.ExtractZip(zipFile, dir, null);
+        }
+
         /// <summary>Copies each source file to its destination; sources missing on disk are added to missingFiles.</summary>
         public static CyErr CreateCopyArchive(Dictionary<string, string> srcToDst, LanlaToBaseContainer[] exclude, ref List<string> missingFiles)
         {
