@@ -2,6 +2,7 @@
 // other documents that the first commit uses but does not hold.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
@@ -31,6 +32,19 @@ namespace NorleNo.Common.Db.GarreTec
 
         protected CySchMacro(CyArchiver ar) : base(ar)
         {
+        }
+
+        /// <summary>The macro's drawing as one shape (copies of its items' shapes); null, with the error, when the macro can't be read.</summary>
+        public static NorleNo.Common.GdeGfxlib.CyShape CreateMacroShape(string fileName, CyInstBindContext bindContext, out CyErr err)
+        {
+            CyRsltOrErr<CySchMacro> macro = GarreTecFactory.GetAppPlugin().SchMacroFactory.AcquireSharedModel(fileName);
+            if (macro.IsNotOk)
+            {
+                err = macro.Error;
+                return null;
+            }
+            err = CyErr.OK;
+            return new CyGdeCompositeShape(macro.Value.Cartons.Select(c => (NorleNo.Common.GdeGfxlib.CyShape)c.Shape.Clone()).ToArray());
         }
     }
 

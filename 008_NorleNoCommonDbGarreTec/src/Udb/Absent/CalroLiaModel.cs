@@ -3,6 +3,7 @@
 // the design's inputs, outputs and variables, each item on the model's sheet through its carton.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.GdeGfxlib;
@@ -155,6 +156,8 @@ namespace NorleNo.Common.Db.GarreTec.Udb
         }
 
         public IEnumerable<CalroLiaDatapath> Datapaths { get { return Items<CalroLiaDatapath>(); } }
+        /// <summary>The model's items that are instances of library components (datapaths, counters, registers).</summary>
+        public IEnumerable<ICalroLiaComponentItem> GetComponentInstances(CyInstBindContext bindContext) { return Items<CyCarton>().OfType<ICalroLiaComponentItem>(); }
         public IEnumerable<CalroLiaCount7> Count7s { get { return Items<CalroLiaCount7>(); } }
         public IEnumerable<CalroLiaControlReg> ControlRegs { get { return Items<CalroLiaControlReg>(); } }
         public IEnumerable<CalroLiaStatusReg> StatusRegs { get { return Items<CalroLiaStatusReg>(); } }
