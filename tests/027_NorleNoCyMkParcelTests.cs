@@ -8,6 +8,7 @@ using System.Threading;
 using System.Xml.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Framework;
 using Xunit;
 
@@ -107,6 +108,54 @@ namespace NorleNo.Tests
             File.WriteAllText(bad, "not a zip");
             Assert.True(mgr.InstallParcels(new[] { CySysPath.Convert(bad).Value }, out installed).IsNotOk);
             Assert.Empty(installed);
+        }
+
+        // -example: the example's XML description; its containers named as the catalog names them.
+        [Fact]
+        public void ExampleDescriptionRead()
+        {
+            string xml = Path.Combine(m_dir, "Blink", "Blink.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(xml));
+            new XElement("ExampleProject",
+                new XElement("WrkspcName", "Blink.cywrk"), new XElement("PrjName", "Blink"), new XElement("ExamplePrjVersion", "1.1"),
+                new XElement("PrjStartDoc", "Blink.pdf"), new XElement("PrjDescription", "Blinks a LED"), new XElement("PrjFile", "Blink.cydsn/Blink.cyprj"),
+                new XElement("PrjPrimaryContainers", new XElement("Container", "PSoC 5LP"))).Save(xml);
+
+            CyExampleProject example = CyExamplePrjItem.CreateFromXmlFile<CyExampleProject>(xml, null);
+
+            Assert.Equal("Blink.cywrk", example.WrkspcName);
+            Assert.Equal("1.1", example.ExamplePrjVersion);
+            Assert.Null(example.MinToolVersion);
+            Assert.Equal(new[] { "PSoC 5LP" }, example.PrjPrimaryContainers);
+            Assert.Equal(Path.Combine(m_dir, "Blink", "Blink.cydsn", "Blink.cyprj"), example.ProjectCanonicalName);
+        }
+
+        // -component: the name and .cypatch version checks, and the exported component's archive, whose manifest tells whether it lies in the install folder.
+        [Fact]
+        public void ComponentNamedVersionedAndExported()
+        {
+            Assert.True(CyCompName.IsValidName("Filter_v1_0"));
+            Assert.False(CyCompName.IsValidName("Filter"));
+            Assert.False(CyCompName.IsValidName("1Filter_v1_0"));
+            string patch = Path.Combine(m_dir, "Filter_v1_0.cypatch");
+            File.WriteAllText(patch, "1.0.3\n");
+            Assert.Equal(3, CallaLio.GetVersionFromTextFile(patch).Value.Patch);
+            File.WriteAllText(patch, "none");
+            Assert.True(CallaLio.GetVersionFromTextFile(patch).IsNotOk);
+
+            string compDir = Path.Combine(m_dir, "Lib", "Filter_v1_0");
+            Directory.CreateDirectory(compDir);
+            File.WriteAllText(Path.Combine(compDir, "Filter_v1_0.cysym"), "<symbol/>");
+            string archive = CyPathMgr.GetAppPlugin().GetTempPath().ChangeExtension(".cycomp").Value.ToString();
+            Assert.True(new CallaLio().ExportComponent(new LanlaToComponent(compDir), archive, true).IsOk);
+
+            string outDir = Path.Combine(m_dir, "out");
+            NorleNo.Common.ProjMgmt.Common.LanlaToArchivingCommon.ExtractZipFile(archive, outDir);
+            File.Delete(archive);
+            Assert.Equal("<symbol/>", File.ReadAllText(Path.Combine(outDir, "Filter_v1_0", "Filter_v1_0.cysym")));
+            string manifest = File.ReadAllText(Path.Combine(outDir, "Filter_v1_0.manifest"));
+            Assert.Contains("persistent=\"Filter_v1_0.cysym\"", manifest);
+            Assert.DoesNotContain("${CyRoot}", manifest);
         }
     }
 }

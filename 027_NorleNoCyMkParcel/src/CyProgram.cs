@@ -21,6 +21,7 @@ using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Library.ComponentState;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitterPSoC;
+using NorleNo.Framework;
 using NorleNo.Gde.Schematic.Symbolcatalog;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -915,7 +916,7 @@ namespace NorleNo.CyMkParcel
                 {
                     var patchFile = FindFileByExtension(compDir, ".cypatch");
                     var patchRslt = patchFile == null ?
-                        new CyRsltOrErr<CyVersion>(null) :
+                        new CyRsltOrErr<CyVersion>((CyVersion)null) :
                         CallaLio.GetVersionFromTextFile(patchFile.ToString());
                     if (patchRslt.IsNotOk)
                     {
@@ -1950,21 +1951,21 @@ namespace NorleNo.CyMkParcel
         #region Parcel Helpers
         private static bool IsMacro(LanlaToItem item)
         {
-            if (CyBasic.StringEqual(item.CanonicalName.Extension, ".cymacro"))
+            if (CyBasic.StringEqual(Path.GetExtension(item.CanonicalName), ".cymacro"))
                 return true;
             return false;
         }
 
         private static bool IsSchematic(LanlaToItem item)
         {
-            if (CyBasic.StringEqual(item.CanonicalName.Extension, ".cysch"))
+            if (CyBasic.StringEqual(Path.GetExtension(item.CanonicalName), ".cysch"))
                 return true;
             return false;
         }
 
         private static bool IsUdbModel(LanlaToItem item)
         {
-            if (CyBasic.StringEqual(item.CanonicalName.Extension, ".calrolia"))
+            if (CyBasic.StringEqual(Path.GetExtension(item.CanonicalName), ".calrolia"))
                 return true;
             return false;
         }
