@@ -9,6 +9,28 @@ namespace NorleNo.Device.FitLib
 {
     public static class fit
     {
+        /// <summary>The program stopped on the errors listed before.</summary>
+        public static CyStsMsgDisp.CyDialogResult ProgramFailed(CyStsMsgMgr msgMgr, string msgAppName)
+        {
+            return ShowError(msgMgr, msgAppName, "M0002", "The program aborted due to the error(s) listed above.");
+        }
+
+        /// <summary>The command line names no project file.</summary>
+        public static CyStsMsgDisp.CyDialogResult ProjectFileNotSpecified(CyStsMsgMgr msgMgr, string msgAppName)
+        {
+            return ShowError(msgMgr, msgAppName, "M0003", "No project file was specified.");
+        }
+
+        private static CyStsMsgDisp.CyDialogResult ShowError(CyStsMsgMgr msgMgr, string msgAppName, string id, string summaryOriginal)
+        {
+            string summary = msgMgr.GetLocalizedSummary("fit", id, summaryOriginal);
+            string desc = msgMgr.GetLocalizedDesc("fit", id, summaryOriginal);
+            CyDocLoc docLoc;
+            string messageString = msgMgr.CyFormatMsg(out docLoc, "fit", id, (CyStsMsgFormat)3, summary, msgAppName);
+            return msgMgr.ShowMsg("fit", id, messageString, summary, desc, null, CyStsMsgLevel.LEVEL_0, CyStsMsgType.Error,
+                CyStsMsgResult.OK, docLoc, null, null, null, null, null);
+        }
+
         /// <summary>An interrupt's vector outside the range the processor lets the user choose.</summary>
         public static CyStsMsg VectorOutOfRange(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
             int vector, string processor, int min, int max)

@@ -13,6 +13,25 @@ namespace NorleNo.Device.FitLib.Tools
             get { return CyApp.CurrentMsgMgr; }
         }
 
+        /// <summary>
+        /// Writes a constant byte array kept in its own linker section: the section macro is defined
+        /// for the GNU and ARM compilers as the section attribute; the array holds size bytes, the
+        /// data padded with zeros.
+        /// </summary>
+        public static void GenerateCArray(System.IO.TextWriter dst, string arrayName, string sectionMacro, string sectionName, byte[] data, int size)
+        {
+            dst.WriteLine("#if defined(__GNUC__) || defined(__ARMCC_VERSION)");
+            dst.WriteLine("#define {0} __attribute__ ((__section__(\"{1}\"), used))", sectionMacro, sectionName);
+            dst.WriteLine("#else");
+            dst.WriteLine("#define {0}", sectionMacro);
+            dst.WriteLine("#endif");
+            dst.Write("{0}\nconst uint8 {1}[{2}u] = {{", sectionMacro, arrayName, size);
+            for (int i = 0; i < size; i++)
+                dst.Write("{0}{1}0x{2:X2}u", i == 0 ? "" : ",", i % 8 == 0 ? "\n    " : " ", i < data.Length ? data[i] : 0);
+            dst.WriteLine("};");
+            dst.WriteLine();
+        }
+
         /// <summary>Writes how long a phase took to the report, as "label phase: Elapsed time ==> 1s.500ms".</summary>
         public static void PrintTime(CyReportFile rptFile, TimeSpan time, string label)
         {
