@@ -64,5 +64,44 @@ namespace NorleNo.Tests
             Assert.Equal("M0124", msg.MsgId);
             Assert.Contains("Bootloader is not valid for the current project configuration", msg.MsgSummary);
         }
+
+        class Lines : CyStsMsgDisp
+        {
+            public readonly System.Collections.Generic.List<string> Written = new System.Collections.Generic.List<string>();
+            public override CyDialogResult DisplayMsg(CyStsMsgMgr mgr, string module, CyStsMsg msg, string summary, string desc) { return CyDialogResult.OK; }
+            public override void Write(string msg, CyStsMsgLevel level) { Written.Add(msg); }
+        }
+
+        [Fact]
+        public void PSoC35ConversionMessagesArePrintedOnceOnTheNextReloadAndMarkTheProjectModified()
+        {
+            var project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj")) { SelectedDevice = new P022_MxS40Device() };
+            var design = new CyFullDesign();
+            CyErr err = design.ElaborateForUnitTest(new CySchematic("Top", project, Path.Combine(m_dir, "Top.cysch")));
+            Assert.True(err.IsOk, err.Message);
+            var mgr = new CyDWRMgr();
+            mgr.UpdateSelectedDevice(project.SelectedDevice);
+            Type p35 = Type.GetType("NorleNo.Device.FitterPSoC.P35.DesignWideResources.DRC.CyP35DRCModel, NorleNo.Device.FitterPSoC", true);
+            var model = (CyResourceModel)Activator.CreateInstance(p35, mgr, (NorleNoFramework)null);
+            var append = p35.GetInterfaces().Single(i => i.Name == "ICyPSoCConversionNotifier").GetMethod("AppendToConverstionMessage");
+            var lines = new Lines();
+            CyApp.CurrentMsgMgr.AddUnattenedDisplay(lines);
+
+            // Queued until the next reload; only the last call's flag counts.
+            append.Invoke(model, new object[] { "Converted clock A", true });
+            append.Invoke(model, new object[] { "Converted clock B", false });
+            Assert.Empty(lines.Written.Where(l => l.StartsWith("Converted")));
+            model.ReloadDesign(design);
+            Assert.Equal(new[] { "Converted clock A", "Converted clock B" },
+                lines.Written.Where(l => l.StartsWith("Converted")).Select(l => l.Trim()).ToArray());
+            Assert.False(mgr.IsModified);
+
+            // Printed once: the next reload writes nothing again; a marking call sets the project modified.
+            append.Invoke(model, new object[] { "Converted pin C", true });
+            model.ReloadDesign(design);
+            Assert.Equal(new[] { "Converted clock A", "Converted clock B", "Converted pin C" },
+                lines.Written.Where(l => l.StartsWith("Converted")).Select(l => l.Trim()).ToArray());
+            Assert.True(mgr.IsModified);
+        }
     }
 }
