@@ -234,6 +234,7 @@ namespace NorleNo.Tests
         public int HwCount { get { return 1; } }
         public string GetParameterValue(string parameter) { return string.Empty; }
         public string GetParameterValueDie(string parameter) { return string.Empty; }
+        public IEnumerable<int> InstanceNumbers { get { return new[] { 0 }; } }
         public ICyHardwareIPBlock GetIPBlockInfo(string feature) { return this; }
     }
 

@@ -99,6 +99,9 @@ namespace NorleNo.Tests
         public ICyDcHardwareArchitecture HardwareArchitecture { get { return null; } }
         public string ArchMemberName { get { return Name; } }
         public CyDcSiliconRev GetReverseSiliconRevMapping(int value) { return CyDcSiliconRev.Unknown; }
+        public IEnumerable<CyDcSiliconRev> SiliconRevisions { get { return new CyDcSiliconRev[0]; } }
+        public int GetSiliconRevMapping(CyDcSiliconRev revision) { return -1; }
+        public IEnumerable<int> InstanceNumbers { get { return new[] { 0 }; } }
         public IEnumerable<ICyDcDevice> GetDevices() { return new ICyDcDevice[] { this }; }
         public CyDcProcessorType ProcessorType { get { return CyDcProcessorType.CKT_CORTEX_M4; } }
         public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }

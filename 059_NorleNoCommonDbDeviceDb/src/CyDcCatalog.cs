@@ -87,6 +87,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcDevice GetDevice(string name);
         string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision);
         IEnumerable<ICyDcDevice> Devices { get; }
+        /// <summary>The device a tool uses when it is given none: the first of the devices file; null when it has none.</summary>
+        ICyDcDevice DefaultDevice { get; }
         /// <summary>The architectures (families) of the catalog's devices, with their dies.</summary>
         IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get; }
         IEnumerable<ICyDcDevice> GetDevices();
@@ -163,6 +165,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return RevisionValues.TryGetValue(value, out rev) ? rev : CyDcSiliconRev.Unknown;
         }
 
+        public IEnumerable<CyDcSiliconRev> SiliconRevisions { get { return RevisionValues.Values; } }
+
+        public int GetSiliconRevMapping(CyDcSiliconRev revision)
+        {
+            return RevisionValues.Where(kv => kv.Value == revision).Select(kv => kv.Key).DefaultIfEmpty(-1).First();
+        }
+
         public IEnumerable<ICyDcDevice> GetDevices()
         {
             return Devices;
@@ -178,6 +187,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int HwCount { get { return 0; } }
         public string GetParameterValue(string parameter) { return null; }
         public string GetParameterValueDie(string parameter) { return null; }
+        public IEnumerable<int> InstanceNumbers { get { return Enumerable.Range(0, HwCount); } }
     }
 
     /// <summary>One line of the devices file.</summary>
@@ -279,6 +289,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string Name { get { return "Device Catalog"; } }
 
         public IEnumerable<ICyDcDevice> Devices { get { return m_devices.Values; } }
+
+        public ICyDcDevice DefaultDevice { get { return m_families.Select(f => f.Series.DefaultDevice).FirstOrDefault(); } }
 
         private readonly List<CyDcHardwareArchitecture> m_architectures = new List<CyDcHardwareArchitecture>();
         private readonly List<CyDcMarketingFamily> m_families = new List<CyDcMarketingFamily>();

@@ -168,6 +168,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
         flash_size = Flash,
         FlashSize = Flash,
+        /// <summary>The memory sizes in kilobytes under the names 022's fitter reads them by.</summary>
+        FLASH_MEM = Flash,
+        EEPROM = EepromSize,
+        SRAM_MEM = RamSize,
     }
 
     public enum CyFlashProtectionLevel

@@ -46,6 +46,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         // For 057's debuggers.
         /// <summary>The revision whose silicon revision register reads value (Unknown for none).</summary>
         CyDcSiliconRev GetReverseSiliconRevMapping(int value);
+        /// <summary>The die's revisions, and the value its silicon revision register reads for one (-1 for none).</summary>
+        IEnumerable<CyDcSiliconRev> SiliconRevisions { get; }
+        int GetSiliconRevMapping(CyDcSiliconRev revision);
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
         /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
@@ -62,6 +65,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         string GetParameterValue(string parameter);
         /// <summary>A parameter of the block as the die sets it (empty when unset).</summary>
         string GetParameterValueDie(string parameter);
+        /// <summary>The numbers of the block's instances in the hardware (0 to HwCount - 1).</summary>
+        IEnumerable<int> InstanceNumbers { get; }
     }
 
     /// <summary>The IP blocks of a device, by feature name.</summary>

@@ -134,7 +134,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyEqn(CyArchiver ar) { }
 
         public CyEqnMgr EqnMgr { get; private set; }
-        public IEnumerable<CyPterm> Pterms { get { return m_pterms; } }
+        public CyVector<CyPterm> Pterms { get { return new CyVector<CyPterm>(m_pterms); } }
         public int PtermCount { get { return m_pterms.Count; } }
         public CyPterm GetPterm(int index) { return m_pterms[index]; }
 

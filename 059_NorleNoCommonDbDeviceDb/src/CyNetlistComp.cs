@@ -117,7 +117,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The bit of the port (0 for a single-bit port).</summary>
         public int Offset { get; private set; }
         public CyDirection Direction { get { return PortDef.Direction; } }
-        public CySignalType SignalType { get { return PortDef.SignalType; } }
+        /// <summary>The kind of signal the port takes: its definition's, unless the port was made with another.</summary>
+        public CySignalType SignalType { get { return m_signalType ?? PortDef.SignalType; } set { m_signalType = value; } }
+        private CySignalType? m_signalType;
         public string Name
         {
             get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
@@ -482,6 +484,14 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             var port = new CyPort(this, def, offset < 0 ? GetPorts(def).Count() : offset);
             m_ports.Add(port);
             port.Signal = sig;
+            return port;
+        }
+
+        /// <summary>Adds the port's first bit on the signal, taking signals of the kind given.</summary>
+        public CyPort AddPort(CySignal sig, CyPortDef def, CySignalType signalType)
+        {
+            CyPort port = AddPort(sig, def);
+            port.SignalType = signalType;
             return port;
         }
 
