@@ -309,6 +309,12 @@ namespace NorleNo.Common.ProjMgmt.Model
             return TopComponent == null ? null : TopComponent.AllItems<LanlaToFile>(SearchOption.AllDirectories, false)
                 .Select(f => f.VirtualName).FirstOrDefault(f => string.Equals(Path.GetExtension(f), ext, StringComparison.OrdinalIgnoreCase));
         }
+
+        /// <summary>The id the fitter's data report names the project by (kept by the project factory).</summary>
+        public Guid DataReporterProjectID
+        {
+            get { return LanlaToPrjFactory.GetAppPlugin().GetDataReporterProjectID(CanonicalName); }
+        }
     }
 
     /// <summary>An item of a workspace, known by its canonical (absolute) path.</summary>
@@ -636,6 +642,55 @@ namespace NorleNo.Common.ProjMgmt.Model
                 }
             }
             return new CyRsltOrErr<LanlaToProject>(new CyErr("{0} belongs to no open project.", canonicalName));
+        }
+
+        private readonly Dictionary<string, Guid> m_projectIds = new Dictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
+        private string m_projectIdsFile;
+
+        /// <summary>
+        /// Loads the ids the data reports name projects by from the file of that name in the application's data
+        /// folder: one project a line, its id then its project file. A missing file holds no ids yet.
+        /// </summary>
+        public CyErr LoadProjectIdsFile(string fileName)
+        {
+            m_projectIdsFile = Path.Combine(CyApp.AppDataPath, fileName);
+            m_projectIds.Clear();
+            if (!File.Exists(m_projectIdsFile))
+            {
+                return CyErr.OK;
+            }
+            string[] lines = File.ReadAllLines(m_projectIdsFile);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                string[] fields = lines[i].Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                Guid id;
+                if (fields.Length == 0)
+                {
+                    continue;
+                }
+                if (fields.Length < 2 || !Guid.TryParse(fields[0], out id))
+                {
+                    return new CyErr("{0}, line {1}: a project id and a project file were expected.", m_projectIdsFile, i + 1);
+                }
+                m_projectIds[fields[1].Trim()] = id;
+            }
+            return CyErr.OK;
+        }
+
+        /// <summary>The id of the project file; a project not listed yet gets a new one, added to the ids file.</summary>
+        public Guid GetDataReporterProjectID(string projectFile)
+        {
+            Guid id;
+            if (!m_projectIds.TryGetValue(projectFile, out id))
+            {
+                m_projectIds[projectFile] = id = Guid.NewGuid();
+                if (m_projectIdsFile != null)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(m_projectIdsFile));
+                    File.AppendAllText(m_projectIdsFile, id + " " + projectFile + Environment.NewLine);
+                }
+            }
+            return id;
         }
 
         /// <summary>The component a file of the project draws: the name of the folder that holds it.</summary>
