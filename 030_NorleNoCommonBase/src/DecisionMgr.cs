@@ -6,9 +6,12 @@ namespace NorleNo.Common.Base {
     /// decision list and the undo stack stood, so a retry can roll both back.
     /// </summary>
     public class CyDecisionMgr {
-        public enum SearchOrder { DepthFirst, BreadthFirst };
+        // FailureFirst (the analog sub-placer's name): each new decision is taken next, so a
+        // search that must fail fails early; that is the depth-first order. Ok and Failed name
+        // the two ends of a search the same way.
+        public enum SearchOrder { DepthFirst, BreadthFirst, FailureFirst = DepthFirst };
 
-        public enum Status { SolutionFound, Searching, Exhausted };
+        public enum Status { SolutionFound, Searching, Exhausted, Ok = SolutionFound, Failed = Exhausted };
 
         public CyDecisionMgr(SearchOrder order) {
             m_searchOrder = order;

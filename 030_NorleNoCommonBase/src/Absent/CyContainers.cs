@@ -149,6 +149,15 @@ namespace NorleNo.Common.Base
         public CyDictionary(int capacity) : base(capacity) { }
         public CyDictionary(IDictionary<TKey, TVal> items) : base(items) { }
 
+        /// <summary>Adds the other dictionary's entries (a key already here is an error, as in Add).</summary>
+        public void Append(IDictionary<TKey, TVal> other)
+        {
+            foreach (KeyValuePair<TKey, TVal> kv in other)
+            {
+                Add(kv.Key, kv.Value);
+            }
+        }
+
         public void AddOrReplace(TKey key, TVal value)
         {
             this[key] = value;
@@ -190,6 +199,12 @@ namespace NorleNo.Common.Base
         {
             Remove(this[index]);
         }
+
+        /// <summary>The items as a vector, in the set's order.</summary>
+        public CyVector<T> GetInternalVectorRepresentation()
+        {
+            return new CyVector<T>(this.OrderBy(x => x, Comparer<T>.Default));
+        }
     }
 
     public static class CyDictionaryExtensions
@@ -221,6 +236,27 @@ namespace NorleNo.Common.Base
         public static TVal GetOrCreateEntry<TKey, TVal>(this IDictionary<TKey, TVal> dict, TKey key) where TVal : new()
         {
             return dict.GetOrCreateEntry(key, () => new TVal());
+        }
+
+        /// <summary>Adds value to the set kept under key, making the set on first use.</summary>
+        public static void AddToList<TKey, TVal>(this IDictionary<TKey, HashSet<TVal>> dict, TKey key, TVal value)
+        {
+            dict.GetOrCreateEntry(key).Add(value);
+        }
+
+        public static void AddRangeToList<TKey, TVal>(this IDictionary<TKey, HashSet<TVal>> dict, TKey key, IEnumerable<TVal> values)
+        {
+            dict.GetOrCreateEntry(key).UnionWith(values);
+        }
+
+        /// <summary>Removes value from the list kept under key, and the key once its list is empty.</summary>
+        public static void RemoveFromList<TKey, TVal>(this IDictionary<TKey, List<TVal>> dict, TKey key, TVal value)
+        {
+            List<TVal> list;
+            if (dict.TryGetValue(key, out list) && list.Remove(value) && list.Count == 0)
+            {
+                dict.Remove(key);
+            }
         }
 
         /// <summary>Adds value to the vector kept under key, making the vector on first use.</summary>
@@ -268,7 +304,7 @@ namespace NorleNo.Common.Base
             Edges = new List<CyHGraphEdge<N, E>>();
         }
 
-        public int Id { get; private set; }
+        public int Id { get; internal set; }
         public N Data { get; set; }
         public List<CyHGraphEdge<N, E>> Edges { get; private set; }
     }
@@ -318,6 +354,56 @@ namespace NorleNo.Common.Base
             }
             Edges.Add(edge);
             return edge;
+        }
+
+        public CyHGraphEdge<N, E> AddEdge(E data, IEnumerable<CyHGraphNode<N, E>> nodes)
+        {
+            return AddEdge(data, nodes.ToArray());
+        }
+
+        /// <summary>Node and edge data that Print writes (by their ToString).</summary>
+        public abstract class PrintData
+        {
+        }
+
+        /// <summary>
+        /// Writes each node with its data and each edge with its data and its nodes' names
+        /// (nodeName's, or the node's data when null).
+        /// </summary>
+        public void Print(TextWriter output, Func<CyHGraphNode<N, E>, string> nodeName)
+        {
+            Func<CyHGraphNode<N, E>, string> name = nodeName ?? (n => string.Format("{0}", n.Data));
+            output.WriteLine("Nodes: {0}", Nodes.Count);
+            foreach (CyHGraphNode<N, E> node in Nodes)
+            {
+                output.WriteLine("  {0}: {1}", node.Id, name(node));
+            }
+            output.WriteLine("Edges: {0}", Edges.Count);
+            foreach (CyHGraphEdge<N, E> edge in Edges)
+            {
+                output.WriteLine("  {0}: {1} -> {2}", edge.Id, edge.Data, string.Join(" ", edge.Nodes.Select(name)));
+            }
+        }
+
+        /// <summary>
+        /// Sorts the edges and the nodes (the graph's lists and each node's and edge's own) by the
+        /// comparisons, and numbers them again in that order, so that walks over the graph do not
+        /// depend on the order it was built in.
+        /// </summary>
+        public void OrderNodesEdges(Comparison<CyHGraphEdge<N, E>> compareEdges, Comparison<CyHGraphNode<N, E>> compareNodes)
+        {
+            Edges.Sort(compareEdges);
+            Nodes.Sort(compareNodes);
+            for (int i = 0; i < Nodes.Count; i++)
+            {
+                Nodes[i].Id = i;
+                Nodes[i].Edges.Sort(compareEdges);
+            }
+            for (int i = 0; i < Edges.Count; i++)
+            {
+                Edges[i].Id = i;
+                Edges[i].Nodes.Sort(compareNodes);
+            }
         }
 
         /// <summary>An edge joining the nodes whose numbers are set in the bit set.</summary>
@@ -786,43 +872,171 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>
-    /// Simulated annealing over a stateful solution: tries random moves, accepts worse ones with
-    /// probability exp(-delta/T), and cools the temperature geometrically.
+    /// Simulated annealing over a solution. At each temperature the inner move limit's number of
+    /// random moves is tried: one that does not raise the cost is kept, one that raises it is kept
+    /// with the probability the probability function gives for its cost change; then the schedule
+    /// gives the next temperature and the solution is told. It stops after the given number of
+    /// temperature changes, at the freezing point, when the solution has no move to give (a null
+    /// move), or when aborted. A solution is either one that prices a move (Cost(move) is the cost
+    /// the move would give; ApplyMove keeps it) or a stateful one (TryMove makes the move and
+    /// gives its cost change; Accept or Reject follows).
     /// </summary>
     public class CySimAnnealer<MoveType>
     {
-        private readonly ICySimAnnealStatefulSoln<MoveType> m_soln;
-        private readonly ICyRandom m_random;
+        public delegate int InnerMoveLimitDel(CySimAnnealer<MoveType> annealer);
+        public delegate double ProbDistDel(CySimAnnealer<MoveType> annealer, double costChange);
+        public delegate double Schedule(CySimAnnealer<MoveType> annealer);
+        public delegate void StatsDel(CySimAnnealer<MoveType> annealer);
 
-        public CySimAnnealer(ICySimAnnealStatefulSoln<MoveType> soln, ICyRandom random)
+        private readonly int m_maxTempChanges;
+        private readonly ICySimAnnealSoln<MoveType> m_soln;
+        private readonly ICySimAnnealStatefulSoln<MoveType> m_statefulSoln;
+        private readonly InnerMoveLimitDel m_innerMoveLimit;
+        private readonly ProbDistDel m_probDist;
+        private readonly Schedule m_schedule;
+        private readonly ICyRandom m_random;
+        private bool m_aborted;
+
+        public CySimAnnealer(int maxTempChanges, double initialTemp, double freezingPoint,
+            ICySimAnnealSoln<MoveType> soln, InnerMoveLimitDel innerMoveLimit, ProbDistDel probDist,
+            Schedule schedule, uint seed = 0)
+            : this(maxTempChanges, initialTemp, freezingPoint, innerMoveLimit, probDist, schedule, seed)
         {
             m_soln = soln;
-            m_random = random;
-            soln.Annealer = this;
-            Temperature = 1.0;
         }
 
-        public double Temperature { get; private set; }
-
-        public double Run(int moves, double startTemp, double coolRate)
+        public CySimAnnealer(int maxTempChanges, double initialTemp, double freezingPoint,
+            ICySimAnnealStatefulSoln<MoveType> soln, InnerMoveLimitDel innerMoveLimit, ProbDistDel probDist,
+            Schedule schedule, uint seed = 0)
+            : this(maxTempChanges, initialTemp, freezingPoint, innerMoveLimit, probDist, schedule, seed)
         {
-            Temperature = startTemp;
-            for (int i = 0; i < moves; i++)
+            m_statefulSoln = soln;
+            soln.Annealer = this;
+        }
+
+        private CySimAnnealer(int maxTempChanges, double initialTemp, double freezingPoint,
+            InnerMoveLimitDel innerMoveLimit, ProbDistDel probDist, Schedule schedule, uint seed)
+        {
+            m_maxTempChanges = maxTempChanges;
+            InitialTemp = initialTemp;
+            FreezingPoint = freezingPoint;
+            Temperature = initialTemp;
+            m_innerMoveLimit = innerMoveLimit;
+            m_probDist = probDist;
+            m_schedule = schedule;
+            SeedUsed = seed;
+            m_random = new CyRandom(seed);
+        }
+
+        public double InitialTemp { get; private set; }
+        public double FreezingPoint { get; private set; }
+        public double Temperature { get; private set; }
+        public uint SeedUsed { get; private set; }
+        /// <summary>Called with the annealer after each temperature's moves.</summary>
+        public StatsDel StatsMethod { get; set; }
+        public bool IsAborted { get { return m_aborted; } }
+
+        /// <summary>The temperature step (0, 1, ...) and the move within it.</summary>
+        public int Pass { get; private set; }
+        public int Step { get; private set; }
+        /// <summary>Of this step's moves: those that did not raise the cost, those that did, and those of them kept.</summary>
+        public int GoodMoves { get; private set; }
+        public int BadMoves { get; private set; }
+        public int BadMovesAccepted { get; private set; }
+        /// <summary>The moves kept of the moves tried in this step (0 when none was tried).</summary>
+        public double SuccessRatio { get; private set; }
+        /// <summary>The acceptance probabilities this step gave to the moves that raised the cost.</summary>
+        public double MinProbability { get; private set; }
+        public double MeanProbability { get; private set; }
+        public double MaxProbability { get; private set; }
+        public double CurrentCost { get; private set; }
+        public double BestStepCost { get; private set; }
+        public double BestEverCost { get; private set; }
+        /// <summary>The last temperature step and its temperature.</summary>
+        public int FinalStep { get; private set; }
+        public double FinalTemp { get; private set; }
+
+        public void Abort()
+        {
+            m_aborted = true;
+        }
+
+        public void Anneal()
+        {
+            m_aborted = false;
+            Temperature = InitialTemp;
+            CurrentCost = SolnCost();
+            BestEverCost = CurrentCost;
+            bool noMove = false;
+            for (Pass = 0; Pass < m_maxTempChanges && Temperature > FreezingPoint && !m_aborted && !noMove; Pass++)
             {
-                MoveType move = m_soln.GenerateRandomMove((double)i / moves, Temperature);
-                double delta = m_soln.TryMove(move);
-                if (delta <= 0 || m_random.NextDouble() < Math.Exp(-delta / Temperature))
+                int limit = m_innerMoveLimit(this);
+                GoodMoves = BadMoves = BadMovesAccepted = 0;
+                MinProbability = MaxProbability = MeanProbability = 0.0;
+                double sumProbability = 0.0;
+                BestStepCost = CurrentCost;
+                for (Step = 0; Step < limit && !m_aborted; Step++)
                 {
-                    m_soln.Accept();
+                    MoveType move = (m_statefulSoln != null)
+                        ? m_statefulSoln.GenerateRandomMove((Pass + (double)Step / limit) / m_maxTempChanges, Temperature)
+                        : m_soln.GenerateRandomMove((Pass + (double)Step / limit) / m_maxTempChanges, Temperature);
+                    if (move == null)
+                    {
+                        noMove = true;
+                        break;
+                    }
+                    double change = (m_statefulSoln != null) ? m_statefulSoln.TryMove(move) : m_soln.Cost(move) - CurrentCost;
+                    bool keep = true;
+                    if (change > 0)
+                    {
+                        double probability = m_probDist(this, change);
+                        MinProbability = (BadMoves == 0) ? probability : Math.Min(MinProbability, probability);
+                        MaxProbability = Math.Max(MaxProbability, probability);
+                        sumProbability += probability;
+                        BadMoves++;
+                        keep = m_random.NextDouble() < probability;
+                        if (keep)
+                        {
+                            BadMovesAccepted++;
+                        }
+                    }
+                    else
+                    {
+                        GoodMoves++;
+                    }
+                    if (m_statefulSoln != null)
+                    {
+                        if (keep) m_statefulSoln.Accept(); else m_statefulSoln.Reject();
+                    }
+                    else if (keep)
+                    {
+                        m_soln.ApplyMove(move);
+                    }
+                    CurrentCost = SolnCost();
+                    BestStepCost = Math.Min(BestStepCost, CurrentCost);
+                    BestEverCost = Math.Min(BestEverCost, CurrentCost);
                 }
-                else
+                int tried = GoodMoves + BadMoves;
+                SuccessRatio = (tried == 0) ? 0.0 : (double)(GoodMoves + BadMovesAccepted) / tried;
+                MeanProbability = (BadMoves == 0) ? 0.0 : sumProbability / BadMoves;
+                if (StatsMethod != null)
                 {
-                    m_soln.Reject();
+                    StatsMethod(this);
                 }
-                Temperature *= coolRate;
-                m_soln.TemperatureChanged();
+                FinalStep = Pass;
+                FinalTemp = Temperature;
+                if (noMove || m_aborted)
+                {
+                    break;
+                }
+                Temperature = m_schedule(this);
+                if (m_statefulSoln != null) m_statefulSoln.TemperatureChanged(); else m_soln.TemperatureChanged();
             }
-            return m_soln.Cost();
+        }
+
+        private double SolnCost()
+        {
+            return (m_statefulSoln != null) ? m_statefulSoln.Cost() : m_soln.Cost();
         }
     }
 

@@ -165,6 +165,57 @@ namespace NorleNo.Common.Base
         public int Next(int max) { return m_random.Next(max); }
         public int Next(int min, int max) { return m_random.Next(min, max); }
         public double NextDouble() { return m_random.NextDouble(); }
+
+        /// <summary>Numbers of a seed taken from the clock (each run differs).</summary>
+        public static CyRandom CreateRandomWithTimeSeed()
+        {
+            return new CyRandom(unchecked((uint)DateTime.Now.Ticks));
+        }
+    }
+
+    /// <summary>The random numbers of a 64-bit seed: the same seed gives the same numbers.</summary>
+    public class CyRandomLong : ICyRandom
+    {
+        private readonly Random m_random;
+
+        public CyRandomLong(ulong seed)
+        {
+            m_random = new Random(unchecked((int)(seed ^ (seed >> 32))));
+        }
+
+        /// <summary>Numbers of a seed taken from the clock; seed is that seed, to repeat the run.</summary>
+        public static CyRandomLong CreateRandomWithTimeSeed(out ulong seed)
+        {
+            seed = unchecked((ulong)DateTime.Now.Ticks);
+            return new CyRandomLong(seed);
+        }
+
+        public int Next() { return m_random.Next(); }
+        public int Next(int max) { return m_random.Next(max); }
+        public int Next(int min, int max) { return m_random.Next(min, max); }
+        public double NextDouble() { return m_random.NextDouble(); }
+    }
+
+    /// <summary>
+    /// Written from its callers (022's analog and timing readers): opens a file of the install's
+    /// device data (an analog routing graph, a timing library or template, a route graph) to read.
+    /// </summary>
+    public static class GarbeRiaFile
+    {
+        /// <summary>The file's stream, or null with the error when it cannot be opened.</summary>
+        public static Stream ReadFile(string path, out CyErr err)
+        {
+            try
+            {
+                err = CyErr.Ok;
+                return File.OpenRead(path);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
+            {
+                err = new CyErr("Unable to read the file '{0}': {1}", path, e.Message);
+                return null;
+            }
+        }
     }
 
     /// <summary>
