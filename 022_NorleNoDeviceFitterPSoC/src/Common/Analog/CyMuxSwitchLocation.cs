@@ -8,5 +8,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         INNER,
         OUTER,
         ENDPT,
+        // The hardware mux net's name for the inner side (a hardware mux input has one switch,
+        // the outer one).
+        SOURCE = INNER,
     }
 }

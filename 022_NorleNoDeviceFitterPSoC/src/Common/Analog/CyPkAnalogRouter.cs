@@ -670,7 +670,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
                         }
                         else if (pkCell.IsFixed && (pkCell as CyPkCell).Location != null)
                         {
-                            CyPkSlot slot = m_placer.LocToSlot[pkCell.Location];
+                            CyPkPlcSlot slot = m_placer.LocToSlot[pkCell.Location];
                             nodeName = slot.Name;
                             nodeName += "." + filteredPort.PortDef.Name;
                         }

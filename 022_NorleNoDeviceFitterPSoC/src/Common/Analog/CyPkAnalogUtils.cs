@@ -361,7 +361,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         /// </summary>
         public static int GetCsdCount(ICyDcDevice dev)
         {
-            ICyDcIPBlockInfo ipInfo = dev.IpBlocks;
+            ICyDcIpBlocks ipInfo = dev.IpBlocks;
             // The device's CSD count is the largest count among the three CSD block variants.
             int k = Math.Max(
                 Math.Max(ipInfo.GetIPBlockInfo("m0s8csd").HwCount,
@@ -435,7 +435,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         /// </summary>
         public static int GetPassCount(ICyDcDevice dev)
         {
-            ICyDcIPBlockInfo ipInfo = dev.IpBlocks;
+            ICyDcIpBlocks ipInfo = dev.IpBlocks;
             // The pass block variants are tried in a fixed order, and the first one with a nonzero
             // count wins.
             int passCount = ipInfo.GetIPBlockInfo("s8pass4al").HwCount;
@@ -481,7 +481,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         public static void GetCtbCount(ICyDcDevice device, out int ctbCount, out int ctbmCount, out int ctbmVersion, int passNum)
         {
             CultureInfo cultureInfo = CultureInfo.InvariantCulture;
-            ICyDcIPBlockInfo ipInfo = device.IpBlocks;
+            ICyDcIpBlocks ipInfo = device.IpBlocks;
             ICyHardwareIPBlock pass;
 
             if ((pass = ipInfo.GetIPBlockInfo("s8pass4al")).HwCount != 0)
@@ -538,6 +538,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         public enum PinState
         {
             AVAILABLE = 0,
+            AVAIL = AVAILABLE,
             BURNED = 1,
             NOTBONDED = 2
         }

@@ -9,6 +9,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
+using CyFitterMessages = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

@@ -34,6 +34,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
     enum CyPkRtrNodeType
     {
         WIRE,
+        Wire = WIRE,
         SWITCH,
         GPIO,
         USERIO,

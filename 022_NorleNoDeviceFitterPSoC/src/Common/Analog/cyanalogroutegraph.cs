@@ -4,7 +4,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
     using System.Collections.Generic;
     using System.Xml.Serialization;
     using System.Xml.Schema;
-    using NorleNo.Common.Db;
+    using GarreTec = NorleNo.Common.Db.GarreTec;
 
     // An Analog route node which is odd in the sense that it has an Xml serialization mechanism.
     // In addition to a Name and Direction, it tracks attributes.

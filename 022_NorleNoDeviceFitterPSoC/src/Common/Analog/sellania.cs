@@ -10,16 +10,12 @@ using System.Xml.XPath;
 using System.Text;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using PrjMgmt = NorleNo.Common.Base.Models.PrjMgmt;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Extensions.Gde;
-using UnitConvert = NorleNo.Common.Base.Utils.UnitConvert;
-using UnitTable = NorleNo.Common.Base.Utils.UnitTable;
-using CyperfStringResources = NorleNo.Product1.Common.StringResources.CyperfStringResources;
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {
     [DebuggerDisplay("Name={" + "Name} IsMux={" + "IsMux} NumConnections={" + "NumConnections} NumMuxInputs={" + "NumMuxInputs}")]

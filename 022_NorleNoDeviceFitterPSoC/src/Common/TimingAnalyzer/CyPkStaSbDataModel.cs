@@ -114,7 +114,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
 
             // Each chain pair adds its key as an input and its value as an output.
-            IDictionary<string, string> chain = CyPkStaDpNames.GetChainPorts();
+            IEnumerable<KeyValuePair<string, string>> chain = CyPkStaDpNames.GetChainPorts();
 
             foreach (KeyValuePair<string, string> ports in chain)
             {

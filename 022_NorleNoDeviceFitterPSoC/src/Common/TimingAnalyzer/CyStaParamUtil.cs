@@ -19,7 +19,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
             CyStaCondition condition;
             ICyDcDevice device = db.MappedDesign.Chip.DeviceNode;
-            CyErr err = SelectOperatingCondition(device, db.DWRMgr.GetResourceModel<CySystemModel>(CyCustomizer.SYSTEM_RESOURCE_ID_SYSTEM), out condition);
+            CyErr err = SelectOperatingCondition(device, db.DWRMgr.GetResourceModel<CySystemModel>(CyResourceType.System), out condition);
             if (err.IsOk)
             {
                 string filename;

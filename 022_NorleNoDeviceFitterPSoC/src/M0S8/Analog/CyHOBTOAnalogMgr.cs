@@ -81,7 +81,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
         {
             get
             {
-                ICyDcIPBlockInfo ips = MappedDesign.Chip.DeviceNode.IpBlocks;
+                ICyDcIpBlocks ips = MappedDesign.Chip.DeviceNode.IpBlocks;
                 // A PASS block is present if any one of these three IP block types has hardware.
                 return ips.GetIPBlockInfo("s8pass4al").HwCount > 0 || ips.GetIPBlockInfo("m0s8pass4a").HwCount > 0 ||
                     ips.GetIPBlockInfo("m0s8pass4b").HwCount > 0;

@@ -76,7 +76,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
         protected override void InitializeConstraints()
         {
             base.InitializeConstraints();
-            ICyDcIPBlockInfo ipBlocks = m_mgr.MappedDesign.Chip.DeviceNode.IpBlocks;
+            ICyDcIpBlocks ipBlocks = m_mgr.MappedDesign.Chip.DeviceNode.IpBlocks;
             CyPkPlcConstraint constraint = null;
             // At most one vref constraint is registered, and the m0s8pass4b check wins if both IP
             // blocks are present. With neither present, none is added.

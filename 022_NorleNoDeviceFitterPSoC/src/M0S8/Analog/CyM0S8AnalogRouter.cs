@@ -102,7 +102,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                 {
                     // A null entry means a plus input offset was skipped. Fewer than two targets
                     // means the input has nothing driving it besides the mux.
-                    if (plusIn == null || plusIn.Signal.GetActualTargetCount() < 2)
+                    if (plusIn == null || CyHOBTOCell.GetActualTargetCount(plusIn.Signal) < 2)
                     {
                         string plusName = plusIn != null ? plusIn.Name : "Sarmux vplus";
                         apr.MuxNoConcrete(CyFitter.DsFitMsgMgr, CyApp.Current.ExecutableName, plusName);
@@ -117,7 +117,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                     // Single-ended positions may be null or unconnected.
                     if (minusIn != null && mux.DifferentialMask[j])
                     {
-                        int cntMinus = minusIn.Signal.GetActualTargetCount();
+                        int cntMinus = CyHOBTOCell.GetActualTargetCount(minusIn.Signal);
                         if (cntMinus < 2)
                         {
                             if (!m_mgr.IsQuiet)
@@ -917,7 +917,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                         {
                             // A CSD cell is returned only if its Rx or Tx signal has more than one
                             // target.
-                            if (csdCell.Rx.GetActualTargetCount() > 1 || csdCell.Tx.GetActualTargetCount() > 1)
+                            if (CyHOBTOCell.GetActualTargetCount(csdCell.Rx) > 1 || CyHOBTOCell.GetActualTargetCount(csdCell.Tx) > 1)
                             {
                                 return csdCell;
                             }
@@ -1074,11 +1074,11 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
                 if (csdCell != null)
                 {
                     CyPkRtrNet cmodNet = null, cshNet = null;
-                    if (csdCell.CMod != null && csdCell.CMod.GetActualTargetCount() > 1)
+                    if (csdCell.CMod != null && CyHOBTOCell.GetActualTargetCount(csdCell.CMod) > 1)
                     {
                         NetsDict.TryGetValue(csdCell.CMod, out cmodNet);
                     }
-                    if (csdCell.CshTank != null && csdCell.CshTank.GetActualTargetCount() > 1)
+                    if (csdCell.CshTank != null && CyHOBTOCell.GetActualTargetCount(csdCell.CshTank) > 1)
                     {
                         NetsDict.TryGetValue(csdCell.CshTank, out cshNet);
                     }

@@ -13,6 +13,8 @@ using NorleNo.Device.FitterPSoC.Common.Placer;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CyPkAnalogPlacerMessages = NorleNo.Device.FitterPSoC.Common.Analog.apr;
+using CyPkPlacerMessages = NorleNo.Device.FitterPSoC.Common.Placer.plm;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Analog
 {

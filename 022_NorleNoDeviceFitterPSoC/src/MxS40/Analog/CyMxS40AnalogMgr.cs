@@ -81,7 +81,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Analog
         {
             get
             {
-                ICyDcIPBlockInfo ips = MappedDesign.Chip.DeviceNode.IpBlocks;
+                ICyDcIpBlocks ips = MappedDesign.Chip.DeviceNode.IpBlocks;
                 // Only the "mxs40pass" IP block counts here; the M0S8 block names are not checked.
                 return ips.GetIPBlockInfo("mxs40pass").HwCount > 0;
             }

@@ -28,7 +28,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Analog
             // the base class has some common constraints between Mxs40 and M0S8
             base.InitializeConstraints();
 
-            ICyDcIPBlockInfo ipBlocks = m_mgr.MappedDesign.Chip.DeviceNode.IpBlocks;
+            ICyDcIpBlocks ipBlocks = m_mgr.MappedDesign.Chip.DeviceNode.IpBlocks;
             // The opamp vref constraint exists only on devices that have the mxs40pass IP block.
             if (ipBlocks.GetIPBlockInfo("mxs40pass").DeviceCount > 0)
             {

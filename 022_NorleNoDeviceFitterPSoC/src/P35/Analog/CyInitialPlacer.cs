@@ -523,7 +523,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
 
                         if ( constraint.AreBothCellsFixed )
                         {
-                            CyResult result = constraint.VerifyFixedPlacements();
+                            CyErr result = constraint.VerifyFixedPlacements();
                             if ( !result.IsOk )
                             {
                                 CyApp app = CyApp.GetCurrentApp();

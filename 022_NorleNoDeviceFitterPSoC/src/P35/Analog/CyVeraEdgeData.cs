@@ -6,7 +6,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common;
-using NorleNo.Encode;
 using System.Diagnostics;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog

@@ -13,7 +13,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
     {
         //***********************************************
 
-        public enum PlaceUsage { FREE, NET, MUX, USER };
+        public enum PlaceUsage { FREE, NET, MUX, USER, NONE = FREE };
 
         //----------------------------------
 

@@ -10,8 +10,6 @@ using NorleNo.Device.FitterPSoC.Common.Placer;
 using NorleNo.Device.FitterPSoC.P35.Arch;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
-using NorleNo.Common.Tracing;
-using NorleNo.Common.Diagnostics;
 using System.Linq;
 
 using NorleNo.Common.ProjMgmt.Model;

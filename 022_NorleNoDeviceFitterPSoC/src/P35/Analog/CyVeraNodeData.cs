@@ -7,7 +7,6 @@ using NorleNo.Common.Db.DeviceDb.Parasitics;
 
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common;
-using NorleNo.Encode;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog
 {

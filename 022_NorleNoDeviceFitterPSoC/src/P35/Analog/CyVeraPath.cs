@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using NorleNo.Encode;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog
 {

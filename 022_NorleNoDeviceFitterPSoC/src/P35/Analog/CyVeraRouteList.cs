@@ -6,7 +6,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Extensions.Common;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Common.Diagnostics;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog
 {
