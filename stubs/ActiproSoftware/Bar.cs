@@ -22,6 +22,8 @@ namespace ActiproSoftware.UIStudio.Bar
     {
         Add,
         MergePopup,
+        /// <summary>Put the link before the link of the command its MergeTarget names (at the end when there is none).</summary>
+        InsertBefore,
     }
 
     public abstract class BarCommand
@@ -155,6 +157,8 @@ namespace ActiproSoftware.UIStudio.Bar
         public event System.Windows.Forms.MouseEventHandler DoubleClick;
         public DefaultableBoolean Enabled { get; set; }
         public BarMergeAction MergeAction { get; set; }
+        /// <summary>The full name of the command an InsertBefore link goes before.</summary>
+        public string MergeTarget { get; set; }
         public BarCommandLinkDisplayStyle DisplayStyle { get; set; }
     }
 
@@ -201,7 +205,8 @@ namespace ActiproSoftware.UIStudio.Bar
 
         /// <summary>
         /// Adds the links of another menu: a MergePopup link whose command is already here as a popup
-        /// merges its own links into that popup (and a set Enabled carries over); any other is added.
+        /// merges its own links into that popup (and a set Enabled carries over); any other is added (an InsertBefore
+        /// link before its target's link).
         /// </summary>
         public void Merge(IEnumerable<BarCommandLink> links)
         {
@@ -212,7 +217,8 @@ namespace ActiproSoftware.UIStudio.Bar
                     Find(l => l.Command == link.Command) as BarPopupButtonLink;
                 if (target == null)
                 {
-                    Add(link);
+                    int before = link.MergeAction == BarMergeAction.InsertBefore ? FindIndex(l => l.Command.FullName == link.MergeTarget) : -1;
+                    Insert(before < 0 ? Count : before, link);
                     continue;
                 }
                 if (link.Enabled != DefaultableBoolean.Default)

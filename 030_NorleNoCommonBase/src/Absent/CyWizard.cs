@@ -1,5 +1,6 @@
 // Written from its callers (026's component update tool): a wizard of pages that share one data object. Next
 // asks the page it leaves (OnNext) and stays on it with the page's error; Finish, on the last page, ends with OK.
+// CyWizard (022's DMA wizard): the Actipro wizard control that closes its dialog on Finish or Cancel.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -129,6 +130,38 @@ namespace NorleNo.Common.Base.Dialogs
                 page.Dispose();
             }
             m_form.Dispose();
+        }
+    }
+}
+
+namespace NorleNo.Common.Base.Controls
+{
+    /// <summary>
+    /// The wizard control a dialog fills with its pages (022's DMA wizard): Finish closes the dialog with OK, Cancel
+    /// with Cancel.
+    /// </summary>
+    public class CyWizard : Wizard
+    {
+        protected override void OnFinishButtonClick(EventArgs e)
+        {
+            base.OnFinishButtonClick(e);
+            CloseForm(DialogResult.OK);
+        }
+
+        protected override void OnCancelButtonClick(EventArgs e)
+        {
+            base.OnCancelButtonClick(e);
+            CloseForm(DialogResult.Cancel);
+        }
+
+        private void CloseForm(DialogResult result)
+        {
+            Form form = FindForm();
+            if (form != null)
+            {
+                form.DialogResult = result;
+                form.Close();
+            }
         }
     }
 }
