@@ -158,4 +158,29 @@ namespace NorleNo.Tests
             Assert.DoesNotContain("${CyRoot}", manifest);
         }
     }
+    /// <summary>The program as its user runs it: its plug-ins started (022's SellaNia.LoadPlugins), then -.list.</summary>
+    public class P027_ProgramTests
+    {
+        [Fact]
+        public void ListsTheParcelsOfTheTopManifest()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "p027prog");
+            Directory.CreateDirectory(dir);
+            string top = Path.Combine(dir, "top.cymanifest");
+            XNamespace ns = "http://galdenia.com/xsd/cywcd_v1";
+            new XElement(ns + "manifest", new XElement(ns + "parcel", new XAttribute("name", "Counter_v1_0"), new XAttribute("url", "Counter_v1_0.cyparcel"),
+                new XElement(ns + "components", new XElement(ns + "component", new XAttribute("name", "Counter_v1_0"), new XAttribute("version", "1.0"))))).Save(top);
+
+            var info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorleNo.CyMkParcel.exe") +
+                "\" -.manifest \"" + new Uri(top) + "\" -.list") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = System.Diagnostics.Process.Start(info))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(120000));
+                Assert.Equal(0, p.ExitCode);
+                Assert.Contains("COMPONENT: name=Counter_v1_0; parcelName=Counter_v1_0;", output);
+            }
+        }
+    }
 }

@@ -1419,7 +1419,7 @@ static void cfg_write_bytes32(const uint32 addr_table[], const cy_cfg_addrvalue_
             uint addrBase = 0; //Top address bytes which can be dumped
             CyPkChip chip = m_db.MappedDesign.Chip;
 
-            if (chip.DeviceNode.IsPSoC3())
+            if (chip.DeviceNode.IsPSoC3)
             {
                 addrBase = 0x00FFFF00;
             }
@@ -1785,11 +1785,11 @@ static void cfg_write_bytes32(const uint32 addr_table[], const cy_cfg_addrvalue_
             uint addrBase = 0; //Top address bytes which can be dumped
             CyPkChip chip = m_db.MappedDesign.Chip;
 
-            if (chip.DeviceNode.IsPSoC5() || chip.DeviceNode.IsM0S8() || chip.DeviceNode.IsMxS40())
+            if (chip.DeviceNode.IsPSoC5 || chip.DeviceNode.IsM0S8() || chip.DeviceNode.IsMxS40())
             {
                 addrBase = ~0xFFU; //Lower byte and every byte above it can be discarded
             }
-            else if (chip.DeviceNode.IsPSoC3())
+            else if (chip.DeviceNode.IsPSoC3)
             {
                 //C51 and some other processors do not require and cannot handle an aligned table
                 throw new NotSupportedException();
