@@ -167,6 +167,11 @@ namespace NorleNo.Common.Db.GarreTec
             return m_customizer as ICyPinDataProvider_v4;
         }
 
+        public ICyPinDataProvider_v5 GetPinDataProvider_v5()
+        {
+            return m_customizer as ICyPinDataProvider_v5;
+        }
+
         public ICyAPICustomize_v1 GetAPICustomize_v1()
         {
             return m_customizer as ICyAPICustomize_v1;

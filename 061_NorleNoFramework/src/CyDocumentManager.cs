@@ -42,6 +42,19 @@ namespace NorleNo.Framework
         public void SaveDoc(ICyDocument doc)
         {
             doc.Save();
+            OnDocumentsSaved(doc.CanonicalName);
+        }
+
+        /// <summary>Documents were saved (their file names): e.g. a control file, which the pin models read.</summary>
+        public event EventHandler<CyValueEventArgs<IEnumerable<string>>> DocumentsSaved;
+
+        private void OnDocumentsSaved(params string[] files)
+        {
+            EventHandler<CyValueEventArgs<IEnumerable<string>>> handler = DocumentsSaved;
+            if (handler != null)
+            {
+                handler(this, new CyValueEventArgs<IEnumerable<string>>(files));
+            }
         }
 
         /// <summary>The document of the file, for reading it without showing it: the open one; an error when it is not open.</summary>
@@ -150,6 +163,7 @@ namespace NorleNo.Framework
             if (info != null)
             {
                 doc.SaveAs(info);
+                OnDocumentsSaved(doc.CanonicalName);
             }
         }
 

@@ -54,6 +54,12 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
+        /// <summary>The instance's path as the fitter names it (A:B:C, no backslashes).</summary>
+        public string PartialFitterName
+        {
+            get { return CyRTLUtils.CreatePartialRTLName(InstNamePath); }
+        }
+
         /// <summary>The instance's name in the design's netlist (its path, \A:B:C\).</summary>
         public string NetlistName
         {
