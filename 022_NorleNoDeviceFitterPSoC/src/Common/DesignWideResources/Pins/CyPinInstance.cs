@@ -8,7 +8,7 @@ using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Extensions.Common;
 using NorleNo.Extensions.Gde;
-using NorleNo.PSoC.PSoC3.Fitter.DesignWideResources;
+using NorleNo.PrivoNo.PrivoNo3.Fitter.DesignWideResources;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 {
@@ -152,8 +152,8 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             Inst = inst;
 
             CyElabInstBindContext ctx = design.CreateInstBindContext();
-            CyInstCustomizerProvider custProvider;
-            Inst.GetCustomizerProvider(ctx, out custProvider);
+            CyInstCustomizerProvider custProvider = null;
+            Inst.GetCustomizerProvider(ctx, ref custProvider);
 
             using (var mgr = new CyInstMgr(inst, ctx))
             {

@@ -47,7 +47,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
                     {
                         // Set user data
                         bool hasUserPlacement = false;
-                        CyPadCollection userCandidates = m_pinModel.GetLogicalPinAssignment(seg, ref hasUserPlacement);
+                        CyPadCollection userCandidates = m_pinModel.GetLogicalPinAssignment(seg, out hasUserPlacement);
                         seg.SetAssignment(userCandidates, hasUserPlacement);
 
                         // Use old guidance instead of fallback

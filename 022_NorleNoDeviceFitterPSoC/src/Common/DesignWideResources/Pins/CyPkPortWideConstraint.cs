@@ -4,7 +4,6 @@ using System.Linq;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;
-using com.galdenia.cylib;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 {
@@ -15,7 +14,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
 
         internal readonly int PortNum;
 
-        protected List<NorleNo.Device.FitterPSoC.Common.Mapped.ICyPkIOCell> m_contents;
+        protected List<ICyPkIOCell> m_contents;
 
         private Dictionary<string, CyPortWideSetting> m_portWideSettings;
 
@@ -41,7 +40,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             }
         }
 
-        internal virtual void Add(NorleNo.Device.FitterPSoC.Common.Mapped.ICyPkIOCell ioCell, int portIndex)
+        internal virtual void Add(ICyPkIOCell ioCell, int portIndex)
         {
             // Settings are recorded before the cell is stored. Add does no checks of its own, so
             // call CanAdd first.
@@ -94,7 +93,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             return alreadyPlacedSetting.Cause;
         }
 
-        internal virtual NorleNo.Common.Base.CyErr CanAdd(NorleNo.Device.FitterPSoC.Common.Mapped.ICyPkIOCell ioCell, int portIndex, Dictionary<CyPkIOCell, IList<CyPortWideSetting>> cache = null)
+        internal virtual NorleNo.Common.Base.CyErr CanAdd(ICyPkIOCell ioCell, int portIndex, Dictionary<CyPkIOCell, IList<CyPortWideSetting>> cache = null)
         {
             CyErr tmpErr;
 
