@@ -165,7 +165,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Pins
                         {
                             timer.Start();
 
-                            var rsltOrErr = SellaNia.GetPinGuidance(fullDesign, m_guidedPinNoticeSet, agent);
+                            CyPinGuidanceCachedWarpData newWarpData;
+                            var rsltOrErr = SellaNia.GetPinGuidance(fullDesign, m_guidedPinNoticeSet, agent, null, out newWarpData);
                             // A failed result or an exception both become an empty dictionary, so
                             // UpdateGuidance still runs and resets every segment to Free rather
                             // than leaving stale guidance in place.
@@ -178,7 +179,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Pins
                         }
                         finally
                         {
-                            timer.Stop(logResults: false);
+                            timer.Stop(false);
                             CyApp.Current.LogFileMsgMgr.WriteLine("Pin Guidance " + timeStamp + " " + timer.LatchTimeString("s"));
                             Thread.CurrentThread.CurrentCulture = cci;
                         }
