@@ -76,7 +76,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         /// IsIgnoredPort can compare port definitions by reference.
         /// </summary>
         protected CyPkStaModel(CyPkDB db, CyStaCondition condition, TextWriter rptFile)
-            : base(condition, rptFile)
+            : base(db, condition, rptFile)
         {
             DB = db;
             m_cdMacroCell = db.MappedDesign.CompDefMacroCell;
@@ -626,7 +626,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 if (status_port != null && status_port.Signal != null)
                 {
                     CyStaPort staPort = Graph.CompMgr.LookupPort(status_port);
-                    CyGraphNode<CyStaNode, CyStaEdge> statusNode = Graph.CreateNode(staComp, staPort, "." + status_port.Name.Value);
+                    CyGraphNode<CyStaNode, CyStaEdge> statusNode = Graph.CreateNode(staComp, staPort, "." + status_port.Name);
                     if (status.ModeSelect[i])
                     {
                         // Without a connected clock, a registered bit is only warned about; the
@@ -695,13 +695,13 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                 if (statusPort != null && statusPort.Signal != null)
                 {
                     CyStaPort staPort = Graph.CompMgr.LookupPort(statusPort);
-                    CyGraphNode<CyStaNode, CyStaEdge> statusNode = Graph.CreateNode(staComp, staPort, "." + statusPort.Name.Value);
+                    CyGraphNode<CyStaNode, CyStaEdge> statusNode = Graph.CreateNode(staComp, staPort, "." + statusPort.Name);
 
                     if (status.ModeSelect[i])
                     {
                         if (status.GetSignal(statusCDef.Clock) == null)
                         {
-                            MsgMgr.UnconnectedClock(ExeName, statusPort.Name.Value, statusCDef.Clock.Name);
+                            MsgMgr.UnconnectedClock(ExeName, statusPort.Name, statusCDef.Clock.Name);
                         }
                         CyGraphNode<CyStaNode, CyStaEdge> regNode = Graph.CreateRegNode(staComp, null,
                                                                  ".regd" + i, clockNode,

@@ -575,6 +575,13 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             ReportFile.Flush();
         }
 
+        /// <summary>As DetectCycles(sources), the cycles written to the report given.</summary>
+        public void DetectCycles(IEnumerable<CyGraphNode<CyStaNode, CyStaEdge>> sources, TextWriter reportFile)
+        {
+            ReportFile = reportFile;
+            DetectCycles(sources);
+        }
+
         private void DetectCycles(
             CyGraphEdge<CyStaNode, CyStaEdge> prevEdge,
             CyGraphNode<CyStaNode, CyStaEdge> node,

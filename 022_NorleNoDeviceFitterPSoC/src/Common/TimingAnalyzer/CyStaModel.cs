@@ -34,7 +34,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public abstract bool IsIgnoredComp(string compDefName);
         public abstract bool IsIgnoredPort(CyStaPort staPort);
         protected abstract bool IsIgnoredPort(CyPort port);
-        protected abstract void AddSignalRoutes();
+        protected abstract CyErr AddSignalRoutes();
         protected abstract void CreateComponent(CyStaComp comp);
 
         #endregion
@@ -51,7 +51,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         protected static CyStsMsgMgr MsgMgr { get { return CyFitter.DsFitMsgMgr; } }
         protected static string ExeName { get { return CyApp.GetCurrentApp().ExecutableName; } }
 
-        protected CyPkDB DB { get; private set; }
+        protected CyPkDB DB { get; set; }
 
         #endregion
 

@@ -413,6 +413,14 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
         }
 
+        /// <summary>The setup paths, as a list (FetchTSU into a new list).</summary>
+        public IEnumerable<CyStaPath> FetchTSU(CyBitSet nodeSet, CyGraphNode<CyStaNode, CyStaEdge> sourceNode, CyGraphNode<CyStaNode, CyStaEdge> sinkNode)
+        {
+            List<CyStaPath> paths = new List<CyStaPath>();
+            FetchTSU(nodeSet, sourceNode, sinkNode, paths);
+            return paths;
+        }
+
         public void FetchTSU(CyBitSet nodeSet, CyGraphNode<CyStaNode, CyStaEdge> sourceNode, CyGraphNode<CyStaNode, CyStaEdge> sinkNode, ICollection<CyStaPath> pathList)
         {
             FetchTSU(nodeSet, sourceNode, sinkNode, false, pathList);

@@ -40,6 +40,11 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             this.EndSection(0);
         }
 
+        public void BeginSection(string name, string description)
+        {
+            this.BeginSection(name, description, 0);
+        }
+
         public abstract void BeginSection(string name, string description, int indent);
 
         public abstract void EndSection(int indent);
