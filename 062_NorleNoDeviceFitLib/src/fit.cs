@@ -42,5 +42,35 @@ namespace NorleNo.Device.FitLib
             string messageText = string.Format(summary, vector, processor, min, max);
             return msgMgr.ShowNotice(set, projectID, "fit", "M0001", messageText, desc, locs, agent, CyStsMsgLevel.LEVEL_0, CyStsMsgType.Error);
         }
+
+        /// <summary>The clock model could not solve the design's clocks (its own error's message).</summary>
+        public static CyStsMsg ClockModelError(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string message)
+        {
+            return ShowNotice(set, projectID, agent, locs, "M0004", "{0}", CyStsMsgType.Error, message);
+        }
+
+        /// <summary>A clock's own error (its message).</summary>
+        public static CyStsMsg ClockError(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string message)
+        {
+            return ShowNotice(set, projectID, agent, locs, "M0005", "{0}", CyStsMsgType.Error, message);
+        }
+
+        /// <summary>A clock's warning (its message).</summary>
+        public static CyStsMsg ClockWarning(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string message)
+        {
+            return ShowNotice(set, projectID, agent, locs, "M0006", "{0}", CyStsMsgType.Warning, message);
+        }
+
+        private static CyStsMsg ShowNotice(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string id, string summaryOriginal, CyStsMsgType type, params object[] args)
+        {
+            CyStsMsgMgr msgMgr = set.MsgMgr;
+            string summary = msgMgr.GetLocalizedSummary("fit", id, summaryOriginal);
+            string desc = msgMgr.GetLocalizedDesc("fit", id, summaryOriginal);
+            return msgMgr.ShowNotice(set, projectID, "fit", id, string.Format(summary, args), desc, locs, agent, CyStsMsgLevel.LEVEL_0, type);
+        }
     }
 }

@@ -493,7 +493,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public virtual bool IsValidNewDividedDesignWideClkSrc { get { return false; } }
 
         /// <summary>Sets the solution: the source the clock runs from, its divider, its period and waveform.</summary>
-        protected void SetSolution(string srcClkID, string srcClkName, uint divider, double period, CyClockWaveform waveform)
+        public void SetSolution(string srcClkID, string srcClkName, uint divider, double period, CyClockWaveform waveform)
         {
             SrcClkID = srcClkID;
             SrcClkName = srcClkName;
@@ -503,7 +503,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         }
 
         /// <summary>Drops the solved period and waveform the parts name; the settings stay.</summary>
-        protected void ClearSolution(CyClkSolutionParts partsToClear)
+        public void ClearSolution(CyClkSolutionParts partsToClear)
         {
             if ((partsToClear & CyClkSolutionParts.Frequency) != 0)
             {

@@ -23,14 +23,14 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
         /// Registration data: display name, icon and a factory. The constructor is private, so the
         /// factory is the only way to create this editor.
         /// </summary>
-        public static Tuple<string, System.Drawing.Image, NorleNo.Device.FitLib.DesignWideResources.CyDwrEditorCreator> SetupInfo
+        public static Tuple<string, System.Drawing.Image, CyDwrEditorCreator> SetupInfo
         {
             get
             {
-                return new Tuple<string, System.Drawing.Image, NorleNo.Device.FitLib.DesignWideResources.CyDwrEditorCreator>(
+                return new Tuple<string, System.Drawing.Image, CyDwrEditorCreator>(
 						cyfitlib.Clocks,
 						cyfitlib.ClockImage,
-						new NorleNo.Device.FitLib.DesignWideResources.CyDwrEditorCreator((ICyResourceEditorMgr dwrMgr, NorleNoFramework fwk) => { return new CyMxS40ClockEditor(dwrMgr, fwk); }));
+						new CyDwrEditorCreator((ICyResourceEditorMgr dwrMgr, NorleNoFramework fwk) => { return new CyMxS40ClockEditor(dwrMgr, fwk); }));
             }
         }
 
