@@ -47,6 +47,16 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 UserSetDomain = false;
             }
 
+            /// <summary>The same defaults under the names the fixed clocks give them (Edit.cs); whether a clock was
+            /// made with a divider is the clock's own setting.</summary>
+            public CyP35ClockInfoDefaults(string name, string netlistName, bool isSyncWithMasterClock, CyClockScope scope,
+                CyClockDeriveType deriveType, uint divider, double desiredFreq, byte desiredUnit, string srcClkId, string srcClkName,
+                double plusAccuracyPercent, double minusAccuracyPercent, bool isEnabled, bool createdWithDivider, CyClockPlacement placement)
+                : this(name, netlistName, isEnabled, scope, deriveType, divider, desiredFreq, desiredUnit, srcClkId, srcClkName,
+                      plusAccuracyPercent, minusAccuracyPercent, false, isSyncWithMasterClock, placement)
+            {
+            }
+
             public readonly bool SyncWithMasterClk;
             public readonly CyClockPlacement Placement ;
             public readonly CyClockDomains Domain ;
@@ -60,8 +70,8 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
         {
         }
 
-        protected CyP35ClockInfo(string clkID, string clkName, string clkNetlistName, CyP35ClockInfoDefaults defaults)
-            : base(clkID, clkName, clkNetlistName, 0.0, 0.0, defaults, "plus_accuracy", "minus_accuracy")
+        protected CyP35ClockInfo(string guid, string name, string netlistName, CyP35ClockInfoDefaults defaults)
+            : base(guid, name, netlistName, 0.0, 0.0, defaults, "plus_accuracy", "minus_accuracy")
         {
             m_err = CyErr.Ok;
             m_warning = string.Empty;

@@ -503,7 +503,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
                     ICyDcDevice dev = catalog.GetDevice(loaderConfig.SelectedDeviceID);
                     // The loader stores the silicon revision as a number, so it is mapped back to
                     // the catalog's revision string before the exact device is looked up.
-                    string revision = dev.HardwareDie.GetReverseSiliconRevMapping((int)loaderConfig.SelectedDeviceRev);
+                    CyDcSiliconRev revision = dev.HardwareDie.GetReverseSiliconRevMapping((int)loaderConfig.SelectedDeviceRev);
                     ICyDcDevice device = catalog.GetDevice(loaderConfig.SelectedDeviceID, revision);
                     if (device.CheckResourceCompatability(((ICySelectedDeviceQuery)DWRMgr).SelectedDevice) == CyIdMatchType.FULL_MATCH)
                     {
