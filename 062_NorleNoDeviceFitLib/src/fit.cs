@@ -21,6 +21,12 @@ namespace NorleNo.Device.FitLib
             return ShowError(msgMgr, msgAppName, "M0003", "No project file was specified.");
         }
 
+        /// <summary>The placer stopped on an error (its message).</summary>
+        public static CyStsMsgDisp.CyDialogResult PlacerFailed(CyStsMsgMgr msgMgr, string msgAppName, string reason)
+        {
+            return ShowError(msgMgr, msgAppName, "M0007", string.Format("The placer failed: {0}", reason));
+        }
+
         private static CyStsMsgDisp.CyDialogResult ShowError(CyStsMsgMgr msgMgr, string msgAppName, string id, string summaryOriginal)
         {
             string summary = msgMgr.GetLocalizedSummary("fit", id, summaryOriginal);

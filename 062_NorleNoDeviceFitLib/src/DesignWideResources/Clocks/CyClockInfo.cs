@@ -10,6 +10,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
     /// <summary>The design-wide clocks of a design, as the fitter and the clock editor ask them.</summary>
     public interface ICyClockModel
     {
+        /// <summary>The clock the model's clock dividers take as their source (the timing models' master clock).</summary>
+        string DividerSourceClockId { get; }
         Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID);
         bool GetClockEnabled(string clkID);
         bool ContainsError(string clkID);

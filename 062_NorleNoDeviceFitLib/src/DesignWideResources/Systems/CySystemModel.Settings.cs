@@ -20,6 +20,22 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
         VOLTAGE_INFOS_ISSUE,
     }
 
+    /// <summary>
+    /// What the unused bonded I/O setting says of the device's bonded pins that the design leaves unused, under
+    /// the names of each family and tool: left floating (high-Z, disconnected; the analog router may route through
+    /// them, with a warning), routed through only where the I/Os are in use (information), or kept as disabled
+    /// inputs (the router may not use them; an error, trimmed from its tracks).
+    /// </summary>
+    public enum CyUnusedBondedIOsOption
+    {
+        FLOATING,
+        LIMIT_TO_IOS_IN_USE,
+        AS_DISABLED_INPUT,
+        UNLIMITED = FLOATING, IGNORE = FLOATING, HighZ = FLOATING, CYDEV_SYSDEFAULT_UNUSED_IO_DISCONNECTED = FLOATING,
+        COMPUTE = LIMIT_TO_IOS_IN_USE,
+        DISALLOW = AS_DISABLED_INPUT, ERROR = AS_DISABLED_INPUT, TRIM = AS_DISABLED_INPUT,
+    }
+
     public partial class CySystemModel
     {
         /// <summary>The official name of the debug port setting.</summary>
@@ -63,6 +79,40 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             string key = choices != null ? choices.pvt_GetKeyFromValue(info.Value) : info != null ? info.Value : null;
             CyDebugDPS dps;
             return key != null && System.Enum.TryParse(key, true, out dps) ? dps : CyDebugDPS.DPS_DISABLED;
+        }
+
+        /// <summary>The official name of the unused bonded I/O setting.</summary>
+        public const string UnusedBondedIOInfo = "CYDEV_CONFIG_UNUSED_IO";
+
+        /// <summary>The unused bonded I/O setting (its stored choice); floating when there is none.</summary>
+        public CyUnusedBondedIOsOption GetUnusedBondedIosOptions()
+        {
+            CySystemDataInfo info = GetSystemData(UnusedBondedIOInfo);
+            var choices = info as CySystemDataInfoEnum;
+            string key = choices != null ? choices.pvt_GetKeyFromValue(info.Value) : info != null ? info.Value : null;
+            CyUnusedBondedIOsOption option;
+            return key != null && System.Enum.TryParse(key, true, out option) ? option : CyUnusedBondedIOsOption.FLOATING;
+        }
+
+        /// <summary>
+        /// The unused bonded I/O setting: a choice of the three options, by default the family's default value
+        /// for the device.
+        /// </summary>
+        protected CySystemDataInfo CreateUnusedBondedIOInfo(ICyDcDevice device)
+        {
+            var options = new Dictionary<string, string>
+            {
+                { CyUnusedBondedIOsOption.FLOATING.ToString(), "Floating (analog routing may use them)" },
+                { CyUnusedBondedIOsOption.LIMIT_TO_IOS_IN_USE.ToString(), "Analog routing through the I/Os in use only" },
+                { CyUnusedBondedIOsOption.AS_DISABLED_INPUT.ToString(), "Disabled inputs (no analog routing)" },
+            };
+            string defaultKey = GetDefaultValue(UnusedBondedIOInfo, device);
+            CyUnusedBondedIOsOption option;
+            defaultKey = defaultKey != null && System.Enum.TryParse(defaultKey, true, out option)
+                ? option.ToString() : CyUnusedBondedIOsOption.FLOATING.ToString();
+            return new CySystemDataInfoEnum("Unused Bonded IO", defaultKey, false,
+                "How the bonded pins the design does not use are left, and whether the analog router may route through them.",
+                ValidateEnumVal, options);
         }
 
         /// <summary>The family's default value of the setting for the device; none in the base.</summary>
