@@ -22,6 +22,7 @@ namespace NorleNo.Common.GdeGfxlib
         cyAnyHandleOnOneDrawOrder = REPLACE,
         ReplaceDescendants = REPLACE,
         SetExactVisitedShapes = REPLACE,
+        ForceReplacement = REPLACE,
         ReplaceOriginalAndDescendants = TOGGLE,
     }
 

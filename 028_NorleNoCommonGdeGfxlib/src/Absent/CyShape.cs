@@ -172,7 +172,7 @@ namespace NorleNo.Common.GdeGfxlib
 
         public bool Active { get { return m_active; } }
 
-        internal bool pvt_Active
+        public bool pvt_Active
         {
             set
             {
@@ -352,6 +352,12 @@ namespace NorleNo.Common.GdeGfxlib
         public void SetAllStyles(CyStyle[] styles)
         {
             SetAllStyles(styles[0], styles[1], styles[2], styles[3], styles[4], true);
+        }
+
+        /// <summary>One style for every status.</summary>
+        public void SetAllStyles(CyStyle style)
+        {
+            SetAllStyles(style, style, style, style, style, true);
         }
 
         /// <summary>The style for the current status: disabled, editing, active, selected, normal.</summary>

@@ -44,6 +44,11 @@ namespace NorleNo.Common.GdeGfxlib
             m_startWorld = worldPt;
         }
 
+        public void StartAtClientPt(PointF clientPt)
+        {
+            m_startWorld = m_canvas.ClientToWorld(clientPt);
+        }
+
         /// <summary>Redraws the rectangle from the start to the client point.</summary>
         public void UpdateCurrentStopClientPt(PointF clientPt)
         {

@@ -455,7 +455,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
                 m_canvasDisplay.SuspendSelectedShapesChangedEvent();
                 // Selected-shape change events are held back while the selection is replaced, so
                 // only one change event fires for this click.
-                m_canvasDisplay.SetSelectedItems(CySelectionType.ForceReplacement, shape);
+                m_canvasDisplay.SetSelectedItems(CySelectionTypes.ForceReplacement, shape);
                 m_canvasDisplay.ResumeSelectedShapesChangedEvent();
                 m_canvasDisplay.Invalidate();
                 // Only shapes that expose properties update the text box; clicking another shape

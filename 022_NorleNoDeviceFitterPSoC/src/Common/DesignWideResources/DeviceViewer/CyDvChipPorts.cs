@@ -4,14 +4,8 @@ using System.Linq;
 using System.Drawing;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Common.Base.Geometry;
-using NorleNo.Common.Db.UserDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.JTAGSetupDB;
-using NorleNo.Common.Db.DeviceDb.ModeDB;
-using NorleNo.Common.Db.DeviceDb.MultiMapper;
 using NorleNo.Common.Db.DeviceDb;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.GraphicsCommon.OpenGLShapes;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer

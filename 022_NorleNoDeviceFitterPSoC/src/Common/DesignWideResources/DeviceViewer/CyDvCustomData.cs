@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
+using NorleNo.Common.Base.Xml;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Xml.Schema;

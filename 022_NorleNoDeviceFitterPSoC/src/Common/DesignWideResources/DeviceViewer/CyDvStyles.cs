@@ -205,7 +205,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
         /// </summary>
         /// <param name="styles">The styles to use.</param>
         /// <param name="dvShapes">The shapes to style.</param>
-        internal static void SetObjectStyles(CyStyle[] styles, IEnumerable<CyShape> dvShapes)
+        internal static void SetObjectStyles(CyStyle[] styles, params CyShape[] dvShapes)
         {
             // Null entries are skipped so callers can pass arrays with unfilled slots.
             foreach (CyShape shape in dvShapes)

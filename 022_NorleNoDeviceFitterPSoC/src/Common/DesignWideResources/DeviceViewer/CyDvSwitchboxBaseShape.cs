@@ -3,45 +3,17 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
-using NorleNo.Common.DeviceDB.Elements;
-using NorleNo.Common.DeviceDB.Routing;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.InstanceDb.Element;
-using NorleNo.Common.InstanceDb.Routing;
-using NorleNo.Common.Interconnect.DeviceDb.Arch;
-using NorleNo.Common.PSoC5.DeviceDB.Elements;
-using NorleNo.Common.PSoC5.DeviceDB.Routing;
-using NorleNo.Common.PSoC5.InstanceDb.Element;
-using NorleNo.Common.PSoC5.InstanceDb.Routing;
-using NorleNo.Common.Routing.Common;
-using NorleNo.Software.Fitter.Resources;
-using NorleNo.Common.ReportDb.Package;
-using NorleNo.Common.ReportDb.Elements.Ports;
-using NorleNo.Common.Interconnect;
 using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Base.Settings;
-using NorleNo.Software.Fitter.Settings;
-using NorleNo.Software.Fitter.MainUI;
 
 
-using PackageNetPoint = NorleNo.Common.ReportDb.Package.CyNetPoint;
-using PackageStoragePoint = NorleNo.Common.ReportDb.Package.CyStoragePoint;
-using PackageSignal = NorleNo.Common.ReportDb.Package.CySignal;
-using PackageSignalType = NorleNo.Common.ReportDb.Package.CySignalType;
 
 using CySwitchBox = NorleNo.Common.Db.DeviceDb.Arch.CySwitchBox;
 using CySwitchPattern = NorleNo.Common.Db.DeviceDb.Arch.CySwitchPattern;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
-using NorleNo.Common.PSoC5.InstanceDb;
-using DeviceElements = NorleNo.Common.PSoC5.DeviceDB.Elements;
-using NorleNo.Common.ReportDb;
 using System.Windows.Forms;
-using NorleNo.Common.InstanceDb;
-using NorleNo.Common.Base._Debugging;
-using NorleNo.Common.PSoC5.InstanceDb.PRoute;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer

@@ -135,7 +135,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
         {
             if (Visible)
             {
-                float zoom = QuickDrawUtils.GetZoomLevel(this, e);
+                float zoom = CyDvUtils.GetZoomLevel(this, e);
 
                 // At zoom 1 and above the full detail is drawn; below that only the generic shape
                 // is drawn.

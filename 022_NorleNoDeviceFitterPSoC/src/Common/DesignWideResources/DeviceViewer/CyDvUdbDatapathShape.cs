@@ -1,6 +1,4 @@
-using Galdenia.Gde.Client.Gfxlib;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.GdeGfxlib.Extended;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Galdenia.Gde.Client.Gfxlib;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.GdeGfxlib.Extended;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Common.Base;
-using Galdenia.Common.Base;
-using NorleNo.Device.FitterPSoC.Common.Interfaces;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.DeviceDb.Arch;
 
