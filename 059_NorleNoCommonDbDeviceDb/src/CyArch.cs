@@ -153,6 +153,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public void SetDisabledState(CyDisabled state) { m_disabledState = state; }
 
         public override string ToString() { return (string)Name; }
+
+        /// <summary>Writes the carrier's name and what it carries, at the style's indent.</summary>
+        public virtual void Print(TextWriter dst, CyPrintStyle style)
+        {
+            style.PrintIndent(dst);
+            dst.WriteLine(m_carrying == null ? (string)Name : string.Format("{0} : {1}", Name, m_carrying));
+        }
     }
 
     /// <summary>A hierarchical object: it makes and owns its boxes, buses and sub-objects when initialized.</summary>
@@ -333,6 +340,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CySignal Signal { get; set; }
         public bool IsInput { get { return Direction == CyDirection.INPUT; } }
         public bool IsOutput { get { return Direction == CyDirection.OUTPUT; } }
+        public bool IsInputOutput { get { return Direction == CyDirection.INOUT; } }
         public void SetSignal(CySignal signal) { Signal = signal; }
 
         /// <summary>Connects the jack to a wire; a jack connects to one wire.</summary>
@@ -399,6 +407,21 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         /// <summary>The jacks that stand for a port of the carried cell (none by default).</summary>
         public virtual ICollection<CyJack> GetOwnedJacksForPort(CyPort port) { return new List<CyJack>(); }
+
+        /// <summary>The jack of the box that stands for the port (null when none does).</summary>
+        public CyJack GetJack(CyPort port) { return port == null ? null : GetOwnedJacksForPort(port).FirstOrDefault(); }
+
+        /// <summary>The signals on the box's jacks, by jack index (jacks that carry none are left out).</summary>
+        public CyDictionary<int, CySignal> GetSignalList()
+        {
+            CyDictionary<int, CySignal> signals = new CyDictionary<int, CySignal>();
+            foreach (CyJack jack in m_jacks)
+            {
+                if (jack.Signal != null)
+                    signals.Add(jack.JackIdx, jack.Signal);
+            }
+            return signals;
+        }
     }
 
     /// <summary>
@@ -453,7 +476,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>Closes the switch between N-side jack n and M-side jack m.</summary>
         public virtual void Mark(int n, int m) { SwitchPattern.Mark(n, m); }
 
-        public virtual void Print(TextWriter dst, CyPrintStyle style) { Print(dst); }
+        public override void Print(TextWriter dst, CyPrintStyle style) { Print(dst); }
 
         public virtual void Print(TextWriter dst)
         {
@@ -515,12 +538,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public bool IsSet { get { return GetValue() >= 0; } }
-
-        /// <summary>The signals on the inputs, by input.</summary>
-        public List<CySignal> GetSignalList()
-        {
-            return Enumerable.Range(0, NumInputs).Select(i => GetOwnedJackAt(i).Signal).ToList();
-        }
     }
 
     /// <summary>An object of the mapped design that a carrier carries: a component (cell) or a block.</summary>
@@ -568,6 +585,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         {
             dst.WriteLine("{0}{1}", this, Carrier == null ? string.Empty : " @ " + Carrier.Name);
         }
+
+        public virtual void Print(TextWriter dst, CyPrintStyle style) { PrintUser(dst, style); }
     }
 
     /// <summary>A block of the mapped design that a carrier carries as a whole (not a netlist cell).</summary>
@@ -614,8 +633,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public virtual CyConfigBits GetConfigBits() { return new CyConfigBits(); }
 
         public virtual void CleanUpEqnsPorts() { }
-
-        public virtual void Print(TextWriter dst, CyPrintStyle style) { PrintUser(dst, style); }
 
         public override void PrintUser(TextWriter dst, CyPrintStyle style)
         {

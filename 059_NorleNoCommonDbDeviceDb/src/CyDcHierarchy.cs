@@ -358,6 +358,23 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
     }
 
+    /// <summary>
+    /// The side of the package a pin is on, one bit each: going round from pin 1 (left, bottom, right,
+    /// top). A block of the chip faces the side it is drawn on under the same values (a block on top
+    /// connects downwards as the pins on top do).
+    /// </summary>
+    public enum CyPinLocation
+    {
+        WEST = 1 << 0,
+        SOUTH = 1 << 1,
+        EAST = 1 << 2,
+        NORTH = 1 << 3,
+        LEFT = WEST,
+        BOTTOM = SOUTH,
+        RIGHT = EAST,
+        TOP = NORTH,
+    }
+
     /// <summary>A pin of a package and the pads bonded to it.</summary>
     public class CyPin
     {

@@ -182,6 +182,14 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>Signals order by id.</summary>
         public int CompareTo(CySignal other) { return other == null ? 1 : Id.CompareTo(other.Id); }
 
+        /// <summary>Writes the signal's name, the port that drives it and the ports it reaches, at the style's indent.</summary>
+        public void Print(System.IO.TextWriter dst, CyPrintStyle style)
+        {
+            style.PrintIndent(dst);
+            dst.WriteLine("{0}: {1} -> {2}", Name, m_source == null ? (IsConstant ? (IsOne ? "1" : "0") : "-") : m_source.ToString(),
+                string.Join(", ", m_targets.Select(t => t.ToString())));
+        }
+
         /// <summary>The port that drives the signal (null when none does).</summary>
         public CyPort Source { get { return m_source; } }
         public CyVector<CyPort> Targets { get { return m_targets; } }
