@@ -499,6 +499,7 @@ namespace NorleNo.Tests
             public IEnumerable<string> ClockIDs { get { yield break; } }
             public string GetClockDisplayName(string clkID) { return clkID; }
             public bool GetStartedOnReset(string clkID) { return true; }
+            public string DividerSourceClockId { get { return null; } }
         }
 
         [Fact]
