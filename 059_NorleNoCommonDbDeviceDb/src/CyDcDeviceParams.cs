@@ -122,6 +122,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyPClkDistribution ClockDistribution { get; set; }
         public IList<CyTriggerGroup> TriggerMap { get; set; }
         public CyGlobalSignals GlobalSignals { get; set; }
+        /// <summary>The optional system settings the device has (the system model offers only those).</summary>
+        public CyOptionalEntries OptionalSystemEntries { get; set; }
         public CyFrequency AHBPipelineCutoff { get; set; }
         public CyFrequency UDBWriteCfgWaitCutoff { get; set; }
         public uint DefaultImoFreq { get; set; }

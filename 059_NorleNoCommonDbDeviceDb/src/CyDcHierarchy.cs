@@ -89,11 +89,54 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         Ctsdrv = 8,
     }
 
+    /// <summary>The optional system settings a device may have (each a bit).</summary>
+    [Flags]
+    public enum CyOptionalEntries
+    {
+        NONE = 0,
+        USB_IExisting = 1 << 0,
+        USBFS_IExisting = 1 << 1,
+        USBMIDI_IExisting = 1 << 2,
+        UDB_IExisting = 1 << 3,
+        TEMPERATURE_IExisting = 1 << 4,
+        TRACE_ENABLED = 1 << 5,
+    }
+
+    /// <summary>
+    /// The device's global signals (each a bit): the system interrupts and signals a design may take through a
+    /// global signal reference. Names the families' signal tables use for one signal share its value.
+    /// </summary>
     [Flags]
     public enum CyGlobalSignals
     {
         CY_GLOBAL_SIG_NONE = 0,
         CY_GLOBAL_SIG_GPIO_INTR = 1,
+        GANGED_PICU_INTERRUPT = CY_GLOBAL_SIG_GPIO_INTR,
+        GangedPICU = CY_GLOBAL_SIG_GPIO_INTR,
+        SPCIF_INTERRUPT = 1 << 1,
+        POWER_SYSTEM_INTERRUPT = 1 << 2,
+        Power = POWER_SYSTEM_INTERRUPT,
+        WATCHDOG_TIMER_INTERRUPT = 1 << 3,
+        LPCOMP_INTERRUPT = 1 << 4,
+        LPComp = LPCOMP_INTERRUPT,
+        CTB_INTERRUPT = 1 << 5,
+        CTBM_INTERRUPT = 1 << 6,
+        DMAC_INTERRUPT = 1 << 7,
+        UAB_INTERRUPT = 1 << 8,
+        WCO_INTERRUPT = 1 << 9,
+        EXCO_INTERRUPT = 1 << 10,
+        CTBM_PASS1_INTERRUPT = 1 << 11,
+        FM = 1 << 12,
+        Backup = 1 << 13,
+        CTBm_LowPower = 1 << 14,
+        OpAmpAbsLegacy__CTBm = 1 << 15,
+        DAC_CTDAC = 1 << 16,
+        IO_VDD = 1 << 17,
+        LegacyCapSense_SenseCombinedInt_PU = 1 << 18,
+        cySystemFaultIsr = 1 << 19,
+        cy_isrs_cti = 1 << 20,
+        /// <summary>The ports' own interrupts (one signal a port).</summary>
+        Port = 1 << 21,
     }
 
     /// <summary>What a pad can do (callers use several names for one capability; each a bit).</summary>
@@ -294,7 +337,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int Port { get { return Number / 8; } }
         public int PortPin { get { return Number % 8; } }
         /// <summary>The pad's name as placement directives give it, e.g. P3[2].</summary>
-        public string Name { get { return string.Format("P{0:X}[{1}]", Port, PortPin); } }
+        public string Name { get { return MakeIOName(Port, PortPin); } }
+
+        /// <summary>The name of the pad of that port and pin, as the pad's Name gives it (P2[5]).</summary>
+        public static string MakeIOName(int port, int pin)
+        {
+            return string.Format("P{0:X}[{1}]", port, pin);
+        }
 
         /// <summary>
         /// Whether the pad carries bit termIndex of the block's signal (any block index when blockIndex is -1;

@@ -144,6 +144,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         IList<ICyResourceModel> AllModels { get; }
         T GetResourceModel<T>(CyResourceType type) where T : class;
+        ICyResourceModel GetResourceModel(CyResourceType type);
         T GetOwningProject<T>() where T : class;
         string CanonicalName { get; }
         int DataVersion { get; }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.CyPlace.Router;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Base;
 

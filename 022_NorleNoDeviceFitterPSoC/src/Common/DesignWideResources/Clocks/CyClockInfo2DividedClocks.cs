@@ -6,9 +6,7 @@ using NorleNo.Common;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Tools;
-using CyCompDev.Controls.DeviceFamilyClockProp;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Interfaces;
 using NorleNo.Common.Db.GarreTec;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
@@ -29,7 +27,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
             CyClockDeriveType.EXTERNAL,
             0,
             0.0,
-            CyClockWaveform.NOT_DETERMINED,
+            (byte)CyClockWaveform.NOT_DETERMINED,
             string.Empty,
             string.Empty,
             0.0,
@@ -391,7 +389,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
                 deriveType,
                 0,
                 0.0,
-                CyClockWaveform.NOT_DETERMINED,
+                (byte)CyClockWaveform.NOT_DETERMINED,
                 string.Empty,
                 string.Empty,
                 plusTolerance,

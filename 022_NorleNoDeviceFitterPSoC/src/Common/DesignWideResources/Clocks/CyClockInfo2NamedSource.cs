@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using CyCompDevCfgWrapper;
 
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
@@ -9,8 +8,6 @@ using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Common.ComponentAPI.CompDevCfg;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Manual;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
 {

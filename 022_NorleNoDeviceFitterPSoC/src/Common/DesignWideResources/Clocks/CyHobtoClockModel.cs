@@ -7,12 +7,10 @@ using System.Windows.Forms;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Sys;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Framework;
 using NorleNo.Common.ProjMgmt.Library;
-using NorleNo.Common.Sys.Db;
 using NorleNo.Device.FitLib.DesignWideResources;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks

@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
 
-using CyCompDevCfgWrapper;
 
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.ComponentAPI.CompDevCfg;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.Tools;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Manual;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Interrupt;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.ResourceBranding;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 using NorleNo.Common.ProjMgmt.Library;
 

@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.UI;
-using NorleNo.Common.Data.DataModels;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 

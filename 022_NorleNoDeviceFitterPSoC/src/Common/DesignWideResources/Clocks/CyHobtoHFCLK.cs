@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.ComponentAPI.CompDevCfg;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Manual;
-using CyCompDevCfgWrapper;
 using NorleNo.Common.ProjMgmt.Library;
 
 

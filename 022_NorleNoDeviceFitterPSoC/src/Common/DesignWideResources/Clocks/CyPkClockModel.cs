@@ -3,21 +3,17 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 
-using NorleNo.Common.ComponentAPI.CompDevCfg;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Arch;
-using NorleNo.Common.Db.DeviceDb.Arch.Sandbox;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.ProjMgmt.Library;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.Manual;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems;
 
-using CyCompDevCfgWrapper;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
