@@ -17,15 +17,14 @@ using ActiproSoftware.UIStudio.Bar;
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.CyElabInfoDB;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Common.Base.ErrorMsgHandling;
 using NorleNo.Framework;
 using System.Xml.Serialization;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using CyElabPathInfo = NorleNo.Common.Db.GarreTec.CyElabInfoDB.CyElabPathInfo;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

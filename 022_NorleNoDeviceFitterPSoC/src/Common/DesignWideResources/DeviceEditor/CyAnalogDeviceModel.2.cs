@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.DeviceEditor.DB;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -11,16 +10,10 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Params;
-using NorleNo.Product;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.DB_Accessors;
-using NorleNo.Common.Db.DeviceDb.Catalog.Arch;
-using NorleNo.Common.Base.Canvas;
-using NorleNo.Common.Base.Errors;
-using NorleNo.Common.LateBinding;
-using NorleNo.Common.LateBinding.Solutions;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {
@@ -282,7 +275,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             // This clears every placement and route lock in the analog data, not only those for
             // rtlNames.
             DWRData.ClearLockingData();
-            CyPkPinModel pinsDWR = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinsDWR = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
             foreach (string rtlName in rtlNames)
             {
                 CyPkLocation loc = GetLocation(rtlName);
@@ -309,7 +302,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         /// </summary>
         public void Lock(IEnumerable<string> rtlNames, IEnumerable<string> fsNames, bool locked)
         {
-            CyPkPinModel pinsDWR = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinsDWR = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
 
             // We defer this method update.
             DWRMgr.BeginGroupingDataSets();
@@ -652,7 +645,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         /// </summary>
         internal CyPkIOBoxLocation GetPinLocation(string pinRtlName, out bool locked, out bool isFitterPlaced)
         {
-            CyPkPinModel pinModel = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinModel = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
 
             if (ElabInfoDB != null)
             {
@@ -854,7 +847,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 
         private string GetPinAt(CyPkIOBoxLocation ioBoxLocation)
         {
-            CyPkPinModel pinModel = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinModel = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
             CyPkPinModel.CyPinData pinData = pinModel.GetPinAt(ioBoxLocation, PinData);
             if (pinData != null)
             {

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorleNo.Common.Base;
-using NorleNo.Common.CyPkMgmt;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Analog;
-using NorleNo.Device.FitterPSoC.Common.Analog.FFBlocks;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

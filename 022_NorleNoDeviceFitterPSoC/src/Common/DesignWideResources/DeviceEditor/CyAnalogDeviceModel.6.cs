@@ -8,11 +8,10 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Elab;
-using NorleNo.Common.Device.Arch;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 #endregion
 
@@ -71,7 +70,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                     }
                     else
                     {
-                        if (vertex.Type == CyAdvRRVertexType.Wire)
+                        if (vertex.Type == CyADVentNameType.Wire)
                         {
                             if (netName == mouthNet || netName == armNet)
                             {

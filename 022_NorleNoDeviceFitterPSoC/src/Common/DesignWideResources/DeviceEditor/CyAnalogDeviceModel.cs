@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
@@ -23,12 +22,11 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.RoutingManager;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.AMan;
 using NorleNo.Framework;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 using pki = NorleNo.Device.FitterPSoC.Common.Mapped.CyPkIOCell;
 
@@ -228,7 +226,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         {
             var exploredVertices = new HashSet<CyAdvRRVertex>();
             var queue = new Queue<CyAdvRRVertex>();
-            var switchVertex = AdvRRGraph.GetVertex(switchAdvName);
+            var switchVertex = AdvRRGraph.GetVertex<CyAdvRRVertex>(switchAdvName);
 
             queue.Enqueue(switchVertex);
             while (queue.Count > 0)
@@ -254,10 +252,10 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                 // Expansion stops at any other switch vertex, so only wires reachable without
                 // passing through a second switch are yielded. The starting switch is always
                 // expanded.
-                if (!curVertex.SwitchComponentNames.Any(s => string.Equals(s, curVertexCopy.ADVentName, StringComparison.Ordinal))
+                if (!(curVertexCopy is CyAdvRRSwitch)
                     || curVertex == switchVertex)
                 {
-                    var neighbors = curVertex.NeighborsOutputEdges.Concat(curVertex.NeighborsInputEdges);
+                    var neighbors = curVertex.Neighbors;
                     foreach (var neighbor in neighbors)
                     {
                         if (exploredVertices.Contains(neighbor))
@@ -840,7 +838,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         {
             get
             {
-                var thisProject = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+                var thisProject = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
                 var plugin = CallaLio.GetAppPlugin();
                 return (plugin.CurrentWrkspc != null && plugin.CurrentWrkspc.CurrentProject == thisProject);
             }
