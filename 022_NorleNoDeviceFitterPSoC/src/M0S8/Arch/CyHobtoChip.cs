@@ -345,7 +345,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 			{
 				CyFrequency freq = CyFrequency.PeriodToFreq(clk.ActualPeriod);
 
-				uint hz = (uint)freq.GetFrequencyIn(CyFreqUnits.HERTZ);
+				uint hz = (uint)freq.GetFrequencyIn(CyFrequency.HZ_UNIT);
 				cgDict.Add(String.Format("CYDEV_{0}_{1}__HZ", baseName, name), hz + "U");
 
 				hz = hz / 1000;

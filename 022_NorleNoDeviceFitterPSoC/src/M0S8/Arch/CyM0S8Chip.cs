@@ -986,7 +986,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 		public virtual CyBlockInst GetUdbifBlock()
 			{
 			CyBlockRegMap regMap = DeviceNode.RegisterMap;
-			ICyDcIPBlockInfo ipInfo = DeviceNode.IpBlocks;
+			ICyDcIpBlocks ipInfo = DeviceNode.IpBlocks;
 
 			CyBlockInst udbifBlock = null;
 

@@ -453,7 +453,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
 
 
             ICyDcDevice device = chip.DeviceNode;
-            ICyDcIPBlockInfo ipBlocks = device.IpBlocks;
+            ICyDcIpBlocks ipBlocks = device.IpBlocks;
             bool isCpussV2 = ipBlocks.GetIPBlockInfo("m0s8cpussv2").HwCount > 0 || ipBlocks.GetIPBlockInfo("m0s8cpussv3").HwCount > 0;
             bool isSrssLite = ipBlocks.GetIPBlockInfo("s8srsslt").HwCount != 0 || ipBlocks.GetIPBlockInfo("m0s8srssult").HwCount != 0;
             bool isSrssV2 = ipBlocks.GetIPBlockInfo("m0s8srssv2").HwCount != 0;

@@ -452,7 +452,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
                 if (m_imoInfo.Enabled)
                 {
                     CyFrequency imo = CyFrequency.PeriodToFreq(m_imoInfo.ActualPeriod);
-                    double freq = imo.GetFrequencyIn(CyFreqUnits.MEGAHERTZ);
+                    double freq = imo.GetFrequencyIn(CyFrequency.MHZ_UNIT);
                     val = (freq >= CyM0S8ClockBlockCell.MIN_PUMP_FREQ_SRSS) ? PumpSelValue.IMO : PumpSelValue.CLK36;
                 }
                 else
@@ -462,7 +462,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
                 chipParams.Device.IpBlocks.GetIPBlockInfo("m0s8srssult").DeviceCount > 0)
             {
                 CyFrequency hFFreq = CyFrequency.PeriodToFreq(m_hfClkInfo.ActualPeriod);
-                double freq = hFFreq.GetFrequencyIn(CyFreqUnits.MEGAHERTZ);
+                double freq = hFFreq.GetFrequencyIn(CyFrequency.MHZ_UNIT);
                 val = freq >= CyM0S8ClockBlockCell.MIN_PUMP_FREQ_SRSS_LITE ? PumpSelValue.HFCLK : PumpSelValue.IMO;
             }
 

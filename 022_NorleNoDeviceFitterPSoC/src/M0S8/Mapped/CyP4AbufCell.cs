@@ -12,6 +12,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
+using CyPkAnalogMessages = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -10,6 +10,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapper;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CyPkAnalogDRCMessages = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
 {

@@ -262,7 +262,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
 					CyDWRMgr dwrmgr = ((NorleNo.Device.FitterPSoC.Common.Arch.CyPkDB)(Design.DB)).DWRMgr;
 					var clockModel = dwrmgr.GetResourceModel<CyHobtoClockModel>(CyResourceType.Clock);
 					var hfClk = clockModel.GetClockInfo<CyHobtoClockInfo>(CyMxS40ClockInfoHFCLK.GUIDS[0]);
-					double clkFreq = CyFrequency.PeriodToFreq(hfClk.ActualPeriod).GetFrequencyIn(CyFreqUnits.MEGAHERTZ);
+					double clkFreq = CyFrequency.PeriodToFreq(hfClk.ActualPeriod).GetFrequencyIn(CyFrequency.MHZ_UNIT);
 					// Above 50 MHz the UDB interface needs read wait cycles. The field is not
 					// present on every device, so a missing field is skipped.
 					if (clkFreq > 50) // Turn on wait cycles if clock is > 50MHz

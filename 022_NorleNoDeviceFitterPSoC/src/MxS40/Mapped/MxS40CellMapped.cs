@@ -364,7 +364,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
         /// </summary>
         public CyErr IsValidPlacement(int ffbIdx)
         {
-            ICyDcIPBlockInfo scbFFBs = ((DralaLix)DB.MappedDesign).Chip.DeviceNode.IpBlocks;
+            ICyDcIpBlocks scbFFBs = ((DralaLix)DB.MappedDesign).Chip.DeviceNode.IpBlocks;
 
             if (this.RequiresDeepSleep())
             {

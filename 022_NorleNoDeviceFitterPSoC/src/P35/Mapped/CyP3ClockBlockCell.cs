@@ -940,7 +940,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
             //   Register "SOF0" - field "freq_adj"    = "1"
             //   Register "SOF1" - field "block_chain" = "1" (to follow USB line speed based on detection)
             //   Register "IMO_TR1" - field "ctune"    = 0
-            if ((this.USBInfo != null) && this.USBInfo.Enabled && (this.USBInfo.SrcClkID == CyP3ComponentIDs.cIMOID))
+            if ((this.USBInfo != null) && this.USBInfo.Enabled && (this.USBInfo.SrcClkID == CyClockIds.P35.IMO))
             {
                 setting |= 0x40;  // usbclk_oscval_sel, This bit is used to synchronize the IMO oscillator to the USB data. synch clock
             }
@@ -1117,7 +1117,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
                             CyP35ClockModel clockModel = dwrMgr.GetResourceModel<CyP35ClockModel>(CyDWRResources.cClocksType);
                             // ICP is read from the clock model's own PLL entry, not from m_pll. An
                             // ICP of 3 selects 0x02, and any other value selects 0x01.
-                            CyClockInfoPLL pll = (CyClockInfoPLL)clockModel.pvt_GetClockById(CyP3ComponentIDs.cPLLID);  // we inject into the resource model on our own pll, regardless of pll choice
+                            CyClockInfoPLL pll = (CyClockInfoPLL)clockModel.pvt_GetClockById(CyClockIds.P35.PLL);  // we inject into the resource model on our own pll, regardless of pll choice
                             if (pll != null)
                             {
                                 byte icpvalue;
@@ -1209,11 +1209,11 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
                 {
                     src_sel = 0x00;
                 }
-                else if (USBInfo.SrcClkID == CyP3ComponentIDs.cIMOID)
+                else if (USBInfo.SrcClkID == CyClockIds.P35.IMO)
                 {
                     src_sel = 0x01;
                 }
-                else if (USBInfo.SrcClkID == CyP3ComponentIDs.cPLLID)
+                else if (USBInfo.SrcClkID == CyClockIds.P35.PLL)
                 {
                     src_sel = 0x02;
                 }
