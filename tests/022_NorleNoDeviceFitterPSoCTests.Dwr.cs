@@ -103,6 +103,7 @@ namespace NorleNo.Tests
         public int GetSiliconRevMapping(CyDcSiliconRev revision) { return -1; }
         public IEnumerable<int> InstanceNumbers { get { return new[] { 0 }; } }
         public IEnumerable<ICyDcDevice> GetDevices() { return new ICyDcDevice[] { this }; }
+        public ICyDcDevice DefaultDevice { get { return this; } }
         public CyDcProcessorType ProcessorType { get { return CyDcProcessorType.CKT_CORTEX_M4; } }
         public CyDcResource GetResource(CyDevCatRsc rsc) { return null; }
         public string Family { get { return "MXS40"; } }

@@ -500,6 +500,7 @@ namespace NorleNo.Tests
             public string GetClockDisplayName(string clkID) { return clkID; }
             public bool GetStartedOnReset(string clkID) { return true; }
             public string DividerSourceClockId { get { return null; } }
+            public bool ReservedForClockUse(CyPad pad, out string clkName) { clkName = null; return false; }
         }
 
         [Fact]

@@ -176,6 +176,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         {
             return Devices;
         }
+
+        public ICyDcDevice DefaultDevice { get { return Devices.FirstOrDefault(); } }
     }
 
     /// <summary>The devices file names no IP blocks: every block has a count of 0.</summary>

@@ -49,6 +49,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The die's revisions, and the value its silicon revision register reads for one (-1 for none).</summary>
         IEnumerable<CyDcSiliconRev> SiliconRevisions { get; }
         int GetSiliconRevMapping(CyDcSiliconRev revision);
+        /// <summary>The die's first device (the pin models read the die's package from it).</summary>
+        ICyDcDevice DefaultDevice { get; }
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
         /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
@@ -309,6 +311,24 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
     }
 
+    /// <summary>The kind of a pad (the names the fitters use; DIGITAL is the ordinary GPIO).</summary>
+    public enum CyPadType
+    {
+        GPIO,
+        DIGITAL = GPIO,
+        SLOWSTRONG,
+        OVT,
+        CMOSDIODE,
+        DSI,
+        SMARTIO_ASYNC,
+        CAN,
+        USBIO,
+        VDDA2x,
+        DEDICATED_IO,
+        PowerPad,
+        GroundPad,
+    }
+
     /// <summary>A pad of a pin: its number (port * 8 + pin), I/O capabilities and fixed functions.</summary>
     public class CyPad
     {
@@ -320,7 +340,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             IsIoPinPad = isIoPinPad;
             Capabilities = capabilities;
             m_fixedFunctions = new List<CyFixedFunction>(fixedFunctions);
+            Function = isIoPinPad ? CyPadType.GPIO : CyPadType.DEDICATED_IO;
         }
+
+        /// <summary>The pad's kind (a GPIO, a dedicated pad, a power pad...), as the device data gives it.</summary>
+        public CyPadType Function { get; set; }
+
+        /// <summary>The supply pin the pad's I/O runs from (e.g. VDDIO0); empty when none is given.</summary>
+        public string IOSupply { get; set; }
 
         public int Number { get; private set; }
         public bool IsIoPinPad { get; private set; }
@@ -334,7 +361,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>Whether the pad is a general-purpose I/O pin.</summary>
         public bool IsGPIO { get { return IsIoPinPad; } }
-        public int Port { get { return Number / 8; } }
+        /// <summary>The pad's port; -1 for a pad of no port (a negative number).</summary>
+        public int Port { get { return Number < 0 ? -1 : Number / 8; } }
+        /// <summary>Whether the pad is a pin of a port.</summary>
+        public bool IsPortPin { get { return Port >= 0; } }
         public int PortPin { get { return Number % 8; } }
         /// <summary>The pad's name as placement directives give it, e.g. P3[2].</summary>
         public string Name { get { return MakeIOName(Port, PortPin); } }
@@ -361,6 +391,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyFixedFunction GetFFBFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1)
         {
             return m_fixedFunctions.Find(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex));
+        }
+
+        /// <summary>The pad's fixed functions of the block type whose signal is the one given (with signalIsPrefix, starts
+        /// with it), of the block index and bit given (any for -1).</summary>
+        public IEnumerable<CyFixedFunction> GetAllFFBsFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1, int termIndex = -1)
+        {
+            return m_fixedFunctions.FindAll(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex) &&
+                (termIndex < 0 || f.Index < 0 || f.Index == termIndex));
         }
 
         /// <summary>The pad's first fixed function of the block type whose signal starts with the name given.</summary>
@@ -435,6 +473,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public string Name { get; private set; }
         public List<CyPad> Pads { get; private set; }
+        /// <summary>The pin's number on the package.</summary>
+        public int Number { get; set; }
     }
 
     /// <summary>A device's package: its pins, and the pads bonded out.</summary>
@@ -446,6 +486,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public List<CyPin> Pins { get; private set; }
+
+        /// <summary>The package's name (e.g. 48-QFN).</summary>
+        public string PackageName { get; set; }
+
+        /// <summary>The device the package belongs to.</summary>
+        public ICyDcDevice Device { get; set; }
 
         /// <summary>The pins the pad is bonded to.</summary>
         public IList<CyPin> GetPins(CyPad pad)

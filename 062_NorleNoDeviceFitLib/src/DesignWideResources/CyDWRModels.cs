@@ -401,7 +401,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 namespace NorleNo.Device.FitLib.DesignWideResources.Pins
 {
     /// <summary>The design's pins as the design-wide resources editor shows them.</summary>
-    public class CyPinModel : CyResourceModel
+    public partial class CyPinModel : CyResourceModel
     {
         public CyPinModel(ICyResourceModelMgr dwrMgr, NorleNoFramework framework)
             : base(dwrMgr, framework)

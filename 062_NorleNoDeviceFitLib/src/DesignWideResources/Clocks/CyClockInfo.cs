@@ -21,6 +21,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         System.Collections.Generic.IEnumerable<string> ClockIDs { get; }
         string GetClockDisplayName(string clkID);
         bool GetStartedOnReset(string clkID);
+        /// <summary>Whether a clock (e.g. a crystal) takes the pad (the pin guidance's reserved pads).</summary>
+        bool ReservedForClockUse(CyPad pad, out string clkName);
     }
 }
 

@@ -346,6 +346,15 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             return double.IsNaN(volts) ? string.Empty : ((int)Math.Round(volts * 1000)).ToString(CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The voltage of the supply the pad's I/O runs from; an error when it has no number.</summary>
+        public CyRsltOrErr<double> GetParsedPinSupplyVoltageFor(CyPad pad)
+        {
+            double volts = GetPinVoltValue(pad.IOSupply);
+            return double.IsNaN(volts)
+                ? new CyRsltOrErr<double>(new CyErr("The supply {0} of {1} has no voltage.", pad.IOSupply, pad.Name))
+                : new CyRsltOrErr<double>(volts);
+        }
+
         /// <summary>Each supply's voltage that is a number.</summary>
         public Dictionary<string, double> RetrievePinSupplyVoltages()
         {

@@ -152,7 +152,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins
             Inst = inst;
 
             CyElabInstBindContext ctx = design.CreateInstBindContext();
-            CyInstCustomizerProvider custProvider = null;
+            CyInstCustomizerProvider custProvider = default(CyInstCustomizerProvider);
             Inst.GetCustomizerProvider(ctx, ref custProvider);
 
             using (var mgr = new CyInstMgr(inst, ctx))
