@@ -127,7 +127,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public enum SioHysteresis
         {
             DISABLED,
-            ENABLED
+            ENABLED,
+            // The pin models' names: a CMOS input has no hysteresis.
+            CMOS = DISABLED,
+            HYST = ENABLED
         }
         [CyTypeMapper]
         [Guid("D00723AE-B325-4b84-A904-6BE4F52AB032")]
@@ -141,14 +144,19 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public enum SioOutputBuffer
         {
             NONREGULATED,
-            REGULATED
+            REGULATED,
+            // The pin models' name: a CMOS output drives VDDIO, unregulated.
+            CMOS = NONREGULATED
         }
         [Guid("4151A5CD-9FC6-40b2-9E01-C2BC06A787CA")]
         [CyTypeMapper]
         public enum SioHiFreq
         {
             LOW,
-            HIGH
+            HIGH,
+            // The pin models' names, after the slew rate.
+            SLOW = LOW,
+            FAST = HIGH
         }
         [Guid("4F960684-8531-41e1-AA85-D5C2969EDC02")]
         [CyTypeMapper]
@@ -157,7 +165,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             VCC_IO,
             VOHREF,
             AMUXBUSA,
-            AMUXBUSB
+            AMUXBUSB,
+            // The pin models' name: the SIO's internal reference.
+            INTERNAL = VOHREF
         }
         [Guid("CCD4308F-9EAA-42ef-8C9B-EB32D3F8C097")]
         [CyTypeMapper]
