@@ -185,7 +185,12 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Pins
         /// <summary>
         /// Get all the settings that we know of
         /// </summary>
-        protected override IEnumerable<CyPortWideSetting> GetSettings(ICyPkIOCell cell)
+        protected override IList<CyPortWideSetting> GetSettings(ICyPkIOCell cell)
+        {
+            return new List<CyPortWideSetting>(GetM0S8Settings(cell));
+        }
+
+        private IEnumerable<CyPortWideSetting> GetM0S8Settings(ICyPkIOCell cell)
         {
             foreach (CyPortWideSetting setting in BaseGetSettings(cell))
             {
@@ -287,10 +292,10 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Pins
         /// <summary>
         /// Check and see if these signals can be added to this port wide constraint
         /// </summary>
-        internal override CyErr CanAdd(ICyPkIOCell cell, int portIndex)
+        internal override CyErr CanAdd(ICyPkIOCell cell, int portIndex, Dictionary<CyPkIOCell, IList<CyPortWideSetting>> cache = null)
         {
             // First check the base class as it does checks for mismatched port types
-            CyErr baseStatus = base.CanAdd(cell, portIndex);
+            CyErr baseStatus = base.CanAdd(cell, portIndex, cache);
             if (baseStatus.IsNotOk)
             {
                 return baseStatus;
