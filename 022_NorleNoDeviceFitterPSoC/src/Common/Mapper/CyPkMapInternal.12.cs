@@ -63,7 +63,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
         private void ReadNBitParam(int paramSizeInBits, CyComp comp, CyComp mComp, string type, string pName, ref bool[] ret)
         {
             CyName parName = m_mapped.NameMgr.FindName(pName);
-            string str = this.GetStrPropVal(mComp, parName, "");
+            string str = GetStrPropVal(mComp, parName, "");
             if (str != "")
             {
                 // A wrong-length string is reported and leaves ret untouched; an empty or absent
@@ -174,7 +174,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             mappedComp.MergePropSet(rtlComp, true);
             foreach (CyPort rtlPort in rtlComp.Ports)
             {
-                if (rtlPort.PortDef.Direction == eCyPortDirection.INPUT)
+                if (rtlPort.PortDef.Direction == CyDirection.INPUT)
                 {
                     CySignal sig = rtlPort.Signal;
                     if (sig != null)

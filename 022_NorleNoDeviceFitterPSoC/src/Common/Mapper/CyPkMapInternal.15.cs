@@ -273,7 +273,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 							break;
 						case "in_reset":
 						{
-							CyPinRegType dum;
+							CyPolarity dum;
 							// As with clock enables, only the first reset connection is kept.
 							if (lport.GetInReset(out dum) != null) break;
 							lport.SetInReset(newsig);
@@ -305,7 +305,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 							break;
 						case "out_reset":
 						{
-							CyPinRegType dum;
+							CyPolarity dum;
 							if (lport.GetOutReset(out dum) != null) break;
 							lport.SetOutReset(newsig);
 						}
@@ -327,7 +327,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 			}
 			// method of last resort to connect clocks
 			{
-				CyPinRegType dum;
+				CyPolarity dum;
 				CySignal clk = lport.GetInReset(out dum);
 				// A constant-one reset is replaced by the shared constant signal while keeping its
 				// register type.

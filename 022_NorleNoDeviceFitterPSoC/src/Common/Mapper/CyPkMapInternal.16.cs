@@ -550,7 +550,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                                                         // and ports the cell lacks fall through to general
                                                         // mapping. The clock and all outputs go through
                                                         // general mapping.
-                                                        if (rtlPort.PortDef.Direction == PortDirection.PORT_DIR_IN &&
+                                                        if (rtlPort.PortDef.Direction == CyDirection.IN &&
                                                             rtlPort.PortDef !=
                                                             ((CyCompDefP4TcpwmRtl)rtlComp.CompDef).Clock)
                                                         {

@@ -667,7 +667,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             }
         }
 
-        private class _CyMCHash
+        private partial class _CyMCHash
         {
             public List<_CyMCHashItem> m_aItems;
             public List<_CyMCHashItem> m_aHaveDups;

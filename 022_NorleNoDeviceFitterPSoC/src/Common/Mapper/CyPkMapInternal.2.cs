@@ -917,7 +917,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 return null;
             }
 
-            if (regMC.InvMode != CyPkMacroCell.InversionMode.OFF)
+            if (regMC.InvMode != CyPkMacroCell.InvertMode.OFF)
             {
                 return null;
             }

@@ -45,7 +45,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
 			// The clock enable is copied only when mctarget uses one; otherwise mc keeps its own
 			// enable setting.
-			if (mctarget.EnableMode != CyPkMacroCell.EnableControl.ALWAYS)
+			if (mctarget.EnableMode != CyEnableType.ALWAYS)
 			{
 				mc.ClkEnable = mctarget.ClkEnable;
 				mc.ClkEnablePolarity = mctarget.ClkEnablePolarity;

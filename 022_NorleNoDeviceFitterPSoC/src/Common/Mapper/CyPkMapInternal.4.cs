@@ -58,7 +58,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                     if (mc.CChain != null
                         || mc.Output == null
                         || mc.InvMode == CyPkMacroCell.InvertMode.CC
-                        || mc.RegMode != CyPkMacroCell.RegMode.COMB
+                        || mc.RegMode != CyPkMacroCell.RegisterMode.COMB
                         || (mc.Cout != null && mc.Cout.NumTargets > 0)
                         || (mc.Output != null && mc.Output.NumTargets > 0))
                         continue;
@@ -96,7 +96,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                     if (target == mc
                         || target.CChain != null
                         || target.InvMode == CyPkMacroCell.InvertMode.CC
-                        || (!inVREG && target.RegMode != CyPkMacroCell.RegMode.COMB))
+                        || (!inVREG && target.RegMode != CyPkMacroCell.RegisterMode.COMB))
                         continue;
 
                     // Let it be known

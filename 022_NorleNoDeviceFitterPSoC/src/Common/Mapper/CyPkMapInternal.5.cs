@@ -198,7 +198,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             }
             return false;
         }
-        protected virtual void AddClockInfo(ICyClockInfoQuery clkInfo, CySignal clkSig, CySignal aDigClkSig, CyPkClockCtrlCell clkCell)
+        protected virtual void AddClockInfo(ICyClockInfoQuery clkInfo, CySignal clkSig, CySignal aDigClkSig = null, CyPkClockCtrlCell clkCell = null)
         {
             if (clkInfo.Scope == CyClockScope.Low)  // no handling of LowFrequency clocks
                 return;

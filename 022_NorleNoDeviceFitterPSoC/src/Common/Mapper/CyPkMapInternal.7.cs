@@ -285,7 +285,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                         // If our port is a clock port to the component, and the clock
                         // signal is used externally in a data path, then we want to throw the DRC
                         var set = new CySet<CySignal>();
-                        ((outPort.Comp as ICyPkClkdItem).GatherClockSignals(set, false));
+                        (outPort.Comp as ICyPkClkdItem).GatherClockSignals(set, false);
 
                         // Treated as a violation unless the component lists this exact output
                         // among its own clock signals; a port that only uses it as data fails.

@@ -731,7 +731,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 							// Only output nets that still have readers and are driven by this comp
 							// are recorded. After the destroy, any of them left without a source
 							// is reported and tied to constant zero.
-							if (port.Direction != CyCompPortDir.CY_INPUT &&
+							if (port.Direction != CyDirection.CY_INPUT &&
 								port.Signal != null && port.Signal.Targets.Count > 0 &&
 								port.Signal.Source != null &&  port.Signal.Source.Comp == comp)
 							{
@@ -958,7 +958,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 		/// <param name="sig">Base name for signal</param>
 		/// <param name="suffix">Ending text for signal</param>
 		/// <returns>New name</returns>
-		protected CyName CreateUniqueName(CySignal sig, string suffix)
+		protected CyName CreateUniqueName(CySignal sig = null, string suffix = null)
 		{
 			string lname = "";
 			if (sig != null)

@@ -110,7 +110,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             return def;
         }
 
-        static private bool GetBoolPropVal(CySignal obj, CyName pName, bool def)
+        static private bool GetBoolPropVal(CySignal obj, CyName pName, bool def = false)
         {
             return GetBoolPropVal(obj.GetProp(pName),
                                   pName, obj.Name, def);

@@ -299,7 +299,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             if (sig == null) { return; }
             var arEqn = InvertEqn(eqn, sig);
             if (arEqn == null) { return; }
-            if (regMode == CyPkMacroCell.RegisterMode.NONE)
+            if (regMode == CyPkMacroCell.RegisterMode.OFF)
             {
                 // Without a register only output inversion can change. The inverted form is kept
                 // only if it has strictly fewer pterms; otherwise it is discarded and the cell is

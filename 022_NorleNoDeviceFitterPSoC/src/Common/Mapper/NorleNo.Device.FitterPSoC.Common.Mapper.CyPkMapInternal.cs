@@ -300,7 +300,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 if (driver is CyPkMacroCell)
                 {
                     var macrocell = driver as CyPkMacroCell;
-                    if (macrocell.RegMode == CyPkMacroCell.RegModeType.COMB)
+                    if (macrocell.RegMode == CyPkMacroCell.RegisterMode.COMB)
                     {
                         CySet<CySignal> signalsFound = new CySet<CySignal>();
                         CyEqn mainEqn = macrocell.GetMainEqn();
@@ -351,7 +351,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 if (target is CyPkMacroCell)
                 {
                     var macrocell = target as CyPkMacroCell;
-                    if (macrocell.RegMode == CyPkMacroCell.RegModeType.COMB)
+                    if (macrocell.RegMode == CyPkMacroCell.RegisterMode.COMB)
                     {
                         CySignal signalSignal = macrocell.Output;
                         foreach (var port in signalSignal.Targets.NonNull) {

@@ -184,7 +184,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
         //  UDB clock/enable component "{0}" found without a clock. This is not allowed.
         //  The UDB clock/enable component is a strictly sequential component. You must specify a clock.
-        internal static CyDialogResult UdbClkEnableWithoutClk(CyStsMsgMgr msgMgr, string msgAppName, string udbClkEnable)
+        internal static CyDialogResult UdbClkEnableWithoutClk(this CyStsMsgMgr msgMgr, string msgAppName, string udbClkEnable)
         {
             // This is a readable alias for M0114. It forwards its arguments unchanged.
             return M0114(msgMgr, msgAppName, udbClkEnable);

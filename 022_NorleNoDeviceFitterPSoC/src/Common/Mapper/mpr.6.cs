@@ -549,7 +549,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 		/// <summary>
 		/// This is an alias for M0148.
 		/// </summary>
-		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult SyncWithoutClk(NorleNo.Common.Base.CyStsMsgMgr msgMgr, String msgAppName, String instname)
+		internal static NorleNo.Common.Base.CyStsMsgDisp.CyDialogResult SyncWithoutClk(this NorleNo.Common.Base.CyStsMsgMgr msgMgr, String msgAppName, String instname)
         {
             return M0148(msgMgr, msgAppName, instname);
         }

@@ -281,7 +281,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
         }
 
         internal static CyStsMsgDisp.CyDialogResult DatapathWithoutClk
-        (CyStsMsgMgr msgMgr, string msgAppName, string instname)
+        (this CyStsMsgMgr msgMgr, string msgAppName, string instname)
         {
             return M0006(msgMgr, msgAppName, instname);
         }

@@ -127,7 +127,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
         }
 
-        internal static CyDialogResult Count7WithoutClk(CyStsMsgMgr msgMgr, string msgAppName, string count7Name)
+        internal static CyDialogResult Count7WithoutClk(this CyStsMsgMgr msgMgr, string msgAppName, string count7Name)
         {
             return M0027( msgMgr, msgAppName, count7Name);
         }
@@ -432,7 +432,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
         }
 
-        internal static CyDialogResult UnknownClockComponent(CyStsMsgMgr msgMgr, string msgAppName, string instName)
+        internal static CyDialogResult UnknownClockComponent(this CyStsMsgMgr msgMgr, string msgAppName, string instName)
         {
             return M0039( msgMgr, msgAppName, instName);
         }
@@ -536,7 +536,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
         }
 
-        internal static CyDialogResult BadClockSource(CyStsMsgMgr msgMgr, string msgAppName, string clkName)
+        internal static CyDialogResult BadClockSource(this CyStsMsgMgr msgMgr, string msgAppName, string clkName)
         {
             return M0043( msgMgr, msgAppName, clkName);
         }
@@ -562,7 +562,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 
         }
 
-        internal static CyDialogResult CircularClockReference(CyStsMsgMgr msgMgr, string msgAppName, string clkName, string path)
+        internal static CyDialogResult CircularClockReference(this CyStsMsgMgr msgMgr, string msgAppName, string clkName, string path)
         {
             return M0044( msgMgr, msgAppName, clkName, path);
         }

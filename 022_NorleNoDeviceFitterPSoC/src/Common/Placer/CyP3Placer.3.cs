@@ -281,7 +281,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                                         mcLoc = new CyPkMacroCellLocation(labLoc, (byte)mcIdx);
                                     }
 
-                                    sjPcfGen.WriteLocation(pkMC.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                                    sjPcfGen.WriteLocation(pkMC.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                         tw, CyPkVh2Gen.EscapeIdentifier(pkMC.Name), pkMC.CompDef.Name,
                                         mcLoc, null, null, pkMC);
                                 }
@@ -294,7 +294,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                     if (plcUDB.DP != null)
                     {
                         var dp = plcUDB.DP.Data.AsDP.DP;
-                        sjPcfGen.WriteLocation(dp.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                        sjPcfGen.WriteLocation(dp.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                             tw, CyPkVh2Gen.EscapeIdentifier(dp.Name), dp.CompDef.Name,
                             udb.Dp.Location, null, null, null);
                     }
@@ -306,7 +306,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         // A status block holds either a status-interrupt cell or a plain status
                         // cell, and the write needs whichever one is present.
                         CyPkCell stat = statusBlock.IsStatusI ? (CyPkCell)statusBlock.AsStatusI.SCI : (CyPkCell)statusBlock.AsStatus.SC;
-                        sjPcfGen.WriteLocation(stat.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                        sjPcfGen.WriteLocation(stat.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                             tw, CyPkVh2Gen.EscapeIdentifier(stat.Name), stat.CompDef.Name,
                             udb.Status.Location, null, null, null);
                     }
@@ -319,7 +319,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         // slot 10 becomes sync 0 and slot 13 becomes sync 3. A slot below 10 would
                         // wrap when cast to byte.
                         CyPkSyncLocation loc = new CyPkSyncLocation(udb.Location, (byte)(plcSync.Location.SyncSlot - 10));
-                        sjPcfGen.WriteLocation(plcSync.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                        sjPcfGen.WriteLocation(plcSync.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                             tw, CyPkVh2Gen.EscapeIdentifier(plcSync.Cell.Name), plcSync.Cell.CompDef.Name,
                             loc);
                     }
@@ -330,14 +330,14 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         if (plcUDB.Ctrl.Data.AsCtrl.IsC7)
                         {
                             CyPkCount7Cell c7 = plcUDB.Ctrl.Data.AsCtrl.C7;
-                            sjPcfGen.WriteLocation(c7.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                            sjPcfGen.WriteLocation(c7.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                 tw, CyPkVh2Gen.EscapeIdentifier(c7.Name), c7.CompDef.Name,
                                 udb.Control.Location);
                         }
                         else
                         {
                             var cc = plcUDB.Ctrl.Data.AsCtrl.CC;
-                            sjPcfGen.WriteLocation(cc.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                            sjPcfGen.WriteLocation(cc.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                 tw, CyPkVh2Gen.EscapeIdentifier(cc.Name), cc.CompDef.Name,
                                 udb.Control.Location);
                         }
@@ -356,7 +356,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         if (_icell != null)
                         {
                             var plcIntCell = plcPort.InterruptPort;
-                            sjPcfGen.WriteLocation(plcIntCell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                            sjPcfGen.WriteLocation(plcIntCell.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                 tw, CyPkVh2Gen.EscapeIdentifier(plcIntCell.Name), plcIntCell.CompDef.Name, _icell.Location);
                         }
                     }
@@ -365,7 +365,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         CyP3PlcIO plcIO = io.Data.AsIO;
                         CyPkIOCell ioCell = plcIO.IO;
                         CyPkIOBox pkIO = port.GetIo(plcIO.Location.IoId);
-                        sjPcfGen.WriteLocation(ioCell.IsFixed ? CySjPcfCommand.LOC_F_PORT : CySjPcfCommand.LOC_PORT,
+                        sjPcfGen.WriteLocation(ioCell.IsFixed ? CySjPcfCommand.set_io : CySjPcfCommand.set_io_hint,
                             tw, CyPkVh2Gen.EscapeIdentifier(ioCell.Name), ioCell.CompDef.Name, pkIO.Location);
                     }
                 }
@@ -380,7 +380,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         CyPkInterruptCell cell = plcIntr.Intr;
                         var pkIRQ = hod.GetInterruptBox(plcIntr.Location.IntrId);
 
-                        sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                        sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                             tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                             pkIRQ.Location);
                     }
@@ -398,7 +398,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                             CyPkCell cell = plcdrq.Cell;
                             var pkdrq = hod.GetDrqBox(plcdrq.Location.DrqId);
 
-                            sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                            sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                 tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                                 pkdrq.Location);
                         }
@@ -420,7 +420,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                                 var cell = blk.Cell;
                                 if (ffbSta == null || !ffbSta.IsIgnoredComp(cell.CompDef.Name))
                                 {
-                                    sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.LOC_F : CySjPcfCommand.LOC,
+                                    sjPcfGen.WriteLocation(cell.IsFixed ? CySjPcfCommand.set_location : CySjPcfCommand.set_location_hint,
                                         tw, CyPkVh2Gen.EscapeIdentifier(cell.Name), cell.CompDef.Name,
                                         pkblk.Location);
                                 }

@@ -13,7 +13,6 @@ using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.MxS40;
 using NorleNo.Device.FitterPSoC.MxS40.Arch;
 using NorleNo.Device.FitterPSoC.P35.Arch;
-using plm = NorleNoeviceFitter.Resources.NorleNo_DeviceFitter;
 using System.IO;
 using NorleNo.Common.Base.Xml;
 using System.Diagnostics.CodeAnalysis;

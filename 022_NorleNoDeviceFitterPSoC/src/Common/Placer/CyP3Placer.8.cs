@@ -42,7 +42,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
 
                     // A macrocell may have no main equation. In that case it adds no product
                     // terms, but it still gets a block and a map entry.
-                    CyPkEqn mainEqn = mc.GetMainEqn();
+                    CyEqn mainEqn = mc.GetMainEqn();
                     if (mainEqn != null)
                     {
                         foreach (CyPterm pterm in mainEqn.Pterms)

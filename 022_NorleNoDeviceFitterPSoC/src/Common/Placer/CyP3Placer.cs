@@ -119,7 +119,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
 
         public static bool SupportsDevice(ICyDcDevice dev)
         {
-            return dev.IsPSoC3() || dev.IsPSoC4Gen4();
+            return dev.IsPSoC3 || dev.IsPSoC4Gen4();
         }
 
         public bool Place()

@@ -2591,7 +2591,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                 }
                 else if (node.Data.IsFFBlock)
                 {
-                    CyP3PlcFFBlock ffBlock = node.Data.AsFFBlock;
+                    CyPkPlcFFBlock ffBlock = node.Data.AsFFBlock;
                     // A fixed-function block is movable only when its holder has more than one
                     // slot to choose from.
                     if (ffBlock.Owner.IsFFBlockHod && ffBlock.Owner.AsFFBlockHod.Blocks.Count > 1)

@@ -311,7 +311,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
 
             // The clock enable only has to match when the block is clocked and the new macrocell
             // is registered; an unregistered cell never conflicts on enable.
-            isOk &= ((m_clk == null) || (mc.MC.RegMode == CyPLCRegMode.UNREG) ||
+            isOk &= ((m_clk == null) || (mc.MC.RegMode == CyPkMacroCell.RegisterMode.COMB) ||
                     ((mc.MC.ClkEnable == this.ClkEnable) && 
                         ((this.ClkEnable == null) || ((mc.MC.EnableMode == this.EnableMode) &&
                             (mc.MC.ClkEnablePolarity == this.ClkEnablePolarity)))));

@@ -140,7 +140,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer {
                         sb.AppendFormat(" --lib-path \"{0}\"", LibertyFile);
                         sb.AppendFormat(" --daltedor-path \"{0}\"", DaltedorFile);
                     }
-                    sb.AppendFormat(" --pcf-path \"{0}\"", CyExternalPlacer.InitialPlacementFile);
+                    sb.AppendFormat(" --pcf-path \"{0}\"", InitialPlacementFile);
                     sb.Append(" --outdir .");
                     // Each custom argument is quoted so that commas or spaces in it are not split
                     // again.

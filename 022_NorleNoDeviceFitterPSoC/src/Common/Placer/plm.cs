@@ -758,7 +758,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
 		/// 		elaboration of the design.
 		/// </summary>
 		/// <param name="netName">Name of net found to be undriven in the design</param>
-		internal static CyStsMsgDisp.CyDialogResult IgnoringUndriven(CyStsMsgMgr msgMgr, string msgAppName, string netName)
+		internal static CyStsMsgDisp.CyDialogResult IgnoringUndriven(this CyStsMsgMgr msgMgr, string msgAppName, string netName)
 		{
 			// Alias for M0029.
 			return M0029(msgMgr, msgAppName, netName);

@@ -139,7 +139,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
         }
 
         public void WriteLocation(CySjPcfCommand command, TextWriter writer, String name, String compDefName,
-                                          CyLocation loc, ICollection<String> compsWithMissingLoc, ICollection<String> compsWithUnknownLoc, CyComp comp)
+                                          CyLocation loc, ICollection<String> compsWithMissingLoc = null, ICollection<String> compsWithUnknownLoc = null, CyComp comp = null)
         {
             if (loc != null)
             {

@@ -246,7 +246,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
 
                 CyStaCondition oc;
                 if (CyStaParamUtil.SelectOperatingCondition(m_db.MappedDesign.Chip.DeviceNode,
-                    m_db.DWRMgr.GetResourceModel<CySystemModel>(CyCustomizer.SYSTEM_RESOURCE_ID_SYSTEM), out oc).IsNotOk)
+                    m_db.DWRMgr.GetResourceModel<CySystemModel>(NorleNo.Common.Db.DeviceDb.Catalog.CyResourceType.System), out oc).IsNotOk)
                 {
                     // If no condition can be selected, a condition with an empty name is used.
                     // That still lets a model and the netlist be built without timing.

@@ -3094,13 +3094,13 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
             {
                 bool retVal = false;
 
-                if (FFB.Location.BlkType == CyPkFFBLocation.FFBType.Timer && term.Direction == Direction.Out)
+                if (FFB.Location.BlkType == CyPkFFBLocation.FFBType.Timer && term.Direction == CyDirection.Out)
                 {
                     return true;
                 }
 
                 
-                if(FFB.Location.BlkType == CyPkFFBLocation.FFBType.CLK_GEN && term.Direction == Direction.Out)
+                if(FFB.Location.BlkType == CyPkFFBLocation.FFBType.CLK_GEN && term.Direction == CyDirection.Out)
                 {
                     CyPkChip chip = db.DevDB.MappedDesign.Chip;
                     CyPkFixedFunctionBlockBox clockGen =  chip.GetFFBAt(CyPkFFBLocation.FFBType.CLK_GEN, 0);

@@ -777,7 +777,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper
             // assigned to dividers below.
             foreach (CyMapperClockInfo clock in m_clkInfos)
             {
-                ICyClockInfo clockInfo = clock.Info;
+                ICyClockInfoQuery clockInfo = clock.Info;
 
                 if (clockInfo is CyClockInfo2Existing)
                 {

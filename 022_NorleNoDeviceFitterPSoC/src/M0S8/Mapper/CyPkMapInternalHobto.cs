@@ -23,6 +23,7 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
+using IoRoutingCapabilities = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
     abstract class CyPkMapInternalHobto : CyPkMapInternal {

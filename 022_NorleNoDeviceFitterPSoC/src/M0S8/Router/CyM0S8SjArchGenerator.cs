@@ -731,7 +731,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Router
                             if (hsiom.IsOk)
                             {
                                 var netName = string.Format("{0}__{1}_{2}", pass.Name, "tr_gen_trig_in", i);
-                                term = GetOrCreatePinTerm(parent, pad, hsiom.Value, netName);
+                                term = GetOrCreatePinTerm(parent, pad, hsiom.Value.ToString(), netName);
                                 // Only the first bonded I/O pad with a valid HSIOM route is used
                                 // for each trigger input.
                                 break;

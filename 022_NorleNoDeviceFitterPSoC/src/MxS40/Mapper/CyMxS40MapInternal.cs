@@ -733,7 +733,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Mapper
                 // Analog functions connect to analog_term. Signals flowing opposite to the block
                 // use fb. All others use pin_input.
                 var portDef = (def.IsAnalog ? pin.GetPortDef(m_mapped.NameMgr.FindName("analog_term"))
-                    : ((def.Direction == CyPortDirection.OPPOSITE) ? pin.GetPortDef(m_mapped.NameMgr.FindName("fb"))
+                    : ((def.Direction == CyDirection.IN) ? pin.GetPortDef(m_mapped.NameMgr.FindName("fb"))
                     : pin.GetPortDef(m_mapped.NameMgr.FindName("pin_input"))));
 
                 // With connectSignal false, the pin is placed and configured but no net is

@@ -29,7 +29,7 @@ using CyApp = NorleNo.Common.Base.CyApp;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Tools;
-using CyExtensions.Utils.Text;
+using System.Linq;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.P35.Mapper
@@ -2168,7 +2168,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapper
                     // Every existing reference signal for this global id is moved onto the one
                     // shared signal. The targets are copied first because each reassignment
                     // removes a target from the list.
-                    CyCollectionSlot slot = m_globalSignalRefs[globalSigId];
+                    CyVector<CySignal> slot = m_globalSignalRefs[globalSigId];
 
                     foreach (CySignal existingSig in slot.NonNull)
                     {
