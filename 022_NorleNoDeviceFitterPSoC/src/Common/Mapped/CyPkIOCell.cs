@@ -189,7 +189,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             NOSYNC,
             SYNC,
             AUTO,
-            UNKNOWN
+            UNKNOWN,
+            ASYNC = NOSYNC
         }
         [CyTypeMapper]
         [Guid("BB782119-7A83-4cfd-802A-3CA712BAB37B")]
@@ -274,7 +275,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             NONE,
             RISING,
             FALLING,
-            ON_CHANGE
+            ON_CHANGE,
+            Disabled = NONE
         }
         #endregion
         public CyPkIOCell(DralaLix design, CyName name, CyPkLogicalPort logicalPort)

@@ -289,7 +289,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
             HW_ONLY = 0x0,
             SW_ONLY = 0x1,
             LCD = 0x2,
-            EMIF = 0x3
+            EMIF = 0x3,
+            // The mapper's names for a plain pin (the default: its hardware connections only).
+            GPIO = HW_ONLY, PIN = HW_ONLY
         }
 
         [CyTypeMapper]

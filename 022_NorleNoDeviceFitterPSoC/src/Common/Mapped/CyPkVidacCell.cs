@@ -20,7 +20,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public enum DataSources
         {
             REGISTER,
-            DSI
+            DSI,
+            STATIC_REG = REGISTER
         }
 
         public const int DATA_WIDTH = 8;

@@ -63,7 +63,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             /// from version 1 data.
             /// </summary>
             LEGACY,
-            AUTODETECT
+            AUTODETECT,
+            PosEdge = EDGE
         }
         #endregion Edge Type
 
