@@ -10,6 +10,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
     /// <summary>The design-wide clocks of a design, as the fitter and the clock editor ask them.</summary>
     public interface ICyClockModel
     {
+        /// <summary>The clock the model's clock dividers take as their source (the timing models' master clock).</summary>
+        string DividerSourceClockId { get; }
         Clocks.ICyClockInfoQuery GetClockInfoQueryByID(string clkID);
         bool GetClockEnabled(string clkID);
         bool ContainsError(string clkID);
@@ -19,6 +21,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         System.Collections.Generic.IEnumerable<string> ClockIDs { get; }
         string GetClockDisplayName(string clkID);
         bool GetStartedOnReset(string clkID);
+        /// <summary>Whether a clock (e.g. a crystal) takes the pad (the pin guidance's reserved pads).</summary>
+        bool ReservedForClockUse(CyPad pad, out string clkName);
     }
 }
 
