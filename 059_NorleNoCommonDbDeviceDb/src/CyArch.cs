@@ -118,7 +118,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         /// <summary>The name the carrier gives itself (without its location).</summary>
         public virtual string GenerateBaseName() { return GetType().Name; }
-        public string BaseName { get { return GenerateBaseName(); } }
+        public CyName BaseName { get { return new CyName(GenerateBaseName()); } }
 
         /// <summary>The base name with the location, unique on the chip.</summary>
         public CyName Name
@@ -600,6 +600,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyBlock(CyArchiver ar) : base(ar) { }
 
         public DralaLix Design { get { return m_design; } }
+        /// <summary>Where the block is (its own, else its carrier's).</summary>
+        public CyLocation Location { get { return m_location ?? (Carrier == null ? null : Carrier.Location); } }
 
         /// <summary>The cells and blocks in the block (those whose Owner it is).</summary>
         internal List<CyLogObject> Contents { get; } = new List<CyLogObject>();
@@ -628,7 +630,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected void SetLocation(CyLocation loc) { m_location = loc; }
 
         /// <summary>True when nothing of the cell is used (none of its ports is on a signal).</summary>
-        public virtual bool IsUnused { get { return Ports.All(p => p.Signal == null); } }
+        public override bool IsUnused { get { return Ports.All(p => p.Signal == null); } }
 
         public virtual CyConfigBits GetConfigBits() { return new CyConfigBits(); }
 

@@ -23,14 +23,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public CyDSILocation(int column, DSISide side, int pin)
         {
-            Column = column;
+            Column = (byte)column;
             Side = side;
-            Pin = pin;
+            Pin = (byte)pin;
         }
 
-        public int Column { get; private set; }
+        public byte Column { get; private set; }
         public DSISide Side { get; private set; }
-        public int Pin { get; private set; }
+        public byte Pin { get; private set; }
 
         public bool Equals(CyDSILocation other)
         {

@@ -161,6 +161,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         PowerModeEnum,
         PowerModesMapping,
         MaxPLLFreqMHz,
+        // For 022's mapper: the delta-sigma converters of 20 and of 12 bits the device has.
+        DELTASIGMA_20,
+        DELTASIGMA_12,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         MAX_CPU_SPEED = CPU_Clock,
@@ -268,7 +271,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The first PSoC 4 die.</summary>
         public static bool IsPSoC4A(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4A"; }
         /// <summary>A PSoC 4 with the IO subsystem block (the fourth generation).</summary>
-        public static bool IsPSoC4Gen4(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8ioss").HwCount != 0; }
+        public static bool IsPSoC4Gen4(this ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8ioss").HwCount != 0; }
         /// <summary>A PSoC 4 without the peripheral block (its clocks live in SRSS).</summary>
         public static bool IsPreHobto(ICyDcDevice dev) { return dev.IsPSoC4() && dev.IpBlocks.GetIPBlockInfo("m0s8peri").HwCount == 0; }
         /// <summary>The first PSoC 4 die with the BLE radio.</summary>

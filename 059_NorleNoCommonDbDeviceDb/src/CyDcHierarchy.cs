@@ -257,6 +257,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         UDBHIGH = 1UL << 40,
         AOID8 = 1UL << 41,
         AOID9 = 1UL << 42,
+        // What a pin needs of its pad (the mapper sets them on an IO cell's required capabilities).
+        /// <summary>Powered from the hibernate supply (VCCHIB).</summary>
+        VCCHIB = 1UL << 43,
+        /// <summary>Its input goes to a comparator (an SIO's reference comparator).</summary>
+        COMPARATOR = 1UL << 44,
+        /// <summary>It raises an interrupt.</summary>
+        PRESENT_INTR = 1UL << 45,
+        /// <summary>It needs the port adapter (a fixed pin of the port's routing).</summary>
+        PortAdapter = 1UL << 46,
+        /// <summary>It needs over-voltage tolerant routing.</summary>
+        OVTRoutable = 1UL << 47,
+        /// <summary>It needs an SIO's comparator.</summary>
+        SIOComp = 1UL << 48,
     }
 
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
@@ -475,6 +488,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public List<CyPad> Pads { get; private set; }
         /// <summary>The pin's number on the package.</summary>
         public int Number { get; set; }
+
+        /// <summary>What a pin needs when a fixed-function block drives it itself (not through the DSI).</summary>
+        public const CyIOCapability FFBDirectCapabilities = CyIOCapability.HSIOM | CyIOCapability.USBIO | CyIOCapability.USB_DP |
+            CyIOCapability.USB_DM | CyIOCapability.I2CSCL | CyIOCapability.I2CSDA | CyIOCapability.LCDCOM | CyIOCapability.LCDSEG;
+
+        /// <summary>The names of the capabilities set, one for each (as the enum first names it).</summary>
+        public static IEnumerable<string> GetPrettyCapabilityNames(CyIOCapability caps)
+        {
+            for (int bit = 0; bit < 64; bit++)
+            {
+                CyIOCapability cap = (CyIOCapability)(1UL << bit);
+                if ((caps & cap) != 0)
+                    yield return Enum.GetName(typeof(CyIOCapability), cap) ?? cap.ToString();
+            }
+        }
     }
 
     /// <summary>A device's package: its pins, and the pads bonded out.</summary>

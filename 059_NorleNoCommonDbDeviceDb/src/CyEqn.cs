@@ -64,6 +64,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public CyPolarity GetPolarity(CySignal sig) { return m_literals.First(l => l.Key == sig).Value; }
 
+        /// <summary>The term's signals, each once, in no given order (see CyEqn.GatherSignals for the flags).</summary>
+        public void GatherUnorderedSignals(ICollection<CySignal> signals, bool routeableOnly, bool skipConstants)
+        {
+            foreach (CySignal sig in m_literals.Select(l => l.Key))
+                if (!(routeableOnly && sig.IsGlobalClock && !sig.IsAnalogClock) && !(skipConstants && sig.IsConstant) &&
+                    !signals.Contains(sig))
+                    signals.Add(sig);
+        }
+
         public void Insert(CySignal sig, CyPolarity pol)
         {
             if (IsFrozen)
@@ -153,6 +162,53 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         public bool Exists(CySignal sig) { return m_pterms.Any(p => p.Exists(sig)); }
+
+        /// <summary>The cells that use the equation (its users count it; none do yet).</summary>
+        public int UserCount { get; set; }
+
+        /// <summary>
+        /// Whether one product term gives the equation: it has at most one term (positive), or it is an OR
+        /// of single signals, whose inverse is one term (negative: see TrivialInvert).
+        /// </summary>
+        public bool CanBeSinglePt(out CyPolarity pol)
+        {
+            pol = CyPolarity.POSITIVE;
+            if (m_pterms.Count <= 1)
+                return true;
+            if (m_pterms.All(p => p.LiteralCount == 1))
+            {
+                pol = CyPolarity.NEGATIVE;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The inverse of an OR of single signals: one term, the AND of each signal inverted.</summary>
+        public CyEqn TrivialInvert()
+        {
+            CyPterm pterm = EqnMgr.PtermMgr.Create();
+            foreach (CyPterm p in m_pterms)
+            {
+                CySignal sig = p.Signals.Single();
+                pterm.Insert(sig, p.GetPolarity(sig) == CyPolarity.NEGATIVE ? CyPolarity.POSITIVE : CyPolarity.NEGATIVE);
+            }
+            return EqnMgr.CreateEqn(pterm.Freeze());
+        }
+
+        /// <summary>The AND of two equations: each term of one with each term of the other.</summary>
+        public static CyEqn And(CyEqn a, CyEqn b)
+        {
+            CyEqn result = a.EqnMgr.Create();
+            foreach (CyPterm pa in a.m_pterms)
+                foreach (CyPterm pb in b.m_pterms)
+                {
+                    CyPterm pterm = a.EqnMgr.PtermMgr.Create(pa);
+                    foreach (CySignal sig in pb.Signals)
+                        pterm.Insert(sig, pb.GetPolarity(sig));
+                    result.Insert(pterm);
+                }
+            return result;
+        }
 
         /// <summary>Adds a term (a term that is always zero adds nothing, nor does one already there).</summary>
         public void Insert(CyPterm pterm)
@@ -259,6 +315,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     /// <summary>The single-signal test of an equation for callers that take the polarity out.</summary>
     public static class CyEqnExtensions
     {
+        public static bool IsPositivePol(this CyPolarity polarity) { return CyArchBasic.IsPositivePol(polarity); }
+
         public static CySignal IsWire(this CyEqn eqn, out CyPolarity pol)
         {
             pol = CyPolarity.POSITIVE;

@@ -17,6 +17,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         ANALOG,
         /// <summary>Not known yet (a signal made before what it joins is).</summary>
         Undefined,
+        /// <summary>The kind of a constant (no signal of a design has it: a constant keeps its kind).</summary>
+        CONST_TYPE,
+        VECTOR = DIGITAL,
         Digital = DIGITAL, DIGITAL_SIGNAL = DIGITAL, eDIGITAL = DIGITAL, CY_DIGITAL = DIGITAL,
         CY_SIGNAL_TYPE_DIGITAL = DIGITAL, DIGITAL_UDB = DIGITAL, Signal = DIGITAL, SIGNAL = DIGITAL,
         Routable = DIGITAL, ROUTING = DIGITAL, ROUTED = DIGITAL, Wire = DIGITAL, BIT = DIGITAL,
@@ -48,7 +51,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>How a port takes part in clocking (flags of a port definition).</summary>
     [Flags]
-    public enum PortDefClockFlags
+    public enum PortDefClockFlags : long
     {
         None = 0,
         DEFAULT_FLAGS = None,
@@ -85,10 +88,27 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         FF_CLOCK = 1 << 28, Fast = FF_CLOCK, FAST_CLOCK = FF_CLOCK, ACCEPTS_StandardClocksOnly = FF_CLOCK,
         CLUSTER_CLOCK = 1 << 29, CanSyncToIOClock = CLUSTER_CLOCK,
         UDB_CLOCK = 1 << 30, RoutingPreferred = UDB_CLOCK, AllowAnyPLDSource = UDB_CLOCK, DatapathPort = UDB_CLOCK,
-        LOGIC_ONLY_CLOCK = 1 << 31, NEED_INTERNAL_CLOCK = LOGIC_ONLY_CLOCK, ClockedInInternalClock = LOGIC_ONLY_CLOCK,
+        LOGIC_ONLY_CLOCK = 1L << 31,
+        InvertingClockPin = 1L << 32,
+        ExternalDefault = 1L << 33, NEED_INTERNAL_CLOCK = LOGIC_ONLY_CLOCK, ClockedInInternalClock = LOGIC_ONLY_CLOCK,
         ClockSmart = IsRoot | Clock, SystemPort = FixedFunction, Fixed = FixedFunction,
         ManualPlaceAndRoute = FixedFunction, ExcludeMiscClockAnalysis = FloatingClock,
         TransitionOnlyToSource = SweepClock, CanBeDisabled = Sampled, DigitalDest = DClk, CLOCK_SRC = IsRoot,
+    }
+
+    /// <summary>The names the router and mapper give a port definition's clock flags and a byte's bits.</summary>
+    public static class CyCompDevParam
+    {
+        public const int BitsInByte = 8;
+
+        public static class ClockFlags
+        {
+            public const PortDefClockFlags ClockPin = PortDefClockFlags.Clock;
+            /// <summary>The clock port also takes the clock inverted (the router gives it a second port, name_n).</summary>
+            public const PortDefClockFlags InvertingClockPin = PortDefClockFlags.InvertingClockPin;
+            /// <summary>The clock port takes an external clock by default (the router adds the extclk port).</summary>
+            public const PortDefClockFlags ExternalDefault = PortDefClockFlags.ExternalDefault;
+        }
     }
 
     /// <summary>A name in a design: names compare by their text.</summary>
@@ -108,6 +128,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public bool StartsWith(string value) { return m_name.StartsWith(value, StringComparison.Ordinal); }
         public bool EndsWith(string value) { return m_name.EndsWith(value, StringComparison.Ordinal); }
         public string Replace(string oldValue, string newValue) { return m_name.Replace(oldValue, newValue); }
+        /// <summary>How deep in the design's hierarchy the name is: the ':' that part its instance path.</summary>
+        public int GetPathDepth() { return m_name.Count(c => c == ':'); }
 
         public int CompareTo(CyName other) { return string.CompareOrdinal(m_name, other == null ? null : other.m_name); }
         public bool Equals(CyName other) { return !ReferenceEquals(other, null) && other.m_name == m_name; }
@@ -193,6 +215,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
         public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
         public bool IsAnalogClockPort { get { return (ClockFlags & PortDefClockFlags.Analog) != 0; } }
+        /// <summary>A clock port that takes a digital clock (not only an analog one).</summary>
+        public bool IsDigitalClockPort { get { return IsClockPort && (!IsAnalogClockPort || (ClockFlags & PortDefClockFlags.DClk) != 0); } }
+        /// <summary>A clock port takes a global clock; one marked for global clocks only takes no other.</summary>
+        public bool CanHaveGlobalClock { get { return IsClockPort; } }
+        public bool CanHaveNonGlobalClock { get { return IsClockPort && (ClockFlags & PortDefClockFlags.ACCEPTS_GlobalClockOnly) == 0; } }
+        /// <summary>A clock port that takes the system clock (HFCLK) as well as a global clock.</summary>
+        public bool CanHaveSystemClock { get { return CanHaveGlobalClock; } }
 
         public override string ToString() { return Name; }
     }
@@ -205,7 +234,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public class CyCompDef
     {
-        private readonly List<CyPortDef> m_portDefs = new List<CyPortDef>();
+        private readonly CyVector<CyPortDef> m_portDefs = new CyVector<CyPortDef>();
         private DralaLix m_design;
         private CyName m_name;
 
@@ -220,7 +249,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public CyName Name { get { return m_name; } }
         public string RawName { get { return (string)m_name; } }
-        public IList<CyPortDef> PortDefs { get { return m_portDefs.AsReadOnly(); } }
+        public CyVector<CyPortDef> PortDefs { get { return m_portDefs; } }
 
         public CyPortDef GetPortDef(string name)
         {

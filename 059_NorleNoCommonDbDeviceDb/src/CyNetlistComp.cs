@@ -69,6 +69,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             return prop;
         }
 
+        /// <summary>Puts a property made on its own in the set (in place of one of its name).</summary>
+        public CyProp InsertFree(CyProp prop)
+        {
+            m_props[prop.Name] = prop;
+            return prop;
+        }
+
         public bool Destroy(CyName name) { return m_props.Remove(name); }
         public bool Destroy(CyProp prop) { return Destroy(prop.Name); }
 
@@ -120,7 +127,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The kind of signal the port takes: its definition's, unless the port was made with another.</summary>
         public CySignalType SignalType { get { return m_signalType ?? PortDef.SignalType; } set { m_signalType = value; } }
         private CySignalType? m_signalType;
-        public string Name
+        public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
+        public CyName Name
         {
             get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
         }
@@ -170,6 +178,36 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyName Name { get; set; }
         public int Id { get; private set; }
         public CySignalType SignalType { get; private set; }
+        /// <summary>The signals' manager that made the signal (null for a signal made outside a design).</summary>
+        internal CySigMgr SigMgr { get; set; }
+        /// <summary>The design the signal is in.</summary>
+        public DralaLix Design { get { return SigMgr == null ? null : SigMgr.Design; } }
+        /// <summary>Whether the signal has any property.</summary>
+        public bool IsPropSet { get { return PropSet.Props.Any(); } }
+        /// <summary>A signal that drives clocks: its clock_driver property names them.</summary>
+        public bool IsClockDriver
+        {
+            get
+            {
+                CyProp prop = PropSet.Locate("clock_driver");
+                return prop != null && !string.IsNullOrEmpty(prop.GetAs<string>());
+            }
+        }
+        /// <summary>A global clock (digital or analog): it reaches its targets on the clock lines.</summary>
+        public bool IsGlobalSignal { get { return IsGlobalClock || IsAnalogClock; } }
+        /// <summary>A pin signal of another die of the package (no pin of this chip).</summary>
+        public bool IsExtraPackage { get; set; }
+        /// <summary>A pin signal that joins two dies inside the package.</summary>
+        public bool IsIntraPackage { get; set; }
+
+        /// <summary>Gives the signal another name in its design (the name must be free).</summary>
+        public void Rename(CyName name)
+        {
+            if (SigMgr != null)
+                SigMgr.Rename(this, name);
+            else
+                Name = name;
+        }
         public CyPropSet PropSet { get; private set; }
         public bool IsDigital { get { return SignalType == CySignalType.DIGITAL; } }
         public bool IsAnalog { get { return SignalType == CySignalType.ANALOG; } }
@@ -222,6 +260,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public int ClockId { get; private set; }
 
         public void MakeGlobalClock(int clockId) { IsGlobalClock = true; ClockId = clockId; }
+        public void MakeDigitalGlobalClock(int clockId) { MakeGlobalClock(clockId); }
         public void MakeFFGlobalClock(int clockId) { IsFFGlobalClock = true; MakeGlobalClock(clockId); }
         public void MakeAnalogGlobalClock(int clockId) { IsAnalogClock = true; ClockId = clockId; }
         public void ResetDigitalGlobalClockId() { IsGlobalClock = false; IsFFGlobalClock = false; ClockId = -1; }
@@ -256,8 +295,6 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                 if (m_source != null)
                     throw new InvalidOperationException(string.Format(
                         "Signal '{0}' is driven by {1} already; {2} cannot drive it too.", Name, m_source, port));
-                if (IsConstant)
-                    throw new InvalidOperationException(string.Format("Signal '{0}' is a constant.", Name));
                 m_source = port;
             }
             else
@@ -289,12 +326,51 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IEnumerable<CySignal> Signals { get { return m_signals.Values; } }
         public int NextId { get { return m_nextId; } }
+        /// <summary>One past the highest id a signal has (the size of a bit set of signals).</summary>
+        public int MaxInUseSigId { get { return m_nextId; } }
+        /// <summary>The design whose signals these are.</summary>
+        public DralaLix Design { get; internal set; }
+
+        /// <summary>The global clocks the design's chip has, digital and analog (the mapper sets them).</summary>
+        public int NumDigitalGlobalClocks { get; private set; }
+        public int NumAnalogGlobalClocks { get; private set; }
+        public void SetNumDigitalGlobalClocks(int count) { NumDigitalGlobalClocks = count; }
+        public void SetNumAnalogGlobalClocks(int count) { NumAnalogGlobalClocks = count; }
+
+        private CySignal m_one, m_zero;
+        /// <summary>The design's constant 1 and constant 0 signals (made on first use).</summary>
+        public CySignal One { get { return m_one ?? (m_one = CreateConstant("__one__", 1)); } }
+        public CySignal Zero { get { return m_zero ?? (m_zero = CreateConstant("__zero__", 0)); } }
+
+        private CySignal CreateConstant(string name, int value)
+        {
+            CySignal sig = Find(name) ?? Create(name, CySignalType.DIGITAL);
+            sig.MakeConstant(value);
+            return sig;
+        }
+
+        internal void Rename(CySignal sig, CyName name)
+        {
+            if (m_signals.ContainsKey(name))
+                throw new ArgumentException(string.Format("Signal '{0}' exists already.", name));
+            m_signals.Remove(sig.Name);
+            sig.Name = name;
+            m_signals[name] = sig;
+        }
+
+        /// <summary>The signals by id, one a line.</summary>
+        public void Print(System.IO.TextWriter dst, CyPrintStyle style)
+        {
+            foreach (CySignal sig in m_signals.Values.OrderBy(s => s.Id))
+                sig.Print(dst, style);
+        }
 
         public CySignal Create(CyName name, CySignalType type)
         {
             if (m_signals.ContainsKey(name))
                 throw new ArgumentException(string.Format("Signal '{0}' exists already.", name));
             CySignal sig = new CySignal(name, type, m_nextId++);
+            sig.SigMgr = this;
             m_signals[name] = sig;
             return sig;
         }
@@ -351,7 +427,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public class CyComp : CyLogObject, IEnumerable<CyPort>
     {
-        private readonly List<CyPort> m_ports = new List<CyPort>();
+        private readonly CyVector<CyPort> m_ports = new CyVector<CyPort>();
         private DralaLix m_design;
         private CyCompDef m_compDef;
         private CyName m_name;
@@ -396,8 +472,19 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyCompDef CompDef { get { return m_compDef; } }
         public DralaLix Design { get { return m_design; } }
         public CyDB DB { get { return m_design.DB; } }
-        public CyPropSet PropSet { get { return m_propSet; } }
-        public List<CyPort> Ports { get { return m_ports; } }
+        public CyPropSet PropSet { get { return m_propSet; } set { m_propSet = value; } }
+        public CyVector<CyPort> Ports { get { return m_ports; } }
+
+        /// <summary>True when nothing of the component is used (none of its ports is on a signal).</summary>
+        public virtual bool IsUnused { get { return m_ports.All(p => p.Signal == null); } }
+
+        /// <summary>The signals on its ports, each once.</summary>
+        public void GatherAllSignals(ICollection<CySignal> signals)
+        {
+            foreach (CyPort port in m_ports)
+                if (port.Signal != null && !signals.Contains(port.Signal))
+                    signals.Add(port.Signal);
+        }
 
         public CyProp GetProp(CyName name) { return m_propSet.Locate(name); }
 
@@ -558,6 +645,23 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IEnumerator<CyComp> GetEnumerator() { return m_comps.Values.GetEnumerator(); }
 
+        /// <summary>The components by name, each with its definition and its ports' signals.</summary>
+        public void Print(System.IO.TextWriter dst, CyPrintStyle style)
+        {
+            foreach (CyComp comp in m_comps.Values.OrderBy(c => (string)c.Name, StringComparer.Ordinal))
+            {
+                style.PrintIndent(dst);
+                dst.WriteLine("{0} : {1}", comp.Name, comp.CompDef.Name);
+                style.IncrIndent();
+                foreach (CyPort p in comp.Ports)
+                {
+                    style.PrintIndent(dst);
+                    dst.WriteLine("{0} = {1}", p.Name, p.Signal == null ? "(none)" : (string)p.Signal.Name);
+                }
+                style.DecrIndent();
+            }
+        }
+
         /// <summary>How many components of the definition (by its name) the design has.</summary>
         public int GetCompTallyFor(string compDefName) { return m_comps.Values.Count(c => (string)c.CompDef.Name == compDefName); }
         public int GetCompTallyFor(CyCompDef compDef) { return m_comps.Values.Count(c => c.CompDef == compDef); }
@@ -614,7 +718,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             NameMgr = db.NameMgr;
             CompDefMgr = new CyCompDefMgr(this);
             CompMgr = new CyCompMgr();
-            SigMgr = new CySigMgr(startingSigId);
+            SigMgr = new CySigMgr(startingSigId) { Design = this };
             EqnMgr = new CyEqnMgr();
         }
         protected DralaLix(CyArchiver ar) { }
@@ -628,6 +732,25 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>The chip the design is fitted to (a mapped design's).</summary>
         public CyChip Chip { get; protected set; }
 
+        /// <summary>
+        /// Puts every target of one signal on another (the driver of the first stays); an equation that
+        /// read the first reads the other.
+        /// </summary>
+        public void ReplaceSignal(CySignal from, CySignal to)
+        {
+            foreach (CyPort target in from.Targets.ToArray())
+            {
+                CyCompEqn eqnComp = target.Comp as CyCompEqn;
+                if (eqnComp != null && eqnComp.Eqn != null)
+                {
+                    eqnComp.Eqn.ReplaceSignal(from, to);
+                    eqnComp.Eqn = eqnComp.Eqn;
+                }
+                else
+                    target.Signal = to;
+            }
+        }
+
         /// <summary>The first signal id free after the given design's signals.</summary>
         public static int GetStartingSigId(DralaLix design)
         {
@@ -639,7 +762,24 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
     [CySerializable]
     public class DralaLixRtl : DralaLix
     {
-        public DralaLixRtl(CyDB db, int startingSigId) : base(db, startingSigId) { db.RtlDesign = this; }
+        public DralaLixRtl(CyDB db, int startingSigId) : base(db, startingSigId)
+        {
+            db.RtlDesign = this;
+            CompDefBuf = new CyCompDefBuf(this);
+            CompDefBufoe = new CyCompDefBufoe(this);
+            CompDefDsrffe = new CyCompDefDsrffe(this);
+            CompDefTsrff = new CyCompDefTsrff(this);
+            CompDefEqn = new CyCompDefEqn(this);
+            CompDefABufInternal = new CyCompDefABufInternal(this);
+        }
+
+        /// <summary>The primitives every synthesized netlist is made of besides the device's blocks.</summary>
+        public CyCompDefBuf CompDefBuf { get; private set; }
+        public CyCompDefBufoe CompDefBufoe { get; private set; }
+        public CyCompDefDsrffe CompDefDsrffe { get; private set; }
+        public CyCompDefTsrff CompDefTsrff { get; private set; }
+        public CyCompDefEqn CompDefEqn { get; private set; }
+        public CyCompDefABufInternal CompDefABufInternal { get; private set; }
         protected DralaLixRtl(CyArchiver ar) : base(ar) { }
     }
 
