@@ -28,6 +28,8 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             PERIODIC_TIMER = 1,
             WATCHDOG = 2,
             WATCHDOG_WITH_ISR = 3,
+            RESET_ONLY = WATCHDOG,
+            DISABLED = 4,
         }
         #endregion
 

@@ -178,7 +178,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 NorleNo.Common.Base.CyFrequency freq = Model.IsKnownClockID(pair.Clock.Id) ?
                     Model.GetClockActualFreq(pair.Clock.Id) : NorleNo.Common.Base.CyFrequency.UndefinedFreq;
                 string itemDisplayString = string.Format("{0} ({1})", pair.Control.SignalName, freq);
-                NorleNo.Common.Base.CyComboItem<ClockControlPair> newItem = new Common.Base.CyComboItem<ClockControlPair>(pair, itemDisplayString);
+                NorleNo.Common.Base.CyComboItem<ClockControlPair> newItem = new NorleNo.Common.Base.CyComboItem<ClockControlPair>(pair, itemDisplayString);
                 m_comboBox.Items.Add(newItem);
 
                 if (newItem.Item.Clock.Id == m_mux.SrcClkID)

@@ -36,25 +36,15 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
         #region Public Members
         public class CyP35ClockInfoDefaults : CyClockInfoDefaults
         {
-            public CyP35ClockInfoDefaults(string name, string netlistName, bool enabled, CyClockScope scope, CyClockDeriveType deriveType, uint divider,
-                double desiredFreq, byte desiredUnit, string srcClkID, string srcClkName, double plusTolerance, double minusTolerance, bool checkTolerance, bool syncWithMaster,
+            public CyP35ClockInfoDefaults(string name, string netlistName, bool isEnabled, CyClockScope scope, CyClockDeriveType deriveType, uint divider,
+                double desiredFreq, byte desiredUnit, string srcClkId, string srcClkName, double plusAccuracyPercent, double minusAccuracyPercent, bool checkTolerance, bool isSyncWithMasterClock,
                 CyClockPlacement placement)
-                : base (name, netlistName, enabled, scope, deriveType, divider, desiredFreq, desiredUnit, srcClkID, srcClkName, plusTolerance, minusTolerance, checkTolerance)
+                : base (name, netlistName, isEnabled, scope, deriveType, divider, desiredFreq, desiredUnit, srcClkId, srcClkName, plusAccuracyPercent, minusAccuracyPercent, checkTolerance)
             {
-                SyncWithMasterClk = syncWithMaster;
+                SyncWithMasterClk = isSyncWithMasterClock;
                 Placement = placement;
                 Domain = CyClockDomains.Undefined;
                 UserSetDomain = false;
-            }
-
-            /// <summary>The same defaults under the names the fixed clocks give them (Edit.cs); whether a clock was
-            /// made with a divider is the clock's own setting.</summary>
-            public CyP35ClockInfoDefaults(string name, string netlistName, bool isSyncWithMasterClock, CyClockScope scope,
-                CyClockDeriveType deriveType, uint divider, double desiredFreq, byte desiredUnit, string srcClkId, string srcClkName,
-                double plusAccuracyPercent, double minusAccuracyPercent, bool isEnabled, bool createdWithDivider, CyClockPlacement placement)
-                : this(name, netlistName, isEnabled, scope, deriveType, divider, desiredFreq, desiredUnit, srcClkId, srcClkName,
-                      plusAccuracyPercent, minusAccuracyPercent, false, isSyncWithMasterClock, placement)
-            {
             }
 
             public readonly bool SyncWithMasterClk;

@@ -66,7 +66,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 plusAccuracyPercent : 0, 
                 minusAccuracyPercent : 0,
                 isEnabled : true, 
-                createdWithDivider : false, 
+                checkTolerance : false, 
                 placement : CyClockPlacement.Device);
         }
         public CyClockInfoXTAL_32KHZ()
@@ -223,7 +223,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 plusAccuracyPercent : 0, 
                 minusAccuracyPercent : 0,
                 isEnabled : true, 
-                createdWithDivider : false, 
+                checkTolerance : false, 
                 placement : CyClockPlacement.Device);
         }
         /// <summary>
@@ -445,7 +445,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 plusAccuracyPercent : 0, 
                 minusAccuracyPercent : 0,
                 isEnabled : true, 
-                createdWithDivider : DEFAULT_CREATED_WITH_DIVIDER, 
+                checkTolerance : false, 
                 placement : CyClockPlacement.Device);
         }
         /// <summary>
