@@ -56,6 +56,9 @@ namespace NorleNo.Common.ProjMgmt.Model
                         out checksumEcc, out isCopier, out isLauncher);
                     ApplicationImages = apps;
                     CopierEnabled = isCopier;
+                    CustomerNvlSettings = new CyP3CustNvl(hex.CustNvlData);
+                    byte[] chipProtect = hex.ChipProtectData;
+                    ChipProtection = chipProtect.Length > 0 ? chipProtect[0] : (byte)0;
                 }
             }
             IsValid = err.IsOk;
@@ -86,6 +89,44 @@ namespace NorleNo.Common.ProjMgmt.Model
         public byte ApplicationImages { get; private set; }
         public bool CopierEnabled { get; private set; }
         public bool HasEeprom { get; private set; }
+        /// <summary>The PSoC 3/5 device configuration NVL the bootloader was built with (its hex file's).</summary>
+        public CyP3CustNvl CustomerNvlSettings { get; private set; }
+        /// <summary>The PSoC 4 chip protection byte the bootloader was built with (its hex file's; 0 when it has none).</summary>
+        public byte ChipProtection { get; private set; }
+    }
+
+    /// <summary>
+    /// The settings a PSoC 3/5 device configuration NVL holds beside the ports' reset modes, read from its four bytes
+    /// as the PSoC 3/5 system model writes them: byte 2 bit 7 the optional XRES; byte 3 bit 0 the fast IMO, bits 1-2
+    /// the debug port, bit 3 ECC.
+    /// </summary>
+    public class CyP3CustNvl
+    {
+        /// <summary>The debug port select field (SWD with SWV is stored as SWD).</summary>
+        public enum DebugPortSelect
+        {
+            DPS_5_WIRE_JTAG = 0,
+            DPS_4_WIRE_JTAG = 1,
+            DPS_SWD_OR_SWD_SWV = 2,
+            DPS_DISABLED = 3,
+            /// <summary>No code of the two-bit field: the debug port left as it is.</summary>
+            DPS_NONE_REMAP = 4,
+        }
+
+        public CyP3CustNvl(byte[] data)
+        {
+            byte b2 = data != null && data.Length > 2 ? data[2] : (byte)0;
+            byte b3 = data != null && data.Length > 3 ? data[3] : (byte)0;
+            OptionalXres = (b2 & 0x80) != 0;
+            FastIMO = (b3 & 0x01) != 0;
+            DPS = (DebugPortSelect)((b3 >> 1) & 3);
+            EccEnabled = (b3 & 0x08) != 0;
+        }
+
+        public bool OptionalXres { get; private set; }
+        public bool FastIMO { get; private set; }
+        public DebugPortSelect DPS { get; private set; }
+        public bool EccEnabled { get; private set; }
     }
 
     public partial class CyBootloadableBuildData

@@ -111,7 +111,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Systems
 
                 // System PRB Sleep Info
                 value = GetDefaultValue(SystemPrbSleepInfo, device);
-                var sysPrbSleep = new CySystemDataInfo(cyp3fit.SystemPrbSleepName, CyExprKind.Parameter,
+                var sysPrbSleep = new CySystemDataInfo(cyp3fit.SystemPrbSleepName, CyExprKind.BOOL,
                     value, false, cyp3fit.SystemPrbSleepDesc, CySystemModel.ValidateBoolVal);
                 AddDataInfo(SystemPrbSleepInfo, sysPrbSleep);
             }

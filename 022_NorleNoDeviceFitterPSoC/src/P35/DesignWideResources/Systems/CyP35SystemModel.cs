@@ -157,12 +157,12 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             AddDataInfo(BootConfigurationInfo, bootInfo);
 
             string defaultVal = GetDefaultValue(ECCEnabledInfo, device);
-            CySystemDataInfo eccInfo = new CySystemDataInfo(cyp3fit.EccName, CyExprKind.PARAMETER, defaultVal,
+            CySystemDataInfo eccInfo = new CySystemDataInfo(cyp3fit.EccName, CyExprKind.BOOL, defaultVal,
                 false, cyp3fit.EccDesc, ValidateBoolVal);
             AddDataInfo(ECCEnabledInfo, eccInfo);
 
             defaultVal = GetDefaultValue(BootConfigurationEcc, device);
-            CySystemDataInfo bootCompressInfo = new CySystemDataInfo(cyp3fit.BootEccName, CyExprKind.PARAMETER, defaultVal,
+            CySystemDataInfo bootCompressInfo = new CySystemDataInfo(cyp3fit.BootEccName, CyExprKind.BOOL, defaultVal,
                 false, cyp3fit.BootEccDesc, ValidateBoolVal);
             // Validity is computed at creation so the boot-ECC option starts disabled when ECC is
             // on or the variation forbids it.
@@ -170,7 +170,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             AddDataInfo(BootConfigurationEcc, bootCompressInfo);
 
             defaultVal = GetDefaultValue(InstructCacheEnabledInfo, device);
-            CySystemDataInfo instructCachInfo = new CySystemDataInfo(cyp3fit.InstructCacheName, CyExprKind.PARAMETER, defaultVal,
+            CySystemDataInfo instructCachInfo = new CySystemDataInfo(cyp3fit.InstructCacheName, CyExprKind.BOOL, defaultVal,
                 false, cyp3fit.InstructCacheDesc, ValidateBoolVal);
             instructCachInfo.IsValid = true;
             AddDataInfo(InstructCacheEnabledInfo, instructCachInfo);
@@ -179,7 +179,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             if (sysClk.DoubleValue > 48.0)
             {
                 defaultVal = GetDefaultValue(FastIMOEnabledInfo, device);
-                CySystemDataInfo fastIMOInfo = new CySystemDataInfo(cyp3fit.FastIMOName, CyExprKind.PARAMETER, defaultVal,
+                CySystemDataInfo fastIMOInfo = new CySystemDataInfo(cyp3fit.FastIMOName, CyExprKind.BOOL, defaultVal,
                     false, cyp3fit.FastIMODesc, ValidateBoolVal);
                 AddDataInfo(FastIMOEnabledInfo, fastIMOInfo);
             }
@@ -187,7 +187,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             if (CyDcUtils.IsPSoC3(device))
             {
                 defaultVal = GetDefaultValue(ClearSramInfo, device);
-                CySystemDataInfo clearSramInfo = new CySystemDataInfo(cyp3fit.ClearSramName, CyExprKind.PARAMETER, defaultVal,
+                CySystemDataInfo clearSramInfo = new CySystemDataInfo(cyp3fit.ClearSramName, CyExprKind.BOOL, defaultVal,
                     false, cyp3fit.ClearSramDesc, ValidateBoolVal);
                 AddDataInfo(ClearSramInfo, clearSramInfo);
             }
@@ -205,19 +205,19 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
         {
             base.AddDebugInfos(device);
             string val = GetDefaultValue(DeviceProtectionEnableInfo, device);
-            CySystemDataInfo protectionInfo = new CySystemDataInfo(cyp3fit.DeviceProtectName, CyExprKind.PARAMETER, val,
+            CySystemDataInfo protectionInfo = new CySystemDataInfo(cyp3fit.DeviceProtectName, CyExprKind.BOOL, val,
                 false, cyp3fit.DeviceProtectDesc, ValidateBoolVal);
             AddDataInfo(DeviceProtectionEnableInfo, protectionInfo);
             
             val = GetDefaultValue(WriteOnceNvlInfo, device);
-            CySystemDataInfo wontInfo = new CySystemDataInfo(cyp3fit.EnableFullChipLockdownName, CyExprKind.PARAMETER, val,
+            CySystemDataInfo wontInfo = new CySystemDataInfo(cyp3fit.EnableFullChipLockdownName, CyExprKind.BOOL, val,
                 false, cyp3fit.EnableFullChipLockdownDesc, ValidateBoolVal);
             AddDataInfo(WriteOnceNvlInfo, wontInfo);
             
             if (IsFeatureEnabled(CyOptionalEntries.TRACE_ENABLED))
             {
                 val = GetDefaultValue(EnableTraceInfo, device);
-                CySystemDataInfo traceInfo = new CySystemDataInfo(cyp3fit.EnableTraceDisplayName, CyExprKind.PARAMETER, val,
+                CySystemDataInfo traceInfo = new CySystemDataInfo(cyp3fit.EnableTraceDisplayName, CyExprKind.BOOL, val,
                     true, cyp3fit.EnableTraceDesc, ValidateBoolVal);
                 AddDataInfo(EnableTraceInfo, traceInfo);
             }
@@ -256,7 +256,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             }
 
             string xresDef = GetDefaultValue(DebugXRESInfo, device);
-            CySystemDataInfo xresenInfo = new CySystemDataInfo(dispName, CyExprKind.PARAMETER,
+            CySystemDataInfo xresenInfo = new CySystemDataInfo(dispName, CyExprKind.BOOL,
                 xresDef, false, dispDesc, validator);
             AddDataInfo(DebugXRESInfo, xresenInfo);
         }
