@@ -435,6 +435,28 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public bool IsSIO { get { return HasIoCapability(CyIOCapability.SIO); } }
+        /// <summary>Whether a watch (kHz) crystal can take the pad.</summary>
+        public bool IsKhzXtal { get { return HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_kHz); } }
+        /// <summary>Whether a MHz crystal can take the pad.</summary>
+        public bool IsMhzXtal { get { return HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_MHz); } }
+        /// <summary>Whether the pad is a serial wire debug pin (data or clock).</summary>
+        public bool IsSwd { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_SWDIO) || HasIoCapability(CyIOCapability.IO_CAPABILITY_SWCLK); } }
+        /// <summary>Whether the pad is a pin of 4-wire JTAG (the capabilities name JTAG pins, not which wire).</summary>
+        public bool IsJtag4 { get { return HasIoCapability(CyIOCapability.IO_JTAG_SUPPORTED); } }
+        /// <summary>Whether the pad is a pin of 5-wire JTAG.</summary>
+        public bool IsJtag5 { get { return HasIoCapability(CyIOCapability.IO_JTAG_SUPPORTED); } }
+        /// <summary>Whether the pad is a trace pin.</summary>
+        public bool IsTrace { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE); } }
+        /// <summary>Whether the pad is a port pin that can be the reset input (when the device's settings make it so).</summary>
+        public bool IsOptionalXres { get { return HasIoCapability(CyIOCapability.IO_XRES_ENABLED) && IsPortPin; } }
+        /// <summary>Whether the pad is the device's own reset pin (of no port).</summary>
+        public bool IsDedicatedXres { get { return HasIoCapability(CyIOCapability.IO_XRES_ENABLED) && !IsPortPin; } }
+        /// <summary>Whether the pad is an over-voltage tolerant I/O.</summary>
+        public bool IsOVTIO { get { return Function == CyPadType.OVT; } }
+        /// <summary>Whether the pad is a power or ground pad.</summary>
+        public bool IsPowerPad { get { return Function == CyPadType.PowerPad || Function == CyPadType.GroundPad; } }
+        /// <summary>Whether the pad is a dedicated (non-GPIO) pad.</summary>
+        public bool IsDedicatedPad { get { return Function == CyPadType.DEDICATED_IO; } }
         public bool IsUSBIO { get { return HasIoCapability(CyIOCapability.USBIO); } }
 
         public bool HasIoCapability(CyIOCapability capability)
@@ -488,6 +510,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public List<CyPad> Pads { get; private set; }
         /// <summary>The pin's number on the package.</summary>
         public int Number { get; set; }
+        /// <summary>Whether the pin is not connected (no pad is bonded to it).</summary>
+        public bool IsNCPin { get { return Pads.Count == 0; } }
 
         /// <summary>What a pin needs when a fixed-function block drives it itself (not through the DSI).</summary>
         public const CyIOCapability FFBDirectCapabilities = CyIOCapability.HSIOM | CyIOCapability.USBIO | CyIOCapability.USB_DP |
@@ -520,6 +544,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>The device the package belongs to.</summary>
         public ICyDcDevice Device { get; set; }
+
+        /// <summary>The package's pin of that name (any case); null when it has none.</summary>
+        public CyPin GetPinFromName(string name)
+        {
+            return Pins.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
 
         /// <summary>The pins the pad is bonded to.</summary>
         public IList<CyPin> GetPins(CyPad pad)
