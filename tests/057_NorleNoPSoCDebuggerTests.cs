@@ -498,6 +498,12 @@ namespace NorleNo.Tests
             public ICyResourceModelMgr DWRMgr { get { return null; } }
             public IEnumerable<string> ClockIDs { get { yield break; } }
             public string GetClockDisplayName(string clkID) { return clkID; }
+            public double GetClockPlusAccuracyPercent(string clkID) { return 0; }
+            public double GetClockMinusAccuracyPercent(string clkID) { return 0; }
+            public NorleNo.Common.Db.GarreTec.CyClockDomains GetClockDomain(string clkID) { return NorleNo.Common.Db.GarreTec.CyClockDomains.UNKNOWN; }
+            public bool IsScBoostPumpClk(string clkID) { return false; }
+            public int ActiveClockSolver { get { return 0; } }
+            public uint NumClockSolvers { get { return 1; } }
             public bool GetStartedOnReset(string clkID) { return true; }
             public string DividerSourceClockId { get { return null; } }
             public bool ReservedForClockUse(CyPad pad, out string clkName) { clkName = null; return false; }

@@ -359,6 +359,84 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         /// <summary>The clock the fitter's dividers are fed from.</summary>
         public abstract string DividerSourceClockId { get; }
 
+        public bool GetFractDividerUsed(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.FractDividerInUse;
+        }
+
+        public uint GetFractDividerNumerator(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.FractDividerNumerator : 0;
+        }
+
+        public uint GetFractDividerDenominator(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.FractDividerDenominator : 0;
+        }
+
+        /// <summary>Whether the clock starts when the device resets; the clock's setting is stored.</summary>
+        public void SetStartOnReset(string clkID, bool startOnReset)
+        {
+            T clk = pvt_GetClockById(clkID);
+            if (clk != null && clk.StartOnReset != startOnReset)
+            {
+                clk.StartOnReset = startOnReset;
+                PublishDwrClockInfo();
+            }
+        }
+
+        /// <summary>The name the editor shows for the clock's source.</summary>
+        public string GetSourceDisplayName(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.GetSrcDisplayName(this) : string.Empty;
+        }
+
+        public bool IsScBoostPumpClk(string clkID)
+        {
+            return !string.IsNullOrEmpty(BoostClockId) && clkID == BoostClockId;
+        }
+
+        /// <summary>The family's clock solvers; one by default.</summary>
+        public virtual uint NumClockSolvers
+        {
+            get { return 1; }
+        }
+
+        /// <summary>The solver the fitter runs; the first by default, which a family may keep whatever is set.</summary>
+        public virtual int ActiveClockSolver
+        {
+            get { return 0; }
+            set { }
+        }
+
+        /// <summary>Whether a new local clock may be divided from the clock.</summary>
+        public virtual bool IsValidNewLocalReference(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.IsValidNewDividedLocalClkSrc;
+        }
+
+        /// <summary>Where a message about the clock shows; with includeSource, its source clock's row too.</summary>
+        public IEnumerable<CyDocLoc> CreateDocLoc(ICyClockInfoQuery clk, bool includeSource)
+        {
+            var locs = new List<CyDocLoc>(CreateDocLoc(clk));
+            if (includeSource && clk.HasSrcClk)
+            {
+                locs.AddRange(CreateDocLoc(clk.SrcClkID));
+            }
+            return locs;
+        }
+
+        /// <summary>Where a line of the control file about the clock points: its row (by the id when the model lacks it).</summary>
+        protected CyDocLoc GetDWRDocLoc(ICyClockInfoQuery clk, string clkID)
+        {
+            return clk != null ? System.Linq.Enumerable.First(CreateDocLoc(clk)) : new CyDocLoc(null, "Clocks", clkID, clkID);
+        }
+
         /// <summary>The clock of the analog boost pump; none by default.</summary>
         protected virtual string BoostClockId
         {

@@ -65,6 +65,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             get { return m_dwrMgr; }
         }
 
+        /// <summary>The project file of the resources' project; empty without a project.</summary>
+        public string ProjectPath
+        {
+            get
+            {
+                LanlaToProject project = m_dwrMgr != null ? m_dwrMgr.GetOwningProject<LanlaToProject>() : null;
+                return project != null && project.VirtualName != null ? project.VirtualName : string.Empty;
+            }
+        }
+
         public ICySelectedDeviceQuery DeviceQuery
         {
             get { return m_dwrMgr; }

@@ -65,6 +65,22 @@ namespace NorleNo.Device.FitLib.Models
             }
         }
 
+        private const string CLOCK_DOMAIN_SECTION = "ClockDomain";
+
+        /// <summary>The clock domain the fitter gave each clock (by clock id).</summary>
+        public static CyErr WriteClockDomain(string filePath, CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains> domains)
+        {
+            return WriteToFitFile(filePath, CLOCK_DOMAIN_SECTION, new System.Collections.Generic.Dictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>(domains));
+        }
+
+        public static CyRsltOrErr<CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>> ReadClockDomain(string filePath)
+        {
+            CyRsltOrErr<System.Collections.Generic.Dictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>> read =
+                ReadFromFitFile<System.Collections.Generic.Dictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>>(filePath, CLOCK_DOMAIN_SECTION);
+            return read.IsOk ? new CyRsltOrErr<CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>>(new CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>(read.Value))
+                : new CyRsltOrErr<CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>>(read.Error);
+        }
+
         private static XElement FindSection(XDocument doc, string section)
         {
             foreach (XElement element in doc.Root.Elements(SECTION))

@@ -23,6 +23,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         bool GetStartedOnReset(string clkID);
         /// <summary>Whether a clock (e.g. a crystal) takes the pad (the pin guidance's reserved pads).</summary>
         bool ReservedForClockUse(CyPad pad, out string clkName);
+        /// <summary>The project's design-wide resources (the clocks read the chip model through them).</summary>
+        ICyResourceModelMgr DWRMgr { get; }
+        double GetClockPlusAccuracyPercent(string clkID);
+        double GetClockMinusAccuracyPercent(string clkID);
+        CyClockDomains GetClockDomain(string clkID);
+        /// <summary>Whether the clock is the analog boost pump's.</summary>
+        bool IsScBoostPumpClk(string clkID);
+        /// <summary>The clock solver the fitter runs (of <see cref="NumClockSolvers"/>).</summary>
+        int ActiveClockSolver { get; }
+        uint NumClockSolvers { get; }
     }
 }
 
@@ -48,6 +58,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         CyClockWaveform Waveform { get; }
     }
 
+    /// <summary>A clock that may align its phase to another clock (the PSoC 4 divided clocks).</summary>
+    public interface ICyAlignedClockInfoQuery : ICyClockInfoQuery
+    {
+    }
+
     /// <summary>The shape a clock's solution gives its output (the names the families use).</summary>
     public enum CyClockWaveform
     {
@@ -59,6 +74,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         HighLowHigh,
         Rising,
         NamedConstant,
+        /// <summary>A clock taken as its source gives it (the PSoC 4 existing clocks).</summary>
+        LowLow,
         UNDEFINED = Undefined, Unknown = Undefined, Unspecified = Undefined, None = Undefined, NONE = Undefined,
         NOT_DETERMINED = Undefined, Invalid = Undefined, Default = Square,
         SquareWave = Square, WaveInfoSquare = Square, DUTY_50PERCENT = Square, IMO = Square,
@@ -490,6 +507,24 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         public CyClockWaveform Waveform { get { return m_waveform; } }
 
         /// <summary>Whether the clock may be chosen as the source of a local or design-wide clock; by default not.</summary>
+        /// <summary>Whether the design's flat netlist has a signal of that name.</summary>
+        protected static bool DoesSignalExist(string signalName, CyElabInfo info)
+        {
+            CyFlatDesign flat = info != null && info.Design != null ? info.Design.FlatDesign : null;
+            if (flat == null)
+            {
+                return false;
+            }
+            foreach (CyFlatSignal signal in flat.Signals)
+            {
+                if (signal.Name == signalName)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public virtual bool IsValidExistingLocalClkSrc { get { return false; } }
         public virtual bool IsValidExistingDesignWideClkSrc { get { return false; } }
         public virtual bool IsValidPhaseAlignClkSrc { get { return false; } }
