@@ -49,6 +49,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The die's revisions, and the value its silicon revision register reads for one (-1 for none).</summary>
         IEnumerable<CyDcSiliconRev> SiliconRevisions { get; }
         int GetSiliconRevMapping(CyDcSiliconRev revision);
+        /// <summary>The die's first device (the pin models read the die's package from it).</summary>
+        ICyDcDevice DefaultDevice { get; }
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
         /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
@@ -89,11 +91,54 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         Ctsdrv = 8,
     }
 
+    /// <summary>The optional system settings a device may have (each a bit).</summary>
+    [Flags]
+    public enum CyOptionalEntries
+    {
+        NONE = 0,
+        USB_IExisting = 1 << 0,
+        USBFS_IExisting = 1 << 1,
+        USBMIDI_IExisting = 1 << 2,
+        UDB_IExisting = 1 << 3,
+        TEMPERATURE_IExisting = 1 << 4,
+        TRACE_ENABLED = 1 << 5,
+    }
+
+    /// <summary>
+    /// The device's global signals (each a bit): the system interrupts and signals a design may take through a
+    /// global signal reference. Names the families' signal tables use for one signal share its value.
+    /// </summary>
     [Flags]
     public enum CyGlobalSignals
     {
         CY_GLOBAL_SIG_NONE = 0,
         CY_GLOBAL_SIG_GPIO_INTR = 1,
+        GANGED_PICU_INTERRUPT = CY_GLOBAL_SIG_GPIO_INTR,
+        GangedPICU = CY_GLOBAL_SIG_GPIO_INTR,
+        SPCIF_INTERRUPT = 1 << 1,
+        POWER_SYSTEM_INTERRUPT = 1 << 2,
+        Power = POWER_SYSTEM_INTERRUPT,
+        WATCHDOG_TIMER_INTERRUPT = 1 << 3,
+        LPCOMP_INTERRUPT = 1 << 4,
+        LPComp = LPCOMP_INTERRUPT,
+        CTB_INTERRUPT = 1 << 5,
+        CTBM_INTERRUPT = 1 << 6,
+        DMAC_INTERRUPT = 1 << 7,
+        UAB_INTERRUPT = 1 << 8,
+        WCO_INTERRUPT = 1 << 9,
+        EXCO_INTERRUPT = 1 << 10,
+        CTBM_PASS1_INTERRUPT = 1 << 11,
+        FM = 1 << 12,
+        Backup = 1 << 13,
+        CTBm_LowPower = 1 << 14,
+        OpAmpAbsLegacy__CTBm = 1 << 15,
+        DAC_CTDAC = 1 << 16,
+        IO_VDD = 1 << 17,
+        LegacyCapSense_SenseCombinedInt_PU = 1 << 18,
+        cySystemFaultIsr = 1 << 19,
+        cy_isrs_cti = 1 << 20,
+        /// <summary>The ports' own interrupts (one signal a port).</summary>
+        Port = 1 << 21,
     }
 
     /// <summary>What a pad can do (callers use several names for one capability; each a bit).</summary>
@@ -212,6 +257,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         UDBHIGH = 1UL << 40,
         AOID8 = 1UL << 41,
         AOID9 = 1UL << 42,
+        // What a pin needs of its pad (the mapper sets them on an IO cell's required capabilities).
+        /// <summary>Powered from the hibernate supply (VCCHIB).</summary>
+        VCCHIB = 1UL << 43,
+        /// <summary>Its input goes to a comparator (an SIO's reference comparator).</summary>
+        COMPARATOR = 1UL << 44,
+        /// <summary>It raises an interrupt.</summary>
+        PRESENT_INTR = 1UL << 45,
+        /// <summary>It needs the port adapter (a fixed pin of the port's routing).</summary>
+        PortAdapter = 1UL << 46,
+        /// <summary>It needs over-voltage tolerant routing.</summary>
+        OVTRoutable = 1UL << 47,
+        /// <summary>It needs an SIO's comparator.</summary>
+        SIOComp = 1UL << 48,
     }
 
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
@@ -266,6 +324,24 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
     }
 
+    /// <summary>The kind of a pad (the names the fitters use; DIGITAL is the ordinary GPIO).</summary>
+    public enum CyPadType
+    {
+        GPIO,
+        DIGITAL = GPIO,
+        SLOWSTRONG,
+        OVT,
+        CMOSDIODE,
+        DSI,
+        SMARTIO_ASYNC,
+        CAN,
+        USBIO,
+        VDDA2x,
+        DEDICATED_IO,
+        PowerPad,
+        GroundPad,
+    }
+
     /// <summary>A pad of a pin: its number (port * 8 + pin), I/O capabilities and fixed functions.</summary>
     public class CyPad
     {
@@ -277,7 +353,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             IsIoPinPad = isIoPinPad;
             Capabilities = capabilities;
             m_fixedFunctions = new List<CyFixedFunction>(fixedFunctions);
+            Function = isIoPinPad ? CyPadType.GPIO : CyPadType.DEDICATED_IO;
         }
+
+        /// <summary>The pad's kind (a GPIO, a dedicated pad, a power pad...), as the device data gives it.</summary>
+        public CyPadType Function { get; set; }
+
+        /// <summary>The supply pin the pad's I/O runs from (e.g. VDDIO0); empty when none is given.</summary>
+        public string IOSupply { get; set; }
 
         public int Number { get; private set; }
         public bool IsIoPinPad { get; private set; }
@@ -291,10 +374,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>Whether the pad is a general-purpose I/O pin.</summary>
         public bool IsGPIO { get { return IsIoPinPad; } }
-        public int Port { get { return Number / 8; } }
+        /// <summary>The pad's port; -1 for a pad of no port (a negative number).</summary>
+        public int Port { get { return Number < 0 ? -1 : Number / 8; } }
+        /// <summary>Whether the pad is a pin of a port.</summary>
+        public bool IsPortPin { get { return Port >= 0; } }
         public int PortPin { get { return Number % 8; } }
         /// <summary>The pad's name as placement directives give it, e.g. P3[2].</summary>
-        public string Name { get { return string.Format("P{0:X}[{1}]", Port, PortPin); } }
+        public string Name { get { return MakeIOName(Port, PortPin); } }
+
+        /// <summary>The name of the pad of that port and pin, as the pad's Name gives it (P2[5]).</summary>
+        public static string MakeIOName(int port, int pin)
+        {
+            return string.Format("P{0:X}[{1}]", port, pin);
+        }
 
         /// <summary>
         /// Whether the pad carries bit termIndex of the block's signal (any block index when blockIndex is -1;
@@ -312,6 +404,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyFixedFunction GetFFBFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1)
         {
             return m_fixedFunctions.Find(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex));
+        }
+
+        /// <summary>The pad's fixed functions of the block type whose signal is the one given (with signalIsPrefix, starts
+        /// with it), of the block index and bit given (any for -1).</summary>
+        public IEnumerable<CyFixedFunction> GetAllFFBsFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1, int termIndex = -1)
+        {
+            return m_fixedFunctions.FindAll(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex) &&
+                (termIndex < 0 || f.Index < 0 || f.Index == termIndex));
         }
 
         /// <summary>The pad's first fixed function of the block type whose signal starts with the name given.</summary>
@@ -386,6 +486,23 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public string Name { get; private set; }
         public List<CyPad> Pads { get; private set; }
+        /// <summary>The pin's number on the package.</summary>
+        public int Number { get; set; }
+
+        /// <summary>What a pin needs when a fixed-function block drives it itself (not through the DSI).</summary>
+        public const CyIOCapability FFBDirectCapabilities = CyIOCapability.HSIOM | CyIOCapability.USBIO | CyIOCapability.USB_DP |
+            CyIOCapability.USB_DM | CyIOCapability.I2CSCL | CyIOCapability.I2CSDA | CyIOCapability.LCDCOM | CyIOCapability.LCDSEG;
+
+        /// <summary>The names of the capabilities set, one for each (as the enum first names it).</summary>
+        public static IEnumerable<string> GetPrettyCapabilityNames(CyIOCapability caps)
+        {
+            for (int bit = 0; bit < 64; bit++)
+            {
+                CyIOCapability cap = (CyIOCapability)(1UL << bit);
+                if ((caps & cap) != 0)
+                    yield return Enum.GetName(typeof(CyIOCapability), cap) ?? cap.ToString();
+            }
+        }
     }
 
     /// <summary>A device's package: its pins, and the pads bonded out.</summary>
@@ -397,6 +514,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public List<CyPin> Pins { get; private set; }
+
+        /// <summary>The package's name (e.g. 48-QFN).</summary>
+        public string PackageName { get; set; }
+
+        /// <summary>The device the package belongs to.</summary>
+        public ICyDcDevice Device { get; set; }
 
         /// <summary>The pins the pad is bonded to.</summary>
         public IList<CyPin> GetPins(CyPad pad)
