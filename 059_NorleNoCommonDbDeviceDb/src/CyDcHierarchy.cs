@@ -49,6 +49,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The die's revisions, and the value its silicon revision register reads for one (-1 for none).</summary>
         IEnumerable<CyDcSiliconRev> SiliconRevisions { get; }
         int GetSiliconRevMapping(CyDcSiliconRev revision);
+        /// <summary>The die's first device (the pin models read the die's package from it).</summary>
+        ICyDcDevice DefaultDevice { get; }
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
         /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
@@ -255,6 +257,19 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         UDBHIGH = 1UL << 40,
         AOID8 = 1UL << 41,
         AOID9 = 1UL << 42,
+        // What a pin needs of its pad (the mapper sets them on an IO cell's required capabilities).
+        /// <summary>Powered from the hibernate supply (VCCHIB).</summary>
+        VCCHIB = 1UL << 43,
+        /// <summary>Its input goes to a comparator (an SIO's reference comparator).</summary>
+        COMPARATOR = 1UL << 44,
+        /// <summary>It raises an interrupt.</summary>
+        PRESENT_INTR = 1UL << 45,
+        /// <summary>It needs the port adapter (a fixed pin of the port's routing).</summary>
+        PortAdapter = 1UL << 46,
+        /// <summary>It needs over-voltage tolerant routing.</summary>
+        OVTRoutable = 1UL << 47,
+        /// <summary>It needs an SIO's comparator.</summary>
+        SIOComp = 1UL << 48,
     }
 
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>
@@ -309,6 +324,24 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
     }
 
+    /// <summary>The kind of a pad (the names the fitters use; DIGITAL is the ordinary GPIO).</summary>
+    public enum CyPadType
+    {
+        GPIO,
+        DIGITAL = GPIO,
+        SLOWSTRONG,
+        OVT,
+        CMOSDIODE,
+        DSI,
+        SMARTIO_ASYNC,
+        CAN,
+        USBIO,
+        VDDA2x,
+        DEDICATED_IO,
+        PowerPad,
+        GroundPad,
+    }
+
     /// <summary>A pad of a pin: its number (port * 8 + pin), I/O capabilities and fixed functions.</summary>
     public class CyPad
     {
@@ -320,7 +353,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             IsIoPinPad = isIoPinPad;
             Capabilities = capabilities;
             m_fixedFunctions = new List<CyFixedFunction>(fixedFunctions);
+            Function = isIoPinPad ? CyPadType.GPIO : CyPadType.DEDICATED_IO;
         }
+
+        /// <summary>The pad's kind (a GPIO, a dedicated pad, a power pad...), as the device data gives it.</summary>
+        public CyPadType Function { get; set; }
+
+        /// <summary>The supply pin the pad's I/O runs from (e.g. VDDIO0); empty when none is given.</summary>
+        public string IOSupply { get; set; }
 
         public int Number { get; private set; }
         public bool IsIoPinPad { get; private set; }
@@ -334,7 +374,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         /// <summary>Whether the pad is a general-purpose I/O pin.</summary>
         public bool IsGPIO { get { return IsIoPinPad; } }
-        public int Port { get { return Number / 8; } }
+        /// <summary>The pad's port; -1 for a pad of no port (a negative number).</summary>
+        public int Port { get { return Number < 0 ? -1 : Number / 8; } }
+        /// <summary>Whether the pad is a pin of a port.</summary>
+        public bool IsPortPin { get { return Port >= 0; } }
         public int PortPin { get { return Number % 8; } }
         /// <summary>The pad's name as placement directives give it, e.g. P3[2].</summary>
         public string Name { get { return MakeIOName(Port, PortPin); } }
@@ -363,6 +406,14 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return m_fixedFunctions.Find(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex));
         }
 
+        /// <summary>The pad's fixed functions of the block type whose signal is the one given (with signalIsPrefix, starts
+        /// with it), of the block index and bit given (any for -1).</summary>
+        public IEnumerable<CyFixedFunction> GetAllFFBsFromPad(string ffbType, string signalName, bool signalIsPrefix, int blockIndex = -1, int termIndex = -1)
+        {
+            return m_fixedFunctions.FindAll(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex) &&
+                (termIndex < 0 || f.Index < 0 || f.Index == termIndex));
+        }
+
         /// <summary>The pad's first fixed function of the block type whose signal starts with the name given.</summary>
         public CyFixedFunction GetFFBFromPad(string ffbType, string signalPrefix)
         {
@@ -384,6 +435,28 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public bool IsSIO { get { return HasIoCapability(CyIOCapability.SIO); } }
+        /// <summary>Whether a watch (kHz) crystal can take the pad.</summary>
+        public bool IsKhzXtal { get { return HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_kHz); } }
+        /// <summary>Whether a MHz crystal can take the pad.</summary>
+        public bool IsMhzXtal { get { return HasIoCapability(CyIOCapability.IO_XTAL_ENABLED_MHz); } }
+        /// <summary>Whether the pad is a serial wire debug pin (data or clock).</summary>
+        public bool IsSwd { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_SWDIO) || HasIoCapability(CyIOCapability.IO_CAPABILITY_SWCLK); } }
+        /// <summary>Whether the pad is a pin of 4-wire JTAG (the capabilities name JTAG pins, not which wire).</summary>
+        public bool IsJtag4 { get { return HasIoCapability(CyIOCapability.IO_JTAG_SUPPORTED); } }
+        /// <summary>Whether the pad is a pin of 5-wire JTAG.</summary>
+        public bool IsJtag5 { get { return HasIoCapability(CyIOCapability.IO_JTAG_SUPPORTED); } }
+        /// <summary>Whether the pad is a trace pin.</summary>
+        public bool IsTrace { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE); } }
+        /// <summary>Whether the pad is a port pin that can be the reset input (when the device's settings make it so).</summary>
+        public bool IsOptionalXres { get { return HasIoCapability(CyIOCapability.IO_XRES_ENABLED) && IsPortPin; } }
+        /// <summary>Whether the pad is the device's own reset pin (of no port).</summary>
+        public bool IsDedicatedXres { get { return HasIoCapability(CyIOCapability.IO_XRES_ENABLED) && !IsPortPin; } }
+        /// <summary>Whether the pad is an over-voltage tolerant I/O.</summary>
+        public bool IsOVTIO { get { return Function == CyPadType.OVT; } }
+        /// <summary>Whether the pad is a power or ground pad.</summary>
+        public bool IsPowerPad { get { return Function == CyPadType.PowerPad || Function == CyPadType.GroundPad; } }
+        /// <summary>Whether the pad is a dedicated (non-GPIO) pad.</summary>
+        public bool IsDedicatedPad { get { return Function == CyPadType.DEDICATED_IO; } }
         public bool IsUSBIO { get { return HasIoCapability(CyIOCapability.USBIO); } }
 
         public bool HasIoCapability(CyIOCapability capability)
@@ -435,6 +508,25 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 
         public string Name { get; private set; }
         public List<CyPad> Pads { get; private set; }
+        /// <summary>The pin's number on the package.</summary>
+        public int Number { get; set; }
+        /// <summary>Whether the pin is not connected (no pad is bonded to it).</summary>
+        public bool IsNCPin { get { return Pads.Count == 0; } }
+
+        /// <summary>What a pin needs when a fixed-function block drives it itself (not through the DSI).</summary>
+        public const CyIOCapability FFBDirectCapabilities = CyIOCapability.HSIOM | CyIOCapability.USBIO | CyIOCapability.USB_DP |
+            CyIOCapability.USB_DM | CyIOCapability.I2CSCL | CyIOCapability.I2CSDA | CyIOCapability.LCDCOM | CyIOCapability.LCDSEG;
+
+        /// <summary>The names of the capabilities set, one for each (as the enum first names it).</summary>
+        public static IEnumerable<string> GetPrettyCapabilityNames(CyIOCapability caps)
+        {
+            for (int bit = 0; bit < 64; bit++)
+            {
+                CyIOCapability cap = (CyIOCapability)(1UL << bit);
+                if ((caps & cap) != 0)
+                    yield return Enum.GetName(typeof(CyIOCapability), cap) ?? cap.ToString();
+            }
+        }
     }
 
     /// <summary>A device's package: its pins, and the pads bonded out.</summary>
@@ -446,6 +538,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public List<CyPin> Pins { get; private set; }
+
+        /// <summary>The package's name (e.g. 48-QFN).</summary>
+        public string PackageName { get; set; }
+
+        /// <summary>The device the package belongs to.</summary>
+        public ICyDcDevice Device { get; set; }
+
+        /// <summary>The package's pin of that name (any case); null when it has none.</summary>
+        public CyPin GetPinFromName(string name)
+        {
+            return Pins.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
 
         /// <summary>The pins the pad is bonded to.</summary>
         public IList<CyPin> GetPins(CyPad pad)
