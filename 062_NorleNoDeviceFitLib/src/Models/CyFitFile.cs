@@ -1,5 +1,5 @@
-// Written from its callers (part 033): the fit file, the fitter's results that the IDE reads back
-// (resource usage, pins), kept as named sections of one XML file.
+// Written from its callers (parts 033 and 022): the fit file, the fitter's results that the IDE reads back
+// (resource usage, pins, interrupts, DMA, clocks), kept as named sections of one XML file.
 using System;
 using System.IO;
 using System.Runtime.Serialization;
@@ -16,8 +16,53 @@ namespace NorleNo.Device.FitLib.Models
         private const string SECTION = "Section";
         private const string NAME = "Name";
 
+        private const string InterruptsSection = "Interrupts";
+        private const string DmaSection = "DMA";
+        private const string ClockSection = "Clocks";
+        private const string PinsSection = "Pins";
+
         protected CyFitFile()
         {
+        }
+
+        /// <summary>The interrupt each interrupt instance was placed on, by instance name.</summary>
+        public static CyErr WriteInterrupts(string filePath, CyDictionary<string, int> interrupts)
+        {
+            return WriteToFitFile(filePath, InterruptsSection, new System.Collections.Generic.Dictionary<string, int>(interrupts));
+        }
+
+        /// <summary>Each DMA instance's channel and priority, by instance name.</summary>
+        public static CyErr WriteDma(string filePath, CyDictionary<string, CyPair<int, int>> dma)
+        {
+            return WriteToFitFile(filePath, DmaSection, ToPairs(dma));
+        }
+
+        /// <summary>Where each clock was placed, by clock name.</summary>
+        public static CyErr WriteClock(string filePath, CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockPlacement> clocks)
+        {
+            return WriteToFitFile(filePath, ClockSection, new System.Collections.Generic.Dictionary<string, NorleNo.Common.Db.GarreTec.CyClockPlacement>(clocks));
+        }
+
+        /// <summary>The pins each pin instance was placed on: by instance, by terminal, the port and the pin.</summary>
+        public static CyErr WritePins(string filePath, CyDictionary<string, CyDictionary<string, CyPair<int, int>>> pins)
+        {
+            var plain = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.KeyValuePair<int, int>>>();
+            foreach (var pin in pins)
+            {
+                plain[pin.Key] = ToPairs(pin.Value);
+            }
+            return WriteToFitFile(filePath, PinsSection, plain);
+        }
+
+        /// <summary>Pairs as the serializer writes them (a key and a value).</summary>
+        private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.KeyValuePair<int, int>> ToPairs(CyDictionary<string, CyPair<int, int>> pairs)
+        {
+            var plain = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.KeyValuePair<int, int>>();
+            foreach (var pair in pairs)
+            {
+                plain[pair.Key] = new System.Collections.Generic.KeyValuePair<int, int>(pair.Value.First, pair.Value.Second);
+            }
+            return plain;
         }
 
         protected static CyErr WriteToFitFile<T>(string filePath, string section, T value)
