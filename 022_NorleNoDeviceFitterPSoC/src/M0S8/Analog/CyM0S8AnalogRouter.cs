@@ -717,7 +717,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
 
                 var dsiCandidates = new HashSet<CyPkRtrSwitchNode>();
 
-                foreach (CyPkRtrSwitchNode current in net.GetSwitches())
+                foreach (CyPkRtrSwitchNode current in net.GetSwitches(false))
                 {
                     if (net.RequiresCodegen)
                     {
@@ -1559,7 +1559,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Analog
             // This is the non-analog to analog part,
             CyPkRtrNode wireAnalogBit = path[0];
             CyPkRtrNode wireAnalogBitPlusOne = path[1];
-            foreach (CyPkRtrEdge edge in wireAnalogBit.GetValidOutEdges())
+            foreach (CyPkRtrEdge edge in wireAnalogBit.GetValidOutEdges(null))
             {
                 CyPkRtrNode result = CyPkRtrEdge.GetOtherNode(edge, wireAnalogBit);
                 // Takes the first neighbor that is not the next path node. Paths shorter than two

@@ -5,7 +5,7 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 
 namespace NorleNo.Device.FitterPSoC.P35.Analog
 {
-    partial class VeraNodeHandler : ICyAnalogBox
+    partial class VeraNodeHandler
     {
         /// <summary>
         /// One routing node per analog port name on this box.

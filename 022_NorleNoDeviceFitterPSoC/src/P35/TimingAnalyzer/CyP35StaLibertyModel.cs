@@ -28,7 +28,7 @@ namespace NorleNo.Device.FitterPSoC.P35.TimingAnalyzer
                 double pullupXmin;
                 bool vccIoxLargerThan3;
                 bool vccd1Is1_65vUsbio;
-                if (CyPkStaModel.GetIOModelInfo(ioCell.DB, loc, out pullupXmin, out vccIoxLargerThan3, out vccd1Is1_65vUsbio).IsOk)
+                if (CyPkStaModel.GetIOModelInfo((CyPkDB)ioCell.DB, loc, out pullupXmin, out vccIoxLargerThan3, out vccd1Is1_65vUsbio).IsOk)
                 {
                     var chip = (CyPkChip)ioCell.Chip;
                     // Delay tables are indexed by the real port id, not by the logical id in the
