@@ -27,7 +27,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         #region Properties
 
-        public string Name { get; private set; }
+        public string Name { get; internal set; }
         public IEnumerable<CyStaPortDef> PortDefs { get { return m_portDefs.Values; } }
 
         public int NumPortDefs { get { return m_portDefs.Count; } }
@@ -187,6 +187,18 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public void RemoveCompDef(string name)
         {
             m_compDefs.Remove(name);
+        }
+
+        /// <summary>The comp def of the old name, under the new one (nothing when there is none).</summary>
+        public void RenameCompDef(string oldName, string newName)
+        {
+            CyStaCompDef compDef;
+            if (oldName != newName && m_compDefs.TryGetValue(oldName, out compDef))
+            {
+                m_compDefs.Remove(oldName);
+                compDef.Name = newName;
+                m_compDefs[newName] = compDef;
+            }
         }
 
         /// <summary>

@@ -80,6 +80,34 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             m_libCell.WriteLib(lib);
         }
 
+        /// <summary>
+        /// An arc of the type and sense given on the pin of that name, related to the pin of the other name,
+        /// for a delay the graph does not hold (the models' clock-enable and reset delays); nothing when the
+        /// cell has no such pins.
+        /// </summary>
+        public void AddPortDelay(String pinName, String type, String sense, Double delay, String relatedPinName)
+        {
+            CyStaLibPin pin = FindPin(pinName);
+            CyStaLibPin relatedPin = FindPin(relatedPinName);
+            if (pin != null && relatedPin != null)
+            {
+                pin.AddChild(new CyStaLibTiming(type, sense, delay, delay, relatedPin));
+            }
+        }
+
+        private CyStaLibPin FindPin(String name)
+        {
+            foreach (CyStaLibPin pin in m_inputs.Values)
+            {
+                if (pin.Name == name) return pin;
+            }
+            foreach (CyStaLibPin pin in m_outputs.Values)
+            {
+                if (pin.Name == name) return pin;
+            }
+            return null;
+        }
+
         #endregion Public Interface
 
         #region Helper functions
