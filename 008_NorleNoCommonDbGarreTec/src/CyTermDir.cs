@@ -14,6 +14,11 @@ namespace NorleNo.Common.Db.GarreTec
         INPUT,
         OUTPUT,
         INOUT,
-        NEVER
+        NEVER,
+        // The analog routing graph's names (022's ARRG writer): one value each with the names above.
+        InputOnly = INPUT,
+        OutputOnly = OUTPUT,
+        BiDirect = INOUT,
+        Unknown = NEVER,
     }
 }
