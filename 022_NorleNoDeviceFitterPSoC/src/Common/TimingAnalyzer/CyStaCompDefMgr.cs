@@ -117,6 +117,24 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
         }
 
+        /// <summary>The width of a wide port that is not of fixed width, when the design gives one.</summary>
+        private readonly Func<CyCompDef, CyPortDef, int> m_portDefWidth;
+
+        public CyStaCompDefMgr(Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this()
+        {
+            m_portDefWidth = portDefWidth;
+        }
+
+        public CyStaCompDefMgr(IEnumerable<CyCompDef> compDefs, Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this(portDefWidth)
+        {
+            foreach (CyCompDef compDef in compDefs)
+            {
+                AddCompDef(compDef, null);
+            }
+        }
+
         #endregion
 
         public CyStaCompDef AddCompDef(string name)
@@ -148,6 +166,10 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                         if (portDef.IsFixedWidth)
                         {
                             width = portDef.FixedWidth;
+                        }
+                        else if (m_portDefWidth != null)
+                        {
+                            width = m_portDefWidth(compDef, portDef);
                         }
                         else if (compDef.Name == "macrocell" && chipParams != null)
                         {

@@ -58,6 +58,22 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         }
 
         /// <summary>
+        /// As the constructors above, the comp defs' wide ports that are not of fixed width taking the
+        /// width portDefWidth gives.
+        /// </summary>
+        public CyStaDesign(Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this()
+        {
+            CompDefMgr = new CyStaCompDefMgr(portDefWidth);
+        }
+
+        public CyStaDesign(DralaLix design, Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this(design)
+        {
+            CompDefMgr = new CyStaCompDefMgr(design.CompDefMgr, portDefWidth);
+        }
+
+        /// <summary>
         /// fixName is applied to component and signal names. Lookups through CompMgr.GetComp apply
         /// it again, so it should give the same result when run twice.
         /// </summary>

@@ -345,7 +345,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public IDictionary<string , IDictionary> Parameters { get; private set; }
         public CyStaCondition Condition { get; private set; }
 
-        private CyErr LoadTiming(Stream xmlStream, CyStaCondition condition, CyStaParamFactory factory)
+        internal CyErr LoadTiming(Stream xmlStream, CyStaCondition condition, CyStaParamFactory factory)
         {
             XmlDocument stadata = new XmlDocument();
             stadata.Load(xmlStream);

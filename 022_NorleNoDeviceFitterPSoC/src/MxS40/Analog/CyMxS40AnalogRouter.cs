@@ -63,8 +63,8 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Analog
             {
                 // Bus 0 selects AMUXA and any other value AMUXB, with the DSI variants chosen when
                 // the switch is under DSI control.
-                CyMxS40HsiomSel hsiom = dsiControl ? (amuxBus == 0 ? CyMxS40HsiomSel.AMUXBUS_AMUXA_DSI : CyMxS40HsiomSel.AMUXBUS_AMUXB_DSI) :
-                                        (amuxBus == 0 ? CyMxS40HsiomSel.AMUXBUS_AMUXA : CyMxS40HsiomSel.AMUXBUS_AMUXB);
+                CyMxS40HsiomSel hsiom = dsiControl ? (amuxBus == 0 ? CyMxS40HsiomSel.AMUXA_DSI : CyMxS40HsiomSel.AMUXB_DSI) :
+                                        (amuxBus == 0 ? CyMxS40HsiomSel.AMUXA : CyMxS40HsiomSel.AMUXB);
                 ioPort.SetHsiomForAnalog(pin, hsiom);
                 return true;
             }
