@@ -123,7 +123,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
             CyRegField field = blockInst.GetFieldByName(fieldName);
             if (field != null)
             {
-                return field.Offset;
+                return (uint)field.Offset;
             }
             return 0; 
         }
@@ -159,7 +159,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
             {
                 if (uint.TryParse(fieldValName, out val))
                 {
-                    return Tuple.Create(field.Offset, val);
+                    return Tuple.Create((uint)field.Offset, val);
                 }
                 else
                 {
@@ -168,7 +168,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
                     CyRegFieldValue fieldVal = blockInst.GetFieldValueByName(fieldValName);
                     if (fieldVal != null)
                     {
-                        return Tuple.Create(field.Offset, fieldVal.Value);
+                        return Tuple.Create((uint)field.Offset, (uint)fieldVal.Value);
                     }
                     return Tuple.Create((uint)0, (uint)0);
                 }
