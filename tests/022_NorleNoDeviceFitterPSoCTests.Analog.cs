@@ -86,4 +86,59 @@ namespace NorleNo.Tests
             Assert.False(err.IsOk);
         }
     }
+
+    /// <summary>
+    /// The PSoC 4 analog routing graph as its writer (CyP4ARrg) builds and writes it: an edge joins two nodes (each
+    /// lists it); a node is written with its name, direction and attributes; a permute node with the wires attached
+    /// to it, left ones first, and no direction; an edge with its nodes' names and attributes.
+    /// </summary>
+    public class P022_AnalogRrgWriterTests
+    {
+        static XmlElement Write(System.Xml.Serialization.IXmlSerializable item)
+        {
+            var sb = new StringBuilder();
+            using (XmlWriter w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                item.WriteXml(w);
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+            return doc.DocumentElement;
+        }
+
+        [Fact]
+        public void NodesAndEdgesAreWrittenAsTheGraphNamesThem()
+        {
+            var gpio = new CyP4ARrgNode("P1[2]", NorleNo.Common.Db.GarreTec.CyTermDir.INOUT);
+            gpio.AddAttribute("kind", "gpio");
+            gpio.AddAttribute("kind", "sio");
+            Type permuteType = typeof(CyP4ARrgNode).Assembly.GetType("NorleNo.Device.FitterPSoC.Common.Analog.CyP4ARrgPermuteNode");
+            var permute = (CyP4ARrgNode)Activator.CreateInstance(permuteType, "perm0");
+            permuteType.GetMethod("AddAttachedNode").Invoke(permute, new object[] { "wR", false });
+            permuteType.GetMethod("AddAttachedNode").Invoke(permute, new object[] { "wL", true });
+            var edge = new CyP4ARrgEdge(gpio, permute);
+            edge.AddAttribute("switch", "sw3");
+
+            Assert.Equal(1, gpio.NumEdges);
+            Assert.Same(edge, permute.Edges.Single());
+            Assert.Same(permute, CyP4ARrgEdge.GetOtherNode(edge, gpio));
+
+            XmlElement node = Write(gpio);
+            Assert.Equal("node", node.Name);
+            Assert.Equal(new[] { "name", "direction", "kind" }, node.Attributes.Cast<XmlAttribute>().Select(a => a.Name));
+            Assert.Equal("sio", node.GetAttribute("kind"));
+            Assert.Equal(NorleNo.Common.Db.GarreTec.CyTermDir.INOUT,
+                Enum.Parse(typeof(NorleNo.Common.Db.GarreTec.CyTermDir), node.GetAttribute("direction")));
+
+            XmlElement perm = Write(permute);
+            Assert.False(perm.HasAttribute("direction"));
+            Assert.Equal(new[] { "wL:left", "wR:right" },
+                perm.ChildNodes.Cast<XmlElement>().Select(c => c.GetAttribute("name") + ":" + c.GetAttribute("side")));
+
+            XmlElement e = Write(edge);
+            Assert.Equal("P1[2]", e.GetAttribute("n1"));
+            Assert.Equal("perm0", e.GetAttribute("n2"));
+            Assert.Equal("sw3", e.GetAttribute("switch"));
+        }
+    }
 }

@@ -59,4 +59,79 @@ namespace NorleNo.Tests
             Assert.Equal(6, Array.FindAll(lines, l => l.Trim() == "}").Length);
         }
     }
+
+    /// <summary>
+    /// The timing report's tables (CyTableWriterText, CyTableWriterXml) as the report writes them (CyPkSta: columns,
+    /// a header, rows between separators, each path's own table set in below its row across the columns given).
+    /// </summary>
+    public class P022_TimingReportTableTests
+    {
+        static readonly Assembly Fitter = Assembly.Load("NorleNo.Device.FitterPSoC");
+        const string Ns = "NorleNo.Device.FitterPSoC.Common.TimingAnalyzer.";
+
+        static object Column(string name, int width, string align)
+        {
+            object col = Activator.CreateInstance(Fitter.GetType(Ns + "CyTableColumn", true));
+            col.GetType().GetProperty("Name").SetValue(col, name);
+            col.GetType().GetProperty("Width").SetValue(col, width);
+            if (align != null)
+                col.GetType().GetProperty("Align").SetValue(col, Enum.Parse(Fitter.GetType(Ns + "CyTableTextAlignType", true), align));
+            return col;
+        }
+
+        static object Call(object o, string method, params object[] args)
+        {
+            return o.GetType().GetMethod(method).Invoke(o, args);
+        }
+
+        /// <summary>A table of two columns with one row and that row's path table across both.</summary>
+        static void WriteTable(object table, TextWriter subOutput)
+        {
+            Call(table, "AddColumn", Column("Start", 6, null));
+            Call(table, "AddColumn", Column("Delay", 5, "RIGHT"));
+            Call(table, "BeginTable");
+            Call(table, "WriteRowSeparator");
+            Call(table, "WriteRowData", new System.Collections.Generic.List<string> { "a", "1.5" }, false);
+            object sub = Call(table, "CreateSubTable", subOutput, "sta_path");
+            Call(sub, "AddColumn", Column("Type", 4, null));
+            Call(sub, "BeginTable");
+            Call(sub, "WriteRowSeparator");
+            Call(sub, "WriteRowData", new System.Collections.Generic.List<string> { "x" }, false);
+            Call(sub, "EndTable");
+            Call(table, "InsertSubTable", sub, new StringReader(subOutput.ToString()), 0, 1);
+            Call(table, "EndTable");
+        }
+
+        [Fact]
+        public void RowsAndPathTablesAreLaidOutInTheirColumns()
+        {
+            var text = new StringWriter();
+            object writer = Activator.CreateInstance(Fitter.GetType(Ns + "CyTableWriterText", true), text);
+            writer.GetType().GetProperty("AllowSubTable").SetValue(writer, true);
+            writer.GetType().GetProperty("Indent").SetValue(writer, 2);
+            WriteTable(writer, new StringWriter());
+            Assert.Equal(new[] {
+                "  +------+-----+",
+                "  |Start |Delay|",
+                "  +------+-----+",
+                "  |a     |  1.5|",
+                "  |+----+      |",
+                "  ||Type|      |",
+                "  |+----+      |",
+                "  ||x   |      |",
+                "  |+----+      |",
+                "  +------+-----+" },
+                text.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+
+            var xml = new StringWriter();
+            using (var xw = System.Xml.XmlWriter.Create(xml, new System.Xml.XmlWriterSettings { ConformanceLevel = System.Xml.ConformanceLevel.Fragment }))
+            {
+                WriteTable(Activator.CreateInstance(Fitter.GetType(Ns + "CyTableWriterXml", true), xw), new StringWriter());
+            }
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml(xml.ToString());
+            Assert.Equal("1.5", doc.SelectSingleNode("/table/row/cell[@column='Delay']").InnerText);
+            Assert.Equal("x", doc.SelectSingleNode("/table/subtable[@startcol='0' and @endcol='1']/table[@type='sta_path']/row/cell").InnerText);
+        }
+    }
 }
