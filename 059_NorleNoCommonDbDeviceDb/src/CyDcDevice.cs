@@ -9,6 +9,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
     {
         EXACT,
         CompatibleMatch = EXACT,
+        FULL_MATCH = EXACT,
         ERROR,
     }
 
@@ -164,6 +165,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         // For 022's mapper: the delta-sigma converters of 20 and of 12 bits the device has.
         DELTASIGMA_20,
         DELTASIGMA_12,
+        /// <summary>The IMO's highest frequency (MHz; the PSoC 3/5 system model offers the fast IMO above 48).</summary>
+        IMO_FREQ,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         MAX_CPU_SPEED = CPU_Clock,
@@ -175,6 +178,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         FLASH_MEM = Flash,
         EEPROM = EepromSize,
         SRAM_MEM = RamSize,
+        SRAM_KB = RamSize,
+        Eeprom = EepromSize,
     }
 
     public enum CyFlashProtectionLevel

@@ -11,6 +11,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
 {
     public class CyDcDeviceParams : ICyDcDeviceParams
     {
+        /// <summary>Opens a file of the device's data (an architecture file the catalog names) to read.</summary>
+        public static System.IO.Stream OpenGarbeRiaFileStream(string file)
+        {
+            CyErr err;
+            System.IO.Stream stream = GarbeRiaFile.ReadFile(file, out err);
+            if (stream == null)
+            {
+                throw new System.IO.IOException(err.Message);
+            }
+            return stream;
+        }
+
         /// <summary>Macrocells in one PLD of a UDB (the LAB).</summary>
         public const int MacroCellsPerLab = 4;
 

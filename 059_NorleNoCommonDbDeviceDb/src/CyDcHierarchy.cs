@@ -458,6 +458,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>Whether the pad is a dedicated (non-GPIO) pad.</summary>
         public bool IsDedicatedPad { get { return Function == CyPadType.DEDICATED_IO; } }
         public bool IsUSBIO { get { return HasIoCapability(CyIOCapability.USBIO); } }
+        /// <summary>Whether the pad is the serial wire viewer's output (a trace output).</summary>
+        public bool IsSwv { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE); } }
+        /// <summary>Whether the pad is a high-speed I/O.</summary>
+        public bool IsHSIO { get { return HasIoCapability(CyIOCapability.HSIO); } }
 
         public bool HasIoCapability(CyIOCapability capability)
         {

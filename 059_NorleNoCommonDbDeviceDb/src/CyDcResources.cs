@@ -19,7 +19,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             m_object = value;
         }
 
-        private readonly object m_object;
+        private object m_object;
 
         public string Value { get; private set; }
 
@@ -37,6 +37,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             if (t == typeof(string)) return (T)(object)Value;
             if (t.IsEnum) return (T)Enum.Parse(t, Value, true);
             return (T)Convert.ChangeType(Value, t, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Replaces the value with a text.</summary>
+        public void SetValue(string value)
+        {
+            Value = value ?? string.Empty;
+            m_object = null;
         }
 
         public override string ToString()
@@ -155,6 +162,29 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         void SetIsModifiedState(bool modified);
         NorleNo.Common.Base.CyDocLoc CreateDocLoc(string resourceName, string resourceInfo, string name);
         void GoToDocLocs(IEnumerable<NorleNo.Common.Base.CyDocLoc> locs);
+    }
+
+    /// <summary>What a model is handed when the project's design-wide resources were saved by an older version.</summary>
+    public interface ICyDWRDataFixup
+    {
+        /// <summary>The version of the data as it was saved.</summary>
+        int DataVersion { get; }
+        /// <summary>Replaces a model's settings of a section with the ones converted.</summary>
+        void FixupAssociatedData(CyResourceType type, CyResourceDWRKey key, NorleNo.Common.Base.CyDictionary<string, CyResourceEntry> data);
+        /// <summary>Drops a section a model no longer reads.</summary>
+        void RemoveAssociatedData(CyResourceType type, CyResourceDWRKey key);
+    }
+
+    /// <summary>The stored settings as some callers ask them.</summary>
+    public static class CyResourceModelMgrDataExtensions
+    {
+        /// <summary>A section's settings as one entry (its value the section's entries).</summary>
+        public static bool TryGetAssociatedData(this ICyResourceModelMgr mgr, CyResourceDWRKey key, out CyResourceEntry entry)
+        {
+            NorleNo.Common.Base.CyDictionary<string, CyResourceEntry> data;
+            entry = mgr.TryGetAssociatedData(key, out data) && data != null ? new CyResourceEntry(data) : null;
+            return entry != null;
+        }
     }
 
     /// <summary>The project's design-wide resources as their editors see them.</summary>
