@@ -27,7 +27,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
 
         #region Properties
 
-        public string Name { get; private set; }
+        public string Name { get; internal set; }
         public IEnumerable<CyStaPortDef> PortDefs { get { return m_portDefs.Values; } }
 
         public int NumPortDefs { get { return m_portDefs.Count; } }
@@ -117,6 +117,24 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             }
         }
 
+        /// <summary>The width of a wide port that is not of fixed width, when the design gives one.</summary>
+        private readonly Func<CyCompDef, CyPortDef, int> m_portDefWidth;
+
+        public CyStaCompDefMgr(Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this()
+        {
+            m_portDefWidth = portDefWidth;
+        }
+
+        public CyStaCompDefMgr(IEnumerable<CyCompDef> compDefs, Func<CyCompDef, CyPortDef, int> portDefWidth)
+            : this(portDefWidth)
+        {
+            foreach (CyCompDef compDef in compDefs)
+            {
+                AddCompDef(compDef, null);
+            }
+        }
+
         #endregion
 
         public CyStaCompDef AddCompDef(string name)
@@ -148,6 +166,10 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
                         if (portDef.IsFixedWidth)
                         {
                             width = portDef.FixedWidth;
+                        }
+                        else if (m_portDefWidth != null)
+                        {
+                            width = m_portDefWidth(compDef, portDef);
                         }
                         else if (compDef.Name == "macrocell" && chipParams != null)
                         {
@@ -187,6 +209,18 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
         public void RemoveCompDef(string name)
         {
             m_compDefs.Remove(name);
+        }
+
+        /// <summary>The comp def of the old name, under the new one (nothing when there is none).</summary>
+        public void RenameCompDef(string oldName, string newName)
+        {
+            CyStaCompDef compDef;
+            if (oldName != newName && m_compDefs.TryGetValue(oldName, out compDef))
+            {
+                m_compDefs.Remove(oldName);
+                compDef.Name = newName;
+                m_compDefs[newName] = compDef;
+            }
         }
 
         /// <summary>
