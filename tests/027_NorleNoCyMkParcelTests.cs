@@ -1,5 +1,5 @@
-// 027 (the parcel maker) stays out of the build until 022's SellaNia is in it; these test the
-// rules its jobs rest on, through the types as its CyProgram calls them.
+// 027 (the parcel maker): the program run as its user runs it, and the rules its jobs rest on,
+// through the types as its CyProgram calls them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +156,48 @@ namespace NorleNo.Tests
             string manifest = File.ReadAllText(Path.Combine(outDir, "Filter_v1_0.manifest"));
             Assert.Contains("persistent=\"Filter_v1_0.cysym\"", manifest);
             Assert.DoesNotContain("${CyRoot}", manifest);
+        }
+
+        /// <summary>-component on a library project's component folder and -devices, as the user runs the program; a missing folder is reported.</summary>
+        [Fact]
+        public void TheProgramMakesAComponentParcelAndADevicesParcel()
+        {
+            string compDir = Path.Combine(m_dir, "Lib", "Filter_v1_0");
+            Directory.CreateDirectory(compDir);
+            File.WriteAllText(Path.Combine(m_dir, "Filter_v1_0.cycomp"), "<component name='Filter_v1_0'><param name='Order' type='uint8' value='2'/></component>");
+            var defs = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "defs.cyprj"));
+            CyErr err;
+            Assert.True(NorleNo.Common.Db.GarreTec.CyInst.CreateSymbol(defs.Library.GetComponentMaster("Filter_v1_0", null), defs)
+                .Save(Path.Combine(compDir, "Filter_v1_0.cysym"), true, out err), err.Message);
+            var lib = new LanlaToProjectPSoCLib(Path.Combine(m_dir, "Lib", "Lib.ralvolin"));
+            lib.AddPath(compDir);
+            lib.Save();
+
+            string output;
+            Assert.Equal(0, RunProgram(out output, "-component", compDir, "-devices"));
+            using (var parcel = new ZipFile(Path.Combine(m_dir, "Filter_v1_0.cyparcel")))
+            {
+                string manifest = new StreamReader(parcel.GetInputStream(parcel.GetEntry("Filter_v1_0/Filter_v1_0.cymanifest"))).ReadToEnd();
+                Assert.Equal("1.0", (string)XElement.Parse(manifest).Descendants(Ns + "component").Single().Attribute("version"));
+                Assert.NotNull(parcel.GetEntry("Filter_v1_0/Filter_v1_0/Filter_v1_0/Filter_v1_0.cysym"));
+            }
+            Assert.Single(Directory.GetFiles(m_dir, "devices_*.cyparcel"));
+
+            Assert.Equal(1, RunProgram(out output, "-component", Path.Combine(m_dir, "Lib", "Nope_v1_0")));
+            Assert.Contains("is not a component directory", output);
+        }
+
+        private int RunProgram(out string output, params string[] args)
+        {
+            var info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorleNo.CyMkParcel.exe") + "\" " +
+                string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = m_dir };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = System.Diagnostics.Process.Start(info))
+            {
+                output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(120000));
+                return p.ExitCode;
+            }
         }
     }
     /// <summary>The program as its user runs it: its plug-ins started (022's SellaNia.LoadPlugins), then -.list.</summary>

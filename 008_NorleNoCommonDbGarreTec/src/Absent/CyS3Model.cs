@@ -140,9 +140,12 @@ namespace NorleNo.Common.Db.GarreTec
             get { return m_project == null ? null : m_project.GetSelector(); }
         }
 
+        /// <summary>The open project whose folder holds the file, or the project of the project file that lists it.</summary>
         protected virtual LanlaToProject FindOwningProject()
         {
-            return null;
+            LanlaToPrjFactory factory = LanlaToPrjFactory.GetAppPlugin();
+            CyRsltOrErr<LanlaToProject> project = factory == null || CallaLio.GetAppPlugin() == null || FileName == null ? null : factory.GetProjectInstanceFromPath(FileName);
+            return project != null && project.IsOk ? project.Value : null;
         }
 
         public CyDocPropSet DocProps
@@ -633,6 +636,11 @@ namespace NorleNo.Common.Db.GarreTec
         public CyErr PostDeserializeFixup(string path, CyInstBindContext bindContext, CyParamSet schDocParams)
         {
             pvt_SetFileName(path);
+            if (m_project == null && this is CySymbol)
+            {
+                // A symbol read from its file belongs to the project that holds the file.
+                m_project = FindOwningProject() as ICyComponentManager;
+            }
             return PostDeserializeFixup_DoWork(path, bindContext, schDocParams);
         }
 

@@ -59,14 +59,19 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The expression types of the project's parameters.</summary>
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
 
-        /// <summary>The components the project places: the installation's library and the components of the project's folder.</summary>
+        /// <summary>The components the project places: the installation's library, the components of the project's folder and of its component folders.</summary>
         public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
         {
             get
             {
                 string dir = CanonicalName == null ? null : Path.GetDirectoryName(CanonicalName);
-                return string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
+                NorleNo.Common.ProjMgmt.Library.CyLibrary library = string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
                     : NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed.WithComponentsOf(dir);
+                foreach (LanlaToComponent component in GetItems(SearchOption.AllDirectories).OfType<LanlaToComponent>())
+                {
+                    library = library.WithComponentsOf(component.CanonicalName);
+                }
+                return library;
             }
         }
 
@@ -626,20 +631,24 @@ namespace NorleNo.Common.ProjMgmt.Model
             return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out factory) ? factory as LanlaToPrjFactory : null;
         }
 
-        /// <summary>The project of the open workspace whose folder holds the file.</summary>
+        /// <summary>The project of the open workspace whose folder holds the file, or the project the file is.</summary>
         public CyRsltOrErr<LanlaToProject> GetProjectInstanceFromPath(string canonicalName)
         {
             LanlaToWrkspc workspace = CallaLio.GetAppPlugin().CurrentWrkspc;
-            if (workspace != null)
+            // The open workspace's projects first, then those read from their files (GetProjectInstance).
+            foreach (LanlaToProject project in (workspace == null ? Enumerable.Empty<LanlaToProject>() : workspace.Projects).Concat(m_projects.Values))
             {
-                foreach (LanlaToProject project in workspace.Projects)
+                string dir = System.IO.Path.GetDirectoryName(project.CanonicalName ?? string.Empty);
+                if (!string.IsNullOrEmpty(dir) && canonicalName.StartsWith(dir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
-                    string dir = System.IO.Path.GetDirectoryName(project.CanonicalName ?? string.Empty);
-                    if (!string.IsNullOrEmpty(dir) && canonicalName.StartsWith(dir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return new CyRsltOrErr<LanlaToProject>(project);
-                    }
+                    return new CyRsltOrErr<LanlaToProject>(project);
                 }
+            }
+            // A project file outside the open workspace (a console tool's) is read as its own project.
+            CyRsltOrErr<LanlaToProject> own = File.Exists(canonicalName) ? GetProjectInstance(canonicalName, false) : null;
+            if (own != null && own.IsOk)
+            {
+                return own;
             }
             return new CyRsltOrErr<LanlaToProject>(new CyErr("{0} belongs to no open project.", canonicalName));
         }
