@@ -20,6 +20,21 @@ namespace NorleNo.Common.ProjMgmt.Model
         {
         }
 
+        /// <summary>Data editors keep with the project for this session (an editor's view), by the editor's GUID.</summary>
+        private readonly CyCustomData m_customData = new CyCustomData();
+
+        /// <summary>Keeps a copy of the data under the GUID (replacing what was there).</summary>
+        public void RegisterCustomData(Guid dataGuid, ICyCustomData data)
+        {
+            m_customData.RegisterCustomData(dataGuid, data);
+        }
+
+        /// <summary>The data kept under the GUID, or null.</summary>
+        public ICyCustomData GetCustomData(Guid dataGuid)
+        {
+            return m_customData.GetCustomData(dataGuid);
+        }
+
         #region ICyComponentManager: the project as its components' host
 
         /// <summary>The project's ID, which its notices carry.</summary>
@@ -493,6 +508,9 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
+
+        /// <summary>The IDE's debugger as editors see it; null until a debugger registers itself.</summary>
+        public NorleNo.Framework.ICyDebuggerProvider DebuggerProvider { get; set; }
 
         /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
         public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
