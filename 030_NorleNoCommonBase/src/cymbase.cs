@@ -777,7 +777,8 @@ namespace NorleNo.Common.Base
 		DETAIL = DETAILS,
 		EVERYTHING,
 		MORETHANTHAT,
-		DEVICEVIEWERSTYLE
+		DEVICEVIEWERSTYLE,
+		PRIVATE_PARAM = DEVICEVIEWERSTYLE,
 	}
 
 	public enum BrileVikionDirection
@@ -852,6 +853,7 @@ namespace NorleNo.Common.Base
 		Parameter,
 		ZZZ,
 		NoSerialization,
+		COMMON = STANDARD,
 	}
 
 	[Flags]

@@ -88,6 +88,18 @@ namespace NorleNo.Common.Base.Controls
     /// <summary>A change of a table view's selection of items of type T.</summary>
     public class CyTableViewSelectionEventArgs<T> : EventArgs
     {
+        public CyTableViewSelectionEventArgs() { }
+
+        public CyTableViewSelectionEventArgs(T previousSelectedItem, T currentSelectedItem)
+        {
+            PreviousSelectedItem = previousSelectedItem;
+            CurrentSelectedItem = currentSelectedItem;
+        }
+
+        /// <summary>The item selected before the change (default when none was).</summary>
+        public T PreviousSelectedItem { get; private set; }
+        /// <summary>The item selected now (default when none is).</summary>
+        public T CurrentSelectedItem { get; private set; }
     }
 
     /// <summary>The row of the current cell is the selection.</summary>
@@ -96,6 +108,21 @@ namespace NorleNo.Common.Base.Controls
         /// <summary>The selected row; a dialog sets it to select a row it added.</summary>
         public CyTableViewRow SelectedItem { get; set; }
 
+        /// <summary>The selection changed, from the row selected before to the row selected now.</summary>
+        public new event EventHandler<CyTableViewSelectionEventArgs<CyTableViewRow>> SelectionChanged;
+
+        private void Select(CyTableViewRow row)
+        {
+            CyTableViewRow previous = SelectedItem;
+            SelectedItem = row;
+            OnSelectionChanged();
+            EventHandler<CyTableViewSelectionEventArgs<CyTableViewRow>> handler = SelectionChanged;
+            if (handler != null)
+            {
+                handler(this, new CyTableViewSelectionEventArgs<CyTableViewRow>(previous, row));
+            }
+        }
+
         internal override bool IsSelected(CyTableViewElement element)
         {
             return element != null && element == SelectedItem;
@@ -103,22 +130,19 @@ namespace NorleNo.Common.Base.Controls
 
         internal override void OnCurrentCellChanged(CyTableViewCell cell, Keys modifiers)
         {
-            SelectedItem = cell == null || !cell.OwningRow.Selectable ? null : cell.OwningRow;
-            OnSelectionChanged();
+            Select(cell == null || !cell.OwningRow.Selectable ? null : cell.OwningRow);
         }
 
         internal override void OnRowHeaderClicked(CyTableViewRow row, Keys modifiers)
         {
-            SelectedItem = row;
-            OnSelectionChanged();
+            Select(row);
         }
 
         internal override void OnRowRemoved(CyTableViewRow row)
         {
             if (SelectedItem == row)
             {
-                SelectedItem = null;
-                OnSelectionChanged();
+                Select(null);
             }
         }
 
