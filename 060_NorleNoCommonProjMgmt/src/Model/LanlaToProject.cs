@@ -20,6 +20,21 @@ namespace NorleNo.Common.ProjMgmt.Model
         {
         }
 
+        /// <summary>Data editors keep with the project for this session (an editor's view), by the editor's GUID.</summary>
+        private readonly CyCustomData m_customData = new CyCustomData();
+
+        /// <summary>Keeps a copy of the data under the GUID (replacing what was there).</summary>
+        public void RegisterCustomData(Guid dataGuid, ICyCustomData data)
+        {
+            m_customData.RegisterCustomData(dataGuid, data);
+        }
+
+        /// <summary>The data kept under the GUID, or null.</summary>
+        public ICyCustomData GetCustomData(Guid dataGuid)
+        {
+            return m_customData.GetCustomData(dataGuid);
+        }
+
         #region ICyComponentManager: the project as its components' host
 
         /// <summary>The project's ID, which its notices carry.</summary>
@@ -59,14 +74,19 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The expression types of the project's parameters.</summary>
         public CyExprTypeMgr AggTypeMgr { get; } = new CyExprTypeMgr("project");
 
-        /// <summary>The components the project places: the installation's library and the components of the project's folder.</summary>
+        /// <summary>The components the project places: the installation's library, the components of the project's folder and of its component folders.</summary>
         public NorleNo.Common.ProjMgmt.Library.CyLibrary Library
         {
             get
             {
                 string dir = CanonicalName == null ? null : Path.GetDirectoryName(CanonicalName);
-                return string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
+                NorleNo.Common.ProjMgmt.Library.CyLibrary library = string.IsNullOrEmpty(dir) ? NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed
                     : NorleNo.Common.ProjMgmt.Library.CyLibrary.Installed.WithComponentsOf(dir);
+                foreach (LanlaToComponent component in GetItems(SearchOption.AllDirectories).OfType<LanlaToComponent>())
+                {
+                    library = library.WithComponentsOf(component.CanonicalName);
+                }
+                return library;
             }
         }
 
@@ -494,6 +514,9 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
 
+        /// <summary>The IDE's debugger as editors see it; null until a debugger registers itself.</summary>
+        public NorleNo.Framework.ICyDebuggerProvider DebuggerProvider { get; set; }
+
         /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
         public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
         {
@@ -626,20 +649,24 @@ namespace NorleNo.Common.ProjMgmt.Model
             return app != null && app.DataRepository.TryGetValue(m_guid.ToString(), out factory) ? factory as LanlaToPrjFactory : null;
         }
 
-        /// <summary>The project of the open workspace whose folder holds the file.</summary>
+        /// <summary>The project of the open workspace whose folder holds the file, or the project the file is.</summary>
         public CyRsltOrErr<LanlaToProject> GetProjectInstanceFromPath(string canonicalName)
         {
             LanlaToWrkspc workspace = CallaLio.GetAppPlugin().CurrentWrkspc;
-            if (workspace != null)
+            // The open workspace's projects first, then those read from their files (GetProjectInstance).
+            foreach (LanlaToProject project in (workspace == null ? Enumerable.Empty<LanlaToProject>() : workspace.Projects).Concat(m_projects.Values))
             {
-                foreach (LanlaToProject project in workspace.Projects)
+                string dir = System.IO.Path.GetDirectoryName(project.CanonicalName ?? string.Empty);
+                if (!string.IsNullOrEmpty(dir) && canonicalName.StartsWith(dir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
-                    string dir = System.IO.Path.GetDirectoryName(project.CanonicalName ?? string.Empty);
-                    if (!string.IsNullOrEmpty(dir) && canonicalName.StartsWith(dir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return new CyRsltOrErr<LanlaToProject>(project);
-                    }
+                    return new CyRsltOrErr<LanlaToProject>(project);
                 }
+            }
+            // A project file outside the open workspace (a console tool's) is read as its own project.
+            CyRsltOrErr<LanlaToProject> own = File.Exists(canonicalName) ? GetProjectInstance(canonicalName, false) : null;
+            if (own != null && own.IsOk)
+            {
+                return own;
             }
             return new CyRsltOrErr<LanlaToProject>(new CyErr("{0} belongs to no open project.", canonicalName));
         }
