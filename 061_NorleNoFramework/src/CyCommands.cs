@@ -79,15 +79,6 @@ namespace NorleNo.Framework
         public CyCommandID ID { get; private set; }
         public CyCommandID CommandID { get { return ID; } }
 
-        /// <summary>A link that a menu merge puts as the action says: InsertBefore puts it before the other command's link.</summary>
-        public BarCommandLink CreateCommandLink(bool beginGroup, CyCommandID other, BarMergeAction action)
-        {
-            BarCommandLink link = CreateCommandLink(beginGroup);
-            link.MergeAction = action;
-            link.MergeTarget = other.Category + "." + other.Name;
-            return link;
-        }
-
         /// <summary>The framework's command for the ID, made and registered on first use.</summary>
         public static CyButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
         {

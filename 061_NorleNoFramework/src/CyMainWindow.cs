@@ -25,7 +25,6 @@ namespace NorleNo.Framework
         public static readonly CyCommandID ViewId = CyCommandID.ObtainID("View", "View");
         public static readonly CyCommandID MenuViewId = ViewId;
         public static readonly CyCommandID MenuOtherWindowsId = CyCommandID.ObtainID("View", "Other Windows");
-        public static readonly CyCommandID MenuToolsId = CyCommandID.ObtainID("Tools", "Tools");
 
         private const string PluginFileFlag = "-f";
 

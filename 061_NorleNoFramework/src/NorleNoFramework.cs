@@ -25,8 +25,6 @@ namespace NorleNo.Framework
         public NorleNoFramework()
         {
             MainMenu = new CyMenuBar("Main Menu");
-            // Tools, where plug-ins add their tools (the DMA wizard), before Help.
-            AddPopup(MainMenu.CommandLinks, MenuToolsId, "&Tools");
             BarPopupButtonLink help = AddPopup(MainMenu.CommandLinks, HelpId, "&Help");
             AddPopup(help.CommandLinks, DocumentationsId, "&Documentation");
             AddPopup(help.CommandLinks, RegisterId, "&Registration");
