@@ -772,6 +772,7 @@ namespace NorleNo.Common.Base
 	public enum CyPrintStyleLevel
 	{
 		BOTTOMLINE,
+		TERSE = BOTTOMLINE,
 		SUMMARIES,
 		DETAILS,
 		DETAIL = DETAILS,

@@ -57,10 +57,23 @@ namespace NorleNo.Common.Base
     }
 
     /// <summary>Debug helpers: aborting the process and keeping variables that only a debugger reads.</summary>
+    /// <summary>String helpers.</summary>
+    public static class CyString
+    {
+        /// <summary>The text without its last count characters (empty when it has no more).</summary>
+        public static string RemoveFromEnd(string text, int count)
+        {
+            return count >= text.Length ? string.Empty : text.Substring(0, text.Length - count);
+        }
+    }
+
     public static class CyDebug
     {
         /// <summary>Marks a variable as read (one a debugger reads, or a parameter kept for its signature).</summary>
         public static void SuppressUnused(object value) { }
+
+        /// <summary>Checks a condition in a debug build (a failed one goes to the trace listeners).</summary>
+        public static void Assert(bool condition, string message) { System.Diagnostics.Debug.Assert(condition, message); }
 
         /// <summary>Routes failed assertions to the console instead of a dialog, so no run blocks on one.</summary>
         public static void SetupErrorBox()

@@ -189,10 +189,35 @@ namespace NorleNo.Common.Base
             UnionWith(items);
         }
 
-        /// <summary>The item at this place in the set's order (its items sorted).</summary>
+        /// <summary>The item at this place in the set's order (its items sorted; items that do not compare, in the set's own order).
+        /// Setting it puts the value in place of the item there.</summary>
         public T this[int index]
         {
-            get { return this.OrderBy(x => x, Comparer<T>.Default).ElementAt(index); }
+            get { return Ordered().ElementAt(index); }
+            set
+            {
+                Remove(this[index]);
+                Add(value);
+            }
+        }
+
+        /// <summary>The place of the item in the set's order (-1 when the set does not hold it).</summary>
+        public int IndexOf(T item)
+        {
+            int i = 0;
+            foreach (T x in Ordered())
+            {
+                if (Comparer.Equals(x, item))
+                    return i;
+                i++;
+            }
+            return -1;
+        }
+
+        private IEnumerable<T> Ordered()
+        {
+            bool comparable = typeof(IComparable<T>).IsAssignableFrom(typeof(T)) || typeof(IComparable).IsAssignableFrom(typeof(T));
+            return comparable ? this.OrderBy(x => x, Comparer<T>.Default) : (IEnumerable<T>)this;
         }
 
         public void RemoveAt(int index)
@@ -204,6 +229,15 @@ namespace NorleNo.Common.Base
         public CyVector<T> GetInternalVectorRepresentation()
         {
             return new CyVector<T>(this.OrderBy(x => x, Comparer<T>.Default));
+        }
+    }
+
+    public static class CySet
+    {
+        /// <summary>A set of copies of the set's items (each its own Clone), in the same order.</summary>
+        public static CySet<T> Clone<T>(CySet<T> set) where T : ICyCloneable<T>
+        {
+            return new CySet<T>(set.Select(x => x.Clone()));
         }
     }
 

@@ -53,6 +53,9 @@ namespace NorleNo.Common.Base
             Directed = directed;
         }
 
+        /// <summary>A directed graph.</summary>
+        public CyGraph() : this(true) { }
+
         public bool Directed { get; private set; }
 
         public IList<CyGraphNode<N, E>> Nodes
@@ -115,6 +118,13 @@ namespace NorleNo.Common.Base
         public CyGraphTopologicalSort(CyGraph<N, E> graph)
         {
             m_graph = graph;
+        }
+
+        /// <summary>The nodes in topological order, leaving out those on a cycle.</summary>
+        public LinkedList<CyGraphNode<N, E>> TopologicalSort()
+        {
+            List<List<CyGraphNode<N, E>>> cycles;
+            return TopologicalSort(out cycles);
         }
 
         public LinkedList<CyGraphNode<N, E>> TopologicalSort(out List<List<CyGraphNode<N, E>>> cycles)

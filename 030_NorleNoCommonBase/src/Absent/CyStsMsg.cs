@@ -550,6 +550,21 @@ namespace NorleNo.Common.Base
     /// A set of notices (lasting messages, e.g. design problems) that its owner fills, publishes
     /// for a reason, and purges when they no longer hold.
     /// </summary>
+    /// <summary>A notice set that withdraws nothing it has shown: publishing again adds its new notices to those shown.</summary>
+    public class CyStsMsgNonRetractingNoticeSet : CyStsMsgNoticeSet
+    {
+        public CyStsMsgNonRetractingNoticeSet(CyStsMsgMgr msgMgr) : base(msgMgr) { }
+
+        public override void Publish(CyStsMsgNoticeReason reason)
+        {
+            List<CyStsMsg> shown = new List<CyStsMsg>(Published);
+            base.Publish(reason);
+            shown.AddRange(Published.FindAll(m => !shown.Contains(m)));
+            Published = shown;
+            NoticeMgr.Display(reason, false);
+        }
+    }
+
     public class CyStsMsgNoticeSet : IDisposable
     {
         private readonly List<CyStsMsg> m_msgs = new List<CyStsMsg>();
@@ -573,7 +588,7 @@ namespace NorleNo.Common.Base
             get { lock (m_msgs) { return new List<CyStsMsg>(m_msgs); } }
         }
 
-        internal List<CyStsMsg> Published { get; private set; }
+        internal List<CyStsMsg> Published { get; set; }
         internal CyStsMsgNoticeReason PublishedReason { get; private set; }
 
         public void Insert(CyStsMsg msg)
@@ -582,7 +597,7 @@ namespace NorleNo.Common.Base
         }
 
         /// <summary>Makes the current notices the ones shown for reason.</summary>
-        public void Publish(CyStsMsgNoticeReason reason)
+        public virtual void Publish(CyStsMsgNoticeReason reason)
         {
             lock (m_msgs) { Published = new List<CyStsMsg>(m_msgs); }
             PublishedReason = reason;
