@@ -58,6 +58,14 @@ namespace NorleNo.Common.ProjMgmt.Library
             CSAbuf = eCAPSENSE_BUF,
             M_MSADC = eSAR,
             Pins = ePIN,
+            // The pin models' components: the pins component, designer-managed pins; the USB, delta-sigma and CapSense
+            // components whose pins a pin's net may reach.
+            MBSetPins,
+            IASetPinsDesignerManaged,
+            USBFS_v1,
+            USBFS_v2 = USBFS_v1,
+            DSM_v1,
+            CapSense_CSD,
         }
 
         /// <summary>The system components by their component's name without its version.</summary>
@@ -88,6 +96,10 @@ namespace NorleNo.Common.ProjMgmt.Library
             { "cy_psoc3_port", Set.Port },
             { "cy_dma", Set.DMAC },
             { "cy_isr", Set.MACRO_isr },
+            { "cy_pins", Set.MBSetPins },
+            { "USBFS", Set.USBFS_v1 },
+            { "DSM", Set.DSM_v1 },
+            { "CapSense_CSD", Set.CapSense_CSD },
             { "cy_clock", Set.CLOCK },
             { "CySysWdtIsr", Set.SYSTEM_WDT_ISR_CLK },
         };
