@@ -54,7 +54,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
 
         protected override CyTableViewRow CreateRow()
         {
-            return new CyTableViewRow(new[]
+            return new CyTableViewRow(new CyTableViewCell[]
                {
                    CreateTypeCell(),
                    CreateNameCell(),
