@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using NorleNo.Fitter.Utils;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Caps.Arch;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

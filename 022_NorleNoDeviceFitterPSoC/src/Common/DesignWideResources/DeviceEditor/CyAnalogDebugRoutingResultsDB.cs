@@ -10,7 +10,6 @@ using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Routing.Opt;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

@@ -1,17 +1,6 @@
 using NorleNo.Common.Base;
-using NorleNo.Common.Cydwr.Editor;
 using NorleNo.Common.Db.DeviceDb.Catalog;
-using NorleNo.Common.Db.DeviceDb.Catalog.Conditions;
-using NorleNo.Common.Diagnostics;
-using NorleNo.Common.Gde.FitterCore.ImageExport;
-using NorleNo.Common.Interaction;
-using NorleNo.Common.Position;
-using NorleNo.Device.FitterPSoC.DeviceDataModel.ExternalAccess;
-using NorleNo.Device.FitterPSoC.DeviceDataModel.ExternalAccess.Cydwr;
-using NorleNo.Device.FitterPSoC.TypeMaps;
-using NorleNo.FitterCore.Database.Catalog;
 using NorleNo.Framework;
-using NorleNo.UiFramework.Command;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

@@ -20,8 +20,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.ProjMgmt.Model;
-using NorleNo.Common.RuleCheck;
-using NorleNo.Common.Upf;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Analog;

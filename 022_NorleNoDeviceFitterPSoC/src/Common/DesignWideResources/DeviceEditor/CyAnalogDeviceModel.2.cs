@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.DeviceEditor.DB;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -11,15 +10,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Params;
-using NorleNo.Product;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.DB_Accessors;
-using NorleNo.Common.Db.DeviceDb.Catalog.Arch;
-using NorleNo.Common.Base.Canvas;
-using NorleNo.Common.Base.Errors;
-using NorleNo.Common.LateBinding;
-using NorleNo.Common.LateBinding.Solutions;
 using NorleNo.Common.GdeGfxlib;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

@@ -10,17 +10,13 @@ using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
-using NorleNo.Common.DesignWideResources;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Common.Db.GarreTec.CyElabInfoDB;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
-using NorleNo.Device.FitLib.DesignWideResources.Vmux;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Product.Platform;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

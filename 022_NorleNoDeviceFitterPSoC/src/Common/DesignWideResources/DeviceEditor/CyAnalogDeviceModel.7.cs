@@ -5,9 +5,7 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitLib.DesignWideResources.PostRouteChanges;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Interfaces;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

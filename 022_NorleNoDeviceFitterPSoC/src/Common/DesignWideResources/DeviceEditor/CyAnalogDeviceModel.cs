@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Design;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
@@ -23,9 +22,7 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.RoutingManager;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.AMan;
 using NorleNo.Framework;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;

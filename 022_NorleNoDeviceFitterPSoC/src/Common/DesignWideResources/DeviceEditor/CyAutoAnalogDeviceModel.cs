@@ -5,15 +5,10 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Common.Source.Base;
 using NorleNo.CyAutomation;
-using NorleNo.Common.AlleMexAnalyzer;
 using NorleNo.Framework;
-using NorleNo.Device.FitterPSoC.Common.HardwareTool;
 using System.Collections;
 using System.Threading;
-using NorleNo.Common.Base.Terminal;
-using NorleNo.Common.Db.Terminal;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NorleNo.Common.Base;
-using NorleNo.Common.Solution;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Framework;
 using NorleNo.CyAutomation;

@@ -6,14 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Cydwr.Editor;
-using NorleNo.Common.Cydwr.Interactive;
-using NorleNo.Common.Diagnostics;
-using NorleNo.Common.Position;
-using NorleNo.Device.FitterPSoC.DeviceDataModel.ExternalAccess;
-using NorleNo.Device.FitterPSoC.TypeMaps;
-using NorleNo.FitterCore.Database.Catalog;
-using NorleNo.UiFramework.Command;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

@@ -7,7 +7,6 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
 using NorleNo.Common.GdeGfxlib;
-using NorleNo.Device.FitterPSoC.Common.Res;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

@@ -1,8 +1,6 @@
 using System;
 using NorleNo.Common.Db;
-using NorleNo.Device.FitterPSoC.Common.Analog.Routing;
 using NorleNo.Device.FitterPSoC.Common.Arch;
-using NorleNo.Device.FitterPSoC.Common.Data;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {
