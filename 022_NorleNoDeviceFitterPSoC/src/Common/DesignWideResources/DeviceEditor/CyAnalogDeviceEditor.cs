@@ -658,7 +658,7 @@ using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.
             // Skipped while LoadViewPort is running, because setting ZoomScale and the
             // zoom-to-page state there would otherwise write back the values that are being read.
             if(!m_suspendSaveViewPort) {
-                LanlaToProjectExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+                LanlaToProjectPSoCExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
                 // The data is loaded as a writable copy and registered again, so the zoom and
                 // scroll position are kept with the project.
                 CyCustomAnalogDevData data = LoadCustomData(owningPrj, true);
@@ -677,7 +677,7 @@ using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.
             // The flag must be reset at the end; this method has no try/finally, so an exception
             // here would leave viewport saving switched off.
             m_suspendSaveViewPort = true;
-            LanlaToProjectExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+            LanlaToProjectPSoCExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
             CyCustomAnalogDevData data = LoadCustomData(owningPrj, false);
             if(data != null) {
                 // Zoom-to-page wins over the stored scale, because the page fit depends on the
@@ -800,7 +800,7 @@ using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.
         /// table.</param>
         /// <param name="color">The signal's color, or Color.Empty.</param>
         void ICyADVColorStore.SaveSelectedColor(string fsName, Color color) {
-            LanlaToProjectExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+            LanlaToProjectPSoCExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
             CyCustomAnalogDevData data = LoadCustomData(owningPrj, true);
 
             data.ComponentStates[fsName] = new CyItemState(fsName, color);
@@ -813,14 +813,14 @@ using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.
         /// Load the custom data or get a new one.
         /// </summary>
         private CyCustomAnalogDevData LoadCustomData(bool forWrite) {
-            LanlaToProjectExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+            LanlaToProjectPSoCExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
             return LoadCustomData(owningPrj, forWrite);
         }
         /// <summary>
         /// Load the custom data or get a new one.
         /// </summary>
         /// <param name="forWrite">true if the call is going to store it.</param>
-        private CyCustomAnalogDevData LoadCustomData(LanlaToProjectExe owningPrj, bool forWrite) {
+        private CyCustomAnalogDevData LoadCustomData(LanlaToProjectPSoCExe owningPrj, bool forWrite) {
             // Read-only callers get the stored object or a fresh empty one. Writers always get a
             // new copy, which they then register, so any other holder of the stored instance does
             // not see half-finished changes.
@@ -1146,7 +1146,7 @@ using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.
             // several requests during one pass collapse into a single extra pass.
             if(!m_updating) {
                 m_updating = true;
-                LanlaToProjectExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+                LanlaToProjectPSoCExe owningPrj = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
                 // The copy is taken for writing because AddNet may add default colours to it; it
                 // is registered back only when UpdateSignals reports a change.
                 CyCustomAnalogDevData data = LoadCustomData(owningPrj, true);

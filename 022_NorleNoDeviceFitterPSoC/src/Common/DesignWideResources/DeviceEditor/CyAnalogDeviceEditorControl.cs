@@ -24,6 +24,7 @@ using System.Xml.Serialization;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using CyElabPathInfo = NorleNo.Common.Db.GarreTec.CyElabInfoDB.CyElabPathInfo;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

@@ -12,6 +12,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {
@@ -273,7 +274,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             // This clears every placement and route lock in the analog data, not only those for
             // rtlNames.
             DWRData.ClearLockingData();
-            CyPkPinModel pinsDWR = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinsDWR = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
             foreach (string rtlName in rtlNames)
             {
                 CyPkLocation loc = GetLocation(rtlName);
@@ -300,7 +301,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         /// </summary>
         public void Lock(IEnumerable<string> rtlNames, IEnumerable<string> fsNames, bool locked)
         {
-            CyPkPinModel pinsDWR = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinsDWR = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
 
             // We defer this method update.
             DWRMgr.BeginGroupingDataSets();
@@ -643,7 +644,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         /// </summary>
         internal CyPkIOBoxLocation GetPinLocation(string pinRtlName, out bool locked, out bool isFitterPlaced)
         {
-            CyPkPinModel pinModel = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinModel = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
 
             if (ElabInfoDB != null)
             {
@@ -845,7 +846,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 
         private string GetPinAt(CyPkIOBoxLocation ioBoxLocation)
         {
-            CyPkPinModel pinModel = ((ICyResourceMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
+            CyPkPinModel pinModel = ((ICyResourceModelMgr)DWRMgr).GetResourceModel<CyPkPinModel>(CyResourceType.Pins);
             CyPkPinModel.CyPinData pinData = pinModel.GetPinAt(ioBoxLocation, PinData);
             if (pinData != null)
             {

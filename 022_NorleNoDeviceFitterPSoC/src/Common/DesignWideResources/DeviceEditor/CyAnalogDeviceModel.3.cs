@@ -10,6 +10,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.GdeGfxlib;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

@@ -17,6 +17,7 @@ using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

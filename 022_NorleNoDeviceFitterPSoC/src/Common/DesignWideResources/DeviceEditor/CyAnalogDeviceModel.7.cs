@@ -6,6 +6,7 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

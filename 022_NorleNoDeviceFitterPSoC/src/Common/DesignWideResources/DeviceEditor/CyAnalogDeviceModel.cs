@@ -26,6 +26,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Framework;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 using pki = NorleNo.Device.FitterPSoC.Common.Mapped.CyPkIOCell;
 
@@ -837,7 +838,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         {
             get
             {
-                var thisProject = DWRMgr.GetOwningProject<LanlaToProjectExe>();
+                var thisProject = DWRMgr.GetOwningProject<LanlaToProjectPSoCExe>();
                 var plugin = CallaLio.GetAppPlugin();
                 return (plugin.CurrentWrkspc != null && plugin.CurrentWrkspc.CurrentProject == thisProject);
             }
