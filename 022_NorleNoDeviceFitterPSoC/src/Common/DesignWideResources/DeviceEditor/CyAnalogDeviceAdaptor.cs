@@ -22,9 +22,9 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         private const string PORT_INDEX_PARAM_NAME = "PortIndex";
         private const string SWITCH_RESISTANCE_PARAM_NAME = "Resistance";
 
-        public enum CyShapeType { Instance, Wire, Basic };
+        public enum CyShapeType { Instance, Wire, Basic, Inst = Instance, Interconnect = Instance, Peripheral = Wire }; // route editing: a switch's shape, a wire's
         public enum CyLockedState { NotLocked, FullyLocked, PartiallyLocked };
-        public enum CyLockedSource { Internal, External }; // internal means inside of this editor, external means outside of this editor
+        public enum CyLockedSource { Internal, External, DEG = Internal }; // internal means inside of this editor, external means outside of this editor
         public delegate T CyInstDelegate<T>(CyInst inst);
         public delegate T CyAdvNameDelegate<T>(string advName, bool isSwitch);
         public delegate T CyNetNameDelegate<T>(string netName);

@@ -26,6 +26,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Framework;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor{
 using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.Drawing.Color>;

@@ -13,6 +13,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

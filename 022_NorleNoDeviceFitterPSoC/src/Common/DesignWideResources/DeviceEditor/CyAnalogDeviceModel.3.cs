@@ -11,6 +11,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.GdeGfxlib;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor

@@ -11,6 +11,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
+using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 #endregion
 

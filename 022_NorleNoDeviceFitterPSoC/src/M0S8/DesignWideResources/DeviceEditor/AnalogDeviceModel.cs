@@ -13,6 +13,7 @@ using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.ProjMgmt.Toolchains;
 using NorleNo.CyAutomation;
 using NorleNo.Framework;
+using NorleNo.Common.Db.DeviceDb.Parasitics;
 
 namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
 {
