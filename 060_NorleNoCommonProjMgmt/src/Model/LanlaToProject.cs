@@ -488,6 +488,9 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
 
+        /// <summary>The IDE's debugger as editors see it; null until a debugger registers itself.</summary>
+        public NorleNo.Framework.ICyDebuggerProvider DebuggerProvider { get; set; }
+
         /// <summary>Lists the installation's example projects (folders of `examples/`) whose names hold one of the keywords.</summary>
         public void LaunchExampleProjectDialog(IEnumerable<string> keywords)
         {
