@@ -57,7 +57,7 @@ namespace NorleNo.Framework
         event EventHandler BreakpointChanged;
 
         /// <summary>Reads count bytes at the address; the callback gets the error, the address and the bytes.</summary>
-        void ReadMemory(uint address, uint count, Action<CyErr, uint, byte[]> callback);
+        void ReadMemory(uint address, ulong count, Action<CyErr, uint, byte[]> callback);
         void WriteMemory(uint address, byte[] data, Action<CyErr> callback);
         /// <summary>Forgets the memory read so far (the next read goes to the target).</summary>
         void ClearCacheMemory();
