@@ -1,5 +1,6 @@
-// Written from its callers (022's analog device model and its data fix-up): a model's settings as the design-wide
-// resources file stores them under one section, with sections of entries nested in it by name.
+// Written from its callers (022's analog device model and its data fix-up, the pin and clock models): a model's
+// settings as the design-wide resources file stores them under one section, with sections of entries nested in it
+// by name; the model's notices shown.
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
@@ -7,6 +8,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 {
     public abstract partial class CyResourceModel
     {
+        /// <summary>Shows the model's notices (its messages for the user) as they stand now.</summary>
+        protected void PublishErrors()
+        {
+            NoticeSet.Publish();
+        }
+
         /// <summary>The model's settings stored under one section of the file (Dict), read when made.</summary>
         public class CyDWRDictionary
         {

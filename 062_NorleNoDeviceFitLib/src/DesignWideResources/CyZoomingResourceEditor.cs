@@ -193,9 +193,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         public virtual void PrintPreview(string documentName) { }
         public virtual void PageSetup(string documentName) { }
 
+        /// <summary>Whether the editor's tab is in front (from Shown to Hidden).</summary>
+        protected bool CurrentlyShown { get; private set; }
+
         /// <summary>The tab came to the front: a change of the model made meanwhile is shown.</summary>
         public virtual void Shown()
         {
+            CurrentlyShown = true;
             if (m_dirty)
             {
                 m_dirty = false;
@@ -206,7 +210,10 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         }
 
         /// <summary>The tab went behind another.</summary>
-        public virtual void Hidden() { }
+        public virtual void Hidden()
+        {
+            CurrentlyShown = false;
+        }
 
         public virtual void ParentEnter() { }
         public virtual void ParentLeave() { }

@@ -70,7 +70,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                     }
                     else
                     {
-                        if (vertex.Type == CyAdvRRVertexType.Wire)
+                        if (vertex.Type == CyADVentNameType.Wire)
                         {
                             if (netName == mouthNet || netName == armNet)
                             {

@@ -252,10 +252,10 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                 // Expansion stops at any other switch vertex, so only wires reachable without
                 // passing through a second switch are yielded. The starting switch is always
                 // expanded.
-                if (!curVertex.SwitchComponentNames.Any(s => string.Equals(s, curVertexCopy.ADVentName, StringComparison.Ordinal))
+                if (!(curVertexCopy is CyAdvRRSwitch)
                     || curVertex == switchVertex)
                 {
-                    var neighbors = curVertex.NeighborsOutputEdges.Concat(curVertex.NeighborsInputEdges);
+                    var neighbors = curVertex.Neighbors;
                     foreach (var neighbor in neighbors)
                     {
                         if (exploredVertices.Contains(neighbor))
