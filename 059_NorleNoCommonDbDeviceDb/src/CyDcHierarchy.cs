@@ -46,6 +46,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         // For 057's debuggers.
         /// <summary>The revision whose silicon revision register reads value (Unknown for none).</summary>
         CyDcSiliconRev GetReverseSiliconRevMapping(int value);
+        /// <summary>The die's revisions, and the value its silicon revision register reads for one (-1 for none).</summary>
+        IEnumerable<CyDcSiliconRev> SiliconRevisions { get; }
+        int GetSiliconRevMapping(CyDcSiliconRev revision);
         IEnumerable<ICyDcDevice> GetDevices();
         IList<CyDcProcessor> AllProcessors { get; }
         /// <summary>The die's main processor (003's editor picks clang's target from it).</summary>
@@ -62,6 +65,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         string GetParameterValue(string parameter);
         /// <summary>A parameter of the block as the die sets it (empty when unset).</summary>
         string GetParameterValueDie(string parameter);
+        /// <summary>The numbers of the block's instances in the hardware (0 to HwCount - 1).</summary>
+        IEnumerable<int> InstanceNumbers { get; }
     }
 
     /// <summary>The IP blocks of a device, by feature name.</summary>
@@ -351,6 +356,23 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 string.Equals(ff.SignalName, signalName, StringComparison.OrdinalIgnoreCase) &&
                 (blockIndex < 0 || ff.BlockIndex == blockIndex));
         }
+    }
+
+    /// <summary>
+    /// The side of the package a pin is on, one bit each: going round from pin 1 (left, bottom, right,
+    /// top). A block of the chip faces the side it is drawn on under the same values (a block on top
+    /// connects downwards as the pins on top do).
+    /// </summary>
+    public enum CyPinLocation
+    {
+        WEST = 1 << 0,
+        SOUTH = 1 << 1,
+        EAST = 1 << 2,
+        NORTH = 1 << 3,
+        LEFT = WEST,
+        BOTTOM = SOUTH,
+        RIGHT = EAST,
+        TOP = NORTH,
     }
 
     /// <summary>A pin of a package and the pads bonded to it.</summary>
