@@ -226,7 +226,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         {
             var exploredVertices = new HashSet<CyAdvRRVertex>();
             var queue = new Queue<CyAdvRRVertex>();
-            var switchVertex = AdvRRGraph.GetVertex(switchAdvName);
+            var switchVertex = AdvRRGraph.GetVertex<CyAdvRRVertex>(switchAdvName);
 
             queue.Enqueue(switchVertex);
             while (queue.Count > 0)
