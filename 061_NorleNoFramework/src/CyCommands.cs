@@ -123,6 +123,10 @@ namespace NorleNo.Framework
         public int ImageIndex { get; private set; }
         public CyUniqueID ImageStripID { get; private set; }
         public string CheckGroup { get; private set; }
+        /// <summary>The text shown when the pointer rests on the command.</summary>
+        public string ToolTipText { get; set; }
+        /// <summary>A check command: each click checks or unchecks it (before its handlers run).</summary>
+        public bool Checkable { get; set; }
     }
 
     /// <summary>A drop-down list command (font family, font size): the items and the value shown.</summary>
@@ -164,6 +168,8 @@ namespace NorleNo.Framework
         }
 
         public CyCommandID ID { get; private set; }
+        /// <summary>Whether the label shows its text as a tool tip too.</summary>
+        public bool ToolTipEnabled { get; set; } = true;
 
         public static CyLabelCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
         {

@@ -119,7 +119,7 @@ namespace NorleNo.Framework
         /// Shows the menu's commands at the point of the control, a disabled link's greyed; a click runs
         /// its command. The menu is disposed once it has closed.
         /// </summary>
-        public void Show(Control control, Point location, bool raiseClosed)
+        public void Show(Control control, Point location, bool raiseClosed = true)
         {
             ContextMenuStrip strip = new ContextMenuStrip();
             foreach (BarCommandLink link in CommandLinks)

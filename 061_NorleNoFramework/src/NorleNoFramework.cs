@@ -241,6 +241,11 @@ namespace NorleNo.Framework
 
         private void Dispatch(CyCommandID id, BarCommand command, object sender)
         {
+            CyButtonCommand button = command as CyButtonCommand;
+            if (button != null && button.Checkable)
+            {
+                button.Checked = !button.Checked;
+            }
             List<KeyValuePair<ICyCommandTarget, EventHandler<CyCommandClickedEventArgs>>> registered;
             if (m_handlers.TryGetValue(id, out registered))
             {

@@ -39,7 +39,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.DeviceEditor
 
         protected override ICyAutoDwrCategory CreateAutoModel()
         {
-            return new CyAutoPSoC3AnalogDeviceModel(Framework.NorleNoFramework.MainFramework, this);
+            return new CyAutoPSoC3AnalogDeviceModel(NorleNoFramework.MainFramework, this);
         }
 
         protected override CyAdvRRGraph BuildAdvRRGraph()
