@@ -24,6 +24,9 @@ namespace NorleNo.Common.GdeGfxlib
         SetExactVisitedShapes = REPLACE,
         ForceReplacement = REPLACE,
         ReplaceOriginalAndDescendants = TOGGLE,
+        Add = ADD,
+        Remove = REMOVE,
+        Replace = REPLACE,
     }
 
     /// <summary>A shape status whose change is reported through pvt_OnStatusChanged.</summary>

@@ -39,6 +39,8 @@ namespace NorleNo.Common.GdeGfxlib
         private bool m_editable = true;
         private bool m_backgroundInteractive;
         private string m_toolTipText;
+        /// <summary>Words a drawing gives its shapes (e.g. the analog device picture's "wire:name" and styling tags).</summary>
+        private List<string> m_keywords;
 
         [CyNonSerializable] protected object m_tag;
         [CyNonSerializable] private bool m_selected;
@@ -545,6 +547,20 @@ namespace NorleNo.Common.GdeGfxlib
             return widest;
         }
 
+        /// <summary>What Apply-style callers run on each shape.</summary>
+        public delegate void CyApplyToDelegate(CyShape shape);
+
+        /// <summary>The shape's keywords (none unless its drawing gives some).</summary>
+        public IList<string> Keywords
+        {
+            get { return m_keywords ?? (m_keywords = new List<string>()); }
+        }
+
+        public bool ContainsKeyword(string keyword)
+        {
+            return m_keywords != null && m_keywords.Contains(keyword);
+        }
+
         /// <summary>Runs action on this shape and, for a composite, on each sub-shape in turn.</summary>
         public void Apply(Action<CyShape> action)
         {
@@ -655,12 +671,20 @@ namespace NorleNo.Common.GdeGfxlib
         #endregion
 
         #region Drawing
-        /// <summary>Draws the shape in the style of its status.</summary>
+        /// <summary>After the shape is drawn: what others draw over it.</summary>
+        [field: CyNonSerializable] public event PaintEventHandler Paint;
+
+        /// <summary>Draws the shape in the style of its status, then raises Paint.</summary>
         public void OnPaint(PaintEventArgs e)
         {
             if (Visible)
             {
                 pvt_Draw(e, GetCurrentStyle());
+                PaintEventHandler paint = Paint;
+                if (paint != null)
+                {
+                    paint(this, e);
+                }
             }
         }
 
