@@ -12,6 +12,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
     using NorleNo.Common.Db.GarreTec;
     using NorleNo.Device.FitterPSoC.Common.Analog;
     using NorleNo.Framework;
+    using CySelectionType = NorleNo.Common.GdeGfxlib.CySelectionTypes;
 
     internal static class CyAdvDiagramSelectionController
     {

@@ -10,6 +10,7 @@ using System.Collections;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
 using NorleNo.Common.Base.Controls;
 using NorleNo.Framework;
+using CySelectionType = NorleNo.Common.GdeGfxlib.CySelectionTypes;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {
