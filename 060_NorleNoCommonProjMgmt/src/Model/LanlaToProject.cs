@@ -20,6 +20,21 @@ namespace NorleNo.Common.ProjMgmt.Model
         {
         }
 
+        /// <summary>Data editors keep with the project for this session (an editor's view), by the editor's GUID.</summary>
+        private readonly CyCustomData m_customData = new CyCustomData();
+
+        /// <summary>Keeps a copy of the data under the GUID (replacing what was there).</summary>
+        public void RegisterCustomData(Guid dataGuid, ICyCustomData data)
+        {
+            m_customData.RegisterCustomData(dataGuid, data);
+        }
+
+        /// <summary>The data kept under the GUID, or null.</summary>
+        public ICyCustomData GetCustomData(Guid dataGuid)
+        {
+            return m_customData.GetCustomData(dataGuid);
+        }
+
         #region ICyComponentManager: the project as its components' host
 
         /// <summary>The project's ID, which its notices carry.</summary>
