@@ -917,6 +917,14 @@ namespace NorleNo.Common.Db.GarreTec
         {
             get { return m_sheets; }
         }
+
+        /// <summary>The sheet an editor shows: the first unless one was set.</summary>
+        public CySheet ActiveSheet
+        {
+            get { return m_activeSheet != null && m_sheets.Contains(m_activeSheet) ? m_activeSheet : this[0]; }
+            set { m_activeSheet = value; }
+        }
+        private CySheet m_activeSheet;
     }
 
     /// <summary>Old name to new name, per namespace, of the items a paste renamed.</summary>

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
@@ -901,6 +902,24 @@ namespace NorleNo.Common.Db.GarreTec
         public string ComponentName
         {
             get { return m_componentName; }
+        }
+
+        /// <summary>The component's name as the instance shows it (the analog device picture's blocks: IOBoxS, ...).</summary>
+        public string UserCompName
+        {
+            get { return ComponentName; }
+        }
+
+        /// <summary>The instance GUIDs of an instance GUID path, outermost first ("a/b/c").</summary>
+        public static string[] SplitInstGuidPath(string instGuidPath)
+        {
+            return instGuidPath.Split('/');
+        }
+
+        /// <summary>The instance's terminal of the base name; null when it has none.</summary>
+        public CyInstTerminal GetTerminalByBaseName(string baseName)
+        {
+            return Terminals.FirstOrDefault(t => t.BaseName == baseName);
         }
 
         private GarreTecName m_userGivenName = new GarreTecName();
