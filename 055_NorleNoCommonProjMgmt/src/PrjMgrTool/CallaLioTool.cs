@@ -727,9 +727,8 @@ namespace NorleNo.Common.ProjMgmt.PrjMgrTool
 
             Console.WriteLine();
 
-            // The fitter assembly's types are loaded only after the plugins are initialized (the assembly
-            // is reached through its plug-in: the fitter class SellaNia is not in the build).
-            Assembly fitter= typeof(CyFitterPSoCPlugin).Assembly;
+            // The fitter assembly's types are loaded only after the plugins are initialized.
+            Assembly fitter= typeof(SellaNia).Assembly;
 
             CyTypeMapper.ForceTypeLoadFromAssemblies(new List<Assembly>{fitter});
 

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.GarreTec;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
+using NorleNo.Framework;
+using Xunit;
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// The global signal references as the design-wide resources know them: the model the PSoC 3/5 factory makes,
+    /// reloaded from a design of the test's own, knows the design's references; each names its signal by its "guid"
+    /// (what the PSoC 4 WDT clock checks a reference by).
+    /// </summary>
+    [Collection("serial")]
+    public class P022_GlobalSignalRefTests : IDisposable
+    {
+        const string CentralTimeWheel = "0335EFD7-9943-4db5-B556-454A5AD8A118";
+        readonly CyApp m_app;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022gsref");
+        readonly LanlaToProjectPSoCExe m_project;
+        readonly CySchematic m_top;
+
+        public P022_GlobalSignalRefTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
+            if (Directory.Exists(m_dir))
+            {
+                Directory.Delete(m_dir, true);
+            }
+            Directory.CreateDirectory(m_dir);
+            File.WriteAllText(Path.Combine(m_dir, "cy_gsref_v1_0.cycomp"),
+                "<component name='cy_gsref_v1_0'><file type='VERILOG_SOURCE' name='cy_gsref_v1_0.v'/>" +
+                "<param name='guid' type='string' value=''/><terminal name='sig_out' direction='output' type='digital'/></component>");
+            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
+            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void TheModelKnowsTheDesignsReferencesAndEachNamesItsSignal()
+        {
+            CyComponentMaster master = m_project.Library.GetComponentMaster("cy_gsref_v1_0", null);
+            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, new CyEditorInstBindContext(m_top));
+            m_top.InsertInst(inst);
+            Assert.True(inst.SetParamExpr("guid", CentralTimeWheel).IsOk);
+            Assert.True(inst.pvt_CompletedParamEdits(true).IsOk);
+            var design = new CyFullDesign();
+            CyErr err = design.ElaborateForUnitTest(m_top);
+            Assert.True(err.IsOk, err.Message);
+            if (design.FlatDesign == null)
+            {
+                design.Flatten();
+            }
+
+            var model = (CyGlobalSignalRefModel)Type.GetType(
+                "NorleNo.Device.FitterPSoC.P35.DesignWideResources.GlobalSignals.CyP35GlobalSignalRefModel, NorleNo.Device.FitterPSoC", true)
+                .GetMethod("CreateGlobalSigRefModel").Invoke(null, new object[] { new CyDWRMgr(), null });
+            model.ReloadDesign(design);
+
+            string id = Assert.Single(model.InstIDs);
+            var info = new CyGlobalSignalRefInfo();
+            Assert.True(info.SetGlobalSignalRef(design.FlatDesign.GetInstByElabInst(model.GetInstance(id))));
+            Assert.Equal(CentralTimeWheel, info.Id);
+            Assert.Equal(0, info.TargetCount);
+        }
+    }
+}
