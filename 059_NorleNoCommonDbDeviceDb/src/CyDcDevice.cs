@@ -282,6 +282,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The first PSoC 4 die with the BLE radio.</summary>
         public static bool IsPSoC4ABLE(ICyDcDevice dev) { return dev.IsPSoC4() && dev.HardwareDie != null && dev.HardwareDie.ArchMemberName == "PSoC4ABLE"; }
         public static bool IsPSoC3(ICyDcDevice dev) { return dev.IsPSoC3; }
+        public static bool IsPSoC4(ICyDcDevice dev) { return dev.IsPSoC4(); }
         public static bool IsPSoC5(ICyDcDevice dev) { return dev.IsPSoC5; }
         public static bool IsM0S8(this ICyDcDevice dev) { return dev.Family == "M0S8"; }
         public static bool IsFM(ICyDcDevice dev) { return dev.Family == "FM"; }

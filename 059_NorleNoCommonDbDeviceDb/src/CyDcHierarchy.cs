@@ -647,6 +647,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         /// <summary>The folder of the device files: the install folder's devices folder.</summary>
+        /// <summary>The folder of the device data (the install's devices folder).</summary>
+        public string DeviceDataPath
+        {
+            get { return System.IO.Path.Combine(CyApp.GetCurrentApp().InstallLocation, "devices"); }
+        }
+
         public static CyRsltOrErr<CySysPath> GetDefaultDevicesPath()
         {
             return CySysPath.Convert(System.IO.Path.Combine(CyApp.GetCurrentApp().InstallLocation, "devices"));

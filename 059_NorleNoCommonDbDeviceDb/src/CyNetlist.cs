@@ -30,6 +30,10 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         Analog = ANALOG, ANALOG_SIGNAL = ANALOG, eANALOG = ANALOG, CY_ANALOG = ANALOG,
         ANALOG_REGULAR = ANALOG, ANALOG_GLOBAL = ANALOG, VOLTAGE = ANALOG, MIXED = ANALOG, GOO = ANALOG,
         POWER = ANALOG,
+        NON_OBSERVABLE_INTERNAL = DIGITAL,
+        /// <summary>The analog mux buses A and B (the analog router's own nets).</summary>
+        ANALOG_AMUXBUSA_SIGTYPE = Undefined + 1,
+        ANALOG_AMUXBUSB_SIGTYPE = Undefined + 2,
     }
 
     /// <summary>Whether a signal is used as it is or inverted.</summary>
@@ -126,6 +130,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public string Value { get { return m_name; } }
         public bool StartsWith(string value) { return m_name.StartsWith(value, StringComparison.Ordinal); }
+        public bool Contains(string value) { return m_name.Contains(value); }
         public bool EndsWith(string value) { return m_name.EndsWith(value, StringComparison.Ordinal); }
         public string Replace(string oldValue, string newValue) { return m_name.Replace(oldValue, newValue); }
         /// <summary>How deep in the design's hierarchy the name is: the ':' that part its instance path.</summary>

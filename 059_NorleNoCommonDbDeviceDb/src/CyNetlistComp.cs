@@ -41,7 +41,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>The properties of a component or signal, by name.</summary>
     [CySerializable]
-    public class CyPropSet
+    public class CyPropSet : IEnumerable<CyProp>
     {
         private readonly Dictionary<CyName, CyProp> m_props = new Dictionary<CyName, CyProp>();
 
@@ -49,6 +49,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyPropSet(CyArchiver ar) { }
 
         public IEnumerable<CyProp> Props { get { return m_props.Values; } }
+        public IEnumerator<CyProp> GetEnumerator() { return m_props.Values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         public CyProp Locate(CyName name)
         {
@@ -195,6 +197,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
         /// <summary>A global clock (digital or analog): it reaches its targets on the clock lines.</summary>
         public bool IsGlobalSignal { get { return IsGlobalClock || IsAnalogClock; } }
+        /// <summary>A global control signal (a reset or enable on the global lines; none is made yet).</summary>
+        public bool IsGlobalControl { get; private set; }
         /// <summary>A pin signal of another die of the package (no pin of this chip).</summary>
         public bool IsExtraPackage { get; set; }
         /// <summary>A pin signal that joins two dies inside the package.</summary>
