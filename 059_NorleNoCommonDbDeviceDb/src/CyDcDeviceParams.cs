@@ -172,6 +172,28 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             return FindOnDSI(blockType + "<" + blockIndex + ">", signal + "<" + wire + ">");
         }
 
+        /// <summary>
+        /// The DSI row the block type's signals meet: Top or Bottom when all are on one, None when they are on both
+        /// (or on none); jackCount grows by the number of its signals on the DSI.
+        /// </summary>
+        public RowsUsed LocationOnDSI(string blockType, ref int jackCount)
+        {
+            bool top = false, bottom = false;
+            foreach (var entry in DsiLocationMap)
+            {
+                foreach (var connection in entry.Value)
+                {
+                    if (connection.Key != null && (connection.Key == blockType || connection.Key.StartsWith(blockType + "<")))
+                    {
+                        jackCount++;
+                        top |= entry.Key.Side == CyDSILocation.DSISide.TOP;
+                        bottom |= entry.Key.Side == CyDSILocation.DSISide.BOTTOM;
+                    }
+                }
+            }
+            return top == bottom ? RowsUsed.None : (top ? RowsUsed.Top : RowsUsed.Bottom);
+        }
+
         /// <summary>The signal of the first block of the type that meets the DSI.</summary>
         public CyDSILocation LocationOnDSI(string blockType, string signal)
         {

@@ -514,6 +514,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public List<CyPad> Pads { get; private set; }
         /// <summary>The pin's number on the package.</summary>
         public int Number { get; set; }
+        /// <summary>The side of the package the pin is on (none for a ball grid's pins).</summary>
+        public CyPinLocation Side { get; set; }
         /// <summary>Whether the pin is not connected (no pad is bonded to it).</summary>
         public bool IsNCPin { get { return Pads.Count == 0; } }
 
@@ -542,6 +544,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public List<CyPin> Pins { get; private set; }
+        /// <summary>A ball grid's columns and rows (its pins are XPins * YPins).</summary>
+        public int XPins { get; set; }
+        public int YPins { get; set; }
 
         /// <summary>The package's name (e.g. 48-QFN).</summary>
         public string PackageName { get; set; }

@@ -482,6 +482,19 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         /// <summary>True when nothing of the component is used (none of its ports is on a signal).</summary>
         public virtual bool IsUnused { get { return m_ports.All(p => p.Signal == null); } }
 
+        /// <summary>The signals on its digital ports, each once; routeableOnly leaves out the global digital clocks
+        /// (they reach a cell on their own lines).</summary>
+        public virtual void GatherDigitalSignals(ICollection<CySignal> signals, bool routeableOnly = false)
+        {
+            foreach (CyPort port in m_ports)
+            {
+                CySignal sig = port.Signal;
+                if (sig != null && port.SignalType == CySignalType.DIGITAL && !(routeableOnly && sig.IsGlobalClock && !sig.IsAnalogClock) &&
+                    !signals.Contains(sig))
+                    signals.Add(sig);
+            }
+        }
+
         /// <summary>The signals on its ports, each once.</summary>
         public void GatherAllSignals(ICollection<CySignal> signals)
         {
@@ -753,6 +766,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                 else
                     target.Signal = to;
             }
+        }
+
+        /// <summary>As ReplaceSignal(from, to), and with mergeProps the first signal's properties join the other's
+        /// (the other's stand).</summary>
+        public void ReplaceSignal(CySignal from, CySignal to, bool mergeProps)
+        {
+            ReplaceSignal(from, to);
+            if (mergeProps)
+                to.MergePropSet(from, false);
         }
 
         /// <summary>The first signal id free after the given design's signals.</summary>

@@ -15,6 +15,17 @@ namespace NorleNo.Device.FitLib
             return ShowError(msgMgr, msgAppName, "M0002", "The program aborted due to the error(s) listed above.");
         }
 
+        /// <summary>A pin assignment that cannot be (the text says which pin and why).</summary>
+        public static CyStsMsgDisp.CyDialogResult PinErrorMsg(CyStsMsgMgr msgMgr, string msgAppName, string message)
+        {
+            string summary = msgMgr.GetLocalizedSummary("fit", "M0004", "{0}");
+            string desc = msgMgr.GetLocalizedDesc("fit", "M0004", "A pin cannot be placed as the design asks.");
+            CyDocLoc docLoc;
+            string messageString = msgMgr.CyFormatMsg(out docLoc, "fit", "M0004", (CyStsMsgFormat)3, string.Format(summary, message), msgAppName);
+            return msgMgr.ShowMsg("fit", "M0004", messageString, summary, desc, null, CyStsMsgLevel.LEVEL_0, CyStsMsgType.Error,
+                CyStsMsgResult.OK, docLoc, null, null, null, null, null);
+        }
+
         /// <summary>The command line names no project file.</summary>
         public static CyStsMsgDisp.CyDialogResult ProjectFileNotSpecified(CyStsMsgMgr msgMgr, string msgAppName)
         {

@@ -78,6 +78,8 @@ namespace NorleNo.Common.Base
         public uint GetResetValue() { return ResetValue; }
 
         public CyRegField GetFieldByName(string name) { return m_fields.Find(f => f.Name == name); }
+        /// <summary>The field whose lowest bit is the bit given; null when none starts there.</summary>
+        public CyRegField GetFieldByStartBit(int bit) { return m_fields.Find(f => f.To == bit); }
 
         /// <summary>The register value with the field set to the field value (its other bits kept).</summary>
         public uint SetField(uint registerValue, CyRegField field, uint fieldValue)
@@ -136,6 +138,8 @@ namespace NorleNo.Common.Base
 
         /// <summary>The field's bits after reset, high bit first ("" when the map gives none).</summary>
         public string ResetValue { get; set; } = string.Empty;
+        /// <summary>Whether the generated headers define the field.</summary>
+        public bool GenerateInclude { get; set; } = true;
 
         /// <summary>The field's value of this name; null when it has none.</summary>
         public CyRegFieldValue GetRegFieldValue(string name)
@@ -202,6 +206,15 @@ namespace NorleNo.Common.Base
 
         public bool Visible { get; set; }
 
+        /// <summary>Whether the block's name goes into the names of its fields' defines (022's PSoC 4 headers).</summary>
+        public bool GenerateName { get; set; } = true;
+
+        /// <summary>The name without its instance number (SCB3 is SCB): the fields of every instance share one define.</summary>
+        public string UnnumberedName
+        {
+            get { return Name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'); }
+        }
+
         public IEnumerable<CyBlockElement> Elements
         {
             get { return m_elements; }
@@ -235,6 +248,18 @@ namespace NorleNo.Common.Base
         public IEnumerable<CyMemory> Memories
         {
             get { return m_elements.OfType<CyMemory>(); }
+        }
+
+        /// <summary>The first field of that name among the block's registers; null when none has it.</summary>
+        public CyRegField GetFieldByName(string name)
+        {
+            return Registers.Select(r => r.GetFieldByName(name)).FirstOrDefault(f => f != null);
+        }
+
+        /// <summary>The first value of that name among the fields of the block's registers; null when none has it.</summary>
+        public CyRegFieldValue GetFieldValueByName(string name)
+        {
+            return Registers.SelectMany(r => r.Fields).Select(f => f.GetRegFieldValue(name)).FirstOrDefault(v => v != null);
         }
 
         public CyMemory GetMemoryByName(string name)

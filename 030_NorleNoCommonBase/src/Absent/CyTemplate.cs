@@ -14,6 +14,20 @@ namespace NorleNo.Common.Base
         private static readonly Regex s_end = new Regex("`#end`");
         private static readonly Regex s_key = new Regex("`@([^`]+)`");
 
+        /// <summary>
+        /// The text with each `@KEY` replaced by the key's expansion (kept when the table has none) and
+        /// each `=expr` by the expression's value, its names and functions from the context.
+        /// </summary>
+        public static string ExpandString(string text, CyDictionary<string, string> keyToExpansion, ICyExprContext ctx)
+        {
+            string expanded = s_key.Replace(text, m =>
+            {
+                string value;
+                return keyToExpansion.TryGetValue(m.Groups[1].Value, out value) ? value : m.Value;
+            });
+            return CyExprEval.Create(new CyExprTypeMgr(string.Empty)).Interpolate(expanded, ctx);
+        }
+
         public static void ExpandAndMerge(TextReader template, TextReader current, TextWriter merged,
             CyCommentStyle style, CyDictionary<string, string> keyToExpansion, CyDictionary<string, string> defaultSections)
         {

@@ -287,6 +287,19 @@ namespace NorleNo.Common.ProjMgmt.Model
             return Path.ChangeExtension(CanonicalName, ".cyfit");
         }
 
+        /// <summary>The timing report the fitter writes for the project: beside it, its name and "_timing.html".</summary>
+        public string GetTimingReportName()
+        {
+            return Path.Combine(Path.GetDirectoryName(CanonicalName) ?? string.Empty,
+                Path.GetFileNameWithoutExtension(CanonicalName) + "_timing.html");
+        }
+
+        /// <summary>The timing constraints file the fitter hands the timing tool: beside the project, named after it.</summary>
+        public string GetTimingDaltedorFileName()
+        {
+            return Path.ChangeExtension(CanonicalName, ".daltedor");
+        }
+
         private readonly Dictionary<CyComponentRepTypeEnum, string> m_topComponentFiles = new Dictionary<CyComponentRepTypeEnum, string>();
 
         public void SetTopComponentFile(CyComponentRepTypeEnum type, string path)

@@ -32,6 +32,11 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             return true;
         }
 
+        /// <summary>Converts the model's settings saved by an older version (the data's version tells which); none in the base.</summary>
+        public virtual void PerformDataFixup(ICyDWRDataFixup dataFixup)
+        {
+        }
+
         /// <summary>The project and all its documents are loaded; nothing in the base.</summary>
         public virtual void HandleProjectFullyLoaded()
         {

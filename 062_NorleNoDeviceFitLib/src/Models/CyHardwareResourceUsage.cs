@@ -12,9 +12,30 @@ namespace NorleNo.Device.FitLib.Models
         Important,
     }
 
+    /// <summary>Whether a row's use is within what the device has.</summary>
+    public enum CyUsedResourceLoad
+    {
+        Load_Within_Limit,
+        Load_Exceeds_Limit,
+    }
+
     /// <summary>One row of the resource meter: a kind of resource, how many the design uses of how many.</summary>
     public class CyUsedResourceData
     {
+        /// <summary>A row of a count whose limit is not known (Max -1).</summary>
+        public CyUsedResourceData(string name, CyUsedResourceCategory category, int used, CyStaleFactor stale)
+            : this(name, category, used, -1, stale)
+        {
+        }
+
+        /// <summary>A row made of the rows under it (SubData).</summary>
+        public CyUsedResourceData(string name, CyUsedResourceCategory category, int used, int available,
+            List<CyUsedResourceData> subData, CyStaleFactor stale)
+            : this(name, category, used, available, stale)
+        {
+            SubData = subData;
+        }
+
         public CyUsedResourceData(string name, CyUsedResourceCategory category, int used, int available, CyStaleFactor stale)
         {
             Name = name;
@@ -35,6 +56,15 @@ namespace NorleNo.Device.FitLib.Models
         public int Used { get; private set; }
         public int Available { get; private set; }
         public CyStaleFactor Stale { get; private set; }
+
+        // The names the mapper's report reads them by (-1: not known).
+        public string DisplayName { get { return Name; } }
+        public int Max { get { return Available; } }
+        public List<CyUsedResourceData> SubData { get; private set; } = new List<CyUsedResourceData>();
+        public CyUsedResourceLoad Load
+        {
+            get { return Available >= 0 && Used > Available ? CyUsedResourceLoad.Load_Exceeds_Limit : CyUsedResourceLoad.Load_Within_Limit; }
+        }
     }
 
     /// <summary>The rows of the resource meter, and whether they come from a mapped design.</summary>

@@ -32,6 +32,34 @@ namespace NorleNo.Device.FitLib.Tools
             dst.WriteLine();
         }
 
+        /// <summary>
+        /// Writes the resource usage table of the report: a row for each resource (its rows under it indented),
+        /// with what is used, free and available and the share used; a limit not known gives no free or share.
+        /// </summary>
+        public static void PrintTallies(System.IO.TextWriter dst, CyPrintStyle style, System.Collections.Generic.IEnumerable<Models.CyUsedResourceData> datas)
+        {
+            style.PrintIndent(dst);
+            dst.WriteLine("{0,-40} : {1,6} : {2,6} : {3,6} : {4,8}", "Resource Type", "Used", "Free", "Max", "% Used");
+            style.PrintIndent(dst);
+            dst.WriteLine(new string('=', 76));
+            PrintTallyRows(dst, style, datas, 0);
+        }
+
+        private static void PrintTallyRows(System.IO.TextWriter dst, CyPrintStyle style, System.Collections.Generic.IEnumerable<Models.CyUsedResourceData> datas, int depth)
+        {
+            foreach (Models.CyUsedResourceData d in datas)
+            {
+                style.PrintIndent(dst);
+                string name = new string(' ', 2 * depth) + d.DisplayName;
+                if (d.Max >= 0)
+                    dst.WriteLine("{0,-40} : {1,6} : {2,6} : {3,6} : {4,8}", name, d.Used, d.Max - d.Used, d.Max,
+                        d.Max == 0 ? "-" : string.Format("{0:0.00} %", 100.0 * d.Used / d.Max));
+                else
+                    dst.WriteLine("{0,-40} : {1,6} : {2,6} : {3,6} : {4,8}", name, d.Used, "-", "-", "-");
+                PrintTallyRows(dst, style, d.SubData, depth + 1);
+            }
+        }
+
         /// <summary>Writes how long a phase took to the report, as "label phase: Elapsed time ==> 1s.500ms".</summary>
         public static void PrintTime(CyReportFile rptFile, TimeSpan time, string label)
         {

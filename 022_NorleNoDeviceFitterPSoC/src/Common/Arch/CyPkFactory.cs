@@ -10,6 +10,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using NorleNo.Device.FitterPSoC.Common.Mapper;
     using NorleNo.Device.FitterPSoC.Common.Placer;
+    using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
     using NorleNo.Device.FitterPSoC.M0S8.Arch;
     using NorleNo.Device.FitterPSoC.M0S8.BitStream;
     using NorleNo.Device.FitterPSoC.M0S8.BitStreamVerifier;

@@ -154,6 +154,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
                 MinusPercent.ToString(percentFormat), PlusPercent.ToString(percentFormat));
         }
 
+        /// <summary>The slowest to fastest frequency of the range.</summary>
+        public string ToStringRangeOnly()
+        {
+            return string.Format("{0} - {1}", FormatFreq(MaxPeriod, "0.###"), FormatFreq(MinPeriod, "0.###"));
+        }
+
         /// <summary>The nominal frequency and the slowest to fastest frequency of the range.</summary>
         public string ToStringFreqAndRangeOnly(string freqFormat, string rangeFormat)
         {

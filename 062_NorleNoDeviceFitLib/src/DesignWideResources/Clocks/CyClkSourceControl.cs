@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using NorleNo.Common.Base;
+using NorleNo.Common.Base.Controls;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
@@ -150,6 +151,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             Invalidate();
         }
 
+        /// <summary>Shows the clock's error on the icon, else its warning; none hides the icon.</summary>
+        public static void SetErrorText<T>(CyClockModel<T> model, string id, CyErrControl errControl) where T : CyClockInfo
+        {
+            string error = model.GetErrorMsg(id);
+            bool isError = !string.IsNullOrEmpty(error);
+            errControl.ToolTipTitle = isError ? "Error" : "Warning";
+            errControl.ImageIcon = isError ? CyCmBaseResources.ErrorImage : CyCmBaseResources.WarningImage;
+            errControl.ErrorText = isError ? error : model.GetWarningMsg(id);
+        }
+
         /// <summary>The panel's tooltip (a note on the clock).</summary>
         protected void SetToolTip(string text)
         {
@@ -266,6 +277,21 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             {
                 UpdatingFromModel = wasUpdating;
             }
+        }
+
+        /// <summary>The clock's name with its frequency (a panel's title).</summary>
+        protected string GetTitleWithFreq()
+        {
+            string[] titleAndFreq = GetTitleAndFreq();
+            return string.Format("{0} ({1})", titleAndFreq[0], titleAndFreq[1]);
+        }
+
+        /// <summary>The clock's accuracy, one figure when it is the same both ways (e.g. "\u00b10.25%" as "0.25%").</summary>
+        protected string GetAccuracyStr()
+        {
+            var clocks = Model as ICyClockModel;
+            return clocks == null ? string.Empty : CyPercentTextBoxHelper.GetPercentRangeDisplay(
+                clocks.GetClockMinusAccuracyPercent(SignalId), clocks.GetClockPlusAccuracyPercent(SignalId), "0.###") + "%";
         }
 
         /// <summary>The clock's name and its frequency, as the lines into the clocks it feeds name it.</summary>

@@ -39,7 +39,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 {
     /// <summary>What the fitter and other clocks read of a clock.</summary>
-    public interface ICyClockInfoQuery
+    public interface ICyClockInfoQuery : IComparable<ICyClockInfoQuery>
     {
         string Id { get; }
         string DisplayName { get; }
@@ -58,6 +58,25 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         CyClockWaveform Waveform { get; }
     }
 
+    /// <summary>What the mapper and placer ask of a clock that takes the model.</summary>
+    public static class CyClockInfoQueryExtensions
+    {
+        /// <summary>
+        /// Whether the clock runs in step with the model's divider source (the master clock): it is that clock,
+        /// or its sources lead to it.
+        /// </summary>
+        public static bool IsSynchronous(this ICyClockInfoQuery clock, ICyClockModel model)
+        {
+            var seen = new HashSet<string>();
+            for (ICyClockInfoQuery c = clock; c != null && seen.Add(c.Id); c = c.HasSrcClk ? model.GetClockInfoQueryByID(c.SrcClkID) : null)
+            {
+                if (c.Id == model.DividerSourceClockId)
+                    return true;
+            }
+            return false;
+        }
+    }
+
     /// <summary>A clock that may align its phase to another clock (the PSoC 4 divided clocks).</summary>
     public interface ICyAlignedClockInfoQuery : ICyClockInfoQuery
     {
@@ -74,6 +93,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         HighLowHigh,
         Rising,
         NamedConstant,
+        // A divided clock's duty cycle (the PSoC 3/5 divider's modes, as the placer's timing names them).
+        Zero_Center_Pulse,
+        Symmetrical_Rounded_Up,
+        All_Odd_Divider_Factors_Have_50percent_Dutycycle,
+        Symmetrical_Rounded_Down,
+        Nonsymmetrical_PWM,
+        Zero_PWM,
         /// <summary>A clock taken as its source gives it (the PSoC 4 existing clocks).</summary>
         LowLow,
         UNDEFINED = Undefined, Unknown = Undefined, Unspecified = Undefined, None = Undefined, NONE = Undefined,
@@ -523,6 +549,32 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
                 }
             }
             return false;
+        }
+
+        /// <summary>Clocks in the order of their names (then of their IDs).</summary>
+        public int CompareTo(ICyClockInfoQuery other)
+        {
+            if (other == null)
+            {
+                return 1;
+            }
+            int byName = string.Compare(DisplayName, other.DisplayName, StringComparison.Ordinal);
+            return byName != 0 ? byName : string.Compare(Id, other.Id, StringComparison.Ordinal);
+        }
+
+        /// <summary>The prefix of the clock's generated API and defines: its name as a C identifier (other characters '_').</summary>
+        public static string CreateClockAPIPrefix(string name, CyClockScope scope)
+        {
+            var prefix = new System.Text.StringBuilder(name ?? string.Empty);
+            for (int i = 0; i < prefix.Length; i++)
+            {
+                char c = prefix[i];
+                if (!(c == '_' || (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9')))
+                {
+                    prefix[i] = '_';
+                }
+            }
+            return prefix.ToString();
         }
 
         public virtual bool IsValidExistingLocalClkSrc { get { return false; } }

@@ -82,6 +82,18 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return new Point(bounds.Left, bounds.Top + TITLE_HEIGHT / 2);
         }
 
+        /// <summary>Just right of a panel's title: where a line out of the panel starts.</summary>
+        public static Point GetTitleRight(Rectangle bounds)
+        {
+            return new Point(bounds.Right, bounds.Top + TITLE_HEIGHT / 2);
+        }
+
+        /// <summary>The middle of a panel's left edge.</summary>
+        public static Point GetLeftCenter(Rectangle bounds)
+        {
+            return new Point(bounds.Left, bounds.Top + bounds.Height / 2);
+        }
+
         public static void DrawLineSegment(Point from, Point to, Graphics g, Color color)
         {
             DrawLineSegment(from, to, g, color, false);

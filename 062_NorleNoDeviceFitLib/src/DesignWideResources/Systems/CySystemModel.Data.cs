@@ -332,6 +332,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             return info != null ? info.Value : string.Empty;
         }
 
+        /// <summary>The voltage setting (text) of the supply the pad's I/O takes; empty when it has none.</summary>
+        public string PinSupplyVoltage(CyPad pad)
+        {
+            return GetPinVoltage(pad.IOSupply);
+        }
+
         /// <summary>The voltage of the supply; NaN when it has no setting or the setting is no number.</summary>
         public double GetPinVoltValue(string supply)
         {

@@ -545,6 +545,9 @@ namespace NorleNo.Device.FitLib.Tools.Router
             Size = size;
         }
 
+        /// <summary>A permute of the block type that its caller files with the block type's permutes.</summary>
+        public CySjPermute(string name, int size, CySjBlockType owner) : this(owner, name, size) { }
+
         public CySjBlockType Owner { get; private set; }
         public string Name { get; private set; }
         public int Size { get; private set; }
