@@ -19,33 +19,12 @@ namespace NorleNo.Tests
     /// makes it): a design of the test's own with two DMA channels, the model reloaded from it.
     /// </summary>
     [Collection("serial")]
-    public class P022_DmaTests : IDisposable
+    public class P022_DmaTests : P022_DesignTests
     {
-        readonly CyApp m_app;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022dma");
-        readonly LanlaToProjectPSoCExe m_project;
-        readonly CySchematic m_top;
-
-        public P022_DmaTests()
+        public P022_DmaTests() : base("p022dma", "cy_dma_v1_0",
+            "<component name='cy_dma_v1_0'><file type='VERILOG_SOURCE' name='cy_dma_v1_0.v'/>" +
+            "<terminal name='drq' direction='input'/></component>")
         {
-            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
-            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
-            if (Directory.Exists(m_dir))
-            {
-                Directory.Delete(m_dir, true);
-            }
-            Directory.CreateDirectory(m_dir);
-            File.WriteAllText(Path.Combine(m_dir, "cy_dma_v1_0.cycomp"),
-                "<component name='cy_dma_v1_0'><file type='VERILOG_SOURCE' name='cy_dma_v1_0.v'/>" +
-                "<terminal name='drq' direction='input'/></component>");
-            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
-            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
-        }
-
-        public void Dispose()
-        {
-            m_app.Dispose();
         }
 
         [Fact]

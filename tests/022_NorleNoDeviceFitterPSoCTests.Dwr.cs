@@ -120,20 +120,19 @@ namespace NorleNo.Tests
     }
 
     /// <summary>
-    /// The MxS40 interrupt model as the design-wide resources run it: a design of the test's own (a project whose
-    /// folder holds the interrupt component's definition, a top schematic with interrupts) elaborated, the model
-    /// reloaded from it, then the user's choices checked.
+    /// A design of a test's own: in a console application with the GarreTec factory and the background elaborator, a
+    /// project whose folder holds the definition of the component the test places, and its top schematic.
     /// </summary>
-    [Collection("serial")]
-    public class P022_InterruptTests : IDisposable
+    public abstract class P022_DesignTests : IDisposable
     {
-        readonly CyApp m_app;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022intr");
-        readonly LanlaToProjectPSoCExe m_project;
-        readonly CySchematic m_top;
+        protected readonly CyApp m_app;
+        protected readonly string m_dir;
+        protected readonly LanlaToProjectPSoCExe m_project;
+        protected readonly CySchematic m_top;
 
-        public P022_InterruptTests()
+        protected P022_DesignTests(string dir, string component, string definition)
         {
+            m_dir = Path.Combine(Path.GetTempPath(), dir);
             Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
             m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
             CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
@@ -142,9 +141,7 @@ namespace NorleNo.Tests
                 Directory.Delete(m_dir, true);
             }
             Directory.CreateDirectory(m_dir);
-            File.WriteAllText(Path.Combine(m_dir, "cy_mxs40_isr_v1_0.cycomp"),
-                "<component name='cy_mxs40_isr_v1_0'><file type='VERILOG_SOURCE' name='cy_mxs40_isr_v1_0.v'/>" +
-                "<terminal name='int_signal' direction='input'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, component + ".cycomp"), definition);
             m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
             m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
         }
@@ -152,6 +149,21 @@ namespace NorleNo.Tests
         public void Dispose()
         {
             m_app.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The MxS40 interrupt model as the design-wide resources run it: a design of the test's own (a project whose
+    /// folder holds the interrupt component's definition, a top schematic with interrupts) elaborated, the model
+    /// reloaded from it, then the user's choices checked.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_InterruptTests : P022_DesignTests
+    {
+        public P022_InterruptTests() : base("p022intr", "cy_mxs40_isr_v1_0",
+            "<component name='cy_mxs40_isr_v1_0'><file type='VERILOG_SOURCE' name='cy_mxs40_isr_v1_0.v'/>" +
+            "<terminal name='int_signal' direction='input'/></component>")
+        {
         }
 
         /// <summary>The model of a design with <paramref name="count"/> interrupts on a device with the usable processors.</summary>
@@ -215,34 +227,13 @@ namespace NorleNo.Tests
     /// elaborated and flattened, the model reloaded from it.
     /// </summary>
     [Collection("serial")]
-    public class P022_VRefTests : IDisposable
+    public class P022_VRefTests : P022_DesignTests
     {
         const string Vdda = "1285E699-D5F8-4949-8B44-A4CC98CBA2DD", Vddd = "5499430B-31B8-44f1-80BA-E089CFA660C7";
-        readonly CyApp m_app;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022vref");
-        readonly LanlaToProjectPSoCExe m_project;
-        readonly CySchematic m_top;
-
-        public P022_VRefTests()
+        public P022_VRefTests() : base("p022vref", "cy_vref_v1_0",
+            "<component name='cy_vref_v1_0'><file type='VERILOG_SOURCE' name='cy_vref_v1_0.v'/>" +
+            "<param name='guid' type='string' value=''/><terminal name='vout' direction='output' type='analog'/></component>")
         {
-            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
-            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
-            if (Directory.Exists(m_dir))
-            {
-                Directory.Delete(m_dir, true);
-            }
-            Directory.CreateDirectory(m_dir);
-            File.WriteAllText(Path.Combine(m_dir, "cy_vref_v1_0.cycomp"),
-                "<component name='cy_vref_v1_0'><file type='VERILOG_SOURCE' name='cy_vref_v1_0.v'/>" +
-                "<param name='guid' type='string' value=''/><terminal name='vout' direction='output' type='analog'/></component>");
-            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
-            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
-        }
-
-        public void Dispose()
-        {
-            m_app.Dispose();
         }
 
         /// <summary>The notices the P35 model posts for the design with references selecting the IDs added.</summary>

@@ -18,34 +18,13 @@ namespace NorleNo.Tests
     /// (what the PSoC 4 WDT clock checks a reference by).
     /// </summary>
     [Collection("serial")]
-    public class P022_GlobalSignalRefTests : IDisposable
+    public class P022_GlobalSignalRefTests : P022_DesignTests
     {
         const string CentralTimeWheel = "0335EFD7-9943-4db5-B556-454A5AD8A118";
-        readonly CyApp m_app;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022gsref");
-        readonly LanlaToProjectPSoCExe m_project;
-        readonly CySchematic m_top;
-
-        public P022_GlobalSignalRefTests()
+        public P022_GlobalSignalRefTests() : base("p022gsref", "cy_gsref_v1_0",
+            "<component name='cy_gsref_v1_0'><file type='VERILOG_SOURCE' name='cy_gsref_v1_0.v'/>" +
+            "<param name='guid' type='string' value=''/><terminal name='sig_out' direction='output' type='digital'/></component>")
         {
-            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
-            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
-            if (Directory.Exists(m_dir))
-            {
-                Directory.Delete(m_dir, true);
-            }
-            Directory.CreateDirectory(m_dir);
-            File.WriteAllText(Path.Combine(m_dir, "cy_gsref_v1_0.cycomp"),
-                "<component name='cy_gsref_v1_0'><file type='VERILOG_SOURCE' name='cy_gsref_v1_0.v'/>" +
-                "<param name='guid' type='string' value=''/><terminal name='sig_out' direction='output' type='digital'/></component>");
-            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
-            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
-        }
-
-        public void Dispose()
-        {
-            m_app.Dispose();
         }
 
         [Fact]

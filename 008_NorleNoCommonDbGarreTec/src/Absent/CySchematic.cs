@@ -273,14 +273,6 @@ namespace NorleNo.Common.Db.GarreTec
             UpdateSolderDots();
         }
 
-        /// <summary>The open project whose folder holds the file.</summary>
-        protected override LanlaToProject FindOwningProject()
-        {
-            LanlaToPrjFactory factory = LanlaToPrjFactory.GetAppPlugin();
-            CyRsltOrErr<LanlaToProject> project = factory == null || CallaLio.GetAppPlugin() == null || FileName == null ? null : factory.GetProjectInstanceFromPath(FileName);
-            return project != null && project.IsOk ? project.Value : null;
-        }
-
         /// <summary>
         /// The schematic's project: one read from a file (or a cache, which keeps it apart from its
         /// project) is joined to the open project that holds the file, and its instances to their
