@@ -97,7 +97,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             CyVector<string> legalSrcIds = new CyVector<string>();
             legalSrcIds.Add(CyM0S8ClockInfoIMO.GUID);
-            legalSrcIds.Add(CyM0S8ClockInfoEXTMCO.GUID);
+            legalSrcIds.Add(CyM0S8ClockInfoECO.GUID);
 
             // When the design is SRSS-Lite with a PLL, this source is left out of the legal list.
             if (!isSRSSLiteWithPLL)
@@ -125,7 +125,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         {
             CyM0S8ClockModel m0s8model = (CyM0S8ClockModel)model;
             ICyClockInfoQuery ecoQuery = model.GetClockInfoQueryByID(CyM0S8ClockInfoIMO.GUID);
-            ICyClockInfoQuery mcwoQuery = model.GetClockInfoQueryByID(CyM0S8ClockInfoEXTMCO.GUID);
+            ICyClockInfoQuery mcwoQuery = model.GetClockInfoQueryByID(CyM0S8ClockInfoECO.GUID);
 
             bool isEcoOrMcwoEnabled = (m0s8model.IsSRSSLite && (((ecoQuery != null) && ecoQuery.Enabled) || ((mcwoQuery != null) && mcwoQuery.Enabled)));
             if (!m0s8model.IsSRSSLite || isEcoOrMcwoEnabled)

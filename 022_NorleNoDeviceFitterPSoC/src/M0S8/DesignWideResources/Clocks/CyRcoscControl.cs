@@ -44,7 +44,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             {
                 // Unlike SignalName, this assumes Model is set and knows the ID.
                 ICyClockInfoQuery info = Model.GetClockInfoQueryByID(RCOSC_ID);
-                return string.Format("{0} ({1} kHz)", SignalName, info.DesiredFrequency.GetFrequencyIn(CyFrequencyUnit.KHz));
+                return string.Format("{0} ({1} kHz)", SignalName, info.DesiredFrequency.GetFrequencyIn(CyFrequency.KHZ_UNIT));
             }
         }
 

@@ -64,7 +64,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 return this.SafeCallCustom(delegate()
                 {
                     CyMxS40ClockInfoIMO clkInfo = this.GetClockInfoImo();
-                    return clkInfo.TrimmedWith;
+                    return clkInfo.TrimWithUSB ? CyAutoDwrClockMxS40ImoTrim.CyAutoDwrClockMxS40ImoTrim_External : CyAutoDwrClockMxS40ImoTrim.CyAutoDwrClockMxS40ImoTrim_Internal;
                 });
             }
         }

@@ -200,7 +200,8 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                     // Editing the clone rather than the live model keeps a failed configuration
                     // from leaving it half-changed.
                     var editor = (CyMxS40ClockModel)clockModel.CloneForEditor();
-                    editor.ConfigureIMO(typedArg.Enabled, typedArg.TrimmedWith);
+                    editor.ConfigureIMO(typedArg.Enabled, typedArg.TrimmedWith == CyAutoDwrClockMxS40ImoTrim.CyAutoDwrClockMxS40ImoTrim_External
+                        ? CyMxS40ClockInfoIMO.TrimWith.USB : CyMxS40ClockInfoIMO.TrimWith.NONE);
                     clockModel.ImportFromEditor(editor);
                     return CyAutoErr.Ok;
                 });

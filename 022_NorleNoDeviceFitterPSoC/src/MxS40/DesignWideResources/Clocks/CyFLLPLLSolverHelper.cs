@@ -1,5 +1,6 @@
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using NorleNo.Device.FitLib.Core.Device.Database;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
 {

@@ -30,7 +30,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             CyClockDeriveType.New,
             0,                      // divider
             32.0,
-            (byte)CyHobtoClockType.ILO,
+            CyFrequency.KHZ_UNIT,
             String.Empty,           // refClkGuid
             String.Empty,           // refClkName
             10.0,                 // plusAccuracy

@@ -32,7 +32,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             CyClockDeriveType.New,
             0,                      // divider
             32.768,
-            (byte)CyHobtoClockType.ILO,
+            CyFrequency.KHZ_UNIT,
             String.Empty,           // refClkGuid
             String.Empty,           // refClkName
             0.0,                    // plusAccuracy

@@ -114,9 +114,9 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
                 }
                 // The text box is read and written in the prefix A unit, so the getter and setter
                 // round-trip the same scale.
-                return new CyFrequency(desiredDisplayFreq, (byte) CyFrequency.Prefix.A);
+                return new CyFrequency(desiredDisplayFreq, CyFrequency.MHZ_UNIT);
             }
-            private set { m_desiredFreqTextBox.Text = value.GetFrequencyIn((byte)CyFrequency.Prefix.A).ToString(); }
+            private set { m_desiredFreqTextBox.Text = value.GetFrequencyIn(CyFrequency.MHZ_UNIT).ToString(); }
         }
         public CyMxS40ClockInfoPLL.CyPLLSolverOptimization Optimization
         {

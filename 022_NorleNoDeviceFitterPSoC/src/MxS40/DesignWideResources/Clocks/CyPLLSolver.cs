@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using NorleNo.Device.FitLib.Core.Device.Database;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks

@@ -206,7 +206,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
 
             // Computed from the requested frequency, not from any current setting; it is used for
             // either reference level the request leaves unset.
-            byte defaultRefLevel = CyClockInfoXTAL.GetRefLevelForFrequencyMHz(desiredFreq.GetFrequencyIn(CyFreqUnits.MHZ));
+            byte defaultRefLevel = CyClockInfoXTAL.GetRefLevelForFrequencyMHz(desiredFreq.GetFrequencyIn(CyFrequency.CyFreqUnits.MHZ));
             
             byte? byteValue = info.CustomReferenceFeedback;
             // Unlike the other optional fields, these two are always written, so leaving them

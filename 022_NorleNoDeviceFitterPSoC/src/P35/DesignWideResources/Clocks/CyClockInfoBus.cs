@@ -288,7 +288,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 NorleNo.Common.Base.CyFrequency freq =
                     NorleNo.Common.Base.CyFrequency.PeriodToFreq(ActualPeriod);
 
-                double hertz = freq.GetFrequencyIn(CyFrequency.MHZ_UNIT);
+                double hertz = freq.GetFrequencyIn(NorleNo.Common.Base.CyFrequency.MHZ_UNIT);
                 if (hertz < 24)
                 {
                     SetError(

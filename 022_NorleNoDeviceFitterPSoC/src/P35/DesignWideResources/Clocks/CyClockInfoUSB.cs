@@ -22,7 +22,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
         private const bool DEFAULT_IMOx2 = true;
         private const bool DEFAULT_USE_DIVIDER = false;  //This is for the IMO24MHz divider /2
         private const double DEFAULT_DESIRED_FREQ = 48;
-        private const byte DEFAULT_DESIRED_UNIT = CyFrequency.MHZ_UNIT;
+        private const byte DEFAULT_DESIRED_UNIT = NorleNo.Common.Base.CyFrequency.MHZ_UNIT;
         private const uint DEFAULT_DIVIDER = 1;
         private const double USB_MAX_SRC_ACCURACY_PERCENT = 0.25;
 

@@ -880,7 +880,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 FinishLoadInstAsLocal(inst, guidPath, clk);
                 return;
             }
-            float desiredFreq = param.Value.GetValueAsFloat();
+            float desiredFreq = (float)param.Value.GetValueAsFloat();
 
             param = inst.GetParamByName("desired_freq_unit");
             if (param == null || param.IsInErrorState)
