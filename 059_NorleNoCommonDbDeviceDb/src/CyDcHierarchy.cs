@@ -308,6 +308,17 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>A one-bit signal (no bit index).</summary>
         public bool IsSingleWire { get { return Index < 0; } }
 
+        /// <summary>The pad function this one stands for when it is a copy under another name of its
+        /// terminal (CopyForSignal); empty for the device's own functions.</summary>
+        public string Resource { get; private set; }
+
+        /// <summary>The same block's function under another signal name and bit, naming the resource it
+        /// shares with the function it was copied from.</summary>
+        public CyFixedFunction CopyForSignal(string signalName, int index, string resource)
+        {
+            return new CyFixedFunction(FfbType, BlockIndex, signalName, index, AltID) { Resource = resource };
+        }
+
         public override string ToString()
         {
             return string.Format("{0}[{1}].{2}", FfbType, BlockIndex, SignalName);
@@ -522,6 +533,65 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>What a pin needs when a fixed-function block drives it itself (not through the DSI).</summary>
         public const CyIOCapability FFBDirectCapabilities = CyIOCapability.HSIOM | CyIOCapability.USBIO | CyIOCapability.USB_DP |
             CyIOCapability.USB_DM | CyIOCapability.I2CSCL | CyIOCapability.I2CSDA | CyIOCapability.LCDCOM | CyIOCapability.LCDSEG;
+
+        /// <summary>Another name of a block's terminal on the pads: its signal, bit and the pad function
+        /// (the resource) the names share.</summary>
+        public class FFBTermAlias
+        {
+            public FFBTermAlias(string name, int wireIdx, string resource)
+            {
+                Name = name;
+                WireIdx = wireIdx;
+                Resource = resource;
+            }
+
+            public string Name { get; private set; }
+            public int WireIdx { get; private set; }
+            public string Resource { get; private set; }
+        }
+
+        /// <summary>
+        /// The names one terminal of a block type goes by: the pads name an SCB's SPI terminals once
+        /// (spi_mosi, spi_miso, spi_clk, spi_select; older data spi_ssel), its cells once for the
+        /// master and once for the slave side (mosi_m, mosi_s, ...).
+        /// </summary>
+        private static readonly string[][] s_scbTermNames =
+        {
+            new[] { "spi_mosi", "mosi_m", "mosi_s" },
+            new[] { "spi_miso", "miso_m", "miso_s" },
+            new[] { "spi_clk", "sclk_m", "sclk_s" },
+            new[] { "spi_select", "spi_ssel", "select_m", "select_s" },
+        };
+
+        /// <summary>The other names of the block type's terminal (none when it has no other).</summary>
+        public static IEnumerable<string> GetAdditionalTermsForFunction(string ffbType, string signal)
+        {
+            if (!string.Equals(ffbType, "SCB", StringComparison.OrdinalIgnoreCase))
+            {
+                yield break;
+            }
+            foreach (string[] names in s_scbTermNames)
+            {
+                if (Array.Exists(names, n => string.Equals(n, signal, StringComparison.OrdinalIgnoreCase)))
+                {
+                    foreach (string name in names)
+                    {
+                        if (!string.Equals(name, signal, StringComparison.OrdinalIgnoreCase))
+                            yield return name;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The other names of a pad function's terminal, on the same bit, each naming the
+        /// function itself as the resource it stands for.</summary>
+        public static IEnumerable<FFBTermAlias> GetAdditionalTermsForFunction(CyFixedFunction ff)
+        {
+            foreach (string name in GetAdditionalTermsForFunction(ff.FFB, ff.Signal))
+            {
+                yield return new FFBTermAlias(name, ff.Wire, ff.Signal);
+            }
+        }
 
         /// <summary>The names of the capabilities set, one for each (as the enum first names it).</summary>
         public static IEnumerable<string> GetPrettyCapabilityNames(CyIOCapability caps)
