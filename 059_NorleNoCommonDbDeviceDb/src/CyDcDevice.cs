@@ -167,6 +167,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         DELTASIGMA_12,
         /// <summary>The IMO's highest frequency (MHz; the PSoC 3/5 system model offers the fast IMO above 48).</summary>
         IMO_FREQ,
+        /// <summary>The CSD blocks' comparator DACs (the resource meter counts them with the IDACs).</summary>
+        HSCompDACs,
+        /// <summary>Whether the device's pins that no package bonds count as I/Os (a bool).</summary>
+        InternalIOSupported,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         MAX_CPU_SPEED = CPU_Clock,
@@ -180,11 +184,18 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         SRAM_MEM = RamSize,
         SRAM_KB = RamSize,
         Eeprom = EepromSize,
+        /// <summary>The SRAM size in kilobytes (the system model's and the resource meter's names).</summary>
+        Sram0 = RamSize,
+        SramSizeKB = RamSize,
+        /// <summary>The number of I/O pins (the resource meter's name).</summary>
+        IOCount = GpioCount,
     }
 
     public enum CyFlashProtectionLevel
     {
         Unprotected,
+        /// <summary>The unprotected level as the PSoC flash security model names it (its pattern sets the field width).</summary>
+        KNL = Unprotected,
     }
 
     public static class CyDcUtils

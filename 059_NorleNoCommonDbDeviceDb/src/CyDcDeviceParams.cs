@@ -136,6 +136,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyGlobalSignals GlobalSignals { get; set; }
         /// <summary>The optional system settings the device has (the system model offers only those).</summary>
         public CyOptionalEntries OptionalSystemEntries { get; set; }
+        /// <summary>The optional clocks (ECO, WCO, PLLs, external clock) the device has.</summary>
+        public CyOptionalClocks OptionalClocks { get; set; }
+        /// <summary>The Vddd (volts) from which the device regulates its core itself (the external regulator is off).</summary>
+        public double DisableExternalRegulatorVoltage { get; set; }
         public CyFrequency AHBPipelineCutoff { get; set; }
         public CyFrequency UDBWriteCfgWaitCutoff { get; set; }
         public uint DefaultImoFreq { get; set; }

@@ -91,6 +91,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         Ctsdrv = 8,
     }
 
+    /// <summary>The clocks a device may have or not (one bit each; the device parameters' OptionalClocks).</summary>
+    [Flags]
+    public enum CyOptionalClocks
+    {
+        None = 0,
+        ECO = 1,
+        WCO = 2,
+        PLL0 = 4,
+        PLL1 = 8,
+        DPLL0 = 16,
+        EXTCLK = 32,
+        IMO_X1 = 64,
+        HIGH_FREQUENCY_ECO_OSC = ECO, WATCH_CRYSTAL_OSC = WCO, DPLL = DPLL0, SYS_EXTCLK = EXTCLK,
+    }
+
     /// <summary>The optional system settings a device may have (each a bit).</summary>
     [Flags]
     public enum CyOptionalEntries
@@ -270,6 +285,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         OVTRoutable = 1UL << 47,
         /// <summary>It needs an SIO's comparator.</summary>
         SIOComp = 1UL << 48,
+        // The crystal pads by their side (the chip model's pin details tell the input from the output).
+        XMHZ_IN = 1UL << 49,
+        XMHZ_OUT = 1UL << 50,
+        XKHZ_IN = 1UL << 51,
+        XKHZ_OUT = 1UL << 52,
+        USB_N = USB_DM,
     }
 
     /// <summary>A fixed function a pad carries: the block type, block index and signal.</summary>

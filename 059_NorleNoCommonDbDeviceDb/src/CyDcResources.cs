@@ -135,6 +135,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ORIGINAL_DWR,
         INTERCONNECT_DWR,
         MODIFIED_INTERCONNECT_DWR,
+        /// <summary>The flash rows' protection levels (by row number).</summary>
+        FlashSecurity,
     }
 
     /// <summary>The device the project has selected.</summary>

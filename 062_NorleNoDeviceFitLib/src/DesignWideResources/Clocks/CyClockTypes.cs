@@ -1,4 +1,4 @@
-// Written from its callers (part 022): the units, accuracy and optional clocks of the clock models.
+// Written from its callers (part 022): the units and accuracy of the clock models (the optional clocks are the catalog's, 059).
 using System;
 
 namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
@@ -20,21 +20,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         MHZ = MHz, KHZ = kHz,
         PERCENT = Percent, Percentage = Percent, PercentValue = Percent,
         Ppm = PPM,
-    }
-
-    /// <summary>The clocks a device may have or not (one bit each).</summary>
-    [Flags]
-    public enum CyOptionalClocks
-    {
-        None = 0,
-        ECO = 1,
-        WCO = 2,
-        PLL0 = 4,
-        PLL1 = 8,
-        DPLL0 = 16,
-        EXTCLK = 32,
-        IMO_X1 = 64,
-        HIGH_FREQUENCY_ECO_OSC = ECO, WATCH_CRYSTAL_OSC = WCO, DPLL = DPLL0, SYS_EXTCLK = EXTCLK,
     }
 
     /// <summary>A clock's accuracy (plus and minus, in percent) and the unit the editor shows it in.</summary>

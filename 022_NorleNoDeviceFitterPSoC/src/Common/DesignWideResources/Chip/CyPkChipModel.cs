@@ -15,6 +15,7 @@ using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using PK = NorleNo.Device.FitterPSoC.Common;
+using PadCapabilities = NorleNo.Common.Db.DeviceDb.Catalog.CyIOCapability;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip
 {

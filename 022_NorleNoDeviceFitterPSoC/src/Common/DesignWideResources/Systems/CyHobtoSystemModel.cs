@@ -2,7 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-
+using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
@@ -123,7 +123,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
             if (IsFeatureEnabled(CyOptionalEntries.USBFS_IExisting))
             {
                 string readAccelDefault = GetDefaultValue(BootConfigReadAccelerator, device);
-                CySystemDataInfo readAccelInfo = new CySystemDataInfo(cyp3fit.SysDwrReadAccelName, CyExprKind.EXPR_BOOLEAN,
+                CySystemDataInfo readAccelInfo = new CySystemDataInfo(cyp3fit.SysDwrReadAccelName, CyExprKind.BOOL,
                     readAccelDefault, false, cyp3fit.SysDwrReadAccelDesc, ValidateBoolVal);
                 AddDataInfo(BootConfigReadAccelerator, readAccelInfo);
             }
@@ -160,7 +160,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
                         if (!ContainsInfo("CYDEV_VBUS"))
                         {
                             CySystemDataInfo vbusInfo = new CySystemDataInfo(String.Format(global::NorleNo.Device.FitLib.cyfitlib.VoltageConfigName, pad.IOSupply),
-                                CyExprKind.EXPR_FLOAT, "5.0", false,
+                                CyExprKind.FLOAT, "5.0", false,
                                 String.Format(global::NorleNo.Device.FitLib.cyfitlib.VoltageConfigDesc, pad.IOSupply), ValidateFloatVal);
                             AddDataInfo("CYDEV_VBUS", vbusInfo);
                             this.m_voltageOptions.Add(pad.IOSupply, "CYDEV_VBUS");
@@ -201,7 +201,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
             if (IsFeatureEnabled(CyOptionalEntries.USB_IExisting))
             {
                 string enableTraceDefault = GetDefaultValue(EnableTraceInfo, device);
-                CySystemDataInfo enableTraceInfo = new CySystemDataInfo(cyp3fit.EnableTraceDisplayName, CyExprKind.EXPR_BOOLEAN, enableTraceDefault, true, cyp3fit.EnableTraceDesc, ValidateBoolVal);
+                CySystemDataInfo enableTraceInfo = new CySystemDataInfo(cyp3fit.EnableTraceDisplayName, CyExprKind.BOOL, enableTraceDefault, true, cyp3fit.EnableTraceDesc, ValidateBoolVal);
                 AddDataInfo(EnableTraceInfo, enableTraceInfo);
                 // Set when any trace signal can be routed to more than one pad; if no signal can,
                 // no trace pin selection settings are created at all.

@@ -8,19 +8,15 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
     using System.Globalization;
     using System.Windows.Forms;
     using NorleNo.Common.Base;
-    using NorleNo.Common.Db.CyChipDataDb;
     using NorleNo.Common.Db.GarreTec;
     using NorleNo.Common.Db.DeviceDb.Catalog;
-    using NorleNo.Common.Diagnostics;
     using NorleNo.Common.ProjMgmt.Model;
     using NorleNo.Common.ProjMgmt.Toolchains;
     using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
     using NorleNo.Device.FitLib.DesignWideResources;
     using NorleNo.Device.FitLib.DesignWideResources.Systems;
-    using NorleNo.Device.FitLib.Abstract;
     using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
     using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
-    using NorleNo.Device.FitterPSoC.Common.Bootloader;
 
     #endregion
 
@@ -487,16 +483,16 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
             if (!CyDcUtils.UsesDriverStyleApis(device))
             {
                 CySystemDataInfo heapSize = new CySystemDataInfo(cyp3fit.ReservedHeapName,
-                    CyExprKind.Integer, this.GetDefaultValue(ReservedHeap, device),
+                    CyExprKind.INT, this.GetDefaultValue(ReservedHeap, device),
                     false, cyp3fit.ReservedHeapDesc, new CySystemDataValidator(this.ValidateSramUsage));
                 this.AddDataInfo(ReservedHeap, heapSize);
 
                 CySystemDataInfo stackSize = new CySystemDataInfo(cyp3fit.ReservedStackName,
-                    CyExprKind.Integer, this.GetDefaultValue(ReservedStack, device),
+                    CyExprKind.INT, this.GetDefaultValue(ReservedStack, device),
                     false, cyp3fit.ReservedStackDesc, new CySystemDataValidator(this.ValidateSramUsage));
                 this.AddDataInfo(ReservedStack, stackSize);
 
-                this.AddDataInfo(UseBundledCmsis, new CySystemDataInfo(cyp3fit.UseBundledCmsisName, CyExprKind.Bool, this.GetDefaultValue(UseBundledCmsis, device), false,
+                this.AddDataInfo(UseBundledCmsis, new CySystemDataInfo(cyp3fit.UseBundledCmsisName, CyExprKind.BOOL, this.GetDefaultValue(UseBundledCmsis, device), false,
                     cyp3fit.UseBundledCmsisDesc, new CySystemDataValidator(CySystemModel.ValidateBoolVal)));
             }
         }
@@ -512,7 +508,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
             string desc = (CyDcUtils.IsM0S8(device)) ? String.Format(cyp3fit.VariableVddaDescM0S8,
                 threshold) : String.Format(cyp3fit.VariableVddaDesc, threshold);
 
-            CySystemDataInfo vddaBoostInfo = new CySystemDataInfo(cyp3fit.VariableVddaName, CyExprKind.Bool, vddaBoostDefault, false,
+            CySystemDataInfo vddaBoostInfo = new CySystemDataInfo(cyp3fit.VariableVddaName, CyExprKind.BOOL, vddaBoostDefault, false,
                 desc, new CySystemDataValidator(CySystemModel.ValidateBoolVal));
             this.AddDataInfo(VoltageVariableVdda, vddaBoostInfo);
         }
