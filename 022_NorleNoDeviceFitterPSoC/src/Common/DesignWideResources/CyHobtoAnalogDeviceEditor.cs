@@ -1,4 +1,5 @@
 using System;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
 

@@ -376,6 +376,56 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             return voltages;
         }
 
+        /// <summary>The range (volts) of the device's analog supply, which the family takes from the device; NaN where it gives none.</summary>
+        protected double m_minAnalogVolt = double.NaN;
+        protected double m_maxAnalogVolt = double.NaN;
+
+        /// <summary>Each supply's voltage setting is checked against the device's supply range.</summary>
+        protected override void UpdateErrors()
+        {
+            base.UpdateErrors();
+            ClearModelLevelErrors();
+            foreach (string supply in VoltagePins)
+            {
+                CheckVoltage(supply, m_minAnalogVolt, m_maxAnalogVolt, string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Reports the supply's voltage setting (on the setting) when it is no number or lies outside minVal..maxVal (a
+        /// bound that is NaN is not checked); above maxVal with the reason given, when there is one.
+        /// </summary>
+        protected virtual void CheckVoltage(string pinName, double minVal, double maxVal, string reasonForMax)
+        {
+            string officialName;
+            if (pinName == null || !m_voltageOptions.TryGetValue(pinName, out officialName))
+            {
+                return;
+            }
+            double volts = GetPinVoltValue(pinName);
+            string msg = null;
+            if (double.IsNaN(volts))
+            {
+                msg = string.Format("The {0} voltage '{1}' is not a number.", pinName, GetPinVoltage(pinName));
+            }
+            else if (!double.IsNaN(minVal) && volts < minVal)
+            {
+                msg = string.Format(CultureInfo.InvariantCulture, "The {0} voltage {1} V is below the device's minimum of {2} V.", pinName, volts, minVal);
+            }
+            else if (!double.IsNaN(maxVal) && volts > maxVal)
+            {
+                msg = string.Format(CultureInfo.InvariantCulture, "The {0} voltage {1} V is above the device's maximum of {2} V.", pinName, volts, maxVal);
+                if (!string.IsNullOrEmpty(reasonForMax))
+                {
+                    msg += " " + reasonForMax;
+                }
+            }
+            if (msg != null)
+            {
+                AddModelLevelError(msg, CreateDocLocs(officialName));
+            }
+        }
+
         /// <summary>The analog supply's voltage, else that of the supply the clocks depend on; NaN without either.</summary>
         public double GetVoltageConfigurationVdda()
         {
