@@ -19,7 +19,7 @@ namespace NorleNo.Common.Base {
         /// <summary>
         /// Only a name of more than one part is wrapped in backslashes; one part comes back bare.
         /// </summary>
-        public static string CreateRTLName(string[] rtlParts) {
+        public static string CreateRTLName(params string[] rtlParts) {
             string partial = CreatePartialRTLName(rtlParts);
             if (partial.Contains(":"))
                 return "\\" + partial + "\\";

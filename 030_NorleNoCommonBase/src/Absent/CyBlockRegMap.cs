@@ -53,14 +53,14 @@ namespace NorleNo.Common.Base
         public CyRegister(string prefix, string name, uint address, int bitWidth, IDictionary<string, CyRegField> fields, string desc, bool generateInclude)
             : base(prefix, name, address, (uint)((bitWidth + 7) / 8), desc, generateInclude)
         {
-            BitWidth = bitWidth;
+            BitWidth = (uint)bitWidth;
             if (fields != null)
             {
                 m_fields.AddRange(fields.Values);
             }
         }
 
-        public int BitWidth { get; private set; }
+        public uint BitWidth { get; private set; }
 
         public IEnumerable<CyRegField> Fields
         {

@@ -118,6 +118,12 @@ namespace NorleNo.Common.Base
         }
 
         /// <summary>A copy of src whose items are copies too where they can copy themselves.</summary>
+        /// <summary>Removes every item equal to the value; whether there was one.</summary>
+        public bool RemoveValue(T value)
+        {
+            return RemoveAll(item => Equals(item, value)) > 0;
+        }
+
         public static CyVector<T> Clone(CyVector<T> src)
         {
             if (src == null)

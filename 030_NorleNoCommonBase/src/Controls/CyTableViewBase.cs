@@ -1680,6 +1680,11 @@ namespace NorleNo.Common.Base.Controls {
       EnsureCellVisible(CurrentCell, pos);
     }
 
+    /// <summary>Scrolls the current cell into view at the top left, where it is hidden.</summary>
+    public void EnsureCurrentCellVisible() {
+      EnsureCurrentCellVisible(CyScrollPosition.TopLeft);
+    }
+
     /// <summary>
     /// For each requested position, an axis is scrolled only when the cell is partly hidden behind
     /// the frozen band or past the far edge. A cell that is already fully shown does not move.

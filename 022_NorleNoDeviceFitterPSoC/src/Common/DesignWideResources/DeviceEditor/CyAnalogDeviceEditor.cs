@@ -27,6 +27,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Framework;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
+using CyFitterMessages = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor{
 using ReadOnlyColors = System.Collections.ObjectModel.ReadOnlyCollection<System.Drawing.Color>;

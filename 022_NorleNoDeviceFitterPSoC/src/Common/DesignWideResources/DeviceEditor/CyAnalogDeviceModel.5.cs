@@ -69,7 +69,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 
                 // A floating cell has no fixed location to compare the route with. A notice is
                 // raised and the cell is left out.
-                if (pkCell.Fixed == CyFixedType.Floating)
+                if (pkCell.Fixed == CyPkCell.FixedBys.NONE)
                 {
                     var docLoc = DWRMgr.CreateDocLoc(ResourceLocalizedName, string.Empty, string.Empty);
                     var docLocOrEmpty = docLoc == null ? new CyDocLoc[0] : new[] { docLoc };

@@ -286,7 +286,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                 {
                     foreach (KeyValuePair<string, CyResourceEntry> entry in dict)
                     {
-                        CyLockedFFBLocation location = CyLockedFFBLocation.ImportFrom(entry.Key, entry.Value as CyDictionary<string, CyResourceEntry>);
+                        CyLockedFFBLocation location = CyLockedFFBLocation.ImportFrom(entry.Key, entry.Value);
                         if (location != null)
                         {
                             yield return location;

@@ -203,6 +203,12 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             return m_info.IsHardwareControl;
         }
 
+        /// <summary>The id of an arm of this mux (on the mux's side).</summary>
+        public string GetArmId(int arm)
+        {
+            return GetArmId(arm, Side);
+        }
+
         public static string GetArmId(int arm, CyAMuxSide side)
         {
             string rtn = arm.ToString();

@@ -29,6 +29,7 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 using pki = NorleNo.Device.FitterPSoC.Common.Mapped.CyPkIOCell;
+using CydsErrCodes = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

@@ -18,6 +18,7 @@ using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.P35.Analog;
 using NorleNo.Device.FitterPSoC.P35.Arch;
+using NorleNo.Framework;
 using CySignal = NorleNo.Common.Db.DeviceDb.Arch.CySignal;
 
 namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.DeviceEditor
