@@ -128,6 +128,16 @@ namespace NorleNo.Extensions.Gde
     }
 
     /// <summary>
+    /// The analog reference's current setting (the MxS40 system's); INVALID when the setting is none of them.
+    /// </summary>
+    public enum CyArefCurrent_v1
+    {
+        AREF_CURRENT_LOW,
+        AREF_CURRENT_HIGH,
+        AREF_CURRENT_INVALID
+    }
+
+    /// <summary>
     /// Pin settings a pins component reports to the fitter. Names the fitter uses for one
     /// setting share its value.
     /// </summary>
