@@ -160,6 +160,8 @@ namespace ActiproSoftware.UIStudio.Bar
         /// <summary>The full name of the command an InsertBefore link goes before.</summary>
         public string MergeTarget { get; set; }
         public BarCommandLinkDisplayStyle DisplayStyle { get; set; }
+        /// <summary>The image the link shows beside its text.</summary>
+        public System.Drawing.Image Image { get; set; }
     }
 
     /// <summary>What a link shows of its command.</summary>

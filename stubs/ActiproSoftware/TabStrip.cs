@@ -28,7 +28,15 @@ namespace ActiproSoftware.UIStudio.TabStrip
         }
 
         public TabStripPage Page { get; private set; }
+
+        /// <summary>The page (the analog device editor's name for Page).</summary>
+        public TabStripPage TabStripPage
+        {
+            get { return Page; }
+        }
     }
+
+    public delegate void TabStripPageEventHandler(object sender, TabStripPageEventArgs e);
 
     /// <summary>Draws the tabs; the stand-in keeps the WinForms look.</summary>
     public class TabStripRenderer
@@ -91,7 +99,7 @@ namespace ActiproSoftware.UIStudio.TabStrip
         }
 
         /// <summary>Raised when another page is selected.</summary>
-        public event System.EventHandler<TabStripPageEventArgs> SelectionChanged;
+        public event TabStripPageEventHandler SelectionChanged;
 
         protected override void OnSelectedIndexChanged(System.EventArgs e)
         {

@@ -18,6 +18,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         Wire,
         Switch,
         Block,
+        /// <summary>A vertex of the route graph that is no wire, switch or block (the device editor's).</summary>
+        None,
     } ;
 
     [CyTypeMapper]

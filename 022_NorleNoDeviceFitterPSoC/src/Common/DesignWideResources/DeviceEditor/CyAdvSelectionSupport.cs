@@ -112,7 +112,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                     {
                         // Only Wire and Switch route elements map to diagram shapes; other name
                         // types are ignored.
-                        List<CyADVentName> advNames = resModel.GetActiveRouteByFitterSignal(fsName);
+                        IEnumerable<CyADVentName> advNames = resModel.GetActiveRouteByFitterSignal(fsName);
                         foreach (CyADVentName advName in advNames)
                         {
                             switch (advName.Type)

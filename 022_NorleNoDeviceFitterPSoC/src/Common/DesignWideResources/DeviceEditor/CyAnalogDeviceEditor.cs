@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using System.Threading;
 
 using ActiproSoftware.UIStudio.Bar;
-using ActiproSoftware.UIStudio.Menu;
 
 using Microsoft.Win32;
 

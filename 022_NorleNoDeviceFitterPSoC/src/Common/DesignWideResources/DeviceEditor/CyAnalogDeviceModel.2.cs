@@ -204,7 +204,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
                 // not an IO cell throws InvalidCastException here.
                 foreach (CyPkIOCell ioCell in MappedDesign.Comps)
                 {
-                    if (ioCell.IsAnalog)
+                    if (ioCell.UsesAnalog)
                     {
                         yield return ioCell;
                     }
