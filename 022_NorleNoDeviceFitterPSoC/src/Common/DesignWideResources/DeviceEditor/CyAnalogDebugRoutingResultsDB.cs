@@ -11,6 +11,7 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Framework;
+using CyReadFailedForm = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
 {

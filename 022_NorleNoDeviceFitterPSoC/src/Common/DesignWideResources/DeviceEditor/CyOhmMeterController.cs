@@ -54,7 +54,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             CyPolygonShape poly = new CyPolygonShape(new CyShape[] { arc, polyline });
             poly.Editable = true;
             poly.ScaleTo(new SizeF(PIN_SIZE, PIN_SIZE));
-            poly.MoveTo(pinPointLoc.X, pinPointLoc.Y - poly.EditBounds.Height);
+            poly.MoveTo(new PointF(pinPointLoc.X, pinPointLoc.Y - poly.EditBounds.Height));
             poly.Editable = false;
             Pen pinpen = new Pen(Color.Black, 0.5f);
             poly.SetAllStyles(new CyStyle(pinpen, fill));

@@ -55,7 +55,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
             int ioAddress;
             if (CyAnalogDeviceAdaptor.IsPin(inst, out ioAddress, out blkId))
             {
-                instName = CyPkRtrGPIONode.MakeName(ioAddress, blkId);
+                instName = CyAnalogGraphTerm.MakeGPIOName(ioAddress, blkId);
             }
 
             return instName;
@@ -100,7 +100,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
         {
             CyPkFFBLocation p0Loc = base.GetLockedLocation(rtlName);
             // The base location is turned into its P4 form when possible.
-            return CyHierarchicalFFBLocation.TryMakeP4Loc(p0Loc);
+            return CyHierarchicalFFBLocation.TryMakeFromFFBLoc(p0Loc);
         }
         
         public CyPkLocation GetInstP4Location(CyPkChip chip, ICyResourceModelMgr mgr, CyInst inst)
@@ -109,7 +109,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
             CyPkFFBLocation p0FFB = p0Loc as CyPkFFBLocation;
             // Only fixed-function locations are converted. Other locations, including null, are
             // returned unchanged.
-            return p0FFB == null ? p0Loc : CyHierarchicalFFBLocation.TryMakeP4Loc(p0FFB);
+            return p0FFB == null ? p0Loc : CyHierarchicalFFBLocation.TryMakeFromFFBLoc(p0FFB);
         }
 
         protected override CyAdvRRWire GetWireForConstraint(CyPkAnalogLocationCell cell)
@@ -394,7 +394,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
             {
                 return null;
             }
-            return CyHierarchicalFFBLocation.TryMakeP4Loc(p0Loc);
+            return CyHierarchicalFFBLocation.TryMakeFromFFBLoc(p0Loc);
         }
     }
 
