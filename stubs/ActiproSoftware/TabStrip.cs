@@ -11,6 +11,7 @@ namespace ActiproSoftware.UIStudio.TabStrip
         Gradient,
         DropDownMenu,
         ScrollButtons,
+        Menu = DropDownMenu,
     }
 
     public enum TabStripTabAlignment
