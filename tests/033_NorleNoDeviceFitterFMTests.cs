@@ -408,3 +408,41 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM placement directives of the design-wide resources: only a fixed block, named as the device names it.</summary>
+    [Collection("serial")]
+    public class P033_PlaceDirTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void OnlyAFixedBlockDirectiveIsAcceptedAndAMalformedOneListsTheDevicesBlocks()
+        {
+            CyDWRMgr mgr = P033_Factory.SelectDevice(new P033_Device(),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Directives.CyFmPlaceDirModel(m));
+            var stored = new CyDictionary<string, CyResourceEntry>();
+            stored["UART_1"] = new CyResourceEntry("Normal:F(fm_mfs, 2)");
+            stored["Timer_1"] = new CyResourceEntry("Normal:U(0,1)");
+            stored["SPI_1"] = new CyResourceEntry("Normal:mfs 3");
+            stored["net_1"] = new CyResourceEntry("Signal:B(AG,1)");
+            mgr.SetAssociatedData(CyResourceDWRKey.PlacementDirectives, stored);
+            var model = mgr.GetResourceModel<NorleNo.Device.FitLib.DesignWideResources.Directives.CyPlaceDirModel>(CyResourceType.PlaceDir);
+            Assert.Equal(new[] { "UART_1", "Timer_1", "SPI_1", "net_1" }, model.Directives.Select(d => d.Name));
+
+            model.ReloadDesign(null);
+            Assert.Equal(string.Empty, model.GetErrorMsg("UART_1"));
+            Assert.Equal("Directive value error: UDB location not supported on selected device", model.GetErrorMsg("Timer_1"));
+            Assert.Equal("Directive value error: Malformed fixed function block spec. Must be F(fm_dma,fm_gpio,fm_mfs, i) where i is an integer",
+                model.GetErrorMsg("SPI_1"));
+            Assert.Equal("Directive value error: Forced signal placement not supported on selected device.", model.GetErrorMsg("net_1"));
+            Assert.Equal(3, model.NoticeSet.Msgs.Count());
+        }
+    }
+}

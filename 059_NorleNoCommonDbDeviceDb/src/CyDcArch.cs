@@ -41,6 +41,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public string Name { get; private set; }
         public string BaseName { get; private set; }
 
+        /// <summary>The component the primitive is (its name with version, as the system components name it).</summary>
+        public string ComponentName
+        {
+            get { return Name; }
+        }
+
         public override string ToString()
         {
             return Name;
@@ -95,6 +101,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The block's name and its group (a CyUsedResourceCategory name) in the resource meter.</summary>
         public string DisplayName { get; set; }
         public string Category { get; set; }
+        /// <summary>The macro of the peripheral driver library (pdl_user.h) that switches the block's driver on; empty when none does.</summary>
+        public string PdlEnable { get; set; }
+        /// <summary>The block's register base names in the driver library, each with the macro prefix an instance number completes (MFS, FM_MFS).</summary>
+        public IEnumerable<Tuple<string, string>> PdlAddressNames { get; set; }
+        /// <summary>The prefix of the driver library's pin function macros of the block (SetPinFunc_&lt;prefix&gt;&lt;signal&gt;).</summary>
+        public string ApiPrefix { get; set; }
     }
     /// <summary>The FM family's device data: the count of each block type (fm_gpio, fm_mfs, ...).</summary>
     public class CyDcFmData
@@ -123,6 +135,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// "CLKMO,voltage,min,max,min,max": below and from that VCC), CLKHC's "CLKHC,rows of six...,default".
         /// </summary>
         public string FmClockRange { get; set; }
+
+        /// <summary>The device's default pdl_user.h, which the code generator copies with the used drivers switched on.</summary>
+        public string DefaultUserPdlFile { get; set; }
 
         /// <summary>The main PLL's input and output ranges per source: space-separated "source,inMin,inMax,outMin,outMax" (Hz).</summary>
         public string FmMainPllInOutRange { get; set; }

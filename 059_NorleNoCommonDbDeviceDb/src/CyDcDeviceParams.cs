@@ -150,6 +150,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public uint DsabCurrentSelValue { get; set; }
         public CyDcFmData FmData { get; set; }
 
+        /// <summary>The names of the device's block types (an FM device's: those its FM data counts); none for other devices.</summary>
+        public IEnumerable<string> BlockNames
+        {
+            get { return FmData != null ? FmData.ResourceCounts.Select(count => count.Key) : Enumerable.Empty<string>(); }
+        }
+
         // The DSI: each location's block signals ("Block<n>", "signal<n>").
         public IDictionary<CyDSILocation, List<KeyValuePair<string, string>>> DsiLocationMap { get; set; }
         public IList<CyIrqConnectionInfo> IrqLocations { get; set; }

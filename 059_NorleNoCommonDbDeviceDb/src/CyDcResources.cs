@@ -76,7 +76,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         CySystemResource = System, CyDWR_RESRCTYE_SYSTEM = System, CY_SYSTEM = System, CYRESOURCE_SYSTEM = System,
         SimpleDevicePowerSettings = System, Miscellaneous = System, Bootloader = System, DEVICE_CONFIG = System,
         DESIGN_WIDE_RESOURCES = System,
-        DesignWide = System, DeviceChoice = System, INST_NAME_SUPPORTED = System, S3Db = System,
+        DesignWide = System, DeviceChoice = System, S3Db = System,
         Clock = CY_RESOURCE_TYPE_DCT_DCLK, CLOCK = Clock, Clocks = Clock, eClock = Clock, CyDWR_RESRCTYE_CLOCKS = Clock,
         CY_CLOCKS = Clock, cTypeClocks = Clock, SystemClock = Clock, FastClock = Clock, ExternalClock = Clock,
         Clocking = Clock, Clk = Clock,
@@ -95,6 +95,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         PlaceDir = CY_RESOURCE_TYPE_DIRECTIVES, ContinuousPlacementDirectives = PlaceDir,
         DRC = CY_RESOURCE_TYPE_DRC,
         DESIGN_WIDE_RESOURCE_COMPONENTS = CY_RESOURCE_TYPE_DESIGN_WIDE_COMPONENTS, DESIGNWIDE_COMPS = DESIGN_WIDE_RESOURCE_COMPONENTS,
+        INST_NAME_SUPPORTED = DESIGN_WIDE_RESOURCE_COMPONENTS,
     }
 
     /// <summary>A design-wide resource model (clocks, pins, system, ...).</summary>
@@ -137,6 +138,9 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         MODIFIED_INTERCONNECT_DWR,
         /// <summary>The flash rows' protection levels (by row number).</summary>
         FlashSecurity,
+        /// <summary>The placement directives (033's and 022's directive models) and the design-wide components' versions.</summary>
+        PlacementDirectives,
+        DesignWideComponents,
     }
 
     /// <summary>The device the project has selected.</summary>

@@ -81,6 +81,22 @@ namespace NorleNo.Device.FitLib
             return ShowNotice(set, projectID, agent, locs, "M0006", "{0}", CyStsMsgType.Warning, message);
         }
 
+        /// <summary>A placement directive that cannot be followed (the directive's name, the reason).</summary>
+        public static CyStsMsg PlacerDirectiveError(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string msgAppName, string directiveName, string reason)
+        {
+            return ShowNotice(set, projectID, agent, locs, "M0008", "{0}: placement directive '{1}' is ignored: {2}", CyStsMsgType.Error,
+                msgAppName, directiveName, reason);
+        }
+
+        /// <summary>A placement directive left out (the directive's name, the reason).</summary>
+        public static CyStsMsg PlacerDirectiveWarning(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
+            string msgAppName, string directiveName, string reason)
+        {
+            return ShowNotice(set, projectID, agent, locs, "M0009", "{0}: placement directive '{1}' is ignored: {2}", CyStsMsgType.Warning,
+                msgAppName, directiveName, reason);
+        }
+
         private static CyStsMsg ShowNotice(CyStsMsgNoticeSet set, Guid? projectID, object agent, IEnumerable<CyDocLoc> locs,
             string id, string summaryOriginal, CyStsMsgType type, params object[] args)
         {

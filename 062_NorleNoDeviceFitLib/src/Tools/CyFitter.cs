@@ -1,7 +1,14 @@
 // Written from its callers (absent from the first commit): the base of the fitters, whose messages go
 // to the message manager of the application that runs them.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Device.FitLib.DesignWideResources.Systems;
+using NorleNo.Device.FitLib.Models;
 
 namespace NorleNo.Device.FitLib.Tools
 {
@@ -58,6 +65,82 @@ namespace NorleNo.Device.FitLib.Tools
                     dst.WriteLine("{0,-40} : {1,6} : {2,6} : {3,6} : {4,8}", name, d.Used, "-", "-", "-");
                 PrintTallyRows(dst, style, d.SubData, depth + 1);
             }
+        }
+
+        /// <summary>What the HDL generator elaborates: the options' project and device, and the files it writes.</summary>
+        protected static CyHdlOptions CreateHdlOptions(CyFitterOptions options)
+        {
+            return new CyHdlOptions(options.TopProject, options.SelectedDevice, options.WorkingDir, options.VerilogFile, options.ControlFile);
+        }
+
+        /// <summary>The make rule of the dependency phase, written in the working folder.</summary>
+        public const string DEPS_FILE = "cyfitterdeps.mak";
+
+        /// <summary>
+        /// The dependency phase: writes cyfitterdeps.mak in the working folder, a make rule whose targets are what the
+        /// fitter made (the fit file, the generated files, the files standing in for library files) and whose
+        /// prerequisites are the files the elaboration read, so that a change of one of them builds the design again.
+        /// </summary>
+        protected static CyErr InvokeDepGen(CyFitterOptions options, IEnumerable<string> elabDeps,
+            CyPathDictionary<CyBuildItem> buildItems, CyReferencePathDict referenceItems)
+        {
+            var targets = new List<string> { options.FitterDataFile };
+            if (buildItems != null)
+            {
+                targets.AddRange(buildItems.GetCanonicalKeyEnumerator());
+            }
+            if (referenceItems != null)
+            {
+                targets.AddRange(referenceItems.Values);
+            }
+            string path = Path.Combine(options.WorkingDir, DEPS_FILE);
+            try
+            {
+                using (var deps = new StreamWriter(path, false))
+                {
+                    deps.Write(string.Join(" ", targets.Distinct().Select(MakeEscape)));
+                    deps.Write(" :");
+                    foreach (string dep in (elabDeps ?? new string[0]).Distinct())
+                    {
+                        deps.Write(" \\\n\t{0}", MakeEscape(dep));
+                    }
+                    deps.WriteLine();
+                }
+            }
+            catch (Exception e)
+            {
+                bse.UnableToOpenFileForWrite(DsFitMsgMgr, path, e.Message);
+                return new CyErr(e);
+            }
+            return CyErr.Ok;
+        }
+
+        private static string MakeEscape(string path)
+        {
+            return path.Replace("\\", "/").Replace(" ", "\\ ");
+        }
+
+        /// <summary>
+        /// Writes the hex file's metadata section (cy_metadata, 12 bytes: version 1, the device's silicon id and
+        /// revision, whether the design leaves debugging on, and a checksum the programmer's tools fill in).
+        /// </summary>
+        public static CyErr WriteMetaDataSection(ICyDcDevice device, TextWriter dst, ICyResourceModelMgr dwrMgr)
+        {
+            if (device == null)
+            {
+                return new CyErr("No device is selected.");
+            }
+            byte debug = 1;
+            CySystemModel system = dwrMgr != null ? dwrMgr.GetResourceModel<CySystemModel>(CyResourceType.System) : null;
+            var dps = system != null ? system.GetSystemData(CySystemModel.DebugSelectInfo) as CySystemDataInfoEnum : null;
+            CySystemModel.CyDebugDPS value;
+            if (dps != null && Enum.TryParse(dps.pvt_GetKeyFromValue(dps.Value), true, out value) && value == CySystemModel.CyDebugDPS.DPS_DISABLED)
+            {
+                debug = 0;
+            }
+            var meta = new CyPsocHexFile.CyPSoCHexMetaData(1, device.GetSiliconID(), (byte)Math.Max(0, device.GetSiliconRevMapping()), debug, 0);
+            GenerateCArray(dst, "cy_metadata", "CY_META_SECTION", ".cymeta", meta.Data, CyPsocHexFile.CyPSoCHexMetaData.META_SIZE);
+            return CyErr.Ok;
         }
 
         /// <summary>Writes how long a phase took to the report, as "label phase: Elapsed time ==> 1s.500ms".</summary>

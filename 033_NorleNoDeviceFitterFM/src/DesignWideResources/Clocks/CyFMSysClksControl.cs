@@ -1,9 +1,7 @@
 using System;
-using NorleNo.Device.FitterFM.Resources.HSOSC;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using System.Windows.Forms;
 using System.Drawing;
-using NorleNo.Device.FitterFM.PowerModel;
 using NorleNo.Device.FitLib.DesignWideResources;
 using System.Linq;
 using NorleNo.Common.Db.DeviceDb.Catalog;
