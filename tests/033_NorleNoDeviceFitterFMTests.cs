@@ -446,3 +446,86 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using NorleNo.Common.Db.GarreTec;
+    using NorleNo.Common.ProjMgmt.Library;
+    using NorleNo.Common.ProjMgmt.Model;
+    using NorleNo.Framework;
+
+    /// <summary>
+    /// The FM mapper on a design of the test's own: a project whose folder holds the FM primitives as components, a top
+    /// schematic with instances of them, elaborated and flattened by 008.
+    /// </summary>
+    [Collection("serial")]
+    public class P033_MapperTests : IDisposable
+    {
+        readonly CyApp m_app;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033map");
+        readonly LanlaToProjectPSoCExe m_project;
+        readonly CySchematic m_top;
+
+        public P033_MapperTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
+            if (Directory.Exists(m_dir))
+            {
+                Directory.Delete(m_dir, true);
+            }
+            Directory.CreateDirectory(m_dir);
+            File.WriteAllText(Path.Combine(m_dir, "fm_mfs_v1_0.cycomp"), "<component name='fm_mfs_v1_0' instanceName='UART'><file type='VERILOG' name='fm_mfs.v'/>" +
+                "<terminal name='sin' direction='input'/><terminal name='sot' direction='output'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "fm_gpio_v1_0.cycomp"), "<component name='fm_gpio_v1_0' instanceName='Pin'><file type='VERILOG' name='fm_gpio.v'/>" +
+                "<terminal name='io' direction='input'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "fm_adc_v1_0.cycomp"), "<component name='fm_adc_v1_0' instanceName='ADC'><file type='VERILOG' name='fm_adc.v'/></component>");
+            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
+            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        private void Place(string compName, float x)
+        {
+            CyComponentMaster master = m_project.Library.GetComponentMaster(compName, null);
+            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, new CyEditorInstBindContext(m_top));
+            m_top.InsertInst(inst);
+            inst.Shape.MoveBy(x, 0);
+        }
+
+        private CyRsltOrErr<CyFmMappedDesign> Map(P033_Device device)
+        {
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            design.Flatten();
+            return CyFmMapper.Map(device, design.FlatDesign);
+        }
+
+        [Fact]
+        public void EachInstanceIsACellOfItsPrimitiveAndAnUnknownPrimitiveFailsTheMapping()
+        {
+            var device = new P033_Device();
+            device.Blocks["fm_mfs"] = P033_Device.Mfs;
+            device.Blocks["fm_gpio"] = P033_Device.Gpio;
+            Place("fm_mfs_v1_0", 0);
+            Place("fm_gpio_v1_0", 240);
+            m_top.InsertWire(new CyWire(new CyWireShape(new System.Drawing.PointF(126, 60), new System.Drawing.PointF(234, 60), null)));
+
+            CyRsltOrErr<CyFmMappedDesign> mapped = Map(device);
+            Assert.True(mapped.IsOk);
+            Assert.Equal("fm_mfs", mapped.Value.GetCell("UART_1").BlockType);
+            CyFmTerminal sot = mapped.Value.GetCell("UART_1").TryGetTerminal("sot");
+            Assert.Same(sot, sot.Signal.Source);
+            Assert.Same(mapped.Value.GetCell("Pin_1").TryGetTerminal("io"), sot.Signal.Sink);
+
+            // The device has no ADC primitive.
+            Place("fm_adc_v1_0", 480);
+            Assert.True(Map(device).IsNotOk);
+        }
+    }
+}
