@@ -425,7 +425,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// any bit when termIndex is -1 or the terminal's bits may be permuted). With signalIsPrefix the
         /// pad's signal need only start with the name given.
         /// </summary>
-        public bool HasRequiredFunctions(string ffbType, string signalName, int blockIndex, int termIndex, bool isPermutable, bool signalIsPrefix)
+        public bool HasRequiredFunctions(string ffbType, string signalName, int blockIndex, int termIndex, bool isPermutable, bool signalIsPrefix = false)
         {
             return m_fixedFunctions.Exists(f => Matches(f, ffbType, signalName, signalIsPrefix, blockIndex) &&
                 (termIndex < 0 || isPermutable || f.Index < 0 || f.Index == termIndex));
