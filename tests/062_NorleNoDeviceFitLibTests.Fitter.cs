@@ -60,8 +60,9 @@ namespace NorleNo.Tests
             Assert.Equal("out", o.WorkingDir);
             Assert.True(o.AllowProcessing && o.PreserveTempFiles);
 
-            Assert.True(CyFitterOptions.Create(output, new[] { "-h" }, out o));
+            Assert.False(CyFitterOptions.Create(output, new[] { "-h" }, out o));
             Assert.False(o.AllowProcessing);
+            Assert.Contains("-p <project file>", output.ToString());
             Assert.False(CyFitterOptions.Create(output, new string[0], out o));
             Assert.False(CyFitterOptions.Create(output, new[] { "-p", "b.cyprj", "-x" }, out o));
             Assert.Contains("Unknown argument '-x'", output.ToString());

@@ -69,7 +69,19 @@ namespace NorleNo.Device.FitLib.Models
         public static bool Create(TextWriter output, IList<string> args, out CyFitterOptions options)
         {
             options = new CyFitterOptions(args);
-            return options.Initialize(output);
+            if (!options.Initialize(output))
+            {
+                return false;
+            }
+            if (options.WantHelp)
+            {
+                PrintOptions(output);
+            }
+            if (options.WantInternalHelp)
+            {
+                PrintInternalOptions(output);
+            }
+            return options.AllowProcessing;
         }
 
         public bool Initialize(TextWriter output)
