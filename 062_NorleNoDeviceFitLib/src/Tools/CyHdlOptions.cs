@@ -8,17 +8,17 @@ namespace NorleNo.Device.FitLib.Tools
     /// <summary>The project whose top design is elaborated, the device its components are resolved for, the files written.</summary>
     public class CyHdlOptions
     {
-        public CyHdlOptions(LanlaToProjectPSoCExe project, ICyDcDevice device, string workingDir, string verilogFile, string controlFile)
+        public CyHdlOptions(LanlaToProjectPSoCExe topProject, ICyDcDevice selectedDevice, string workingDir, string verilogFile, string controlFile)
         {
-            Project = project;
-            Device = device;
+            TopProject = topProject;
+            SelectedDevice = selectedDevice;
             WorkingDir = workingDir;
             VerilogFile = verilogFile;
             ControlFile = controlFile;
         }
 
-        public LanlaToProjectPSoCExe Project { get; private set; }
-        public ICyDcDevice Device { get; private set; }
+        public LanlaToProjectPSoCExe TopProject { get; private set; }
+        public ICyDcDevice SelectedDevice { get; private set; }
         public string WorkingDir { get; private set; }
         public string VerilogFile { get; private set; }
         public string ControlFile { get; private set; }
