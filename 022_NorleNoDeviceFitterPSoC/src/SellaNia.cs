@@ -691,8 +691,8 @@ namespace NorleNo.Device.FitterPSoC
                 CyElabInstBindContext bindContext =
                     new CyElabInstBindContext(fullDesign.ElabRoot.Project.Project as LanlaToProjectPSoCExe);
 
-                CyInstCustomizerProvider customizerProvider;
-                commCompInst.GetCustomizerProvider(bindContext, out customizerProvider);
+                CyInstCustomizerProvider customizerProvider = default(CyInstCustomizerProvider);
+                commCompInst.GetCustomizerProvider(bindContext, ref customizerProvider);
                 IAlleMexLoaderSupport bootLoaderSupport = customizerProvider.GetBootLoaderSupport();
                 inCompError = !IsBootloaderReady(commCompInst, fullDesign, bootLoaderSupport);
             }

@@ -191,7 +191,7 @@ namespace NorleNo.Device.FitterPSoC
                                         importFiles.Add(filename);
                                     else if (mode == CyCodeSharingMode_v1.IMPORT)
                                     {
-                                        err = sharedCodeCustomizer.GetImportedCSAFile(query, ref impCSAFilePath);
+                                        err = sharedCodeCustomizer.GetImportedCSAFile(query, out impCSAFilePath);
                                         if (err.IsOk && create.IsOk)
                                         {
                                             // A path that is not absolute is resolved against the
@@ -651,7 +651,7 @@ namespace NorleNo.Device.FitterPSoC
                 // generation.
                 CySymbol clockSymbol = clockSymbolRslt.IsNotOk ? null : clockSymbolRslt.Value;
 
-                CyInstCustomizerProvider customProvider = null;
+                CyInstCustomizerProvider customProvider = default(CyInstCustomizerProvider);
 
                 // Find the set of clocks that need to be generated and have a user load
                 foreach (var clockId in clockMgrObj.ConfigurableClockIDs)
@@ -672,7 +672,7 @@ namespace NorleNo.Device.FitterPSoC
                                         var compName = paramValues["CY_COMPONENT_NAME"];
                                         var compName2 = new CyCompName(compName);
                                         // get the (all instances) customizer provider
-                                        CyInst.GetCustomizerProvider(compName2, m_bindContext, ref customProvider);
+                                        CyInst.GetCustomizerProvider(compName2, m_bindContext, out customProvider);
                                         if (customProvider.HasCustomizer)
                                             GenerateDesignWideClockAPI(compName, paramValues, clockSymbol, dict, customProvider);
                                     }

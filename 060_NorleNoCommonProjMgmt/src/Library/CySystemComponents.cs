@@ -66,6 +66,8 @@ namespace NorleNo.Common.ProjMgmt.Library
             USBFS_v2 = USBFS_v1,
             DSM_v1,
             CapSense_CSD,
+            /// <summary>The logic gates (the fitter's usage survey counts them as one).</summary>
+            Digital,
         }
 
         /// <summary>The system components by their component's name without its version.</summary>

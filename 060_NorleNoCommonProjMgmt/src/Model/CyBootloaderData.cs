@@ -158,5 +158,67 @@ namespace NorleNo.Common.ProjMgmt.Model
             uint row = device != null && device.DeviceParams.FlashRowSizeBytes != 0 ? device.DeviceParams.FlashRowSizeBytes : 1;
             return (bootloaderSize + row - 1) / row * row;
         }
+
+        /// <summary>
+        /// Where a bootloadable of the bootloader its build data names starts: after the bootloader (the next flash row)
+        /// unless the design gives its own start. False, the start left as it is, when the bootloader cannot be read.
+        /// </summary>
+        public static bool GetBootloadableStart(ICyDcDevice device, CyBootloadableBuildData data, string anchorDir, ref uint start)
+        {
+            CyBootloaderData bootloader = data.GetBootloaderData(anchorDir);
+            if (!bootloader.IsValid)
+            {
+                return false;
+            }
+            start = data.UseDefaultStartAddress ? GetMinBootloadableStart(device, bootloader.Size) : (uint)data.CustomStartAddress;
+            return true;
+        }
+
+        /// <summary>
+        /// The flash of the index-th application (from 0) of a multi-application bootloader: the flash after the
+        /// bootloadable's start, less one metadata row for each application, split evenly in whole rows.
+        /// </summary>
+        public void GetIndexedLoadableApplicationFlashMemoryRange(CyBootloadableBuildData data, int index, out uint lowAddress, out uint highAddress)
+        {
+            ICyDcDevice device = SelectedDevice;
+            uint start = 0;
+            GetBootloadableStart(device, data, VirtualDirectoryName, ref start);
+            uint apps = Math.Max(1u, data.GetBootloaderData(VirtualDirectoryName).ApplicationImages);
+            uint row = device.DeviceParams.FlashRowSizeBytes != 0 ? device.DeviceParams.FlashRowSizeBytes : 1;
+            uint size = (CyDcUtils.GetMemSizeInBytes(device, CyDevCatRsc.FLASH_MEM) - start - row * apps) / apps / row * row;
+            lowAddress = start + (uint)index * size;
+            highAddress = lowAddress + size - 1;
+        }
+
+        /// <summary>
+        /// Whether the configuration data the fitter puts in flash is addressed from the application's offset
+        /// (CYAPP_ECC_OFFSET), known only at run time: an application of a multi-application bootloader, which
+        /// runs from either of its slots.
+        /// </summary>
+        public bool UseDynamicFlashOffset(DralaLixProjectVariation variation)
+        {
+            return variation == DralaLixProjectVariation.MULTI_APP;
+        }
+
+        /// <summary>
+        /// The bootloader's own data as the bootloadables read it from the end of its image (the 12 bytes at the
+        /// version offset of its last 64): version, application images, checksum kind and its copier and launcher
+        /// flags; PSoC 3 (an 8051) keeps the version high byte first. The build data carries no checksum-ECC choice.
+        /// </summary>
+        public static byte[] GetBootloaderMetaData(LanlaToProjectPSoCExe project, CyBootloaderBuildData data)
+        {
+            bool littleEndian = project.SelectedDevice == null || !CyDcUtils.IsPSoC3(project.SelectedDevice);
+            return CyPsocHexFile.BootloaderMetaData.LayoutBtldrData(littleEndian, data.Version, data.CommunicationChecksum,
+                (byte)(data.IsMultiApp ? 2 : 1), false, data.HasCopierFunctionAvailable, data.IsLauncher);
+        }
+
+        /// <summary>
+        /// The command line the project's code generation runs the fitter with: the project, then "--" and the
+        /// arguments the fitter hands on to synthesis and fitting (none of the project's own).
+        /// </summary>
+        public string[] GetGenCodeCmdLineArgs()
+        {
+            return new[] { "-p", CanonicalName, "--" };
+        }
     }
 }

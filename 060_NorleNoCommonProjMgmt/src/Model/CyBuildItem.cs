@@ -1,7 +1,10 @@
 // Written from its callers (absent from the first commit): what a fitter hands back to the build for each file it
 // generated (its build type, the folder it is shown under, and whether it stays out of the project's header), and
 // the generated files that stand in for library files.
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 
 namespace NorleNo.Common.ProjMgmt.Model
 {
@@ -26,6 +29,48 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         public static readonly CyBuildType SOURCE_C = new CyBuildType(".c");
         public static readonly CyBuildType HEADER = new CyBuildType(".h");
+    }
+
+    /// <summary>
+    /// A build item as the text a path dictionary keeps for it (the fitter's build items file): its type's extension,
+    /// its folder and whether it stays out of the project's header, separated by '|'.
+    /// </summary>
+    public class CyBuildItemConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+        {
+            return destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string text = value as string;
+            if (text == null)
+            {
+                return base.ConvertFrom(context, culture, value);
+            }
+            string[] parts = text.Split('|');
+            if (parts.Length != 3)
+            {
+                throw new FormatException(string.Format("'{0}' is no build item (extension|folder|exclude).", text));
+            }
+            return new CyBuildItem(new CyBuildType(parts[0]), parts[1], bool.Parse(parts[2]));
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            CyBuildItem item = value as CyBuildItem;
+            if (destinationType != typeof(string) || item == null)
+            {
+                return base.ConvertTo(context, culture, value, destinationType);
+            }
+            return string.Join("|", item.BuildType.Extension, item.Folder ?? string.Empty, item.ExcludeFromProjectHeader.ToString());
+        }
     }
 
     /// <summary>Generated files by the path of the library file each stands in for.</summary>

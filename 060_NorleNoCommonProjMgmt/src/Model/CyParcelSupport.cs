@@ -210,6 +210,12 @@ namespace NorleNo.Common.ProjMgmt.Library
             get { return Name; }
         }
 
+        /// <summary>The folder of the component's files (its definition's: the library's folder for an installed one).</summary>
+        public string ComponentDir
+        {
+            get { return Path.GetDirectoryName(GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL)); }
+        }
+
         /// <summary>The component's file of that kind; its datasheet is the PDF of its name beside its definition. Null when it has none.</summary>
         public string GetFileName(CyComponentRepTypeEnums type)
         {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Toolchains;
@@ -50,6 +51,12 @@ namespace NorleNo.Common.ProjMgmt.Model
         public Guid ProjectID
         {
             get { return ProjectGuid; }
+        }
+
+        /// <summary>The id the fitter's data report names the project by (kept by the project factory).</summary>
+        public Guid DataReporterProjectID
+        {
+            get { return LanlaToPrjFactory.GetAppPlugin().GetDataReporterProjectID(CanonicalName); }
         }
 
         LanlaToProject ICyComponentManager.Project
@@ -165,6 +172,25 @@ namespace NorleNo.Common.ProjMgmt.Model
         DependOnMe = 2,
     }
 
+    /// <summary>The kinds of file a library dependency gives a project.</summary>
+    [Flags]
+    public enum LanlaToDependencyTypeFlags
+    {
+        None = 0,
+        Parameters = 1,
+        Schematics = 2,
+    }
+
+    /// <summary>
+    /// The default dependencies every design project has: the first set the installation's component library,
+    /// the second the libraries the user adds to every project (none in this installation).
+    /// </summary>
+    public enum LanlaToDependencySet
+    {
+        MapleSetOne,
+        MapleSetTwo,
+    }
+
     /// <summary>A toolchain and a configuration (Debug, Release, ...): what a build is made with.</summary>
     public class CyBuildContext
     {
@@ -216,8 +242,12 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         public CyBuildType(string fileName)
         {
-            IsCompilableFileType = COMPILABLE.Contains(Path.GetExtension(fileName).ToLowerInvariant());
+            Extension = Path.GetExtension(fileName).ToLowerInvariant();
+            IsCompilableFileType = COMPILABLE.Contains(Extension);
         }
+
+        /// <summary>The extension of the files of this type ("" for a file the build does nothing with).</summary>
+        public string Extension { get; private set; }
 
         public bool IsCompilableFileType { get; private set; }
 
@@ -341,12 +371,6 @@ namespace NorleNo.Common.ProjMgmt.Model
             string ext = CyComponentRepTypeInfo.GetFileExtension(type);
             return TopComponent == null ? null : TopComponent.AllItems<LanlaToFile>(SearchOption.AllDirectories, false)
                 .Select(f => f.VirtualName).FirstOrDefault(f => string.Equals(Path.GetExtension(f), ext, StringComparison.OrdinalIgnoreCase));
-        }
-
-        /// <summary>The id the fitter's data report names the project by (kept by the project factory).</summary>
-        public Guid DataReporterProjectID
-        {
-            get { return LanlaToPrjFactory.GetAppPlugin().GetDataReporterProjectID(CanonicalName); }
         }
     }
 
@@ -526,6 +550,20 @@ namespace NorleNo.Common.ProjMgmt.Model
 
         /// <summary>The open workspace; null when none is open.</summary>
         public LanlaToWrkspc CurrentWrkspc { get; set; }
+
+        /// <summary>
+        /// The paths of the project's default dependencies of the set that give the kinds of file asked for: the
+        /// installation's component library (its folder, `components/`, holds their definitions, parameters and
+        /// schematics) for the first set; the second set is empty.
+        /// </summary>
+        public static IEnumerable<string> GetDefaultDependencies(string projectName, LanlaToDependencySet set, LanlaToDependencyTypeFlags flags)
+        {
+            if (set != LanlaToDependencySet.MapleSetOne || (flags & (LanlaToDependencyTypeFlags.Parameters | LanlaToDependencyTypeFlags.Schematics)) == 0)
+            {
+                return new string[0];
+            }
+            return new[] { Path.Combine(CyApp.GetCurrentApp().InstallLocation, NorleNo.Common.ProjMgmt.Library.CyLibrary.ComponentsDir) };
+        }
 
         /// <summary>The IDE's debugger as editors see it; null until a debugger registers itself.</summary>
         public NorleNo.Framework.ICyDebuggerProvider DebuggerProvider { get; set; }
@@ -876,9 +914,11 @@ namespace NorleNo.Common.ProjMgmt.Model
         BOOTLOADABLE,
         Both = BOOTLOADABLE, LoadableAndBootloaderExe = BOOTLOADABLE, BootloadableApp_Traditional_Bootloader = BOOTLOADABLE,
         Bootloadable_Traditional_Bootloader_Traditional_Apps = BOOTLOADABLE,
+        /// <summary>The fitter's name: an application of a multi-application bootloader that carries the bootloader.</summary>
+        MULTI_APP = BOOTLOADABLE,
         BOOTLOADERDYNAMICAPP,
         MultAppBootloader = BOOTLOADERDYNAMICAPP, MULTI_APP_BOOTLOADER = BOOTLOADERDYNAMICAPP, MultiAppBootloaderExe = BOOTLOADERDYNAMICAPP,
-        MULTI_APP = BOOTLOADERDYNAMICAPP, MULTI_AP = BOOTLOADERDYNAMICAPP,
+        MULTI_AP = BOOTLOADERDYNAMICAPP,
         BOOTLOADER_MULTIAPP_LAUNCHER,
         Launcher = BOOTLOADER_MULTIAPP_LAUNCHER, LAUNCHER = BOOTLOADER_MULTIAPP_LAUNCHER, LauncherExe = BOOTLOADER_MULTIAPP_LAUNCHER,
         MULTI_APP_LAUNCHER = BOOTLOADER_MULTIAPP_LAUNCHER,
@@ -891,7 +931,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         BOOTLOADER_ARM,
     }
 
-    /// <summary>The settings of the design's bootloader instance, as the elaboration found them.</summary>
+    /// <summary>The settings of the design's bootloader instance, as the elaboration found them (a section of the fit file).</summary>
+    [DataContract]
     public class CyBootloaderBuildData
     {
         public CyBootloaderBuildData(ushort version, byte communicationChecksum, string componentName, string communicationComponent,
@@ -906,17 +947,18 @@ namespace NorleNo.Common.ProjMgmt.Model
             HasCopierFunctionAvailable = hasCopierFunctionAvailable;
         }
 
-        public ushort Version { get; private set; }
-        public byte CommunicationChecksum { get; private set; }
+        [DataMember] public ushort Version { get; private set; }
+        [DataMember] public byte CommunicationChecksum { get; private set; }
         /// <summary>The hierarchical name of the bootloader instance.</summary>
-        public string ComponentName { get; private set; }
-        public string CommunicationComponent { get; private set; }
-        public bool IsMultiApp { get; private set; }
-        public bool IsLauncher { get; private set; }
-        public bool HasCopierFunctionAvailable { get; private set; }
+        [DataMember] public string ComponentName { get; private set; }
+        [DataMember] public string CommunicationComponent { get; private set; }
+        [DataMember] public bool IsMultiApp { get; private set; }
+        [DataMember] public bool IsLauncher { get; private set; }
+        [DataMember] public bool HasCopierFunctionAvailable { get; private set; }
     }
 
-    /// <summary>The settings of the design's bootloadable instance, as the elaboration found them.</summary>
+    /// <summary>The settings of the design's bootloadable instance, as the elaboration found them (a section of the fit file).</summary>
+    [DataContract]
     public partial class CyBootloadableBuildData
     {
         public CyBootloadableBuildData(string bootloaderHexFilePath, string bootloaderElfFilePath, bool useDefaultStartAddress,
@@ -932,14 +974,14 @@ namespace NorleNo.Common.ProjMgmt.Model
             ChecksumExcludeSize = checksumExcludeSize;
         }
 
-        public string BootloaderHexFilePath { get; private set; }
-        public string BootloaderElfFilePath { get; private set; }
-        public bool UseDefaultStartAddress { get; private set; }
-        public ulong CustomStartAddress { get; private set; }
-        public ushort ID { get; private set; }
-        public ushort Version { get; private set; }
-        public uint CustomID { get; private set; }
-        public uint ChecksumExcludeSize { get; private set; }
+        [DataMember] public string BootloaderHexFilePath { get; private set; }
+        [DataMember] public string BootloaderElfFilePath { get; private set; }
+        [DataMember] public bool UseDefaultStartAddress { get; private set; }
+        [DataMember] public ulong CustomStartAddress { get; private set; }
+        [DataMember] public ushort ID { get; private set; }
+        [DataMember] public ushort Version { get; private set; }
+        [DataMember] public uint CustomID { get; private set; }
+        [DataMember] public uint ChecksumExcludeSize { get; private set; }
     }
 
 }

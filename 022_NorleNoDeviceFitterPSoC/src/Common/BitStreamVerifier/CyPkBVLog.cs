@@ -36,7 +36,7 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
         {
             // The file name is the base output name plus this fitter type's name, so each design
             // gets its own log beside its other outputs.
-            m_logFileName = string.Format("{0}.{1}", options.BaseFileName, typeof(CyPkBV63Fitter).Name);
+            m_logFileName = string.Format("{0}.{1}", options.BaseFileName, typeof(CyPkBitstreamVerifier).Name);
             // The file is overwritten, so only the latest run's log is kept.
             bool append = false; // Defaults to false to create a new file each time.
             try

@@ -12,7 +12,9 @@ namespace NorleNo.Device.FitterPSoC.P35.Analog
             MuxGroup,
             WireCost,
             RoutingLocation,
-            PassThru
+            PassThru,
+            /// <summary>The wire parser's name of a block node (a component's terminal: compdef, port, item).</summary>
+            ComponentTerminal = Block,
         }
 
         public enum ImpedanceValues
