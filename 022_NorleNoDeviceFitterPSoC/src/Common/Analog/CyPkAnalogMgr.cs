@@ -913,7 +913,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
             CyPkIOPort port = MappedDesign.Chip.GetPortAt(portNum);
             CyPkIOBox io = port.GetIo(pinNum);
 
-            if (io.Burned != CyIOBuryState.NONE || io.IsDisabled)
+            if (io.Burned != CyPkIOBox.BurnReason.NotBurned || io.IsDisabled)
             {
                 return CyPkAnalogUtils.PinState.BURNED;
             }
@@ -1097,5 +1097,15 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         {
             return true;
         }
+    }
+
+    /// <summary>
+    /// The search depths CyPkAnalogMgr.NearestOfType takes: Gpio, a block one switch away from the
+    /// pin; Any, a block at any depth.
+    /// </summary>
+    static class CyPkLocationType
+    {
+        public const int Gpio = 1;
+        public const int Any = int.MaxValue;
     }
 }

@@ -14,6 +14,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
 using MsgMgr = NorleNo.Device.FitterPSoC.Common.Analog.apr;
 using MapperMsgMgr = NorleNo.Device.FitterPSoC.Common.Mapper.mpr;
+using CyPkADVNodeType = NorleNo.Device.FitterPSoC.Common.Analog.CyPkRtrNodeType;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {
@@ -3401,5 +3402,15 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         /// Correlated with placement but never maze routed.
         /// </summary>
         private readonly List<CyPkRtrNet> m_singleTermNets = new List<CyPkRtrNet>();
+    }
+
+    /// <summary>
+    /// An analog mux cell's api_type (CyPkAmuxCell.ApiType) under the analog router's names. PSOC5 is
+    /// the mux that firmware drives through no API of its own (api_type 2, as the mapper makes the
+    /// CapSense shield mux): its switches stay as routed.
+    /// </summary>
+    enum CyAmuxCommonApiType
+    {
+        PSOC5 = CyPkAmuxCell.APITYPE_HARDWARE,
     }
 }

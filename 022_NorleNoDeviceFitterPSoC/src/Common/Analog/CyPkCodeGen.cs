@@ -9,6 +9,7 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Common.Base;
 using System.Linq;
 using NorleNo.Common.ProjMgmt.Model;
+using CyFitMessages = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {

@@ -35,6 +35,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
     {
         WIRE,
         Wire = WIRE,
+        // The routes' signal nodes (sellania's name): the wires that carry the signal.
+        NODE_TYPE_SIGNAL = WIRE,
         SWITCH,
         GPIO,
         USERIO,

@@ -8,6 +8,7 @@ using System.Xml;
 using System.Text;
 
 using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Base;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Arch;
@@ -582,7 +583,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
             }
 
             // Unlock all non-fixed cells
-            foreach (var cell in m_mgr.MappedDesign.CompMgr)
+            foreach (CyPkCell cell in m_mgr.MappedDesign.CompMgr)
             {
                 if (!cell.IsFixed)
                 {
@@ -908,7 +909,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
 
                     if (ioCell != null)
                     {
-                        if ((ioCell.RequiredCapabilities & CyPkIOCell.CapsType.GPIO_ANALOG) != 0)
+                        if ((ioCell.RequiredCapabilities & CyIOCapability.ANALOG) != 0)
                         {
                             ioCell.FixedByInitialAnalogPR = true;
                             var loc = (CyPkIOBoxLocation)slot.Location;

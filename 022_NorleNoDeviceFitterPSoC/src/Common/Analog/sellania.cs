@@ -16,6 +16,7 @@ using NorleNo.Device.FitLib;
 using NorleNo.Device.FitterPSoC.Common.Analog;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Extensions.Gde;
+using enumNodeType = NorleNo.Device.FitterPSoC.Common.Analog.CyPkRtrNodeType;
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {
     [DebuggerDisplay("Name={" + "Name} IsMux={" + "IsMux} NumConnections={" + "NumConnections} NumMuxInputs={" + "NumMuxInputs}")]

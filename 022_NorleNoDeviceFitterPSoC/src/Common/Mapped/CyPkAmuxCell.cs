@@ -22,6 +22,26 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public const int APITYPE_SEQUENTIAL = 1;
         public const int APITYPE_HARDWARE = 2;
 
+        // The callers' names for these values (the analog code generators and router nets).
+        public static class ApiTag
+        {
+            public const int TABLES = APITYPE_TABLE;
+            public const int FUNCPTRS = APITYPE_SEQUENTIAL;
+            public const int FUNCS = APITYPE_HARDWARE;
+        }
+        public static class APIType
+        {
+            public const int Dynamic = APITYPE_SEQUENTIAL;
+        }
+        public static class CyCreationType
+        {
+            public const int Advanced = APITYPE_SEQUENTIAL;
+        }
+        public static class enumAmuxCellApi
+        {
+            public const int EMPTY = APITYPE_HARDWARE;
+        }
+
         private int m_muxinWidth;
         private bool m_hwCtrl;
         private int m_apiType;

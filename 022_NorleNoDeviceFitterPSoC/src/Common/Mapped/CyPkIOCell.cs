@@ -167,7 +167,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             AMUXBUSA,
             AMUXBUSB,
             // The pin models' name: the SIO's internal reference.
-            INTERNAL = VOHREF
+            INTERNAL = VOHREF,
+            // The PSoC 4 analog router's names: the reference taken from analog mux bus A or B.
+            VDDIO0 = AMUXBUSA,
+            VDDIO1 = AMUXBUSB
         }
         [Guid("CCD4308F-9EAA-42ef-8C9B-EB32D3F8C097")]
         [CyTypeMapper]

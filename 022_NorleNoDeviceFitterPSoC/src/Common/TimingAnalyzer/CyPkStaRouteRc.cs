@@ -1285,7 +1285,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
             var hvs = j.Owner as CyPkHVSwitch;
             if (hvs != null)
             {
-                int hvv = hvs.Location.Side == CySide.Left ? rightV : end;
+                int hvv = hvs.Location.Side == CyPkHVSwitchLocation.LEFT ? rightV : end;
                 // HV switches on the left side attach past the columns (rightV), and others attach
                 // near the start (end). TrackIdx % 16 spreads the 16 tracks across that
                 // 16-position band.

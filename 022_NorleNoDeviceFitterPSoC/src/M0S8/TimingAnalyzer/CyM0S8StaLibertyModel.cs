@@ -42,7 +42,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.TimingAnalyzer
 
             // Bit 32 of RequiredCapabilities marks an SIO pin. When the pin is placed, the
             // location lookup below overwrites this guess and the voltage.
-            bool isSio = (0 != (io.RequiredCapabilities & 32));
+            bool isSio = (0 != ((ulong)io.RequiredCapabilities & 32));
 
             // Only a placed cell has a location. An unplaced cell keeps the design's voltage and
             // capability guess, and uses port 0, pin 0 for the per-pin keys.

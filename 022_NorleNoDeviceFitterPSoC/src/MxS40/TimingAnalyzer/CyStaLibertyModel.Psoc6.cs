@@ -12,6 +12,7 @@ using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.TimingAnalyzer;
 using NorleNo.Device.FitterPSoC.MxS40.Mapper;
 using NorleNo.Extensions.Common;
+using CyCompPinDir = NorleNo.Common.Db.DeviceDb.Arch.CyDirection;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 {
@@ -242,7 +243,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.TimingAnalyzer
 			if (ioComp.OutSyncNeeded) sta.InternalWarning(stsMsgMgr, moduleName, "Unsupported: OutSyncNeeded");
 			if (ioComp.UseOutputReset) sta.InternalWarning(stsMsgMgr, moduleName, "Unsupported: UseOutputReset");
 			if (ioComp.UseOEReset) sta.InternalWarning(stsMsgMgr, moduleName, "Unsupported: UseOEReset");
-			if (ioComp.OESyncOption != CyPkIOCell.OESyncOptionType.NO_SYNC) sta.InternalWarning(stsMsgMgr, moduleName, "Unsupported: OESyncOption");
+			if (ioComp.OESyncOption != CyPkIOCell.SyncSetting.NOSYNC) sta.InternalWarning(stsMsgMgr, moduleName, "Unsupported: OESyncOption");
 
 			comp.LibCellName = Design.CompMgr.UniqueCompDefName("iocell");
 
