@@ -92,15 +92,25 @@ namespace NorleNo.Common.Base
     /// its create handler or its parsing constructor (CyXmlParser, XmlReader, object parent); its
     /// attributes go to its attribute mapper, or onto properties when the type asks for the default
     /// mapper; then its child content handler reads the content, or each child element of its child
-    /// types is read the same way and handed to its child-added handler.
+    /// types is read the same way and handed to its child-added handler. Made with a list of mapped types
+    /// instead, the root and each child element is read as the type of the list its name gives. The
+    /// attribute mapper and child-added handler are the interfaces' methods, or the methods marked with
+    /// their attributes.
     /// </summary>
     public class CyXmlParser
     {
         private readonly Type m_rootType;
+        private readonly Type[] m_mappedTypes;
 
         public CyXmlParser(Type rootType, object context)
         {
             m_rootType = rootType;
+            Context = context;
+        }
+
+        public CyXmlParser(Type[] mappedTypes, object context)
+        {
+            m_mappedTypes = mappedTypes;
             Context = context;
         }
 
@@ -112,7 +122,12 @@ namespace NorleNo.Common.Base
         public void Load(XmlReader r)
         {
             r.MoveToContent();
-            RootNode = CreateNode(m_rootType, r, null);
+            Type rootType = m_rootType ?? Array.Find(m_mappedTypes, t => ElementName(t) == r.LocalName);
+            if (rootType == null)
+            {
+                AbortParser(r, string.Format("Unexpected root element '{0}'.", r.LocalName));
+            }
+            RootNode = CreateNode(rootType, r, null);
         }
 
         /// <summary>
@@ -139,11 +154,13 @@ namespace NorleNo.Common.Base
             int depth = r.Depth;
             bool empty = r.IsEmptyElement;
             ICyXmlAttrMapper mapper = node as ICyXmlAttrMapper;
-            if (mapper != null && r.HasAttributes)
+            Func<CyXmlParser, XmlReader, bool> mapAttr = mapper != null ? mapper.MapXmlAttribute
+                : MarkedMethod<Func<CyXmlParser, XmlReader, bool>>(node, typeof(CyXmlAttrMapperAttribute));
+            if (mapAttr != null && r.HasAttributes)
             {
                 for (bool more = r.MoveToFirstAttribute(); more; more = r.MoveToNextAttribute())
                 {
-                    if (r.NamespaceURI != XmlnsUri && r.NamespaceURI != XsiUri && !mapper.MapXmlAttribute(this, r))
+                    if (r.NamespaceURI != XmlnsUri && r.NamespaceURI != XsiUri && !mapAttr(this, r))
                     {
                         break;
                     }
@@ -156,6 +173,7 @@ namespace NorleNo.Common.Base
             }
             ICyXmlChildContentHandler handler = node as ICyXmlChildContentHandler;
             CyXmlChildTypesAttribute childTypes = (CyXmlChildTypesAttribute)Attribute.GetCustomAttribute(type, typeof(CyXmlChildTypesAttribute), false);
+            Type[] childTypeList = childTypes != null ? childTypes.Types : m_mappedTypes;
             if (empty)
             {
                 r.Read();
@@ -167,9 +185,9 @@ namespace NorleNo.Common.Base
                 }
                 SkipToEnd(r, depth);
             }
-            else if (childTypes != null)
+            else if (childTypeList != null)
             {
-                ReadChildren(node, childTypes.Types, r, depth);
+                ReadChildren(node, childTypeList, r, depth);
             }
             else
             {
@@ -202,7 +220,9 @@ namespace NorleNo.Common.Base
         /// <summary>Reads the child elements of the node's element, each as the child type its name gives.</summary>
         private void ReadChildren(object node, Type[] childTypes, XmlReader r, int depth)
         {
-            ICyXmlChildAddedHandler added = node as ICyXmlChildAddedHandler;
+            ICyXmlChildAddedHandler handler = node as ICyXmlChildAddedHandler;
+            Func<CyXmlParser, object, string, bool> added = handler != null ? handler.ChildAddedHandler
+                : MarkedMethod<Func<CyXmlParser, object, string, bool>>(node, typeof(CyXmlChildAddedHandlerAttribute));
             r.Read();
             while (!r.EOF)
             {
@@ -227,12 +247,28 @@ namespace NorleNo.Common.Base
                     AbortParser(r, string.Format("Unexpected child element '{0}'.", name));
                 }
                 object child = CreateNode(childType, r, node);
-                if (added != null && !added.ChildAddedHandler(this, child, name))
+                if (added != null && !added(this, child, name))
                 {
                     SkipToEnd(r, depth);
                     return;
                 }
             }
+        }
+
+        /// <summary>The node's instance method marked with the attribute, as the delegate; null when none is.</summary>
+        private static TDelegate MarkedMethod<TDelegate>(object node, Type attribute) where TDelegate : class
+        {
+            for (Type t = node.GetType(); t != null; t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.IsDefined(attribute, false))
+                    {
+                        return (TDelegate)(object)Delegate.CreateDelegate(typeof(TDelegate), node, m);
+                    }
+                }
+            }
+            return null;
         }
 
         private static string ElementName(Type type)
