@@ -531,6 +531,7 @@ namespace NorleNo.Common.Base
 		LEADING_HASH,
 		LEADING_DOUBLE_SLASH,
 		C_STYLE,
+		C = C_STYLE,
 		UNKNOWN,
 		VERILOG,
 	}

@@ -28,6 +28,12 @@ namespace NorleNo.Common.Base
             return CyExprEval.Create(new CyExprTypeMgr(string.Empty)).Interpolate(expanded, ctx);
         }
 
+        /// <summary>The template expanded alone: its keys replaced, its user sections as the template gives them.</summary>
+        public static void Expand(TextReader template, TextWriter expanded, CyDictionary<string, string> keyToExpansion)
+        {
+            ExpandAndMerge(template, new StringReader(string.Empty), expanded, CyCommentStyle.C_STYLE, keyToExpansion, null);
+        }
+
         public static void ExpandAndMerge(TextReader template, TextReader current, TextWriter merged,
             CyCommentStyle style, CyDictionary<string, string> keyToExpansion, CyDictionary<string, string> defaultSections)
         {

@@ -200,6 +200,36 @@ namespace NorleNo.Common.ProjMgmt.Model
             return variation == DralaLixProjectVariation.MULTI_APP;
         }
 
+        /// <summary>The variation the fitter wrote to the fit file; left as it is when the file has none.</summary>
+        public static CyErr GetVariationFromFitFile(string fitFile, ref DralaLixProjectVariation variation)
+        {
+            DralaLixProjectVariation read;
+            CyErr err = CyMultiArchiver.GetFileSection(fitFile, ProjectVariationSection, out read);
+            if (err.IsOk)
+            {
+                variation = read;
+            }
+            return err;
+        }
+
+        /// <summary>The bootloadable's build data the fitter wrote to the fit file; left as it is when the file has none.</summary>
+        public static CyErr GetBootloadableDataFromFitFile(string fitFile, ref CyBootloadableBuildData data)
+        {
+            CyBootloadableBuildData read;
+            CyErr err = CyMultiArchiver.GetFileSection(fitFile, BootloadableSection, out read);
+            if (err.IsOk)
+            {
+                data = read;
+            }
+            return err;
+        }
+
+        /// <summary>The bootloader's build data the fitter wrote to the fit file.</summary>
+        public static CyErr GetBootloaderDataFromFitFile(string fitFile, out CyBootloaderBuildData data)
+        {
+            return CyMultiArchiver.GetFileSection(fitFile, BootloaderSection, out data);
+        }
+
         /// <summary>
         /// The bootloader's own data as the bootloadables read it from the end of its image (the 12 bytes at the
         /// version offset of its last 64): version, application images, checksum kind and its copier and launcher
@@ -211,6 +241,11 @@ namespace NorleNo.Common.ProjMgmt.Model
             return CyPsocHexFile.BootloaderMetaData.LayoutBtldrData(littleEndian, data.Version, data.CommunicationChecksum,
                 (byte)(data.IsMultiApp ? 2 : 1), false, data.HasCopierFunctionAvailable, data.IsLauncher);
         }
+
+        /// <summary>The fit file's sections of the build data (the fitter's writer names the same).</summary>
+        public const string BootloaderSection = "BOOTLOADER_INFO";
+        public const string BootloadableSection = "BOOTLOADABLE_INFO";
+        public const string ProjectVariationSection = "PROJECT_VARIATION_INFO";
 
         /// <summary>
         /// The command line the project's code generation runs the fitter with: the project, then "--" and the
