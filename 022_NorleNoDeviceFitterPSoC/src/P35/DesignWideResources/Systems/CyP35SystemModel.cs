@@ -615,7 +615,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
         private static bool IsContainDMA(CySystemDataInfoEnum info)
         {
             bool dmaContains = false;
-            foreach (string validValue in info.ValidValues)
+            foreach (string validValue in info.ValidValues.Values)
             {
                 if (validValue == cyp3fit.DMAVal)
                 {
@@ -977,7 +977,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
 
                 if (CyApp.GetCurrentApp().IsGraphical)
                 {
-                    CyOutputToolWindow tWindow = CyOutputPlugin.GetAppPlugin().OutputWindow;
+                    CyOutputWindow tWindow = CyOutputPlugin.GetAppPlugin().OutputWindow;
                     tWindow.SetSelectedDisplay(CyAutoFwkOutputDisplay.BUILD);
                     tWindow.UserActivate();
                 }
@@ -1330,7 +1330,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Systems
             }
             else
             {
-                err = new CyErr(cyp3fit.SystemModelCyFitFileDoesNotExist, fitterPath);
+                err = new CyErr(cyp3fit.SystemModelPriraDexFileDoesNotExist, fitterPath);
             }
             return err;
         }
