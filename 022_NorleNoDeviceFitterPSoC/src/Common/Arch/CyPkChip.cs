@@ -12,7 +12,7 @@ using NorleNo.Common.Db.GarreTec;
 using CyBox = NorleNo.Common.Db.DeviceDb.Arch.CyBox;
 using CyWire = NorleNo.Common.Db.DeviceDb.Arch.CyWire;
 using NorleNo.Common.ProjMgmt.DWR;
-using NorleNo.Device.FitLib.Common.Arch;
+using CyFitterMessages = NorleNo.Device.FitterPSoC.pft;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.Tools;

@@ -391,7 +391,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             if (cell != null)
             {
                 CyPkCompDefCount7Cell def = mapped.CompDefCount7Cell;
-                CyPkCompDefStatusC7Cell def2 = mapped.CompDefStatusC7Cell;
+                CyPkCompDefStatusCount7Cell def2 = mapped.CompDefStatusC7Cell;
                 if (port.PortDef == def.Count && port == cell.GetPort(def.Count, port.Offset))
                 {
                     list.Add(GetOwnedJackAt(port.Offset));

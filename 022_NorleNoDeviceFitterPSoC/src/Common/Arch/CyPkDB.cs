@@ -55,6 +55,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             private set { m_topProject = value; }
         }
 
+        /// <summary>The constraint file read for this design (null when there is none) and its log.</summary>
+        internal CyControlFile ControlFile { get; private set; }
+        internal CyControlFileLogStd ControlFileLog { get; private set; }
+
         public CyP3DataReporter DataReporter
         {
             get { return m_reporter; }

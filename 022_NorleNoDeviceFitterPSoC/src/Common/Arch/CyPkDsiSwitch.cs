@@ -217,7 +217,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             else
             {
                 // Dead corners.
-                Trace.Assert(wireIdxs[0] % 2 == 1 && Location.Side == CyPkHvSwitchLocation.SW || Location.Side == CyPkHvSwitchLocation.SE && wireIdxs[0] % 2 == 0);
+                Trace.Assert(wireIdxs[0] % 2 == 1 && Location.Side == CyPkHVSwitchLocation.SW || Location.Side == CyPkHVSwitchLocation.SE && wireIdxs[0] % 2 == 0);
             }
         }
 

@@ -27,6 +27,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
         /// <summary>The side of the left (top) switch of a channel crossing; the right one is side 2.</summary>
         public const byte LEFT = 0;
         public const byte RIGHT = 2;
+        /// <summary>The lower corners of a crossing (bit 0 of the side is the lower half).</summary>
+        public const byte SW = 1;
+        public const byte SE = 3;
         protected const int BitWidth = 2;
 
         /// <summary>

@@ -226,6 +226,49 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             return bits;
         }
 
+        /// <summary>
+        /// The port interface of the pair this UDB heads (this even UDB and the odd one below it): a bit
+        /// for each input track of either UDB whose wire carries a signal, so that the channel's vertical
+        /// wire drives it. Words from the start, as the bitstream verifier reads them: 0, 2, 4 the PLD0
+        /// inputs, 10, 12, 14 the PLD1 inputs (in reverse), 16 and 18 the datapath's, 22 the
+        /// status/control inputs, 24 the bidirectional ones, 30 the clock/reset inputs. The upper UDB's
+        /// bits are 3..0, the lower's 4..7 (the PLD1 inputs' run the other way); 32 words, before the
+        /// vertical segment buffers' bits.
+        /// </summary>
+        public CyConfigBits GeneratePortInterface()
+        {
+            CyConfigBitsSection cbs = new CyConfigBitsSection(m_udbName + "_PI", null,
+                CyDevSection.SECTION_ROUTING, ConfigBitsWordSize.WORD_8, 32, this);
+            CyPkUdb lower = CyPkChip.FindRoot(this).GetUdbAt(Location.RowId + 1, Location.ColId);
+            foreach (CyPkUdb udb in new[] { this, lower })
+            {
+                if (udb == null)
+                {
+                    continue;
+                }
+                bool isUpper = udb == this;
+                // (first track, inputs, first word, reversed)
+                int[][] groups = { new[] { 0, LAB_INPUTS, 0, 0 }, new[] { 31, LAB_INPUTS, 10, 1 }, new[] { 32, 6, 16, 0 },
+                                   new[] { 44, 4, 22, 0 }, new[] { 48, 4, 24, 0 }, new[] { 60, 4, 30, 0 } };
+                foreach (int[] g in groups)
+                {
+                    bool reversed = g[3] != 0;
+                    for (int i = 0; i < g[1]; i++)
+                    {
+                        CyWire wire = udb.m_udbBus.GetOwnedWireAt(reversed ? g[0] - i : g[0] + i, 0);
+                        if (!wire.Any(j => j.Signal != null))
+                        {
+                            continue;
+                        }
+                        int word = g[2] + 2 * ((reversed ? g[1] - 1 - i : i) / 4);
+                        int bit = reversed ? (isUpper ? i % 4 : 7 - i % 4) : (isUpper ? 3 - i % 4 : 4 + i % 4);
+                        cbs.SetBit(word, bit, true);
+                    }
+                }
+            }
+            return new CyConfigBits(cbs);
+        }
+
         /// <summary>The configuration of the UDBs, ordered by their configuration block's name.</summary>
         public static CyConfigBits OrganizeConfigBits(List<CyPkUdb> udbs)
         {

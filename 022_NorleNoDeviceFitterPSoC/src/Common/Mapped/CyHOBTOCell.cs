@@ -316,7 +316,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
 
                                 if (portId != -1 && IoboxId != -1)
                                 {
-                                    CyPkPad pad = pinModel.PinPackage.GetPad(portId, IoboxId);
+                                    CyPad pad = pinModel.PinPackage.GetPad(portId, IoboxId);
                                     // Looks up the pad function first under the FFB type name with
                                     // "spi_select", then under the cell's string form with
                                     // "spi_ssel".

@@ -272,7 +272,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
 
             foreach (CyJack jack in Carrier.AsBox)
             {
-                if (jack.Direction == CyJackDirection.IN && jack.Signal != null)
+                if (jack.Direction == CyDirection.IN && jack.Signal != null)
                 {
 
                     if (jack.Signal.Source.Comp is CyPkIOCell)

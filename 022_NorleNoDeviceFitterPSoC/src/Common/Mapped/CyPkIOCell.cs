@@ -120,7 +120,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             INP_EN_HI_Z,
             INP_DIS_LO,
             INP_DIS_HI,
-            ANY
+            ANY,
+            INPUT = INP_EN_HI_Z,
         }
         [CyTypeMapper]
         [Guid("DB76874A-4126-4ff1-B249-A6B2A0A08E4C")]
@@ -183,7 +184,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         {
             NONE = 0,
             OUTPUT = (1 << 0),
-            OE = (1 << 1)
+            OE = (1 << 1),
+            /// <summary>The pin's input is forced onto the analog connection.</summary>
+            INPUT_FORCED = (1 << 2),
         }
         [Guid("FBF92084-A0C1-41b8-84E2-920A3AA3E49F")]
         [CyTypeMapper]
@@ -244,7 +247,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         {
             DATA,
             CLOCK,
-            NONE
+            NONE,
+            HWONLY = DATA,
         }
         [Guid("8EFD799B-1718-4a98-A975-9AE84F3EE6DE")]
         [CyTypeMapper]
@@ -266,7 +270,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
         public enum LCDType
         {
             COMMON,
-            SEGMENT
+            SEGMENT,
+            HV_BIAS_OUT,
         }
 
         [CyTypeMapper]

@@ -12,7 +12,6 @@ using NorleNo.Device.FitterPSoC.Common;
 using NorleNo.Device.FitterPSoC.Common.Router;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
-using NorleNo.Device.FitLib.Common.DRCEngine;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb;

@@ -11,7 +11,6 @@ using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.Db.GarreTec;
-using NorleNo.Device.FitLib.DesignWideResources.ClockDist;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
@@ -244,7 +243,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 					if (!clocks.ContainsKey(id))
 					{
 						ICyClockInfoQuery query = model.GetClockInfoQueryByID(id);
-						if (query.Scope == ClkScope.Global)
+						if (query.Scope == CyClockScope.Global)
 						{
 							clocks.Add(id, CyClockPlacement.Digital);
 						}

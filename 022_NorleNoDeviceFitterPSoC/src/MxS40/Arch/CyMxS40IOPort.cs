@@ -121,7 +121,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
                 foreach (CyPkIOBox ioBox in IoBoxes.NonNull)
                 {
                     if (ioBox.IsCarryingCell || (ioBox.Burned
-                                                 != CyPkIOCell.BurnedOut.NOT_BURNED))
+                                                 != CyPkIOBox.BurnReason.NotBurned))
                     {
                         return true;
                     }

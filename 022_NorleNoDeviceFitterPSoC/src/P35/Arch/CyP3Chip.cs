@@ -8,7 +8,6 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Router;
-using DsFitStrings = NorleNo.Components.DeviceFitter.Strings;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.Tools.Router;
 using NorleNo.Device.FitLib.DesignWideResources;
@@ -33,26 +32,17 @@ using CyDevSection = NorleNo.Common.Db.DeviceDb.Arch.CyDevSection;
 using CyPkFFBLocation = NorleNo.Device.FitterPSoC.Common.Arch.CyPkFFBLocation;
 using CyClockBlockCell = NorleNo.Device.FitterPSoC.P35.Mapped.CyP3ClockBlockCell;
 using CyClockDivInfo = NorleNo.Device.FitterPSoC.P35.Mapped.CyP3ClockDivInfo;
-using CyClockInfoBase = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyClockInfoBase;
 using CyClockInfoBus = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyClockInfoBus;
 using CyClockInfoUSB = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyClockInfoUSB;
-using CyClockInfoAnalog = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyClockInfoAnalog;
 using CyP35ClockModel = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyP35ClockModel;
 using CyP35ClockInfo = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyP35ClockInfo;
-using CyP35ClockResourceEntry = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyP35ClockResourceEntry;
-using CyClockDomain = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.CyP35ClockDomain;
-using TCyClockInfoRef = NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks.TCyClockInfoRef;
 using CyCompDef = NorleNo.Common.Db.DeviceDb.Arch.CyCompDef;
 using CyCompDefMgr = NorleNo.Common.Db.DeviceDb.Arch.CyCompDefMgr;
 using CyClockPlacement = NorleNo.Common.Db.GarreTec.CyClockPlacement;
 using CyClockDomains = NorleNo.Common.Db.GarreTec.CyClockDomains;
 using CyDWRMgr = NorleNo.Common.ProjMgmt.DWR.CyDWRMgr;
 using CyPkPinModel = NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins.CyPkPinModel;
-using CyPkPinsResourceEntry = NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins.CyPkPinsResourceEntry;
-using CyPkPinsResourceGroup = NorleNo.Device.FitterPSoC.Common.DesignWideResources.Pins.CyPkPinsResourceGroup;
 
-using pvt_MP = Galdenia.M8C.CyMemberProtection;
-using CySkipResult = NorleNo.Device.FitLib.CyFitter.Warnings.CySkipResult;
 
 namespace NorleNo.Device.FitterPSoC.P35.Arch
 {
@@ -354,7 +344,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 if (ret.ContainsKey(clkId) == false)
                 {
                     Device.FitLib.DesignWideResources.Clocks.ICyClockInfoQuery info = clkModel.GetClockInfoQueryByID(clkId);
-                    if (info.Scope == Device.FitLib.DesignWideResources.Clocks.CyClockScope.Global)
+                    if (info.Scope == NorleNo.Common.Db.GarreTec.CyClockScope.Global)
                     {
                         ret.Add(clkId, CyClockPlacement.Chip);
                     }
@@ -411,7 +401,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
                 if (ret.ContainsKey(clkId) == false)
                 {
                     CyP35ClockInfo info = clkModel.pvt_GetClockById(clkId);
-                    if (info.Scope == Device.FitLib.DesignWideResources.Clocks.CyClockScope.Global)
+                    if (info.Scope == NorleNo.Common.Db.GarreTec.CyClockScope.Global)
                     {
                         ret.Add(clkId, CyClockDomains.Digital);
                     }

@@ -13,7 +13,6 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.BitStream;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using pft = NorleNo.Device.FitterPSoC.Common.MessageStrings_FITTER;
 
 namespace NorleNo.Device.FitterPSoC.P35.Arch {
     internal class CyP3DrqHod : CyPkDrqHod, ICyPhysicalBitstreamGenerator {
@@ -190,7 +189,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch {
         public override void ConnectFFBWires() {
             CyPkChip chip = CyPkChip.FindRoot(this);
             for(int i = 0; i < Params.NumDrqsPerController; i++) {
-                int index = Params.DmaToDsiLocation(i);
+                var index = Params.DmaToDsiLocation(i);
                 CyWire wire = chip.GetDsiWire(index);
 
                 // With no DSI wire at this position, a wire on the dummy bus gives the mux input a

@@ -485,7 +485,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Arch
 
                         dsiPc1.SetBit(-dsiPc1Offset + (12+bulkDrBit), portIdx, 
                             cell.LCDMode ==
-                            CyPkIOCell.LCDModes.
+                            CyPkIOCell.LCDType.
                                 HV_BIAS_OUT &&
                             cell.InP35HwLcdPort);
                         dsiPc1.SetBit(-dsiPc1Offset + (13+bulkDrBit), portIdx, cell.InP35HwLcdPort);
