@@ -146,7 +146,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             UAB,
             Feedback,
             AlignOnlyClock,
-            FIXED_FUNCTION = FixedFunction, Fixed = FixedFunction, ClkFF = FixedFunction, PClk_Ff = FixedFunction,
+            /// <summary>The master clock's feeders (the blocks whose clocks the master clock needs).</summary>
+            MASTER,
+            /// <summary>A divider's own output (a block clocked straight from a divider).</summary>
+            DIVIDER,
+            FIXED_FUNCTION = FixedFunction, Fixed = FixedFunction, ClkFF = FixedFunction, PClk_Ff = FixedFunction, ff = FixedFunction,
             ClkUDB = UDB, PClk_UDB = UDB,
             Uab = UAB, PClk_UAB = UAB,
         }

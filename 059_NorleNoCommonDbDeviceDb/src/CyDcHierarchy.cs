@@ -3,6 +3,7 @@
 // catalog assembly is absent). Only the members the callers use.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Common.Db.DeviceDb.Catalog
@@ -669,6 +670,17 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether the package's debug (SWD) pins are the alternate ones, which a PSoC 4 selects in its
+        /// communication configuration: a bonded pad carries the CPUSS debug function at its alternate
+        /// location (a port group other than 0).
+        /// </summary>
+        public bool Gen4DeviceUsesAlternateDebug()
+        {
+            return BondedPads.SelectMany(p => p.FixedFunctions).Any(ff => ff.FFB == "CPUSS" && ff.AltID != 0 &&
+                                                                         (ff.Signal == "swd_data" || ff.Signal == "swd_clk"));
         }
 
         /// <summary>The bonded pad of the port's pin; null when the package has none.</summary>

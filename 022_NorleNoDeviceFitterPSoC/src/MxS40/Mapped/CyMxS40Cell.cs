@@ -8,7 +8,6 @@ using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Device.FitterPSoC.Common.Mapper;
-using cyp3fit = cyp3fitlib.cyp3fit;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -11,7 +11,7 @@ using NorleNo.Extensions.Gde;
 using NorleNo.Extensions.Common;
 
 using NorleNo.Common.Base;
-using NorleNo.Device.FitLib.Common;
+using NorleNo.Device.FitterPSoC.MxS40.DeviceDb;
 
 
 using NorleNo.Common.Db.DeviceDb.Arch;
@@ -27,7 +27,6 @@ using NorleNo.Device.FitterPSoC.Common.Analog;
 
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
-using cyautomationlib = NorleNo.Device.FitLib.Common;
 
 namespace NorleNo.Device.FitterPSoC.MxS40.Mapped
 {

@@ -577,6 +577,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return prefix.ToString();
         }
 
+        /// <summary>The prefix of the clock's API named after its instance (its netlist name; its display name when it has none).</summary>
+        public string CreateAPIPrefixWithInstanceName()
+        {
+            return CreateClockAPIPrefix(string.IsNullOrEmpty(NetlistName) ? DisplayName : NetlistName, Scope);
+        }
+
         public virtual bool IsValidExistingLocalClkSrc { get { return false; } }
         public virtual bool IsValidExistingDesignWideClkSrc { get { return false; } }
         public virtual bool IsValidPhaseAlignClkSrc { get { return false; } }

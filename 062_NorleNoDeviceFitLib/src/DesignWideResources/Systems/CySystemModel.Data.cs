@@ -448,6 +448,14 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             return CyErr.Ok;
         }
 
+        /// <summary>Whether the serial wire viewer is on: the debug port is set to SWD with SWV.</summary>
+        public virtual CyErr GetSWVEnabled(out bool enabled)
+        {
+            string settingName;
+            enabled = GetDebugSelectValue(out settingName) == CyDebugDPS.DPS_SWD_SWV;
+            return CyErr.Ok;
+        }
+
         /// <summary>The family checks the settings that depend on others (e.g. makes one read-only); nothing in the base.</summary>
         public virtual void UpdateOptionsValidity()
         {
