@@ -390,6 +390,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
 
         internal void AddJack(CyJack jack) { m_jacks.Add(jack); }
+        /// <summary>Takes the jack at the index off the box (those above move down one); its wire keeps it until the caller removes it.</summary>
+        public void RemoveOwnedJack(int index) { m_jacks.RemoveAt(index); }
 
         public CyJack GetOwnedJackAt(int index) { return m_jacks[index]; }
         public CySignal GetOwnedJackSignal(int index) { return m_jacks[index].Signal; }

@@ -82,11 +82,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyTriggerGroup()
         {
             Inputs = new Tuple<CyFixedFunction, TriggerType>[0];
-            Outputs = new Tuple<CyFixedFunction, TriggerType>[0][];
+            Outputs = new IList<Tuple<CyFixedFunction, TriggerType>>[0];
         }
 
         public Tuple<CyFixedFunction, TriggerType>[] Inputs { get; set; }
-        public Tuple<CyFixedFunction, TriggerType>[][] Outputs { get; set; }
+        /// <summary>The group's outputs, each with the functions it reaches.</summary>
+        public IList<Tuple<CyFixedFunction, TriggerType>>[] Outputs { get; set; }
     }
 
     /// <summary>Where a peripheral clock goes: the block type, its index and the clock signal.</summary>

@@ -163,6 +163,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public IList<int> UdbIrqIndexes { get; set; }
         /// <summary>A fixed function's signal ("ffb[n].signal") as (block, index, signal, bit).</summary>
         public IDictionary<string, Tuple<string, int, string, int>> SignalNameMap { get; set; }
+        /// <summary>The device data file the signal name map was read from; empty when the device has none.</summary>
+        public string SignalMapNameFile { get; set; }
 
         /// <summary>Where the block's signal meets the DSI; null when it does not.</summary>
         public CyDSILocation LocationOnDSI(string blockType, int blockIndex, string signal)

@@ -450,7 +450,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             return GeneratePhysicalBitstream(
                     this.Name,
                     this,
-                    Carrying,
+                    Carrying as CyLogObject,
                     parallelOut,
                     counter,
                     controlCell,

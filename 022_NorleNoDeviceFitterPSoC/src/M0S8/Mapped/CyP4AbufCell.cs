@@ -371,9 +371,9 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
         {
             get
             {
-                // NeedsDSAB raises the partition-wide CTB bias mode to LOW_POWER__DEEP_SLEEP; all
+                // NeedsDSAB raises the partition-wide CTB bias mode to the deep-sleep bias; all
                 // buffers in a partition share this mode.
-                var modeVal = NeedsDSAB ? CyPkPlcModeValue.LOW_POWER__DEEP_SLEEP : CyPkPlcModeValue.LOW_POWER;
+                var modeVal = NeedsDSAB ? CyPkPlcModeValue.BIAS_DSAB : CyPkPlcModeValue.BIAS_ACTIVE;
                 yield return new CyPkPartitionWideMode(CyPkPlcModeType.CTB_BIAS, modeVal);
             }
         }

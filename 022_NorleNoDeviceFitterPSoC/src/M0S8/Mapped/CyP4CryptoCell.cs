@@ -83,7 +83,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped
                 string popRdl = "CRYPTO";
 
                 CyPkChip chip = (CyPkChip)((DralaLix)DB.MappedDesign).Chip;
-                CyDcDeviceParams devParams = chip.Params.Device;
+                ICyDcDevice devParams = chip.Params.Device;
 
                 if (devParams.RegisterMap.GetElementByFullName(popRdl) == null)
                 {

@@ -10,6 +10,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapped {
     using NorleNo.Device.FitterPSoC.Common.Mapped;
     using NorleNo.Device.FitterPSoC.Common.Mapper;
     using NorleNo.Device.FitLib.DesignWideResources.Pins;
+    using AnalogRoutingRulesReport = NorleNo.Device.FitterPSoC.Common.Analog.apr;
     /// <summary>This is the definition of the abstract concept of the device component (the template). All target-specific information is abstracted from this class.</summary>
     [CySerializable(Version=1), CyTypeMapperAttribute, GuidAttribute("178317CF-7503-47F2-A06A-A2AC6C6F065B")]
     internal class CyP4CompDefCsIdacV2Cell : CyHOBTOCompDef {

@@ -1114,7 +1114,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
                         if (icpSel != null)
                         {
                             CyDWRMgr dwrMgr = ((CyPkDB)Design.DB).DWRMgr;
-                            CyP35ClockModel clockModel = dwrMgr.GetResourceModel<CyP35ClockModel>(CyDWRResources.cClocksType);
+                            CyP35ClockModel clockModel = dwrMgr.GetResourceModel<CyP35ClockModel>(CyResourceType.Clock);
                             // ICP is read from the clock model's own PLL entry, not from m_pll. An
                             // ICP of 3 selects 0x02, and any other value selects 0x01.
                             CyClockInfoPLL pll = (CyClockInfoPLL)clockModel.pvt_GetClockById(CyClockIds.P35.PLL);  // we inject into the resource model on our own pll, regardless of pll choice
