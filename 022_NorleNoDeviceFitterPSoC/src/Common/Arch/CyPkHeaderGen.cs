@@ -319,8 +319,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 
                 foreach (CyInst inst in schematic.Insts)
                 {
-                    CyInstCustomizerProvider customizerProvider;
-                    inst.GetCustomizerProvider(bindContext, out customizerProvider);
+                    CyInstCustomizerProvider customizerProvider = null;
+                    inst.GetCustomizerProvider(bindContext, ref customizerProvider);
                     IAlleMexLoaderSupport bootLoaderSupport = customizerProvider.GetBootLoaderSupport();
                     if (bootLoaderSupport != null)
                     {

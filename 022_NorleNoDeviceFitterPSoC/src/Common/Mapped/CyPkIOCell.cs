@@ -109,7 +109,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             DISABLED,
             LOW,
             MED,
-            HI
+            HI,
+            MIN = DISABLED,
         }
 
         [CyTypeMapper]
@@ -213,7 +214,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             NORMAL,
             VCCHIB,
             OVT,
-            REFERENCE
+            REFERENCE,
+            CMOS = NORMAL,
         }
         [Guid("54D2DC65-D14D-4bc1-80C5-ACD155B025F8")]
         [CyTypeMapper]

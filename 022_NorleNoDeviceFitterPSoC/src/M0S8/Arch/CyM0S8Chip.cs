@@ -41,10 +41,10 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 		private readonly string[] m_pumpClockReg;
 
 		/// <summary>
-		/// Converts an HSIOM setting name into its HSIOM selection.
+		/// Converts the catalog's HSIOM select into this family's HSIOM selection (the value the port's HSIOM register takes).
 		/// </summary>
-		private static readonly Func<CyRsltOrErr<string>, CyRsltOrErr<CyM0S8HsiomSel>> ToHsiomIdx =
-			CyRsltOrErr<string>.Fmap<CyM0S8HsiomSel>(s => (CyM0S8HsiomSel)Enum.Parse(typeof(CyM0S8HsiomSel), s));
+		private static readonly Func<CyRsltOrErr<CyHsiomPortSelectValues>, CyRsltOrErr<CyM0S8HsiomSel>> ToHsiomIdx =
+			CyRsltOrErr<CyHsiomPortSelectValues>.Fmap<CyM0S8HsiomSel>(s => (CyM0S8HsiomSel)(int)s);
 		#endregion
 
 		#region IoCapSense

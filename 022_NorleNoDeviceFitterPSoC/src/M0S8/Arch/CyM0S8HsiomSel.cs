@@ -97,6 +97,17 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
 		/// <summary>
 		/// Global signals drive both the output and its enable: the name the chip uses for DSI_DSI.
 		/// </summary>
-		DSI_OE = DSI_DSI
+		DSI_OE = DSI_DSI,
+
+		/// <summary>
+		/// The output from the port register, its enable from global signals.
+		/// </summary>
+		OE = GPIO_DSI,
+
+		/// <summary>
+		/// The CSD's modulator capacitor: on analog bus A while it charges for sensing, on bus B for the ADC.
+		/// </summary>
+		CSD_CMOD = AMUXA,
+		CSD_CMODADC = AMUXB,
 	}
 }

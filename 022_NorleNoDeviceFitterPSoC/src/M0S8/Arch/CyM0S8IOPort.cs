@@ -1248,20 +1248,20 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
                 // 1; the slew control fallback is bits 28 and 29.
                 var hystOffset = ovtHystField != null ? ovtHystField.Offset : 27;
                 var hystWidth = ovtHystField != null ? ovtHystField.Width : 1;
-                if (ioCell.OvtHystSetting != CyOvtHystSetting.DISABLED)
+                if (ioCell.OvtHystSetting != CyPkIOCell.OvtHysteresis.DISABLED)
                 {
                     SetBits(tmpSec, (int)PortRegisterOffset.Pc, (int)hystOffset, (int)hystWidth, (byte)ioCell.OvtHystSetting);
                 }
 
                 var slewctlOffset = ovtSlewField != null ? ovtSlewField.Offset : 28;
                 var slewctlWidth = ovtSlewField != null ? ovtSlewField.Width : 2;
-                if (ioCell.OvtSlewCtlSetting != CyOvtSlewCtlSetting.MIN)
+                if (ioCell.OvtSlewCtlSetting != CyPkIOCell.OvtSlewControl.MIN)
                 {
                     SetBits(tmpSec, (int)PortRegisterOffset.Pc, (int)slewctlOffset, (int)slewctlWidth, (byte)ioCell.OvtSlewCtlSetting);
                 }
             }
 
-            if (ibModeField != null && ioCell.GPIOv2IBModeSetting != CyGPIOv2IBModeSetting.CMOS)
+            if (ibModeField != null && ioCell.GPIOv2IBModeSetting != CyPkIOCell.GPIOv2InputBufferMode.CMOS)
             {
                 SetBits(tmpSec, (int)PortRegisterOffset.Pc, (int)ibModeField.Offset, (int)ibModeField.Width, (byte)ioCell.GPIOv2IBModeSetting);
             }
@@ -1946,13 +1946,13 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Arch
                     foreach (var hsiom in hsioms)
                     {
                         // filter out the component for the scb
-                        if (hsiom.Item2.StartsWith(scbAssignment))
+                        if (hsiom.Second.StartsWith(scbAssignment))
                         {
                             // The HSIOM table entries have the form "SCB[n].signal"; the part
                             // after the dot, with brackets removed and in upper case, becomes the
                             // define suffix.
-                            var hsiomSel = (CyM0S8HsiomSel) Enum.Parse(typeof (CyM0S8HsiomSel), hsiom.Item1);
-                            var define = hsiom.Item2.Split('.')[1];
+                            var hsiomSel = (CyM0S8HsiomSel)(int)hsiom.First;
+                            var define = hsiom.Second.Split('.')[1];
                             define = define.Replace("[", "").Replace("]", "");
                             define = define.ToUpper();
                             cgDict.Add(name + "__HSIOM_" + define, string.Format("{0}u", (int) hsiomSel));

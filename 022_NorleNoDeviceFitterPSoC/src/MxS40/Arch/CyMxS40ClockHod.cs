@@ -29,7 +29,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
             var permuteFF = hodType.CreatePermute(PERMUTE_NAME_FF, 116);
             var design = Owner.Design as CyPkDesignMapped;
             var compDef = design.MxS40CompDefClockBlockCell;
-            var ffbInstName = CyPkSjArchGeneratorBase.CreateInstanceName(CyPkFFBLocation.FFBType.Clock.ToString());
+            var ffbInstName = CyPkSjArchGeneratorBase.CreateInstanceName(CyPkFFBLocation.FFBType.Clock.ToString(), -1);
             var ffbInst = hodType.Insts[ffbInstName];
             for (int i = 0; i < 116; i++)
             {
@@ -103,7 +103,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
             var cdb = this.DB.MappedDesign.Chip.DeviceNode.DeviceParams;
             var distribution = cdb.ClockDistribution;
             var ffConns = distribution.GetFFClockLocations(CyPClkDistribution.ClockType.ff);
-            var ffbInstName = CyPkSjArchGeneratorBase.CreateInstanceName(CyPkFFBLocation.FFBType.Clock.ToString());
+            var ffbInstName = CyPkSjArchGeneratorBase.CreateInstanceName(CyPkFFBLocation.FFBType.Clock.ToString(), -1);
 
             foreach (var conn in ffConns)
             {

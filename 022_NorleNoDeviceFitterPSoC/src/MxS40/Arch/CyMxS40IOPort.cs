@@ -821,10 +821,9 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Arch
                     var ffGroup = device.DeviceParams.GetHsiomForPad(pad.Number);
                     foreach (var g in ffGroup)
                     {
-                        // Select names from the device database must match CyMxS40HsiomSel names
-                        // exactly, or Enum.Parse throws.
-                        var sel = (CyMxS40HsiomSel)Enum.Parse(typeof(CyMxS40HsiomSel), g.Item1);
-                        var ff = CyFixedFunction.Parse(g.Item2);
+                        // The device database's select is the value the port's HSIOM register takes.
+                        var sel = (CyMxS40HsiomSel)(int)g.First;
+                        var ff = CyFixedFunction.Parse(g.Second);
                         CySjNet blkNet;
                         bool isOutput;
                         string hsiomSignalName;
