@@ -82,11 +82,12 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyTriggerGroup()
         {
             Inputs = new Tuple<CyFixedFunction, TriggerType>[0];
-            Outputs = new Tuple<CyFixedFunction, TriggerType>[0][];
+            Outputs = new IList<Tuple<CyFixedFunction, TriggerType>>[0];
         }
 
         public Tuple<CyFixedFunction, TriggerType>[] Inputs { get; set; }
-        public Tuple<CyFixedFunction, TriggerType>[][] Outputs { get; set; }
+        /// <summary>The group's outputs, each with the functions it reaches.</summary>
+        public IList<Tuple<CyFixedFunction, TriggerType>>[] Outputs { get; set; }
     }
 
     /// <summary>Where a peripheral clock goes: the block type, its index and the clock signal.</summary>
@@ -146,7 +147,11 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             UAB,
             Feedback,
             AlignOnlyClock,
-            FIXED_FUNCTION = FixedFunction, Fixed = FixedFunction, ClkFF = FixedFunction, PClk_Ff = FixedFunction,
+            /// <summary>The master clock's feeders (the blocks whose clocks the master clock needs).</summary>
+            MASTER,
+            /// <summary>A divider's own output (a block clocked straight from a divider).</summary>
+            DIVIDER,
+            FIXED_FUNCTION = FixedFunction, Fixed = FixedFunction, ClkFF = FixedFunction, PClk_Ff = FixedFunction, ff = FixedFunction,
             ClkUDB = UDB, PClk_UDB = UDB,
             Uab = UAB, PClk_UAB = UAB,
         }
