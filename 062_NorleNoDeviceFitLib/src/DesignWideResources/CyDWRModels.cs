@@ -395,6 +395,80 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return clk != null ? clk.GetSrcDisplayName(this) : string.Empty;
         }
 
+        /// <summary>Removes the clock, then solves and stores the clocks left (the family's model says which clocks may go).</summary>
+        public virtual CyErr RemoveClock(string clkID)
+        {
+            if (clkID == null || !m_clocks.Remove(clkID))
+            {
+                return new CyErr("The clock '{0}' was not found.", clkID);
+            }
+            SolveClocks();
+            PublishDwrClockInfo();
+            OnModelChanged(System.EventArgs.Empty);
+            return CyErr.Ok;
+        }
+
+        /// <summary>Where the user wants the clock placed; the fitter chooses unless the family's clocks say otherwise.</summary>
+        public virtual CyClockPlacement GetDesiredClockPlacement(string clkID)
+        {
+            return CyClockPlacement.AUTO;
+        }
+
+        /// <summary>Whether the clock's solution is checked against its tolerance.</summary>
+        public virtual bool GetClockIsToleranceUsed(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.CheckTolerance;
+        }
+
+        /// <summary>The period the user asked for (femtoseconds); 0 when the clock asks for none.</summary>
+        public double GetClockDesiredPeriod(string clkID)
+        {
+            return pvt_GetClockById(clkID).DesiredPeriod;
+        }
+
+        /// <summary>The prefix of the clock's generated API (its name as a C identifier); empty when the model lacks it.</summary>
+        public string GetClockAPIName(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? CyClockInfo.CreateClockAPIPrefix(clk.DisplayName, clk.Scope) : string.Empty;
+        }
+
+        public bool HasSourceClockID(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.HasSrcClk;
+        }
+
+        /// <summary>
+        /// The component whose API the design-wide clocks get (the newest clock component, cy_clock, of the project's
+        /// library); empty outside a project or when the library has none.
+        /// </summary>
+        public virtual string GetDesignWideClockCompName()
+        {
+            var manager = DWRMgr != null ? DWRMgr.GetOwningProject<NorleNo.Common.ProjMgmt.Model.ICyComponentManager>() : null;
+            NorleNo.Common.ProjMgmt.Model.CyCompName latest = null;
+            if (manager != null && manager.Library != null)
+            {
+                foreach (var master in manager.Library.Components)
+                {
+                    var name = new NorleNo.Common.ProjMgmt.Model.CyCompName(master.Name);
+                    if (CyClockModel.IsClock(name.ComponentName) && (latest == null || name.CompareTo(latest) > 0))
+                    {
+                        latest = name;
+                    }
+                }
+            }
+            return latest != null ? latest.ComponentName : string.Empty;
+        }
+
+        /// <summary>How the analog pump clock is chosen; a family without one says so.</summary>
+        public virtual CyErr GetPumpClockMode(out NorleNo.Extensions.Gde.CyPumpClockMode_v1 clockMode)
+        {
+            clockMode = NorleNo.Extensions.Gde.CyPumpClockMode_v1.Undefined;
+            return new CyErr("The device has no pump clock.");
+        }
+
         public bool IsScBoostPumpClk(string clkID)
         {
             return !string.IsNullOrEmpty(BoostClockId) && clkID == BoostClockId;
@@ -472,6 +546,26 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             {
                 msgMgr.WriteLine(clk.ToString());
             }
+        }
+    }
+}
+
+namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
+{
+    /// <summary>What the clock models share whatever their family's clock type.</summary>
+    public static class CyClockModel
+    {
+        /// <summary>Whether the component (name_vM_N) is the clock component (cy_clock).</summary>
+        public static bool IsClock(string componentName)
+        {
+            return NorleNo.Common.ProjMgmt.Library.CySystemComponents.IsValidSystemComponent(componentName,
+                NorleNo.Common.ProjMgmt.Library.CySystemComponents.Set.CLOCK);
+        }
+
+        /// <summary>The ID of a new design-wide clock (a GUID, as the clocks' IDs are).</summary>
+        public static string GenerateNewClkID()
+        {
+            return System.Guid.NewGuid().ToString();
         }
     }
 }

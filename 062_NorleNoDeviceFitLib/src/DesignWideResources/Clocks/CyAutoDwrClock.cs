@@ -12,7 +12,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
     {
         private readonly string m_clockId;
 
-        public CyAutoDwrClock(NorleNoFramework fwk, ICyClockModel model, CyClockInfo info)
+        public CyAutoDwrClock(NorleNoFramework fwk, ICyClockModel model, ICyClockInfoQuery info)
         {
             Framework = fwk;
             Model = model;

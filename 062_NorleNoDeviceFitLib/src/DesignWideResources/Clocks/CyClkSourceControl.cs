@@ -31,6 +31,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         private readonly CheckBox m_enabledCheckBox = new CheckBox();
         private readonly ToolTip m_toolTip = new ToolTip();
         private string m_errorText = string.Empty;
+        /// <summary>The clock's error or warning as the panel shows it (its text is the message).</summary>
+        protected readonly CyErrControl m_errControl = new CyErrControl();
         private bool m_errorIsError;
 
         protected CyClkSourceControlBase()
@@ -146,6 +148,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         protected void SetErrorText(string msg, bool isError)
         {
             m_errorText = msg ?? string.Empty;
+            m_errControl.ErrorText = m_errorText;
             m_errorIsError = isError;
             m_toolTip.SetToolTip(this, m_errorText);
             Invalidate();

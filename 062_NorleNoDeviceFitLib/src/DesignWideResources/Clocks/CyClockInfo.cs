@@ -33,6 +33,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         /// <summary>The clock solver the fitter runs (of <see cref="NumClockSolvers"/>).</summary>
         int ActiveClockSolver { get; }
         uint NumClockSolvers { get; }
+        /// <summary>The component whose API the design-wide clocks get (the API generation's).</summary>
+        string GetDesignWideClockCompName();
     }
 }
 
@@ -116,8 +118,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
     {
         /// <summary>The clock's name and its name in the netlist (the names one caller gives them), its settings.</summary>
         public CyClockInfoDefaults(string hobtoinstance, string formalInstanceName, bool enabled, CyClockScope scope,
-            CyClockDeriveType deriveType, uint divider, double desiredFreq, byte desiredUnit, string srcClkID, string srcClkName,
-            double plusTolerancePercent, double minusTolerancePercent, bool checkTolerance = false)
+            CyClockDeriveType deriveType, uint divider, double desiredFreq, byte desiredUnit, string srcClkID = null, string srcClkName = null,
+            double plusTolerancePercent = 0, double minusTolerancePercent = 0, bool checkTolerance = false)
         {
             Name = hobtoinstance;
             NetlistName = formalInstanceName;

@@ -514,4 +514,71 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
 
         #endregion
     }
+
+    public partial class CySystemModel
+    {
+        /// <summary>What the design builds as (bootloader, bootloadable, ...), as its last elaboration found it.</summary>
+        protected NorleNo.Common.ProjMgmt.Model.DralaLixProjectVariation m_projectVariation;
+
+        protected override void ReloadDesignInfo(NorleNo.Common.Db.GarreTec.CyFullDesign design)
+        {
+            m_projectVariation = design != null ? design.ElabVariation : NorleNo.Common.ProjMgmt.Model.DralaLixProjectVariation.NONE;
+            base.ReloadDesignInfo(design);
+        }
+
+        /// <summary>The chosen value of an enumerated setting as the enum T; T's default, and why in error, when there is no such setting or choice.</summary>
+        public T GetSelectedEnumValue<T>(string officialName, out string error) where T : struct
+        {
+            T value;
+            CyErr err = GetEnumData(officialName, out value);
+            error = err.IsOk ? string.Empty : err.Message;
+            return value;
+        }
+
+        /// <summary>Stores the system settings (the device configuration's entries).</summary>
+        protected void SetDataInDWRMgr(CyDictionary<string, CyResourceEntry> data)
+        {
+            SetDataInDWRMgr(CyResourceDWRKey.DEVICE_CONFIG, data, null);
+        }
+
+        /// <summary>Whether the settings lock the design against reading it back from the device; the base model locks nothing.</summary>
+        public virtual CyErr GetIsDesignLocked(out bool locked)
+        {
+            locked = false;
+            return CyErr.Ok;
+        }
+
+        /// <summary>The analog system reference's voltage; NaN where the family has none or it is not known.</summary>
+        public virtual double GetVoltageConfigurationSystemReference()
+        {
+            return double.NaN;
+        }
+
+        /// <summary>The analog reference's current setting; invalid where the family has none.</summary>
+        public virtual NorleNo.Extensions.Gde.CyArefCurrent_v1 GetVoltageConfigurationReferenceCurrent()
+        {
+            return NorleNo.Extensions.Gde.CyArefCurrent_v1.AREF_CURRENT_INVALID;
+        }
+
+        /// <summary>Whether the pad supplies power (or ground) to the device.</summary>
+        protected virtual bool IsSupplyPad(CyPad pad)
+        {
+            return pad.IsPowerPad;
+        }
+
+        /// <summary>Whether the analog reference's external input takes the pad; the base model takes none.</summary>
+        public virtual bool IsReservedForAref(CyPad pad)
+        {
+            return false;
+        }
+
+        /// <summary>Reports (on the setting) that the design's component is older than the version the setting's value needs.</summary>
+        protected void AddComponentTooOldForSettingError(string officialName, string compName, CyVersion minVersion)
+        {
+            CySystemDataInfo info = GetSystemData(officialName);
+            string setting = info != null ? info.DisplayName : officialName;
+            AddModelLevelError(string.Format("The setting '{0}' needs version {1} or later of {2}; the design uses {3}.", setting, minVersion,
+                new NorleNo.Common.ProjMgmt.Model.CyCompName(compName).BaseName, compName), CreateDocLocs(officialName));
+        }
+    }
 }
