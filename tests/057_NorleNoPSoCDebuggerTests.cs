@@ -507,6 +507,7 @@ namespace NorleNo.Tests
             public bool GetStartedOnReset(string clkID) { return true; }
             public string DividerSourceClockId { get { return null; } }
             public bool ReservedForClockUse(CyPad pad, out string clkName) { clkName = null; return false; }
+            public string GetDesignWideClockCompName() { return string.Empty; }
         }
 
         [Fact]
