@@ -114,5 +114,21 @@ namespace NorleNo.Tests
                 Assert.NotEqual(0, model.GetClockActualPeriod("IMO"));
             });
         }
+
+        [Fact]
+        public void ARemovedClockLeavesTheClocksItFedWithoutASource()
+        {
+            WithApp(() =>
+            {
+                Clock hfclk = new Clock("HFCLK", "IMO", 2);
+                var model = new Model(hfclk, new Clock("IMO", null, 1, 24));
+                model.SolveClocks();
+                Assert.True(model.RemoveClock("IMO").IsOk);
+                Assert.False(model.IsKnownClockID("IMO"));
+                Assert.Contains("'IMO' of 'HFCLK' was not found", hfclk.Error);
+                Assert.Equal(0, model.GetClockActualPeriod("HFCLK"));
+                Assert.True(model.RemoveClock("IMO").IsNotOk);
+            });
+        }
     }
 }
