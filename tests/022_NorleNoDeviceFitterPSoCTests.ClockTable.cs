@@ -42,4 +42,30 @@ namespace NorleNo.Tests
                 "clk1=" + (int)NorleNo.Common.Db.GarreTec.CyClockPlacement.UnPlaced }, changes);
         }
     }
+
+    /// <summary>
+    /// Issue 19: the PSoC 4 clock table (internal, made as its editor makes it) shows each clock's domain in a read-only
+    /// column of its own, third, between the name and the frequencies; the frequencies are set in a monospace font.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_HobtoClockTableTests
+    {
+        [Fact]
+        public void AClocksDomainShowsReadOnlyBesideItsName()
+        {
+            var tv = (NorleNo.Device.FitLib.DesignWideResources.Clocks.CyClockTV)Activator.CreateInstance(Type.GetType(
+                "NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks.CyHobtoClockTV, NorleNo.Device.FitterPSoC", true), true);
+            tv.SetupColumns();
+            var info = new System.Collections.Generic.Dictionary<string, object> { { "ClockName", "HFCLK" }, { "ClockDomain", "Digital" } };
+            tv.UpdateData(new[] { new System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.Dictionary<string, object>>("hfclk", info) });
+
+            NorleNo.Common.Base.Controls.CyTableViewRow row = tv.GetRow("hfclk");
+            Assert.Equal(2, tv.Columns["ClockDomain"].Index);
+            Assert.True(tv.Columns["ClockDomain"].Readonly);
+            Assert.IsType<NorleNo.Common.Base.Controls.CyTableViewTextCell>(row.Cells["ClockDomain"]);
+            Assert.Equal("Digital", row.Cells["ClockDomain"].Value);
+            Assert.Equal("HFCLK", row.Cells["ClockName"].Value);
+            Assert.Equal(System.Drawing.FontFamily.GenericMonospace.Name, row.Cells["ActualFreq"].Style.Font.FontFamily.Name);
+        }
+    }
 }
