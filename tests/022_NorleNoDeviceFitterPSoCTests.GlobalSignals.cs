@@ -55,4 +55,27 @@ namespace NorleNo.Tests
             Assert.Equal(0, info.TargetCount);
         }
     }
+
+    /// <summary>
+    /// The MxS40 global signals (issue 19): each GPIO port interrupt of the device's interrupt map is a signal of its
+    /// own, "PICU[port]", whose id is the name-based GUID (RFC 4122 version 5) of the port number under the port
+    /// interrupts' namespace, so a stored reference finds its port again on the next load; an unknown id finds none.
+    /// </summary>
+    public class P022_MxS40PortInterruptSignalTests
+    {
+        [Fact]
+        public void EachPortInterruptHasAStableIdThatFindsItsPortAgain()
+        {
+            var device = new P022_MxS40Device();
+            device.IrqLocations.Add(new NorleNo.Common.Db.DeviceDb.Catalog.CyIrqConnectionInfo("IOSS", "interrupt_port<3>"));
+            device.IrqLocations.Add(new NorleNo.Common.Db.DeviceDb.Catalog.CyIrqConnectionInfo("CPUSS", "interrupt_dw0<0>"));
+            device.IrqLocations.Add(new NorleNo.Common.Db.DeviceDb.Catalog.CyIrqConnectionInfo("IOSS", "interrupt_port<5>"));
+
+            var gsrs = NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.GlobalSignals.CyMxS40GSRHelper.GetGSRList(device);
+            Assert.Equal(new[] { "PICU[3]", "PICU[5]" }, gsrs.Select(g => g.AbbrName).ToArray());
+            Assert.Equal("516B75D1-CE62-51DB-9648-2A176B76FD29", gsrs[0].Id);
+            Assert.Equal(5, NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.GlobalSignals.CyMxS40GSRHelper.FindIDFromPICUGuid(device, gsrs[1].Id.ToLowerInvariant()));
+            Assert.Equal(-1, NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.GlobalSignals.CyMxS40GSRHelper.FindIDFromPICUGuid(device, Guid.NewGuid().ToString()));
+        }
+    }
 }

@@ -6,6 +6,7 @@ using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Framework;
 using System.Text.RegularExpressions;
+using Logos.Utility;
 using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Diagnostics;
