@@ -152,6 +152,9 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>What the debugger loads (the project's build setting): the application, else the bootloader's.</summary>
         public string DebugTargetString { get; set; } = "Application Code and Data";
 
+        /// <summary>The kind of application the project builds (a build setting: standard, bootloader, bootloadable, ...).</summary>
+        public DralaLixProjectVariation BuildVariation { get; set; }
+
         /// <summary>The lowest start of a bootloadable after a bootloader of that size: the next flash row.</summary>
         public static uint GetMinBootloadableStart(ICyDcDevice device, uint bootloaderSize)
         {

@@ -53,6 +53,12 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Systems
         #endregion
 
         private CyBootloaderDataMonitor m_btldrMonitor = null;
+
+        /// <summary>The kind of application the owning project builds; a standard one outside a project.</summary>
+        protected DralaLixProjectVariation m_projectVariation
+        {
+            get { return m_project != null ? m_project.BuildVariation : DralaLixProjectVariation.NONE; }
+        }
         private readonly CyLinkedList<CySystemModel.BootloaderErrorDelegate> m_bootloaderErrors;
         private Dictionary<string, string> m_userEnteredValue = new Dictionary<string, string>();
 
