@@ -359,7 +359,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>A box: an element with jacks (made when it is initialized) that may carry a cell.</summary>
     [CySerializable]
-    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>, ICyJackOwner
+    public abstract class CyBox : CyCarrier, IEnumerable<CyJack>, ICyJackOwner, IComparable<CyBox>
     {
         private readonly List<CyJack> m_jacks = new List<CyJack>();
         private readonly string m_boxName;
@@ -372,6 +372,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         protected CyBox(CyArchiver ar) : base(ar) { }
 
         public override string GenerateBaseName() { return m_boxName; }
+
+        /// <summary>Boxes in the order of their locations.</summary>
+        public int CompareTo(CyBox other) { return Location.CompareTo(other.Location); }
 
         public IList<CyJack> Jacks { get { return m_jacks.AsReadOnly(); } }
         public int JackCount { get { return m_jacks.Count; } }

@@ -109,7 +109,7 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
     /// <summary>One bit of a port of a component, and the signal it is on.</summary>
     [CySerializable]
-    public class CyPort
+    public class CyPort : IComparable<CyPort>
     {
         private CySignal m_signal;
 
@@ -133,6 +133,15 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyName Name
         {
             get { return PortDef.IsBus ? string.Format("{0}[{1}]", PortDef.Name, Offset) : PortDef.Name; }
+        }
+
+        /// <summary>Ports in order of their component's name, then their definition's name, then their bit.</summary>
+        public int CompareTo(CyPort other)
+        {
+            int rslt = Comp.Name.CompareTo(other.Comp.Name);
+            if (rslt == 0)
+                rslt = string.CompareOrdinal(PortDef.Name, other.PortDef.Name);
+            return rslt != 0 ? rslt : Offset.CompareTo(other.Offset);
         }
 
         /// <summary>The signal on this port. Setting it takes the port off its old signal and puts it on
@@ -560,6 +569,16 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public int GetPortWidth(CyPortDef def) { return PortWidth(def); }
 
+        /// <summary>Removes every bit of the port, taking each off its signal.</summary>
+        public void DropPort(CyPortDef def)
+        {
+            foreach (CyPort port in GetPorts(def).ToList())
+            {
+                port.Signal = null;
+                m_ports.Remove(port);
+            }
+        }
+
         /// <summary>The ports, one bit a line at the style's indent, with their signals.</summary>
         protected void PrintPorts(System.IO.TextWriter dst, CyPrintStyle style)
         {
@@ -695,6 +714,8 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public CyNameMgr NameMgr { get; private set; }
         public DralaLixRtl RtlDesign { get; set; }
         public DralaLixMapped MappedDesign { get; set; }
+        /// <summary>The top entity of the netlist the design was read from (the timing report's name when no project names it).</summary>
+        public string EntityName { get; set; }
         /// <summary>The fitter's command line, as the phases read their options from it.</summary>
         public CyOptions Options { get; private set; }
 
