@@ -16,6 +16,16 @@ namespace NorleNo.Framework
             }
             Process.Start(new ProcessStartInfo(loc.File) { UseShellExecute = true });
         }
+
+        /// <summary>Goes to the first of the locations (none: nothing).</summary>
+        public void GoTo(System.Collections.Generic.IEnumerable<CyDocLoc> locs)
+        {
+            foreach (CyDocLoc loc in locs)
+            {
+                GoTo(loc);
+                return;
+            }
+        }
     }
 
     /// <summary>The messages about web pages.</summary>

@@ -155,7 +155,21 @@ namespace NorleNo.Framework
             }
         }
 
-        public string Text { get; private set; }
+        private string m_text;
+
+        /// <summary>The message; a new one shows at once.</summary>
+        public string Text
+        {
+            get { return m_text; }
+            set
+            {
+                m_text = value;
+                if (m_framework != null && m_framework.StatusBarMessages.Contains(this))
+                {
+                    m_framework.UpdateStatusBar();
+                }
+            }
+        }
 
         public void Dispose()
         {
