@@ -908,6 +908,12 @@ namespace NorleNo.Common.Db.GarreTec
             return instGuidPath.Split('/');
         }
 
+        /// <summary>The instance's terminal of the canonical name (e.g. a[3:0]); null when it has none.</summary>
+        public CyInstTerminal GetTerminal(string canonicalName)
+        {
+            return Terminals.FirstOrDefault(t => t.CanonicalName == canonicalName);
+        }
+
         /// <summary>The instance's terminal of the base name; null when it has none.</summary>
         public CyInstTerminal GetTerminalByBaseName(string baseName)
         {

@@ -98,6 +98,37 @@ namespace NorleNo.Common.Db.GarreTec
         }
         #endregion
 
+        /// <summary>
+        /// The segment of the signal on the terminal's net in its elaborated schematic (the signal the flat design
+        /// keys the net's bits by); null on a design schematic or a net that no wire names.
+        /// </summary>
+        public CySigSeg SigSeg
+        {
+            get
+            {
+                var sch = Model as CySchematic;
+                if (sch != null)
+                {
+                    foreach (CyElabNet net in sch.ElabNets)
+                    {
+                        if (!net.Terminals.Contains(this))
+                        {
+                            continue;
+                        }
+                        foreach (CySignal signal in net.Signals)
+                        {
+                            foreach (CySigSeg seg in signal.SigSegs)
+                            {
+                                return seg;
+                            }
+                        }
+                        return null;
+                    }
+                }
+                return null;
+            }
+        }
+
         #region Name
         public GarreTecName FullName
         {

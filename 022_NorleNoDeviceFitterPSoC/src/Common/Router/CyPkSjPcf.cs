@@ -266,7 +266,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
 
                     // An IO box with a burned value is reserved and written as unusable, but not
                     // when it already carries a cell.
-                    if (io != null && io.Burned != CyPkDB.IOPinBurnedValue.NO && !io.IsCarryingCell)
+                    if (io != null && io.Burned != CyPkIOBox.BurnReason.NotBurned && !io.IsCarryingCell)
                     {
                         writer.WriteLine("# {0} is reserved: {1}", io.Name, io.Burned);
                         writer.WriteLine(DoNotUse(io));

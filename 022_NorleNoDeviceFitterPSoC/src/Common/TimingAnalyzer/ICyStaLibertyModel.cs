@@ -18,6 +18,7 @@ namespace NorleNo.Device.FitterPSoC.Common.TimingAnalyzer
     internal interface ICyStaLibertyModel
     {
         void GenerateCell(CyStaComp comp);
+        void ProcessStaticTemplate(TextWriter output);
     }
 
     abstract class CyStaLibertyModel : ICyStaLibertyModel
