@@ -136,6 +136,10 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public CyGlobalSignals GlobalSignals { get; set; }
         /// <summary>The optional system settings the device has (the system model offers only those).</summary>
         public CyOptionalEntries OptionalSystemEntries { get; set; }
+        /// <summary>The optional clocks (ECO, WCO, PLLs, external clock) the device has.</summary>
+        public CyOptionalClocks OptionalClocks { get; set; }
+        /// <summary>The Vddd (volts) from which the device regulates its core itself (the external regulator is off).</summary>
+        public double DisableExternalRegulatorVoltage { get; set; }
         public CyFrequency AHBPipelineCutoff { get; set; }
         public CyFrequency UDBWriteCfgWaitCutoff { get; set; }
         public uint DefaultImoFreq { get; set; }
@@ -159,6 +163,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public IList<int> UdbIrqIndexes { get; set; }
         /// <summary>A fixed function's signal ("ffb[n].signal") as (block, index, signal, bit).</summary>
         public IDictionary<string, Tuple<string, int, string, int>> SignalNameMap { get; set; }
+        /// <summary>The device data file the signal name map was read from; empty when the device has none.</summary>
+        public string SignalMapNameFile { get; set; }
 
         /// <summary>Where the block's signal meets the DSI; null when it does not.</summary>
         public CyDSILocation LocationOnDSI(string blockType, int blockIndex, string signal)
