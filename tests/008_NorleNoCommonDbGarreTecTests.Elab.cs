@@ -172,7 +172,7 @@ namespace NorleNo.Tests
             int index;
             var path = db.CreateElabPathInfo("\\pair_1:gen_1:cell(3)\\", true, out index);
 
-            Assert.Equal(new[] { "pair_1", "pair_1_gen_1" }, path.Select(p => p.InstPath));
+            Assert.Equal(new[] { "pair_1", "pair_1_gen_1" }, path.Select(p => string.Join("_", p.InstPath)));
             Assert.Equal("gen_v1_0", path[1].BlockName);
             Assert.Equal("cell", path[1].RtlNameSuffix);
             Assert.Equal(3, index);

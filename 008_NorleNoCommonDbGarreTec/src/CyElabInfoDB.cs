@@ -43,7 +43,7 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>One instance on the path of an RTL name.</summary>
         public class CyElabPathInfo
         {
-            internal CyElabPathInfo(CyElabInfoNode node, string instPath, string rtlNameSuffix)
+            internal CyElabPathInfo(CyElabInfoNode node, IEnumerable<string> instPath, string rtlNameSuffix)
             {
                 BlockName = node.BlockName;
                 InstGuidPath = node.GuidPath;
@@ -54,8 +54,8 @@ namespace NorleNo.Common.Db.GarreTec
 
             public string BlockName { get; private set; }
             public string InstGuidPath { get; private set; }
-            /// <summary>The names of the instances down to this one, joined with '_'.</summary>
-            public string InstPath { get; private set; }
+            /// <summary>The names of the instances down to this one, outermost first.</summary>
+            public IEnumerable<string> InstPath { get; private set; }
             /// <summary>What the RTL name holds past the instances (the cell inside the last one).</summary>
             public string RtlNameSuffix { get; private set; }
             public string DisplayString { get; private set; }
@@ -100,7 +100,7 @@ namespace NorleNo.Common.Db.GarreTec
                 path.Add(parts[i]);
                 var rest = new string[parts.Length - i - 1];
                 Array.Copy(parts, i + 1, rest, 0, rest.Length);
-                result.Add(new CyElabPathInfo(node, string.Join("_", path.ToArray()), CyRTLUtils.CreatePartialRTLName(rest)));
+                result.Add(new CyElabPathInfo(node, path.ToArray(), CyRTLUtils.CreatePartialRTLName(rest)));
             }
             return result;
         }
@@ -126,10 +126,11 @@ namespace NorleNo.Common.Db.GarreTec
             return false;
         }
 
-        /// <summary>The instance of the design at that path (names joined with '_'), and its name as shown; null when none.</summary>
-        public static ICySchematicItem FindSchematicItem(CyFullDesign design, string instPath, out string translatedName)
+        /// <summary>The instance of the design at that path (its instances' names, outermost first), and its name as shown; null when none.</summary>
+        public static ICySchematicItem FindSchematicItem(CyFullDesign design, IEnumerable<string> instNames, out string translatedName)
         {
             translatedName = null;
+            string instPath = string.Join("_", instNames);
             if (design == null)
             {
                 return null;

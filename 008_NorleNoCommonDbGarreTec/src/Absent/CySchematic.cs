@@ -834,7 +834,7 @@ namespace NorleNo.Common.Db.GarreTec
     [CyTypeMapper]
     [Guid("D5F3B7C9-2E4A-4C6B-8F1D-4B3C5D7E9FA6")]
     [CySerializable(Version = 1)]
-    public partial class CyInst : CyCrate
+    public partial class CyInst : CyCrate, ICyRestrictedParamAccess
     {
         private string m_componentName;
         private string m_instGuid = Guid.NewGuid().ToString();
@@ -1207,6 +1207,12 @@ namespace NorleNo.Common.Db.GarreTec
             var local = new CyInstanceLocalChain(this, set, bindContext) { InstCustomizerProvider = prv };
             var formal = new CyInstFormalsWithSymbolChain(this) { InstCustomizerProvider = prv };
             return set.EvaluateParams(local, formal, master.ParamDefSet, this, prv, bindContext);
+        }
+
+        /// <summary>Sets one parameter's expression and evaluates the parameters again (kept when they evaluate without error).</summary>
+        void ICyRestrictedParamAccess.SetParamExprAndRebind(string paramName, string expr)
+        {
+            SetParamExpr(paramName, expr, null);
         }
 
         /// <summary>Sets one parameter's expression; the instance keeps it when the parameters evaluate without error.</summary>

@@ -102,6 +102,12 @@ namespace NorleNo.Common.Db.GarreTec
         /// The segment of the signal on the terminal's net in its elaborated schematic (the signal the flat design
         /// keys the net's bits by); null on a design schematic or a net that no wire names.
         /// </summary>
+        /// <summary>The terminal's shape as it connects on its sheet (null without one).</summary>
+        public ICyConnectable Connectable
+        {
+            get { return TermShape; }
+        }
+
         public CySigSeg SigSeg
         {
             get
