@@ -68,6 +68,10 @@ namespace NorleNo.Common.ProjMgmt.Library
             CapSense_CSD,
             /// <summary>The logic gates (the fitter's usage survey counts them as one).</summary>
             Digital,
+            // The FM family's GPIO primitive (033's code generator gives its pins' macros); the external pins its pin
+            // model lists.
+            FM_DESIGNWIDERESOURCE_GPIO,
+            ExternalPins = FM_DESIGNWIDERESOURCE_GPIO,
         }
 
         /// <summary>The system components by their component's name without its version.</summary>
@@ -104,6 +108,7 @@ namespace NorleNo.Common.ProjMgmt.Library
             { "CapSense_CSD", Set.CapSense_CSD },
             { "cy_clock", Set.CLOCK },
             { "CySysWdtIsr", Set.SYSTEM_WDT_ISR_CLK },
+            { "fm_gpio", Set.FM_DESIGNWIDERESOURCE_GPIO },
         };
 
         /// <summary>The system component the component (name_vM_N) is; false for one that is none.</summary>

@@ -76,5 +76,26 @@ namespace NorleNo.Common.ProjMgmt.Model
     /// <summary>Generated files by the path of the library file each stands in for.</summary>
     public class CyReferencePathDict : Dictionary<string, string>
     {
+        /// <summary>
+        /// The generated file (from) stands in for the library file (to): kept under the library file's path, made
+        /// relative to relativeTo when it lies under it. With replace false an entry already there is an error; the
+        /// build type and whether the stand-in is kept from the project's header are the build's, not kept here.
+        /// </summary>
+        public NorleNo.Common.Base.CyErr AddFile(NorleNo.Common.Base.CyAbsPath from, NorleNo.Common.Base.CyAbsPath to, CyBuildType buildType,
+            bool replace, NorleNo.Common.Base.CyAbsPath relativeTo, bool excludeFromProjectHeader)
+        {
+            string key = to.ToString();
+            string root = relativeTo != null ? relativeTo.ToString().TrimEnd('/', '\\') : null;
+            if (root != null && key.StartsWith(root + System.IO.Path.DirectorySeparatorChar, System.StringComparison.Ordinal))
+            {
+                key = key.Substring(root.Length + 1);
+            }
+            if (!replace && ContainsKey(key))
+            {
+                return new NorleNo.Common.Base.CyErr("{0} already stands in for {1}.", this[key], key);
+            }
+            this[key] = from.ToString();
+            return NorleNo.Common.Base.CyErr.Ok;
+        }
     }
 }

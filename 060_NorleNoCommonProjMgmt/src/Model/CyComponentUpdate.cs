@@ -31,6 +31,9 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         /// <summary>For each design-wide component, whether it can be used with the design's components (an error says why not).</summary>
         IDictionary<CyCompName, CyErr> CheckIsValid(ISet<CyCompName> designComps, IEnumerable<CyCompName> dwComps);
+
+        /// <summary>The design-wide components selected that the device can use, by base name.</summary>
+        IDictionary<string, CyCompName> GetSelectedSupportedComponents();
     }
 
     public partial class CyCompName

@@ -216,6 +216,12 @@ namespace NorleNo.Common.ProjMgmt.Library
             get { return Path.GetDirectoryName(GetFileName(NorleNo.Common.ProjMgmt.Model.CyComponentRepTypeEnum.SYMBOL)); }
         }
 
+        /// <summary>Whether the component has a file of that kind.</summary>
+        public bool HasRepresentation(CyComponentRepTypeEnums type)
+        {
+            return GetFileName(type) != null;
+        }
+
         /// <summary>The component's file of that kind; its datasheet is the PDF of its name beside its definition. Null when it has none.</summary>
         public string GetFileName(CyComponentRepTypeEnums type)
         {
