@@ -43,6 +43,14 @@ namespace NorleNo.Common.ProjMgmt.Model
         {
             get { return string.Format("[v{0}]", Version.AsNumber); }
         }
+
+        /// <summary>A component's name (LIN_v5_0) split into its base name (LIN) and version (5.0).</summary>
+        public static void ParseCompName(string name, out string baseName, out CyVersion version)
+        {
+            var compName = new CyCompName(name);
+            baseName = compName.BaseName;
+            version = compName.Version;
+        }
     }
 }
 
