@@ -31,7 +31,7 @@ namespace NorleNo.Common.Db.GarreTec
 
         public CyInst ElabInst { get; private set; }
 
-        public IEnumerable<CyFlatTerminal> Terminals
+        public IList<CyFlatTerminal> Terminals
         {
             get { return m_terminals; }
         }
