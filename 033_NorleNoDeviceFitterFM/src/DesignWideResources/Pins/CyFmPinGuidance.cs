@@ -7,6 +7,7 @@ using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.ProjMgmt.Library;
+using NorleNo.Common.ProjMgmt.Model;
 
 using NorleNo.Device.FitterFM;
 using NorleNo.Common.Db.DeviceDb.Catalog;
