@@ -455,18 +455,18 @@ namespace NorleNo.Tests
     using NorleNo.Framework;
 
     /// <summary>
-    /// The FM mapper on a design of the test's own: a project whose folder holds the FM primitives as components, a top
-    /// schematic with instances of them, elaborated and flattened by 008.
+    /// The FM fitter's mapping and allocation on a design of the test's own: a project whose folder holds the FM
+    /// primitives as components, a top schematic with instances of them, elaborated and flattened by 008.
     /// </summary>
     [Collection("serial")]
-    public class P033_MapperTests : IDisposable
+    public class P033_FitterTests : IDisposable
     {
         readonly CyApp m_app;
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033map");
         readonly LanlaToProjectPSoCExe m_project;
         readonly CySchematic m_top;
 
-        public P033_MapperTests()
+        public P033_FitterTests()
         {
             Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
             m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
@@ -481,6 +481,7 @@ namespace NorleNo.Tests
             File.WriteAllText(Path.Combine(m_dir, "fm_gpio_v1_0.cycomp"), "<component name='fm_gpio_v1_0' instanceName='Pin'><file type='VERILOG' name='fm_gpio.v'/>" +
                 "<terminal name='io' direction='input'/></component>");
             File.WriteAllText(Path.Combine(m_dir, "fm_adc_v1_0.cycomp"), "<component name='fm_adc_v1_0' instanceName='ADC'><file type='VERILOG' name='fm_adc.v'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "Top.cycomp"), "<component name='Top' instanceName='Top'><file type='SCHEMATIC' name='Top.cysch'/></component>");
             m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
             m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
         }
@@ -498,12 +499,17 @@ namespace NorleNo.Tests
             inst.Shape.MoveBy(x, 0);
         }
 
-        private CyRsltOrErr<CyFmMappedDesign> Map(P033_Device device)
+        private CyFlatDesign Elaborate()
         {
             var design = new CyFullDesign();
             Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
             design.Flatten();
-            return CyFmMapper.Map(device, design.FlatDesign);
+            return design.FlatDesign;
+        }
+
+        private CyRsltOrErr<CyFmMappedDesign> Map(P033_Device device)
+        {
+            return CyFmMapper.Map(device, Elaborate());
         }
 
         [Fact]
@@ -526,6 +532,30 @@ namespace NorleNo.Tests
             // The device has no ADC primitive.
             Place("fm_adc_v1_0", 480);
             Assert.True(Map(device).IsNotOk);
+        }
+        /// <summary>Three serial instances on a device whose pads reach two serial blocks: the usage is written, then the overuse stops the fit.</summary>
+        [Fact]
+        public void ADesignNeedingMoreBlocksThanTheDeviceHasIsReportedAfterItsUsageIsWritten()
+        {
+            var device = new P033_Device();
+            device.Blocks["fm_mfs"] = P033_Device.Mfs;
+            Place("fm_mfs_v1_0", 0);
+            Place("fm_mfs_v1_0", 240);
+            Place("fm_mfs_v1_0", 480);
+            CyFlatDesign flat = Elaborate();
+            CyRsltOrErr<CyFmMappedDesign> mapped = CyFmMapper.Map(device, flat);
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Pins.CyFmPinModel(m, null),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Directives.CyFmPlaceDirModel(m));
+            string fit = Path.Combine(m_dir, "p.cyfit");
+            using (var report = new NorleNo.Device.FitLib.Tools.CyReportFile(Path.Combine(m_dir, "p.rpt")))
+            {
+                Assert.True(report.StartReporting(false).IsOk);
+                var allocation = CyFmFitter.VerifyResourceAllocation(device, flat, mapped.Value, CyFmChip.Create(device, mgr), mgr, fit, report);
+                Assert.True(allocation.IsNotOk);
+                Assert.Equal("The design needs more fm_mfs blocks than the device has", allocation.Error.Message);
+            }
+            Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(fit).Value["fm_mfs"]);
         }
     }
 }
