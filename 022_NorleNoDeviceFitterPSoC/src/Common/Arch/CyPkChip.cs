@@ -1607,6 +1607,18 @@ struct CY_DMA_TD_PROTO_ENTRY
             throw new Exception("The method or operation is not implemented.");
         }
 
+        /// <summary>
+        /// Writes the chip's hierarchy, every detail, to the file (chip.dump in the working folder when none is
+        /// named): the fitter's chip-dump option.
+        /// </summary>
+        public void DebugPrintChip(string fileName)
+        {
+            using (System.IO.TextWriter fp = new System.IO.StreamWriter(fileName ?? "chip.dump"))
+            {
+                Print(fp, new CyPrintStyle(0, CyPrintStyleLevel.EVERYTHING));
+            }
+        }
+
         public virtual CyConfigBits GeneratePhysicalBitstream()
         {
             var cPhysicalBs = new CyConfigBits();

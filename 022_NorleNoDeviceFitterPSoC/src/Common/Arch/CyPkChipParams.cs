@@ -9,6 +9,9 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
 {
     internal class CyPkChipParams : CyDcDeviceParams
     {
+        /// <summary>The placer's first sync slot in a UDB: a sync cell's index in its UDB is its slot less this.</summary>
+        public const int FirstDSyncSlot = 10;
+
         public CyPkChipParams(ICyDcDevice device)
         {
             m_device = device;

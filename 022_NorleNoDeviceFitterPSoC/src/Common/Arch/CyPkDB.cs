@@ -126,6 +126,16 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             return err;
         }
 
+        /// <summary>Writes the mapped design's components and signals (the fitter's debug dump after a phase).</summary>
+        public void Print(TextWriter dst, CyPrintStyle style)
+        {
+            if (MappedDesign != null)
+            {
+                MappedDesign.CompMgr.Print(dst, style);
+                MappedDesign.SigMgr.Print(dst, style);
+            }
+        }
+
         public static Guid? GetProjectId(CyPkDB db)
         {
             // Null when either the database or its top project is missing.

@@ -232,7 +232,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             if (schematic != null && fitFile != null && File.Exists(fitFile))
             {
                 // Try to get from file info
-                LanlaToProjectPSoCExe.GetVariationFromFitFile(fitFile, out design_type);
+                LanlaToProjectPSoCExe.GetVariationFromFitFile(fitFile, ref design_type);
 
                 // The numeric value of every project variation is emitted so C code can compare
                 // CYDEV_PROJ_TYPE against the named constants.
