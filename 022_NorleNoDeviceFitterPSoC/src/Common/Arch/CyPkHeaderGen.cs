@@ -319,7 +319,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
                 
                 foreach (CyInst inst in schematic.Insts)
                 {
-                    CyInstCustomizerProvider customizerProvider = null;
+                    CyInstCustomizerProvider customizerProvider = default(CyInstCustomizerProvider);
                     inst.GetCustomizerProvider(bindContext, ref customizerProvider);
                     IAlleMexLoaderSupport bootLoaderSupport = customizerProvider.GetBootLoaderSupport();
                     if (bootLoaderSupport != null)
