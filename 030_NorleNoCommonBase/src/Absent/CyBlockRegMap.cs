@@ -103,7 +103,10 @@ namespace NorleNo.Common.Base
         }
     }
 
-    /// <summary>A bit field from bit From (high) down to bit To (low), with its named values.</summary>
+    /// <summary>
+    /// A bit field from bit From (high) down to bit To (low), with its named values. The bit numbers are bytes: the
+    /// callers shift an int by them and add them to an address (uint) alike.
+    /// </summary>
     public class CyRegField : ICyBlockRegMapVisitable
     {
         private readonly List<CyRegFieldValue> m_values = new List<CyRegFieldValue>();
@@ -111,8 +114,8 @@ namespace NorleNo.Common.Base
         public CyRegField(string name, int from, int to, CyRegisterAccess access, IDictionary<string, CyRegFieldValue> values, string desc)
         {
             Name = name;
-            From = from;
-            To = to;
+            From = (byte)from;
+            To = (byte)to;
             Access = access;
             Desc = desc;
             if (values != null)
@@ -122,13 +125,13 @@ namespace NorleNo.Common.Base
         }
 
         public string Name { get; private set; }
-        public int From { get; private set; }
-        public int To { get; private set; }
+        public byte From { get; private set; }
+        public byte To { get; private set; }
         public CyRegisterAccess Access { get; private set; }
         public string Desc { get; private set; }
         /// <summary>The field's lowest bit, its number of bits and the register bits it covers.</summary>
-        public int Offset { get { return To; } }
-        public int Width { get { return From - To + 1; } }
+        public byte Offset { get { return To; } }
+        public byte Width { get { return (byte)(From - To + 1); } }
         public uint Mask { get { return (Width >= 32 ? uint.MaxValue : (1u << Width) - 1) << To; } }
 
         public IEnumerable<CyRegFieldValue> RegFieldValues
@@ -164,12 +167,12 @@ namespace NorleNo.Common.Base
         public CyRegFieldValue(string name, int value, string desc)
         {
             Name = name;
-            Value = value;
+            Value = (uint)value;
             Desc = desc;
         }
 
         public string Name { get; private set; }
-        public int Value { get; private set; }
+        public uint Value { get; private set; }
         public string Desc { get; private set; }
 
         public void Visit(ICyBlockRegMapVisitor visitor)
