@@ -516,4 +516,10 @@ namespace NorleNo.Common.Base {
 
         #endregion
     }
+
+    /// <summary>The units of a frequency by the name the fitter's header code gives them.</summary>
+    public static class CyFrequencyUnits
+    {
+        public const byte HZ = CyFrequency.HZ_UNIT;
+    }
 }

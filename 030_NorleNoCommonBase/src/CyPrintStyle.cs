@@ -8,6 +8,15 @@ namespace NorleNo.Common.Base
     /// Indentation and detail level for text reports, plus console status lines that overwrite each
     /// other.
     /// </summary>
+    /// <summary>The layout choices of a print style.</summary>
+    [Flags]
+    public enum CyPrintStyleOption
+    {
+        NONE = 0,
+        /// <summary>The lines of a list item are indented under the item.</summary>
+        INDENT_IN_LIST_ITEM = 1,
+    }
+
     [DebuggerDisplay("Indent={Indent} Level={Level}")]
     [CySerializable(Version = 1)]
     public class CyPrintStyle
@@ -44,6 +53,13 @@ namespace NorleNo.Common.Base
         public CyPrintStyle(CyPrintStyle style)
             : this(style.m_indent, style.m_level)
         {
+            m_options = style.m_options;
+        }
+
+        public CyPrintStyle(CyPrintStyleOption options, CyPrintStyleLevel level)
+            : this(0, level)
+        {
+            m_options = options;
         }
         #endregion
 
@@ -125,6 +141,12 @@ namespace NorleNo.Common.Base
                     m_level = CyPrintStyleLevel.SUMMARIES;
                     break;
             }
+        }
+
+        /// <summary>How lists are laid out (an item's own lines indented under it, or not).</summary>
+        public CyPrintStyleOption Options
+        {
+            get { return m_options; }
         }
 
         public CyPrintStyleLevel Level
@@ -233,6 +255,7 @@ namespace NorleNo.Common.Base
         static int lastCoutLen = 0;
 
         CyPrintStyleLevel m_level;
+        CyPrintStyleOption m_options;
         int m_indent;
         #endregion
     }
