@@ -62,6 +62,21 @@ namespace NorleNo.Common.ProjMgmt.Library
             get { return m_components; }
         }
 
+        /// <summary>The newest version the library holds of the component (its name without the version); null when it holds none.</summary>
+        public NorleNo.Common.ProjMgmt.Model.CyCompName GetLastestComponent(string baseName)
+        {
+            NorleNo.Common.ProjMgmt.Model.CyCompName latest = null;
+            foreach (CyComponentMaster master in m_components)
+            {
+                var name = new NorleNo.Common.ProjMgmt.Model.CyCompName(master.Name);
+                if (string.Equals(name.BaseName, baseName, StringComparison.OrdinalIgnoreCase) && (latest == null || name.CompareTo(latest) > 0))
+                {
+                    latest = name;
+                }
+            }
+            return latest;
+        }
+
         /// <summary>The component of that name for the device; null when the library has none.</summary>
         public CyComponentMaster GetComponentMaster(string name, DralaZaelector selector)
         {
