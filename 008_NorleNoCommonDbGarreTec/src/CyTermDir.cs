@@ -20,5 +20,7 @@ namespace NorleNo.Common.Db.GarreTec
         OutputOnly = OUTPUT,
         BiDirect = INOUT,
         Unknown = NEVER,
+        // The PSoC 3/5 clock model's names (a clock's consumers by their terminals' directions).
+        IN = INPUT, OUT = OUTPUT, NONE = NEVER,
     }
 }

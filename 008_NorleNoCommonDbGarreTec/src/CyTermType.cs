@@ -20,5 +20,9 @@ namespace NorleNo.Common.Db.GarreTec
         eANALOG = ANALOG, eDIGITAL = DIGITAL, eANNOTATION = ANNOTATION,
         // The analog routing graph's names for a physical (analog) terminal of an architecture schematic.
         CyTerminal = ANALOG, Regular = ANALOG,
+        // The PSoC 3/5 clock model's names: a plain digital terminal, a bus of wires, a clock.
+        NORMAL = DIGITAL,
+        MULTIWIRE = ANNOTATION + 1,
+        CLOCK = ANNOTATION + 2,
     }
 }

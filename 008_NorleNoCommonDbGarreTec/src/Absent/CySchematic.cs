@@ -79,6 +79,12 @@ namespace NorleNo.Common.Db.GarreTec
             SetIsModified(inst);
         }
 
+        /// <summary>Where a message about the design's component versions takes the user: the Component Update Tool.</summary>
+        public static CyDocLoc CreateDocLocForCut()
+        {
+            return new CyDocLoc(null, "ComponentUpdateTool", string.Empty, "Component Update Tool");
+        }
+
         public CyDocLoc CreateDocLoc(CyInst inst)
         {
             return CreateDocLoc(inst.ShapeName, "Inst:" + inst.GetUserGivenName());
