@@ -51,6 +51,12 @@ namespace NorleNo.Common.Base
             m_counts[item] = n + 1;
         }
 
+        /// <summary>Whether the item is in the bag.</summary>
+        public bool Contains(T item)
+        {
+            return m_counts.ContainsKey(item);
+        }
+
         /// <summary>Takes one repeat of the item out (false when it is not in the bag).</summary>
         public bool Remove(T item)
         {

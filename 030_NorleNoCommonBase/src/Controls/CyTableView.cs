@@ -102,6 +102,21 @@ namespace NorleNo.Common.Base.Controls
         public T CurrentSelectedItem { get; private set; }
     }
 
+    /// <summary>Items of a multi-row selection that were selected, or unselected, together.</summary>
+    public class CyTableViewMultiSelectionEventArgs<T> : EventArgs
+    {
+        public CyTableViewMultiSelectionEventArgs(IList<T> itemsChanged, bool itemsSelected)
+        {
+            ItemsChanged = itemsChanged;
+            ItemsSelected = itemsSelected;
+        }
+
+        /// <summary>The items whose state changed.</summary>
+        public IList<T> ItemsChanged { get; private set; }
+        /// <summary>Whether they are selected now (else unselected).</summary>
+        public bool ItemsSelected { get; private set; }
+    }
+
     /// <summary>The row of the current cell is the selection.</summary>
     public class CyTableViewRowSelector : CyTableViewSelector
     {
@@ -185,20 +200,50 @@ namespace NorleNo.Common.Base.Controls
             return row != null && m_selected.Contains(row);
         }
 
+        /// <summary>Rows were selected or unselected: which, and which way (once for each way).</summary>
+        public new event EventHandler<CyTableViewMultiSelectionEventArgs<CyTableViewRow>> SelectionChanged;
+
+        private void OnItemsChanged(List<CyTableViewRow> rows, bool selected)
+        {
+            EventHandler<CyTableViewMultiSelectionEventArgs<CyTableViewRow>> handler = SelectionChanged;
+            if (handler != null && rows.Count > 0)
+            {
+                handler(this, new CyTableViewMultiSelectionEventArgs<CyTableViewRow>(rows, selected));
+            }
+        }
+
         public void SetSelected(CyTableViewRow row, bool selected)
         {
-            bool has = m_selected.Contains(row);
-            if (selected && !has) m_selected.Add(row);
-            else if (!selected && has) m_selected.Remove(row);
-            else return;
+            SetSelected(new[] { row }, selected);
+        }
+
+        /// <summary>Selects (or unselects) each of the rows; the change is told for the rows whose state changed.</summary>
+        public void SetSelected(IEnumerable<CyTableViewRow> rows, bool selected)
+        {
+            List<CyTableViewRow> changed = new List<CyTableViewRow>();
+            foreach (CyTableViewRow row in rows)
+            {
+                bool has = m_selected.Contains(row);
+                if (selected && !has) m_selected.Add(row);
+                else if (!selected && has) m_selected.Remove(row);
+                else continue;
+                changed.Add(row);
+            }
+            if (changed.Count == 0) return;
             OnSelectionChanged();
+            OnItemsChanged(changed, selected);
         }
 
         public void ReplaceSelectedItems(IEnumerable<CyTableViewRow> rows)
         {
+            List<CyTableViewRow> wanted = new List<CyTableViewRow>(rows);
+            List<CyTableViewRow> dropped = m_selected.FindAll(row => !wanted.Contains(row));
+            List<CyTableViewRow> added = wanted.FindAll(row => !m_selected.Contains(row));
             m_selected.Clear();
-            m_selected.AddRange(rows);
+            m_selected.AddRange(wanted);
             OnSelectionChanged();
+            OnItemsChanged(dropped, false);
+            OnItemsChanged(added, true);
         }
 
         public void SelectAll()
@@ -256,12 +301,68 @@ namespace NorleNo.Common.Base.Controls
         internal override void OnRowRemoved(CyTableViewRow row)
         {
             if (m_anchor == row) m_anchor = null;
-            if (m_selected.Remove(row)) OnSelectionChanged();
+            if (m_selected.Remove(row))
+            {
+                OnSelectionChanged();
+                OnItemsChanged(new List<CyTableViewRow> { row }, false);
+            }
         }
 
         internal override IEnumerable<CyTableViewRow> RowsToDelete
         {
             get { return SelectedItems; }
+        }
+    }
+
+    /// <summary>Makes a table's context menu where the user right-clicks, and shows it there (none: no menu).</summary>
+    public abstract class CyTableViewContextMenuDisplayer
+    {
+        protected abstract ContextMenuStrip GetContextMenu(CyTableViewMouseEventArgs e);
+
+        internal void Attach(CyTableViewBase table)
+        {
+            table.MouseClickedTable += (sender, e) =>
+            {
+                if (e.Button != MouseButtons.Right)
+                {
+                    return;
+                }
+                ContextMenuStrip strip = GetContextMenu(e);
+                if (strip != null)
+                {
+                    table.OnDisplayContextMenuStrip(new CyTableViewContextMenuStripEventArgs(strip, table.PointToScreen(e.Location), ToolStripDropDownDirection.BelowRight));
+                }
+            };
+        }
+    }
+
+    /// <summary>The selected rows of a multi-row table by their ids, to select again the rows of those ids once the rows are made anew.</summary>
+    public class CyTableViewMultiRowSelectState
+    {
+        private readonly HashSet<string> m_selectedIds = new HashSet<string>();
+
+        public static CyTableViewMultiRowSelectState Save(CyTableView<CyTableViewMultiRowSelector> table)
+        {
+            CyTableViewMultiRowSelectState state = new CyTableViewMultiRowSelectState();
+            foreach (CyTableViewRow row in table.Selection.SelectedItems)
+            {
+                state.m_selectedIds.Add(table.MakeId(row));
+            }
+            return state;
+        }
+
+        /// <summary>Selects the table's rows of the saved ids, and only those.</summary>
+        public void Restore(CyTableView<CyTableViewMultiRowSelector> table)
+        {
+            List<CyTableViewRow> rows = new List<CyTableViewRow>();
+            foreach (CyTableViewRow row in table.GetAllRows())
+            {
+                if (m_selectedIds.Contains(table.MakeId(row)))
+                {
+                    rows.Add(row);
+                }
+            }
+            table.Selection.ReplaceSelectedItems(rows);
         }
     }
 
@@ -280,6 +381,12 @@ namespace NorleNo.Common.Base.Controls
         private class CyEditingControl : ICyTabelViewEditingControl
         {
             public Control EditingControl { get; set; }
+        }
+
+        /// <summary>A table whose context menu the displayer makes (on a right click).</summary>
+        public CyTableView(CyTableViewContextMenuDisplayer contextMenuDisplayer) : this()
+        {
+            contextMenuDisplayer.Attach(this);
         }
 
         public CyTableView()

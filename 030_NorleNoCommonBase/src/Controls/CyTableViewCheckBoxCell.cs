@@ -13,6 +13,14 @@ namespace NorleNo.Common.Base.Controls
             ReadOnly = readOnly;
         }
 
+        public CyTableViewCheckBoxCell(bool readOnly, bool isChecked) : this(readOnly)
+        {
+            Checked = isChecked;
+        }
+
+        /// <summary>The box shows neither checked nor unchecked (a mixed state) until the user toggles it.</summary>
+        public bool CheckStateIndeterminate { get; set; }
+
         public bool Checked
         {
             get { return Value is bool && (bool)Value; }
@@ -28,7 +36,8 @@ namespace NorleNo.Common.Base.Controls
 
         protected override void DrawContents(Graphics g, Rectangle clipBounds, Rectangle contentBounds, CyTableViewStyle style)
         {
-            CheckBoxState state = Checked ? (ReadOnly ? CheckBoxState.CheckedDisabled : CheckBoxState.CheckedNormal)
+            CheckBoxState state = CheckStateIndeterminate ? (ReadOnly ? CheckBoxState.MixedDisabled : CheckBoxState.MixedNormal)
+                : Checked ? (ReadOnly ? CheckBoxState.CheckedDisabled : CheckBoxState.CheckedNormal)
                 : (ReadOnly ? CheckBoxState.UncheckedDisabled : CheckBoxState.UncheckedNormal);
             CheckBoxRenderer.DrawCheckBox(g, BoxBounds(Bounds).Location, state);
         }
@@ -42,6 +51,7 @@ namespace NorleNo.Common.Base.Controls
         {
             if (!ReadOnly && e.Button == MouseButtons.Left && BoxBounds(ClientBounds()).Contains(e.Location))
             {
+                CheckStateIndeterminate = false;
                 Checked = !Checked;
             }
         }
@@ -49,6 +59,7 @@ namespace NorleNo.Common.Base.Controls
         protected internal override bool ProcessSpaceKey(Keys keyData)
         {
             if (ReadOnly) return false;
+            CheckStateIndeterminate = false;
             Checked = !Checked;
             return true;
         }
