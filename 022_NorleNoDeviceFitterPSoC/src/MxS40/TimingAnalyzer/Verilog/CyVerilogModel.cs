@@ -252,6 +252,13 @@ namespace NorleNo.Device.FitLib.Tools.TimingAnalyzer.Verilog
                 }
             }
 
+            // A net's other names (joined by assignments and ports) find its node too.
+            foreach (string name in m_netRoot.Keys)
+            {
+                var node = graph.GetNode(Root(name));
+                if (node != null)
+                    graph.AddAlias(name, node);
+            }
             foreach (var ports in new[] { TopInputs, TopOutputs })
             {
                 bool isInput = ports == TopInputs;
