@@ -1,5 +1,6 @@
 // Written from its callers (parts 033 and 022): the fitters' backtracking placer, its search state
 // and the rules base the fitters' placement rules derive from.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,7 +14,41 @@ namespace NorleNo.Device.FitLib.Tools.Placer
     /// </summary>
     public abstract class CyBacktrackingPlacementRulesBase
     {
-        public abstract bool IsBlockTypePlaceable(ICyBacktrackingPlacerCell cell);
+        /// <summary>Whether the cell must be given a block; every cell by default.</summary>
+        public virtual bool IsBlockTypePlaceable(ICyBacktrackingPlacerCell cell)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Tells the rules the placements made so far while the candidates are updated; disposing the
+        /// handle (none by default) withdraws them.
+        /// </summary>
+        public virtual IDisposable SetIntermediatePlacements(ICyBacktrackingPlacementQuery placements)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The order cells are guessed in: the cells the first filter takes before those of the next
+        /// (by default one filter, every cell).
+        /// </summary>
+        public virtual IEnumerable<Predicate<ICyBacktrackingPlacerCell>> GetCellPriorityFilters(ICyBacktrackingBlockProvider chip)
+        {
+            return new Predicate<ICyBacktrackingPlacerCell>[] { cell => true };
+        }
+
+        /// <summary>
+        /// An unplaced cell's candidates once a block was used: by default those the rules still allow,
+        /// the preferred ones left as they were (null).
+        /// </summary>
+        public virtual void GetUpdatedPlacements(ICyBacktrackingPlacerCell cell, IList<ICyBacktrackingBlock> existingPlacements,
+            ICyBacktrackingPlacementQuery placement,
+            out IList<ICyBacktrackingBlock> valid, out IList<ICyBacktrackingBlock> preferred)
+        {
+            valid = existingPlacements.Where(block => CanPlaceAt(cell, block, placement).IsOk).ToList();
+            preferred = null;
+        }
 
         /// <summary>The search's start: each cell's candidate blocks, with the user's fixed placements applied.</summary>
         public abstract CyRsltOrErr<CyPlacementData> CreateStartData(ICyPlacerInputData inputData, TextWriter rptFile, bool verboseLogging);
@@ -95,6 +130,11 @@ namespace NorleNo.Device.FitLib.Tools.Placer
         /// <summary>Per cell, the candidates tried first; may be null.</summary>
         public readonly IDictionary<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>> PreferredPlacements;
         private readonly IDictionary<ICyBacktrackingBlock, ICyBacktrackingPlacerCell> m_blockContents;
+
+        public IEnumerable<KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock>> CurrentPlacements
+        {
+            get { return CellPlacements; }
+        }
         private int m_backtrackCounter;
 
         public CyPlacementData(IDictionary<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>> candidates,
@@ -139,22 +179,27 @@ namespace NorleNo.Device.FitLib.Tools.Placer
         }
 
         /// <summary>
-        /// Removes the block just used (none when null) from every candidate list, and each candidate the
-        /// rules no longer allow.
+        /// Removes the block just used (none when null) from every candidate list, then lets the rules
+        /// update each cell's candidates (by default: drop each one they no longer allow), with this
+        /// state's placements given to them meanwhile.
         /// </summary>
         public void UpdatePlacementAvailability(ICyBacktrackingBlock usedBlock)
         {
-            foreach (KeyValuePair<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>> kvp in UnplacedCells)
+            using (Rules.SetIntermediatePlacements(this))
             {
-                if (usedBlock != null)
+                foreach (ICyBacktrackingPlacerCell cell in UnplacedCells.Keys.ToList())
                 {
-                    kvp.Value.Remove(usedBlock);
-                }
-                for (int i = kvp.Value.Count - 1; i >= 0; i--)
-                {
-                    if (Rules.CanPlaceAt(kvp.Key, kvp.Value[i], this).IsNotOk)
+                    IList<ICyBacktrackingBlock> candidates = UnplacedCells[cell];
+                    if (usedBlock != null)
                     {
-                        kvp.Value.RemoveAt(i);
+                        candidates.Remove(usedBlock);
+                    }
+                    IList<ICyBacktrackingBlock> valid, preferred;
+                    Rules.GetUpdatedPlacements(cell, candidates, this, out valid, out preferred);
+                    UnplacedCells[cell] = valid;
+                    if (preferred != null && PreferredPlacements != null)
+                    {
+                        PreferredPlacements[cell] = preferred;
                     }
                 }
             }
@@ -183,7 +228,8 @@ namespace NorleNo.Device.FitLib.Tools.Placer
             {
                 cells.Add(kvp.Key, new List<ICyBacktrackingBlock>(kvp.Value));
             }
-            CyPlacementData rslt = new CyPlacementData(cells, Rules, PreferredPlacements, m_backtrackCounter);
+            CyPlacementData rslt = new CyPlacementData(cells, Rules, PreferredPlacements == null ? null :
+                new Dictionary<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>>(PreferredPlacements), m_backtrackCounter);
             foreach (KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock> kvp in CellPlacements)
             {
                 rslt.CellPlacements.Add(kvp.Key, kvp.Value);
@@ -214,7 +260,7 @@ namespace NorleNo.Device.FitLib.Tools.Placer
     {
         public static readonly CyErr TIMEOUT_ERROR = new CyErr("Placement gave up: too many backtracks");
 
-        public static CyRsltOrErr<CyPlacementData> Place(ICyPlacerInputData inputData, TextWriter rptFile, int maxBacktracks,
+        public static CyRsltOrErr<CyPlacementData> Place(ICyPlacerInputData inputData, TextWriter rptFile, long maxBacktracks,
             bool verboseLogging = false)
         {
             CyRsltOrErr<CyPlacementData> start = inputData.Rules.CreateStartData(inputData, rptFile, verboseLogging);
@@ -223,7 +269,8 @@ namespace NorleNo.Device.FitLib.Tools.Placer
                 return start;
             }
 
-            CyRsltOrErr<CyPlacementData> rslt = Search(start.Value, rptFile, maxBacktracks, verboseLogging);
+            List<Predicate<ICyBacktrackingPlacerCell>> filters = inputData.Rules.GetCellPriorityFilters(inputData.Chip).ToList();
+            CyRsltOrErr<CyPlacementData> rslt = Search(start.Value, filters, rptFile, maxBacktracks, verboseLogging);
             if (rslt.IsNotOk)
             {
                 return rslt;
@@ -232,7 +279,8 @@ namespace NorleNo.Device.FitLib.Tools.Placer
             return err.IsOk ? rslt : new CyRsltOrErr<CyPlacementData>(err);
         }
 
-        private static CyRsltOrErr<CyPlacementData> Search(CyPlacementData startData, TextWriter rptFile, int maxBacktracks,
+        private static CyRsltOrErr<CyPlacementData> Search(CyPlacementData startData, IList<Predicate<ICyBacktrackingPlacerCell>> filters,
+            TextWriter rptFile, long maxBacktracks,
             bool verboseLogging)
         {
             var stages = new Stack<CyPlacementData>();
@@ -242,12 +290,12 @@ namespace NorleNo.Device.FitLib.Tools.Placer
                 return forced;
             }
             CyErr lastError = CyErr.Ok;
-            int backtracks = 0;
+            long backtracks = 0;
             stages.Push(forced.Value);
             while (stages.Count > 0 && stages.Peek().UnplacedCells.Count > 0)
             {
                 CyPlacementData current = stages.Peek();
-                ICyBacktrackingPlacerCell cell = GetMostConstrainedCell(current);
+                ICyBacktrackingPlacerCell cell = GetMostConstrainedCell(current, filters);
                 IList<ICyBacktrackingBlock> candidates = current.GetOrderedCandidates(cell);
                 CyErr err;
                 if (current.NextPlacementOption < candidates.Count)
@@ -324,20 +372,30 @@ namespace NorleNo.Device.FitLib.Tools.Placer
             }
         }
 
-        /// <summary>The unplaced cell with the fewest candidates, the first found on ties.</summary>
-        private static ICyBacktrackingPlacerCell GetMostConstrainedCell(CyPlacementData data)
+        /// <summary>
+        /// Of the unplaced cells the first filter that takes any of them takes, the one with the fewest
+        /// candidates, the first found on ties.
+        /// </summary>
+        private static ICyBacktrackingPlacerCell GetMostConstrainedCell(CyPlacementData data, IList<Predicate<ICyBacktrackingPlacerCell>> filters)
         {
-            ICyBacktrackingPlacerCell rslt = null;
-            int min = int.MaxValue;
-            foreach (KeyValuePair<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>> kvp in data.UnplacedCells)
+            foreach (Predicate<ICyBacktrackingPlacerCell> filter in filters)
             {
-                if (kvp.Value.Count < min)
+                ICyBacktrackingPlacerCell rslt = null;
+                int min = int.MaxValue;
+                foreach (KeyValuePair<ICyBacktrackingPlacerCell, IList<ICyBacktrackingBlock>> kvp in data.UnplacedCells)
                 {
-                    min = kvp.Value.Count;
-                    rslt = kvp.Key;
+                    if (filter(kvp.Key) && kvp.Value.Count < min)
+                    {
+                        min = kvp.Value.Count;
+                        rslt = kvp.Key;
+                    }
+                }
+                if (rslt != null)
+                {
+                    return rslt;
                 }
             }
-            return rslt;
+            return data.UnplacedCells.Keys.First();
         }
 
         /// <summary>Each placeable cell must have a location the rules allow.</summary>

@@ -24,7 +24,6 @@ namespace NorleNo.Device.FitLib.Tools.Placer
     /// <summary>The chip's blocks.</summary>
     public interface ICyBacktrackingBlockProvider
     {
-        IEnumerable<string> GetBlockTypes();
         /// <summary>The block at the location; null when there is none (or it is disabled and requireEnabled is set).</summary>
         ICyBacktrackingBlock GetBlock(object location, bool requireEnabled = true);
         string GetLocationDisplayName(ICyBacktrackingBlock blk);
@@ -41,6 +40,8 @@ namespace NorleNo.Device.FitLib.Tools.Placer
     /// <summary>Lookups in both directions; either returns null when nothing is placed.</summary>
     public interface ICyBacktrackingPlacementQuery
     {
+        /// <summary>Every placed cell with its block.</summary>
+        IEnumerable<KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock>> CurrentPlacements { get; }
         ICyBacktrackingPlacerCell GetCellAt(ICyBacktrackingBlock block);
         ICyBacktrackingBlock GetLocation(ICyBacktrackingPlacerCell cell);
     }
@@ -109,6 +110,25 @@ namespace NorleNo.Device.FitLib.Tools.Placer
         {
             ICyBacktrackingBlock block;
             return m_placements.TryGetValue(cell, out block) ? block : m_origPlacement.GetLocation(cell);
+        }
+
+        /// <summary>The original placements this overlay neither moved nor emptied, then the overlay's.</summary>
+        public IEnumerable<KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock>> CurrentPlacements
+        {
+            get
+            {
+                foreach (KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock> kvp in m_origPlacement.CurrentPlacements)
+                {
+                    if (!m_placements.ContainsKey(kvp.Key) && !m_reversePlacements.ContainsKey(kvp.Value))
+                    {
+                        yield return kvp;
+                    }
+                }
+                foreach (KeyValuePair<ICyBacktrackingPlacerCell, ICyBacktrackingBlock> kvp in m_placements)
+                {
+                    yield return kvp;
+                }
+            }
         }
     }
 }
