@@ -43,6 +43,7 @@ using NorleNo.Device.FitterFM.DesignWideResources.APB;
 using NorleNo.Device.FitterFM.DesignWideResources.Chip;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM.DesignWideResources.DMA;
+using NorleNo.Device.FitterFM.DesignWideResources.Directives;
 using NorleNo.Device.FitterFM.DesignWideResources.DST;
 using NorleNo.Device.FitterFM.DesignWideResources.Pins;
 using NorleNo.Device.FitterFM.DesignWideResources.PPG;
@@ -128,7 +129,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources
             models.Add(new DralaZaModel(dwrMgr, Framework));
             models.Add(new CyFmSystemModel(dwrMgr, Framework));
             models.Add(new CyFmClockModel(dwrMgr, Framework));
-            models.Add(new CyPlaceDirModel(dwrMgr));
+            models.Add(new CyFmPlaceDirModel(dwrMgr));
             models.Add(new CyFmPinModel(dwrMgr, Framework));
             models.Add(new CyDRCModel(dwrMgr, Framework));
             // Must match the same check in GetEditorInfos, so the MFT editor is listed only when
