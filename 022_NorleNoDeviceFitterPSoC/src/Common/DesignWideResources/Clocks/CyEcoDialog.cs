@@ -38,6 +38,10 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks
 
         Boolean IsValidPhaseAlignClkSrc { get; }
 
+        /// <summary>How the clock is derived (its kind of source), and whether it starts running at reset.</summary>
+        NorleNo.Common.Db.GarreTec.CyClockDeriveType DeriveType { get; }
+        Boolean StartOnReset { get; }
+
         Int32 NumDividersUsed { get; }
         /// <summary>
         /// Dividers yields UInt32 values, so no divider is negative, while NumDividersUsed is a
