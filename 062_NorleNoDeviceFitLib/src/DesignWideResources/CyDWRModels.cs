@@ -591,9 +591,9 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Pins
         }
 
         /// <summary>Where the pin is shown: its row in the Pins view.</summary>
-        public IEnumerable<CyDocLoc> CreateDocLocFor(string name)
+        public List<CyDocLoc> CreateDocLocFor(string name)
         {
-            return new[] { new CyDocLoc(null, "Pins", name, name) };
+            return new List<CyDocLoc> { new CyDocLoc(null, "Pins", name, name) };
         }
     }
 }

@@ -176,6 +176,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         {
             ReloadDesignInfo(design);
             UpdateErrors();
+            if (RaiseModelChangedEventWhenDesignInfoLoaded)
+            {
+                OnModelChanged(EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Whether the model tells its editors it changed once it has read the design again (a model that tells them itself says no).</summary>
+        protected virtual bool RaiseModelChangedEventWhenDesignInfoLoaded
+        {
+            get { return true; }
         }
 
         /// <summary>Reads what the model is about from the elaborated design; nothing in the base.</summary>

@@ -126,6 +126,14 @@ namespace NorleNo.Device.FitLib.Models
                 : new CyRsltOrErr<CyDictionary<string, NorleNo.Common.Db.GarreTec.CyClockDomains>>(read.Error);
         }
 
+        private const string ELAB_INFO_SECTION = "ElabInfo";
+
+        /// <summary>The design's instances as the fitter elaborated them (the section ElabInfo).</summary>
+        public static CyRsltOrErr<NorleNo.Common.Db.GarreTec.CyElabInfoDB> ReadElabInfo(string filePath)
+        {
+            return ReadFromFitFile<NorleNo.Common.Db.GarreTec.CyElabInfoDB>(filePath, ELAB_INFO_SECTION);
+        }
+
         private static XElement FindSection(XDocument doc, string section)
         {
             foreach (XElement element in doc.Root.Elements(SECTION))
