@@ -389,7 +389,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 						}
 					}
 					// Add interrupt capability (logic for setting interrupt signal is in Convert EMConfigure)
-					if (pin.InterruptMode != CyPinInterruptMode.None && lport.Interrupt != null)
+					if (pin.InterruptMode != CyPkIOCell.InterruptModes.NONE && lport.Interrupt != null)
 					{
 						pin.RequiredCapabilities |= IOCAPS.PRESENT_INTR;
 					}

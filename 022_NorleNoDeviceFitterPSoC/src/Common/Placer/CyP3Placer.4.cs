@@ -180,7 +180,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Placer
                         pkSyncBlock = new CyPkSyncBlock(pkUdbBlock, pkUdb.Status, m_mapped);
                     // Sync slots are numbered chip-wide. Subtracting the first D-sync slot gives
                     // the local index within the sync block.
-                    p3Sync.Cell.Location = new CyPkSyncLocation(pkUdb.Location, (byte)(p3Sync.Location.SyncSlot - CyPkChipParams.FirstDSyncSlot));
+                    p3Sync.Cell.Location = new CyPkSyncLocation(pkUdb.Location, (byte)(p3Sync.Location.SyncSlot - CyP3PlcUdb.SYNC_SLOT_0));
                     p3Sync.Cell.Owner = pkSyncBlock;
                 }
 

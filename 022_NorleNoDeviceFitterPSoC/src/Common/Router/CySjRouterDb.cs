@@ -1734,7 +1734,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
 
                 if (hvswitchLoc!=null)
                 {
-                    if (hvswitchLoc.Side == CyPkHVSwitchLocation.HvSwitchSide.Left)
+                    if (hvswitchLoc.Side == CyPkHVSwitchLocation.LEFT)
                     {
                         Left = hvSw;
                     }

@@ -205,7 +205,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper
             string execName = app.ExecutableName;
             foreach (CyPkDrqCell drq in drqs)
             {
-                if (drq.DrqType == CyPkDrqCell.DrqTypeENUM.Edge)
+                if (drq.DrqType == CyPkDrqCell.DrqEdgeType.EDGE)
                 {
                     mpr.DrqEdgeNotSupported(
                         mgr,

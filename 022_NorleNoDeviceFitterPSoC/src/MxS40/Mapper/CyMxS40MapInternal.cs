@@ -266,7 +266,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.Mapper
 
             foreach (CyPkDrqCell drq in drqs)
             {
-                if (drq.DrqType == CyPkDrqCell.DrqMode.Edge)
+                if (drq.DrqType == CyPkDrqCell.DrqEdgeType.EDGE)
                     mpr.DrqEdgeNotSupported(_msgMgr, _execName, drq.Name);
             }
         }

@@ -161,7 +161,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
         {
             String expectedEndTag;
             int version;
-            bool hasContent = CyXmlSerializableTools.ReadTypeStartElement(reader, GetType(), out expectedEndTag, out version);
+            bool hasContent = CyXmlSerializableTools.ReadTypeStartElement(reader, GetType(), out expectedEndTag, out version) && !reader.IsEmptyElement;
             if (!hasContent)
             {
                 // nothing to read, so move on
@@ -195,6 +195,8 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
         private void Deserialize(XmlReader reader, string expectedEndTag)
         {
             m_resourcePref = new Dictionary<string, CyDvResourceInfo>();
+            // past the start element, to the first signal
+            CyXmlSerializableTools.ReadToContent(reader);
 
             while (reader.LocalName != expectedEndTag && !reader.EOF)
             {
