@@ -408,3 +408,154 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    /// <summary>The FM placement directives of the design-wide resources: only a fixed block, named as the device names it.</summary>
+    [Collection("serial")]
+    public class P033_PlaceDirTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void OnlyAFixedBlockDirectiveIsAcceptedAndAMalformedOneListsTheDevicesBlocks()
+        {
+            CyDWRMgr mgr = P033_Factory.SelectDevice(new P033_Device(),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Directives.CyFmPlaceDirModel(m));
+            var stored = new CyDictionary<string, CyResourceEntry>();
+            stored["UART_1"] = new CyResourceEntry("Normal:F(fm_mfs, 2)");
+            stored["Timer_1"] = new CyResourceEntry("Normal:U(0,1)");
+            stored["SPI_1"] = new CyResourceEntry("Normal:mfs 3");
+            stored["net_1"] = new CyResourceEntry("Signal:B(AG,1)");
+            mgr.SetAssociatedData(CyResourceDWRKey.PlacementDirectives, stored);
+            var model = mgr.GetResourceModel<NorleNo.Device.FitLib.DesignWideResources.Directives.CyPlaceDirModel>(CyResourceType.PlaceDir);
+            Assert.Equal(new[] { "UART_1", "Timer_1", "SPI_1", "net_1" }, model.Directives.Select(d => d.Name));
+
+            model.ReloadDesign(null);
+            Assert.Equal(string.Empty, model.GetErrorMsg("UART_1"));
+            Assert.Equal("Directive value error: UDB location not supported on selected device", model.GetErrorMsg("Timer_1"));
+            Assert.Equal("Directive value error: Malformed fixed function block spec. Must be F(fm_dma,fm_gpio,fm_mfs, i) where i is an integer",
+                model.GetErrorMsg("SPI_1"));
+            Assert.Equal("Directive value error: Forced signal placement not supported on selected device.", model.GetErrorMsg("net_1"));
+            Assert.Equal(3, model.NoticeSet.Msgs.Count());
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using NorleNo.Common.Db.GarreTec;
+    using NorleNo.Common.ProjMgmt.Library;
+    using NorleNo.Common.ProjMgmt.Model;
+    using NorleNo.Framework;
+
+    /// <summary>
+    /// The FM fitter's mapping and allocation on a design of the test's own: a project whose folder holds the FM
+    /// primitives as components, a top schematic with instances of them, elaborated and flattened by 008.
+    /// </summary>
+    [Collection("serial")]
+    public class P033_FitterTests : IDisposable
+    {
+        readonly CyApp m_app;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033map");
+        readonly LanlaToProjectPSoCExe m_project;
+        readonly CySchematic m_top;
+
+        public P033_FitterTests()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new GarreTecFactory(), new CyBGElaborator() }, new NorleNoFramework());
+            if (Directory.Exists(m_dir))
+            {
+                Directory.Delete(m_dir, true);
+            }
+            Directory.CreateDirectory(m_dir);
+            File.WriteAllText(Path.Combine(m_dir, "fm_mfs_v1_0.cycomp"), "<component name='fm_mfs_v1_0' instanceName='UART'><file type='VERILOG' name='fm_mfs.v'/>" +
+                "<terminal name='sin' direction='input'/><terminal name='sot' direction='output'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "fm_gpio_v1_0.cycomp"), "<component name='fm_gpio_v1_0' instanceName='Pin'><file type='VERILOG' name='fm_gpio.v'/>" +
+                "<terminal name='io' direction='input'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "fm_adc_v1_0.cycomp"), "<component name='fm_adc_v1_0' instanceName='ADC'><file type='VERILOG' name='fm_adc.v'/></component>");
+            File.WriteAllText(Path.Combine(m_dir, "Top.cycomp"), "<component name='Top' instanceName='Top'><file type='SCHEMATIC' name='Top.cysch'/></component>");
+            m_project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"));
+            m_top = new CySchematic("Top", m_project, Path.Combine(m_dir, "Top.cysch"));
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        private void Place(string compName, float x)
+        {
+            CyComponentMaster master = m_project.Library.GetComponentMaster(compName, null);
+            CyInst inst = CyInst.Create(master, CyInst.CreateSymbol(master, m_project), m_top, new CyEditorInstBindContext(m_top));
+            m_top.InsertInst(inst);
+            inst.Shape.MoveBy(x, 0);
+        }
+
+        private CyFlatDesign Elaborate()
+        {
+            var design = new CyFullDesign();
+            Assert.True(design.ElaborateForUnitTest(m_top).IsOk);
+            design.Flatten();
+            return design.FlatDesign;
+        }
+
+        private CyRsltOrErr<CyFmMappedDesign> Map(P033_Device device)
+        {
+            return CyFmMapper.Map(device, Elaborate());
+        }
+
+        [Fact]
+        public void EachInstanceIsACellOfItsPrimitiveAndAnUnknownPrimitiveFailsTheMapping()
+        {
+            var device = new P033_Device();
+            device.Blocks["fm_mfs"] = P033_Device.Mfs;
+            device.Blocks["fm_gpio"] = P033_Device.Gpio;
+            Place("fm_mfs_v1_0", 0);
+            Place("fm_gpio_v1_0", 240);
+            m_top.InsertWire(new CyWire(new CyWireShape(new System.Drawing.PointF(126, 60), new System.Drawing.PointF(234, 60), null)));
+
+            CyRsltOrErr<CyFmMappedDesign> mapped = Map(device);
+            Assert.True(mapped.IsOk);
+            Assert.Equal("fm_mfs", mapped.Value.GetCell("UART_1").BlockType);
+            CyFmTerminal sot = mapped.Value.GetCell("UART_1").TryGetTerminal("sot");
+            Assert.Same(sot, sot.Signal.Source);
+            Assert.Same(mapped.Value.GetCell("Pin_1").TryGetTerminal("io"), sot.Signal.Sink);
+
+            // The device has no ADC primitive.
+            Place("fm_adc_v1_0", 480);
+            Assert.True(Map(device).IsNotOk);
+        }
+        /// <summary>Three serial instances on a device whose pads reach two serial blocks: the usage is written, then the overuse stops the fit.</summary>
+        [Fact]
+        public void ADesignNeedingMoreBlocksThanTheDeviceHasIsReportedAfterItsUsageIsWritten()
+        {
+            var device = new P033_Device();
+            device.Blocks["fm_mfs"] = P033_Device.Mfs;
+            Place("fm_mfs_v1_0", 0);
+            Place("fm_mfs_v1_0", 240);
+            Place("fm_mfs_v1_0", 480);
+            CyFlatDesign flat = Elaborate();
+            CyRsltOrErr<CyFmMappedDesign> mapped = CyFmMapper.Map(device, flat);
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Pins.CyFmPinModel(m, null),
+                m => new NorleNo.Device.FitterFM.DesignWideResources.Directives.CyFmPlaceDirModel(m));
+            string fit = Path.Combine(m_dir, "p.cyfit");
+            using (var report = new NorleNo.Device.FitLib.Tools.CyReportFile(Path.Combine(m_dir, "p.rpt")))
+            {
+                Assert.True(report.StartReporting(false).IsOk);
+                var allocation = CyFmFitter.VerifyResourceAllocation(device, flat, mapped.Value, CyFmChip.Create(device, mgr), mgr, fit, report);
+                Assert.True(allocation.IsNotOk);
+                Assert.Equal("The design needs more fm_mfs blocks than the device has", allocation.Error.Message);
+            }
+            Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(fit).Value["fm_mfs"]);
+        }
+    }
+}

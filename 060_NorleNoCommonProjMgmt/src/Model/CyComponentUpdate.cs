@@ -31,6 +31,9 @@ namespace NorleNo.Common.ProjMgmt.Model
     {
         /// <summary>For each design-wide component, whether it can be used with the design's components (an error says why not).</summary>
         IDictionary<CyCompName, CyErr> CheckIsValid(ISet<CyCompName> designComps, IEnumerable<CyCompName> dwComps);
+
+        /// <summary>The design-wide components selected that the device can use, by base name.</summary>
+        IDictionary<string, CyCompName> GetSelectedSupportedComponents();
     }
 
     public partial class CyCompName
@@ -39,6 +42,14 @@ namespace NorleNo.Common.ProjMgmt.Model
         public string BracketedVersion
         {
             get { return string.Format("[v{0}]", Version.AsNumber); }
+        }
+
+        /// <summary>A component's name (LIN_v5_0) split into its base name (LIN) and version (5.0).</summary>
+        public static void ParseCompName(string name, out string baseName, out CyVersion version)
+        {
+            var compName = new CyCompName(name);
+            baseName = compName.BaseName;
+            version = compName.Version;
         }
     }
 }
