@@ -373,6 +373,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         DEDICATED_IO,
         PowerPad,
         GroundPad,
+        /// <summary>A sense I/O (the chip model's pin details name it apart from the GPIOs).</summary>
+        SENSEIO,
     }
 
     /// <summary>A pad of a pin: its number (port * 8 + pin), I/O capabilities and fixed functions.</summary>
@@ -491,6 +493,26 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>Whether the pad is a dedicated (non-GPIO) pad.</summary>
         public bool IsDedicatedPad { get { return Function == CyPadType.DEDICATED_IO; } }
         public bool IsUSBIO { get { return HasIoCapability(CyIOCapability.USBIO); } }
+        /// <summary>Whether the pad is a sense I/O.</summary>
+        public bool IsSenseIO { get { return Function == CyPadType.SENSEIO; } }
+
+        /// <summary>
+        /// The pad's fixed functions as the pin details show them ("type[index].signal"), each once; withBitIndex adds a
+        /// wide signal's bit ("[bit]"), else its bits show as one. The device is the one the pad is of.
+        /// </summary>
+        public IEnumerable<string> GetDisplayFeatures(bool withBitIndex, ICyDcDevice device)
+        {
+            var features = new List<string>();
+            foreach (CyFixedFunction ff in m_fixedFunctions)
+            {
+                string text = withBitIndex && !ff.IsSingleWire ? string.Format("{0}[{1}]", ff, ff.Index) : ff.ToString();
+                if (!features.Contains(text))
+                {
+                    features.Add(text);
+                }
+            }
+            return features;
+        }
         /// <summary>Whether the pad is the serial wire viewer's output (a trace output).</summary>
         public bool IsSwv { get { return HasIoCapability(CyIOCapability.IO_CAPABILITY_TRACE); } }
         /// <summary>Whether the pad is a high-speed I/O.</summary>
