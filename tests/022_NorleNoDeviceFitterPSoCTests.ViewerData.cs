@@ -8,9 +8,9 @@ using Xunit;
 namespace NorleNo.Tests
 {
     /// <summary>
-    /// The digital device viewer keeps each signal's colour and selection with the project (its custom data):
-    /// written and read back, every signal comes back with its colour and check, past a section the viewer does
-    /// not know.
+    /// The digital device viewer keeps each signal's colour and selection with the project (its custom data,
+    /// in the project's user data): saved and loaded, every signal comes back with its colour and check, past a
+    /// section the viewer does not know.
     /// </summary>
     public class P022_ViewerDataTests
     {
@@ -31,8 +31,19 @@ namespace NorleNo.Tests
             return info;
         }
 
+        /// <summary>The project's user data written as its save writes it (the common part).</summary>
+        static void Save(CyCustomData data, string file)
+        {
+            data.StartSaveMode(CySerializationMode.COMMON);
+            using (var writer = System.Xml.XmlWriter.Create(file))
+            {
+                data.WriteXml(writer);
+            }
+            data.EndSaveMode();
+        }
+
         [Fact]
-        public void TheSignalsColoursAndChecksComeBack()
+        public void TheSignalsColoursComeBackWithTheProjectsUserData()
         {
             // The types are found from the fitter's assembly, as callalio hands it to the type mapper; the test
             // runner gives the scan no entry assembly to start from, so the fitter's stands for it.
@@ -44,30 +55,31 @@ namespace NorleNo.Tests
             state["clk"] = Info("clk", 255u, false);
             var viewerData = (ICyCustomData)Activator.CreateInstance(T("CyDvCustomData"), Any, null, new object[] { state }, null);
 
-            string file = Path.Combine(Path.GetTempPath(), "p022-viewer-" + Guid.NewGuid().ToString("N") + ".xml");
+            var guid = Guid.NewGuid();
+            var userData = new CyCustomData();
+            userData.RegisterCustomData(guid, viewerData);
+            string file = Path.Combine(Path.GetTempPath(), "p022-viewer-" + Guid.NewGuid().ToString("N") + ".cyprj.user");
             try
             {
-                using (var writer = System.Xml.XmlWriter.Create(file))
-                {
-                    viewerData.WriteXml(writer);
-                }
+                Save(userData, file);
 
                 // A section a newer viewer wrote does not stop the signals being read.
                 string text = File.ReadAllText(file);
                 Assert.Contains("Name=\"Net_12\" Color=\"4278255360\" IsChecked=\"True\"", text);
                 File.WriteAllText(file, text.Replace("<Resource Name=\"clk\"", "<Layout Zoom=\"2\" /><Resource Name=\"clk\""));
 
-                var back = (ICyCustomData)Activator.CreateInstance(T("CyDvCustomData"), true);
-                using (var reader = System.Xml.XmlReader.Create(file))
-                {
-                    back.ReadXml(reader);
-                }
+                CyErr err;
+                CyCustomData loaded = CyCustomData.Load(file, null, out err);
+                Assert.True(err.IsOk, err.Message);
+                object back = loaded.GetCustomData(guid);
+                Assert.IsType(T("CyDvCustomData"), back);
                 var backState = (IDictionary)back.GetType().GetProperty("ResourceState").GetValue(back);
                 Assert.Equal(2, backState.Count);
                 Assert.Equal(0xFF00FF00u, (uint)infoType.GetProperty("Color").GetValue(backState["Net_12"]));
                 Assert.True((bool)infoType.GetProperty("IsSelected").GetValue(backState["Net_12"]));
                 Assert.Equal(255u, (uint)infoType.GetProperty("Color").GetValue(backState["clk"]));
                 Assert.False((bool)infoType.GetProperty("IsSelected").GetValue(backState["clk"]));
+
             }
             finally
             {

@@ -7,6 +7,8 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Runtime.Serialization;
 
+// This assembly's mapped types (CyCustomData, ...) are found by the scan.
+[assembly: NorleNo.Common.Base.CyTypeMapperAssembly]
 
 namespace NorleNo.Common.Base
 {

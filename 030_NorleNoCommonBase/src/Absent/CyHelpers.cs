@@ -262,7 +262,18 @@ namespace NorleNo.Common.Base
             {
                 using (XmlReader reader = XmlReader.Create(file))
                 {
-                    value = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                    if (typeof(IXmlSerializable).IsAssignableFrom(typeof(T)))
+                    {
+                        // The class reads the element it writes itself (its type's GUID tag and version).
+                        reader.MoveToContent();
+                        T read = (T)Activator.CreateInstance(typeof(T), true);
+                        ((IXmlSerializable)read).ReadXml(reader);
+                        value = read;
+                    }
+                    else
+                    {
+                        value = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                    }
                 }
                 return CyErr.Ok;
             }
