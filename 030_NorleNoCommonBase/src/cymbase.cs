@@ -846,6 +846,10 @@ namespace NorleNo.Common.Base
 		kActionCloseActiveProj, // the active project was closed
 		kActionSymModified,     // a symbol was saved
 		NAME,                   // a component's name changed
+		// A project's settings a client may watch together (OR-ed: a bit of its own each, above the others' values).
+		DesignerModeChanged = 1 << 16,   // the designer's mode changed (e.g. to or from the schematic-less mode)
+		BuildVariationChanged = 1 << 17, // the kind of application the project builds changed
+		ProjectSettingsChanged = 1 << 18,// the project's build settings changed
 	}
 
 	public enum CySerializationMode

@@ -46,6 +46,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
             m_object = null;
         }
 
+        /// <summary>Replaces the value with a value of another kind (e.g. a section of entries); its text is the value's.</summary>
+        public void SetValue(object value)
+        {
+            Value = value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
+            m_object = value;
+        }
+
         public override string ToString()
         {
             return Value;
