@@ -38,6 +38,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         public const string GUID_WDT1 = "002F1065-3E80-4855-857A-F0028A50C622";
         public const string GUID_WDT2 = "6237B83A-0D23-454D-B9E0-FDDE55BDD181";
         public const string GUID_LITE = "0C5A9DA2-ABCF-49C5-BDF2-461FB7FBA6E1";
+        public const string GUID_0 = GUID_WDT0, GUID_2 = GUID_WDT2; // the names the bitstream gives them
         // The names the clock model gives them.
         public const string WDTi_FULL_WDT0_ID = GUID_WDT0;
         public const string WDTi_FULL_WDT1_ID = GUID_WDT1;

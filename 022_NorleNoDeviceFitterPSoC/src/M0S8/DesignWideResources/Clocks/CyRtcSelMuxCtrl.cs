@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
+using NorleNo.Device.FitLib.DesignWideResources.Components;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
