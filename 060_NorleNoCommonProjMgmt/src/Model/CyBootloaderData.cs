@@ -155,6 +155,17 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>The kind of application the project builds (a build setting: standard, bootloader, bootloadable, ...).</summary>
         public DralaLixProjectVariation BuildVariation { get; set; }
 
+        /// <summary>The boot component (cy_boot) the project's design-wide components select; null when none is selected.</summary>
+        public CyCompName BootComponent
+        {
+            get
+            {
+                IDralaZaModel components = DWRMgr.GetResourceModel<IDralaZaModel>(CyResourceType.DESIGN_WIDE_RESOURCE_COMPONENTS);
+                CyCompName boot;
+                return components != null && components.GetSelectedSupportedComponents().TryGetValue("cy_boot", out boot) ? boot : null;
+            }
+        }
+
         /// <summary>The lowest start of a bootloadable after a bootloader of that size: the next flash row.</summary>
         public static uint GetMinBootloadableStart(ICyDcDevice device, uint bootloaderSize)
         {
