@@ -174,6 +174,17 @@ namespace NorleNo.Common.Base
         {
             this[key] = value;
         }
+
+        /// <summary>A copy of the dictionary (same comparer); the values are shared, not copied.</summary>
+        public CyDictionary<TKey, TVal> ShallowClone()
+        {
+            var result = new CyDictionary<TKey, TVal>(Comparer);
+            foreach (KeyValuePair<TKey, TVal> kv in this)
+            {
+                result.Add(kv.Key, kv.Value);
+            }
+            return result;
+        }
     }
 
     /// <summary>The project's hash set.</summary>
