@@ -254,7 +254,7 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStream
             uint cfgDataSpace = m_cfgDataMax - m_cfgDataBase;
 
             CyInitMethod initMethod = CyInitMethod.None;
-            IAlleMexConfigurationQuery bootQuery = m_db.DWRMgr.GetResourceModel(CyResourceTypeCodes.AlleMexType) as IAlleMexConfigurationQuery;
+            IAlleMexConfigurationQuery bootQuery = m_db.DWRMgr.GetResourceModel(CyResourceType.SYSTEM) as IAlleMexConfigurationQuery;
             if (null != bootQuery)
             {
                 if (bootQuery.CompressionEnabled) { initMethod |= CyInitMethod.COMPRESSED; }
