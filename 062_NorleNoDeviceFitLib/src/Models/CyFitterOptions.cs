@@ -62,8 +62,8 @@ namespace NorleNo.Device.FitLib.Models
         public string ReportFile { get; protected set; }
         public string FitterDataFile { get; protected set; }
         public string ControlFile { get; protected set; }
-        /// <summary>The makefile that deletes what the build made, written by the clean phase.</summary>
-        public string CreateMakeClean { get; protected set; }
+        /// <summary>Whether the clean phase writes a makefile that deletes what the build made (none by default).</summary>
+        public bool CreateMakeClean { get; protected set; }
 
         /// <summary>Reads the arguments; false when they stop the run (the fault is reported to output).</summary>
         public static bool Create(TextWriter output, IList<string> args, out CyFitterOptions options)
@@ -133,7 +133,6 @@ namespace NorleNo.Device.FitLib.Models
             ReportFile = CyOptions.GetPath(WorkingDir, name + ".rpt");
             FitterDataFile = CyOptions.GetPath(WorkingDir, name + ".cyfit");
             ControlFile = CyOptions.GetPath(WorkingDir, name + ".ctl");
-            CreateMakeClean = CyOptions.GetPath(WorkingDir, "cyclean.mak");
         }
 
         protected virtual void InitDefaults()

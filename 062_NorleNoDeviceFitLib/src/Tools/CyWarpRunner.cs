@@ -42,13 +42,14 @@ namespace NorleNo.Device.FitLib.Tools
     /// <summary>What a synthesis run made: the files the design depends on and the files it left to delete.</summary>
     public class CyWarpResults
     {
-        public CyWarpResults(IEnumerable<string> generatedDependencies, IEnumerable<string> tempFiles)
+        public CyWarpResults(CyFileDeps generatedDependencies, IEnumerable<string> tempFiles)
         {
-            GeneratedDependencies = generatedDependencies.ToList();
+            GeneratedDependencies = generatedDependencies;
             TempFiles = tempFiles.ToList();
         }
 
-        public IList<string> GeneratedDependencies { get; private set; }
+        /// <summary>The rules of synthesis's dependency file: each file it made and the files it read for it.</summary>
+        public CyFileDeps GeneratedDependencies { get; private set; }
         public IList<string> TempFiles { get; private set; }
     }
 
@@ -97,7 +98,7 @@ namespace NorleNo.Device.FitLib.Tools
             }
             if (err.IsNotOk && options.MsgMgr != null)
                 options.MsgMgr.WriteLine(err.Message);
-            return Tuple.Create(new CyWarpResults(ReadDependencies(Path.Combine(options.WorkingDir ?? string.Empty, DEPS_FILE)),
+            return Tuple.Create(new CyWarpResults(ReadRules(Path.Combine(options.WorkingDir ?? string.Empty, DEPS_FILE), options.WorkingDir),
                 new string[0]), err);
         }
 
@@ -109,13 +110,23 @@ namespace NorleNo.Device.FitLib.Tools
         /// <summary>The files after the colons of a makefile's rules ("\" at an end of line goes on); none without the file.</summary>
         public static IEnumerable<string> ReadDependencies(string depsFile)
         {
+            CyFileDeps rules = ReadRules(depsFile, string.Empty);
+            return rules.Targets.SelectMany(rules.GetDependencies).Distinct().ToList();
+        }
+
+        /// <summary>A makefile's rules (target: the files after its colon; "\" at an end of line goes on), relative paths from the anchor; none without the file.</summary>
+        public static CyFileDeps ReadRules(string depsFile, string anchorPath)
+        {
+            var rules = new CyFileDeps(anchorPath);
             if (!File.Exists(depsFile))
-                return new string[0];
+                return rules;
             string text = File.ReadAllText(depsFile).Replace("\\\r\n", " ").Replace("\\\n", " ");
-            return text.Split('\n').Where(l => l.Contains(':'))
-                .SelectMany(l => l.Substring(l.IndexOf(':') + 1)
-                    .Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries))
-                .Distinct().ToList();
+            foreach (string line in text.Split('\n').Where(l => l.Contains(':')))
+            {
+                rules.Add(line.Substring(0, line.IndexOf(':')).Trim(), line.Substring(line.IndexOf(':') + 1)
+                    .Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            return rules;
         }
     }
 }
