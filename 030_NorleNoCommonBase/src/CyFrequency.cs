@@ -517,9 +517,11 @@ namespace NorleNo.Common.Base {
         #endregion
     }
 
-    /// <summary>The units of a frequency by the name the fitter's header code gives them.</summary>
+    /// <summary>The units of a frequency by the names the fitter's chips and clocks give them (the power of ten of hertz).</summary>
     public static class CyFrequencyUnits
     {
         public const byte HZ = CyFrequency.HZ_UNIT;
+        public const byte KHZ = CyFrequency.KHZ_UNIT;
+        public const byte MHZ = CyFrequency.MHZ_UNIT;
     }
 }

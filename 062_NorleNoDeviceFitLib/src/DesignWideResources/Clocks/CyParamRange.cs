@@ -16,14 +16,6 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
 
         public const byte MHZ = CyFrequency.MHZ_UNIT;
     }
-
-    /// <summary>The frequency units as the PSoC 4 and MxS40 clocks name them (the power of ten of hertz).</summary>
-    public static class CyFrequencyUnits
-    {
-        public const byte HZ = CyFrequency.HZ_UNIT;
-        public const byte KHZ = CyFrequency.KHZ_UNIT;
-        public const byte MHZ = CyFrequency.MHZ_UNIT;
-    }
 }
 
 namespace NorleNo.Device.FitLib.Core.Device.Database
