@@ -13,6 +13,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
+using CyCompName = NorleNo.Common.ProjMgmt.Model.CyCompName;
 
 
 namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
