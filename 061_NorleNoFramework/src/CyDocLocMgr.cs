@@ -1,5 +1,6 @@
 // Written from its callers (008's annotation links): takes the user to a location.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using NorleNo.Common.Base;
 
@@ -7,6 +8,58 @@ namespace NorleNo.Framework
 {
     public class CyDocLocMgr
     {
+        private readonly CyDocumentManager m_documents;
+
+        public CyDocLocMgr(CyDocumentManager documents)
+        {
+            m_documents = documents;
+        }
+
+        /// <summary>
+        /// Hands the locations to the documents of their files, a file's locations together: the open document of each file
+        /// (opened in its editor first when openDocs; a file that is not open is passed over otherwise), shown when showDocs.
+        /// A document that takes no locations (no ICyLocDocument) or cannot be opened is passed over.
+        /// </summary>
+        public void HandleDocLocs(IEnumerable<CyDocLoc> locs, bool openDocs, bool showDocs, Action<ICyLocDocument, IList<CyDocLoc>> handler)
+        {
+            var byFile = new Dictionary<string, List<CyDocLoc>>(StringComparer.OrdinalIgnoreCase);
+            var files = new List<string>();
+            foreach (CyDocLoc loc in locs)
+            {
+                if (loc == null || string.IsNullOrEmpty(loc.File))
+                {
+                    continue;
+                }
+                List<CyDocLoc> fileLocs;
+                if (!byFile.TryGetValue(loc.File, out fileLocs))
+                {
+                    fileLocs = new List<CyDocLoc>();
+                    byFile[loc.File] = fileLocs;
+                    files.Add(loc.File);
+                }
+                fileLocs.Add(loc);
+            }
+            foreach (string file in files)
+            {
+                ICyDocument doc;
+                CyErr err;
+                if (!m_documents.TryGetDocument(file, out doc) && (!openDocs || !m_documents.OpenFile(file, out err) || !m_documents.TryGetDocument(file, out doc)))
+                {
+                    continue;
+                }
+                ICyLocDocument locDoc = doc as ICyLocDocument;
+                if (locDoc == null)
+                {
+                    continue;
+                }
+                if (showDocs)
+                {
+                    locDoc.ShowDoc(true);
+                }
+                handler(locDoc, byFile[file]);
+            }
+        }
+
         /// <summary>Opens the file or web address the location names with the program the system uses for it.</summary>
         public void GoTo(CyDocLoc loc)
         {

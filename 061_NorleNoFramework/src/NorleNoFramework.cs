@@ -24,6 +24,7 @@ namespace NorleNo.Framework
 
         public NorleNoFramework()
         {
+            DocLocMgr = new CyDocLocMgr(DocumentManager);
             MainMenu = new CyMenuBar("Main Menu");
             BarPopupButtonLink help = AddPopup(MainMenu.CommandLinks, HelpId, "&Help");
             AddPopup(help.CommandLinks, DocumentationsId, "&Documentation");
@@ -269,6 +270,6 @@ namespace NorleNo.Framework
         }
 
         /// <summary>Takes the user to the places that messages and links name.</summary>
-        public CyDocLocMgr DocLocMgr { get; } = new CyDocLocMgr();
+        public CyDocLocMgr DocLocMgr { get; }
     }
 }

@@ -914,6 +914,16 @@ namespace NorleNo.Common.Db.GarreTec
             return instGuidPath.Split('/');
         }
 
+        /// <summary>
+        /// The path a stored instance GUID path names after a copy-paste: a pasted instance keeps its GUID (the copy and
+        /// the paste archive carry it; only a pasted schematic terminal takes a new one) and its path is read from the
+        /// instances it is inside when asked, so a path stored for it names it still: the path as given.
+        /// </summary>
+        public static string GetCopyPasteFixedUpInstPath(string instGuidPath)
+        {
+            return instGuidPath;
+        }
+
         /// <summary>The instance's terminal of the canonical name (e.g. a[3:0]); null when it has none.</summary>
         public CyInstTerminal GetTerminal(string canonicalName)
         {

@@ -49,7 +49,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
                 Controls.Clear();
                 CurrentColor = Color.Gray;
                 var message = new CyCenteredTextControl();
-                message.Text = Resources.SysClkEditorDisabedTextAlleMexVersion5;
+                message.Text = cyp3fit.SysClkEditorDisabedTextAlleMexVersion5;
                 message.Dock = DockStyle.Fill;
                 message.Font = Font;
                 message.BackColor = Color.Transparent;

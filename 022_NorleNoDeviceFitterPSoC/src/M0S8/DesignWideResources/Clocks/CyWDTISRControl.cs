@@ -20,7 +20,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
         /// Before Initialize, or for boot versions older than 5.0, the disabled text is the boot
         /// version message.
         /// </summary>
-        string m_disableReason = Properties.Resources.SysClkEditorDisabedTextAlleMexVersion5;
+        string m_disableReason = cyp3fit.SysClkEditorDisabedTextAlleMexVersion5;
         bool m_bootVersionValid;
 
         private IContainer components;
@@ -101,7 +101,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks
             {
                 // With a valid boot version, the text shown when disabled becomes the WDT ISR
                 // message instead.
-                m_disableReason = Properties.Resources.WdtIsrDisabledText;
+                m_disableReason = cyp3fit.WdtIsrDisabledText;
             }
 
             bool oldValue = ClockEnabled;

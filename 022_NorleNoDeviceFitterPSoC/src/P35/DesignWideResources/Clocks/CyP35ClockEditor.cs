@@ -20,7 +20,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
     /// Clock page for this device family: it routes placement and domain edits from the tree view
     /// to the model and opens the design-wide and system clock dialogs.
     /// </summary>
-    class CyP35ClockEditor : CyClockEditor<CyP35ClockModel, CyP35ClockTV>
+    class CyP35ClockEditor : CyClockEditor<CyP35ClockModel, CyP35ClockTV>, ICyCommandTarget
     {
         #region Construction
         public static Tuple<string, Image, CyDwrEditorCreator> SetupInfo
@@ -232,5 +232,17 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                 this.ResModel.ImportFromEditor(tmpModel);
             }
         }
+
+        #region ICyCommandTarget Members
+        public void Execute(EventHandler<CyCommandClickedEventArgs> handler, object sender, CyCommandClickedEventArgs e)
+        {
+            handler(sender, e);
+        }
+
+        public bool IsValid(CyCommandID commandId)
+        {
+            return true;
+        }
+        #endregion
     }
 }
