@@ -37,6 +37,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         public bool GenerateDescriptionFiles;
         /// <summary>Build settings, each as toolchain/config key, tool, name, value.</summary>
         public string[][] Settings;
+        /// <summary>The version of the application that last saved the project (none in a file saved before it was kept).</summary>
+        public string AppVersionLastSavedWith;
     }
 
     /// <summary>The kinds of project a project file holds.</summary>
@@ -419,6 +421,8 @@ namespace NorleNo.Common.ProjMgmt.Model
                 CurrentToolchainContext = new CyToolchainContext(data.Toolchain);
             }
             GenerateDescriptionFiles = data.GenerateDescriptionFiles;
+            Version savedWith;
+            AppVersionLastSavedWith = Version.TryParse(data.AppVersionLastSavedWith ?? string.Empty, out savedWith) ? savedWith : new Version(0, 0);
             foreach (string[] setting in data.Settings ?? new string[0][])
             {
                 m_settingsByKey(setting[0]).Get(setting[1]).SetValue(setting[1], setting[2], setting[3]);
@@ -462,7 +466,17 @@ namespace NorleNo.Common.ProjMgmt.Model
                 }
             }
             data.Settings = settings.ToArray();
+            data.AppVersionLastSavedWith = AppVersion.ToString();
         }
+
+        /// <summary>This application's version (its base library's, as CyApp gives it).</summary>
+        private static Version AppVersion
+        {
+            get { return typeof(CyApp).Assembly.GetName().Version; }
+        }
+
+        /// <summary>The version of the application that last saved the project: this one's for a project not read from a file, 0.0 for a file that names none.</summary>
+        public Version AppVersionLastSavedWith { get; private set; } = AppVersion;
 
         /// <summary>Writes the project file.</summary>
         public CyErr Save()
@@ -481,6 +495,7 @@ namespace NorleNo.Common.ProjMgmt.Model
             {
                 return new CyErr(e);
             }
+            AppVersionLastSavedWith = AppVersion;
             IsModified = false;
             return CyErr.Ok;
         }

@@ -10,6 +10,7 @@ using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
+using NorleNo.Device.FitLib.DesignWideResources.Components;
 
 using NorleNo.Framework;
 

@@ -22,6 +22,8 @@ using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
+using NorleNo.Device.FitLib.DesignWideResources.Components;
+using NorleNo.Device.FitLib.DesignWideResources.DRC;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.DMA;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources;
