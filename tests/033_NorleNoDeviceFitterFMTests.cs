@@ -557,5 +557,36 @@ namespace NorleNo.Tests
             }
             Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(fit).Value["fm_mfs"]);
         }
+
+        /// <summary>A priority chosen in the design-wide resources is its interrupt's in cyfitter.h, as the fit's code generation writes it.</summary>
+        [Fact]
+        public void AChangedInterruptPriorityReachesTheGeneratedCode()
+        {
+            var device = new P033_Device();
+            device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
+            File.WriteAllText(device.FmData.DefaultUserPdlFile, "#define PDL_PERIPHERAL_ENABLE_MFS0 PDL_OFF\n");
+            m_project.SelectedDevice = device;
+            m_project.DWRMgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null));
+            var interrupts = m_project.DWRMgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
+            interrupts.SetMode(1);
+            interrupts.SetPriority(device.UsableProcessors[0], "2", new CyPriority(3, false));
+            var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(m_project, m_dir);
+            Assert.True(options.ProcessProject());
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = m_dir;
+            try
+            {
+                var placement = new CyRsltOrErr<IDictionary<CyFmCell, CyFmBlock>>(new Dictionary<CyFmCell, CyFmBlock>());
+                Assert.True(CyFmCodeGen.Generate(null, placement, options, CyFmChip.Create(device, null), null, new string[0],
+                    out var buildItems, out var referenceItems, out var elabDeps).IsOk);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            string header = File.ReadAllText(Path.Combine(m_dir, "cyfitter.h"));
+            Assert.Contains("#define MFS0TX__INTC_PRIOR_NUM 3u", header);
+            Assert.Contains("#define MFS0RX__INTC_PRIOR_NUM 15u", header);
+        }
     }
 }

@@ -12,6 +12,7 @@ using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitLib.Tools;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
+using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
 
 namespace NorleNo.Device.FitterFM
 {
@@ -31,7 +32,8 @@ namespace NorleNo.Device.FitterFM
             buildItems = new CyPathDictionary<CyBuildItem>(Environment.CurrentDirectory, new CyBuildItemConverter());
             referenceItems = new CyReferencePathDict();
 
-            IEnumerable<KeyValuePair<String, String>> cgData = GeneratePlacementDefines(options.SelectedDevice, finalPlacement, chip).Concat(GenerateIODefines(options.SelectedDevice, finalPlacement, chip));
+            IEnumerable<KeyValuePair<String, String>> cgData = GeneratePlacementDefines(options.SelectedDevice, finalPlacement, chip).Concat(GenerateIODefines(options.SelectedDevice, finalPlacement, chip))
+                .Concat(GenerateInterruptDefines(options.SelectedDevice, options.TopProject));
             CyReadonlyCodeGenDict cgDict = new CyReadonlyCodeGenDict(cgData);
             CyFmCodeGen fmGenerator = new CyFmCodeGen(design, options, finalPlacement, cgDict, buildItems, referenceItems, rptFile, usedResourceTypes);
 
@@ -292,6 +294,28 @@ $", match =>
                 }
             }
         }
+        /// <summary>
+        /// The priority of each interrupt request line of the mode the design-wide resources chose (the user's, else
+        /// the device's default), named as the other fitters name it in cyfitter.h: MFS0TX__INTC_PRIOR_NUM 3u.
+        /// </summary>
+        static IEnumerable<KeyValuePair<String, String>> GenerateInterruptDefines(ICyDcDevice device, LanlaToProjectPSoCExe proj)
+        {
+            CyFmInterruptModel interrupts = proj == null || proj.DWRMgr == null ? null
+                : proj.DWRMgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
+            if (interrupts == null)
+            {
+                yield break;
+            }
+            CyDcProcessor processor = device.UsableProcessors.First();
+            // The lines of the stored mode (the model lists the default mode's until the user sets one).
+            IList<String> lines = device.DeviceParams.FmData.GetIrqsForMode(interrupts.GetMode());
+            for (int i = 0; i < lines.Count; i++)
+            {
+                yield return new KeyValuePair<String, String>(lines[i] + "__INTC_PRIOR_NUM",
+                    String.Format("{0}u", interrupts.GetInterruptData(processor, i.ToString()).Priority.Priority));
+            }
+        }
+
         static IEnumerable<KeyValuePair<String, String>> GenerateIODefines(ICyDcDevice device, CyRsltOrErr<IDictionary<CyFmCell, CyFmBlock>> finalPlacement, CyFmChip chip)
         {
             HashSet<Tuple<String, String>> fixedFunctionsWithAlt = GetFixedFunctionsWithAlt(device.PinPackage);

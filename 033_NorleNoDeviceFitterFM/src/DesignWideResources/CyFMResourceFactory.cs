@@ -44,6 +44,7 @@ using NorleNo.Device.FitterFM.DesignWideResources.Chip;
 using NorleNo.Device.FitterFM.DesignWideResources.Clocks;
 using NorleNo.Device.FitterFM.DesignWideResources.DMA;
 using NorleNo.Device.FitterFM.DesignWideResources.Directives;
+using NorleNo.Device.FitterFM.DesignWideResources.Interrupts;
 using NorleNo.Device.FitterFM.DesignWideResources.DST;
 using NorleNo.Device.FitterFM.DesignWideResources.Pins;
 using NorleNo.Device.FitterFM.DesignWideResources.PPG;
@@ -129,6 +130,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources
             models.Add(new DralaZaModel(dwrMgr, Framework));
             models.Add(new CyFmSystemModel(dwrMgr, Framework));
             models.Add(new CyFmClockModel(dwrMgr, Framework));
+            models.Add(new CyFmInterruptModel(dwrMgr, Framework));
+            models.Add(new CyFmDmaModel(dwrMgr, Framework));
             models.Add(new CyFmPlaceDirModel(dwrMgr));
             models.Add(new CyFmPinModel(dwrMgr, Framework));
             models.Add(new CyDRCModel(dwrMgr, Framework));
@@ -143,8 +146,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources
         }
 
 	/// <summary>
-	/// Editor tabs in display order: pins, clocks, MFT (only when the device has one), system, then
-	/// placement directives.
+	/// Editor tabs in display order: pins, clocks, interrupts, DMA, MFT (only when the device has one),
+	/// system, then placement directives.
 	/// </summary>
 	protected override IList<Tuple<string, Image, CyDwrEditorCreator>> GetEditorInfos(ICyDcDevice device)
         {
@@ -152,6 +155,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources
 
 	    infos.Add(CyPinEditor.SetupInfo);
             infos.Add(CyFmClockEditor.SetupInfo);
+            infos.Add(CyFmInterruptEditor.SetupInfo);
+            infos.Add(CyFmDmaEditor.GetSetupInfo(device));
 	    // Same MFT count check as in ResourceModels, keeping the editor and its model in step.
 	    if (GetMftCount(device) > 0)
 	    {
