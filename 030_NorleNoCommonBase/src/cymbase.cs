@@ -860,6 +860,11 @@ namespace NorleNo.Common.Base
 		ZZZ,
 		NoSerialization,
 		COMMON = STANDARD,
+		// The forms 033's MFT blocks give their properties.
+		Normal,
+		Nested,
+		H,
+		CONFIG_HEADER,
 	}
 
 	[Flags]

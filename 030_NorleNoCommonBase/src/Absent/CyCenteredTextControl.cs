@@ -13,6 +13,19 @@ namespace NorleNo.Common.Base.Controls
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint, true);
         }
 
+        /// <summary>Whether the text stands in the middle of the height too (else at the top).</summary>
+        public bool CenterVertically
+        {
+            get { return m_centerVertically; }
+            set
+            {
+                m_centerVertically = value;
+                Invalidate();
+            }
+        }
+
+        private bool m_centerVertically = true;
+
         protected override void OnTextChanged(System.EventArgs e)
         {
             base.OnTextChanged(e);
@@ -23,7 +36,7 @@ namespace NorleNo.Common.Base.Controls
         {
             base.OnPaint(e);
             TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor,
-                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+                TextFormatFlags.HorizontalCenter | (m_centerVertically ? TextFormatFlags.VerticalCenter : TextFormatFlags.Top) | TextFormatFlags.WordBreak);
         }
     }
 }

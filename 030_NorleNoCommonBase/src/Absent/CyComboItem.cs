@@ -21,6 +21,11 @@ namespace NorleNo.Common.Base
 
         public string Text { get; private set; }
 
+        public string DisplayString
+        {
+            get { return Text; }
+        }
+
         public override string ToString()
         {
             return Text;

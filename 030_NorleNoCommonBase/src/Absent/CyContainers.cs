@@ -580,7 +580,7 @@ namespace NorleNo.Common.Base
     /// The properties of several objects' bags taken together: a meta property stands for the
     /// properties of one name that every bag has.
     /// </summary>
-    public class CyMetaPropBag
+    public class CyMetaPropBag : System.ComponentModel.CustomTypeDescriptor
     {
         private readonly List<CyPropBag> m_bags = new List<CyPropBag>();
 
@@ -589,24 +589,93 @@ namespace NorleNo.Common.Base
             m_bags.Add(bag);
         }
 
+        /// <summary>How many bags are taken together.</summary>
+        public int Count
+        {
+            get { return m_bags.Count; }
+        }
+
+        /// <summary>The category the properties of several bags are shown under (each bag's own category when null).</summary>
+        public string MultipleCatetgoriesText { get; set; }
+
         /// <summary>How many property names all the bags have.</summary>
         public int MetaPropCount
         {
-            get
+            get { return GetMetaProps().Count; }
+        }
+
+        /// <summary>The properties of every name that each bag has, the properties of one name together.</summary>
+        private List<List<CyPropDescriptor>> GetMetaProps()
+        {
+            var metaProps = new List<List<CyPropDescriptor>>();
+            if (m_bags.Count > 0)
             {
-                if (m_bags.Count == 0)
-                {
-                    return 0;
-                }
-                int count = 0;
                 foreach (CyPropDescriptor prop in m_bags[0])
                 {
-                    if (m_bags.TrueForAll(bag => bag.Find(prop.InsensitiveName) != null))
+                    List<CyPropDescriptor> props = m_bags.ConvertAll(bag => bag.Find(prop.InsensitiveName));
+                    if (!props.Contains(null))
                     {
-                        count++;
+                        metaProps.Add(props);
                     }
                 }
-                return count;
+            }
+            return metaProps;
+        }
+
+        /// <summary>One bag's properties as they are; of several, a meta property for each name they all have.</summary>
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties()
+        {
+            if (m_bags.Count == 1)
+            {
+                return m_bags[0].GetProperties();
+            }
+            return new System.ComponentModel.PropertyDescriptorCollection(
+                GetMetaProps().ConvertAll(props => (System.ComponentModel.PropertyDescriptor)new CyMetaPropDescriptor(props, MultipleCatetgoriesText)).ToArray());
+        }
+
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            return GetProperties();
+        }
+
+        public override object GetPropertyOwner(System.ComponentModel.PropertyDescriptor pd)
+        {
+            return this;
+        }
+
+        /// <summary>The properties of one name in several bags: their value when they agree (else none), a new value set in each.</summary>
+        private class CyMetaPropDescriptor : System.ComponentModel.PropertyDescriptor
+        {
+            private readonly List<CyPropDescriptor> m_props;
+            private readonly string m_category;
+
+            public CyMetaPropDescriptor(List<CyPropDescriptor> props, string category) : base(props[0].Name, null)
+            {
+                m_props = props;
+                m_category = category;
+            }
+
+            public override string Category { get { return m_category ?? m_props[0].Category; } }
+            public override string Description { get { return m_props[0].Description; } }
+            public override System.ComponentModel.TypeConverter Converter { get { return m_props[0].Converter; } }
+            public override object GetEditor(Type editorBaseType) { return m_props[0].GetEditor(editorBaseType); }
+            public override Type ComponentType { get { return typeof(CyMetaPropBag); } }
+            public override Type PropertyType { get { return m_props[0].PropertyType; } }
+            public override bool IsReadOnly { get { return m_props.Exists(p => p.IsReadOnly); } }
+            public override bool CanResetValue(object component) { return false; }
+            public override void ResetValue(object component) { }
+            public override bool ShouldSerializeValue(object component) { return false; }
+
+            public override object GetValue(object component)
+            {
+                object value = m_props[0].GetValue(null);
+                return m_props.TrueForAll(p => Equals(p.GetValue(null), value)) ? value : null;
+            }
+
+            public override void SetValue(object component, object value)
+            {
+                m_props.ForEach(p => p.SetValue(null, value));
+                OnValueChanged(component, EventArgs.Empty);
             }
         }
     }
@@ -797,11 +866,32 @@ namespace NorleNo.Common.Base
             }
         }
 
-        /// <summary>The value as text (a bool as True or False).</summary>
-        public void GetValueAsString(ref string value)
+        /// <summary>The value as text (a bool as True or False); false when the property holds no value.</summary>
+        public bool GetValueAsString(ref string value)
         {
             value = m_value == null ? string.Empty : Converter.ConvertToInvariantString(m_value);
+            return m_value != null;
         }
+
+        /// <summary>
+        /// A property whose value is one of the allowed values (offered in the grid's list, nothing else when
+        /// exclusive); any value when none are given.
+        /// </summary>
+        public CyPropDescriptor(Type type, string name, object value, string descr, string category,
+            System.Drawing.Design.UITypeEditor editor = null, System.ComponentModel.TypeConverter typeConverter = null,
+            CyPropValidator validator = null, bool exclusive = true, System.Collections.IEnumerable allowedVals = null,
+            CySerializationMode mode = CySerializationMode.STANDARD, string insensitiveName = null)
+            : this(type, name, value, descr, category, editor, typeConverter, validator, false, null, mode, insensitiveName)
+        {
+            ValueSet = allowedVals;
+            Exclusive = exclusive;
+        }
+
+        /// <summary>The values the property may take; null when any value of its type may be given.</summary>
+        public System.Collections.IEnumerable ValueSet { get; private set; }
+
+        /// <summary>Whether only the allowed values may be given.</summary>
+        public bool Exclusive { get; private set; }
 
         /// <summary>
         /// Sets the value from its text, converted to the property's type; as the initial value (not

@@ -29,6 +29,12 @@ namespace NorleNo.Common.Base
         public readonly string Item;
         public readonly string DisplayName;
 
+        /// <summary>The place within the file's view the location names (its item).</summary>
+        public string FileLoc
+        {
+            get { return Item; }
+        }
+
         /// <summary>The kind of item the location names (the view's name, e.g. "shape").</summary>
         public string NameSpace
         {
