@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using NorleNo.Common.Base;
 using System.Runtime.InteropServices;
 using System.IO;
+using NorleNo.Device.FitterPSoC.Common.Arch;
 
 namespace NorleNo.Device.FitterPSoC.Common.Analog
 {
@@ -368,6 +369,15 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
                 dst.WriteLine("  }");
             }
             dst.WriteLine("}");
+        }
+
+        /// <summary>
+        /// The router records no placement candidates with its routes, so the results of a design
+        /// offer none (the editor then lists no location to lock a block to).
+        /// </summary>
+        public virtual CyPkFFBLocation[] GetValidAnalogFFBLocations(CyPkFFBLocation.FFBType ffbType)
+        {
+            return null;
         }
 
         public virtual void PostDeserializeFixup()

@@ -84,6 +84,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
             return null;
         }
 
+        /// <summary>One net's switches hold no placement candidates.</summary>
+        public CyPkFFBLocation[] GetValidAnalogFFBLocations(CyPkFFBLocation.FFBType ffbType)
+        {
+            return null;
+        }
+
         public bool IsUsed(string advName)
         {
             return m_switchOverlay.Contains(advName);

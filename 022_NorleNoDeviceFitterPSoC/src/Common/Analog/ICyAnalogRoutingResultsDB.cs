@@ -57,6 +57,10 @@ namespace NorleNo.Device.FitterPSoC.Common.Analog
         IEnumerable<int> GetActiveMuxArms(string muxName);
 
         IEnumerable<KeyValuePair<string, CyADVentMuxInfo>> GetAllMuxInfo(string rtlName);
+        /// <summary>
+        /// The locations of that block type a block may be locked to; null when the results know none.
+        /// </summary>
+        CyPkFFBLocation[] GetValidAnalogFFBLocations(CyPkFFBLocation.FFBType ffbType);
         void PostDeserializeFixup();
     }
 }

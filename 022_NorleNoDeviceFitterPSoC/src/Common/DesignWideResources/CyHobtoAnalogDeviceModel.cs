@@ -11,21 +11,13 @@ using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.Base;
-using NorleNo.Common.Db.DeviceDb.Analog;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.DeviceDb.Parasitics;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources;
-using NorleNo.Device.FitterPSoC.Common.DesignWideResources.ClockEditor.CommonDefinitions;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor;
-using NorleNo.Common.Db.DeviceDb.Routes;
-using NorleNo.Device.FitterPSoC.Common.CyPlace;
-using NorleNo.Common.Exceptions;
 using NorleNo.Common.ProjMgmt.Toolchains;
-using NorleNo.PSoC4.BuildEngine;
-using NorleNo.Common.FitterInfo.DWR.AnalogDeviceEditor;
-using NorleNo.Device.FitterPSoC.Common.Arch.PowerFSM;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources
 {

@@ -44,7 +44,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources
                 foreach (var sw in analogGraph.Switches.Values)
                 {
                     var name = CyPkAnalogResultsDB.ConvertName(sw.Name);
-                    bool iAmFwControlled = sw.FwControl;
+                    string iAmFwControlled = sw.FwControl;
                     
                     // The switch object is passed as adapter data; the adapter later casts it back
                     // for register and hardware-control queries.

@@ -255,6 +255,12 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             get { return (CyPkDB)base.DB; }
         }
 
+        /// <summary>The design's pins (its logical ports), whose SIO references the analog device editor lists.</summary>
+        internal System.Collections.Generic.IEnumerable<CyPkLogicalPort> Pins
+        {
+            get { return System.Linq.Enumerable.OfType<CyPkLogicalPort>(CompMgr); }
+        }
+
         #region Methods
 
         /// <summary>

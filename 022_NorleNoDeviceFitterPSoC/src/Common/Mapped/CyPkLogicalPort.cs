@@ -244,6 +244,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped {
             return ((CyVector<CyPkSIORef>)m_sioRefs)[off];
         }
 
+        /// <summary>The SIO reference cell of each SIO group (null where the group has none).</summary>
+        internal CyVector<CyPkSIORef> SIORefs {
+            get { return m_sioRefs; }
+        }
+
         public string Id {
             get { return m_id; }
         }

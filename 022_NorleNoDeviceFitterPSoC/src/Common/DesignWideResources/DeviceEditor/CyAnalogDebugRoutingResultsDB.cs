@@ -479,6 +479,11 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             return m_designResults.GetAllMuxInfo(rtlName);
         }
 
+        public CyPkFFBLocation[] GetValidAnalogFFBLocations(CyPkFFBLocation.FFBType ffbType)
+        {
+            return m_designResults.GetValidAnalogFFBLocations(ffbType);
+        }
+
         IEnumerable<int> ICyAnalogRoutingResultsDB.GetActiveMuxArms(string muxName)
         {
             CyADVentMuxInfo info = m_designResults.GetMuxInfo(muxName);

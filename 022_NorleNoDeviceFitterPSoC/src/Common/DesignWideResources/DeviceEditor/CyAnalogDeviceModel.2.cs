@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 using NorleNo.Common.Base;
 using NorleNo.Device.FitLib.DesignWideResources;
@@ -179,7 +180,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
             {
                 // IO box instances also appear among analog FFBs, but they are reported through
                 // AnalogIOCells, so they are filtered out by name, ignoring case.
-                List<CyInst> analogFFBInsts = MappedDesign.ElabInfoDB.GetAnalogFFBs();
+                List<CyInst> analogFFBInsts = ElabInfoDB.GetAnalogFFBs();
                 foreach (CyInst affbInst in analogFFBInsts)
                 {
                     if (affbInst.UserCompName.ToLower() != "ioboxs" && affbInst.UserCompName.ToLower() != "ioboxsh" && affbInst.UserCompName.ToLower() != "ioboxlut")
@@ -200,9 +201,7 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceEditor
         {
             get
             {
-                // The foreach casts each element of Comps to CyPkIOCell, so any component that is
-                // not an IO cell throws InvalidCastException here.
-                foreach (CyPkIOCell ioCell in MappedDesign.Comps)
+                foreach (CyPkIOCell ioCell in MappedDesign.CompMgr.OfType<CyPkIOCell>())
                 {
                     if (ioCell.UsesAnalog)
                     {
