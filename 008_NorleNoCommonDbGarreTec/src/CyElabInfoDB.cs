@@ -3,6 +3,7 @@
 // (\Inst_1:Sub_2:cell\) back as the instances they come from.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NorleNo.Common.Base;
 
 namespace NorleNo.Common.Db.GarreTec
@@ -10,10 +11,12 @@ namespace NorleNo.Common.Db.GarreTec
     public class CyElabInfoDB
     {
         private readonly CyElabInfoNode m_root = new CyElabInfoNode(string.Empty, string.Empty, string.Empty);
+        private readonly CyFullDesign m_design;
 
         /// <summary>The tree of the design's instances (name, component, GUID path).</summary>
         public CyElabInfoDB(CyFullDesign design)
         {
+            m_design = design;
             if (design != null && design.ElabRoot != null)
             {
                 Add(m_root, design.ElabRoot);
@@ -35,6 +38,26 @@ namespace NorleNo.Common.Db.GarreTec
                     Add(sub, inst.ChildSchematic);
                 }
             }
+        }
+
+        /// <summary>
+        /// The design's analog blocks: its elaborated instances with no schematic below them and an
+        /// analog terminal (the analog IO boxes among them); none without the design.
+        /// </summary>
+        public List<CyInst> GetAnalogFFBs()
+        {
+            var result = new List<CyInst>();
+            if (m_design != null)
+            {
+                foreach (CyInst inst in m_design.FindAllElabInsts())
+                {
+                    if (inst.ChildSchematic == null && inst.Terminals.Any(t => t.TermType == CyTermType.ANALOG))
+                    {
+                        result.Add(inst);
+                    }
+                }
+            }
+            return result;
         }
 
         /// <summary>Whether the records the tree was read from were unreadable.</summary>

@@ -113,6 +113,12 @@ namespace NorleNo.Common.Db.GarreTec
 
         public string Name { get; private set; }
 
+        /// <summary>The name without its bus index (a[3] gives a).</summary>
+        public string BaseName
+        {
+            get { return new GarreTecName(Name, GarreTecNameType.NETNAME).BaseName; }
+        }
+
         public string FullNetName
         {
             get { return Name; }

@@ -704,6 +704,19 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
+        /// <summary>Restores a model saved with Save and has the loader fix it up (its error, the model kept); null when it does not load.</summary>
+        public static CySsModel Load(string path, ICySsModelLoader loader, out CyErr err)
+        {
+            byte[] md5;
+            bool isReadOnly;
+            CySsModel model = Load(path, out md5, out isReadOnly, out err);
+            if (model != null && loader != null)
+            {
+                err = loader.PerformFixup(model);
+            }
+            return model;
+        }
+
         /// <summary>Stores the model in the file (not over an existing one unless overwrite).</summary>
         public virtual bool Save(string path, bool overwrite, out CyErr err)
         {
@@ -925,6 +938,18 @@ namespace NorleNo.Common.Db.GarreTec
             set { m_activeSheet = value; }
         }
         private CySheet m_activeSheet;
+
+        /// <summary>Whether the sheets are shown on canvases the model makes (SetupCanvas), for an editor that is no schematic editor.</summary>
+        public bool IsUseCanvas { get; private set; }
+
+        /// <summary>The page bounds of the canvases the model makes.</summary>
+        public Rectangle CanvasBounds { get; private set; }
+
+        public void SetIsUseCanvas(bool useCanvas, Rectangle bounds)
+        {
+            IsUseCanvas = useCanvas;
+            CanvasBounds = bounds;
+        }
     }
 
     /// <summary>Old name to new name, per namespace, of the items a paste renamed.</summary>

@@ -267,6 +267,55 @@ namespace NorleNo.Common.Db.GarreTec
             MakeConnUpToDate();
         }
 
+        /// <summary>
+        /// With the sheet manager set to use canvases: each sheet that has none gets a canvas of the
+        /// bounds set, with its page shape and the shapes of its cartons.
+        /// </summary>
+        public void SetupCanvas()
+        {
+            if (!SheetMgr.IsUseCanvas)
+            {
+                return;
+            }
+            if (SheetMgr.Count == 0)
+            {
+                SheetMgr.Insert(new CySheet("Page 1"));
+            }
+            RectangleF bounds = SheetMgr.CanvasBounds;
+            foreach (CySheet sheet in SheetMgr.Sheets)
+            {
+                if (sheet.Canvas != null)
+                {
+                    continue;
+                }
+                sheet.Canvas = new NorleNo.Common.GdeGfxlib.NorleNoCanvas(null, 100, bounds, 0);
+                if (sheet.PageShape == null)
+                {
+                    sheet.PageShape = new CyGdePageShape(bounds, bounds);
+                }
+                sheet.Canvas.Add(sheet.Canvas.BackgroundLayer, sheet.PageShape);
+                foreach (CyCarton carton in Cartons)
+                {
+                    if (ReferenceEquals(carton.Sheet, sheet) && carton.Shape != null && !carton.Shape.IsOnCanvas)
+                    {
+                        sheet.Canvas.Add((int)carton.Layer, carton.Shape);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Each shape of the model takes the preferences' styles again.</summary>
+        public void UpdateAllShapesFromPreferences()
+        {
+            foreach (CyCarton carton in Cartons)
+            {
+                if (carton.Shape != null)
+                {
+                    carton.Shape.UpdateFromPreferences();
+                }
+            }
+        }
+
         /// <summary>After the instances' parameters changed: each instance is evaluated again, and the wires' connections found again.</summary>
         public void MakeAllUpToDate(IDrateZaupporter supporter)
         {
@@ -804,11 +853,14 @@ namespace NorleNo.Common.Db.GarreTec
             get { return Instance != null && CyInst.ShouldRenderDisabled(Instance) ? "Disabled" : string.Empty; }
         }
 
+        /// <summary>Whether the shape shows the tooltip its instance's customizer gives (an editor that gives its own turns it off).</summary>
+        public bool UseDefaultToolTip { get; set; } = true;
+
         /// <summary>The tooltip comes through the instance's customizer.</summary>
         public void UpdateToolTipText()
         {
             CyInst inst = Instance;
-            if (inst != null && inst.Host != null)
+            if (UseDefaultToolTip && inst != null && inst.Host != null)
             {
                 ToolTipText = inst.GetToolTipText(new CyEditorInstBindContext(inst.Host));
             }
