@@ -866,7 +866,8 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>The canvas the sheet is shown on; null while no editor shows it.</summary>
         public NorleNoCanvas Canvas { get; set; }
 
-        public CyShape PageShape { get; set; }
+        /// <summary>The page the sheet draws under its shapes (its size and border).</summary>
+        public CyGdePageShape PageShape { get; set; }
 
         /// <summary>The zoom the sheet is shown at: the scale as text, or the zoom-to-page marker.</summary>
         public string ZoomScale { get; set; }
