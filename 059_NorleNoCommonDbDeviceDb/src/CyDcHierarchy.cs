@@ -720,6 +720,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
     }
 
+    /// <summary>
+    /// A module's package: the device's pins the module brings out (Pins) and those it does not, which the
+    /// module's own parts use (InternalPins: I/Os the resource meter counts where the device supports internal I/O).
+    /// </summary>
+    public class CyModulePackage : CyPinPackage
+    {
+        public CyModulePackage(IEnumerable<CyPin> pins, IEnumerable<CyPin> internalPins)
+            : base(pins)
+        {
+            InternalPins = new List<CyPin>(internalPins);
+        }
+
+        public List<CyPin> InternalPins { get; private set; }
+    }
+
     /// <summary>The device catalog the plug-in loaded.</summary>
     public interface ICyDcDeviceCatalog
     {

@@ -156,16 +156,21 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         ICyDcDevice SelectedDevice { get; }
     }
 
+    /// <summary>The project the design-wide resources belong to (a flash security editor asks it whether it may edit).</summary>
+    public interface ICyResourceMgr
+    {
+        T GetOwningProject<T>() where T : class;
+    }
+
     /// <summary>
     /// The project's design-wide resources as its models see them: the other models, the selected device, the
     /// owning project, the stored settings by section, and where a message about them points.
     /// </summary>
-    public interface ICyResourceModelMgr : ICySelectedDeviceQuery
+    public interface ICyResourceModelMgr : ICySelectedDeviceQuery, ICyResourceMgr
     {
         IList<ICyResourceModel> AllModels { get; }
         T GetResourceModel<T>(CyResourceType type) where T : class;
         ICyResourceModel GetResourceModel(CyResourceType type);
-        T GetOwningProject<T>() where T : class;
         string CanonicalName { get; }
         int DataVersion { get; }
         NorleNo.Common.Base.CyStsMsgMgr MsgMgr { get; }

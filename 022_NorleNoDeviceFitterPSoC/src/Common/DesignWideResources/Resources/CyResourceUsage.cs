@@ -10,7 +10,6 @@ using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitterPSoC.Common.Arch;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources.Model;
 using NorleNo.Device.FitterPSoC.Common.Mapped;
-using NorleNo.Device.FitterPSoC.Common.Routing;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
 
 namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.Resources
