@@ -386,7 +386,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
         internal override void GetHeaderIncludes(HashSet<string> includes)
         {
             // Code generation expects the block to already be attached to its parent.
-            Debug.Assert(Parent != null);
+            Debug.Assert(Mft != null);
 
             // An unconfigured channel contributes no include, declaration, struct or define.
             if (!ShouldConfigure)
@@ -397,7 +397,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
 
         internal override void GenerateHeaderCode(StringBuilder sb)
         {
-            Debug.Assert(Parent != null);
+            Debug.Assert(Mft != null);
 
             if (!ShouldConfigure)
                 return;
@@ -412,7 +412,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
 
         internal override void GenerateImplCode(StringBuilder sb)
         {
-            Debug.Assert(Parent != null);
+            Debug.Assert(Mft != null);
 
             if (!ShouldConfigure)
                 return;

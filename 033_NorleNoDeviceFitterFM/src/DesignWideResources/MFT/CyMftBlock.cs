@@ -130,10 +130,10 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
                     chDict = new CyDictionary<string, CyResourceEntry>();
                 }
 
-                string value;
+                string value = null;
                 foreach (CyPropDescriptor prop in this.Properties)
                 {
-                    prop.GetValueAsString(out value);
+                    prop.GetValueAsString(ref value);
                     chDict[prop.InsensitiveName] = new CyResourceEntry(value);
                 }
 
@@ -305,7 +305,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
             foreach (CyPrimitiveTerminalDef terminal in primitive.Terminals)
             {
                 string name = terminal.Name;
-                int width = terminal.Width;
+                int width = (int)terminal.Width;
                 CySignalType sigType = terminal.SignalType;
                 CyDirection sigDir = terminal.Direction;
                 
@@ -341,8 +341,8 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
             {
                 if (prop.DisplayName == propDisplayName)
                 {
-                    string val;
-                    if (prop.GetValueAsString(out val))
+                    string val = null;
+                    if (prop.GetValueAsString(ref val))
                     {
                         return new CyRsltOrErr<string>(val);
                     }

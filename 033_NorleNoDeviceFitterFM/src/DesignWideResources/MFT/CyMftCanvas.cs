@@ -459,7 +459,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
         private void SelectContainedShapes(RectangleF clientBounds)
         {
             HashSet<string> selectedDataKeys = new HashSet<string>();
-            foreach(CyShape shape in m_canvas.GetItemsContained(clientBounds))
+            foreach(CyShape shape in m_canvas.GetItemsContained(clientBounds, false, false))
             {
                 // Box selection reads the shapes' own keywords, while click selection uses the
                 // tags stored at load. Only data-key tags are kept here.
@@ -544,7 +544,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
 
             // Every shape for each accepted key is added to the canvas selection, so one block's
             // boxes, wires and labels highlight together.
-            m_canvas.SetSelectedItems(CySelectionType.Add, shapes);
+            m_canvas.SetSelectedItems(CySelectionTypes.Add, shapes);
 
             // The grid is cleared before the new combined bag is assigned.
             m_propGrid.SelectedObject = null;

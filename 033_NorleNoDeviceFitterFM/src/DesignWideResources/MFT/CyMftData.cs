@@ -6,7 +6,6 @@ using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using System.ComponentModel;
 using System.Diagnostics;
-using NorleNo.Common.Db.CyAtom;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.Db;
 using NorleNo.Common.ProjMgmt.Library;

@@ -8,11 +8,9 @@ using ActiproSoftware.UIStudio.TabStrip;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Base.Controls;
-using NorleNo.Common.Base.UndoableOperationHelper;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitterFM.CustomComponent;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterFM.DesignWideResources.MFT

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 
 using NorleNo.Common.Base;
-using NorleNo.Common.Base.UndoableOperationHelper;
 using NorleNo.Common.Db.DeviceDb;
 using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Errors;
@@ -12,8 +11,6 @@ using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Device.FitLib;
 using NorleNo.Device.FitLib.DesignWideResources;
-using NorleNo.Device.FitterFM.CustomComponent;
-using NorleNo.Device.FitterFM.CustomComponent.Instance;
 using NorleNo.CyAutomation;
 using NorleNo.Framework;
 using System.Windows.Forms;
@@ -92,7 +89,7 @@ namespace NorleNo.Device.FitterFM.DesignWideResources.MFT
     }
 
     protected override bool SetDataInDWRMgr(CyResourceDWRKey key, CyDictionary<string, CyResourceEntry> data,
-        Dictionary<string, string> instGuidToHierName, bool raiseModelChangedIfDataNotSet)
+        IDictionary<string, string> instGuidToHierName, bool raiseModelChangedIfDataNotSet = true)
     {
       bool dataSet = base.SetDataInDWRMgr(key, data, instGuidToHierName, raiseModelChangedIfDataNotSet);
       if (dataSet)
