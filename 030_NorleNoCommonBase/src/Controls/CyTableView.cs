@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 namespace NorleNo.Common.Base.Controls
@@ -741,6 +742,79 @@ namespace NorleNo.Common.Base.Controls
             }
             return true;
         }
+
+        #region Printing
+        private List<List<CyTableViewRow>> m_printPages;
+
+        /// <summary>
+        /// Lays the table out to print on pages of the area's size: the rows shown, in order, as many
+        /// on each page as fit below the column headers (a row taller than a page takes one alone).
+        /// </summary>
+        public void BeginPrint(RectangleF area)
+        {
+            UpdateAllBounds();
+            m_printPages = new List<List<CyTableViewRow>>();
+            float available = area.Height - (ColumnHeadersVisible ? ColumnHeadersHeight : 0);
+            List<CyTableViewRow> page = null;
+            float used = 0;
+            foreach (CyTableViewRow row in GetAllRows(CyTableViewState.Visible, CyTableViewState.AncestorCollapsed))
+            {
+                if (page == null || (page.Count > 0 && used + row.Height > available))
+                {
+                    page = new List<CyTableViewRow>();
+                    m_printPages.Add(page);
+                    used = 0;
+                }
+                page.Add(row);
+                used += row.Height;
+            }
+        }
+
+        /// <summary>
+        /// Draws page pageNumber (from 1) of the layout BeginPrint made at the top left of the area: the
+        /// column headers, then the page's rows. True when more pages follow.
+        /// </summary>
+        public bool Print(int pageNumber, Graphics g, RectangleF area)
+        {
+            if (m_printPages == null || pageNumber < 1 || pageNumber > m_printPages.Count)
+            {
+                return false;
+            }
+            GraphicsState state = g.Save();
+            Matrix pageTransform = g.Transform;
+            float y = area.Top;
+            if (ColumnHeadersVisible)
+            {
+                foreach (CyTableViewColumn column in Columns.GetItems(CyTableViewState.Visible, CyTableViewState.None))
+                {
+                    PrintCell(g, pageTransform, column.HeaderCell, area.Left, y);
+                }
+                y += ColumnHeadersHeight;
+            }
+            foreach (CyTableViewRow row in m_printPages[pageNumber - 1])
+            {
+                if (RowHeadersVisible)
+                {
+                    PrintCell(g, pageTransform, row.HeaderCell, area.Left, y - row.Top);
+                }
+                foreach (CyTableViewCell cell in row.Cells.GetItems(CyTableViewState.Visible, CyTableViewState.None))
+                {
+                    PrintCell(g, pageTransform, cell, area.Left, y - row.Top);
+                }
+                y += row.Height;
+            }
+            g.Restore(state);
+            return pageNumber < m_printPages.Count;
+        }
+
+        /// <summary>Paints the cell moved by (dx, dy) from its place in the table.</summary>
+        private static void PrintCell(Graphics g, Matrix pageTransform, CyTableViewCell cell, float dx, float dy)
+        {
+            g.Transform = pageTransform;
+            g.TranslateTransform(dx, dy);
+            cell.Paint(g, cell.Bounds);
+        }
+        #endregion
     }
 
     /// <summary>The table's scroll position, kept while its rows are rebuilt; the selection is not kept.</summary>
