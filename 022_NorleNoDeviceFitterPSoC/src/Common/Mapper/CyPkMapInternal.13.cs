@@ -62,8 +62,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
             CyName cName4 = m_mapped.NameMgr.FindName("one_active");
             bool oneActive = GetBoolPropVal(rtlComp, cName4, false);
             CyName cName5 = m_mapped.NameMgr.FindName("connect_mode");
-            // If connect_mode is not set, it falls back to BREAK_BEFORE_MAKE.
-            CyPkAmuxCell.SwitchType connectMode = (CyPkAmuxCell.SwitchType)GetIntPropVal(rtlComp, cName5, (int)CyPkAmuxCell.SwitchType.BREAK_BEFORE_MAKE);
+            // If connect_mode is not set, it falls back to the cell's own default switch type.
+            CyPkAmuxCell.SwitchType connectMode = (CyPkAmuxCell.SwitchType)GetIntPropVal(rtlComp, cName5, (int)CyPkAmuxCell.SwitchType.DOUBLE_STATIC);
             CyPkAmuxCell mappedComp = new CyPkAmuxCell(m_mapped, rtlComp.Name, width, hwCtrlState, apiTypeInt, oneActive, connectMode, false);
             MapGeneral(rtlComp, mappedComp, null, (rtlPort, mappedSignal) =>
             {

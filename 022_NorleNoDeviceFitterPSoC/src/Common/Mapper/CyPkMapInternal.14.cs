@@ -249,7 +249,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                             if ((inst.AccessMode != CyPkLogicalPort.AccessModes.GPIO &&
                                 (inst.AccessMode != CyPkLogicalPort.AccessModes.EMIF ||
                                 (inst.EmifMode != CyPkLogicalPort.EMIFMode.CONTROL
-                                && inst.EmifMode != CyPkLogicalPort.EMIFMode.BIDIRECTIONAL)))
+                                && inst.EmifMode != CyPkLogicalPort.EMIFMode.LSB_DATA
+                                && inst.EmifMode != CyPkLogicalPort.EMIFMode.MSB_DATA)))
                                 || (port.Offset < 0 || port.Offset >= width))
                             {
                                 break;
@@ -561,8 +562,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
                 cell.Pad.MakeExternalPin(inst.Direction);
 
                 // Identify analog control
-                cell.HasRoutedAnalogControl = cell.AnalogTerminal == null ? CyPkIOCell.AnalogControl.Port :
-                    CyPkIOCell.AnalogControl.Routed;
+                cell.HasRoutedAnalogControl = cell.AnalogTerminal == null ? CyPkIOCell.AnalogControl.NONE :
+                    CyPkIOCell.AnalogControl.OUTPUT;
 
                 // Replace 1/0 with Vss/Vdd
                 if (cell.Input != null && cell.Input.IsConstant)

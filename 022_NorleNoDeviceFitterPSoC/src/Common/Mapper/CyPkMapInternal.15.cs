@@ -108,7 +108,8 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 							if (lport.AccessMode != CyPkLogicalPort.AccessModes.PIN &&
 							    (lport.AccessMode != CyPkLogicalPort.AccessModes.EMIF ||
 							     (lport.EmifMode != CyPkLogicalPort.EMIFMode.CONTROL &&
-							      lport.EmifMode != CyPkLogicalPort.EMIFMode.ADDRESS))) break;
+							      (lport.EmifMode < CyPkLogicalPort.EMIFMode.LSB_ADDR ||
+							       lport.EmifMode > CyPkLogicalPort.EMIFMode.MSB_ADDR)))) break;
 							if (port.Offset < 0 || port.Offset >= lport.Width) break;
 							// A constant-zero data input drives nothing, so the pin keeps no input
 							// and its OE stays off.
@@ -349,7 +350,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapper
 						{
 							mpr.NoPinWithOvtIo(CyFitter.DsFitMsgMgr, m_appName, pin.Name.Value);
 						}
-						else if (ChipParams.GpioVersion == 2 && pin.GPIOv2IBModeSetting != CyPkIOCell.GPIOv2InputBufferMode.Undefined &&
+						else if (ChipParams.GpioVersion == 2 && pin.GPIOv2IBModeSetting != CyPkIOCell.GPIOv2InputBufferMode.NORMAL &&
 						         pin.GPIOv2IBModeSetting != CyPkIOCell.GPIOv2InputBufferMode.VCCHIB)
 						{
 							mpr.OvtIBModeInvalidOnV2(CyFitter.DsFitMsgMgr, m_appName, pin.Name.Value);

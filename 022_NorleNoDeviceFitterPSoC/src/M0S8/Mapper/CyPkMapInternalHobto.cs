@@ -303,7 +303,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
                 var cell = comp as CyPkInterruptCell;
                 // Only supervisory interrupts driven straight from a fixed-function block are
                 // checked; the block must give that output a DSI location.
-                if (cell != null && cell.IntType == CyPkInterruptCell.InterruptType.Supervisory &&
+                if (cell != null && cell.IntType == CyPkInterruptCell.InterruptType.RISING_EDGE &&
                     cell.Interrupt != null && cell.Interrupt.Source != null &&
                     cell.Interrupt.Source.Comp is CyPkFFBCell) {
 
@@ -445,7 +445,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.Mapper {
                     var intr = comp as CyPkInterruptCell;
                     // Every entry is taken to be an interrupt cell; another component type would
                     // make this cast yield null and fail here.
-                    if (intr.IntType == CyPkInterruptCell.InterruptType.Supervisory) {
+                    if (intr.IntType == CyPkInterruptCell.InterruptType.RISING_EDGE) {
                         var app = CyApp.Current;
                         mpr.InvalidIrqMode(CyFitter.DsFitMsgMgr, app.ExecutableName, comp.Name);
                     }
