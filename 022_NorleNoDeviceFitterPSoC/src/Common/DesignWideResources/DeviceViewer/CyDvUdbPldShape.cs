@@ -425,8 +425,10 @@ namespace NorleNo.Device.FitterPSoC.Common.DesignWideResources.DeviceViewer
                     StringBuilder sb = new StringBuilder();
                     CySet<CySignal> signals = new CySet<CySignal>();
 
-                    // Signals are gathered into a set, so each input signal is listed once.
-                    m_cell.GatherSignals(signals, false, false, true, CySignalType.INPUT, null);
+                    // The inputs are the main equation's signals (as the macrocell reports them), each listed once.
+                    CyEqn mainEqn = m_cell.GetMainEqn();
+                    if (mainEqn != null)
+                        mainEqn.GatherSignals(signals);
                     foreach (CySignal signal in signals)
                     {
                         sb.Append("\t\t").AppendLine(signal.Name.Value);
