@@ -508,6 +508,10 @@ namespace NorleNo.Tests
             public string DividerSourceClockId { get { return null; } }
             public bool ReservedForClockUse(CyPad pad, out string clkName) { clkName = null; return false; }
             public string GetDesignWideClockCompName() { return string.Empty; }
+            public IEnumerable<string> ConfigurableClockIDs { get { yield break; } }
+            public NorleNo.Common.Db.GarreTec.CyClockScope GetClockScope(string clkID) { return NorleNo.Common.Db.GarreTec.CyClockScope.System; }
+            public bool GetClockIsDirectConnect(string clkID) { return false; }
+            public Dictionary<string, string> GetAPIParamDict(string clkID) { return null; }
         }
 
         [Fact]

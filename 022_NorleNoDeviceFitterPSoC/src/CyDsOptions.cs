@@ -9,6 +9,7 @@ using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db;
 using NorleNo.Common.Db.DeviceDb.Arch;
+using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Device.FitLib.Tools;
@@ -61,6 +62,12 @@ namespace NorleNo.Device.FitterPSoC
         /// Warp Dependency file created along with VH2 file
         /// </summary>
         public string WarpDepsFile { get; private set; }
+
+        /// <summary>The component selector of the selected device (which version of a component the design-wide clocks' APIs take).</summary>
+        public DralaZaelector Selector
+        {
+            get { return new DralaZaelector(SelectedDevice); }
+        }
         #endregion
 
         #region Methods

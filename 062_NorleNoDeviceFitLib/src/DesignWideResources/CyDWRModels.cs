@@ -233,6 +233,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return pvt_GetClockById(clkID).Scope;
         }
 
+        /// <summary>The values the clock's API templates take, as the clock gives them; null when the model has no such clock.</summary>
+        public Dictionary<string, string> GetAPIParamDict(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null ? clk.GetAPIParamDict(this) : null;
+        }
+
         /// <summary>The clock of the ID as the family's clock type; null when the model has none of that type.</summary>
         public TInfo GetClockInfo<TInfo>(string clkID) where TInfo : class
         {
@@ -283,6 +290,14 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         {
             T clk = pvt_GetClockById(clkID);
             return clk != null && clk.ActualPeriod != 0 ? CyFrequency.PeriodToFreq(clk.ActualPeriod) : CyFrequency.UndefinedFreq;
+        }
+
+        /// <summary>The frequency the clock runs at as its number and its unit (a power of ten, CyFrequency.MHZ_UNIT ...).</summary>
+        public void GetClockActualFreq(string clkID, out double freq, out byte unit)
+        {
+            CyFrequency actual = GetClockActualFreq(clkID);
+            freq = actual.FreqValue;
+            unit = actual.Unit;
         }
 
         /// <summary>The clock's error message; empty when it has none (the family's clocks keep their errors).</summary>

@@ -7,13 +7,14 @@ using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 namespace NorleNo.Device.FitLib.Tools
 {
     public static partial class CyHdlGenerator
     {
         /// <summary>The elaborated instances under the schematic, level by level (an instance before those of its schematic).</summary>
-        public static IEnumerable<CyInst> InstEnumerator(CySchematic root, CyElabInstBindContext bindContext)
+        public static IEnumerable<CyInst> InstEnumerator(CySchematic root, CyInstBindContext bindContext)
         {
             var schematics = new Queue<CySchematic>();
             if (root != null)
@@ -95,6 +96,24 @@ namespace NorleNo.Device.FitLib.Tools
                 writer.WriteLine("    {0} {1} ({2});", VerilogName(inst.ElabInst.ComponentName), VerilogName(inst.Name), string.Join(", ", ports));
             }
             writer.WriteLine("endmodule");
+            return CyErr.Ok;
+        }
+
+        /// <summary>
+        /// The design's control file: the attribute lines of the project's design-wide resource models that give
+        /// some (the lower Priority first), a statement a line in the form CyControlFile reads.
+        /// </summary>
+        public static CyErr GenerateControlFileFromSchematic(CyFullDesign design, CyHdlOptions options, TextWriter writer)
+        {
+            writer.WriteLine("-- Generated from the design-wide resources of {0}: do not edit.", options.TopProject.CanonicalName);
+            var db = new CyElabInfoDB(design);
+            foreach (ICyControlFileGenerator generator in options.TopProject.DWRMgr.AllModels.OfType<ICyControlFileGenerator>().OrderBy(g => g.Priority))
+            {
+                foreach (CyControlFileAttributeLine line in generator.GenerateCtlFileEntries(db))
+                {
+                    writer.WriteLine("attribute {0} of {1} : {2} is \"{3}\";", line.AttributeName, line.Target, line.ClassName, line.StringValue);
+                }
+            }
             return CyErr.Ok;
         }
 

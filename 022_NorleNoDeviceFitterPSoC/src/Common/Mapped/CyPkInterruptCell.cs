@@ -25,7 +25,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Mapped
             LEGACY = 2, // Equivalent to having an IRQ structure and asking for AUTODETECT
             AUTODETECT = 3, // When they want autodetect, we said we could derive it.
             // Other names the mapper and the families use for the edge type (its edge detector).
-            RISING_EDGE = EDGE, EDGE_RISING = EDGE, DETECT = EDGE
+            // (CONSTANT: the PSoC 4 bitstream's check of routed edge-triggered interrupts, as its message names them.)
+            RISING_EDGE = EDGE, EDGE_RISING = EDGE, DETECT = EDGE, CONSTANT = EDGE,
+            // The kind the PSoC 3/5 mapper's SAR check refuses beside the four a design's interrupt type
+            // property selects (the property is read as a 2-bit number, so a design read in never gives it).
+            BUILTIN = 4
 
         }
         public readonly int Priority;

@@ -21,6 +21,7 @@ using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Clocks;
 using NorleNo.Device.FitterPSoC.M0S8.Arch;
 using NorleNo.Device.FitterPSoC.M0S8.Mapped;
+using CyResources = NorleNo.Device.FitterPSoC.pft;
 
 
 namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
@@ -247,7 +248,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
                     {
                         var clockModel = m_db.DWRMgr.GetResourceModel<CyM0S8ClockModel>(CyResourceType.CLOCK);
                         var hfclk = clockModel.GetClockInfo2QueryByID(CyM0S8ClockInfoHFCLK.GUID);
-                        var syscklk = clockModel.GetClockInfo2QueryByID(CyM0S8ClockInfoClkSys.GUID);
+                        var syscklk = clockModel.GetClockInfo2QueryByID(CyM0S8ClockInfoSYSCLK.GUID);
                         if (hfclk.ActualPeriod != syscklk.ActualPeriod)
                         {
                             var msgmgr = CyFitter.DsFitMsgMgr;
@@ -865,7 +866,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
 
             if (isSrssLite)
             {
-                var refMuxSelection = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoSourceMux.GUID);
+                var refMuxSelection = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoMux.PLL0_SEL_GUID);
 
                 CyRegField refSelField = clkSelReg.GetFieldByName("REF_SEL");
                 if (refSelField != null)
@@ -885,7 +886,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
                 //looks like the mux select is an argument to the hardware source muxes.
                 if (pll0ColckInfo != null)
                 {
-                    var pll0SourceMuxInfo = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoSourceMux.GUID);
+                    var pll0SourceMuxInfo = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoMux.PLL0_SEL_GUID);
                     CyRegField pllSel = clkSelReg.GetFieldByName("PLL_SEL");
                     mask &= ~pllSel.Mask;
                     uint pll0Selection = CyM0S8ClockBlockCell.GetSelectedHFClockSrcData(pll0SourceMuxInfo.SrcClkID);
@@ -894,7 +895,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.BitStream
 
                 if (pll1ClockInfo != null)
                 {
-                    var pll1SourceMuxInfo = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoDBLMux.GUID);
+                    var pll1SourceMuxInfo = clockModel.GetClockInfo<CyM0S8ClockInfoMux>(CyM0S8ClockInfoMux.PLL1_SEL_GUID);
                     CyRegField dblSel = clkSelReg.GetFieldByName("DBL_SEL");
                     mask &= ~dblSel.Mask;
                     uint pll1Selection = CyM0S8ClockBlockCell.GetSelectedHFClockSrcData(pll1SourceMuxInfo.SrcClkID);

@@ -325,7 +325,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
                 // AREF0/2 is not one of the pump mux inputs, so it is selected by setting the
                 // CLOCK_PUMP_PERI_SEL bit in PASS_AREF_CTRL directly. If the register is not in
                 // the map, nothing is written.
-                if (clkPump.SrcClkID != CyMxS40ClockInfoAref0Div2.Id)
+                if (clkPump.SrcClkID != CyMxS40ClockInfoPumpPeri.GUID)
                 {
                     sb.AppendFormat("\tCy_SysClk_ClkPumpSetSource({0});", GetPumpClkInput(clockModel, clkPump.SrcClkID))
                         .AppendLine();
@@ -379,7 +379,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
 
             string paramName;
             CyMxS40SystemModel.CyPowerMode powerMode = systemModel.GetSelectedEnumValue<CyMxS40SystemModel.CyPowerMode>(
-                CyMxS40SystemModel.ParamNameCydevPowerMode, out paramName);
+                CyMxS40SystemModel.PowerModeInfo, out paramName);
             // The 0.9 V modes, LDO or SIMO buck, use the low-voltage wait-state table. That is the
             // first argument to Cy_SysLib_SetWaitStates.
             bool customMode = powerMode == CyMxS40SystemModel.CyPowerMode.SIMO_BUCK_0_9V || powerMode == CyMxS40SystemModel.CyPowerMode.LDO_LINEAR_REG_0_9V;
@@ -962,16 +962,16 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
 
             string paramName;
             CyMxS40SystemModel.CyPowerMode powerMode = systemModel.GetSelectedEnumValue<CyMxS40SystemModel.CyPowerMode>(
-                 CyMxS40SystemModel.ParamNameCydevPowerMode, out paramName);
+                 CyMxS40SystemModel.PowerModeInfo, out paramName);
             // Every mode except LDO 1.1 V counts as low-frequency. Those modes start with the 50
             // MHz wait states, and the 1.1 V LDO mode starts with the device's maximum.
             bool lowFreq = powerMode != CyMxS40SystemModel.CyPowerMode.LDO_LINEAR_REG_1_1V;
 
             CyMxS40SystemModel.CyPmicMode pmicMode = systemModel.GetSelectedEnumValue<CyMxS40SystemModel.CyPmicMode>(
-                 CyMxS40SystemModel.ParamNameCydevPmicMode, out paramName);
+                 CyMxS40SystemModel.PowerPmicInfo, out paramName);
 
             CyMxS40SystemModel.CyVBACSupply vbacMode = systemModel.GetSelectedEnumValue<CyMxS40SystemModel.CyVBACSupply>(
-                 CyMxS40SystemModel.ParamNameCydevVbacSupply, out paramName);
+                 CyMxS40SystemModel.PowerVBACInfo, out paramName);
 
             ICyDcDevice dev = m_db.MappedDesign.Chip.DeviceNode;
 
@@ -988,7 +988,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.BitStream
             sbInit.AppendFormat("\tCy_SysLib_SetWaitStates({0}, {1});", lowFreq.ToString().ToLowerInvariant(), initFreq).AppendLine();
             sbInit.AppendLine();
 
-            if (vbacMode == CyMxS40SystemModel.CyVBACSupply.LDO)
+            if (vbacMode == CyMxS40SystemModel.CyVBACSupply.VDDD)
             {
                 // Reset reason 0 covers POR, XRES and BOD. Only those reset the backup domain and
                 // then restart the ILO.

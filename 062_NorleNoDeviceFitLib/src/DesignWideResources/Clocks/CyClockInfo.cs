@@ -35,6 +35,13 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         uint NumClockSolvers { get; }
         /// <summary>The component whose API the design-wide clocks get (the API generation's).</summary>
         string GetDesignWideClockCompName();
+        /// <summary>The clocks the user configures (the API generation makes the system-scope ones' APIs).</summary>
+        System.Collections.Generic.IEnumerable<string> ConfigurableClockIDs { get; }
+        CyClockScope GetClockScope(string clkID);
+        /// <summary>Whether the clock drives its loads directly (no divider, so no API of its own).</summary>
+        bool GetClockIsDirectConnect(string clkID);
+        /// <summary>The values the clock's API templates take (INSTANCE_NAME, CY_COMPONENT_NAME, ...); null for no such clock.</summary>
+        Dictionary<string, string> GetAPIParamDict(string clkID);
     }
 }
 
