@@ -121,6 +121,16 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public int IntegerDividerBits { get; private set; }
         public int FractionalDividerBits { get; private set; }
 
+        /// <summary>The divider's number among those of its kind: the n of its control register's _CTL&lt;n&gt; (0 for a name without one).</summary>
+        public uint Index
+        {
+            get
+            {
+                var match = System.Text.RegularExpressions.Regex.Match(Register ?? string.Empty, "_CTL(\\d+)$");
+                return match.Success ? uint.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) : 0u;
+            }
+        }
+
         /// <summary>The largest divide value (the register holds the value less one).</summary>
         public uint MaxIntegerDividerValue
         {

@@ -104,6 +104,13 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public List<List<CyPair<int, int>>> UdbCarryChains { get; set; }
         public IList<CyPair<int, int>> SoftwareWoundedUdbsForHiddenUse { get; set; }
 
+        // The fixed-function blocks' configuration section, as the bitstream verifier walks it: the timer mux
+        // bits, a block of FfbBits for each register block, the interrupt source bits, then a timer's mux selects.
+        public int TimrmuxBits { get; set; }
+        public int Regblocks { get; set; }
+        public int FfbBits { get; set; }
+        public int Irqsrc_bits { get; set; }
+
         /// <summary>A UDB (row, column) of the chop inside the wounded part.</summary>
         public bool ValidUDBCoordinate(int row, int col)
         {

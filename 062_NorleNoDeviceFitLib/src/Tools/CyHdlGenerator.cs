@@ -12,6 +12,20 @@ namespace NorleNo.Device.FitLib.Tools
 {
     public static partial class CyHdlGenerator
     {
+        /// <summary>The component's UDB document (its UDB representation) as its model; null when the file holds another model.</summary>
+        public static NorleNo.Common.Db.GarreTec.Udb.CalroLiaModel LoadUdbModelFromMst(CyComponentMaster blk)
+        {
+            byte[] md5;
+            bool isReadOnly;
+            CyErr err;
+            CySsModel model = CySsModel.Load(blk.GetFileName(CyComponentRepTypeEnums.Udb), out md5, out isReadOnly, out err);
+            if (err != null && err.IsNotOk)
+            {
+                throw new System.IO.IOException(err.Message);
+            }
+            return model as NorleNo.Common.Db.GarreTec.Udb.CalroLiaModel;
+        }
+
         /// <summary>
         /// The project's top design elaborated (with its checks) for the device and flattened; the elaboration's error when
         /// the project has no top schematic or the design breaks a rule (its messages go to the fitter's message manager).

@@ -11,6 +11,7 @@ using NorleNo.Common.ProjMgmt;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.DMA;
+using CyCustErr = NorleNo.Device.FitterPSoC.pft;
 
 namespace NorleNo.Device.FitterPSoC.P35.DMAWizard
 {

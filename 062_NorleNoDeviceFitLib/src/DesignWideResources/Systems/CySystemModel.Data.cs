@@ -273,7 +273,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
         }
 
         /// <summary>The settings by official name, in the order they were added.</summary>
-        protected IEnumerable<KeyValuePair<string, CySystemDataInfo>> DataPairs
+        public IEnumerable<KeyValuePair<string, CySystemDataInfo>> DataPairs
         {
             get { return m_dataOrder.Select(name => new KeyValuePair<string, CySystemDataInfo>(name, m_dataInfos[name])).ToList(); }
         }
