@@ -307,5 +307,25 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
 
         public IEnumerator<CyConfigBitsSection> GetEnumerator() { return m_sections.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        /// <summary>
+        /// Writes the bitstream for reading (the fitter's bitstream.txt): each section's name, address and word
+        /// count, then its words in hex, sixteen a line, each line led by the index of its first word.
+        /// </summary>
+        public void Print(System.IO.TextWriter writer)
+        {
+            foreach (CyConfigBitsSection section in m_sections)
+            {
+                writer.WriteLine("{0} @ {1}: {2} x {3}-bit", section.Name, section.AddressWithOffset, section.NumWords, section.BitsPerWord);
+                string format = "{0:X" + (2 * section.BytesPerWord) + "}";
+                for (int i = 0; i < section.NumWords; i += 16)
+                {
+                    var words = new List<string>();
+                    for (int j = i; j < Math.Min(i + 16, section.NumWords); j++)
+                        words.Add(string.Format(format, section.GetWord(j)));
+                    writer.WriteLine("  {0,4}: {1}", i, string.Join(" ", words));
+                }
+            }
+        }
     }
 }
