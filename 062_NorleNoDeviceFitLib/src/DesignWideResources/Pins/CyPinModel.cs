@@ -101,6 +101,40 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Pins
             return IsPins(inst.ComponentName);
         }
 
+        // The parameters of the port components (the pin components' forerunners, which give no pin data provider):
+        // the port's width, and its per-pin settings, each a CyPinInfo document under the parameter's name.
+        public const string PARAM_NAME_WIDTH = "Width";
+        public const string PARAM_NAME_PIN_ALIASES = "PinAliases";
+        public const string PARAM_NAME_PIN_MODES = "PinModes";
+        public const string PARAM_NAME_SLEW_RATES = "SlewRates";
+        public const string PARAM_NAME_PIN_ENABLE_SHIELDING = "PinEnableShielding";
+
+        /// <summary>Whether the instance is an analog port (its component Analog_Port_vM_N).</summary>
+        public static bool IsAnalogPort(CyInst inst) { return IsPortComponent(inst, "Analog"); }
+
+        /// <summary>Whether the instance is a digital port (Digital_Port_vM_N).</summary>
+        public static bool IsDigitalPort(CyInst inst) { return IsPortComponent(inst, "Digital"); }
+
+        /// <summary>Whether the instance is an SIO port (SIO_Port_vM_N).</summary>
+        public static bool IsSIOPort(CyInst inst) { return IsPortComponent(inst, "SIO"); }
+
+        /// <summary>Whether the instance is an LCD port (LCD_Port_vM_N).</summary>
+        public static bool IsLCDPort(CyInst inst) { return IsPortComponent(inst, "LCD"); }
+
+        /// <summary>Whether the instance is an external memory interface port (EMIF_Port_vM_N).</summary>
+        public static bool IsEMIFPort(CyInst inst) { return IsPortComponent(inst, "EMIF"); }
+
+        /// <summary>Whether the instance is a CapSense port (CapSense_Port_vM_N).</summary>
+        public static bool IsCapSensePort(CyInst inst) { return IsPortComponent(inst, "CapSense"); }
+
+        /// <summary>Whether the instance's component, less its version, is the port component of that kind (kind_Port).</summary>
+        private static bool IsPortComponent(CyInst inst, string kind)
+        {
+            string name = inst.ComponentName ?? string.Empty;
+            int version = name.LastIndexOf("_v", StringComparison.Ordinal);
+            return string.Equals(version > 0 ? name.Substring(0, version) : name, kind + "_Port", StringComparison.OrdinalIgnoreCase);
+        }
+
         /// <summary>The family's own checks of the design's pins; none in the base.</summary>
         protected virtual ICyFallbackPinGuidance FallbackGuidance
         {
