@@ -50,6 +50,10 @@ namespace ActiproSoftware.UIStudio.TabStrip
         public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotPressedBackgroundFill { get; set; }
     }
 
+    public class Office2003ToolWindowTabStripRenderer : TabStripRenderer
+    {
+    }
+
     public class VisualStudio2005ToolWindowTabStripRenderer : TabStripRenderer
     {
         public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotBackgroundFill { get; set; }

@@ -29,6 +29,18 @@ namespace NorleNo.Common.GdeGfxlib
         Replace = REPLACE,
     }
 
+    /// <summary>The status a shape's style is drawn for (CyShape.SetStyle).</summary>
+    public enum CyStyleType
+    {
+        Normal,
+        Selected,
+        Active,
+        Editing,
+        Disabled,
+        Editable = Editing,
+        Highlight = Active,
+    }
+
     /// <summary>A shape status whose change is reported through pvt_OnStatusChanged.</summary>
     public enum CyStatus
     {

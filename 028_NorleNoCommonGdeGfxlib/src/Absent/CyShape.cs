@@ -350,6 +350,19 @@ namespace NorleNo.Common.GdeGfxlib
             }
         }
 
+        /// <summary>Sets the style of one status.</summary>
+        public void SetStyle(CyStyleType type, CyStyle style)
+        {
+            switch (type)
+            {
+                case CyStyleType.Normal: StyleNormal = style; break;
+                case CyStyleType.Selected: StyleSelected = style; break;
+                case CyStyleType.Active: StyleActive = style; break;
+                case CyStyleType.Editing: StyleEditing = style; break;
+                default: StyleDisabled = style; break;
+            }
+        }
+
         /// <summary>The five styles in the order of the overload above: active, disabled, editing, normal, selected.</summary>
         public void SetAllStyles(CyStyle[] styles)
         {

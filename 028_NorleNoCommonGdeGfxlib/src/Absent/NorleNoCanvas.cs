@@ -22,6 +22,77 @@ namespace NorleNo.Common.GdeGfxlib
         }
 
         public NorleNoFramework Framework { get; private set; }
+
+        private Action<RectangleF> m_zoomToRect;
+        private Action<RectangleF> m_selectToRect;
+        private CySelectionRectangle m_dragRect;
+        private Point m_dragStart;
+
+        /// <summary>A drag with the left button and Ctrl held hands the client rectangle dragged out to the action (the editor zooms to it).</summary>
+        public void EnableZoomToRect(Action<RectangleF> zoomToRect)
+        {
+            m_zoomToRect = zoomToRect;
+        }
+
+        /// <summary>A drag with the left button from a place no shape covers hands the world rectangle dragged out to the action (the editor selects what it holds).</summary>
+        public void EnableSelectToRect(Action<RectangleF> selectToRect)
+        {
+            m_selectToRect = selectToRect;
+        }
+
+        /// <summary>Whether a zoom rectangle is being dragged out.</summary>
+        public bool IsZooming { get; private set; }
+
+        /// <summary>Whether a selection rectangle is being dragged out.</summary>
+        public bool IsSelecting { get; private set; }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                IsZooming = m_zoomToRect != null && (ModifierKeys & Keys.Control) != 0;
+                IsSelecting = !IsZooming && m_selectToRect != null && GetItemAt(e.Location) == null;
+                if (IsZooming || IsSelecting)
+                {
+                    m_dragStart = e.Location;
+                    m_dragRect = new CySelectionRectangle(this);
+                    m_dragRect.StartAtClientPt(e.Location);
+                    return;
+                }
+            }
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            if (IsZooming || IsSelecting)
+            {
+                m_dragRect.UpdateCurrentStopClientPt(e.Location);
+                return;
+            }
+            base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (IsZooming || IsSelecting)
+            {
+                RectangleF world = m_dragRect.StopAtClientPt(e.Location);
+                bool zooming = IsZooming;
+                IsZooming = IsSelecting = false;
+                if (zooming)
+                {
+                    m_zoomToRect(RectangleF.FromLTRB(Math.Min(m_dragStart.X, e.X), Math.Min(m_dragStart.Y, e.Y),
+                        Math.Max(m_dragStart.X, e.X), Math.Max(m_dragStart.Y, e.Y)));
+                }
+                else
+                {
+                    m_selectToRect(world);
+                }
+                return;
+            }
+            base.OnMouseUp(e);
+        }
     }
 
     /// <summary>
