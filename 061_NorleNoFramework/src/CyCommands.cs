@@ -79,6 +79,15 @@ namespace NorleNo.Framework
         public CyCommandID ID { get; private set; }
         public CyCommandID CommandID { get { return ID; } }
 
+        /// <summary>A link that merges into a menu as the action says, placed by the command of mergeTarget (InsertBefore: before it).</summary>
+        public BarCommandLink CreateCommandLink(bool beginGroup, CyCommandID mergeTarget, BarMergeAction mergeAction)
+        {
+            BarCommandLink link = CreateCommandLink(beginGroup);
+            link.MergeAction = mergeAction;
+            link.MergeTarget = mergeTarget.Category + "." + mergeTarget.Name;
+            return link;
+        }
+
         /// <summary>The framework's command for the ID, made and registered on first use.</summary>
         public static CyButtonCommand Obtain(NorleNoFramework framework, CyCommandID id, string text)
         {

@@ -23,6 +23,8 @@ namespace NorleNo.Framework
         public static readonly CyCommandID FilePrint = CyCommandID.ObtainID("File", "Print");
         public static readonly CyCommandID FilePrintPreview = CyCommandID.ObtainID("File", "Print Preview");
         public static readonly CyCommandID PrintPageSetup = CyCommandID.ObtainID("File", "Page Setup");
+        /// <summary>The Tools menu's Options command (a plug-in's Tools entry goes before it).</summary>
+        public static readonly CyCommandID ToolsOptions = CyCommandID.ObtainID("Tools", "Options");
     }
 
     /// <summary>What the View menu's zoom commands act on: the active editor's canvas.</summary>

@@ -25,6 +25,8 @@ namespace NorleNo.Framework
         public static readonly CyCommandID ViewId = CyCommandID.ObtainID("View", "View");
         public static readonly CyCommandID MenuViewId = ViewId;
         public static readonly CyCommandID MenuOtherWindowsId = CyCommandID.ObtainID("View", "Other Windows");
+        /// <summary>The Tools menu's id (a plug-in merges its command into that menu, e.g. 022's DMA wizard).</summary>
+        public static readonly CyCommandID MenuToolsId = CyCommandID.ObtainID("Tools", "Tools");
 
         private const string PluginFileFlag = "-f";
 
@@ -557,5 +559,14 @@ namespace NorleNo.Framework
     public class CyDocumentationPlugin
     {
         public const string HelpFileLeafPath = @"docs/norleno.chm";
+
+        private const string PluginGuid = "6F3A2C1E-9B4D-4E7A-8C21-5D0B7E9F4A13";
+
+        /// <summary>The application's documentation plug-in (made on first use); null without an application.</summary>
+        public static CyDocumentationPlugin GetAppPlugin()
+        {
+            CyApp app = CyApp.GetCurrentApp();
+            return app == null ? null : app.GetFromDataRepository(PluginGuid, () => new CyDocumentationPlugin());
+        }
     }
 }

@@ -32,6 +32,13 @@ namespace NorleNo.Common.Db.GarreTec
             m_bindContext = bindContext;
         }
 
+        /// <summary>The manager of an instance whose symbol's shapes a shape customizer edits through shapeEdit (none: null).</summary>
+        public CyInstMgr(CyInst inst, CyInstBindContext bindContext, ICySymbolShapeEdit_v2 shapeEdit)
+            : this(inst, bindContext)
+        {
+            ShapeEdit = shapeEdit;
+        }
+
         /// <summary>The query the customizer gets; it answers only while the manager lives.</summary>
         public ICyInstQuery_v1 GetInstQueryV1()
         {

@@ -1277,6 +1277,24 @@ namespace NorleNo.Common.Db.GarreTec
             return set.EvaluateParams(local, formal, master.ParamDefSet, this, prv, bindContext);
         }
 
+        /// <summary>
+        /// The text of a file of the instance's component (e.g. its DMA capability file) with each `=expr` evaluated
+        /// in the instance's context: its parameters as the bind context gives them, and its customizer's functions.
+        /// </summary>
+        public string TemplateProcessInstanceFile(CyInstBindContext bindContext, string text)
+        {
+            CyInstCustomizerProvider prv = new CyInstCustomizerProvider();
+            GetCustomizerProvider(bindContext, ref prv);
+            var local = new CyInstanceLocalChain(this, ActiveParams, bindContext) { InstCustomizerProvider = prv };
+            return CyExprEval.Create(new CyExprTypeMgr(string.Empty)).Interpolate(text, local);
+        }
+
+        /// <summary>The ID of the project whose design holds the schematic (its instances' notices carry it); null outside a project.</summary>
+        public static Guid? GetProjectId(CySchematic host)
+        {
+            return host == null ? null : CySsModel.GetProjectId(host);
+        }
+
         /// <summary>Sets one parameter's expression and evaluates the parameters again (kept when they evaluate without error).</summary>
         void ICyRestrictedParamAccess.SetParamExprAndRebind(string paramName, string expr)
         {

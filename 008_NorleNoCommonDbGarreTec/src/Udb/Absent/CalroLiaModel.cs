@@ -125,6 +125,20 @@ namespace NorleNo.Common.Db.GarreTec.Udb
             }
         }
 
+        /// <summary>
+        /// Writes the defines of the document's content for the instance's API (the fitter's &lt;instance&gt;_defs.h):
+        /// each state machine state's encoding, as &lt;instance&gt;_&lt;machine&gt;_&lt;state&gt;, by machine and state name.
+        /// </summary>
+        public void GenerateHeaderFileContents(string instName, System.IO.TextWriter writer)
+        {
+            foreach (CalroLiaFsmState state in FsmStates.OrderBy(s => s.EffectiveMachineName.CanonicalName, StringComparer.Ordinal)
+                .ThenBy(s => s.StateName.CanonicalName, StringComparer.Ordinal))
+            {
+                writer.WriteLine("#define {0}_{1}_{2} ({3}u)", instName, state.EffectiveMachineName.CanonicalName,
+                    state.StateName.CanonicalName, state.Encoding.Value);
+            }
+        }
+
         /// <summary>Once the document is read: the datapaths' instructions point back at them and their shapes show them.</summary>
         public void PostDeserializeFixup()
         {
