@@ -607,7 +607,8 @@ namespace NorleNo.Common.Base
 		SOURCE_ASM,     /* Any text-based source with assembly syntax */
 		LINKER_SCRIPT,  /* This is used by the linker to control section placement */
 		DOC,            /* Documentation, anything that is not derrived directly from source code. */
-		OTHER           /* Anything else */
+		OTHER,          /* Anything else */
+		SharedSource,   /* A source the processors of a multi-processor device share (the fitter's cyfitter_cfg.c) */
 	}
 
 	public delegate TResult CyFunc<T, TResult>(T arg);

@@ -327,6 +327,36 @@ namespace NorleNo.Common.Base
             FullName = name;
         }
 
+        /// <summary>
+        /// Adds the register aliases of the device's alias file to the defines: a line "&lt;alias&gt; &lt;name&gt;" defines
+        /// the alias as the name it stands for ('#' starts a comment). A file that cannot be read, or a line of
+        /// another form, gives the error (naming the file and line).
+        /// </summary>
+        public static CyErr LoadRegisterAliases(string aliasFile, IList<CyHeaderDefine> defines)
+        {
+            string[] lines;
+            try
+            {
+                lines = System.IO.File.ReadAllLines(aliasFile);
+            }
+            catch (Exception e)
+            {
+                return new CyErr(e, "Unable to read the register alias file '{0}': {1}", aliasFile, e.Message);
+            }
+            for (int i = 0; i < lines.Length; i++)
+            {
+                int comment = lines[i].IndexOf('#');
+                string[] words = (comment < 0 ? lines[i] : lines[i].Substring(0, comment))
+                    .Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                if (words.Length != 2)
+                    return new CyErr("{0}({1}): a register alias line holds an alias and the name it stands for.", aliasFile, i + 1);
+                defines.Add(new CyHeaderDefine(words[0], words[1]));
+            }
+            return CyErr.Ok;
+        }
+
         public string FullName { get; private set; }
 
         public IEnumerable<CyBlockInst> Blocks
