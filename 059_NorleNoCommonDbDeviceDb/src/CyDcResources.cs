@@ -148,6 +148,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>The placement directives (033's and 022's directive models) and the design-wide components' versions.</summary>
         PlacementDirectives,
         DesignWideComponents,
+        /// <summary>The EEPROM's contents (062's EEPROM model): whether they go into the hex file, the rows filled.</summary>
+        Eeprom,
     }
 
     /// <summary>The device the project has selected.</summary>
