@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Base.Controls;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using Xunit;
@@ -35,6 +38,40 @@ namespace NorleNo.Tests
                 Assert.Contains("Malformed fixed function block spec", err.Message);
                 Assert.Contains("Timer", err.Message);
                 Assert.False(check(CyPlaceDirectiveType.Normal, "U(1)").IsOk);
+            }
+        }
+
+        /// <summary>
+        /// The directives tab as the families' factories make it (062's editor over the PSoC model): a directive the model
+        /// refuses shows why on its place; the place the user enters instead is stored and checked again.
+        /// </summary>
+        [Fact]
+        public void APlaceEnteredInTheDirectivesTabIsStoredAndChecked()
+        {
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            using (CyApp.CreateConsoleUnattendedApp(new string[0]))
+            {
+                var mgr = new CyDWRMgr();
+                var model = (CyPlaceDirModel)Activator.CreateInstance(Type.GetType(
+                    "NorleNo.Device.FitterPSoC.Common.DesignWideResources.Directives.CyPkPlaceDirModel, NorleNo.Device.FitterPSoC", true),
+                    new object[] { mgr });
+                mgr.AllModels.Add(model);
+                mgr.SetAssociatedData(CyResourceDWRKey.PlacementDirectives,
+                    new CyDictionary<string, CyResourceEntry> { { "Timer_1", new CyResourceEntry("Normal:F(Widget,0)") } });
+                model.ReloadDesign(null);   // the stored directives checked, as when the project's design is read
+
+                using (var editor = (CyPlaceDirEditor)CyPlaceDirEditor.SetupInfo.Item3(mgr, null))
+                {
+                    CyTableViewRow row = editor.DwrTv.GetRow("Timer_1");
+                    CyTableViewCell place = row.Cells[CyPlaceDirEditor.CyPlaceDirTV.ValueColName];
+                    Assert.Equal("F(Widget,0)", place.Value);
+                    Assert.Contains("Malformed fixed function block spec", place.ErrorText);
+
+                    place.Value = "F(Timer,3)";
+                    Assert.Equal("F(Timer,3)", model.Directives.Single().Value);
+                    Assert.Equal(string.Empty, editor.DwrTv.GetRow("Timer_1").Cells[CyPlaceDirEditor.CyPlaceDirTV.ValueColName].ErrorText);
+                    Assert.True(mgr.IsModified);
+                }
             }
         }
     }

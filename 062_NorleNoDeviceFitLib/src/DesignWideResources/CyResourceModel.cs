@@ -145,14 +145,14 @@ namespace NorleNo.Device.FitLib.DesignWideResources
         /// <summary>The design's instances the model knows (by instance GUID path), in the design's order.</summary>
         private readonly Dictionary<string, CyInst> m_instances = new Dictionary<string, CyInst>();
 
-        /// <summary>The instance GUID paths of the design's instances the model is about.</summary>
-        protected IEnumerable<string> InstIDs
+        /// <summary>The instance GUID paths of the design's instances the model is about (its editors list them).</summary>
+        protected internal IEnumerable<string> InstIDs
         {
             get { return m_instances.Keys; }
         }
 
         /// <summary>The design's instance of the GUID path; null when the model does not know it.</summary>
-        protected CyInst GetInstance(string instId)
+        protected internal CyInst GetInstance(string instId)
         {
             CyInst inst;
             return instId != null && m_instances.TryGetValue(instId, out inst) ? inst : null;

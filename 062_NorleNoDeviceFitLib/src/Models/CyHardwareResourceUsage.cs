@@ -51,6 +51,35 @@ namespace NorleNo.Device.FitLib.Models
         {
         }
 
+        /// <summary>A row of its rows' totals (each used and available summed), the rows under it.</summary>
+        public static CyUsedResourceData CreateSummary(string name, CyUsedResourceCategory category, List<CyUsedResourceData> subData)
+        {
+            int used = 0, available = 0;
+            foreach (CyUsedResourceData d in subData)
+            {
+                used += System.Math.Max(0, d.Used);
+                available += System.Math.Max(0, d.Available);
+            }
+            return new CyUsedResourceData(name, category, used, available, subData, CyStaleFactor.Normal);
+        }
+
+        /// <summary>
+        /// The UDB row of the device, its UDB resources' rows under it: the share (of 100) of the most used resource of
+        /// those with a limit.
+        /// </summary>
+        public static CyUsedResourceData CreateUdb(NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice device, List<CyUsedResourceData> subData)
+        {
+            int share = 0;
+            foreach (CyUsedResourceData d in subData)
+            {
+                if (d.Available > 0 && d.Used > 0)
+                {
+                    share = System.Math.Max(share, (int)System.Math.Ceiling(100.0 * d.Used / d.Available));
+                }
+            }
+            return new CyUsedResourceData("UDB", CyUsedResourceCategory.Lab, share, 100, subData, CyStaleFactor.Normal);
+        }
+
         public string Name { get; private set; }
         public CyUsedResourceCategory Category { get; private set; }
         public int Used { get; private set; }

@@ -97,6 +97,8 @@ namespace NorleNo.Device.FitLib.DesignWideResources.DMA
             if (changed)
             {
                 SetDataInDWRMgr(CyResourceDWRKey.DMA_PRIORITY_KEY, data, GetAllInstGuidsToHierNames());
+                UpdateErrors();
+                OnModelChanged(EventArgs.Empty);
             }
         }
 

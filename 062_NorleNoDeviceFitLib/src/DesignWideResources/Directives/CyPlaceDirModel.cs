@@ -89,6 +89,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Directives
             return new[] { DWRMgr.CreateDocLoc(ResourceType.ToString(), string.Empty, ResourceLocalizedName) };
         }
 
+        /// <summary>Stores the directive (under its name, "Type:Value"; it replaces one of that name), then checks the directives again.</summary>
+        public void SetDirective(CyPlaceDirective directive)
+        {
+            CyDictionary<string, CyResourceEntry> data = GetStoredData(CyResourceDWRKey.PlacementDirectives);
+            data[directive.Name] = new CyResourceEntry(directive.Type + ":" + directive.Value);
+            SetDataInDWRMgr(CyResourceDWRKey.PlacementDirectives, data, null);
+            UpdateErrors();
+            OnModelChanged(EventArgs.Empty);
+        }
+
         /// <summary>The directive's value checked by its kind: a signal's, else a UDB's (U(...)) or a fixed block's.</summary>
         public CyErr Validate(CyPlaceDirective directive)
         {

@@ -56,6 +56,30 @@ namespace NorleNo.Device.FitLib.DesignWideResources.FlashSecurity
             return levels;
         }
 
+        /// <summary>The level of each row of the device (as the family reads them).</summary>
+        public IDictionary<uint, CyFlashProtectionLevel> GetProtectionLevels()
+        {
+            uint rows = RowCount;
+            return rows == 0 ? new Dictionary<uint, CyFlashProtectionLevel>() : GetProtectionLevels(0, rows - 1);
+        }
+
+        /// <summary>Stores the row's level (the unprotected level as no entry).</summary>
+        public void SetProtectionLevel(uint row, CyFlashProtectionLevel level)
+        {
+            CyDictionary<string, CyResourceEntry> data = GetStoredData(CyResourceDWRKey.FlashSecurity);
+            string key = row.ToString(CultureInfo.InvariantCulture);
+            if (level == CyFlashProtectionLevel.Unprotected)
+            {
+                data.Remove(key);
+            }
+            else
+            {
+                data[key] = new CyResourceEntry(level.ToString());
+            }
+            SetDataInDWRMgr(CyResourceDWRKey.FlashSecurity, data, null);
+            OnModelChanged(System.EventArgs.Empty);
+        }
+
         /// <summary>
         /// The packed levels, one array per flash array of the device (each row's pattern from the device's table, rows
         /// in order from the lowest bits up); nothing without a device or a table.

@@ -535,6 +535,38 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Systems
             return value;
         }
 
+        /// <summary>
+        /// The user's value of a setting (of a setting with choices, a choice's key or text): checked by the setting, then
+        /// stored (a choice by its key) with what the family makes follow from it, and the settings checked again. A value
+        /// the setting refuses is not stored: the error says why.
+        /// </summary>
+        public CyErr SetSystemData(string officialName, string value)
+        {
+            CySystemDataInfo info;
+            if (!TryGetDataInfo(officialName, out info))
+            {
+                return new CyErr("There is no system setting '{0}'.", officialName);
+            }
+            if (info.IsReadOnly)
+            {
+                return new CyErr("'{0}' cannot be changed: {1}", info.DisplayName, info.ReadOnlyReason);
+            }
+            CyErr err = info.Validate(value);
+            if (err.IsNotOk)
+            {
+                return err;
+            }
+            var choices = info as CySystemDataInfoEnum;
+            CyDictionary<string, CyResourceEntry> data = GetStoredData(CyResourceDWRKey.DEVICE_CONFIG);
+            data[officialName] = new CyResourceEntry(choices != null ? choices.pvt_GetKeyFromValue(value) : value);
+            info.pvt_SetValue(value);
+            OnSettingSystemData(officialName, data);
+            SetDataInDWRMgr(data);
+            UpdateErrors();
+            OnModelChanged(EventArgs.Empty);
+            return CyErr.Ok;
+        }
+
         /// <summary>Stores the system settings (the device configuration's entries).</summary>
         protected void SetDataInDWRMgr(CyDictionary<string, CyResourceEntry> data)
         {
