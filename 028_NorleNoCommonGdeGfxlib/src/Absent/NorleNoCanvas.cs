@@ -34,6 +34,12 @@ namespace NorleNo.Common.GdeGfxlib
             m_zoomToRect = zoomToRect;
         }
 
+        /// <summary>A Ctrl drag no longer zooms (the editor that enabled it is closing).</summary>
+        public void DisableZoomToRect()
+        {
+            m_zoomToRect = null;
+        }
+
         /// <summary>A drag with the left button from a place no shape covers hands the world rectangle dragged out to the action (the editor selects what it holds).</summary>
         public void EnableSelectToRect(Action<RectangleF> selectToRect)
         {
