@@ -436,6 +436,37 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
             return clk != null && clk.CheckTolerance;
         }
 
+        /// <summary>Whether the user chooses if the clock starts at reset: the system clocks'; the others start with their components.</summary>
+        public virtual bool GetCanSetStartOnReset(string clkID)
+        {
+            T clk = pvt_GetClockById(clkID);
+            return clk != null && clk.Scope == CyClockScope.System;
+        }
+
+        /// <summary>How the clock's frequency is derived from its source.</summary>
+        public CyClockDeriveType GetClockDeriveType(string clkID)
+        {
+            return pvt_GetClockById(clkID).DeriveType;
+        }
+
+        /// <summary>The tolerance above the desired frequency the solution may take (percent).</summary>
+        public double GetClockPlusTolerancePercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).PlusTolerancePercent;
+        }
+
+        /// <summary>The tolerance below the desired frequency the solution may take (percent).</summary>
+        public double GetClockMinusTolerancePercent(string clkID)
+        {
+            return pvt_GetClockById(clkID).MinusTolerancePercent;
+        }
+
+        /// <summary>Whether the user asked for the solution to be checked against the tolerance.</summary>
+        public bool GetClockCheckTolerance(string clkID)
+        {
+            return pvt_GetClockById(clkID).CheckTolerance;
+        }
+
         /// <summary>The period the user asked for (femtoseconds); 0 when the clock asks for none.</summary>
         public double GetClockDesiredPeriod(string clkID)
         {
