@@ -125,6 +125,26 @@ namespace NorleNo.Common.ProjMgmt.Library
             return TryGetSystemComponentType(componentName, out set) && System.Array.IndexOf(components, set) >= 0;
         }
 
+        /// <summary>The FM family's components 033's MFT editor places in a design: the timer and the pins it brings out.</summary>
+        public enum CompName
+        {
+            Mft,
+            Pin,
+        }
+
+        /// <summary>The components' names without their versions (an FM component is named after its block type).</summary>
+        private static readonly System.Collections.Generic.Dictionary<CompName, string> s_compBaseNames = new System.Collections.Generic.Dictionary<CompName, string>
+        {
+            { CompName.Mft, "fm_mft" },
+            { CompName.Pin, "fm_gpio" },
+        };
+
+        /// <summary>The newest version of the component the project's library holds; null when it holds none.</summary>
+        public static NorleNo.Common.ProjMgmt.Model.CyCompName GetLatest(CompName component, NorleNo.Common.ProjMgmt.Model.ICyComponentManager project)
+        {
+            return project.Library.GetLastestComponent(s_compBaseNames[component]);
+        }
+
         /// <summary>The component type of the system component's latest version: its name, the library holding no other.</summary>
         public static string GetMaxComponentVersion(Set component)
         {
