@@ -17,6 +17,10 @@ namespace NorleNo.Common.Db.GarreTec
         WIRE_BY_AUTO_NAME = 2,
         INPUT_TERMINAL = 3,
         OUTPUT_TERMINAL = 4,
-        INOUT_TERMINAL = 5
+        INOUT_TERMINAL = 5,
+        /// <summary>A signal a tool adds to the design (033's MFT model joins the terminals of the instances it adds).</summary>
+        Designer = 6,
+        /// <summary>Held by no one.</summary>
+        None = INVALID,
     }
 }

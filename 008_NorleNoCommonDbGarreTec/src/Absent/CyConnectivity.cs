@@ -173,6 +173,29 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
+        /// <summary>What holds the signal first; None when nothing does.</summary>
+        public CySignalCreator Creator
+        {
+            get
+            {
+                foreach (CySignalCreator creator in m_creators.Keys)
+                {
+                    return creator;
+                }
+                return CySignalCreator.None;
+            }
+        }
+
+        /// <summary>The signal's segment (made when it has none) of the canonical name.</summary>
+        public CySigSeg pvt_GrabSigSeg(string canonicalName)
+        {
+            foreach (CySigSeg seg in m_sigSegs)
+            {
+                return seg;
+            }
+            return new CySigSeg(this);
+        }
+
         /// <summary>Whether anything still holds the signal.</summary>
         public bool IsHeld
         {
@@ -214,6 +237,15 @@ namespace NorleNo.Common.Db.GarreTec
             if (!m_connectables.Contains(connectable))
             {
                 m_connectables.Add(connectable);
+            }
+        }
+
+        /// <summary>The terminal of an instance carries the segment's name (through its shape).</summary>
+        public void pvt_InsertTerminal(CyInstTerminal terminal)
+        {
+            if (terminal.Connectable != null)
+            {
+                pvt_InsertConnectable(terminal.Connectable);
             }
         }
 

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Runtime.InteropServices;
 using NorleNo.Common.Base;
 using NorleNo.Common.GdeGfxlib;
@@ -487,17 +488,38 @@ namespace NorleNo.Common.Db.GarreTec
         /// <summary>The segment of the signal of that name, made when the model has none.</summary>
         public CySigSeg GrabSigSeg(string name)
         {
+            return GrabSignal(name).pvt_GrabSigSeg(name);
+        }
+
+        /// <summary>The signal of that name, made (held by nothing) when the model has none.</summary>
+        public CySignal GrabSignal(string name)
+        {
             CySignal signal;
             if (!m_signals.TryGetValue(name, out signal))
             {
                 signal = new CySignal(name);
                 m_signals[name] = signal;
             }
-            foreach (CySigSeg seg in signal.SigSegs)
+            return signal;
+        }
+
+        /// <summary>A name no signal of the model has: Net_1, Net_2, ...</summary>
+        public string GetAvailableNetName()
+        {
+            for (int i = 1; ; i++)
             {
-                return seg;
+                string name = "Net_" + i.ToString(CultureInfo.InvariantCulture);
+                if (!m_signals.ContainsKey(name) && IsAvailableHdlName(name))
+                {
+                    return name;
+                }
             }
-            return new CySigSeg(signal);
+        }
+
+        /// <summary>The model's crates (its wires, instances and plain shapes), in the order they were put in.</summary>
+        public IEnumerable<CyCrate> Crates
+        {
+            get { return m_cartons.OfType<CyCrate>(); }
         }
 
         public IEnumerable<CySignal> Signals

@@ -1200,6 +1200,40 @@ namespace NorleNo.Common.Db.GarreTec
             return Create(master, symbol, name, bindContext);
         }
 
+        /// <summary>
+        /// An instance a tool adds to the design as the background elaboration sees it: the newest library component
+        /// of that name of the project, named by the parameter INSTANCE_NAME, its id the UUID, the other parameters
+        /// set to the values given; its terminals those of its symbol. Null (the error given) when the project's
+        /// library lacks the component or a parameter cannot be set.
+        /// </summary>
+        public static CyInst CreateBgeInjectableInst(CyNameBasedUUID uuid, string componentName, CyElabInstBindContext bindContext,
+            Dictionary<string, string> paramValues, out CyErr err)
+        {
+            CyComponentMaster master = bindContext.Library == null ? null : bindContext.Library.GetComponentMaster(componentName, bindContext.ComponentSelector);
+            if (master == null)
+            {
+                err = new CyErr("The library has no component '{0}'.", componentName);
+                return null;
+            }
+            string name;
+            if (!paramValues.TryGetValue("INSTANCE_NAME", out name))
+            {
+                name = master.DefaultInstanceName;
+            }
+            CyInst inst = Create(master, CreateSymbol(master, bindContext.ComponentManager), name, bindContext);
+            inst.m_instGuid = uuid.ToString();
+            err = CyErr.OK;
+            foreach (KeyValuePair<string, string> param in paramValues)
+            {
+                if (param.Key != "INSTANCE_NAME" && (err = inst.SetParamExpr(param.Key, param.Value, bindContext)).IsNotOk)
+                {
+                    return null;
+                }
+            }
+            inst.AcceptOwner();
+            return inst;
+        }
+
         private static CyInst Create(CyComponentMaster master, CySymbol symbol, string name, CyInstBindContext bindContext)
         {
             var inst = new CyInst(CyInstShape.Create(name, master.Name, master.Terminals), master.Name) { SharedMaster = symbol };
