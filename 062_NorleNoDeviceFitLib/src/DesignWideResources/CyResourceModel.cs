@@ -125,9 +125,10 @@ namespace NorleNo.Device.FitLib.DesignWideResources
 
         /// <summary>
         /// Stores the model's settings under the section. The instance names map each instance GUID path of the
-        /// settings' keys to its name in the design (the file keeps the GUID paths).
+        /// settings' keys to its name in the design (the file keeps the GUID paths). True when stored (a model may add
+        /// to the storing: 033's MFT model tells the background elaboration).
         /// </summary>
-        protected void SetDataInDWRMgr(CyResourceDWRKey key, CyDictionary<string, CyResourceEntry> data,
+        protected virtual bool SetDataInDWRMgr(CyResourceDWRKey key, CyDictionary<string, CyResourceEntry> data,
             IDictionary<string, string> instGuidsToHierNames, bool markModified = true)
         {
             var mgr = m_dwrMgr as CyDWRMgr;
@@ -140,6 +141,7 @@ namespace NorleNo.Device.FitLib.DesignWideResources
                     mgr.SetIsModifiedState(wasModified);
                 }
             }
+            return mgr != null;
         }
 
         /// <summary>The design's instances the model knows (by instance GUID path), in the design's order.</summary>
