@@ -174,6 +174,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         MAX_CPU_SPEED = CPU_Clock,
+        /// <summary>The IMO's highest frequency (MHz) as the P35 IMO control names it: it offers the IMO frequencies up to it.</summary>
+        IMO_IN_HIGH_RANGE = IMO_FREQ,
         ProductMaxSpeedMHz = CPU_Clock,
         /// <summary>Flash size in kilobytes (the name 022's bitstreams use).</summary>
         flash_size = Flash,

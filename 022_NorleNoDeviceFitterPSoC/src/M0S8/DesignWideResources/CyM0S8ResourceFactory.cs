@@ -11,6 +11,7 @@ using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.DesignWideResources.Components;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 
 using NorleNo.Framework;
 

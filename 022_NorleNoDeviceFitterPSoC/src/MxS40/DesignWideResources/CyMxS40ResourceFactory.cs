@@ -23,6 +23,7 @@ using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks;
 using NorleNo.Device.FitLib.DesignWideResources.GlobalSignals;
 using NorleNo.Device.FitLib.DesignWideResources.Interrupts;
 using NorleNo.Device.FitLib.DesignWideResources.Components;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using NorleNo.Device.FitLib.DesignWideResources.DRC;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Pins;
 using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.DMA;

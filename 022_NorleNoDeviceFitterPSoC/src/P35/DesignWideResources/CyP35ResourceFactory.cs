@@ -15,6 +15,8 @@ using NorleNo.Device.FitLib.DesignWideResources.DMA;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.DesignWideResources.Components;
+using NorleNo.Device.FitLib.DesignWideResources.Directives;
+using NorleNo.Device.FitLib.DesignWideResources.EEPROM;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Chip;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.Directives;
 using NorleNo.Device.FitterPSoC.Common.DesignWideResources.FlashSecurity;

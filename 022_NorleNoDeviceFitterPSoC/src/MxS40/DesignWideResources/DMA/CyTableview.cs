@@ -85,7 +85,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.DMA
             list.Insert(list.Count - 1, new CyTableViewTextCell(false));
             // Building a new row from the extended cell list gives the row one cell for each
             // column.
-            return new CyTableViewRow(list);
+            return new CyTableViewRow(list.ToArray());
         }
     }
 
