@@ -80,6 +80,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public bool PerformAltIDMatch { get; private set; }
         public bool AlwaysGenerateInst { get; private set; }
         public bool NeverPad { get; private set; }
+        /// <summary>Whether the terminal carries a digital or an analog signal (digital unless the device says).</summary>
+        public CySignalType SignalType { get; set; }
     }
 
     /// <summary>A primitive block of the device: its terminals and the driver group (PDSC) it belongs to.</summary>
@@ -135,6 +137,31 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         /// "CLKMO,voltage,min,max,min,max": below and from that VCC), CLKHC's "CLKHC,rows of six...,default".
         /// </summary>
         public string FmClockRange { get; set; }
+
+        /// <summary>The drawing of the device's multi-function timer (a schematic the MFT editor shows).</summary>
+        public string MftFile { get; set; }
+
+        /// <summary>The series of the device's core as the driver library names it (PDL_FM0P_CORE, PDL_FM3_CORE, PDL_FM4_CORE).</summary>
+        public string McuCore { get; set; }
+
+        /// <summary>The device's core type as the driver library names it (PDL_MCU_TYPE: PDL_FM4_TYPE3, ...).</summary>
+        public string McuCoreType { get; set; }
+
+        /// <summary>The driver library's core types by name with their values (its later types have the higher values).</summary>
+        public IDictionary<string, int> McuCoreTypeValues { get; set; }
+
+        /// <summary>The value of the core type of that name; -1 when the library gives none.</summary>
+        public int GetMcuCoreTypeValue(string coreType)
+        {
+            int value;
+            return McuCoreTypeValues != null && coreType != null && McuCoreTypeValues.TryGetValue(coreType, out value) ? value : -1;
+        }
+
+        /// <summary>The value of the device's core type.</summary>
+        public int GetCurrentMcuCoreType(ICyDcDevice device)
+        {
+            return device.DeviceParams.FmData.GetMcuCoreTypeValue(device.DeviceParams.FmData.McuCoreType);
+        }
 
         /// <summary>The device's default pdl_user.h, which the code generator copies with the used drivers switched on.</summary>
         public string DefaultUserPdlFile { get; set; }

@@ -171,6 +171,8 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         HSCompDACs,
         /// <summary>Whether the device's pins that no package bonds count as I/Os (a bool).</summary>
         InternalIOSupported,
+        /// <summary>The address of the device's datasheet (a string; 033's MFT editor opens it).</summary>
+        Datasheet,
         /// <summary>Not a resource: the number of names, and the answer for a block type no resource counts.</summary>
         CY_RSC_COUNT,
         MAX_CPU_SPEED = CPU_Clock,
@@ -230,6 +232,17 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public static bool IsP35(ICyDcDevice dev)
         {
             return dev.IsPSoC3 || dev.IsPSoC5;
+        }
+
+        /// <summary>Whether the FM device's core is of that series, as the driver library names it (PDL_MCU_CORE: PDL_FM0P_CORE, ...).</summary>
+        public static bool IsFM0(ICyDcDevice dev) { return IsFMCore(dev, "PDL_FM0P_CORE"); }
+        public static bool IsFM3(ICyDcDevice dev) { return IsFMCore(dev, "PDL_FM3_CORE"); }
+        public static bool IsFM4(ICyDcDevice dev) { return IsFMCore(dev, "PDL_FM4_CORE"); }
+
+        private static bool IsFMCore(ICyDcDevice dev, string core)
+        {
+            CyDcFmData fm = dev == null || dev.DeviceParams == null ? null : dev.DeviceParams.FmData;
+            return fm != null && fm.McuCore == core;
         }
 
         /// <summary>Whether the catalog gives the device a value of the resource.</summary>
