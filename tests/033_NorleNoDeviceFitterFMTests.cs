@@ -557,36 +557,174 @@ namespace NorleNo.Tests
             }
             Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(fit).Value["fm_mfs"]);
         }
+    }
+}
 
-        /// <summary>A priority chosen in the design-wide resources is its interrupt's in cyfitter.h, as the fit's code generation writes it.</summary>
-        [Fact]
-        public void AChangedInterruptPriorityReachesTheGeneratedCode()
+namespace NorleNo.Tests
+{
+    using System.Windows.Forms;
+    using NorleNo.Common.ProjMgmt.Model;
+    using NorleNo.Framework;
+    using NorleNo.Gde.Common;
+    using NorleNo.Gde.DesignWideResources;
+
+    /// <summary>The device catalog with the FM device of the tests (the catalog's own FM device carries no FM data).</summary>
+    class P033_Catalog : ICyDcCatalog
+    {
+        readonly ICyDcDevice m_device;
+
+        public P033_Catalog(ICyDcDevice device) { m_device = device; }
+        public string Name { get { return "P033"; } }
+        public ICyDcDevice GetDevice(uint siliconId) { return m_device; }
+        public ICyDcDevice GetDevice(string name) { return name == m_device.PartNumber ? m_device : null; }
+        public string LookupDeviceDisplayName(uint siliconId, CyDcSiliconRev revision, bool withRevision) { return m_device.PartNumber; }
+        public IEnumerable<ICyDcDevice> Devices { get { return new[] { m_device }; } }
+        public ICyDcDevice DefaultDevice { get { return m_device; } }
+        public IEnumerable<ICyDcHardwareArchitecture> HardwareArchitectures { get { return new ICyDcHardwareArchitecture[0]; } }
+        public IEnumerable<ICyDcDevice> GetDevices() { return Devices; }
+        public IEnumerable<ICyDcMarketingFamily> MarketingFamilies { get { return new ICyDcMarketingFamily[0]; } }
+        public ICyDcMarketingFamily GetMarketingFamily(string name) { return null; }
+    }
+
+    /// <summary>
+    /// An FM project's design-wide resources opened as the IDE opens them (the GDE plug-in's .cydwr factory), with the FM
+    /// fitter's plug-in loaded as the IDE's plug-ins file loads it: the FM clock and interrupt editors are among the
+    /// tabs, and a priority chosen in the interrupt editor is saved with the project and reaches the code the fit generates.
+    /// </summary>
+    [Collection("serial")]
+    public class P033_DwrEditorTests : IDisposable
+    {
+        readonly CyApp m_app;
+        readonly NorleNoFramework m_framework = new NorleNoFramework();
+        readonly CyFitterFmPlugin m_fm = new CyFitterFmPlugin();
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033-dwr-" + Guid.NewGuid().ToString("N"));
+        readonly ICyDcCatalog m_catalog;
+        readonly P033_Device m_device = new P033_Device();
+
+        public P033_DwrEditorTests()
         {
-            var device = new P033_Device();
-            device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
-            File.WriteAllText(device.FmData.DefaultUserPdlFile, "#define PDL_PERIPHERAL_ENABLE_MFS0 PDL_OFF\n");
-            m_project.SelectedDevice = device;
-            m_project.DWRMgr = P033_Factory.SelectDevice(device, m => new CyFmInterruptModel(m, null));
-            var interrupts = m_project.DWRMgr.GetResourceModel<CyFmInterruptModel>(CyResourceType.Interrupt);
-            interrupts.SetMode(1);
-            interrupts.SetPriority(device.UsableProcessors[0], "2", new CyPriority(3, false));
-            var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(m_project, m_dir);
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            m_catalog = CyDcPlugin.GetAppPlugin().DeviceCatalog;
+            CyDcPlugin.GetAppPlugin().DeviceCatalog = new P033_Catalog(m_device);
+            // The IDE's editors are made with the main window's framework (as NorleNoApp sets it).
+            NorleNoFramework.MainFramework = m_framework;
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin(), m_fm }, m_framework);
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            m_fm.Closed();
+            NorleNoFramework.MainFramework = null;
+            CyDcPlugin.GetAppPlugin().DeviceCatalog = m_catalog;
+            m_app.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        private CyDWREditor Open()
+        {
+            CyErr err;
+            string file = Path.Combine(m_dir, "Design.cydwr");
+            Assert.True(m_framework.DocumentManager.OpenFile(file, out err), err.Message);
+            ICyDocument doc;
+            Assert.True(m_framework.DocumentManager.TryGetDocument(file, out doc));
+            return (CyDWREditor)doc;
+        }
+
+        [Fact]
+        public void TheFmClockAndInterruptEditorsAreShownAndAChosenPriorityIsGenerated()
+        {
+            new LanlaToProjectPSoCExe(Path.Combine(m_dir, "Design.cyprj")) { SelectedDevice = m_device }.Save();
+            CyDWREditor doc = Open();
+            CyDWRTabControl tabs = doc.Controls.OfType<CyDWRTabControl>().Single();
+            Assert.IsType<CyFmClockEditor>(tabs.GetEditor(NorleNo.Device.FitLib.cyfitlib.Clocks));
+            var interrupts = (CyFmInterruptEditor)tabs.GetEditor(NorleNo.Device.FitLib.cyfitlib.Interrupts);
+            var cell = (CyTableViewComboBoxCell)interrupts.DwrTv.GetRow("1").Cells[CyOldInterruptTV.COL_NAME_PRIORITY];
+            cell.SelectedItem = cell.Items.Cast<CyPriority>().Single(p => p.Priority == 4);
+            doc.Save();
+            m_framework.DocumentManager.CloseDocument(doc);
+
+            // The fit reads the project as saved; its code generation writes the priority.
+            CyErr err;
+            CyDWRMgr mgr = LanlaToProjectPSoCExe.GetDWRMgr(Path.Combine(m_dir, "Design.cydwr"), out err);
+            var project = mgr.GetOwningProject<LanlaToProjectPSoCExe>();
+            m_device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
+            File.WriteAllText(m_device.FmData.DefaultUserPdlFile, string.Empty);
+            var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(project, m_dir);
             Assert.True(options.ProcessProject());
             string cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = m_dir;
             try
             {
                 var placement = new CyRsltOrErr<IDictionary<CyFmCell, CyFmBlock>>(new Dictionary<CyFmCell, CyFmBlock>());
-                Assert.True(CyFmCodeGen.Generate(null, placement, options, CyFmChip.Create(device, null), null, new string[0],
+                Assert.True(CyFmCodeGen.Generate(null, placement, options, CyFmChip.Create(m_device, null), null, new string[0],
                     out var buildItems, out var referenceItems, out var elabDeps).IsOk);
             }
             finally
             {
                 Environment.CurrentDirectory = cwd;
             }
-            string header = File.ReadAllText(Path.Combine(m_dir, "cyfitter.h"));
-            Assert.Contains("#define MFS0TX__INTC_PRIOR_NUM 3u", header);
-            Assert.Contains("#define MFS0RX__INTC_PRIOR_NUM 15u", header);
+            Assert.Contains("#define SWWDG__INTC_PRIOR_NUM 4u", File.ReadAllText(Path.Combine(m_dir, "cyfitter.h")));
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using NorleNo.Common.Db.GarreTec;
+    using NorleNo.Device.FitterFM.DesignWideResources.MFT;
+    using NorleNo.Framework;
+
+    /// <summary>
+    /// The FM multi-function timer's settings (the MFT model the family's factory makes for a device with an MFT): a
+    /// waveform channel configured while the output compare channels it drives are not is an error on its MFT (as is a
+    /// compare channel without its timer), and a configured channel switches its driver on in the driver library's user file.
+    /// </summary>
+    [Collection("serial")]
+    public class P033_MftTests : IDisposable
+    {
+        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+
+        public P033_MftTests()
+        {
+            CyPlugin.InitializePlugins(new ICyPlugin[] { new CyBGElaborator() }, new NorleNoFramework());
+        }
+
+        public void Dispose()
+        {
+            m_app.Dispose();
+        }
+
+        [Fact]
+        public void AWaveformChannelNeedsItsCompareChannelsAndAConfiguredChannelEnablesItsDriver()
+        {
+            var device = new P033_Device();
+            CyDcFmData fm = device.FmData;
+            device.FmData = new CyDcFmData(fm.ResourceCounts.Concat(new[] { new KeyValuePair<string, uint>("fm_mft", 1) }).ToDictionary(c => c.Key, c => c.Value))
+            {
+                FmClockRange = fm.FmClockRange,
+                FmMainPllInOutRange = fm.FmMainPllInOutRange,
+            };
+            // The timer's channels check the clocks they count.
+            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null), m => new CyMftModel(m, null));
+            var model = mgr.GetResourceModel<CyMftModel>(CyResourceType.MFT);
+            CyMftData mft = model.CreateMftDataForEdit(0);
+            Assert.True(mft.SetValue("WFG ch.10", "Configure", "True").IsOk);
+            model.SetMftData(mft);
+            model.ReloadDesign(null);
+            Assert.Contains("WFG ch.10", model.NoticeSet.Msgs.Single().MsgText);
+
+            mft = model.CreateMftDataForEdit(0);
+            Assert.True(mft.SetValue("OCU ch.0", "Configure", "True").IsOk);
+            Assert.True(mft.SetValue("OCU ch.1", "Configure", "True").IsOk);
+            Assert.True(mft.SetValue("FRT ch.0", "Configure", "True").IsOk);
+            model.SetMftData(mft);
+            model.ReloadDesign(null);
+            Assert.Empty(model.NoticeSet.Msgs);
+            var defines = new HashSet<string>();
+            model.EnableDefinesInPdlUserFile(defines);
+            Assert.Contains("PDL_PERIPHERAL_ENABLE_MFT0_OCU", defines);
         }
     }
 }

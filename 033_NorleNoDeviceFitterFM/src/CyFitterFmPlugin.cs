@@ -1,8 +1,11 @@
-// Written from its callers (033's CyProgram, 055's callalio): the
-// FM fitter's plug-in, kept by the application under its GUID.
+// Written from its callers (033's CyProgram, 055's callalio, the IDE's plug-ins file): the
+// FM fitter's plug-in, kept by the application under its GUID. It registers the FM family's design-wide resources
+// factory for the catalog's FM devices, so an FM project's manager makes the FM models and the IDE shows their editors.
 using System;
 using System.Reflection;
 using NorleNo.Common.Base;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Device.FitterFM.DesignWideResources;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterFM
@@ -20,10 +23,29 @@ namespace NorleNo.Device.FitterFM
             }
         }
 
-        public void Init(NorleNoFramework framework) { }
+        /// <summary>The family the catalog gives FM devices.</summary>
+        public const string FAMILY = "FM";
+
+        private CyFMResourceFactory m_factory;
+
+        public void Init(NorleNoFramework framework)
+        {
+            // A device of the family whose catalog entry gives no FM data (block counts, interrupts, clocks) has no
+            // FM resources to show.
+            m_factory = new CyFMResourceFactory(framework)
+            {
+                SupportedDevices = device => device.Family == FAMILY && device.DeviceParams != null && device.DeviceParams.FmData != null
+            };
+            CyDWRMgr.ResourceFactories.Add(m_factory);
+        }
+
         public void PostPluginsLoadedInit() { }
         public CyClosingResult Closing() { return CyClosingResult.Ok; }
-        public void Closed() { }
+
+        public void Closed()
+        {
+            CyDWRMgr.ResourceFactories.Remove(m_factory);
+        }
 
         /// <summary>The plug-in kept in the current application; null when not loaded.</summary>
         public static CyFitterFmPlugin GetAppPlugin()
