@@ -14,7 +14,7 @@ namespace NorleNo.Common.Db.GarreTec
     /// If wish to use the default styles/data items and not have to explicity setup these user
     /// specified settings, one would not instantiate this class.
     /// </summary>
-    public class CyArchPreferences : GarreTecShapePreferences
+    public class CyArchPreferences : GarreTecShapePreferences, System.IDisposable
     {
         /// <summary>
         /// The model may be null; every setting getter then falls back to the base class default.
@@ -260,6 +260,12 @@ namespace NorleNo.Common.Db.GarreTec
                 return new CyStyle(new CyPen(terminalConnectColor, WireSize), (CyBrush)null);
 
             return base.CreateTerminalRectStyle();
+        }
+
+        /// <summary>The preferences let go of the model: its document properties are no longer read, the defaults apply.</summary>
+        public void Dispose()
+        {
+            m_model = null;
         }
 
         private CySsModel m_model;

@@ -132,6 +132,13 @@ namespace NorleNo.Common.ProjMgmt.Model
         public List<LanlaToProject> CodeDependencies { get; } = new List<LanlaToProject>();
 
         private readonly Dictionary<string, CyToolChainSettings> m_settings = new Dictionary<string, CyToolChainSettings>();
+        private readonly CyProjectGlobalSettings m_globalSettings = new CyProjectGlobalSettings();
+
+        /// <summary>The project's settings that no build configuration changes (the fitter's custom options, ...), as its project file holds them.</summary>
+        public CyProjectGlobalSettings ReadonlyGlobalSettings
+        {
+            get { return m_globalSettings; }
+        }
 
         /// <summary>The items of type T of the workspace that belong to this project.</summary>
         public IEnumerable<T> AllItems<T>(SearchOption option, bool includeGenerated) where T : LanlaToItem

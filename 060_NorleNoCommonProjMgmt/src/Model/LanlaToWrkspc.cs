@@ -37,6 +37,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         public bool GenerateDescriptionFiles;
         /// <summary>Build settings, each as toolchain/config key, tool, name, value.</summary>
         public string[][] Settings;
+        /// <summary>Settings no build configuration changes, each as page, name, value.</summary>
+        public string[][] GlobalSettings;
         /// <summary>The version of the application that last saved the project (none in a file saved before it was kept).</summary>
         public string AppVersionLastSavedWith;
     }
@@ -427,6 +429,10 @@ namespace NorleNo.Common.ProjMgmt.Model
             {
                 m_settingsByKey(setting[0]).Get(setting[1]).SetValue(setting[1], setting[2], setting[3]);
             }
+            foreach (string[] setting in data.GlobalSettings ?? new string[0][])
+            {
+                m_globalSettings.Set((CyPropertyPagesEnums)Enum.Parse(typeof(CyPropertyPagesEnums), setting[0]), setting[1], setting[2]);
+            }
         }
 
         private CyToolChainSettings m_settingsByKey(string key)
@@ -466,6 +472,7 @@ namespace NorleNo.Common.ProjMgmt.Model
                 }
             }
             data.Settings = settings.ToArray();
+            data.GlobalSettings = m_globalSettings.All.ToArray();
             data.AppVersionLastSavedWith = AppVersion.ToString();
         }
 

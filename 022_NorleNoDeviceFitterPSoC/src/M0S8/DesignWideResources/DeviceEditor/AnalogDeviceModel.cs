@@ -156,7 +156,7 @@ namespace NorleNo.Device.FitterPSoC.M0S8.DesignWideResources.DeviceEditor
             if (project != null)
             {
                 var props = project.ReadonlyGlobalSettings;
-                var propVal = props.GetPropertyAsString(CyPropertyPagesEnum.PATHS_ASSEMBLER, "Custom Fitter Options");
+                var propVal = props.GetPropertyAsString(CyPropertyPagesEnums.PATHS_ASSEMBLER, "Custom Fitter Options");
                 string[] customOpts = propVal.Value.Split(new[] {' '});
                 foreach (string opt in customOpts)
                 {
