@@ -26,6 +26,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources
             return device != null && SupportedDevices != null && SupportedDevices(device);
         }
 
+        /// <summary>Whether the device's analog device editor (and its model) is offered: its device data name the picture it draws.</summary>
+        protected static bool EnableAnalogDeviceViewer(ICyDcDevice device)
+        {
+            return device != null && device.DeviceParams != null && !string.IsNullOrEmpty(device.DeviceParams.AnalogDeviceEditorFile);
+        }
+
         /// <summary>The models of the manager's selected device.</summary>
         protected abstract IEnumerable<CyResourceModel> ResourceModels(ICyResourceModelMgr dwrMgr);
 
