@@ -113,10 +113,28 @@ namespace NorleNo.Common.ProjMgmt.Model
             DPS_NONE_REMAP = 4,
         }
 
+        /// <summary>A port's drive mode at reset (two bits of the NVL, the values of the fitter's port POR modes).</summary>
+        public enum DriveMode
+        {
+            INP_DIS_HI_Z = 0,
+            INP_EN_HI_Z = 1,
+            INP_DIS_LO = 2,
+            INP_DIS_HI = 3,
+        }
+
         public CyP3CustNvl(byte[] data)
         {
+            byte b0 = data != null && data.Length > 0 ? data[0] : (byte)0;
+            byte b1 = data != null && data.Length > 1 ? data[1] : (byte)0;
             byte b2 = data != null && data.Length > 2 ? data[2] : (byte)0;
             byte b3 = data != null && data.Length > 3 ? data[3] : (byte)0;
+            // Two bits a port, low bits first: ports 0-3 in byte 0, ports 4-6 and 12 in byte 1, port 15 in byte 2.
+            PortDriveMode = new DriveMode[9];
+            for (int i = 0; i < 8; i++)
+            {
+                PortDriveMode[i] = (DriveMode)(((i < 4 ? b0 : b1) >> (2 * (i % 4))) & 3);
+            }
+            PortDriveMode[8] = (DriveMode)(b2 & 3);
             OptionalXres = (b2 & 0x80) != 0;
             FastIMO = (b3 & 0x01) != 0;
             DPS = (DebugPortSelect)((b3 >> 1) & 3);
@@ -127,6 +145,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         public bool FastIMO { get; private set; }
         public DebugPortSelect DPS { get; private set; }
         public bool EccEnabled { get; private set; }
+        /// <summary>The reset drive mode of each port by its position (ports 0-6, 12, 15).</summary>
+        public DriveMode[] PortDriveMode { get; private set; }
     }
 
     public partial class CyBootloadableBuildData

@@ -47,6 +47,12 @@ namespace NorleNo.Common.ProjMgmt.Model
             get { return CyAbsPath.Convert(Path.GetDirectoryName(CanonicalName)).Value; }
         }
 
+        /// <summary>The folder code generation writes the project's generated architecture and working files in (codegentemp).</summary>
+        public CyAbsPath GenArchitectureDir
+        {
+            get { return DirectoryName.Append("codegentemp").Value; }
+        }
+
         /// <summary>The project's ID under the name the elaboration and the fitters use.</summary>
         public Guid ProjectID
         {
@@ -253,6 +259,29 @@ namespace NorleNo.Common.ProjMgmt.Model
             IsCompilableFileType = COMPILABLE.Contains(Extension);
         }
 
+        /// <summary>
+        /// A file of the kind built for the processors of the types given (or those listed), with the toolchains
+        /// listed (null: all) and not with those excluded (null: none); a shared source is a C source.
+        /// </summary>
+        public CyBuildType(CyFileType fileType, IEnumerable<CyDcProcessorType> processorTypes, IList<CyDcProcessor> processors,
+            IList<string> toolchains, IList<string> excludedToolchains)
+            : this(fileType == CyFileType.HEADER ? ".h" : fileType == CyFileType.SOURCE_C || fileType == CyFileType.SharedSource ? ".c" : string.Empty)
+        {
+            FileType = fileType;
+            ProcessorTypes = processorTypes == null ? new List<CyDcProcessorType>() : processorTypes.ToList();
+            Processors = processors;
+            m_toolchains = toolchains;
+            m_excludedToolchains = excludedToolchains;
+        }
+
+        private readonly IList<string> m_toolchains;
+        private readonly IList<string> m_excludedToolchains;
+
+        public CyFileType FileType { get; private set; }
+        /// <summary>The processor types the file is built for (none: the project's).</summary>
+        public IList<CyDcProcessorType> ProcessorTypes { get; private set; }
+        public IList<CyDcProcessor> Processors { get; private set; }
+
         /// <summary>The extension of the files of this type ("" for a file the build does nothing with).</summary>
         public string Extension { get; private set; }
 
@@ -261,7 +290,8 @@ namespace NorleNo.Common.ProjMgmt.Model
         /// <summary>C and C++ sources build with every toolchain.</summary>
         public bool IsValidFor(string toolchainGenericName)
         {
-            return IsCompilableFileType;
+            return IsCompilableFileType && (m_toolchains == null || m_toolchains.Contains(toolchainGenericName)) &&
+                (m_excludedToolchains == null || !m_excludedToolchains.Contains(toolchainGenericName));
         }
     }
 
