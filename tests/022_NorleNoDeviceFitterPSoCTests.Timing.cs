@@ -135,3 +135,57 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// The timing parameter file as the PSoC 3/5 timing model loads it (CyStaTimingInfo.LoadTiming, through its
+    /// unit-test entry, with the family's factory CyP3StaParamFactory): a condition's block delays, and a condition
+    /// that scales another's.
+    /// </summary>
+    public class P022_TimingParameterTests
+    {
+        static readonly Assembly Fitter = Assembly.Load("NorleNo.Device.FitterPSoC");
+        static Type T(string name) { return Fitter.GetType("NorleNo.Device.FitterPSoC." + name, true); }
+
+        static object Load(string xml, string condition, out System.Collections.IDictionary macrocell)
+        {
+            Type info = T("Common.TimingAnalyzer.CyStaTimingInfo");
+            object timing = Activator.CreateInstance(info, true);
+            object factory = Activator.CreateInstance(T("P35.TimingAnalyzer.CyP3StaParamFactory"), true);
+            object cond = Activator.CreateInstance(T("Common.TimingAnalyzer.CyStaCondition"), new object[] { condition });
+            object err = info.GetMethod("LoadTiming_unittest").Invoke(timing, new[] { new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), cond, factory });
+            var parameters = (System.Collections.Generic.IDictionary<string, System.Collections.IDictionary>)info.GetProperty("Parameters").GetValue(timing);
+            macrocell = parameters == null ? null : parameters["Macrocell"];
+            return err;
+        }
+
+        static string Delay(System.Collections.IDictionary block, string name)
+        {
+            return block[Enum.Parse(T("Common.TimingAnalyzer.CyPkMcParam"), name)].ToString();
+        }
+
+        [Fact]
+        public void AScaledConditionTakesItsBaseDelaysTimesTheFactor()
+        {
+            const string xml = "<Timing_Parameters default='Slow'>" +
+                "<Condition name='Slow'><Block name='Macrocell'>" +
+                "<Delay name='clk_out' min='1' max='2'/><Delay name='sum_out' value='3'/><Delay name='rst_out' value='4' scale='false'/>" +
+                "</Block></Condition>" +
+                "<Condition name='Fast'><Scale base='Slow' scalefactor='2'/></Condition>" +
+                "</Timing_Parameters>";
+            System.Collections.IDictionary macrocell;
+            object err = Load(xml, "fast", out macrocell);
+            Assert.True((bool)err.GetType().GetProperty("IsOk").GetValue(err));
+            Assert.Equal("2.000:4.000", Delay(macrocell, "clk_out"));
+            Assert.Equal("6.000", Delay(macrocell, "sum_out"));
+            // a delay marked not to scale keeps its value
+            Assert.Equal("4.000", Delay(macrocell, "rst_out"));
+            Assert.False(macrocell.Contains(Enum.Parse(T("Common.TimingAnalyzer.CyPkMcParam"), "selin_out")));
+
+            // a condition the file does not hold is refused with its name
+            err = Load(xml, "Typical", out macrocell);
+            Assert.Contains("Typical", (string)err.GetType().GetProperty("Message").GetValue(err));
+        }
+    }
+}
