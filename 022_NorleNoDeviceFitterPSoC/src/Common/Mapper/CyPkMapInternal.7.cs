@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using NorleNo.Common.Tools;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;

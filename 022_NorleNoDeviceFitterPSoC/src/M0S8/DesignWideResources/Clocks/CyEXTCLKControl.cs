@@ -1,4 +1,3 @@
-using NorleNo.UI.Common;
 using System;
 using System.Globalization;
 using System.Windows.Forms;

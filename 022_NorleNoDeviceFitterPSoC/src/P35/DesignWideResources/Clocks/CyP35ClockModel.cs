@@ -4,7 +4,6 @@ using System.Text;
 using System.Diagnostics;
 using System.IO;
 
-using NorleNo.Toolkit;
 
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.GarreTec;
