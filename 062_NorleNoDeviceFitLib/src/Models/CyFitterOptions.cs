@@ -114,12 +114,14 @@ namespace NorleNo.Device.FitLib.Models
                 }
                 TopProject = (LanlaToProjectPSoCExe)prj.Value;
             }
-            InitFromProject();
-            if (SelectedDevice == null)
+            // Checked before the options are taken from the project: a fitter's own options build its arguments from the device.
+            if (TopProject.SelectedDevice == null)
             {
                 m_messageManager.WriteLine("The project '{0}' selects no known device.", ProjectFile);
                 IsValid = false;
+                return false;
             }
+            InitFromProject();
             return IsValid;
         }
 
