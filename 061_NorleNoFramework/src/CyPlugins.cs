@@ -106,9 +106,11 @@ namespace NorleNo.Framework
         /// <summary>Looks for the add-ins again in the background; AddinsRefreshed tells when done.</summary>
         public void RefreshAddins()
         {
+            // The folder is read here: a console program may have ended its application before the search runs.
+            string installLocation = NorleNo.Common.Base.CyApp.GetCurrentApp().InstallLocation;
             System.Threading.ThreadPool.QueueUserWorkItem(state =>
             {
-                m_kits = ReadKits();
+                m_kits = ReadKits(installLocation);
                 AreAddinsLoaded = true;
                 AddinsRefreshed?.Invoke(this, EventArgs.Empty);
             });
@@ -120,8 +122,13 @@ namespace NorleNo.Framework
         /// <summary>The kits of &lt;install&gt;/kits: each folder is a kit of that name, its workspaces the .cywrk files in it.</summary>
         public static List<CyKitInfo> ReadKits()
         {
+            return ReadKits(NorleNo.Common.Base.CyApp.GetCurrentApp().InstallLocation);
+        }
+
+        static List<CyKitInfo> ReadKits(string installLocation)
+        {
             var kits = new List<CyKitInfo>();
-            string dir = Path.Combine(NorleNo.Common.Base.CyApp.GetCurrentApp().InstallLocation, "kits");
+            string dir = Path.Combine(installLocation, "kits");
             foreach (string kitDir in Directory.Exists(dir) ? Directory.GetDirectories(dir).OrderBy(d => d, StringComparer.Ordinal) : Enumerable.Empty<string>())
             {
                 var kit = new CyKitInfo { DisplayName = Path.GetFileName(kitDir), Valid = true, DisplayOnStartPage = true };
