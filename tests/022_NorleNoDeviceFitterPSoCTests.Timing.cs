@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using NorleNo.Device.FitLib.Tools.TimingAnalyzer;
 using Xunit;
@@ -186,6 +187,78 @@ namespace NorleNo.Tests
             // a condition the file does not hold is refused with its name
             err = Load(xml, "Typical", out macrocell);
             Assert.Contains("Typical", (string)err.GetType().GetProperty("Message").GetValue(err));
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    /// <summary>
+    /// The propagation-delay paths of a timing report, found as the report's TpdReport finds them (CyStaNodeSet from
+    /// the report's primary-input source to its primary-output sink, less the output-enable nodes, then
+    /// CyStaReport.FetchSimple) on a small timing graph of the test's own: for each input and output the slowest
+    /// path, or with the early arrivals the fastest, and no path to an output no input reaches.
+    /// </summary>
+    public class P022_TimingPathTests
+    {
+        static readonly Assembly Fitter = Assembly.Load("NorleNo.Device.FitterPSoC");
+        static Type T(string name) { return Fitter.GetType("NorleNo.Device.FitterPSoC.Common.TimingAnalyzer." + name, true); }
+        static object Get(object o, string name) { return o.GetType().GetProperty(name).GetValue(o); }
+        static object Call(object o, string name, params object[] args)
+        {
+            foreach (MethodInfo m in o.GetType().GetMethods())
+                if (m.Name == name && m.GetParameters().Length == args.Length &&
+                    m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok))
+                    return m.Invoke(o, args);
+            throw new MissingMethodException(name);
+        }
+
+        readonly object graph = Activator.CreateInstance(T("CyStaGraph"), Activator.CreateInstance(T("CyStaDesign")));
+
+        object Node(string name, string kind)
+        {
+            object node = Call(graph, "CreateNode");
+            object data = Get(node, "Data");
+            data.GetType().GetProperty("Extension").SetValue(data, name);
+            data.GetType().GetProperty("Kind").SetValue(data, Enum.Parse(T("CyStaNodeKind"), kind));
+            return node;
+        }
+
+        System.Collections.IList Paths(bool shortest)
+        {
+            object report = Activator.CreateInstance(T("CyStaReport"), graph, null);
+            object set = Activator.CreateInstance(T("CyStaNodeSet"), graph, Get(report, "SourcePi"), Get(report, "SinkPo"), false);
+            Call(Get(set, "NodeSet"), "And", Get(report, "SetAllExceptOe"));
+            var paths = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(T("CyStaPath")));
+            Call(report, "FetchSimple", Get(set, "NodeSet"), Get(set, "Source"), Get(set, "Sink"), false, shortest, paths);
+            return paths;
+        }
+
+        static string Describe(object path)
+        {
+            var names = new System.Collections.Generic.List<string>();
+            foreach (object node in (System.Collections.IEnumerable)Get(path, "NodeList"))
+                names.Add((string)Get(node, "Name"));
+            return string.Join(" ", names) + " " + ((double)Get(path, "ArrivalTime")).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        [Fact]
+        public void AnInputToOutputPathIsTheSlowestOrTheFastestAndAnUnreachedOutputHasNone()
+        {
+            object pin = Node("pin", "PI"), a = Node("a", "MISC"), b = Node("b", "MISC"), c = Node("c", "MISC");
+            object pout = Node("pout", "PO"), alone = Node("alone", "PO");
+            Call(graph, "CreateEdge", pin, a, 1.0, 1.5);
+            Call(graph, "CreateEdge", a, pout, 2.0, 2.5);
+            Call(graph, "CreateEdge", pin, b, 0.5, 1.0);
+            Call(graph, "CreateEdge", b, c, 2.0, 3.0);
+            Call(graph, "CreateEdge", c, pout, 1.0, 1.0);
+            Node("oe", "OE_TURNON");
+
+            var slowest = Paths(false);
+            Assert.Equal("pin b c pout 5.0", Describe(Assert.Single(slowest)));
+            var fastest = Paths(true);
+            Assert.Equal("pin a pout 3.0", Describe(Assert.Single(fastest)));
+            Assert.DoesNotContain("alone", Describe(fastest[0]));
         }
     }
 }
