@@ -275,10 +275,11 @@ namespace NorleNo.Tests
             mux.Initialize();
             Assert.Equal(new[] { "input_0", "input_1", "input_2", "output_0" }, mux.Jacks.Select(j => j.NameTag));
             Assert.Equal(-1, mux.GetValue());
-            mux.Mark(2, 0);
-            mux.Mark(1, 0);
+            mux.Mark(0, 2);
+            mux.Mark(0, 1);
             Assert.Equal(1, mux.GetValue());
-            Assert.False(mux.SwitchPattern.IsMarked(2, 0));
+            Assert.False(mux.SwitchPattern.IsMarked(0, 2));
+            Assert.Equal("output_0", mux.GetOwnedJackAt(mux.SwitchPattern.NumMJacks).NameTag);
         }
     }
 

@@ -493,8 +493,9 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         }
     }
 
-    /// <summary>A multiplexer: its first jacks are its inputs (the N side of its pattern), the rest its
-    /// outputs (the M side); each input can reach each output, and an output follows one input.</summary>
+    /// <summary>A multiplexer: its first jacks are its inputs (the M side of its pattern, as its callers count them:
+    /// its first output is jack NumMJacks), the rest its outputs (the N side); each input can reach each output, and
+    /// an output follows one input.</summary>
     [CySerializable]
     public class CyMuxBox : CySwitchBox
     {
@@ -505,13 +506,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
             : base(owner, loc, boxName)
         {
             m_numOutputs = numOutputs;
-            int[] outputs = Enumerable.Range(0, numOutputs).ToArray();
-            m_pattern = new CySwitchPattern(numInputs, numOutputs, Enumerable.Repeat(outputs, numInputs).ToArray());
+            int[] inputs = Enumerable.Range(0, numInputs).ToArray();
+            m_pattern = new CySwitchPattern(numOutputs, numInputs, Enumerable.Repeat(inputs, numOutputs).ToArray());
         }
         protected CyMuxBox(CyArchiver ar) : base(ar) { }
 
         public override CySwitchPattern SwitchPattern { get { return m_pattern; } }
-        public int NumInputs { get { return m_pattern.NumNJacks; } }
+        public int NumInputs { get { return m_pattern.NumMJacks; } }
 
         protected override void CreateJacks()
         {
@@ -522,22 +523,22 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
                 new CyJack(this, CyDirection.OUTPUT, idx, "output_" + o);
         }
 
-        /// <summary>Selects an input for an output (the input selected before for it is let go).</summary>
-        public override void Mark(int input, int output)
+        /// <summary>Selects an input (M side) for an output (N side); the input selected before for it is let go.</summary>
+        public override void Mark(int output, int input)
         {
-            for (int n = 0; n < NumInputs; n++)
-                m_pattern.Unmark(n, output);
-            base.Mark(input, output);
+            for (int m = 0; m < NumInputs; m++)
+                m_pattern.Unmark(output, m);
+            base.Mark(output, input);
         }
 
         /// <summary>Selects an input for the first output.</summary>
-        public void Mark(int input) { Mark(input, 0); }
+        public void Mark(int input) { Mark(0, input); }
 
         /// <summary>The input selected for the first output (-1 when none is).</summary>
         public int GetValue()
         {
             for (int n = 0; n < NumInputs; n++)
-                if (m_pattern.IsMarked(n, 0))
+                if (m_pattern.IsMarked(0, n))
                     return n;
             return -1;
         }
