@@ -1,8 +1,14 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Framework;
+using NorleNo.Gde.Common;
+using NorleNo.Gde.Schematic;
 using Xunit;
 
 namespace NorleNo.Tests
@@ -19,14 +25,19 @@ namespace NorleNo.Tests
 
         int Run(out string output, params string[] args)
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorleNo.Device.FitterPSoC.exe");
+            return Run("NorleNo.Device.FitterPSoC.exe", dir, out output, args);
+        }
+
+        static int Run(string program, string folder, out string output, params string[] args)
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program);
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardError = true,
                 RedirectStandardOutput = true,
                 RedirectStandardInput = true,
-                WorkingDirectory = dir,
+                WorkingDirectory = folder,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process p = Process.Start(info))
@@ -59,6 +70,66 @@ namespace NorleNo.Tests
             prj.Save();
             Assert.Equal(1, Run(out output, "-p", Path.Combine(dir, "Design01.cyprj")));
             Assert.Contains("selects no known device", output);
+        }
+    
+        /// <summary>
+        /// Workspace Demo of the project Design01 on the catalog's device, its top design TopDesign a LIN_v5_0 placed
+        /// through the IDE's schematic document; returns the project's folder.
+        /// </summary>
+        string MakeProject()
+        {
+            string prjDir = Path.Combine(dir, "Design01");
+            string sch = Path.Combine(prjDir, "TopDesign", "TopDesign.cysch");
+            Directory.CreateDirectory(Path.GetDirectoryName(sch));
+            File.WriteAllText(sch, "");
+            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            using (CyApp.CreateConsoleUnattendedApp(new string[0]))
+            {
+                var prj = new LanlaToProjectPSoCExe(Path.Combine(prjDir, "Design01.cyprj"));
+                prj.TopComponent = (LanlaToComponent)prj.AddPath(Path.GetDirectoryName(sch));
+                prj.SelectedDevice = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
+                prj.Save();
+                var ws = new LanlaToWrkspc(Path.Combine(dir, "Demo.cywrk"));
+                ws.AddItem(prj);
+                ws.CurrentProject = prj;
+                ws.Save();
+                File.Delete(sch);
+                var framework = new NorleNoFramework();
+                CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, framework);
+                CyErr err;
+                var doc = (CySchematicDocument)framework.DocumentManager.NewFile(sch, out err);
+                ((CySchematicEditor)doc.ActiveEditor).PlaceComponent(doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null), new PointF(240, 240));
+                doc.Save();
+            }
+            return prjDir;
+        }
+
+        [Fact]
+        public void ThePhasesRunOnAProjectUpToTheStopPhase()
+        {
+            string prjDir = MakeProject();
+            string output;
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstop=warp"));
+            Assert.Contains("HDL Generation", output);
+            Assert.Contains("LIN_v5_0 LIN_1 (.rx(", File.ReadAllText(Path.Combine(prjDir, "Design01.v")));
+            Assert.True(File.Exists(Path.Combine(prjDir, "Design01.vh2")));
+            Assert.False(File.Exists(Path.Combine(prjDir, "cyfitterdeps.mak")));
+        }
+
+        [Fact]
+        public void AnUnknownDeviceAndAComponentsDrcErrorStopTheBuild()
+        {
+            string prjDir = MakeProject();
+            string output;
+            Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "--", "-d", "CY8C0000"));
+            Assert.Contains("Cannot find device \"CY8C0000\"", output);
+
+            // The LIN's customizer refuses an automatic response error signal that no frame carries.
+            File.WriteAllText(Path.Combine(dir, "drc.txt"), "inst_name=LIN_1\nAutoErrorSignal=true\n");
+            Assert.Equal(0, Run("callalio.exe", dir, out output, "-w", "Demo.cywrk", "-n", "TopDesign", "-m", "drc.txt"));
+            Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj"));
+            Assert.Contains("sdb.D0002: LIN_1: Signal Response_Error", output);
+            Assert.DoesNotContain("HDL Generation", output);
         }
     }
 }

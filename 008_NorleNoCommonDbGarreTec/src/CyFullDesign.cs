@@ -2,6 +2,7 @@ namespace NorleNo.Common.Db.GarreTec
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Text;
     using NorleNo.Common.Base;
     using NorleNo.Common.Db.DeviceDb.Catalog;
@@ -232,7 +233,8 @@ namespace NorleNo.Common.Db.GarreTec
 
                         try
                         {
-                            bundleIds = bundleProvider.GetProvidedBundleIDs(args);
+                            // Read while the instance's manager lives (a customizer may yield its IDs lazily).
+                            bundleIds = bundleProvider.GetProvidedBundleIDs(args)?.ToList();
                         }
                         catch (Exception ex)
                         {

@@ -491,8 +491,8 @@ void `@FUNCTION_NAME`(void)
             cfgDict = program.CgDict;
             rtlCompDefs = new List<string>();
             // Collects the PDSC group of every component definition that is used at least once and
-            // whose primitive has a non-empty group.
-            foreach (var compDef in program.m_db.RtlDesign.CompDefMgr)
+            // whose primitive has a non-empty group (a run that stopped before parsing has none).
+            foreach (var compDef in program.m_db?.RtlDesign?.CompDefMgr ?? Enumerable.Empty<CyCompDef>())
             {
                 var count = program.m_db.RtlDesign.CompMgr.GetCompTallyFor(compDef);
                 if (count > 0)

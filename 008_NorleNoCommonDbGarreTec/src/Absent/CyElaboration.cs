@@ -350,7 +350,47 @@ namespace NorleNo.Common.Db.GarreTec
                 return null;
             }
             design.Flatten();
+            // A build's elaborator (one given its own messages) runs the check phase's design rule checks.
+            if (doChecks && m_msgMgr != null && (err = CheckDRCs(design)).IsNotOk)
+            {
+                return null;
+            }
             return design;
+        }
+
+        /// <summary>
+        /// The design rule checks of each enabled instance's customizer, shown on the elaborator's messages
+        /// ("instance: message"); the first error is the error.
+        /// </summary>
+        private CyErr CheckDRCs(CyFullDesign design)
+        {
+            CyErr err = CyErr.OK;
+            CyElabInstBindContext bindContext = design.CreateInstBindContext();
+            foreach (CyInst inst in design.FindAllElabInsts().Where(i => !CyInst.ShouldRenderDisabled(i)))
+            {
+                IEnumerable<CyDRCInfo_v1> drcs;
+                try
+                {
+                    drcs = inst.GetDRCs(bindContext);
+                }
+                catch (Exception e)
+                {
+                    sdb.CustomizerBug(m_msgMgr, inst.GetUserGivenName(), "GetDRCs", e.Message);
+                    err = err.IsOk ? new CyErr(e) : err;
+                    continue;
+                }
+                foreach (CyDRCInfo_v1 drc in drcs)
+                {
+                    bool error = drc.Type == CyDRCInfo_v1.CyDRCType_v1.Error;
+                    sdb.InstDRC(m_msgMgr, inst.GetUserGivenName(), drc.Message, error ? CyStsMsgType.ERROR
+                        : drc.Type == CyDRCInfo_v1.CyDRCType_v1.Warning ? CyStsMsgType.WARNING : CyStsMsgType.INFORMATION);
+                    if (error && err.IsOk)
+                    {
+                        err = new CyErr("{0}: {1}", inst.GetUserGivenName(), drc.Message);
+                    }
+                }
+            }
+            return err;
         }
 
         /// <summary>The last result of the project (made now when there is none).</summary>

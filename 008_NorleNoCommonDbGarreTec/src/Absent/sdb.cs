@@ -39,6 +39,12 @@ namespace NorleNo.Common.Db.GarreTec
             return Show(msgMgr, "M0011", "The component update log could not be written.", "The log of the component update, beside the workspace, could not be created or appended to.", CyStsMsgType.WARNING, CyStsMsgResult.OK);
         }
 
+        /// <summary>A design rule check of an instance's customizer, as a build shows it (the editor shows it as notice D0002).</summary>
+        public static CyStsMsgDisp.CyDialogResult InstDRC(CyStsMsgMgr msgMgr, string instName, string message, CyStsMsgType type)
+        {
+            return Show(msgMgr, "D0002", "{0}: {1}", "The component's customizer finds the instance's settings in error.", type, CyStsMsgResult.OK, instName, message);
+        }
+
         public static CyStsMsgDisp.CyDialogResult ParamsNotCommitted(CyStsMsgMgr msgMgr, string inst, string why)
         {
             return Show(msgMgr, "M0004", "The parameters of '{0}' were not changed: {1}", "A parameter's value is in error.", CyStsMsgType.ERROR, CyStsMsgResult.OK, inst, why);

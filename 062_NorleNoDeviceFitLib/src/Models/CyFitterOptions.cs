@@ -94,6 +94,11 @@ namespace NorleNo.Device.FitLib.Models
                 output.WriteLine("No project file given (-p <project file>).");
                 IsValid = false;
             }
+            if (ProjectFile != null)
+            {
+                // The report is written from the start of the run, before the project is opened.
+                ReportFile = CyOptions.GetPath(WorkingDir, Path.GetFileNameWithoutExtension(ProjectFile) + ".rpt");
+            }
             return IsValid;
         }
 

@@ -37,7 +37,13 @@ namespace NorleNo.Device.FitLib.Tools
             CyFullDesign design = elaborator.DoFullElaboration(options.TopProject, true, ref err);
             if (design == null)
             {
-                return new CyRsltOrErr<CyFullDesign>(err.IsNotOk ? err : new CyErr("The project '{0}' has no design to elaborate.", options.TopProject.CanonicalName));
+                err = err.IsNotOk ? err : new CyErr("The project '{0}' has no design to elaborate.", options.TopProject.CanonicalName);
+                if (CyFitter.DsFitMsgMgr.ErrorCount == 0)
+                {
+                    // Shown unless the elaboration showed its errors (the caller stops with the error alone).
+                    CyFitter.DsFitMsgMgr.WriteLine(err.Message);
+                }
+                return new CyRsltOrErr<CyFullDesign>(err);
             }
             return new CyRsltOrErr<CyFullDesign>(design);
         }
