@@ -533,29 +533,66 @@ namespace NorleNo.Tests
             Place("fm_adc_v1_0", 480);
             Assert.True(Map(device).IsNotOk);
         }
-        /// <summary>Three serial instances on a device whose pads reach two serial blocks: the usage is written, then the overuse stops the fit.</summary>
+        /// <summary>
+        /// The fitter's run (what its program runs once its plug-ins are loaded) on a saved project of the tests' FM device, whose
+        /// catalog and FM plug-in the program would load: a serial block driving a pin is mapped, allocated, placed on a serial
+        /// block a pad of its pin carries, the pin's pad goes to the fit file and the pin function to cyfitter.h; with three
+        /// serial blocks, where the pads reach two, the usage is written and the overuse stops the run.
+        /// </summary>
         [Fact]
-        public void ADesignNeedingMoreBlocksThanTheDeviceHasIsReportedAfterItsUsageIsWritten()
+        public void TheRunPlacesAndWritesTheFitFileAndCodeAndATooBigDesignIsReported()
         {
             var device = new P033_Device();
             device.Blocks["fm_mfs"] = P033_Device.Mfs;
-            Place("fm_mfs_v1_0", 0);
-            Place("fm_mfs_v1_0", 240);
-            Place("fm_mfs_v1_0", 480);
-            CyFlatDesign flat = Elaborate();
-            CyRsltOrErr<CyFmMappedDesign> mapped = CyFmMapper.Map(device, flat);
-            CyDWRMgr mgr = P033_Factory.SelectDevice(device, m => new CyFmSystemModel(m, null), m => new CyFmClockModel(m, null),
-                m => new NorleNo.Device.FitterFM.DesignWideResources.Pins.CyFmPinModel(m, null),
-                m => new NorleNo.Device.FitterFM.DesignWideResources.Directives.CyFmPlaceDirModel(m));
-            string fit = Path.Combine(m_dir, "p.cyfit");
-            using (var report = new NorleNo.Device.FitLib.Tools.CyReportFile(Path.Combine(m_dir, "p.rpt")))
+            device.Blocks["fm_gpio"] = P033_Device.Gpio;
+            device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
+            File.WriteAllText(device.FmData.DefaultUserPdlFile, "#define PDL_ON 1\n");
+            CyDcPlugin.GetAppPlugin().DeviceCatalog = new P033_Catalog(device);
+            var fm = new CyFitterFmPlugin();
+            fm.Init(null);
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = m_dir;
+            try
             {
-                Assert.True(report.StartReporting(false).IsOk);
-                var allocation = CyFmFitter.VerifyResourceAllocation(device, flat, mapped.Value, CyFmChip.Create(device, mgr), mgr, fit, report);
-                Assert.True(allocation.IsNotOk);
-                Assert.Equal("The design needs more fm_mfs blocks than the device has", allocation.Error.Message);
+                Place("fm_mfs_v1_0", 0);
+                Place("fm_gpio_v1_0", 240);
+                // A saved wire carries its name's label, as the editor draws it.
+                var label = new CyAttachedAnnotation("", new System.Drawing.PointF(126, 60), 1, System.Drawing.FontFamily.GenericSansSerif,
+                    System.Drawing.FontStyle.Regular, System.Drawing.StringFormat.GenericDefault);
+                m_top.InsertWire(new CyWire(new CyWireShape(new System.Drawing.PointF(126, 60), new System.Drawing.PointF(234, 60), label)));
+                CyErr fit = Fit(device);
+                Assert.True(fit.IsOk, fit.Message);
+                // The serial block went to instance 0, whose sot only P0[1] carries.
+                string code = File.ReadAllText(Path.Combine(m_dir, "cyfitter.h"));
+                Assert.Contains("#define Pin_1_GPIO_PORT_NUM 0u", code);
+                Assert.Contains("#define Pin_1_GPIO_PIN_NUM 1u", code);
+                Assert.Contains("#define CYDEV_SetPinFunc__UART_1__Pin_1  SetPinFunc_SOT0_0", code);
+                Assert.Contains("Name=\"Pins\"", File.ReadAllText(Path.Combine(m_dir, "p.cyfit")));
+                Assert.True(File.Exists(Path.Combine(m_dir, "pdl_user.h")));
+
+                Place("fm_mfs_v1_0", 480);
+                Place("fm_mfs_v1_0", 720);
+                CyErr err = Fit(device);
+                Assert.Equal("The design needs more fm_mfs blocks than the device has", err.Message);
+                Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(Path.Combine(m_dir, "p.cyfit")).Value["fm_mfs"]);
             }
-            Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(fit).Value["fm_mfs"]);
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                fm.Closed();
+            }
+        }
+
+        private CyErr Fit(P033_Device device)
+        {
+            string top = Path.Combine(m_dir, "Top", "Top.cysch");
+            Directory.CreateDirectory(Path.GetDirectoryName(top));
+            CyErr err;
+            Assert.True(m_top.Save(top, true, out err));
+            var project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj")) { SelectedDevice = device };
+            project.TopComponent = (LanlaToComponent)project.AddPath(Path.GetDirectoryName(top));
+            project.Save();
+            return CyFmFitter.Run(new[] { "-p", project.CanonicalName }, TimeSpan.Zero);
         }
     }
 }
