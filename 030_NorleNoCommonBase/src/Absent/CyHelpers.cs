@@ -30,9 +30,10 @@ namespace NorleNo.Common.Base
             m_bits = new BitArray(other.m_bits);
         }
 
+        /// <summary>How many bits are set (a PLD's inputs, a lab's product terms, as the placer counts them).</summary>
         public int Count
         {
-            get { return m_bits.Length; }
+            get { int count = 0; foreach (int index in this) count++; return count; }
         }
 
         public bool this[int index]
@@ -88,7 +89,7 @@ namespace NorleNo.Common.Base
         public int UnionWeight(CyBitSet other)
         {
             int weight = 0;
-            for (int i = 0; i < Math.Max(m_bits.Length, other.Count); i++)
+            for (int i = 0; i < Math.Max(m_bits.Length, other.m_bits.Length); i++)
                 if (GetAt(i) || other.GetAt(i))
                     weight++;
             return weight;
