@@ -560,7 +560,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
 
         /// <summary>
         /// Maps a port to the clock info behind it. The ILO covers its 100k, 32k and 1k outputs. A
-        /// divider port returns the info in its slot, and an empty slot there would throw.
+        /// divider port returns the info in its slot (null for an empty one, as for a port of no clock).
         /// </summary>
         public override ICyClockInfoQuery GetClockInfo(CyPort clock)
         {
@@ -599,12 +599,12 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
             if (clock.PortDef == MyCompDef.Dclk ||
                 clock.PortDef == MyCompDef.DclkGlb)
             {
-                return m_digitalClocks[clock.Offset].Info;
+                return m_digitalClocks[clock.Offset]?.Info;
             }
             else if (clock.PortDef == MyCompDef.Aclk ||
                      clock.PortDef == MyCompDef.AclkGlb)
             {
-                return m_analogClocks[clock.Offset].Info;
+                return m_analogClocks[clock.Offset]?.Info;
             }
             return null;
         }
