@@ -112,7 +112,7 @@ namespace NorleNo.Tests
         public bool IsPSoC5 { get { return false; } }
         public bool IsPSoC4() { return false; }
         public ICyDcMarketingSeries MarketingSeries { get { return null; } }
-        public CyPinPackage PinPackage { get { return null; } }
+        public CyPinPackage PinPackage { get; set; }
         public uint GetSiliconID() { return 0; }
         public int GetSiliconRevMapping() { return -1; }
         public CyBlockRegMap RegisterMap { get { return null; } }
