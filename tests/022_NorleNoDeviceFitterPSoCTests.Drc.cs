@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Framework;
@@ -63,6 +65,44 @@ namespace NorleNo.Tests
             CyStsMsg msg = Assert.Single(model.NoticeSet.Msgs);
             Assert.Equal("M0124", msg.MsgId);
             Assert.Contains("Bootloader is not valid for the current project configuration", msg.MsgSummary);
+        }
+
+        /// <summary>
+        /// The code-sharing check on a component's own word: BLE_v3_10's customizer says whether its instance exports
+        /// its code; exporting from a standard project (no bootloader) is reported (M0118) with the instance's name.
+        /// The catalog's one device gives the customizer its device query (the rule asks only whether it is a PSoC 3).
+        /// </summary>
+        [Fact]
+        public void AComponentExportingSharedCodeFromAStandardProjectIsReported()
+        {
+            var project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj"))
+            {
+                SelectedDevice = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1"),
+            };
+            var top = new CySchematic("Top", project, Path.Combine(m_dir, "Top.cysch"));
+            CyComponentMaster master = project.Library.GetComponentMaster("BLE_v3_10", null);
+            CyInst ble = CyInst.Create(master, CyInst.CreateSymbol(master, project), top, new CyEditorInstBindContext(top));
+            top.InsertInst(ble);
+            var mgr = new CyDWRMgr();
+            mgr.UpdateSelectedDevice(project.SelectedDevice);
+            var model = (CyResourceModel)Activator.CreateInstance(DrcModel, mgr, (NorleNoFramework)null);
+            Func<CyFullDesign> elaborate = () =>
+            {
+                var design = new CyFullDesign();
+                CyErr err = design.ElaborateForUnitTest(top);
+                Assert.True(err.IsOk, err.Message);
+                return design;
+            };
+
+            model.ReloadDesign(elaborate());
+            Assert.Empty(model.NoticeSet.Msgs);   // no sharing
+
+            Assert.True(ble.SetParamExpr("SharingMode", "ExportSharing").IsOk);
+            Assert.True(ble.pvt_CompletedParamEdits(true).IsOk);
+            model.ReloadDesign(elaborate());
+            CyStsMsg msg = Assert.Single(model.NoticeSet.Msgs);
+            Assert.Equal("M0118", msg.MsgId);
+            Assert.Contains("Exporting components are: BLE_1.", msg.MsgSummary);
         }
 
         class Lines : CyStsMsgDisp
