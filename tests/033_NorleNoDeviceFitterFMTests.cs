@@ -53,7 +53,7 @@ namespace NorleNo.Tests
                 new CyPin("4", new[] { Pad(1, 1, new CyFixedFunction("fm_mfs", 2, "sot")) }),
                 new CyPin("5", new[] { Pad(2, 0, new CyFixedFunction("fm_mfs", 2, "sot", -1, 1)) }),
                 new CyPin("6", new[] { Pad(2, 1) }),
-            });
+            }) { Device = this };
             FmData = new CyDcFmData(new Dictionary<string, uint> { { "fm_gpio", 6 }, { "fm_mfs", 4 }, { "fm_dma", 2 } });
             // Two interrupt modes: the request lines of each, and priorities 0 to 15 (default 15) on the CM4.
             FmData.IrqModes = new List<IList<string>> { new[] { "CSV", "SWWDG" }, new[] { "CSV", "MFS0RX", "MFS0TX" } };
@@ -575,6 +575,47 @@ namespace NorleNo.Tests
                 CyErr err = Fit(device);
                 Assert.Equal("The design needs more fm_mfs blocks than the device has", err.Message);
                 Assert.Equal(3u, CyFmFitFile.ReadResourceUsage(Path.Combine(m_dir, "p.cyfit")).Value["fm_mfs"]);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                fm.Closed();
+            }
+        }
+
+        /// <summary>
+        /// Issue 19's pin assignment through the run: the pin locked on P1[1] in the project's design-wide resources (as the
+        /// pins tab stores it) is placed there, and takes the serial block to instance 2, the one whose sot that pad carries.
+        /// </summary>
+        [Fact]
+        public void APinLockedInTheDesignWideResourcesIsWhereTheRunPlacesIt()
+        {
+            var device = new P033_Device();
+            device.Blocks["fm_mfs"] = P033_Device.Mfs;
+            device.Blocks["fm_gpio"] = P033_Device.Gpio;
+            device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
+            File.WriteAllText(device.FmData.DefaultUserPdlFile, "#define PDL_ON 1\n");
+            CyDcPlugin.GetAppPlugin().DeviceCatalog = new P033_Catalog(device);
+            var fm = new CyFitterFmPlugin();
+            fm.Init(null);
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = m_dir;
+            try
+            {
+                Place("fm_mfs_v1_0", 0);
+                Place("fm_gpio_v1_0", 240);
+                var label = new CyAttachedAnnotation("", new System.Drawing.PointF(126, 60), 1, System.Drawing.FontFamily.GenericSansSerif,
+                    System.Drawing.FontStyle.Regular, System.Drawing.StringFormat.GenericDefault);
+                m_top.InsertWire(new CyWire(new CyWireShape(new System.Drawing.PointF(126, 60), new System.Drawing.PointF(234, 60), label)));
+                string pin = m_top.Insts.Single(i => i.ComponentName == "fm_gpio_v1_0").InstGuidPath;
+                File.WriteAllText(Path.Combine(m_dir, "p.cydwr"), "<DesignWideResources><Section name='PinsData'>" +
+                    "<Entry key='" + pin + "#0' value='1,1,Assigned,False,0'/></Section></DesignWideResources>");
+                CyErr fit = Fit(device);
+                Assert.True(fit.IsOk, fit.Message);
+                string code = File.ReadAllText(Path.Combine(m_dir, "cyfitter.h"));
+                Assert.Contains("#define Pin_1_GPIO_PORT_NUM 1u", code);
+                Assert.Contains("#define Pin_1_GPIO_PIN_NUM 1u", code);
+                Assert.Contains("#define CYDEV_SetPinFunc__UART_1__Pin_1  SetPinFunc_SOT2_0", code);
             }
             finally
             {

@@ -115,6 +115,13 @@ namespace NorleNo.Device.FitterPSoC
 
                 CyFullDesign fullDesign = paramSets.Value;
 
+                // The project's design-wide resource models read the design the build elaborated: the mapper takes the
+                // pins the user locked and the interrupts' priorities from them.
+                foreach (CyResourceModel model in options.TopProject.DWRMgr.AllModels.OfType<CyResourceModel>())
+                {
+                    model.ReloadDesign(fullDesign);
+                }
+
                 // Project variation and bootloader data go into the fit file before any phase
                 // runs, so the fitter and later phases can read them.
                 err = WriteBuildDataToFitFile(options, fullDesign);

@@ -13,6 +13,7 @@ using NorleNo.Common.ProjMgmt.DWR;
 using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
 using NorleNo.Device.FitLib;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Directives;
 using NorleNo.Device.FitLib.DesignWideResources.Pins;
 using NorleNo.Device.FitLib.Models;
@@ -93,6 +94,16 @@ namespace NorleNo.Device.FitterFM
                     Console.WriteLine(CyFitterFrontEnd.PHASE_ELABORATION.Name);
                     elabRslt = Time(rptFile, "Elaboration", () => CyHdlGenerator.ElaborateDesign(hdlOpts));
                     checkError = elabRslt.Error;
+                }
+
+                if (checkError.IsOk)
+                {
+                    // The project's design-wide resource models read the design the build elaborated: the placement
+                    // takes the pins the user locked from the pin model.
+                    foreach (CyResourceModel model in options.TopProject.DWRMgr.AllModels.OfType<CyResourceModel>())
+                    {
+                        model.ReloadDesign(elabRslt.Value);
+                    }
                 }
 
                 if (checkError.IsOk)
