@@ -21,10 +21,12 @@ namespace NorleNo.Common.Db.GarreTec
         ANALOG,
         ROUTED,
         PIN,
+        // The crystal clocks' own scope: the P35 auto solver takes no clock of it as a source (as SYSTEM, it took none at all).
+        ECO,
         // Names other parts use for the same scopes (one value for each meaning).
         Global = SYSTEM, GLOBAL = SYSTEM, SYSTEM_CLOCK = SYSTEM, System = SYSTEM, Chip = SYSTEM, CHIP = SYSTEM,
         INTERNAL = SYSTEM, Builtin = SYSTEM, CY_CLK_SCOPE_GLOBAL = SYSTEM, EACDefault = SYSTEM,
-        FixedFunctionDefault = SYSTEM, M0S8 = SYSTEM, ECO = SYSTEM, High = SYSTEM,
+        FixedFunctionDefault = SYSTEM, M0S8 = SYSTEM, High = SYSTEM,
         DesignWide = DESIGNWIDE, DESIGN_WIDE = DESIGNWIDE, DESIGN_WIDE_CLOCK = DESIGNWIDE, Design = DESIGNWIDE,
         Design_Wide = DESIGNWIDE, DWR = DESIGNWIDE, DWRInternal = DESIGNWIDE, Project = DESIGNWIDE, Mid = DESIGNWIDE,
         Local = LOCAL, LOCAL_CLOCK = LOCAL, Low = LOCAL,

@@ -84,7 +84,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
         #region Constructors
         private static CyP35ClockInfoDefaults CreateDefaults()
         {
-            return new CyP35ClockInfoDefaults(pvt_NAME, pvt_NAME, true, CyClockScope.Local, CyClockDeriveType.Derived,
+            return new CyP35ClockInfoDefaults(pvt_NAME, pvt_NAME, true, CyClockScope.SYSTEM_CLOCK, CyClockDeriveType.Derived,
                                               0, 0, 0, String.Empty, String.Empty, 0.0, 0.0, true, false,
                                               CyClockPlacement.Interconnect);
         }

@@ -54,7 +54,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
             return new CyP35ClockInfoDefaults(pvt_NAME,                   // internal name
                               pvt_NAME,                   // displayName
                               true,                         // ConfigurableInDesignCreation
-                              CyClockScope.Local,           // DWRClk
+                              CyClockScope.SYSTEM_CLOCK,    // DWRClk
                               CyClockDeriveType.Derived,    // DWRCreateOnlyWhenUsed
                               0,                            // DWRRefMask
                               24,                           // freq
