@@ -585,7 +585,8 @@ namespace NorleNo.Tests
 
         /// <summary>
         /// Issue 19's pin assignment through the run: the pin locked on P1[1] in the project's design-wide resources (as the
-        /// pins tab stores it) is placed there, and takes the serial block to instance 2, the one whose sot that pad carries.
+        /// pins tab stores it) is placed there, and takes the serial block to instance 2, the one whose sot that pad carries;
+        /// locked on P2[1], which carries no serial block's sot, it stops the run with the placer's reason.
         /// </summary>
         [Fact]
         public void APinLockedInTheDesignWideResourcesIsWhereTheRunPlacesIt()
@@ -616,6 +617,11 @@ namespace NorleNo.Tests
                 Assert.Contains("#define Pin_1_GPIO_PORT_NUM 1u", code);
                 Assert.Contains("#define Pin_1_GPIO_PIN_NUM 1u", code);
                 Assert.Contains("#define CYDEV_SetPinFunc__UART_1__Pin_1  SetPinFunc_SOT2_0", code);
+
+                File.WriteAllText(Path.Combine(m_dir, "p.cydwr"), "<DesignWideResources><Section name='PinsData'>" +
+                    "<Entry key='" + pin + "#0' value='2,1,Assigned,False,0'/></Section></DesignWideResources>");
+                fit = Fit(device);
+                Assert.Equal("UART_1 terminal UART_1.sot cannot connect to pin P2[1]", fit.Message);
             }
             finally
             {
