@@ -711,12 +711,14 @@ namespace NorleNo.Tests
 {
     using NorleNo.Common.Db.GarreTec;
     using NorleNo.Device.FitterFM.DesignWideResources.MFT;
+    using NorleNo.Common.ProjMgmt.Model;
     using NorleNo.Framework;
 
     /// <summary>
     /// The FM multi-function timer's settings (the MFT model the family's factory makes for a device with an MFT): a
     /// waveform channel configured while the output compare channels it drives are not is an error on its MFT (as is a
-    /// compare channel without its timer), and a configured channel switches its driver on in the driver library's user file.
+    /// compare channel without its timer), a configured channel switches its driver on in the driver library's user file, and the
+    /// fit's code generation writes the configured channels into cymft_config.h/.c.
     /// </summary>
     [Collection("serial")]
     public class P033_MftTests : IDisposable
@@ -762,6 +764,30 @@ namespace NorleNo.Tests
             var defines = new HashSet<string>();
             model.EnableDefinesInPdlUserFile(defines);
             Assert.Contains("PDL_PERIPHERAL_ENABLE_MFT0_OCU", defines);
+
+            // The fit's code generation writes the timers' configuration, the MFT model's files, with the fitter's header.
+            string dir = Path.Combine(Path.GetTempPath(), "p033-mft-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                device.FmData.DefaultUserPdlFile = Path.Combine(dir, "pdl_user_default.h");
+                File.WriteAllText(device.FmData.DefaultUserPdlFile, string.Empty);
+                var project = new LanlaToProjectPSoCExe(Path.Combine(dir, "m.cyprj")) { SelectedDevice = device, DWRMgr = mgr };
+                var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(project, dir);
+                Assert.True(options.ProcessProject());
+                var placement = new CyRsltOrErr<IDictionary<CyFmCell, CyFmBlock>>(new Dictionary<CyFmCell, CyFmBlock>());
+                Assert.True(CyFmCodeGen.Generate(null, placement, options, CyFmChip.Create(device, null), null, new string[0],
+                    out var buildItems, out var referenceItems, out var elabDeps).IsOk);
+                Assert.Contains("extern const stc_mft_ocu_config_t Mft0_OCUCh0_Config;", File.ReadAllText(Path.Combine(dir, "cymft_config.h")));
+                Assert.Contains("const stc_mft_ocu_config_t Mft0_OCUCh1_Config =", File.ReadAllText(Path.Combine(dir, "cymft_config.c")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

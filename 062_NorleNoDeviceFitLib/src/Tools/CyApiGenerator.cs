@@ -15,6 +15,7 @@ using NorleNo.Common.Db.DeviceDb.Catalog;
 using NorleNo.Common.Db.GarreTec;
 using NorleNo.Common.ProjMgmt.Library;
 using NorleNo.Common.ProjMgmt.Model;
+using NorleNo.Device.FitLib.DesignWideResources;
 using NorleNo.Device.FitLib.DesignWideResources.Systems;
 using NorleNo.Device.FitLib.Models;
 using NorleNo.Extensions.Common;
@@ -64,11 +65,15 @@ namespace NorleNo.Device.FitLib.Tools
             m_bindContext = fullDesign == null ? null : fullDesign.CreateInstBindContext();
         }
 
-        /// <summary>Writes cyfitter.h, then each instance's API files; stops at the first error.</summary>
+        /// <summary>Writes cyfitter.h, the design-wide resources' files, then each instance's API files; stops at the first error.</summary>
         protected virtual CyErr RunAPIGen(out IEnumerable<string> additionalElabDeps)
         {
             additionalElabDeps = new string[0];
             CyErr err = GenerateFitterHeader("cyfitter.h", CyIncludeFileType.C);
+            if (err.IsOk)
+            {
+                err = GenerateDwrFiles();
+            }
             if (err.IsNotOk || m_fullDesign == null)
             {
                 return err;
@@ -109,6 +114,35 @@ namespace NorleNo.Device.FitLib.Tools
                 if ((err = ProcessTemplateFiles(inst.GetUserGivenName(), list, null)).IsNotOk)
                 {
                     return err;
+                }
+            }
+            return CyErr.Ok;
+        }
+
+        /// <summary>
+        /// Writes the files each design-wide resource model that adds to the code gives (ICyDwrApiProvider.GetFileInfo: the
+        /// FM timers' cymft_config.h/.c) in the working folder, each a build item of its type.
+        /// </summary>
+        private CyErr GenerateDwrFiles()
+        {
+            if (m_options == null || m_options.TopProject == null || m_options.TopProject.DWRMgr == null)
+            {
+                return CyErr.Ok;
+            }
+            foreach (ICyDwrApiProvider provider in m_options.TopProject.DWRMgr.AllModels.OfType<ICyDwrApiProvider>())
+            {
+                foreach (Tuple<CyBuildType, string, string> file in provider.GetFileInfo())
+                {
+                    try
+                    {
+                        File.WriteAllText(file.Item2, file.Item3);
+                    }
+                    catch (Exception e)
+                    {
+                        bse.UnableToOpenFileForWrite(m_messageManager, file.Item2, e.Message);
+                        return new CyErr(e);
+                    }
+                    m_buildItems[file.Item2] = new CyBuildItem(file.Item1, string.Empty, false);
                 }
             }
             return CyErr.Ok;
