@@ -105,7 +105,7 @@ namespace NorleNo.Tests
         }
 
         [Fact]
-        public void ThePhasesRunOnAProjectUpToTheStopPhase()
+        public void ThePhasesRunOnAProjectAsTheSwitchesChooseThem()
         {
             string prjDir = MakeProject();
             string output;
@@ -113,7 +113,19 @@ namespace NorleNo.Tests
             Assert.Contains("HDL Generation", output);
             Assert.Contains("LIN_v5_0 LIN_1 (.rx(", File.ReadAllText(Path.Combine(prjDir, "Design01.v")));
             Assert.True(File.Exists(Path.Combine(prjDir, "Design01.vh2")));
-            Assert.False(File.Exists(Path.Combine(prjDir, "cyfitterdeps.mak")));
+            Assert.False(File.Exists(Path.Combine(prjDir, "cyfitter.h")));
+
+            // The project's own LIN_v5_0 with an API template: APIGEN writes it through the LIN customizer's CustomizeAPIs.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "components", "LIN_v5_0.cycomp"), Path.Combine(prjDir, "LIN_v5_0.cycomp"));
+            Directory.CreateDirectory(Path.Combine(prjDir, "LIN_v5_0", "API"));
+            File.WriteAllText(Path.Combine(prjDir, "LIN_v5_0", "API", "LIN.h"), "void `$INSTANCE_NAME`_Start(void);\n`$generalInfo`\n");
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsskip=fitter"));
+            Assert.DoesNotContain("Fitter results", File.ReadAllText(Path.Combine(prjDir, "Design01.rpt")));
+            string api = File.ReadAllText(Path.Combine(prjDir, "LIN_1.h"));
+            Assert.Contains("void LIN_1_Start(void);", api);
+            Assert.Contains("#define LIN_1_NUM_FRAMES", api);
+            Assert.Contains("#define CYDEV_BOOTLOADER_ENABLE 0", File.ReadAllText(Path.Combine(prjDir, "cyfitter.h")));
+            Assert.Contains("TopDesign.cysch", File.ReadAllText(Path.Combine(prjDir, "cyfitterdeps.mak")));
         }
 
         [Fact]

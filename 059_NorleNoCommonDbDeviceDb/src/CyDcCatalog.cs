@@ -154,7 +154,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         }
 
         public string Name { get; private set; }
-        public ICyDcHardwareArchitecture HardwareArchitecture { get { return null; } }
+        public ICyDcHardwareArchitecture HardwareArchitecture { get; internal set; }
         public string ArchMemberName { get { return Name; } }
         public IList<CyDcProcessor> AllProcessors { get; internal set; }
         public CyDcProcessorType ProcessorType { get; internal set; }
@@ -284,6 +284,7 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                     m_architectures.Add(arch = new CyDcHardwareArchitecture(fields[2]));
                 }
                 arch.Dies.Add(die);
+                die.HardwareArchitecture = arch;
                 m_devices[device.SiliconId] = device;
             }
         }
