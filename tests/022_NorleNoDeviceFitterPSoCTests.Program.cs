@@ -73,10 +73,10 @@ namespace NorleNo.Tests
         }
     
         /// <summary>
-        /// Workspace Demo of the project Design01 on the catalog's device, its top design TopDesign a LIN_v5_0 placed
-        /// through the IDE's schematic document; returns the project's folder.
+        /// Workspace Demo of the project Design01 on the device (the catalog's by default), its top design TopDesign a
+        /// LIN_v5_0 placed through the IDE's schematic document; returns the project's folder.
         /// </summary>
-        string MakeProject()
+        string MakeProject(string device = "FM0+_S6E1A1")
         {
             string prjDir = Path.Combine(dir, "Design01");
             string sch = Path.Combine(prjDir, "TopDesign", "TopDesign.cysch");
@@ -87,7 +87,7 @@ namespace NorleNo.Tests
             {
                 var prj = new LanlaToProjectPSoCExe(Path.Combine(prjDir, "Design01.cyprj"));
                 prj.TopComponent = (LanlaToComponent)prj.AddPath(Path.GetDirectoryName(sch));
-                prj.SelectedDevice = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
+                prj.SelectedDevice = device == null ? null : CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice(device);
                 prj.Save();
                 var ws = new LanlaToWrkspc(Path.Combine(dir, "Demo.cywrk"));
                 ws.AddItem(prj);
@@ -142,6 +142,17 @@ namespace NorleNo.Tests
             Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj"));
             Assert.Contains("sdb.D0002: LIN_1: Signal Response_Error", output);
             Assert.DoesNotContain("HDL Generation", output);
+        }
+    
+        [Fact]
+        public void CallaLiosBuildRunsTheFitterProgram()
+        {
+            // No device: the build's code generation is the PSoC fitter, which refuses the project.
+            MakeProject(null);
+            string output;
+            Assert.Equal(1, Run("callalio.exe", dir, out output, "-w", "Demo.cywrk", "-build"));
+            Assert.Contains("selects no known device", output);
+            Assert.Contains("Design01: the code generation (NorleNo.Device.FitterPSoC.exe) failed.", output);
         }
     }
 }

@@ -507,7 +507,10 @@ namespace NorleNo.Common.ProjMgmt.Model
             return CyErr.Ok;
         }
 
-        /// <summary>What the build of the project does for the action: a clean deletes the toolchain's output folder; the rest runs the fitter program, which the build cannot reach yet.</summary>
+        /// <summary>
+        /// What the build of the project does for the action: a clean deletes the toolchain's output folder; the rest runs
+        /// a design project's code generation, the fitter program (compiling the sources is not part of this build).
+        /// </summary>
         public CyBuildStatus Build(CyBuildAction action, CyBuildContext ctx, out CyErr err)
         {
             err = CyErr.Ok;
@@ -525,8 +528,44 @@ namespace NorleNo.Common.ProjMgmt.Model
                     return CyBuildStatus.Success;
                 }
             }
+            var exe = this as LanlaToProjectPSoCExe;
+            if (exe != null)
+            {
+                return exe.RunFitter(out err);
+            }
             err = new CyErr("{0}: the fitter program ({1}) is not available to this build.", DisplayName, action);
             return CyBuildStatus.Failed;
+        }
+    }
+
+    public partial class LanlaToProjectPSoCExe
+    {
+        /// <summary>
+        /// The code generation: the fitter program of the project's device (bin/cyfmfitter.exe for an FM device, else the
+        /// PSoC fitter bin/NorleNo.Device.FitterPSoC.exe with the code generation's command line) run in the project's
+        /// folder, its output written to the build's messages; a failed run fails the build.
+        /// </summary>
+        internal CyBuildStatus RunFitter(out CyErr err)
+        {
+            bool fm = SelectedDevice != null && CyDcUtils.IsFM(SelectedDevice);
+            string fitter = fm ? "cyfmfitter.exe" : "NorleNo.Device.FitterPSoC.exe";
+            string program = Path.Combine(CyApp.GetCurrentApp().InstallLocation, "bin", fitter);
+            string args = CyProcess.MakeCommandLine(fm ? new[] { "-p", CanonicalName } : GetGenCodeCmdLineArgs());
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                args = CyProcess.EscapeArgument(program) + " " + args;
+                program = "mono";
+            }
+            CallaLio.BuildStsMsgWriter.WriteLine("Code generation: {0}", DisplayName);
+            object gate = new object();
+            System.Diagnostics.DataReceivedEventHandler write = (s, e) => { if (e.Data != null) lock (gate) CallaLio.BuildStsMsgWriter.WriteLine(e.Data); };
+            err = CyProcess.RunProcess(program, args, VirtualDirectoryName, write, write);
+            if (err.IsNotOk)
+            {
+                err = new CyErr(err.ErrorId, "{0}: the code generation ({1}) failed.", DisplayName, fitter);
+                return CyBuildStatus.Failed;
+            }
+            return CyBuildStatus.Success;
         }
     }
 
