@@ -126,6 +126,13 @@ namespace NorleNo.Tests
             Assert.Contains("#define LIN_1_NUM_FRAMES", api);
             Assert.Contains("#define CYDEV_BOOTLOADER_ENABLE 0", File.ReadAllText(Path.Combine(prjDir, "cyfitter.h")));
             Assert.Contains("TopDesign.cysch", File.ReadAllText(Path.Combine(prjDir, "cyfitterdeps.mak")));
+
+            // A later start phase: DEPGEN takes the dependencies synthesis left in the folder.
+            File.Delete(Path.Combine(prjDir, "LIN_1.h"));
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstart=apigen"));
+            Assert.DoesNotContain("HDL Generation", output);
+            Assert.True(File.Exists(Path.Combine(prjDir, "LIN_1.h")));
+            Assert.Contains("Design01.vh2 :", File.ReadAllText(Path.Combine(prjDir, "cywarpdeps.mak")));
         }
 
         [Fact]

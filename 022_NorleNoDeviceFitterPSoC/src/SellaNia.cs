@@ -233,6 +233,9 @@ namespace NorleNo.Device.FitterPSoC
                 startPhase = (SellaNiaPhase) ((int) startPhase + 1);
             }
 
+            // Synthesis that did not run in this run (a later start phase, or skipped) left its results in the working folder.
+            warpResults = warpResults ?? new CyWarpResults(CyWarpRunner.ReadRules(CyOptions.GetPath(options.WorkingDir, options.WarpDepsFile), options.WorkingDir), new string[0]);
+
             // The second loop carries on from wherever the first one stopped and ignores err.
             // DEPGEN and CLEAN still run after an earlier failure, so a failed build still gets
             // its cleanup while keeping the first error.
