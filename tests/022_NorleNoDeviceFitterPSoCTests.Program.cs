@@ -73,10 +73,11 @@ namespace NorleNo.Tests
         }
     
         /// <summary>
-        /// Workspace Demo of the project Design01 on the device (the catalog's by default), its top design TopDesign a
-        /// LIN_v5_0 placed through the IDE's schematic document; returns the project's folder.
+        /// Workspace Demo of the project Design01 on the device (the catalog's by default), its top design TopDesign the
+        /// component (a LIN_v5_0 by default; none: an empty design) placed through the IDE's schematic document; returns the
+        /// project's folder.
         /// </summary>
-        string MakeProject(string device = "FM0+_S6E1A1")
+        string MakeProject(string device = "FM0+_S6E1A1", string component = "LIN_v5_0")
         {
             string prjDir = Path.Combine(dir, "Design01");
             string sch = Path.Combine(prjDir, "TopDesign", "TopDesign.cysch");
@@ -98,7 +99,10 @@ namespace NorleNo.Tests
                 CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, framework);
                 CyErr err;
                 var doc = (CySchematicDocument)framework.DocumentManager.NewFile(sch, out err);
-                ((CySchematicEditor)doc.ActiveEditor).PlaceComponent(doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null), new PointF(240, 240));
+                if (component != null)
+                {
+                    ((CySchematicEditor)doc.ActiveEditor).PlaceComponent(doc.Model.Project.Library.GetComponentMaster(component, null), new PointF(240, 240));
+                }
                 doc.Save();
             }
             return prjDir;
@@ -133,6 +137,18 @@ namespace NorleNo.Tests
             Assert.DoesNotContain("HDL Generation", output);
             Assert.True(File.Exists(Path.Combine(prjDir, "LIN_1.h")));
             Assert.Contains("Design01.vh2 :", File.ReadAllText(Path.Combine(prjDir, "cywarpdeps.mak")));
+        }
+
+        [Fact]
+        public void TheFittersDatabaseIsKeptInTheFitFileForALaterStart()
+        {
+            string prjDir = MakeProject(component: null);
+            string output;
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstop=fitter", "--", "-.fftstop=elaboration"));
+            Assert.Contains("<Section Name=\"DBD\">", File.ReadAllText(Path.Combine(prjDir, "Design01.cyfit")));
+            Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstart=fitter", "-.fdsstop=fitter", "--", "-.fftstart=map");
+            Assert.DoesNotContain("pft.M0016", output);
+            Assert.Contains("Design database restore phase", File.ReadAllText(Path.Combine(prjDir, "Design01.rpt")));
         }
 
         [Fact]

@@ -76,9 +76,21 @@ namespace NorleNo.Device.FitLib.Models
                     old.Remove();
                 }
                 XElement sectionElement = new XElement(SECTION, new XAttribute(NAME, section));
-                using (XmlWriter writer = sectionElement.CreateWriter())
+                if (IsArchived(typeof(T)))
                 {
-                    new DataContractSerializer(typeof(T)).WriteObject(writer, value);
+                    // A type the project's archiver stores (the fitter's database) is kept as its archive.
+                    using (var stream = new MemoryStream())
+                    {
+                        CyArchiver.CreateAndSerialize(stream, value);
+                        sectionElement.Value = Convert.ToBase64String(stream.ToArray());
+                    }
+                }
+                else
+                {
+                    using (XmlWriter writer = sectionElement.CreateWriter())
+                    {
+                        new DataContractSerializer(typeof(T)).WriteObject(writer, value);
+                    }
                 }
                 doc.Root.Add(sectionElement);
                 doc.Save(filePath);
@@ -98,6 +110,13 @@ namespace NorleNo.Device.FitLib.Models
                 if (sectionElement == null || sectionElement.FirstNode == null)
                 {
                     return new CyRsltOrErr<T>(new CyErr("The fit file {0} has no section {1}", filePath, section));
+                }
+                if (IsArchived(typeof(T)))
+                {
+                    using (var stream = new MemoryStream(Convert.FromBase64String(sectionElement.Value)))
+                    {
+                        return new CyRsltOrErr<T>((T)CyArchiver.CreateAndDeserialize(stream));
+                    }
                 }
                 using (XmlReader reader = ((XElement)sectionElement.FirstNode).CreateReader())
                 {
@@ -132,6 +151,11 @@ namespace NorleNo.Device.FitLib.Models
         public static CyRsltOrErr<NorleNo.Common.Db.GarreTec.CyElabInfoDB> ReadElabInfo(string filePath)
         {
             return ReadFromFitFile<NorleNo.Common.Db.GarreTec.CyElabInfoDB>(filePath, ELAB_INFO_SECTION);
+        }
+
+        private static bool IsArchived(Type type)
+        {
+            return type.IsDefined(typeof(CySerializableAttribute), true);
         }
 
         private static XElement FindSection(XDocument doc, string section)
