@@ -28,8 +28,12 @@ namespace NorleNo.Tests
             m_app = CyApp.CreateConsoleUnattendedApp(new[] { "-.appdatapath", m_dir });
         }
 
+        System.Collections.Generic.IList<NorleNo.Framework.ICyPlugin> m_plugins = new NorleNo.Framework.ICyPlugin[0];
+
         public void Dispose()
         {
+            // The fitter's plug-in registers its families' resource factories for the whole process: closed, it takes them back.
+            NorleNo.Framework.CyPlugin.ClosePlugins(m_plugins);
             m_app.Dispose();
         }
 
@@ -41,7 +45,7 @@ namespace NorleNo.Tests
             string idsFile = Path.Combine(CyApp.AppDataPath, "project_ids.txt");
             File.WriteAllText(idsFile, known + " " + listed + Environment.NewLine);
 
-            SellaNia.LoadPlugins();
+            m_plugins = SellaNia.LoadPlugins();
             Assert.Equal(known, new LanlaToProjectPSoCExe(listed).DataReporterProjectID);
             Guid fresh = new LanlaToProjectPSoCExe(unlisted).DataReporterProjectID;
             Assert.NotEqual(known, fresh);

@@ -1,8 +1,17 @@
 // Written from its callers (SellaNia.LoadPlugins, CyP3Fit, the MxS40 mapper, 055's callalio): the
-// PSoC fitter's plug-in, kept by the application under its GUID.
+// PSoC fitter's plug-in, kept by the application under its GUID. It registers the PSoC families' design-wide resources
+// factories for the catalog's devices of each family, so a PSoC project's manager makes the family's models and the IDE
+// shows their editors.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using NorleNo.Common.Base;
+using NorleNo.Common.Db.DeviceDb.Catalog;
+using NorleNo.Common.ProjMgmt.DWR;
+using NorleNo.Device.FitLib.DesignWideResources;
+using NorleNo.Device.FitterPSoC.M0S8.DesignWideResources;
+using NorleNo.Device.FitterPSoC.MxS40.DesignWideResources;
+using NorleNo.Device.FitterPSoC.P35.DesignWideResources;
 using NorleNo.Framework;
 
 namespace NorleNo.Device.FitterPSoC
@@ -20,10 +29,24 @@ namespace NorleNo.Device.FitterPSoC
             }
         }
 
-        public void Init(NorleNoFramework framework) { }
+        private readonly List<CyResourceFactory> m_factories = new List<CyResourceFactory>();
+
+        public void Init(NorleNoFramework framework)
+        {
+            m_factories.Add(new CyP35ResourceFactory(framework) { SupportedDevices = device => device.IsPSoC3 || device.IsPSoC5 });
+            m_factories.Add(new CyM0S8ResourceFactory(framework) { SupportedDevices = device => device.IsPSoC4() });
+            m_factories.Add(new CyMxS40ResourceFactory(framework) { SupportedDevices = device => device.IsMxS40() });
+            CyDWRMgr.ResourceFactories.AddRange(m_factories);
+        }
+
         public void PostPluginsLoadedInit() { }
         public CyClosingResult Closing() { return CyClosingResult.Ok; }
-        public void Closed() { }
+
+        public void Closed()
+        {
+            m_factories.ForEach(factory => CyDWRMgr.ResourceFactories.Remove(factory));
+            m_factories.Clear();
+        }
 
         /// <summary>The plug-in kept in the current application; null when not loaded.</summary>
         public static CyFitterPSoCPlugin GetAppPlugin()

@@ -1,6 +1,7 @@
 // Written from its callers (parts 033 and 026): the project's design-wide resources manager, of which the
 // project manager assembly is absent. Only the members the callers use. The project's .cydwr file holds the
-// settings by section: <DesignWideResources><Section name="..."><Entry key="..." value="..."/></Section></DesignWideResources>.
+// settings by section: <DesignWideResources><Section name="..."><Entry key="..." value="..."/></Section></DesignWideResources>;
+// an entry that holds entries of its own (a model's nested settings) has no value but its child Entry elements.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -148,12 +149,7 @@ namespace NorleNo.Common.ProjMgmt.DWR
                         CyResourceDWRKey key;
                         if (Enum.TryParse((string)section.Attribute("name"), out key))
                         {
-                            var entries = new CyDictionary<string, CyResourceEntry>();
-                            foreach (XElement entry in section.Elements("Entry"))
-                            {
-                                entries[(string)entry.Attribute("key")] = new CyResourceEntry((string)entry.Attribute("value"));
-                            }
-                            m_data[key] = entries;
+                            m_data[key] = ReadEntries(section);
                         }
                     }
                     TimeStamp = File.GetLastWriteTime(fileName);
@@ -178,8 +174,7 @@ namespace NorleNo.Common.ProjMgmt.DWR
             fileLocked = false;
             DataSaving?.Invoke(this, EventArgs.Empty);
             var root = new XElement("DesignWideResources", m_data.OrderBy(p => p.Key.ToString(), StringComparer.Ordinal).Select(p =>
-                new XElement("Section", new XAttribute("name", p.Key),
-                    p.Value.Select(e => new XElement("Entry", new XAttribute("key", e.Key), new XAttribute("value", e.Value.Value))))));
+                new XElement("Section", new XAttribute("name", p.Key), WriteEntries(p.Value))));
             try
             {
                 root.Save(fileName);
@@ -197,6 +192,24 @@ namespace NorleNo.Common.ProjMgmt.DWR
             TimeStamp = File.GetLastWriteTime(fileName);
             IsModified = false;
             return CyErr.Ok;
+        }
+
+        private static CyDictionary<string, CyResourceEntry> ReadEntries(XElement parent)
+        {
+            var entries = new CyDictionary<string, CyResourceEntry>();
+            foreach (XElement entry in parent.Elements("Entry"))
+            {
+                entries[(string)entry.Attribute("key")] = entry.Attribute("value") == null
+                    ? new CyResourceEntry(ReadEntries(entry)) : new CyResourceEntry((string)entry.Attribute("value"));
+            }
+            return entries;
+        }
+
+        private static IEnumerable<XElement> WriteEntries(CyDictionary<string, CyResourceEntry> entries)
+        {
+            return entries.Select(e => e.Value.IsType<CyDictionary<string, CyResourceEntry>>()
+                ? new XElement("Entry", new XAttribute("key", e.Key), WriteEntries(e.Value.GetValueAs<CyDictionary<string, CyResourceEntry>>()))
+                : new XElement("Entry", new XAttribute("key", e.Key), new XAttribute("value", e.Value.Value)));
         }
 
         public CyErr SaveModel(string fileName, bool updateClients)

@@ -93,14 +93,10 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         {
         }
 
-        /// <summary>The editor's copy: each clock copied for the editor.</summary>
+        /// <summary>The editor's copy: each family's copy adds the clocks it keeps, copied for the editor.</summary>
         protected CyClockModel(CyClockModel<T> src)
             : base(src)
         {
-            foreach (KeyValuePair<string, T> clk in src.m_clocks)
-            {
-                m_clocks.Add(clk.Key, (T)clk.Value.CloneForEditor());
-            }
         }
 
         public override CyResourceType ResourceType

@@ -49,7 +49,7 @@ namespace NorleNo.Device.FitterPSoC.P35.DesignWideResources.Clocks
                     pvt_NAME,
                     pvt_NAME,
                     false,
-                    CyClockScope.DesignWide,
+                    CyClockScope.SYSTEM_CLOCK,
                     CyClockDeriveType.DerivedFromFrequency,
                     0,
                     DEFAULT_FREQ,
