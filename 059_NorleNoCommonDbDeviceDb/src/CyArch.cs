@@ -178,16 +178,53 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public virtual IEnumerator<CyCarrier> GetEnumerator() { return m_owned.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
-        protected virtual void CreateHodsAndBuses() { }
-        protected virtual void CreateBoxes() { }
+        private bool m_hodsAndBusesMade;
+        private bool m_boxesMade;
 
-        /// <summary>Makes the sub-objects and buses, then the boxes, then initializes each hierarchical object made.</summary>
+        /// <summary>The sub-objects made so far make their own sub-objects and buses (an override makes its own first).</summary>
+        protected virtual void CreateHodsAndBuses()
+        {
+            foreach (CyHod hod in m_owned.OfType<CyHod>().ToArray())
+                hod.MakeHodsAndBuses();
+        }
+
+        /// <summary>The sub-objects made so far make their boxes (an override connects its own to their buses first).</summary>
+        protected virtual void CreateBoxes()
+        {
+            foreach (CyHod hod in m_owned.OfType<CyHod>().ToArray())
+            {
+                hod.MakeHodsAndBuses();
+                hod.MakeBoxes();
+            }
+        }
+
+        private void MakeHodsAndBuses()
+        {
+            if (!m_hodsAndBusesMade)
+            {
+                m_hodsAndBusesMade = true;
+                CreateHodsAndBuses();
+            }
+        }
+
+        private void MakeBoxes()
+        {
+            if (!m_boxesMade)
+            {
+                m_boxesMade = true;
+                CreateBoxes();
+            }
+        }
+
+        /// <summary>
+        /// Makes the sub-objects and buses of the whole tree, then the boxes: a chip's boxes join the buses of
+        /// its sub-objects (a UDB pair's switch, its UDBs'). A sub-object made while boxes are made (a port) is
+        /// initialized by its maker; none is made twice.
+        /// </summary>
         public override void Initialize()
         {
-            CreateHodsAndBuses();
-            CreateBoxes();
-            foreach (CyHod hod in m_owned.OfType<CyHod>().ToArray())
-                hod.Initialize();
+            MakeHodsAndBuses();
+            MakeBoxes();
         }
     }
 
