@@ -384,11 +384,12 @@ namespace NorleNo.Device.FitterPSoC.Common.BitStreamVerifier
 
                 while (inputOffset < inputOffsetEnd)
                 {
-                    bool trueBit = labSection.GetBit(inputOffset, ptermIdx);
-                    bool compBit = labSection.GetBit(inputOffset + 2, ptermIdx);
+                    bool trueBit = labSection.GetBit(inputOffset + 2, ptermIdx);
+                    bool compBit = labSection.GetBit(inputOffset, ptermIdx);
                     // Each input owns four consecutive bit rows in a 48-row window: row +0 holds
-                    // the true-polarity bit and row +2 the complement bit, so input index is (row
-                    // - offset) / 4. Row 8, for example, is input 2, and 12 inputs fill 48 rows.
+                    // the complement bit and row +2 the true-polarity bit (the PLD's even and odd
+                    // rows, as CyPkLabBox writes them), so input index is (row - offset) / 4. Row
+                    // 8, for example, is input 2, and 12 inputs fill 48 rows.
                     int inputIdx = (inputOffset - offset) / 2 / 2;
 
                     // Both polarities set on one input means the product term can never be true,
