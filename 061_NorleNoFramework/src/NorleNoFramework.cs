@@ -29,6 +29,8 @@ namespace NorleNo.Framework
             BarPopupButtonLink help = AddPopup(MainMenu.CommandLinks, HelpId, "&Help");
             AddPopup(help.CommandLinks, DocumentationsId, "&Documentation");
             AddPopup(help.CommandLinks, RegisterId, "&Registration");
+            // The Tools menu: in the main menu once a plug-in merges its entries into it (no entry of its own).
+            CyPopupButtonCommand.Obtain(this, MenuToolsId, "&Tools");
 
             // The Edit and View commands every editor handles for its own selection and canvas.
             CyButtonCommand.Obtain(this, CyCommandIDs.EditUndo, "&Undo");

@@ -461,18 +461,29 @@ namespace NorleNo.Common.Db.GarreTec
             }
         }
 
-        /// <summary>The callback gets the results once (at once when there are some, else with the next).</summary>
+        /// <summary>
+        /// The callback gets the results once: at once when there are some (none yet: the open workspace's projects are
+        /// elaborated now, as the background elaboration does), else with the next.
+        /// </summary>
         public void NotifyWhenElabResultsReady(CyNotifyWhenElabResultsReady callback)
         {
             List<CyElabInfo> results;
             lock (m_state)
             {
                 results = new List<CyElabInfo>(m_state.ElabResults);
-                if (results.Count == 0)
+            }
+            LanlaToWrkspc wrkspc = results.Count == 0 ? CallaLio.GetAppPlugin().CurrentWrkspc : null;
+            if (wrkspc != null)
+            {
+                results.AddRange(wrkspc.AllProjects.OfType<LanlaToProjectPSoCExe>().Select(GetElabResultsForProject));
+            }
+            if (results.Count == 0)
+            {
+                lock (m_state)
                 {
                     m_whenReady.Add(callback);
-                    return;
                 }
+                return;
             }
             callback(results);
         }
