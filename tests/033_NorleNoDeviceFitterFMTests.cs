@@ -832,3 +832,43 @@ namespace NorleNo.Tests
         }
     }
 }
+
+namespace NorleNo.Tests
+{
+    using System.Diagnostics;
+
+    /// <summary>The FM fitter run as its user runs it (mono bin/cyfmfitter.exe): its Main loads its plug-ins and runs the fit.</summary>
+    [Collection("serial")]
+    public class P033_FitterProgramTests : IDisposable
+    {
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033-prog-" + Guid.NewGuid().ToString("N"));
+
+        public P033_FitterProgramTests() { Directory.CreateDirectory(m_dir); }
+
+        public void Dispose() { Directory.Delete(m_dir, true); }
+
+        [Fact]
+        public void AProjectThatIsNotThereStopsTheRun()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cyfmfitter.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" -p \"" + Path.Combine(m_dir, "none.cyprj") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                WorkingDirectory = m_dir,
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process p = Process.Start(info))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(120000));
+                output += err.Result;
+                Assert.Equal(1, p.ExitCode);
+                Assert.Contains("Unable to open the project", output);
+                Assert.Contains("cyfmfitter: The program aborted due to the error(s) listed above.", output);
+            }
+        }
+    }
+}
