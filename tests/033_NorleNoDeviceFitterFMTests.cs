@@ -585,7 +585,8 @@ namespace NorleNo.Tests
 
         /// <summary>
         /// Issue 19's pin assignment through the run: the pin locked on P1[1] in the project's design-wide resources (as the
-        /// pins tab stores it) is placed there, and takes the serial block to instance 2, the one whose sot that pad carries.
+        /// pins tab stores it) is placed there, and takes the serial block to instance 2, the one whose sot that pad carries;
+        /// locked on P2[1], which carries no serial block's sot, it stops the run with the placer's reason.
         /// </summary>
         [Fact]
         public void APinLockedInTheDesignWideResourcesIsWhereTheRunPlacesIt()
@@ -616,6 +617,11 @@ namespace NorleNo.Tests
                 Assert.Contains("#define Pin_1_GPIO_PORT_NUM 1u", code);
                 Assert.Contains("#define Pin_1_GPIO_PIN_NUM 1u", code);
                 Assert.Contains("#define CYDEV_SetPinFunc__UART_1__Pin_1  SetPinFunc_SOT2_0", code);
+
+                File.WriteAllText(Path.Combine(m_dir, "p.cydwr"), "<DesignWideResources><Section name='PinsData'>" +
+                    "<Entry key='" + pin + "#0' value='2,1,Assigned,False,0'/></Section></DesignWideResources>");
+                fit = Fit(device);
+                Assert.Equal("UART_1 terminal UART_1.sot cannot connect to pin P2[1]", fit.Message);
             }
             finally
             {
@@ -752,12 +758,14 @@ namespace NorleNo.Tests
 {
     using NorleNo.Common.Db.GarreTec;
     using NorleNo.Device.FitterFM.DesignWideResources.MFT;
+    using NorleNo.Common.ProjMgmt.Model;
     using NorleNo.Framework;
 
     /// <summary>
     /// The FM multi-function timer's settings (the MFT model the family's factory makes for a device with an MFT): a
     /// waveform channel configured while the output compare channels it drives are not is an error on its MFT (as is a
-    /// compare channel without its timer), and a configured channel switches its driver on in the driver library's user file.
+    /// compare channel without its timer), a configured channel switches its driver on in the driver library's user file, and the
+    /// fit's code generation writes the configured channels into cymft_config.h/.c.
     /// </summary>
     [Collection("serial")]
     public class P033_MftTests : IDisposable
@@ -803,6 +811,70 @@ namespace NorleNo.Tests
             var defines = new HashSet<string>();
             model.EnableDefinesInPdlUserFile(defines);
             Assert.Contains("PDL_PERIPHERAL_ENABLE_MFT0_OCU", defines);
+
+            // The fit's code generation writes the timers' configuration, the MFT model's files, with the fitter's header.
+            string dir = Path.Combine(Path.GetTempPath(), "p033-mft-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                device.FmData.DefaultUserPdlFile = Path.Combine(dir, "pdl_user_default.h");
+                File.WriteAllText(device.FmData.DefaultUserPdlFile, string.Empty);
+                var project = new LanlaToProjectPSoCExe(Path.Combine(dir, "m.cyprj")) { SelectedDevice = device, DWRMgr = mgr };
+                var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(project, dir);
+                Assert.True(options.ProcessProject());
+                var placement = new CyRsltOrErr<IDictionary<CyFmCell, CyFmBlock>>(new Dictionary<CyFmCell, CyFmBlock>());
+                Assert.True(CyFmCodeGen.Generate(null, placement, options, CyFmChip.Create(device, null), null, new string[0],
+                    out var buildItems, out var referenceItems, out var elabDeps).IsOk);
+                Assert.Contains("extern const stc_mft_ocu_config_t Mft0_OCUCh0_Config;", File.ReadAllText(Path.Combine(dir, "cymft_config.h")));
+                Assert.Contains("const stc_mft_ocu_config_t Mft0_OCUCh1_Config =", File.ReadAllText(Path.Combine(dir, "cymft_config.c")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
+
+namespace NorleNo.Tests
+{
+    using System.Diagnostics;
+
+    /// <summary>The FM fitter run as its user runs it (mono bin/cyfmfitter.exe): its Main loads its plug-ins and runs the fit.</summary>
+    [Collection("serial")]
+    public class P033_FitterProgramTests : IDisposable
+    {
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033-prog-" + Guid.NewGuid().ToString("N"));
+
+        public P033_FitterProgramTests() { Directory.CreateDirectory(m_dir); }
+
+        public void Dispose() { Directory.Delete(m_dir, true); }
+
+        [Fact]
+        public void AProjectThatIsNotThereStopsTheRun()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cyfmfitter.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" -p \"" + Path.Combine(m_dir, "none.cyprj") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                WorkingDirectory = m_dir,
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process p = Process.Start(info))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(120000));
+                output += err.Result;
+                Assert.Equal(1, p.ExitCode);
+                Assert.Contains("Unable to open the project", output);
+                Assert.Contains("cyfmfitter: The program aborted due to the error(s) listed above.", output);
+            }
         }
     }
 }
