@@ -67,6 +67,14 @@ namespace NorleNo.Tests
         public IList<CyDcProcessor> UsableProcessors { get; } = new CyDcProcessor[0];
     }
 
+    /// <summary>The messages the application shows, as lines.</summary>
+    class P022_MessageLines : CyStsMsgDisp
+    {
+        public List<string> Written;
+        public override CyDialogResult DisplayMsg(CyStsMsgMgr mgr, string module, CyStsMsg msg, string summary, string desc) { Written.Add(summary); return CyDialogResult.OK; }
+        public override void Write(string msg, CyStsMsgLevel level) { Written.Add(msg); }
+    }
+
     /// <summary>
     /// Digital placement as the fitter's place phase runs its native placer (CyP3Placer.Place on the mapped design,
     /// CyP3Fit.PlaceDesign), on a mapped design of macrocells on the test's own device: a design that fits is packed
@@ -80,16 +88,9 @@ namespace NorleNo.Tests
         readonly string m_graph = Path.GetTempFileName();
         readonly List<string> m_errors = new List<string>();
 
-        class Lines : CyStsMsgDisp
-        {
-            public List<string> Written;
-            public override CyDialogResult DisplayMsg(CyStsMsgMgr mgr, string module, CyStsMsg msg, string summary, string desc) { Written.Add(summary); return CyDialogResult.OK; }
-            public override void Write(string msg, CyStsMsgLevel level) { Written.Add(msg); }
-        }
-
         public P022_DigitalPlacementTests()
         {
-            CyApp.CurrentMsgMgr.AddUnattenedDisplay(new Lines { Written = m_errors });
+            CyApp.CurrentMsgMgr.AddUnattenedDisplay(new P022_MessageLines { Written = m_errors });
         }
 
         public void Dispose()
@@ -170,6 +171,7 @@ namespace NorleNo.Tests
         readonly string m_cwd = Environment.CurrentDirectory;
         readonly P022_UdbArrayDevice m_device;
         readonly NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory m_factory;
+        readonly List<string> m_messages = new List<string>();
 
         public P022_FitterMappingTests()
         {
@@ -181,6 +183,7 @@ namespace NorleNo.Tests
                 new NorleNo.Framework.NorleNoFramework());
             m_factory.SupportedDevices = d => d == m_device;
             CyDWRMgr.ResourceFactories.Add(m_factory);
+            CyApp.CurrentMsgMgr.AddUnattenedDisplay(new P022_MessageLines { Written = m_messages });
         }
 
         public void Dispose()
@@ -223,7 +226,8 @@ namespace NorleNo.Tests
             Assert.Contains("Effective Clock: BUS_CLK", report);
 
             err = Fit("module design;\nwire a;\ncy_nosuch_v1_0 X (.y(a));\nendmodule\n", out report);
-            Assert.Contains("the instance X is of the block cy_nosuch_v1_0, which the device does not have", err.Message);
+            Assert.False(err.IsOk);
+            Assert.Contains(m_messages.Concat(new[] { err.Message }), m => m.Contains("the instance X is of the block cy_nosuch_v1_0, which the device does not have"));
             Assert.DoesNotContain("Technology mapping summary", report);
         }
     }
