@@ -1021,7 +1021,7 @@ namespace NorleNo.Device.FitterPSoC.MxS40.DesignWideResources.Clocks
             CyMxS40SystemModel.CyPowerMode mode = IsUltraLowPowerOnlyPart ? CyMxS40SystemModel.CyPowerMode.SIMO_BUCK_0_9V : CyMxS40SystemModel.CyPowerMode.LDO_LINEAR_REG_1_1V;
             if (DWRMgr != null)
             {
-                var systemModel = DWRMgr.GetResourceModel<CyMxS40SystemModel>(CyResourceType.SystemClock);
+                var systemModel = DWRMgr.GetResourceModel<CyMxS40SystemModel>(CyResourceType.System);
                 string value = "";
                 mode = systemModel.GetSelectedEnumValue<CyMxS40SystemModel.CyPowerMode>("CYDEV_POWER_MODE", out value);
             }
