@@ -113,10 +113,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
         /// <summary>
         /// Solves every clock after the clock it runs from, so that each clock's solution (the family's solver:
         /// divider, period, accuracy) starts from its source's. A clock whose source the model lacks, and the clocks
-        /// whose sources lead back to themselves, get an error instead of a solution.
+        /// whose sources lead back to themselves, get an error instead of a solution. Then the design rules are checked:
+        /// each clock's that solved without an error, then the model's (CheckDRCs), their messages replacing the last solve's.
         /// </summary>
         public virtual void SolveClocks()
         {
+            NoticeSet.Purge();
             var graph = new CyGraph<T, string>(true);
             var nodes = new Dictionary<string, CyGraphNode<T, string>>();
             foreach (T clk in m_clocks.Values)
@@ -165,6 +167,16 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
                     node.Data.Solve(this);
                 }
             }
+
+            CyElabInfo info = GetElabInfo();
+            foreach (CyGraphNode<T, string> node in order)
+            {
+                if (!unsolvable.Contains(node.Data.Id) && !ContainsError(node.Data.Id))
+                {
+                    node.Data.CheckDRCs(this, info);
+                }
+            }
+            CheckDRCs(info);
         }
 
         /// <summary>
