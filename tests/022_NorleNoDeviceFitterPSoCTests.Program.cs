@@ -73,10 +73,11 @@ namespace NorleNo.Tests
         }
     
         /// <summary>
-        /// Workspace Demo of the project Design01 on the catalog's device, its top design TopDesign a LIN_v5_0 placed
-        /// through the IDE's schematic document; returns the project's folder.
+        /// Workspace Demo of the project Design01 on the device (the catalog's by default), its top design TopDesign the
+        /// component (a LIN_v5_0 by default; none: an empty design) placed through the IDE's schematic document; returns the
+        /// project's folder.
         /// </summary>
-        string MakeProject()
+        string MakeProject(string device = "FM0+_S6E1A1", string component = "LIN_v5_0")
         {
             string prjDir = Path.Combine(dir, "Design01");
             string sch = Path.Combine(prjDir, "TopDesign", "TopDesign.cysch");
@@ -87,7 +88,7 @@ namespace NorleNo.Tests
             {
                 var prj = new LanlaToProjectPSoCExe(Path.Combine(prjDir, "Design01.cyprj"));
                 prj.TopComponent = (LanlaToComponent)prj.AddPath(Path.GetDirectoryName(sch));
-                prj.SelectedDevice = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
+                prj.SelectedDevice = device == null ? null : CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice(device);
                 prj.Save();
                 var ws = new LanlaToWrkspc(Path.Combine(dir, "Demo.cywrk"));
                 ws.AddItem(prj);
@@ -98,14 +99,17 @@ namespace NorleNo.Tests
                 CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin() }, framework);
                 CyErr err;
                 var doc = (CySchematicDocument)framework.DocumentManager.NewFile(sch, out err);
-                ((CySchematicEditor)doc.ActiveEditor).PlaceComponent(doc.Model.Project.Library.GetComponentMaster("LIN_v5_0", null), new PointF(240, 240));
+                if (component != null)
+                {
+                    ((CySchematicEditor)doc.ActiveEditor).PlaceComponent(doc.Model.Project.Library.GetComponentMaster(component, null), new PointF(240, 240));
+                }
                 doc.Save();
             }
             return prjDir;
         }
 
         [Fact]
-        public void ThePhasesRunOnAProjectUpToTheStopPhase()
+        public void ThePhasesRunOnAProjectAsTheSwitchesChooseThem()
         {
             string prjDir = MakeProject();
             string output;
@@ -113,7 +117,38 @@ namespace NorleNo.Tests
             Assert.Contains("HDL Generation", output);
             Assert.Contains("LIN_v5_0 LIN_1 (.rx(", File.ReadAllText(Path.Combine(prjDir, "Design01.v")));
             Assert.True(File.Exists(Path.Combine(prjDir, "Design01.vh2")));
-            Assert.False(File.Exists(Path.Combine(prjDir, "cyfitterdeps.mak")));
+            Assert.False(File.Exists(Path.Combine(prjDir, "cyfitter.h")));
+
+            // The project's own LIN_v5_0 with an API template: APIGEN writes it through the LIN customizer's CustomizeAPIs.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "components", "LIN_v5_0.cycomp"), Path.Combine(prjDir, "LIN_v5_0.cycomp"));
+            Directory.CreateDirectory(Path.Combine(prjDir, "LIN_v5_0", "API"));
+            File.WriteAllText(Path.Combine(prjDir, "LIN_v5_0", "API", "LIN.h"), "void `$INSTANCE_NAME`_Start(void);\n`$generalInfo`\n");
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsskip=fitter"));
+            Assert.DoesNotContain("Fitter results", File.ReadAllText(Path.Combine(prjDir, "Design01.rpt")));
+            string api = File.ReadAllText(Path.Combine(prjDir, "LIN_1.h"));
+            Assert.Contains("void LIN_1_Start(void);", api);
+            Assert.Contains("#define LIN_1_NUM_FRAMES", api);
+            Assert.Contains("#define CYDEV_BOOTLOADER_ENABLE 0", File.ReadAllText(Path.Combine(prjDir, "cyfitter.h")));
+            Assert.Contains("TopDesign.cysch", File.ReadAllText(Path.Combine(prjDir, "cyfitterdeps.mak")));
+
+            // A later start phase: DEPGEN takes the dependencies synthesis left in the folder.
+            File.Delete(Path.Combine(prjDir, "LIN_1.h"));
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstart=apigen"));
+            Assert.DoesNotContain("HDL Generation", output);
+            Assert.True(File.Exists(Path.Combine(prjDir, "LIN_1.h")));
+            Assert.Contains("Design01.vh2 :", File.ReadAllText(Path.Combine(prjDir, "cywarpdeps.mak")));
+        }
+
+        [Fact]
+        public void TheFittersDatabaseIsKeptInTheFitFileForALaterStart()
+        {
+            string prjDir = MakeProject(component: null);
+            string output;
+            Assert.Equal(0, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstop=fitter", "--", "-.fftstop=elaboration"));
+            Assert.Contains("<Section Name=\"DBD\">", File.ReadAllText(Path.Combine(prjDir, "Design01.cyfit")));
+            Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj", "-.fdsstart=fitter", "-.fdsstop=fitter", "--", "-.fftstart=map");
+            Assert.DoesNotContain("pft.M0016", output);
+            Assert.Contains("Design database restore phase", File.ReadAllText(Path.Combine(prjDir, "Design01.rpt")));
         }
 
         [Fact]
@@ -130,6 +165,17 @@ namespace NorleNo.Tests
             Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj"));
             Assert.Contains("sdb.D0002: LIN_1: Signal Response_Error", output);
             Assert.DoesNotContain("HDL Generation", output);
+        }
+    
+        [Fact]
+        public void CallaLiosBuildRunsTheFitterProgram()
+        {
+            // No device: the build's code generation is the PSoC fitter, which refuses the project.
+            MakeProject(null);
+            string output;
+            Assert.Equal(1, Run("callalio.exe", dir, out output, "-w", "Demo.cywrk", "-build"));
+            Assert.Contains("selects no known device", output);
+            Assert.Contains("Design01: the code generation (NorleNo.Device.FitterPSoC.exe) failed.", output);
         }
     }
 }
