@@ -155,6 +155,7 @@ namespace NorleNo.Tests
             Assert.Equal(new[] { 24.0, 48, 48, 48 }, new[] { Imo, Pll, Master, Bus }.Select(id => MHz(clocks, id)));
             Assert.Equal(4, clocks.GetClockPlusAccuracyPercent(Bus));
             Assert.Equal(4, clocks.GetClockMinusAccuracyPercent(Imo));
+            Assert.Equal(24, clocks.GetClockInfoQueryByID("46B167E3-1786-4598-8688-AACCF18668D4").DesiredFrequency.GetFrequencyIn(CyFrequency.Units.MHZ));   // the crystal's default
             // 1 MHz divides the IMO exactly (24); 7 MHz is best 48 MHz / 7 = 6.857 MHz, outside its 1%: a warning, not an error.
             ICyClockInfoQuery c1 = clocks.GetClockInfoQueryByID("c1"), c7 = clocks.GetClockInfoQueryByID("c7");
             Assert.Equal(Tuple.Create("IMO", 24u, 1.0, 4.0), Tuple.Create(c1.SrcClkName, c1.Divider, MHz(clocks, "c1"), c1.PlusAccuracyPercent));

@@ -12,11 +12,12 @@ namespace NorleNo.Device.FitLib.DesignWideResources.Clocks
     /// <summary>The units the clock editors show values in (the names the families use).</summary>
     public enum CyUnit
     {
-        MHz,
-        kHz,
         Percent,
         PPM,
         TICKS,
+        /// <summary>The frequency units have CyFrequency's unit values (the P35 crystal gives its frequencies in them).</summary>
+        MHz = NorleNo.Common.Base.CyFrequency.MHZ_UNIT,
+        kHz = NorleNo.Common.Base.CyFrequency.KHZ_UNIT,
         MHZ = MHz, KHZ = kHz,
         PERCENT = Percent, Percentage = Percent, PercentValue = Percent,
         Ppm = PPM,
