@@ -61,6 +61,8 @@ namespace NorleNo.Tests
             string output;
             Assert.Equal(0, Run(out output, "-h"));
             Assert.Contains("-p <project file>", output);
+            Assert.Equal(1, Run(out output, "-p", "x.cyprj", "-.fdsskip=place"));
+            Assert.Contains("Invalid phase \"place\" specified.", output);
 
             Assert.Equal(1, Run(out output, "-p", Path.Combine(dir, "none.cyprj")));
             Assert.Contains("Unable to open the project", output);
