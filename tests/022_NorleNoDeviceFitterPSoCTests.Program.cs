@@ -139,6 +139,10 @@ namespace NorleNo.Tests
             Assert.DoesNotContain("HDL Generation", output);
             Assert.True(File.Exists(Path.Combine(prjDir, "LIN_1.h")));
             Assert.Contains("Design01.vh2 :", File.ReadAllText(Path.Combine(prjDir, "cywarpdeps.mak")));
+
+            // All phases: the fitter cannot read a netlist of components (the synthesis stand-in passes them through).
+            Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj"));
+            Assert.Contains("ddb.M0003: " + Path.Combine(prjDir, "Design01.vh2") + ": the instance LIN_1 is of the block LIN_v5_0", output);
         }
 
         [Fact]

@@ -58,7 +58,11 @@ namespace NorleNo.Common.Db.DeviceDb.Parse
                 }
                 CyErr err = AddInstance(fileName, statement);
                 if (err.IsNotOk)
+                {
+                    // Shown as it is found: the fitter's parsing phase stops on the errors shown.
+                    ddb.NetlistError(CyApp.CurrentMsgMgr, err.Message);
                     return err;
+                }
             }
             // A wire no port is on stays in the design as a digital signal.
             foreach (string wire in wires)

@@ -23,6 +23,11 @@ namespace NorleNo.Common.Db.DeviceDb
             return Show(msgMgr, "M0001", "Unable to open the datasheet \"{0}\" of {1}: {2}", "The datasheet's address could not be opened.", CyStsMsgType.ERROR, CyStsMsgResult.OK, datasheet, device, why);
         }
 
+        public static CyStsMsgDisp.CyDialogResult NetlistError(CyStsMsgMgr msgMgr, string why)
+        {
+            return Show(msgMgr, "M0003", "{0}", "The synthesized netlist could not be read into the design.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
+        }
+
         public static CyStsMsgDisp.CyDialogResult NoDataSheetForDevice(CyStsMsgMgr msgMgr, string device)
         {
             return Show(msgMgr, "M0002", "The device catalog gives no datasheet for {0}.", "Look up the device's datasheet on its maker's site.", CyStsMsgType.WARNING, CyStsMsgResult.OK, device);
