@@ -61,6 +61,8 @@ namespace NorleNo.Tests
             string output;
             Assert.Equal(0, Run(out output, "-h"));
             Assert.Contains("-p <project file>", output);
+            Assert.Equal(1, Run(out output, "-p", "x.cyprj", "-.fdsskip=place"));
+            Assert.Contains("Invalid phase \"place\" specified.", output);
 
             Assert.Equal(1, Run(out output, "-p", Path.Combine(dir, "none.cyprj")));
             Assert.Contains("Unable to open the project", output);
@@ -137,6 +139,10 @@ namespace NorleNo.Tests
             Assert.DoesNotContain("HDL Generation", output);
             Assert.True(File.Exists(Path.Combine(prjDir, "LIN_1.h")));
             Assert.Contains("Design01.vh2 :", File.ReadAllText(Path.Combine(prjDir, "cywarpdeps.mak")));
+
+            // All phases: the fitter cannot read a netlist of components (the synthesis stand-in passes them through).
+            Assert.Equal(1, Run("NorleNo.Device.FitterPSoC.exe", prjDir, out output, "-p", "Design01.cyprj"));
+            Assert.Contains("ddb.M0003: " + Path.Combine(prjDir, "Design01.vh2") + ": the instance LIN_1 is of the block LIN_v5_0", output);
         }
 
         [Fact]
