@@ -44,14 +44,12 @@ namespace NorleNo.Tests
     {
         readonly NorleNo.NorleNoApp m_app;
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022-dmaw-" + Guid.NewGuid().ToString("N"));
-        readonly string m_plugins = Path.GetTempFileName();
 
         public P022_DmaWizardTests()
         {
             string shipped = Path.Combine(Path.GetDirectoryName(typeof(CyApp).Assembly.Location), "..", "conf", "norleno.plugins");
-            File.WriteAllLines(m_plugins, File.ReadAllLines(shipped).Concat(new[] { "NorleNo.Device.FitterPSoC.P35.DMAWizard.CyDMAWizardPlugin, NorleNo.Device.FitterPSoC" }));
             P043_IdeTests.InstallForTest();
-            m_app = NorleNo.NorleNoApp.CreateUnitTestApp(m_plugins);
+            m_app = NorleNo.NorleNoApp.CreateUnitTestApp(shipped);
             // The test's install holds the capability files' schema, as the install does.
             File.Copy(Path.Combine(Path.GetDirectoryName(shipped), "..", "dtd", "cydmacapability.xsd"), Path.Combine(m_app.InstallLocation, "dtd", "cydmacapability.xsd"), true);
             Directory.CreateDirectory(Path.Combine(m_dir, "TopDesign"));
@@ -61,7 +59,6 @@ namespace NorleNo.Tests
         {
             m_app.Dispose();
             Directory.Delete(m_dir, true);
-            File.Delete(m_plugins);
         }
 
         static T Field<T>(object owner, string name)

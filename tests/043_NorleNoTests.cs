@@ -143,7 +143,7 @@ namespace NorleNo.Tests
             {
                 framework.Closed += (s, e) => closed = true;
                 ToolStripItemCollection menus = framework.Form.MainMenuStrip.Items;
-                Assert.Equal(new[] { "File", "Edit", "View", "Help", "Debug", "Project" }, menus.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")));
+                Assert.Equal(new[] { "File", "Edit", "View", "Help", "Debug", "Tools", "Project" }, menus.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")));
                 ToolStripMenuItem helpMenu = Open(menus, "Help");
                 help = helpMenu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToList();
                 registration = Open(helpMenu.DropDownItems, "Registration").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToList();
