@@ -90,6 +90,10 @@ namespace PP_ComLib_Wrapper
 			catch (InvalidOperationException)
 			{
 			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				// It ended between the check and the kill.
+			}
 			m_terminator = null;
 		}
 
