@@ -136,7 +136,7 @@ namespace NorleNo.Tests
 
             var types = XDocument.Load(file).Root.Elements("blocktype").ToList();
             Assert.Equal(new[] { "swbox", "chip" }, types.Select(t => (string)t.Attribute("name")));
-            Assert.Equal(new[] { "seg_ab", "seg_ba" }, types[0].Elements("switch").Select(s => (string)s.Attribute("name")));
+            Assert.Equal(new[] { "seg_f", "seg_b" }, types[0].Elements("switch").Select(s => (string)s.Attribute("name")));
             Assert.Equal("sb0", (string)types[1].Element("inst").Attribute("name"));
         }
 

@@ -2884,7 +2884,7 @@ void `@FUNCTION_NAME`(void)
         CyPkFixedFunctionBlockBox ffbox =
             (CyPkFixedFunctionBlockBox)
                 this.m_db.MappedDesign.Chip.GetFFBAt(
-                    CyPkFFBLocation.FFBType.SINGLETON, 0);
+                    CyPkFFBLocation.FFBType.Clock, 0);
         CyPkClockBlockCell ffbBlock = (CyPkClockBlockCell)ffbox.CarriedAsCell;
         ffbBlock.UpdateFFClockAssignments();
 

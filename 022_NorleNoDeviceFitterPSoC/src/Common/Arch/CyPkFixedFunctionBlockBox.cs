@@ -258,7 +258,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Arch
             CyJack jack = null;
             foreach (CyJack ojack in this)
             {
-                if (ojack.Name.StartsWith(oldstr))
+                if ("'" + ojack.NameTag + "'" == oldstr)
                 {
                     jack = ojack;
                 }

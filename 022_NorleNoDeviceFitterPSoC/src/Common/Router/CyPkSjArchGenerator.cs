@@ -654,7 +654,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
             // The single bit left and right ports
             foreach (CySjPort p in cType.Left)
             {
-                CySjPort port = sType.CreatePort(p.Name, CyDirection.INOUT, 0);
+                CySjPort port = sType.CreatePort(p.Name, CyDirection.INOUT, (byte)0);
                 CySjNet net = sType.CreateNet(p.Name);
                 port.Net = net;
 
@@ -662,7 +662,7 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
             }
             foreach (CySjPort p in cType.Right)
             {
-                CySjPort port = sType.CreatePort(p.Name, CyDirection.INOUT, 2);
+                CySjPort port = sType.CreatePort(p.Name, CyDirection.INOUT, (byte)2);
                 CySjNet net = sType.CreateNet(p.Name);
                 port.Net = net;
 

@@ -308,9 +308,11 @@ namespace NorleNo.Device.FitterPSoC.Common.Router
                 }
             }
 
-            // Added after the loop. If a definition of SMARTIO type were already grouped, Add
-            // would fail on the duplicate key.
-            m_ffbToCompDef.Add(CyPkFFBLocation.FFBType.SMARTIO, new CyVector<CyCompDef>());
+            // Added after the loop, to the MxS40 smart IO definition every design holds.
+            if (!m_ffbToCompDef.ContainsKey(CyPkFFBLocation.FFBType.SMARTIO))
+            {
+                m_ffbToCompDef.Add(CyPkFFBLocation.FFBType.SMARTIO, new CyVector<CyCompDef>());
+            }
             m_ffbToCompDef[CyPkFFBLocation.FFBType.SMARTIO].Add(DevDB.MappedDesign.CompDefLogicalPortCell);
 
             // Breadth-first walk over the carrier tree. Hods are only expanded and never mapped.

@@ -28,7 +28,7 @@ namespace NorleNo.Device.FitterPSoC.P35.Mapped
         /// on a cell restored from an archive unless the base class fills them.
         /// </summary>
         public CyP3CompDefClockBlockCell(DralaLix d)
-            : base(d, RawName, CyPkFFBLocation.FFBType.Cell48lutD4)
+            : base(d, RawName, CyPkFFBLocation.FFBType.Clock)
         {
             // Widths pair up: eight digital dividers, four analog dividers, and a plain and a
             // global variant of each output.

@@ -150,6 +150,12 @@ namespace NorleNo.Device.FitLib.Tools.Router
                 throw new ArgumentException(string.Format("Block type '{0}' has a port '{1}' already.", Name, port.Name));
             port.Owner = this;
             Ports[port.Name] = port;
+            if (port.JackIdx >= 0)
+            {
+                while (PortsByJack.Count <= port.JackIdx)
+                    PortsByJack.Add(null);
+                PortsByJack[port.JackIdx] = port;
+            }
             return port;
         }
 
@@ -161,12 +167,7 @@ namespace NorleNo.Device.FitLib.Tools.Router
         /// <summary>A port at a jack index of the block.</summary>
         public CySjPort CreatePort(string name, CyDirection direction, int jackIdx)
         {
-            CySjPort port = CreatePort(name, direction);
-            port.JackIdx = jackIdx;
-            while (PortsByJack.Count <= jackIdx)
-                PortsByJack.Add(null);
-            PortsByJack[jackIdx] = port;
-            return port;
+            return AddPort(new CySjPort(name, direction) { JackIdx = jackIdx });
         }
 
         /// <summary>A port on a side of the block (0 left, 1 top, 2 right, 3 bottom).</summary>
@@ -238,11 +239,11 @@ namespace NorleNo.Device.FitLib.Tools.Router
             return sw;
         }
 
-        /// <summary>A pair of switches at (x, y), a to b named "name_ab" and b to a named "name_ba", each loading its input with the given capacitance.</summary>
+        /// <summary>A pair of switches at (x, y), a to b (forward) named "name_f" and b to a (back) named "name_b", as the route reader reads them, each loading its input with the given capacitance.</summary>
         public CyPair<CySjSwitch, CySjSwitch> CreateBidirSwitch(string name, CySjNet a, CySjNet b, bool buffered, int x, int y, double loadCap)
         {
-            CySjSwitch ab = CreateSwitch(name + "_ab", a, b);
-            CySjSwitch ba = CreateSwitch(name + "_ba", b, a);
+            CySjSwitch ab = CreateSwitch(name + "_f", a, b);
+            CySjSwitch ba = CreateSwitch(name + "_b", b, a);
             foreach (CySjSwitch sw in new[] { ab, ba })
             {
                 sw.Buffered = buffered;
@@ -292,11 +293,12 @@ namespace NorleNo.Device.FitLib.Tools.Router
             foreach (CySjInst i in Insts.Values)
                 e.Add(new XElement("inst", new XAttribute("name", i.Name), new XAttribute("type", i.Block.Name),
                     new XAttribute("x", i.X), new XAttribute("y", i.Y), new XAttribute("flip", i.Flip),
+                    new XAttribute("row", i.CompRow), new XAttribute("col", i.CompCol), new XAttribute("idx", i.CompIdx),
                     i.Terminals.Values.Select(t => new XElement("term", new XAttribute("port", t.Port.Name), new XAttribute("net", t.Net.Name)))));
             foreach (CySjPermute m in Permutes.Values)
                 e.Add(new XElement("permute", new XAttribute("name", m.Name), new XAttribute("size", m.Size),
-                    m.Inputs.Select(n => new XElement("in", new XAttribute("net", n.Name))),
-                    m.Outputs.Select(n => new XElement("out", new XAttribute("net", n.Name)))));
+                    m.Inputs.Select((n, k) => new XElement("in", new XAttribute("net", n.Name), new XAttribute("name", m.InputNames[k] ?? n.Name))),
+                    m.Outputs.Select((n, k) => new XElement("out", new XAttribute("net", n.Name), new XAttribute("name", m.OutputNames[k] ?? n.Name)))));
             return e;
         }
 
