@@ -632,6 +632,11 @@ namespace NorleNo.Tests
 
         private CyErr Fit(P033_Device device)
         {
+            return CyFmFitter.Run(new[] { "-p", Save(device) }, TimeSpan.Zero);
+        }
+
+        private string Save(ICyDcDevice device)
+        {
             string top = Path.Combine(m_dir, "Top", "Top.cysch");
             Directory.CreateDirectory(Path.GetDirectoryName(top));
             CyErr err;
@@ -639,7 +644,33 @@ namespace NorleNo.Tests
             var project = new LanlaToProjectPSoCExe(Path.Combine(m_dir, "p.cyprj")) { SelectedDevice = device };
             project.TopComponent = (LanlaToComponent)project.AddPath(Path.GetDirectoryName(top));
             project.Save();
-            return CyFmFitter.Run(new[] { "-p", project.CanonicalName }, TimeSpan.Zero);
+            return project.CanonicalName;
+        }
+
+        /// <summary>
+        /// The program (mono bin/cyfmfitter.exe -p) on a saved project for the catalog's own FM device, whose data the catalog
+        /// reads from devices/FM0+_S6E1A1.txt: a serial block driving a pin is fitted (the pin on the pad carrying the serial
+        /// block's sot, its driver switched on in pdl_user.h); with three serial blocks, where the device has two, the run
+        /// stops with the code's own error.
+        /// </summary>
+        [Fact]
+        public void TheProgramFitsAProjectForTheCatalogsFmDeviceAndReportsTooManySerialBlocks()
+        {
+            ICyDcDevice device = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
+            Place("fm_mfs_v1_0", 0);
+            Place("fm_gpio_v1_0", 240);
+            var label = new CyAttachedAnnotation("", new System.Drawing.PointF(126, 60), 1, System.Drawing.FontFamily.GenericSansSerif,
+                System.Drawing.FontStyle.Regular, System.Drawing.StringFormat.GenericDefault);
+            m_top.InsertWire(new CyWire(new CyWireShape(new System.Drawing.PointF(126, 60), new System.Drawing.PointF(234, 60), label)));
+            string output;
+            Assert.Equal(0, P033_FitterProgramTests.Run(m_dir, Save(device), out output));
+            Assert.Contains("#define CYDEV_SetPinFunc__UART_1__Pin_1  SetPinFunc_SOT0", File.ReadAllText(Path.Combine(m_dir, "cyfitter.h")));
+            Assert.Contains("#define PDL_PERIPHERAL_ENABLE_MFS0   PDL_ON", File.ReadAllText(Path.Combine(m_dir, "pdl_user.h")));
+
+            Place("fm_mfs_v1_0", 480);
+            Place("fm_mfs_v1_0", 720);
+            Assert.Equal(1, P033_FitterProgramTests.Run(m_dir, Save(device), out output));
+            Assert.Contains("fmf.M0006: The design is using 3 fm_mfs, but the device only has 2 fm_mfs.", output);
         }
     }
 }
@@ -652,7 +683,7 @@ namespace NorleNo.Tests
     using NorleNo.Gde.Common;
     using NorleNo.Gde.DesignWideResources;
 
-    /// <summary>The device catalog with the FM device of the tests (the catalog's own FM device carries no FM data).</summary>
+    /// <summary>The device catalog with the FM device of the tests.</summary>
     class P033_Catalog : ICyDcCatalog
     {
         readonly ICyDcDevice m_device;
@@ -671,9 +702,10 @@ namespace NorleNo.Tests
     }
 
     /// <summary>
-    /// An FM project's design-wide resources opened as the IDE opens them (the GDE plug-in's .cydwr factory), with the FM
-    /// fitter's plug-in loaded as the IDE's plug-ins file loads it: the FM clock and interrupt editors are among the
-    /// tabs, and a priority chosen in the interrupt editor is saved with the project and reaches the code the fit generates.
+    /// The design-wide resources of a project for the catalog's FM device (devices/FM0+_S6E1A1.txt) opened as the IDE opens
+    /// them (the GDE plug-in's .cydwr factory), with the FM fitter's plug-in loaded as the IDE's plug-ins file loads it: the
+    /// FM clock and interrupt editors are among the tabs, and a priority chosen in the interrupt editor is saved with the
+    /// project and reaches the code the fit generates.
     /// </summary>
     [Collection("serial")]
     public class P033_DwrEditorTests : IDisposable
@@ -682,15 +714,13 @@ namespace NorleNo.Tests
         readonly NorleNoFramework m_framework = new NorleNoFramework();
         readonly CyFitterFmPlugin m_fm = new CyFitterFmPlugin();
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "p033-dwr-" + Guid.NewGuid().ToString("N"));
-        readonly ICyDcCatalog m_catalog;
-        readonly P033_Device m_device = new P033_Device();
+        readonly ICyDcDevice m_device;
 
         public P033_DwrEditorTests()
         {
             Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
             m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-            m_catalog = CyDcPlugin.GetAppPlugin().DeviceCatalog;
-            CyDcPlugin.GetAppPlugin().DeviceCatalog = new P033_Catalog(m_device);
+            m_device = CyDcPlugin.GetAppPlugin().DeviceCatalog.GetDevice("FM0+_S6E1A1");
             // The IDE's editors are made with the main window's framework (as NorleNoApp sets it).
             NorleNoFramework.MainFramework = m_framework;
             CyPlugin.InitializePlugins(new ICyPlugin[] { new ValleRixPlugin(), m_fm }, m_framework);
@@ -701,7 +731,6 @@ namespace NorleNo.Tests
         {
             m_fm.Closed();
             NorleNoFramework.MainFramework = null;
-            CyDcPlugin.GetAppPlugin().DeviceCatalog = m_catalog;
             m_app.Dispose();
             Directory.Delete(m_dir, true);
         }
@@ -725,7 +754,7 @@ namespace NorleNo.Tests
             Assert.IsType<CyFmClockEditor>(tabs.GetEditor(NorleNo.Device.FitLib.cyfitlib.Clocks));
             var interrupts = (CyFmInterruptEditor)tabs.GetEditor(NorleNo.Device.FitLib.cyfitlib.Interrupts);
             var cell = (CyTableViewComboBoxCell)interrupts.DwrTv.GetRow("1").Cells[CyOldInterruptTV.COL_NAME_PRIORITY];
-            cell.SelectedItem = cell.Items.Cast<CyPriority>().Single(p => p.Priority == 4);
+            cell.SelectedItem = cell.Items.Cast<CyPriority>().Single(p => p.Priority == 2);
             doc.Save();
             m_framework.DocumentManager.CloseDocument(doc);
 
@@ -733,8 +762,6 @@ namespace NorleNo.Tests
             CyErr err;
             CyDWRMgr mgr = LanlaToProjectPSoCExe.GetDWRMgr(Path.Combine(m_dir, "Design.cydwr"), out err);
             var project = mgr.GetOwningProject<LanlaToProjectPSoCExe>();
-            m_device.FmData.DefaultUserPdlFile = Path.Combine(m_dir, "pdl_user_default.h");
-            File.WriteAllText(m_device.FmData.DefaultUserPdlFile, string.Empty);
             var options = new NorleNo.Device.FitLib.Models.CyFitterOptions(project, m_dir);
             Assert.True(options.ProcessProject());
             string cwd = Environment.CurrentDirectory;
@@ -749,7 +776,7 @@ namespace NorleNo.Tests
             {
                 Environment.CurrentDirectory = cwd;
             }
-            Assert.Contains("#define SWWDG__INTC_PRIOR_NUM 4u", File.ReadAllText(Path.Combine(m_dir, "cyfitter.h")));
+            Assert.Contains("#define SWWDG__INTC_PRIOR_NUM 2u", File.ReadAllText(Path.Combine(m_dir, "cyfitter.h")));
         }
     }
 }
@@ -853,28 +880,35 @@ namespace NorleNo.Tests
 
         public void Dispose() { Directory.Delete(m_dir, true); }
 
-        [Fact]
-        public void AProjectThatIsNotThereStopsTheRun()
+        /// <summary>Runs the program on the project in the folder; its exit code, and what it wrote in output.</summary>
+        internal static int Run(string dir, string project, out string output)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cyfmfitter.exe");
-            var info = new ProcessStartInfo("mono", "\"" + exe + "\" -p \"" + Path.Combine(m_dir, "none.cyprj") + "\"")
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" -p \"" + project + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardError = true,
                 RedirectStandardOutput = true,
-                WorkingDirectory = m_dir,
+                WorkingDirectory = dir,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process p = Process.Start(info))
             {
                 var err = p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
+                output = p.StandardOutput.ReadToEnd();
                 Assert.True(p.WaitForExit(120000));
                 output += err.Result;
-                Assert.Equal(1, p.ExitCode);
-                Assert.Contains("Unable to open the project", output);
-                Assert.Contains("cyfmfitter: The program aborted due to the error(s) listed above.", output);
+                return p.ExitCode;
             }
+        }
+
+        [Fact]
+        public void AProjectThatIsNotThereStopsTheRun()
+        {
+            string output;
+            Assert.Equal(1, Run(m_dir, Path.Combine(m_dir, "none.cyprj"), out output));
+            Assert.Contains("Unable to open the project", output);
+            Assert.Contains("cyfmfitter: The program aborted due to the error(s) listed above.", output);
         }
     }
 }

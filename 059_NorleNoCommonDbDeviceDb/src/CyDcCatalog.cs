@@ -1,11 +1,13 @@
 // Written from its callers (part 057's debuggers and targets): the device catalog and the parts of a
 // device its debuggers read. The catalog reads the devices from <install>/devices/devices.txt,
 // one a line: silicon id (hex), name, family (PSoC3, PSoC5, M0S8, FM, MXS40), then optionally
-// revision=value pairs (the silicon revision register's value for each revision).
+// revision=value pairs (the silicon revision register's value for each revision), and data=<file>: the device's
+// data file in that folder (LoadDeviceData: its processors, resources, FM block counts, blocks and pins).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using NorleNo.Common.Base;
 
 namespace NorleNo.Common.Db.DeviceDb.Catalog
 {
@@ -207,24 +209,26 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
         public uint SiliconId { get; private set; }
         public string Name { get; private set; }
         public string Family { get; private set; }
-        public CyDcDeviceParams DeviceParams { get { return null; } }
+        /// <summary>The device's data file's parameters, pins, resources and processors; none without a data file.</summary>
+        public CyDcDeviceParams DeviceParams { get; internal set; }
+        internal readonly Dictionary<CyDevCatRsc, CyDcResource> Resources = new Dictionary<CyDevCatRsc, CyDcResource>();
         public bool IsPSoC3 { get { return Family == "PSoC3"; } }
         public bool IsPSoC5 { get { return Family == "PSoC5"; } }
         public bool IsPSoC4() { return Family == "M0S8"; }
-        /// <summary>The devices file gives no resource values: a text resource (_STR) is empty, a number 0.</summary>
+        /// <summary>The data file's value; else a text resource (_STR) is empty, a number 0.</summary>
         public CyDcResource GetResource(CyDevCatRsc rsc)
         {
-            return rsc.ToString().EndsWith("_STR") ? new CyDcResource(string.Empty) { DisplayName = rsc.ToString() }
+            return Resources.ContainsKey(rsc) ? Resources[rsc] : rsc.ToString().EndsWith("_STR") ? new CyDcResource(string.Empty) { DisplayName = rsc.ToString() }
                 : new CyDcResource(0, "0") { DisplayName = rsc.ToString() };
         }
         public string PartNumber { get { return Name; } }
         public ICyDcHardwareDie HardwareDie { get; private set; }
         public ICyDcMarketingSeries MarketingSeries { get; internal set; }
-        public CyPinPackage PinPackage { get { return null; } }
+        public CyPinPackage PinPackage { get; internal set; }
         public ICyDcIpBlocks IpBlocks { get { return new CyDcNoIpBlocks(); } }
         public NorleNo.Common.Base.CyBlockRegMap RegisterMap { get; set; }
         public CyDcSiliconRev Revision { get { return CyDcSiliconRev.Production; } }
-        public IList<CyDcProcessor> UsableProcessors { get; private set; }
+        public IList<CyDcProcessor> UsableProcessors { get; internal set; }
         public uint GetSiliconID() { return SiliconId; }
         public int GetSiliconRevMapping() { return -1; }
     }
@@ -261,9 +265,15 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                     ? new List<CyDcProcessor> { new CyDcProcessor(CyDcProcessorType.CM0_PLUS), new CyDcProcessor(CyDcProcessorType.CKT_CORTEX_M4) }
                     : new List<CyDcProcessor>();
                 die.ProcessorType = FAMILY_PROCESSORS.ContainsKey(fields[2]) ? FAMILY_PROCESSORS[fields[2]] : CyDcProcessorType.ARM_CM0;
+                string data = null;
                 foreach (string pair in fields.Skip(3))
                 {
                     string[] kv = pair.Split('=');
+                    if (kv[0] == "data")
+                    {
+                        data = kv[1];
+                        continue;
+                    }
                     die.RevisionValues[Convert.ToInt32(kv[1], 16)] = (CyDcSiliconRev)Enum.Parse(typeof(CyDcSiliconRev), kv[0]);
                 }
                 CyDcDevice device = new CyDcDevice(Convert.ToUInt32(fields[0], 16), fields[1], fields[2], die);
@@ -286,6 +296,115 @@ namespace NorleNo.Common.Db.DeviceDb.Catalog
                 arch.Dies.Add(die);
                 die.HardwareArchitecture = arch;
                 m_devices[device.SiliconId] = device;
+                if (data != null)
+                {
+                    LoadDeviceData(device, Path.Combine(Path.GetDirectoryName(file), data));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads a device's data file, one entry a line ('#' starts a comment): processor TYPE PRIORITIES (min,max,default);
+        /// resource NAME VALUE; count BLOCKTYPE N; irqs NAME... and drqs NAME... (a line per interrupt mode, in vector or
+        /// channel order); clockrange and pllrange (the FM clock and main PLL ranges as the FM data holds them); pdluser FILE
+        /// (the default pdl_user.h, beside it); block PRIMITIVE GROUP required|- CATEGORY DISPLAYNAME [pdlenable=M]
+        /// [apiprefix=P] [address=NAME:PREFIX]; terminal BLOCKTYPE NAME PDLNAME in|out|inout WIDTH [permutable] [altid];
+        /// pin NUMBER P<port>[<pin>] [type[index].signal...]. A bad line is the catalog's error, with its line number; the
+        /// device then has no data.
+        /// </summary>
+        private static void LoadDeviceData(CyDcDevice device, string file)
+        {
+            var processors = new List<CyDcProcessor>();
+            var resources = new Dictionary<CyDevCatRsc, CyDcResource>();
+            var counts = new Dictionary<string, uint>();
+            var irqModes = new List<IList<string>>();
+            var drqModes = new List<IList<string>>();
+            string clockRange = null, pllRange = null, pdlUser = null;
+            var param = new CyDcDeviceParams { InterruptPriorities = new Dictionary<CyDcProcessor, string>() };
+            var pins = new List<CyPin>();
+            int lineNumber = 0;
+            try
+            {
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    lineNumber++;
+                    string[] f = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (f.Length == 0 || f[0].StartsWith("#"))
+                    {
+                        continue;
+                    }
+                    string rest = string.Join(" ", f.Skip(1));
+                    Dictionary<string, string> options = f.Where(o => o.Contains("=")).ToDictionary(o => o.Split('=')[0], o => o.Substring(o.IndexOf('=') + 1));
+                    switch (f.Length < 2 ? "" : f[0])
+                    {
+                        case "processor":
+                            var processor = new CyDcProcessor((CyDcProcessorType)Enum.Parse(typeof(CyDcProcessorType), f[1]));
+                            processors.Add(processor);
+                            param.InterruptPriorities[processor] = f[2];
+                            break;
+                        case "resource":
+                            resources[(CyDevCatRsc)Enum.Parse(typeof(CyDevCatRsc), f[1])] = new CyDcResource(double.Parse(f[2], System.Globalization.CultureInfo.InvariantCulture), f[2]) { DisplayName = f[1] };
+                            break;
+                        case "count":
+                            counts[f[1]] = uint.Parse(f[2]);
+                            break;
+                        case "irqs":
+                            irqModes.Add(f.Skip(1).ToList());
+                            break;
+                        case "drqs":
+                            drqModes.Add(f.Skip(1).ToList());
+                            break;
+                        case "clockrange":
+                            clockRange = rest;
+                            break;
+                        case "pllrange":
+                            pllRange = rest;
+                            break;
+                        case "pdluser":
+                            pdlUser = Path.Combine(Path.GetDirectoryName(file), f[1]);
+                            break;
+                        case "block":
+                            var block = new CyPrimitiveBlockDef(f[1], f[2], new CyPrimitiveTerminalDef[0], f[3] == "required") { Category = f[4], DisplayName = f[5] };
+                            string value;
+                            block.PdlEnable = options.TryGetValue("pdlenable", out value) ? value : null;
+                            block.ApiPrefix = options.TryGetValue("apiprefix", out value) ? value : null;
+                            block.PdlAddressNames = options.TryGetValue("address", out value) ? new[] { Tuple.Create(value.Split(':')[0], value.Split(':')[1]) } : null;
+                            param.Blocks.Add(block.Name.BaseName, block);
+                            break;
+                        case "terminal":
+                            param.Blocks[f[1]].Terminals.Add(new CyPrimitiveTerminalDef(f[2], f[3], (Arch.CyDirection)Enum.Parse(typeof(Arch.CyDirection), f[4], true),
+                                uint.Parse(f[5]), -1, f.Contains("permutable"), f.Contains("altid"), false, false));
+                            break;
+                        case "pin":
+                            var pad = System.Text.RegularExpressions.Regex.Match(f[2], @"^P([0-9A-F]+)\[([0-7])\]$");
+                            if (!pad.Success)
+                            {
+                                throw new FormatException(string.Format("'{0}' is no port pin (P<port>[<pin>]).", f[2]));
+                            }
+                            pins.Add(new CyPin(f[1], new[] { new CyPad(Convert.ToInt32(pad.Groups[1].Value, 16) * 8 + int.Parse(pad.Groups[2].Value), true,
+                                CyIOCapability.CY_IO_CAP_NONE, f.Skip(3).Select(CyFixedFunction.Parse)) }) { Number = int.Parse(f[1]) });
+                            break;
+                        default:
+                            throw new FormatException(string.Format("'{0}' is no entry of a device's data.", line.Trim()));
+                    }
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException ||
+                                      e is KeyNotFoundException || e is OverflowException || e is IOException)
+            {
+                ddb.DeviceDataError(CyApp.CurrentMsgMgr, file, lineNumber, e.Message);
+                return;
+            }
+            param.FmData = counts.Count == 0 ? null : new CyDcFmData(counts)
+            {
+                IrqModes = irqModes, DrqModes = drqModes, FmClockRange = clockRange, FmMainPllInOutRange = pllRange, DefaultUserPdlFile = pdlUser,
+            };
+            device.DeviceParams = param;
+            device.PinPackage = new CyPinPackage(pins) { Device = device };
+            device.UsableProcessors = processors;
+            foreach (var resource in resources)
+            {
+                device.Resources[resource.Key] = resource.Value;
             }
         }
 

@@ -1,4 +1,4 @@
-// Written from its callers (033's MFT editor): the device database's own messages, shown through the message
+// Written from its callers (033's MFT editor; the catalog's device data): the device database's own messages, shown through the message
 // manager like the base part's bse messages.
 using NorleNo.Common.Base;
 
@@ -26,6 +26,11 @@ namespace NorleNo.Common.Db.DeviceDb
         public static CyStsMsgDisp.CyDialogResult NetlistError(CyStsMsgMgr msgMgr, string why)
         {
             return Show(msgMgr, "M0003", "{0}", "The synthesized netlist could not be read into the design.", CyStsMsgType.ERROR, CyStsMsgResult.OK, why);
+        }
+
+        public static CyStsMsgDisp.CyDialogResult DeviceDataError(CyStsMsgMgr msgMgr, string file, int line, string why)
+        {
+            return Show(msgMgr, "M0004", "{0}, line {1}: {2}", "A line of the device's data file could not be read; the device has no data.", CyStsMsgType.ERROR, CyStsMsgResult.OK, file, line, why);
         }
 
         public static CyStsMsgDisp.CyDialogResult NoDataSheetForDevice(CyStsMsgMgr msgMgr, string device)
