@@ -1,7 +1,8 @@
 // Written from its callers (absent from the first commit): runs synthesis (the warp program in the
 // install's warp/bin folder) on the design's Verilog file. Synthesis writes the design's netlist
 // (<design>.vh2) to the working folder and its dependencies to cywarpdeps.mak there
-// ("target: file file ..." lines); its output goes to the report.
+// ("target: file file ..." lines); its output goes to the report. The other files it leaves in the
+// working folder are its temporary files, which the build's cleanup deletes.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -68,6 +69,8 @@ namespace NorleNo.Device.FitLib.Tools
         {
             string exe = Path.Combine(Path.Combine(WarpDir, "bin"), "warp.exe");
             TextWriter rpt = options.ReportFile.ReportFileStream;
+            string dir = string.IsNullOrEmpty(options.WorkingDir) ? Environment.CurrentDirectory : options.WorkingDir;
+            var before = (Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0]).ToDictionary(f => f, File.GetLastWriteTimeUtc);
             CyErr err = CyErr.Ok;
             try
             {
@@ -98,8 +101,14 @@ namespace NorleNo.Device.FitLib.Tools
             }
             if (err.IsNotOk && options.MsgMgr != null)
                 options.MsgMgr.WriteLine(err.Message);
-            return Tuple.Create(new CyWarpResults(ReadRules(Path.Combine(options.WorkingDir ?? string.Empty, DEPS_FILE), options.WorkingDir),
-                new string[0]), err);
+            // What synthesis wrote beside its results (its dependency file and the targets of its rules) is the build's to delete.
+            CyFileDeps rules = ReadRules(Path.Combine(dir, DEPS_FILE), dir);
+            var results = new HashSet<string>(rules.Targets.Concat(new[] { Path.Combine(dir, DEPS_FILE), options.ReportFile.FileName })
+                .Select(Path.GetFullPath), StringComparer.OrdinalIgnoreCase);
+            DateTime written;
+            var tempFiles = (Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0]).Where(f => !results.Contains(Path.GetFullPath(f)) &&
+                (!before.TryGetValue(f, out written) || written != File.GetLastWriteTimeUtc(f))).ToList();
+            return Tuple.Create(new CyWarpResults(rules, tempFiles), err);
         }
 
         private static string Quote(string arg)
