@@ -9,6 +9,9 @@ using System.IO;
 using System.Linq;
 using NorleNo.Common.Base;
 
+// The tests read a devices file of their own as the catalog reads the install's.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 namespace NorleNo.Common.Db.DeviceDb.Catalog
 {
     public enum CyDcSiliconRev
