@@ -43,6 +43,13 @@ namespace NorleNo.Tests
         /// <summary>Runs the code behind the run-key check with the arguments; false when it did not end in time.</summary>
         bool Start(CyDfpOutput log, params string[] args)
         {
+            string[] made;
+            return Start(log, null, out made, args);
+        }
+
+        /// <summary>As Start, noting meanwhile the files of that name that appear in the run's temporary folder.</summary>
+        bool Start(CyDfpOutput log, string watched, out string[] made, params string[] args)
+        {
             Type program = typeof(CyDfpOutput).Assembly.GetType("NorleNo.CyDfpGen.CyProgram");
             string oldDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
@@ -54,7 +61,19 @@ namespace NorleNo.Tests
                     var thread = new Thread(() => program.GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args, log, temp }))
                     { IsBackground = true };
                     thread.Start();
-                    return thread.Join(180000);
+                    var seen = new System.Collections.Generic.HashSet<string>();
+                    for (int ms = 0; ms < 180000; ms += 50)
+                    {
+                        if (thread.Join(50))
+                        {
+                            made = seen.ToArray();
+                            return true;
+                        }
+                        try { seen.UnionWith(watched == null ? new string[0] : Directory.GetFiles(temp.ToString(), watched, SearchOption.AllDirectories)); }
+                        catch (IOException) { }
+                    }
+                    made = seen.ToArray();
+                    return false;
                 }
             }
             finally
@@ -95,9 +114,12 @@ namespace NorleNo.Tests
             Assert.True(wrkspc.Save().IsOk);
 
             var log = new CyDfpOutput();
-            Assert.True(Start(log, "-mdk", Path.Combine(dir, "tools.ini"), "-dfp", "P009_Kits", "-major", "2", "-minor", "5", "-rev", "9"));
+            string[] reports;
+            Assert.True(Start(log, "Blinky.rpt", out reports, "-mdk", Path.Combine(dir, "tools.ini"), "-dfp", "P009_Kits", "-major", "2", "-minor", "5", "-rev", "9"));
 
-            // The kit's example does not build here (no fitter), so it is left out, with the build's error.
+            // The IDE's build of the example's copy runs the fitter program there (its report); the project selects no device,
+            // so the fitter refuses it and the example is left out, with the build's error.
+            Assert.Contains(reports, r => r.EndsWith(Path.Combine("Blinky", "Blinky", "Blinky.rpt")));
             Assert.Contains(log.ErrorsAndWarinings, m => m.Contains("The build of workspace 'Blinky.cywrk' failed."));
             string pack = Path.Combine(desktop, "Galdenia.P009_Kits.2.5.9.pack");
             Assert.True(File.Exists(pack), string.Join("\n", log.ErrorsAndWarinings));
