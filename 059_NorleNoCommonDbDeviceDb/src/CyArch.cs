@@ -120,13 +120,13 @@ namespace NorleNo.Common.Db.DeviceDb.Arch
         public virtual string GenerateBaseName() { return GetType().Name; }
         public CyName BaseName { get { return new CyName(GenerateBaseName()); } }
 
-        /// <summary>The base name with the location, unique on the chip.</summary>
+        /// <summary>The base name with the location ("udb@[UDB=(0,0)]"), unique on the chip.</summary>
         public CyName Name
         {
             get
             {
                 if (m_name == null)
-                    m_name = new CyName(BaseName + (m_location == null ? string.Empty : m_location.LocationForName));
+                    m_name = new CyName(BaseName + (m_location == null ? string.Empty : "@" + m_location.LocationForName));
                 return m_name;
             }
         }
