@@ -76,9 +76,9 @@ namespace NorleNo.Device.FitLib.Models
                     old.Remove();
                 }
                 XElement sectionElement = new XElement(SECTION, new XAttribute(NAME, section));
-                if (IsArchived(typeof(T)))
+                if (IsArchived(value == null ? typeof(T) : value.GetType()))
                 {
-                    // A type the project's archiver stores (the fitter's database) is kept as its archive.
+                    // A type the project's archiver stores (the fitter's database, the analog routing results) is kept as its archive.
                     using (var stream = new MemoryStream())
                     {
                         CyArchiver.CreateAndSerialize(stream, value);
@@ -111,8 +111,9 @@ namespace NorleNo.Device.FitLib.Models
                 {
                     return new CyRsltOrErr<T>(new CyErr("The fit file {0} has no section {1}", filePath, section));
                 }
-                if (IsArchived(typeof(T)))
+                if (!sectionElement.HasElements)
                 {
+                    // A section of text is an archive (whatever type the caller reads it as).
                     using (var stream = new MemoryStream(Convert.FromBase64String(sectionElement.Value)))
                     {
                         return new CyRsltOrErr<T>((T)CyArchiver.CreateAndDeserialize(stream));
