@@ -85,7 +85,7 @@ namespace NorleNo.Tests
         CyErr MapPlaceAndRoute(string netlist, bool generateArch, out object chip)
         {
             File.WriteAllText(Path.Combine(m_dir, "design.vh2"), netlist);
-            var args = new List<string> { "-d", m_device.PartNumber, "design.vh2", "-.fftnoprj", "-.fftstop=map" };
+            var args = new List<string> { "-d", m_device.PartNumber, "design.vh2", "-.fftnoprj", "-.fftnosave", "-.fftstop=map" };
             if (generateArch)
                 args.Add("-.fftsjr=generate");
             var options = new CyOptions(args.ToArray(), m_device.PartNumber, "");
