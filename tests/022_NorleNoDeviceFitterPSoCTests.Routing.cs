@@ -139,7 +139,7 @@ namespace NorleNo.Tests
                 Assert.Contains("net " + net + "\n", route);
             Assert.Contains("net ClockBlock_BUS_CLK\nterm clockblockcell.clk_bus_glb\n", route);
             Assert.Contains("net c0\nterm " + udb + ":controlcell.control_0\n", route);
-            Assert.Matches("switch " + System.Text.RegularExpressions.Regex.Escape(pld) + @":input_permute\.input_\d+\nterm " +
+            Assert.Matches("switch :" + System.Text.RegularExpressions.Regex.Escape(pld) + @":input_permute\.input_\d+\nterm " +
                 System.Text.RegularExpressions.Regex.Escape(pld) + @":mc\d\.main_0\n", route);
             Assert.Contains("term " + udb + ":statuscell.status_1\nend q2", route);
 
