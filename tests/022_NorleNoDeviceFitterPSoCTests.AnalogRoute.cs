@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using NorleNo.Common.Base;
 using NorleNo.Common.Db.DeviceDb.Arch;
 using NorleNo.Common.ProjMgmt.DWR;
@@ -9,7 +10,11 @@ using Xunit;
 
 namespace NorleNo.Tests
 {
-    /// <summary>The UDB array test device with a register map: a block SW of one 8-bit register per analog switch.</summary>
+    /// <summary>
+    /// The UDB array test device with a register map of the test's own: a block SW of one 8-bit register per analog switch, and
+    /// the two registers the analog code generation reads whatever the design (PM_ACT_CFG7's en_cmp, ANAIF_CFG_CMP0_CR's sel
+    /// with its value SEL_LP: the comparators' auto-enabled references, which this design has not).
+    /// </summary>
     class P022_AnalogDevice : P022_UdbArrayDevice, NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice
     {
         public P022_AnalogDevice(string analogGraphFile) : base(analogGraphFile) { }
@@ -22,6 +27,12 @@ namespace NorleNo.Tests
             foreach (string name in names)
                 block.AddElement(new CyRegister("SW", name, address++, 8));
             RegisterMap.AddSubBlock(block);
+            var pm = new CyBlockInst("", "PM", 0x2000, 0x10, "");
+            pm.AddElement(new CyRegister("PM", "ACT_CFG7", 0x2000, 8, new Dictionary<string, CyRegField> { { "en_cmp", new CyRegField("en_cmp", 3, 0, default(CyRegisterAccess), null, "") } }, "", true));
+            RegisterMap.AddSubBlock(pm);
+            var anaif = new CyBlockInst("", "ANAIF", 0x3000, 0x10, "");
+            anaif.AddElement(new CyRegister("ANAIF", "CFG_CMP0_CR", 0x3000, 8, new Dictionary<string, CyRegField> { { "sel", new CyRegField("sel", 1, 0, default(CyRegisterAccess), new Dictionary<string, CyRegFieldValue> { { "SEL_LP", new CyRegFieldValue("SEL_LP", 1, "") } }, "") } }, "", true));
+            RegisterMap.AddSubBlock(anaif);
         }
     }
 
@@ -32,9 +43,9 @@ namespace NorleNo.Tests
     /// accepts: the places the router hard-codes (the analog mux bus and the eight analog globals in left and right
     /// halves, a bridge switch between each pair, the four local buses, vref6, the IDAC switches) and two comparators,
     /// each terminal on a wire with one switch to an analog global. A net joining both comparators' plus inputs is
-    /// routed through two closed switches on a global; with the inputs' switches on two globals nothing joins, the
-    /// placer's route fails and the run stops. Analog code generation is off (-.fftveracodegen=disable): it writes the
-    /// device's own power and analog interface registers, which the test device has not.
+    /// routed through a global, and the analog code generation closes its two switches (their register bits in the
+    /// chip's startup configuration); with the inputs' switches on two globals nothing joins, the placer's route fails and
+    /// the run stops.
     /// </summary>
     [Collection("serial")]
     public class P022_AnalogRouteTests : IDisposable
@@ -122,19 +133,25 @@ namespace NorleNo.Tests
                 "</WireDefines>" + string.Concat(items) + "</Chip>";
         }
 
-        CyErr Fit(string graph, out string report)
+        CyErr Fit(string graph, out string report, out List<string> writes)
         {
             File.WriteAllText(Path.Combine(m_dir, "analog.xml"), graph);
             File.WriteAllText(Path.Combine(m_dir, "design.vh2"), "module design;\nwire a; wire b; wire o;\n" +
                 "cy_psoc3_ctcomp_v1_0 C (.vplus(a), .vminus(b), .cmpout(o), .clk_udb(), .clock());\n" +
                 "cy_psoc3_ctcomp_v1_0 D (.vplus(a), .vminus(), .cmpout(), .clk_udb(), .clock());\nendmodule\n");
-            var options = new CyOptions(new[] { "-d", m_device.PartNumber, "design.vh2", "-.fftnoprj", "-.fftstop=generate_analog", "-.fftveracodegen=disable" }, m_device.PartNumber, "");
+            var options = new CyOptions(new[] { "-d", m_device.PartNumber, "design.vh2", "-.fftnoprj", "-.fftstop=generate_analog" }, m_device.PartNumber, "");
             CyErr err;
             using (var rpt = new NorleNo.Device.FitLib.Tools.CyReportFile(options.ReportFileName))
             {
                 rpt.StartReporting(false);
                 var buildItems = new CyPathDictionary<NorleNo.Common.ProjMgmt.Model.CyBuildItem>(m_dir, new NorleNo.Common.ProjMgmt.Model.CyBuildItemConverter());
-                err = new NorleNo.Device.FitterPSoC.CyP3Fit(options, rpt, null, new P033_Catalog(m_device), buildItems).Run();
+                var fit = new NorleNo.Device.FitterPSoC.CyP3Fit(options, rpt, null, new P033_Catalog(m_device), buildItems);
+                err = fit.Run();
+                // the register writes the analog code generation gives the chip for its startup configuration
+                object chip = fit.GetType().GetProperty("Chip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fit);
+                var set = (CyDictionary<string, CyVector<CyVector<string>>>)Type.GetType("NorleNo.Device.FitterPSoC.Common.Arch.CyPkChip, NorleNo.Device.FitterPSoC", true)
+                    .GetProperty("AnalogRoutingResultsSet").GetValue(chip);
+                writes = err.IsOk ? set["Default"].SelectMany(v => v).ToList() : null;
             }
             report = File.ReadAllText(Path.Combine(m_dir, "design.rpt"));
             return err;
@@ -144,7 +161,8 @@ namespace NorleNo.Tests
         public void TwoComparatorsArePlacedAndTheirNetRoutedThroughAGlobalAndANetWithoutAPathIsRefused()
         {
             string report;
-            CyErr err = Fit(Graph("CMP0_VP:AGL0", "CMP0_VM:AGL1", "CMP1_VP:AGL0", "CMP1_VM:AGL2"), out report);
+            List<string> writes;
+            CyErr err = Fit(Graph("CMP0_VP:AGL0", "CMP0_VM:AGL1", "CMP1_VP:AGL0", "CMP1_VM:AGL2"), out report, out writes);
             Assert.True(err.IsOk, err.Message + report);
             // each comparator on a comparator block of its own
             Assert.Matches(@"Analog Placement Results:\s+FFB_COMPARATOR\[(\d)\]\S+ : [CD]\s+FFB_COMPARATOR\[(?!\1)\d\]\S+ : [CD]\s", report);
@@ -153,6 +171,9 @@ namespace NorleNo.Tests
             string net = System.Text.RegularExpressions.Regex.Match(routes, @"Net: a \{([^}]*)\}").Groups[1].Value;
             Assert.Equal(new[] { "agl0", "agl0_x_cmp0_vp", "agl0_x_cmp1_vp", "cmp0_vp", "cmp1_vp" },
                 net.Split(new[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries).OrderBy(n => n, StringComparer.Ordinal));
+            // code generation closes the two switches of the route: a bit each in the startup configuration, no other write
+            Assert.Equal(new[] { "CY_SET_REG8((void CYXDATA *)CYREG_SW_CMP0_VP_AGL0, 0x01u);", "CY_SET_REG8((void CYXDATA *)CYREG_SW_CMP1_VP_AGL0, 0x01u);" },
+                writes.OrderBy(w => w, StringComparer.Ordinal));
             // the results as the fit file keeps them for the analog device viewer
             Type fitFile = Type.GetType("NorleNo.Device.FitterPSoC.CyPkFitFile, NorleNo.Device.FitterPSoC", true);
             object read = fitFile.GetMethod("ReadAnalogRouting").Invoke(null, new object[] { "design.cyfit" });
@@ -161,8 +182,8 @@ namespace NorleNo.Tests
             Type db = fitFile.Assembly.GetType("NorleNo.Device.FitterPSoC.Common.Analog.ICyAnalogRoutingResultsDB", true);
             Assert.Equal("a", db.GetMethod("GetNetName").Invoke(results, new object[] { "agl0_x_cmp1_vp" }));
 
-            // D's plus input reaches only AGL5, which joins nothing C reaches
-            err = Fit(Graph("CMP0_VP:AGL0", "CMP0_VM:AGL1", "CMP1_VP:AGL5", "CMP1_VM:AGL2"), out report);
+            // comparator block 1's plus input reaches only AGL5, which joins nothing block 0's reaches
+            err = Fit(Graph("CMP0_VP:AGL0", "CMP0_VM:AGL1", "CMP1_VP:AGL5", "CMP1_VM:AGL2"), out report, out writes);
             Assert.False(err.IsOk);
             Assert.Equal("Analog placement failed", err.Message);
             Assert.Contains(m_messages, m => m.Contains("Failed to route net \"a\"") && m.Contains("No route possible"));
