@@ -15,7 +15,7 @@ namespace NorleNo.Tests
     /// the two registers the analog code generation reads whatever the design (PM_ACT_CFG7's en_cmp, ANAIF_CFG_CMP0_CR's sel
     /// with its value SEL_LP: the comparators' auto-enabled references, which this design has not).
     /// </summary>
-    class P022_AnalogDevice : P022_UdbArrayDevice, NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice
+    public class P022_AnalogDevice : P022_UdbArrayDevice, NorleNo.Common.Db.DeviceDb.Catalog.ICyDcDevice
     {
         public P022_AnalogDevice(string analogGraphFile) : base(analogGraphFile) { }
         public new CyBlockRegMap RegisterMap { get; private set; }
@@ -48,34 +48,11 @@ namespace NorleNo.Tests
     /// the run stops.
     /// </summary>
     [Collection("serial")]
-    public class P022_AnalogRouteTests : IDisposable
+    public class P022_AnalogRouteTests : P022_FitterRunFixture<P022_AnalogDevice>
     {
-        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022-apr-" + Guid.NewGuid().ToString("N"));
-        readonly string m_cwd = Environment.CurrentDirectory;
-        readonly P022_AnalogDevice m_device;
-        readonly NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory m_factory;
-        readonly List<string> m_messages = new List<string>();
-
         public P022_AnalogRouteTests()
+            : base("p022-apr", dir => new P022_AnalogDevice(Path.Combine(dir, "analog.xml")))
         {
-            Directory.CreateDirectory(m_dir);
-            Environment.CurrentDirectory = m_dir;
-            m_device = new P022_AnalogDevice(Path.Combine(m_dir, "analog.xml"));
-            m_factory = (NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory)Activator.CreateInstance(
-                Type.GetType("NorleNo.Device.FitterPSoC.P35.DesignWideResources.CyP35ResourceFactory, NorleNo.Device.FitterPSoC", true),
-                new NorleNo.Framework.NorleNoFramework());
-            m_factory.SupportedDevices = d => d == m_device;
-            CyDWRMgr.ResourceFactories.Add(m_factory);
-            CyApp.CurrentMsgMgr.AddUnattenedDisplay(new P022_MessageLines { Written = m_messages });
-        }
-
-        public void Dispose()
-        {
-            CyDWRMgr.ResourceFactories.Remove(m_factory);
-            Environment.CurrentDirectory = m_cwd;
-            m_app.Dispose();
-            Directory.Delete(m_dir, true);
         }
 
         static string Item(string name, string type, string attrs, params string[] wires)

@@ -16,7 +16,7 @@ namespace NorleNo.Tests
     /// four macrocells), all UDBs usable, one carry chain a column, one interrupt controller of 32 interrupts, no I/O, no
     /// fixed-function blocks, an analog graph with no nodes; a 24 MHz IMO, a PLL and CPU up to 67 MHz, 8 KB of SRAM.
     /// </summary>
-    class P022_UdbArrayDevice : CyDcDeviceParams, ICyDcDevice, ICyDcIpBlocks, ICyHardwareIPBlock, ICyDcMarketingSeries
+    public class P022_UdbArrayDevice : CyDcDeviceParams, ICyDcDevice, ICyDcIpBlocks, ICyHardwareIPBlock, ICyDcMarketingSeries
     {
         readonly Dictionary<CyDevCatRsc, CyDcResource> m_resources = new Dictionary<CyDevCatRsc, CyDcResource>
         {
@@ -157,31 +157,32 @@ namespace NorleNo.Tests
     }
 
     /// <summary>
-    /// The fitter's own run (CyP3Fit.Run, as SellaNia's fitter phase and cyp3fit's Main run it) on a netlist of the
-    /// test's own for the test's PSoC 3 device, through parsing and technology mapping (-.fftstop=map): a control register
-    /// whose bit 1 clocks two flip-flops in a ring into a status register maps onto two macrocells, one control and one
-    /// status cell, the routed clock on the bus clock with its enable; a netlist instance of a block the device lacks
-    /// stops the run with the netlist reader's error.
+    /// A fitter run's setting on a PSoC 3 device of a test's own: a console application, a working folder made current,
+    /// the P35 resource factory serving the device, and the messages shown.
     /// </summary>
-    [Collection("serial")]
-    public class P022_FitterMappingTests : IDisposable
+    public abstract class P022_FitterRunFixture<TDevice> : IDisposable where TDevice : ICyDcDevice
     {
-        readonly CyApp m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022-map-" + Guid.NewGuid().ToString("N"));
-        readonly string m_cwd = Environment.CurrentDirectory;
-        readonly P022_UdbArrayDevice m_device;
-        readonly NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory m_factory;
-        readonly List<string> m_messages = new List<string>();
+        protected readonly CyApp m_app;
+        protected readonly string m_dir;
+        protected readonly string m_cwd = Environment.CurrentDirectory;
+        protected readonly TDevice m_device;
+        protected readonly NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory m_factory;
+        protected readonly List<string> m_messages = new List<string>();
 
-        public P022_FitterMappingTests()
+        /// <param name="buildInstall">the install folder is the build's, whose bin/ holds the outside programs' stand-ins</param>
+        protected P022_FitterRunFixture(string name, Func<string, TDevice> makeDevice, bool buildInstall = false)
         {
+            if (buildInstall)
+                Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
+            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
+            m_dir = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_dir);
             Environment.CurrentDirectory = m_dir;
-            m_device = new P022_UdbArrayDevice(Path.Combine(m_dir, "analog.xml"));
+            m_device = makeDevice(m_dir);
             m_factory = (NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory)Activator.CreateInstance(
                 Type.GetType("NorleNo.Device.FitterPSoC.P35.DesignWideResources.CyP35ResourceFactory, NorleNo.Device.FitterPSoC", true),
                 new NorleNo.Framework.NorleNoFramework());
-            m_factory.SupportedDevices = d => d == m_device;
+            m_factory.SupportedDevices = d => d == (ICyDcDevice)m_device;
             CyDWRMgr.ResourceFactories.Add(m_factory);
             CyApp.CurrentMsgMgr.AddUnattenedDisplay(new P022_MessageLines { Written = m_messages });
         }
@@ -192,6 +193,22 @@ namespace NorleNo.Tests
             Environment.CurrentDirectory = m_cwd;
             m_app.Dispose();
             Directory.Delete(m_dir, true);
+        }
+    }
+
+    /// <summary>
+    /// The fitter's own run (CyP3Fit.Run, as SellaNia's fitter phase and cyp3fit's Main run it) on a netlist of the
+    /// test's own for the test's PSoC 3 device, through parsing and technology mapping (-.fftstop=map): a control register
+    /// whose bit 1 clocks two flip-flops in a ring into a status register maps onto two macrocells, one control and one
+    /// status cell, the routed clock on the bus clock with its enable; a netlist instance of a block the device lacks
+    /// stops the run with the netlist reader's error.
+    /// </summary>
+    [Collection("serial")]
+    public class P022_FitterMappingTests : P022_FitterRunFixture<P022_UdbArrayDevice>
+    {
+        public P022_FitterMappingTests()
+            : base("p022-map", dir => new P022_UdbArrayDevice(Path.Combine(dir, "analog.xml")))
+        {
         }
 
         CyErr Fit(string netlist, out string report)

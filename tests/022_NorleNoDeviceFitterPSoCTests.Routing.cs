@@ -17,7 +17,7 @@ namespace NorleNo.Tests
     /// (its first divider's output on the top row's pin 0), sixteen DMA termin lines that reach nothing, a die of its
     /// own; its routing architecture file is the one the fitter's architecture generator writes (-.fftsjr=generate).
     /// </summary>
-    class P022_RoutedDevice : P022_UdbArrayDevice, ICyDcDevice, ICyDcHardwareDie
+    public class P022_RoutedDevice : P022_UdbArrayDevice, ICyDcDevice, ICyDcHardwareDie
     {
         public P022_RoutedDevice(string dir) : base(Path.Combine(dir, "analog.xml"))
         {
@@ -47,38 +47,13 @@ namespace NorleNo.Tests
     /// the router (bin/sjrouter.exe) is run on them.
     /// </summary>
     [Collection("serial")]
-    public class P022_DigitalRoutingTests : IDisposable
+    public class P022_DigitalRoutingTests : P022_FitterRunFixture<P022_RoutedDevice>
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
-        readonly CyApp m_app;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "p022-route-" + Guid.NewGuid().ToString("N"));
-        readonly string m_cwd = Environment.CurrentDirectory;
-        readonly P022_RoutedDevice m_device;
-        readonly NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory m_factory;
-        readonly List<string> m_messages = new List<string>();
 
         public P022_DigitalRoutingTests()
+            : base("p022-route", dir => new P022_RoutedDevice(dir), true)
         {
-            // the install folder is the build's, whose bin/ holds the router
-            Environment.SetEnvironmentVariable("AUTOMATION_OVERRIDE_EXE_PATH", new Uri(typeof(CyApp).Assembly.CodeBase).LocalPath);
-            m_app = CyApp.CreateConsoleUnattendedApp(new string[0]);
-            Directory.CreateDirectory(m_dir);
-            Environment.CurrentDirectory = m_dir;
-            m_device = new P022_RoutedDevice(m_dir);
-            m_factory = (NorleNo.Device.FitLib.DesignWideResources.CyResourceFactory)Activator.CreateInstance(
-                Type.GetType("NorleNo.Device.FitterPSoC.P35.DesignWideResources.CyP35ResourceFactory, NorleNo.Device.FitterPSoC", true),
-                new NorleNo.Framework.NorleNoFramework());
-            m_factory.SupportedDevices = d => d == m_device;
-            CyDWRMgr.ResourceFactories.Add(m_factory);
-            CyApp.CurrentMsgMgr.AddUnattenedDisplay(new P022_MessageLines { Written = m_messages });
-        }
-
-        public void Dispose()
-        {
-            CyDWRMgr.ResourceFactories.Remove(m_factory);
-            Environment.CurrentDirectory = m_cwd;
-            m_app.Dispose();
-            Directory.Delete(m_dir, true);
         }
 
         /// <summary>Maps the netlist (writing the routing architecture first when asked), places and routes it; the route phase's result.</summary>
